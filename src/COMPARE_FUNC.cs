@@ -1,0 +1,12 @@
+/// <summary>
+/// Values 0 to 5 in declaration order; None is 0 and the default.
+/// </summary>
+public enum COMPARE_FUNC
+{
+	None,
+	Equal,
+	Less,
+	Greater,
+	GreaterOrEqual,
+	LessOrEqaul
+}

@@ -1,0 +1,5 @@
+using UnityEngine;
+
+[AddComponentMenu("Script/UI/newLobby/ClickToPushScene")]
+public class ClickToPushScene : MonoBehaviour {
+}

@@ -1,0 +1,10 @@
+/// <summary>
+/// NONE is 0; the exchange kinds are 1 to 3.
+/// </summary>
+public enum EXCHANGE_TYPE
+{
+	NONE,
+	FUSION,
+	MIX,
+	RESELECT_GACHA
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// Sorting by date is 0 and therefore the default.
+/// </summary>
+public enum E_CHAT_SORT_TYPE
+{
+	eCST_DATE,
+	eCST_NICKNAME
+}

@@ -1,0 +1,15 @@
+/// <summary>
+/// eMBA_NONE is 0; the abilities are 1 to 8.
+/// </summary>
+public enum E_MB_ABILITY_TYPE
+{
+	eMBA_NONE,
+	eMBA_ATK_ATKDEF,
+	eMBA_ATK_ACTIONRECOVERY,
+	eMBA_ATK_SUMMON_TIME,
+	eMBA_DEF_ATTDEF,
+	eMBA_DEF_HP_RECOVERY,
+	eMBA_DEF_BATTLETIME,
+	eMBA_TILE_DAMAGE,
+	eMBA_INVINCIBLE
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Write is 0 and therefore the default.
+/// </summary>
+public enum E_NOTE_MODE
+{
+	eNM_WRITE,
+	eNM_REPLY,
+	eNM_WRITETO
+}

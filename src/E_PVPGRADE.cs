@@ -1,0 +1,26 @@
+/// <summary>
+/// E_PG_NONE is -1; ranks run from 0 for rookie to 18 for champion.
+/// </summary>
+public enum E_PVPGRADE
+{
+	E_PG_NONE = -1,
+	E_PG_ROOKIE,
+	E_PG_BRONZE1,
+	E_PG_BRONZE2,
+	E_PG_SILVER1,
+	E_PG_SILVER2,
+	E_PG_GOLD1,
+	E_PG_GOLD2,
+	E_PG_GOLD3,
+	E_PG_PLATINUM1,
+	E_PG_PLATINUM2,
+	E_PG_PLATINUM3,
+	E_PG_DIAMOND1,
+	E_PG_DIAMOND2,
+	E_PG_DIAMOND3,
+	E_PG_CHALLENGE1,
+	E_PG_CHALLENGE2,
+	E_PG_CHALLENGE3,
+	E_PG_MASTER,
+	E_PG_CHAMPION
+}

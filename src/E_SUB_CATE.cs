@@ -1,0 +1,59 @@
+/// <summary>
+/// Sub categories step by ten; from 160 on, each family runs weapon, armor, necklace, ring, orb,
+/// and 360 to 400 have no member.
+/// </summary>
+public enum E_SUB_CATE
+{
+	eSC_NONE,
+	eSC_SWORD = 10,
+	eSC_AXE = 20,
+	eSC_BOW = 30,
+	eSC_WEAPON_RAID = 40,
+	eSC_WEAPON_EVENT = 50,
+	eSC_HELMETS = 60,
+	eSC_GLOVE = 70,
+	eSC_SHILED = 80,
+	eSC_ARMOR_RAID = 90,
+	eSC_ARMOR_EVENT = 100,
+	eSC_RING = 110,
+	eSC_NECKLACE = 120,
+	eSC_ACC_RAID = 130,
+	eSC_ACC_EVENT = 140,
+	eSC_ORB = 150,
+	eSC_CHAR_WEAPON = 160,
+	eSC_CHAR_ARMOR = 170,
+	eSC_CHAR_NECKLACE = 180,
+	eSC_CHAR_RING = 190,
+	eSC_CHAR_ORB = 200,
+	eSC_ORIENT_WEAPON = 210,
+	eSC_ORIENT_ARMOR = 220,
+	eSC_ORIENT_NECKLACE = 230,
+	eSC_ORIENT_RING = 240,
+	eSC_ORIENT_ORB = 250,
+	eSC_RAID_WEAPON = 260,
+	eSC_RAID_ARMOR = 270,
+	eSC_RAID_NECKLACE = 280,
+	eSC_RAID_RING = 290,
+	eSC_RAID_ORB = 300,
+	eSC_DESTRUCTION_WEAPON = 310,
+	eSC_DESTRUCTION_ARMOR = 320,
+	eSC_DESTRUCTION_NECKLACE = 330,
+	eSC_DESTRUCTION_RING = 340,
+	eSC_DESTRUCTION_ORB = 350,
+	eSC_DIMENTIONAL_WEAPON = 410,
+	eSC_DIMENTIONAL_ARMOR = 420,
+	eSC_DIMENTIONAL_NECKLACE = 430,
+	eSC_DIMENTIONAL_RING = 440,
+	eSC_DIMENTIONAL_ORB = 450,
+	eSC_NATURE_WEAPON = 510,
+	eSC_NATURE_ARMOR = 520,
+	eSC_NATURE_NECKLACE = 530,
+	eSC_NATURE_RING = 540,
+	eSC_NATURE_ORB = 550,
+	/// <summary>
+	/// START and END share values with RAID_WEAPON and RAID_ORB, so 260 to 300 inclusive covers the
+	/// raid slots, and a name lookup may return either name.
+	/// </summary>
+	eSC_RAID_EQUIPMENT_START = 260,
+	eSC_RAID_EQUIPMENT_END = 300
+}

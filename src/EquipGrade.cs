@@ -1,0 +1,18 @@
+public enum EquipGrade
+{
+	E_EG_NONE,
+	E_EG_NORMAL = 5,
+	E_EG_HIGH,
+	E_EG_RARE,
+	E_EG_EVENT = 50,
+	E_EG_NCSOFTITEM = 90,
+	E_EG_ANCIENT = 95,
+	E_EG_LEGENDARY = 99,
+	E_EG_LEGENDARY_BEYOND = 100,
+	/// <summary>
+	/// These members continue implicitly from 100, giving 101, 102 and 103.
+	/// </summary>
+	E_EG_CHARACTER_EQUIPMENT,
+	E_EG_ORIENT_EQUIPMENT,
+	E_EG_RAID_EQUIPMENT
+}

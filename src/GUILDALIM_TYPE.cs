@@ -1,0 +1,12 @@
+/// <summary>
+/// START (0) and END (5) bracket the notice kinds 1 to 4.
+/// </summary>
+public enum GUILDALIM_TYPE
+{
+	GUILDALIM_START,
+	GUILDALIM_JOIN_PASS,
+	GUILDALIM_JOIN_REJECT,
+	GUILDALIM_BANISH,
+	GUILDALIM_MASTER_DELEGATED,
+	GUILDALIM_END
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Adds nothing; all behaviour comes from LevelManager.
+/// </summary>
+public class LevelManager_SkillTest : LevelManager
+{
+}

@@ -1,0 +1,1772 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using Monster;
+
+[AddComponentMenu("Script/Skill/Projectile")]
+public class Projectile : MonoBehaviour
+{
+	/// <summary>
+	/// None is in flight, Hit is waiting to apply a hit, Destroy is waiting for effects, and
+	/// Destroyed is removed on the next update.
+	/// </summary>
+	protected enum Proj_State
+	{
+		None,
+		Hit,
+		Destroy,
+		Destroyed
+	}
+
+	public bool maxHitDestroy = true;
+
+	protected bool isCritical_;
+
+	protected bool isBeyondCritical_;
+
+	protected float criticalRate_;
+
+	protected float beyondCriticalRate_;
+
+	protected HitData hitData_;
+
+	protected HitData normalHitData_;
+
+	protected HitData criticalHitData_;
+
+	protected GameObject prevTarget_;
+
+	protected GameObject hitter_;
+
+	protected GameObject target_;
+
+	protected GameObject nextTarget_;
+
+	protected Vector3 targetPosition_;
+
+	protected ProjectileData data_;
+
+	protected float targetHeight_;
+
+	protected GameObject projObj_;
+
+	protected GameObject normalHitObj_;
+
+	protected GameObject criticalHitObj_;
+
+	protected GameObject destroyObj_;
+
+	protected GameObject returnObj_;
+
+	protected AudioSource startAudioSource_;
+
+	protected AudioSource hitAudioSource_;
+
+	protected AudioSource endAudioSource_;
+
+	protected Proj_State state;
+
+	protected float remainTime;
+
+	protected float pastTime;
+
+	protected float _destroyTime;
+
+	protected float hitIntervalTime;
+
+	protected float stayTime;
+
+	private float gravity;
+
+	protected Vector3 realPosition;
+
+	protected Vector3 initialPosition;
+
+	protected Vector3 initialRightVector;
+
+	protected float speed;
+
+	protected float accel;
+
+	protected float jerk;
+
+	protected float maxAccel;
+
+	protected float maxSpeed;
+
+	protected float hitStayTime;
+
+	protected bool hitDestroy = true;
+
+	protected bool selfHitDestroy;
+
+	protected int hitCount;
+
+	protected float addY;
+
+	protected float xVelocity;
+
+	protected float yVelocity;
+
+	protected float fixedY;
+
+	protected bool bStraight;
+
+	protected bool bUseMultiHit;
+
+	protected float angle;
+
+	protected float relativeAngle;
+
+	protected Transform transform_;
+
+	protected int pathIdx;
+
+	protected List<AI> checkList = new List<AI>();
+
+	protected bool isHit;
+
+	protected float createDelay;
+
+	protected float return_remainTime;
+
+	protected Vector3 return_position;
+
+	private float guidedRetargetDelaytime;
+
+	public HitData normalHitData => normalHitData_;
+
+	public ProjectileData data => data_;
+
+	public float DestroyTime => _destroyTime;
+
+	/// <summary>
+	/// Unity also calls a method with this name in the editor when the component is reset.
+	/// </summary>
+	protected void Reset()
+	{
+		state = Proj_State.None;
+		remainTime = 0f;
+		pastTime = 0f;
+		_destroyTime = 0f;
+		hitIntervalTime = 0f;
+		stayTime = 0f;
+		gravity = 0f;
+		speed = 0f;
+		accel = 0f;
+		jerk = 0f;
+		maxAccel = 0f;
+		maxSpeed = 0f;
+		hitStayTime = 0f;
+		addY = 0f;
+		xVelocity = 0f;
+		yVelocity = 0f;
+		targetHeight_ = 0f;
+		fixedY = 0f;
+		hitDestroy = true;
+		hitCount = 0;
+		bStraight = false;
+		angle = 0f;
+		relativeAngle = 0f;
+		isHit = false;
+		createDelay = 0f;
+		checkList.Clear();
+		pathIdx = 0;
+		prevTarget_ = null;
+	}
+
+	private void Start()
+	{
+		// This is removed again in OnDestroy.
+		GlobalReferencingMonoBehaviour<EventManager>.Instance.addEventListener(CustomEventObj.SET_STAGE_ANIMATION_START, base.gameObject, "SetStageAnimationStart");
+	}
+
+	private void SetStageAnimationStart()
+	{
+		// Non-trigger projectiles are removed when a stage animation starts.
+		if (!data.trigger)
+		{
+			state = Proj_State.Destroyed;
+		}
+	}
+
+	protected void OnDisable()
+	{
+		if (LevelUIManager.instance == null)
+		{
+			return;
+		}
+		if (LevelUIManager.instance.CheckFade())
+		{
+			return;
+		}
+		// Still projectiles tied to a caster or target are removed when that unit dies or goes
+		// inactive. Nothing happens during fades.
+		if (data != null && !data.ignoreRotate && data_.speed == 0f)
+		{
+			AI aI = null;
+			if (data.casterChase)
+			{
+				aI = hitter_.GetComponent<Unit>().AI;
+			}
+			else if (data.targetChase)
+			{
+				aI = target_.GetComponent<Unit>().AI;
+			}
+			if (null != aI && (aI.IsDead() || !aI.cachedRootGameObject.activeInHierarchy))
+			{
+				UpdateDestroyed();
+			}
+		}
+	}
+
+	private void OnDestroy()
+	{
+		if (null != projObj_)
+		{
+			Spawner.Destroy(projObj_);
+		}
+		if (null != normalHitObj_)
+		{
+			Spawner.Destroy(normalHitObj_);
+		}
+		if (null != criticalHitObj_)
+		{
+			Spawner.Destroy(criticalHitObj_);
+		}
+		if (null != destroyObj_)
+		{
+			Spawner.Destroy(destroyObj_);
+		}
+		if (GlobalReferencingMonoBehaviour<EventManager>.IsCreated())
+		{
+			GlobalReferencingMonoBehaviour<EventManager>.Instance.removeEventListener(CustomEventObj.SET_STAGE_ANIMATION_START, base.gameObject);
+		}
+	}
+
+	public void CreateProjectObject()
+	{
+		if (null != data_.prefab)
+		{
+			projObj_ = CreateObject(data_.prefab);
+			// Below HIGH quality the particle children are stripped from the effect.
+			if (TManager<GameConfig>.Instance.quality != GameConfig.Quality.HIGH || !this.IsShowCurrentSkillEffectPlayWithCheat())
+			{
+				NcParticleSystem[] componentsInChildren = projObj_.GetComponentsInChildren<NcParticleSystem>(includeInactive: true);
+				for (int i = 0; i < componentsInChildren.Length; i++)
+				{
+					UnityEngine.Object.Destroy(componentsInChildren[i].gameObject);
+				}
+			}
+		}
+		// The effect stays hidden until createDelay has elapsed.
+		if (createDelay > 0f)
+		{
+			projObj_.SetActive(value: false);
+		}
+	}
+
+	public void CreateHitObject()
+	{
+		// Hit effects exist only at HIGH quality.
+		if (TManager<GameConfig>.Instance.quality != GameConfig.Quality.HIGH || !this.IsShowCurrentSkillEffectPlayWithCheat())
+		{
+			return;
+		}
+		GameObject hitPrefab = data_.hitPrefab;
+		if (null != hitPrefab)
+		{
+			// Ground hits are not parented. They are placed on the ground when the hit resolves.
+			if (data_.hitGround)
+			{
+				normalHitObj_ = UnityEngine.Object.Instantiate(hitPrefab, Vector3.zero, Quaternion.identity) as GameObject;
+			}
+			else
+			{
+				normalHitObj_ = CreateObject(hitPrefab);
+			}
+			normalHitObj_.SetActive(value: false);
+		}
+		hitPrefab = data_.criHitPrefab;
+		if (null != hitPrefab)
+		{
+			if (data_.hitGround)
+			{
+				criticalHitObj_ = UnityEngine.Object.Instantiate(hitPrefab, Vector3.zero, Quaternion.identity) as GameObject;
+			}
+			else
+			{
+				criticalHitObj_ = CreateObject(hitPrefab);
+			}
+			criticalHitObj_.SetActive(value: false);
+		}
+	}
+
+	public void CreateDestroyObject()
+	{
+		if (!(null != data_.destroyPrefab))
+		{
+			return;
+		}
+		destroyObj_ = CreateObject(data_.destroyPrefab);
+		if (TManager<GameConfig>.Instance.quality != GameConfig.Quality.HIGH || !this.IsShowCurrentSkillEffectPlayWithCheat())
+		{
+			NcParticleSystem[] componentsInChildren = destroyObj_.GetComponentsInChildren<NcParticleSystem>(includeInactive: true);
+			for (int i = 0; i < componentsInChildren.Length; i++)
+			{
+				UnityEngine.Object.Destroy(componentsInChildren[i].gameObject);
+			}
+		}
+		destroyObj_.SetActive(value: false);
+	}
+
+	public void CreateReturnObject()
+	{
+		if (!(null != data_.returnPrefab))
+		{
+			return;
+		}
+		returnObj_ = CreateObject(data_.returnPrefab);
+		if (TManager<GameConfig>.Instance.quality != GameConfig.Quality.HIGH || !this.IsShowCurrentSkillEffectPlayWithCheat())
+		{
+			NcParticleSystem[] componentsInChildren = returnObj_.GetComponentsInChildren<NcParticleSystem>(includeInactive: true);
+			for (int i = 0; i < componentsInChildren.Length; i++)
+			{
+				UnityEngine.Object.Destroy(componentsInChildren[i].gameObject);
+			}
+		}
+		returnObj_.SetActive(value: false);
+	}
+
+	public Vector3 GetRandomDestPos()
+	{
+		// Each axis is uniform within plus or minus its offset.
+		return new Vector3(UnityEngine.Random.Range(-1f * data_.rDestPosOffset.x, data_.rDestPosOffset.x), UnityEngine.Random.Range(-1f * data_.rDestPosOffset.y, data_.rDestPosOffset.y), UnityEngine.Random.Range(-1f * data_.rDestPosOffset.z, data_.rDestPosOffset.z));
+	}
+
+	public virtual void Init(ProjectileData data, HitData normalHitData, HitData criticalHitData, float criticalRate, float beyondCriticalRate, GameObject hitter, GameObject target, Vector3 fixedPos)
+	{
+		Reset();
+		transform_ = base.transform;
+		data_ = data;
+		stayTime = data.stayTime;
+		criticalRate_ = criticalRate;
+		beyondCriticalRate_ = beyondCriticalRate;
+		normalHitData_ = normalHitData;
+		criticalHitData_ = criticalHitData;
+		// Target chasing is kept only in PvP mode.
+		if (data.targetChase && !SharedData.IsPvPMode())
+		{
+			data.targetChase = false;
+		}
+		if (isCritical_)
+		{
+			hitData_ = criticalHitData_;
+		}
+		else
+		{
+			hitData_ = normalHitData_;
+		}
+		if (hitData_ == null)
+		{
+			hitData_ = normalHitData_;
+		}
+		prevTarget_ = hitter;
+		hitter_ = hitter;
+		target_ = target;
+		// Each motion value gets a uniform random spread of plus or minus its r-value.
+		speed = data.speed + UnityEngine.Random.Range(0f - data.rSpeed, data.rSpeed);
+		accel = data.acceleration + UnityEngine.Random.Range(0f - data.rAccel, data.rAccel);
+		jerk = data.jerk + UnityEngine.Random.Range(0f - data.rJerk, data.rJerk);
+		xVelocity = data_.xVelocity + UnityEngine.Random.Range(0f - data.rXVelocity, data.rXVelocity);
+		yVelocity = data_.yVelocity + UnityEngine.Random.Range(0f - data.rYVelocity, data.rYVelocity);
+		hitDestroy = data.hitDestroy;
+		bStraight = data.straight;
+		bUseMultiHit = data.useMultiHit;
+		angle = data.angle;
+		relativeAngle = data.relativeAngle;
+		isHit = false;
+		createDelay = data.createDelay;
+		if (angle != 0f)
+		{
+			transform_.eulerAngles = new Vector3(0f, angle, 0f);
+		}
+		if (relativeAngle != 0f)
+		{
+			Vector3 eulerAngles = transform_.eulerAngles;
+			eulerAngles += new Vector3(0f, relativeAngle, 0f);
+			transform_.eulerAngles = eulerAngles;
+		}
+		// The caps default to the rolled values when the data limit is not higher. With negative
+		// accel, maxSpeed then acts as a floor.
+		maxAccel = ((!(data.maxAccel > accel)) ? accel : data.maxAccel);
+		maxSpeed = ((!(data.maxSpeed > speed)) ? speed : data.maxSpeed);
+		if (data.targetPosition && data.speed == 0f)
+		{
+			// Still projectiles aimed at a position use the hit's multi-target range as their hit
+			// range.
+			data_.range = hitData_.multiTargetRange;
+		}
+		// Only the local aim point moves to the caster, and target_ is left unchanged.
+		if (data_.targetType == TargetType.Player)
+		{
+			target = hitter_;
+		}
+		if (null != target)
+		{
+			targetHeight_ = LevelLoader.GetHeight(target);
+			targetPosition_ = target.transform.position;
+		}
+		if (data.savedPosition)
+		{
+			// The offset is rotated to face from caster to target, so target must not be null
+			// here.
+			targetPosition_ = fixedPos;
+			targetPosition_ += Quaternion.LookRotation(target.transform.position - hitter_.transform.position) * (data.destPosOffset + GetRandomDestPos());
+		}
+		if (normalHitData_ != null)
+		{
+			normalHitData_.fixedTargetPos = targetPosition_;
+		}
+		if (criticalHitData_ != null)
+		{
+			criticalHitData_.fixedTargetPos = targetPosition_;
+		}
+		CreateProjectObject();
+		CreateHitObject();
+		CreateDestroyObject();
+		CreateReturnObject();
+		if (!string.IsNullOrEmpty(data_.startSoundName))
+		{
+			startAudioSource_ = base.gameObject.AddComponent<AudioSource>();
+			AudioManager.PlaySFX(startAudioSource_, data_.startSoundName);
+		}
+		if (!string.IsNullOrEmpty(data_.hitSoundName))
+		{
+			hitAudioSource_ = base.gameObject.AddComponent<AudioSource>();
+		}
+		if (!string.IsNullOrEmpty(data.endSoundName))
+		{
+			endAudioSource_ = base.gameObject.AddComponent<AudioSource>();
+		}
+		// realPosition tracks the unbent flight line. The arc and side curve are added by
+		// GetFinalPosition.
+		Vector3 vector3 = (realPosition = (initialPosition = transform_.position));
+		fixedY = initialPosition.y;
+		initialRightVector = transform_.right.normalized;
+		remainTime = 0f;
+		pastTime = 0f;
+		if (data_.posPath.Count != 0)
+		{
+			// A path with no set time effectively has no lifetime limit.
+			if (data_.time == 0f)
+			{
+				_destroyTime = 1000f;
+			}
+			else
+			{
+				_destroyTime = data_.time;
+			}
+		}
+		else if (data_.time == 0f)
+		{
+			AI aI = hitter_.GetComponent<Unit>().AI;
+			float num = aI._skillManager.GetSkillRange(hitData_.skillIndex);
+			// Uses the larger of skill range and current distance, so a target beyond skill range
+			// still gets enough lifetime.
+			if ((initialPosition - targetPosition_).magnitude > num)
+			{
+				num = (initialPosition - targetPosition_).magnitude;
+			}
+			float num2 = Mathf.Min(speed, maxSpeed);
+			// This floor prevents division by zero or a negative lifetime for still or reversed
+			// projectiles.
+			if (num2 <= 0f)
+			{
+				num2 = 0.1f;
+			}
+			// Lifetime is 1.5 times the travel time, plus time to reach the speed cap and time to
+			// reach the accel cap. For example, range 10 at speed 5 gives 3 s. Adding accel 2 with
+			// maxSpeed 8 adds 4 s, for 7 s in all.
+			_destroyTime = num / num2 * 1.5f;
+			if (accel != 0f)
+			{
+				_destroyTime += Mathf.Abs(Mathf.Max(speed, maxSpeed) / accel);
+			}
+			if (data.jerk != 0f)
+			{
+				_destroyTime += Mathf.Abs(Mathf.Max(accel, maxAccel) / data.jerk);
+			}
+		}
+		else
+		{
+			_destroyTime = data_.time;
+		}
+		if (data_.targetDestPos == ProjectileDestPosition.Default)
+		{
+			addY = targetHeight_ * 0.5f;
+		}
+		else if (data_.targetDestPos == ProjectileDestPosition.Bottom)
+		{
+			addY = 0f;
+		}
+		else if (data_.targetDestPos == ProjectileDestPosition.Top)
+		{
+			addY = targetHeight_;
+		}
+		else if (data_.targetDestPos == ProjectileDestPosition.RandomPos)
+		{
+			addY = UnityEngine.Random.Range(0f, targetHeight_);
+		}
+		addY += UnityEngine.Random.Range(0f - data_.rDestPos, data_.rDestPos);
+		if (data_.lookTarget && target_ != null)
+		{
+			Vector3 vector = targetPosition_;
+			vector.y += addY;
+			vector -= initialPosition;
+			transform_.rotation = Quaternion.LookRotation(vector.normalized);
+		}
+		guidedRetargetDelaytime = 0f;
+	}
+
+	private GameObject CreateObject(GameObject prefab)
+	{
+		GameObject gameObject = Spawner.Spawn(prefab, Vector3.zero, Quaternion.identity);
+		NcAutoDestruct component = gameObject.GetComponent<NcAutoDestruct>();
+		if (null != component)
+		{
+			component.isDestroy = true;
+		}
+		gameObject.transform.parent = transform_;
+		gameObject.transform.localPosition = Vector3.zero;
+		// Uses the prefab's own rotation and scale relative to the projectile.
+		gameObject.transform.localRotation = prefab.transform.rotation;
+		gameObject.transform.localScale = prefab.transform.localScale;
+		return gameObject;
+	}
+
+	private void Update()
+	{
+		if (IsCreateDelayTime())
+		{
+			return;
+		}
+		// Timers and the return effect update in every state. The state dispatch runs afterwards.
+		UpdateDestroyTime();
+		UpdateReturnObjPosition();
+		switch (state)
+		{
+		case Proj_State.None:
+			UpdatePosition();
+			break;
+		case Proj_State.Hit:
+			UpdateHit();
+			break;
+		case Proj_State.Destroy:
+			UpdateDestroy();
+			break;
+		case Proj_State.Destroyed:
+			UpdateDestroyed();
+			break;
+		}
+	}
+
+	protected virtual bool IsCreateDelayTime()
+	{
+		if (createDelay > 0f)
+		{
+			createDelay -= Time.deltaTime;
+			if (createDelay <= 0f)
+			{
+				if (null != projObj_)
+				{
+					projObj_.SetActive(value: true);
+				}
+			}
+			else
+			{
+				return true;
+			}
+		}
+		return false;
+	}
+
+	protected virtual bool UpdateDestroyTime()
+	{
+		// The lifetime does not tick while a destroying hit is waiting to resolve.
+		if (state != Proj_State.Hit || !isHit || !hitDestroy)
+		{
+			if (_destroyTime > 0f)
+			{
+				// The lifetime is frozen during screen fades and stage animations.
+				if (LevelUIManager.IsFading() || StageAnimationUI.IsPlaying())
+				{
+					return false;
+				}
+				_destroyTime -= Time.deltaTime;
+				if (_destroyTime <= 0f)
+				{
+					// When a non-straight, auto-timed projectile runs out of time in flight, that
+					// counts as reaching the target.
+					if (data_.time == 0f && data_.speed >= 0f && state == Proj_State.None && !bStraight)
+					{
+						OnHit();
+					}
+					else
+					{
+						state = Proj_State.Destroy;
+					}
+					EnableDestroyObj();
+				}
+			}
+		}
+		return true;
+	}
+
+	protected virtual bool EnableReturnObj()
+	{
+		_destroyTime = 0f;
+		return_remainTime = data.r_time;
+		return_position = transform_.position;
+		nextTarget_ = hitter_;
+		if ((bool)returnObj_)
+		{
+			returnObj_.SetActive(value: true);
+			Debug.LogError(Time.fixedTime);
+			remainTime += return_remainTime;
+		}
+		return true;
+	}
+
+	protected virtual bool EnableDestroyObj()
+	{
+		if ((bool)destroyObj_ && projObj_.activeSelf)
+		{
+			projObj_.SetActive(value: false);
+			if (data_.hitGround)
+			{
+				destroyObj_.transform.position = projObj_.transform.parent.transform.position;
+				destroyObj_.transform.localRotation = projObj_.transform.parent.transform.localRotation;
+				destroyObj_.transform.position = LevelManager.instance.GetGroundPosition(destroyObj_.transform.position);
+				Vector3 vector = destroyObj_.transform.position - hitter_.GetComponent<Unit>().AI.GetPosition();
+				vector.y = 0f;
+				destroyObj_.transform.localRotation = Quaternion.LookRotation(vector);
+			}
+			destroyObj_.SetActive(value: true);
+			if (null != endAudioSource_)
+			{
+				AudioManager.PlaySFX(endAudioSource_, data_.endSoundName);
+			}
+			// The destroy effect gets 3 s before removal.
+			remainTime = 3f;
+		}
+		return true;
+	}
+
+	private void SetGuidedRetargetDelayTime()
+	{
+		float num = ((data.range > 0f) ? data.range : 1f);
+		if (speed > 0f)
+		{
+			// Homing pauses long enough to cross the range at current speed. For example, range 2
+			// at speed 10 gives 2·1.5/10 + 0.02 = 0.32 s.
+			guidedRetargetDelaytime = num * 1.5f / speed + 0.02f;
+		}
+		else
+		{
+			guidedRetargetDelaytime = 1f;
+		}
+	}
+
+	protected virtual void UpdatePosition()
+	{
+		float deltaTime = Time.deltaTime;
+		hitIntervalTime -= deltaTime;
+		if (UpdatePosition_Process_StayTime(deltaTime) && UpdatePosition_Process_HitStayTime(deltaTime))
+		{
+			UpdatePosition_ComputeSpeed(deltaTime);
+			if (data_.speed == 0f)
+			{
+				if (!UpdatePosition_Process_SpeedZero())
+				{
+					return;
+				}
+			}
+			else if (bStraight)
+			{
+				UpdatePosition_Process_Straight(deltaTime);
+			}
+			else if (data_.posPath.Count != 0)
+			{
+				if (!UpdatePosition_Process_posPath(deltaTime))
+				{
+					return;
+				}
+			}
+			else if (data.moveType == MoveType.Guided)
+			{
+				if (!UpdatePosition_Guided(deltaTime))
+				{
+					return;
+				}
+			}
+			else if (data.moveType == MoveType.Snake)
+			{
+				if (!UpdatePosition_Snake(deltaTime))
+				{
+					return;
+				}
+			}
+			else if (null != target_)
+			{
+				UpdatePotision_Process_Target(deltaTime);
+			}
+			else
+			{
+				state = Proj_State.Destroyed;
+			}
+		}
+	}
+
+	protected virtual bool UpdatePosition_Process_StayTime(float dt)
+	{
+		if (stayTime > 0f)
+		{
+			stayTime -= dt;
+			if (data_.stayHit && hitIntervalTime <= 0f && IsInRange(data_.range))
+			{
+				OnHit();
+			}
+			return false;
+		}
+		return true;
+	}
+
+	protected virtual bool UpdatePosition_Process_HitStayTime(float dt)
+	{
+		if (hitStayTime > 0f)
+		{
+			hitStayTime -= dt;
+			if (hitIntervalTime <= 0f && IsInRange(data_.range))
+			{
+				OnHit();
+			}
+			return false;
+		}
+		return true;
+	}
+
+	protected virtual void UpdatePosition_ComputeSpeed(float dt)
+	{
+		if (jerk != 0f)
+		{
+			accel += jerk * dt;
+			if (maxAccel != 0f)
+			{
+				// The cap direction follows the sign of the configured jerk. With negative jerk,
+				// maxAccel is a lower bound.
+				if (data_.jerk > 0f && accel > maxAccel)
+				{
+					accel = maxAccel;
+				}
+				else if (data_.jerk < 0f && accel < maxAccel)
+				{
+					accel = maxAccel;
+				}
+			}
+		}
+		if (!(accel != 0f))
+		{
+			return;
+		}
+		speed += accel * dt;
+		if (!(maxSpeed > 0f))
+		{
+			return;
+		}
+		if (accel > 0f)
+		{
+			if (speed > maxSpeed)
+			{
+				speed = maxSpeed;
+			}
+		}
+		else if (accel < 0f && speed < maxSpeed)
+		{
+			speed = maxSpeed;
+		}
+	}
+
+	protected virtual bool UpdatePosition_Process_SpeedZero()
+	{
+		if (!data_.targetChase && hitIntervalTime <= 0f && IsInRange(data_.range))
+		{
+			OnHit();
+		}
+		if (data.trigger)
+		{
+			GameObject gameObject = null;
+			if (data_.casterChase)
+			{
+				gameObject = hitter_;
+			}
+			else if (data_.targetChase)
+			{
+				gameObject = target_;
+			}
+			if (null == gameObject)
+			{
+				return false;
+			}
+			if (data_.ignoreRotate)
+			{
+				transform_.position = gameObject.transform.position;
+			}
+			AI aI = gameObject.GetComponent<Unit>().AI;
+			if (null != aI && (aI.IsDead() || !aI.cachedRootGameObject.activeInHierarchy))
+			{
+				state = Proj_State.Destroy;
+				return false;
+			}
+		}
+		return true;
+	}
+
+	protected virtual bool UpdatePosition_Process_Straight(float dt)
+	{
+		Vector3 current = realPosition;
+		Vector3 target = realPosition + transform_.forward;
+		realPosition = Vector3.MoveTowards(current, target, speed * dt);
+		Vector3 finalPosition = GetFinalPosition(realPosition);
+		transform_.position = finalPosition;
+		if (!bUseMultiHit)
+		{
+			if (IsInRangeStraight(data_.range))
+			{
+				OnHit();
+			}
+		}
+		else if (hitIntervalTime <= 0f && IsInRange(data_.range))
+		{
+			OnHit();
+		}
+		return true;
+	}
+
+	protected virtual bool UpdatePosition_Process_posPath(float dt)
+	{
+		// The path is finished.
+		if (data_.posPath.Count == pathIdx)
+		{
+			state = Proj_State.Destroyed;
+			return false;
+		}
+		Vector3 position = base.transform.position;
+		Vector3 vector = data_.posPath[pathIdx];
+		Vector3 v = Vector3.MoveTowards(position, vector, speed * dt);
+		transform_.position = v;
+		float num = Vector3.Distance(position, vector);
+		// Moves to the next waypoint within 1 unit, measured before this frame's move.
+		if (num < 1f)
+		{
+			pathIdx++;
+		}
+		if (IsInRange(data_.range) && hitIntervalTime <= 0f)
+		{
+			OnHit();
+		}
+		return true;
+	}
+
+	protected virtual bool UpdatePosition_Guided(float dt)
+	{
+		float num = speed * dt;
+		if (pastTime <= 0f && hitCount <= 0 && xVelocity != 0f)
+		{
+			// On the first frame only, the heading is skewed sideways by xVelocity/speed·90
+			// degrees. For example, xVelocity 5 at speed 10 gives 45°.
+			float f = xVelocity / speed * 90f;
+			transform_.rotation *= Quaternion.AngleAxis(f, Vector3.up);
+		}
+		guidedRetargetDelaytime -= dt;
+		if (guidedRetargetDelaytime <= 0f && null != target_ && target_.activeSelf)
+		{
+			Vector3 vector = target_.transform.position;
+			vector.y = 0f;
+			Vector3 position = transform_.position;
+			position.y = 0f;
+			float num2 = Vector3.Distance(vector, position);
+			num = ((num2 < num) ? num2 : num);
+			// The turn rate grows with flight time, in degrees per second of moveTypeParam +
+			// pastTime·360, and is capped per frame by MathConst.PI_2. For example, a param of 90
+			// at 0.5 s gives 270°/s, which is 5.4° in a 0.02 s frame.
+			float max_radians_delta = Mathf.Min(MathConst.PI_2, (float)Math.PI / 180f * (data.moveTypeParam + pastTime * 360f) * dt);
+			Vector3 vector2 = vector - position;
+			Vector3 forward = transform_.forward;
+			forward.y = 0f;
+			Vector3 vector3 = Vector3.RotateTowards(forward, vector2, max_radians_delta, num);
+			vector3.y = 0f;
+			transform_.rotation = Quaternion.LookRotation(vector3);
+			realPosition = transform_.position + forward * num;
+		}
+		else
+		{
+			Vector3 forward2 = transform_.forward;
+			forward2.y = 0f;
+			realPosition = transform_.position + transform_.forward * num;
+		}
+		pastTime += dt;
+		realPosition = GetFinalPosition(realPosition);
+		transform_.position = realPosition;
+		if (null != target_ && target_.activeSelf)
+		{
+			Unit component = target_.GetComponent<Unit>();
+			if (null != component)
+			{
+				AI aI = component.AI;
+				if (null != aI)
+				{
+					float num5 = 0f;
+					if ((bool)aI.GetOwnerAI())
+					{
+						if (null != aI._navObstacle)
+						{
+							num5 = aI._navObstacle.radius;
+						}
+					}
+					else if (null != aI._navAgent)
+					{
+						num5 = aI._navAgent.radius;
+					}
+					// Guided hits register only while homing is active.
+					if (guidedRetargetDelaytime <= 0f && CheckHit(target_.transform.position, realPosition, num5))
+					{
+						OnHit();
+					}
+				}
+			}
+		}
+		return true;
+	}
+
+	protected virtual bool UpdatePosition_Snake(float dt)
+	{
+		float value = speed * dt;
+		float num = 1f;
+		if (pastTime <= 0f && hitCount <= 0 && xVelocity != 0f)
+		{
+			float f = xVelocity / speed * 90f;
+			transform_.rotation *= Quaternion.AngleAxis(f, Vector3.up);
+		}
+		Vector3 forward = transform_.forward;
+		forward.y = 0f;
+		Vector3 vector = Vector3.Normalize(forward);
+		Vector3 vector2 = vector;
+		if (null != target_ && target_.activeSelf)
+		{
+			pastTime += dt;
+			// The weight kept on its own heading decays to zero. For example, at speed 20 it
+			// starts at 2, so it ignores the target, and reaches 0 after about 0.67 s, after which
+			// it steers fully at the target.
+			num = Mathf.Max(speed * 0.1f - pastTime * 3f, 0f);
+			vector2 = Vector3.Normalize(target_.transform.position - transform_.position);
+		}
+		else
+		{
+			num = 1f;
+		}
+		vector.y = 0f;
+		vector2.y = 0f;
+		Vector3 vector3 = vector * Mathf.Max(0f, num);
+		Vector3 vector4 = vector2 * Mathf.Max(0f, 1f - num);
+		Vector3 forward2 = vector3 + vector4;
+		transform_.rotation = QuaternionWrapper.LookRotation(Vector3.Normalize(forward2));
+		vector3 += transform_.position;
+		forward2 += transform_.position;
+		realPosition = Vector3.MoveTowards(realPosition, forward2, value);
+		realPosition = GetFinalPosition(realPosition);
+		transform_.position = realPosition;
+		if (null != target_ && target_.activeSelf)
+		{
+			Unit component = target_.GetComponent<Unit>();
+			if (null != component)
+			{
+				AI aI = component.AI;
+				if (null != aI)
+				{
+					float num3 = 0f;
+					if ((bool)aI.GetOwnerAI())
+					{
+						if (null != aI._navObstacle)
+						{
+							num3 = aI._navObstacle.radius;
+						}
+					}
+					else if (null != aI._navAgent)
+					{
+						num3 = aI._navAgent.radius;
+					}
+					if (CheckHit(target_.transform.position, realPosition, num3))
+					{
+						OnHit();
+					}
+				}
+			}
+		}
+		else if (data_.targetType == TargetType.EnemyToEnemy)
+		{
+			// With no live target, a bouncing Snake looks for a new one, and otherwise ends.
+			GameObject reTarget = GetReTarget(data_.retargetRange);
+			if (reTarget != null)
+			{
+				initialPosition = transform_.position;
+				hitStayTime = data_.hitStayTime;
+				nextTarget_ = reTarget;
+				targetHeight_ = LevelLoader.GetHeight(target_);
+				pastTime = 0f;
+			}
+			else
+			{
+				state = Proj_State.Destroyed;
+			}
+		}
+		return true;
+	}
+
+	protected virtual bool UpdatePotision_Process_Target(float dt)
+	{
+		Vector3 current = realPosition;
+		Vector3 position = target_.transform.position;
+		Vector3 position2 = transform_.position;
+		if (data_.savedPosition)
+		{
+			position = targetPosition_;
+		}
+		// The target is flattened to the projectile's line height, and the arc comes from
+		// GetFinalPosition.
+		position.y = current.y;
+		realPosition = Vector3.MoveTowards(current, position, speed * dt);
+		Vector3 finalPosition = GetFinalPosition(realPosition);
+		transform_.position = finalPosition;
+		// The hit test uses the position from before this frame's move.
+		if (CheckHit(position, current, 0f))
+		{
+			OnHit();
+		}
+		else
+		{
+			Vector3 vector = finalPosition - position2;
+			// The projectile faces its travel direction only if it actually moved.
+			if (Vector3.zero != vector)
+			{
+				transform_.rotation = Quaternion.LookRotation(vector);
+			}
+		}
+		return true;
+	}
+
+	protected Vector3 GetFinalPosition(Vector3 p)
+	{
+		Vector3 vector = initialPosition;
+		Vector3 vector2;
+		if (null != target_)
+		{
+			vector2 = target_.transform.position;
+		}
+		else
+		{
+			vector2 = p;
+		}
+		if (data_.savedPosition)
+		{
+			vector2 = targetPosition_;
+		}
+		float num = vector2.y + addY;
+		vector.y = (vector2.y = 0f);
+		// Expected time to reach the target horizontally at the current speed. Both endpoints are
+		// flattened first.
+		float num2 = (vector2 - vector).magnitude / speed;
+		// Each call advances the arc clock, so how often this runs per frame changes the arc's
+		// timing.
+		pastTime += Time.deltaTime;
+		float num3;
+		if (data_.yVelocity <= 0f)
+		{
+			if (data_.targetDestPos == ProjectileDestPosition.Fix)
+			{
+				num3 = fixedY;
+			}
+			if (num2 <= 0f)
+			{
+				num3 = num;
+			}
+			else
+			{
+				Vector3 vector3 = p;
+				vector3.y = 0f;
+				// Height is blended by the share of horizontal distance already covered. For
+				// example, a start 10 units out that is now 4 units out gives t = 0.6.
+				float t = 1f - (vector3 - vector2).magnitude / (vector - vector2).magnitude;
+				num3 = Mathf.Lerp(initialPosition.y, num, t);
+			}
+		}
+		else
+		{
+			float y = initialPosition.y;
+			// Solves for the gravity that lands the arc at the target height at time num2, from
+			// y(t) = y0 + v·t − g·t². For example, y0 0, target height 1, yVelocity 5 and num2 2
+			// give g = (10 − 1) / 4 = 2.25, and y(2) = 10 − 9 = 1.
+			gravity = (yVelocity * num2 - (num - y)) / (num2 * num2);
+			if (data_.targetDestPos == ProjectileDestPosition.Fix)
+			{
+				num3 = initialPosition.y;
+			}
+			else
+			{
+				num3 = initialPosition.y + (yVelocity * pastTime - gravity * pastTime * pastTime);
+			}
+		}
+		p.y = num3;
+		if (!IsSkip_XVelocityFinalRoutine() && !Mathf.Approximately(xVelocity, 0f))
+		{
+			// This side curve is xVelocity·t − (xVelocity/T)·t², with T = num2. It starts and ends
+			// at zero offset and peaks at xVelocity·T/4 at T/2. For example, xVelocity 2 and T 2
+			// give an offset of 1 at t = 1 and 0 at t = 2.
+			gravity = xVelocity / num2;
+			float num5 = xVelocity * pastTime - gravity * pastTime * pastTime;
+			// Past T the offset would change sign, so it is held at zero.
+			if (num5 * xVelocity < 0f)
+			{
+				num5 = 0f;
+			}
+			Vector3 b = initialRightVector * num5;
+			p += b;
+		}
+		return p;
+	}
+
+	private bool IsSkip_XVelocityFinalRoutine()
+	{
+		if (data.moveType == MoveType.Snake || data.moveType == MoveType.Guided)
+		{
+			return true;
+		}
+		return false;
+	}
+
+	protected bool CheckHit(Vector3 targetPosition, Vector3 projectilePosition, float targetRadius)
+	{
+		if (hitIntervalTime <= 0f)
+		{
+			if (data_.selfHitCheck && IsInRange(data_.range))
+			{
+				return true;
+			}
+			Vector3 vector = projectilePosition;
+			Vector3 vector2 = targetPosition;
+			vector2.y = vector.y;
+			float sqrMagnitude = (vector2 - vector).sqrMagnitude;
+			if (sqrMagnitude < 0.1f + targetRadius)
+			{
+				return true;
+			}
+		}
+		return false;
+	}
+
+	protected void OnHit()
+	{
+		if (data_ == null)
+		{
+			return;
+		}
+		if (data_.isNoHit)
+		{
+			return;
+		}
+		// Piercing-straight projectiles are never removed by a hit and do not count hits.
+		if (data_.targetType == TargetType.StraightPiercing)
+		{
+			hitDestroy = false;
+		}
+		else if (hitData_ != null && hitData_.maxHitCount != 0 && hitData_.maxHitCount <= ++hitCount && data_.targetType != TargetType.StraightPiercing)
+		{
+			if (data_.maxHitDestroy)
+			{
+				hitDestroy = true;
+			}
+			else
+			{
+				hitDestroy = false;
+			}
+			if (hitData_.maxHitCount < hitCount)
+			{
+				return;
+			}
+		}
+		if (data_.targetType == TargetType.EnemyToPlayer || data_.targetType == TargetType.EnemyPiercing)
+		{
+			if (target_ != hitter_)
+			{
+				initialPosition = transform_.position;
+				nextTarget_ = hitter_;
+				targetHeight_ = LevelLoader.GetHeight(target_);
+				hitStayTime = data_.hitStayTime;
+				if (data_.targetType == TargetType.EnemyPiercing)
+				{
+					// Piercing reversal negates every motion term so it flies back along the same
+					// line. The other type mirrors the side curve and restarts the arc clock
+					// instead.
+					accel *= -1f;
+					speed *= -1f;
+					jerk *= -1f;
+					maxAccel *= -1f;
+					maxSpeed *= -1f;
+				}
+				else
+				{
+					xVelocity *= -1f;
+					pastTime = 0f;
+				}
+				selfHitDestroy = data_.selfHitDestroy;
+			}
+		}
+		else if (data_.targetType == TargetType.EnemyToEnemy)
+		{
+			GameObject reTarget = GetReTarget(data_.retargetRange);
+			if (reTarget != null)
+			{
+				initialPosition = transform_.position;
+				hitStayTime = data_.hitStayTime;
+				nextTarget_ = reTarget;
+				targetHeight_ = LevelLoader.GetHeight(target_);
+				pastTime = 0f;
+			}
+			else
+			{
+				hitDestroy = true;
+			}
+		}
+		if (data.returnUpdateType == ProjectileReturnType.MoveToHitter)
+		{
+			EnableReturnObj();
+		}
+		// Random.Range with ints excludes 101, so each roll is 1–100 and the rates act as
+		// percentages. A rate of 0 never triggers, and 100 or more always does.
+		isCritical_ = UnityEngine.Random.Range(1, 101) <= criticalRate_;
+		isBeyondCritical_ = UnityEngine.Random.Range(1, 101) <= beyondCriticalRate_;
+		if (isCritical_)
+		{
+			hitData_ = criticalHitData_;
+		}
+		else
+		{
+			hitData_ = normalHitData_;
+		}
+		if (hitData_ == null)
+		{
+			hitData_ = normalHitData_;
+		}
+		hitData_.isBeyondCritical = isBeyondCritical_;
+		state = Proj_State.Hit;
+		// A returning projectile is removed once it comes within 0.1 units of the caster
+		// horizontally (squared 0.01).
+		if (selfHitDestroy && target_ == hitter_)
+		{
+			Vector3 position = transform_.position;
+			Vector3 position2 = target_.transform.position;
+			position.y = (position2.y = 0f);
+			if ((position - position2).sqrMagnitude < 0.01f)
+			{
+				hitDestroy = true;
+			}
+		}
+		if (hitDestroy && projObj_ != null)
+		{
+			projObj_.SetActive(value: false);
+		}
+		// hitDelay applies only to the first hit. Later hits use whatever remainTime already
+		// holds.
+		if (!isHit)
+		{
+			remainTime = data_.hitDelay;
+			isHit = true;
+		}
+		// The link effect runs from the previous target, the caster at first, to the current
+		// target.
+		if (!string.IsNullOrEmpty(data_.linkEffectName))
+		{
+			if (prevTarget_ != null && null != prevTarget_.GetComponent<Unit>())
+			{
+				AI aI = prevTarget_.GetComponent<Unit>().AI;
+				if (null != aI)
+				{
+					aI._aniCtrl.SendEffectSignal(data_.linkEffectName, target_.transform, 0f);
+				}
+			}
+			prevTarget_ = target_;
+		}
+	}
+
+	private void _SendHitList(ref AI a_ai)
+	{
+		a_ai._skillManager.SendHitList();
+	}
+
+	protected void UpdateHit()
+	{
+		remainTime -= Time.deltaTime;
+		if (!(remainTime <= 0f))
+		{
+			return;
+		}
+		if (data == null)
+		{
+			return;
+		}
+		if (projObj_ == null)
+		{
+			return;
+		}
+		if (hitData_ == null)
+		{
+			return;
+		}
+		if (!hitDestroy)
+		{
+			state = Proj_State.None;
+		}
+		else
+		{
+			projObj_.SetActive(value: false);
+			state = Proj_State.Destroy;
+		}
+		if (hitData_.hitInterval > 0)
+		{
+			hitIntervalTime = 0f;
+			// For example, a hitInterval of 15 gives 0.5 s before another hit can register.
+			hitIntervalTime += (float)hitData_.hitInterval / 30f;
+		}
+		if (null == hitter_)
+		{
+			Debug.LogError("hitter_ is Null");
+			return;
+		}
+		AI aI = null;
+		if (null != hitter_ && (bool)hitter_.GetComponent<Unit>())
+		{
+			aI = hitter_.GetComponent<Unit>().AI;
+		}
+		if (aI != null)
+		{
+			if (data_.selfHitCheck)
+			{
+				aI.SendHitMessage(hitData_, base.gameObject);
+			}
+			else if (data_.speed == 0f && hitData_.multiTargetRange > 0f)
+			{
+				aI.SendHitMessage(hitData_, base.gameObject);
+			}
+			else if (target_ != null)
+			{
+				aI.SendHitMessage(hitData_, target_);
+			}
+			else if (hitData_.multiTargetRange > 0f)
+			{
+				aI.SendHitMessage(hitData_, base.gameObject);
+			}
+			if (isCritical_)
+			{
+				aI._aniCtrl.SendEffectSignal("atk_critical", 0f);
+				aI._aniCtrl.SendSoundSignal("atk_critical");
+			}
+			_SendHitList(ref aI);
+		}
+		GameObject gameObject = (isCritical_ ? criticalHitObj_ : normalHitObj_);
+		if (gameObject != null)
+		{
+			if (data_.hitGround)
+			{
+				gameObject.transform.position = projObj_.transform.parent.transform.position;
+				gameObject.transform.localRotation = projObj_.transform.parent.transform.localRotation;
+				gameObject.transform.position = LevelManager.instance.GetGroundPosition(gameObject.transform.position);
+				Vector3 vector = gameObject.transform.position - hitter_.GetComponent<Unit>().AI.GetPosition();
+				vector.y = 0f;
+				gameObject.transform.localRotation = Quaternion.LookRotation(vector);
+			}
+			gameObject.SetActive(value: true);
+			if (!bStraight && data.moveType == MoveType.General)
+			{
+				// General movers reset their facing after a hit.
+				transform_.rotation = Quaternion.identity;
+			}
+			if (hitDestroy && !bStraight)
+			{
+				remainTime = 3f;
+			}
+		}
+		// The target switches only after the hit was sent to the current one.
+		if (nextTarget_ != null)
+		{
+			target_ = nextTarget_;
+		}
+		AudioManager.PlaySFX(hitAudioSource_, data_.hitSoundName);
+	}
+
+	protected void UpdateDestroy()
+	{
+		remainTime -= Time.deltaTime;
+		if (remainTime <= 0f)
+		{
+			// Removal waits until the return effect has arrived.
+			if ((bool)returnObj_ && returnObj_.activeInHierarchy)
+			{
+				return;
+			}
+			state = Proj_State.Destroyed;
+		}
+	}
+
+	protected void UpdateReturnObjPosition()
+	{
+		if (!(null != returnObj_) || !(null != hitter_) || !returnObj_.activeInHierarchy || data.returnUpdateType != ProjectileReturnType.MoveToHitter)
+		{
+			return;
+		}
+		Vector3 vector = return_position;
+		Vector3 position = hitter_.transform.position;
+		Vector3 position2 = returnObj_.transform.position;
+		position.y = vector.y;
+		if (data.r_time > 0f)
+		{
+			return_remainTime -= Time.deltaTime;
+			// Eases from the hand-off point to the caster as the remaining time runs from r_time
+			// to 0.
+			realPosition = Vector3.Lerp(position, vector, return_remainTime / data.r_time);
+		}
+		else
+		{
+			realPosition = Vector3.MoveTowards(realPosition, position, data.r_speed * Time.deltaTime);
+		}
+		returnObj_.transform.position = realPosition;
+		returnObj_.transform.rotation = Quaternion.LookRotation(realPosition - position2);
+		// Hidden once within about 0.32 units of the caster (squared 0.1), measured before this
+		// frame's move.
+		if ((position2 - position).sqrMagnitude < 0.1f)
+		{
+			returnObj_.SetActive(value: false);
+		}
+	}
+
+	protected void UpdateDestroyed()
+	{
+		// Chase triggers must be unregistered before the object is destroyed.
+		if (data_.trigger && (data_.casterChase || data_.targetChase))
+		{
+			BuffTrigger component = GetComponent<BuffTrigger>();
+			if ((bool)component && TManager<ChaseBuffTriggerManager>.IsCreate())
+			{
+				TManager<ChaseBuffTriggerManager>.Instance.RemoveTrigger(component.chaseAI);
+			}
+		}
+		UnityEngine.Object.Destroy(base.gameObject);
+	}
+
+	public bool IsInRange(float range)
+	{
+		if (null == hitter_)
+		{
+			return false;
+		}
+		AI aI = hitter_.GetComponent<Unit>().AI;
+		if (null == aI)
+		{
+			return false;
+		}
+		List<AI> targetAIList = LevelManager.instance.GetTargetAIList(aI, hitData_.targetHitType);
+		if (targetAIList == null)
+		{
+			return false;
+		}
+		for (int i = 0; i < targetAIList.Count; i++)
+		{
+			AI aI2 = targetAIList[i];
+			aI2 = aI2.CheckInsteadOfMe();
+			if (!aI2.IsDead())
+			{
+				Vector3 position = GetPosition();
+				Vector3 position2 = aI2.GetPosition();
+				AI aI3 = aI2;
+				float num = float.PositiveInfinity;
+				position.y = (position2.y = 0f);
+				float num2 = (position - position2).sqrMagnitude;
+				if (!aI2.ignore_targeting)
+				{
+					// Targets that ignore targeting can still be hit through their attached parts.
+					// The closest attached part becomes the target.
+					num = num2;
+				}
+				if (aI2.attachInfoList != null)
+				{
+					for (int j = 0; j < aI2.attachInfoList.Length; j++)
+					{
+						AI aI4 = aI2.attachInfoList[j].ai;
+						if (null != aI4 && !aI4.ignore_targeting)
+						{
+							position2 = aI2.attachInfoList[j].ai.GetPosition();
+							num2 = (position - position2).sqrMagnitude;
+							if (num2 <= num)
+							{
+								num = num2;
+								aI3 = aI2.attachInfoList[j].ai;
+							}
+						}
+					}
+				}
+				if (num <= range * range)
+				{
+					if (hitData_.multiTargetRange <= 0f)
+					{
+						// Single-target hits lock onto the first target in range in list order,
+						// not the nearest.
+						target_ = aI3.gameObject;
+					}
+					return true;
+				}
+			}
+		}
+		return false;
+	}
+
+	public bool IsInRangeStraight(float range)
+	{
+		if (null == hitter_)
+		{
+			return false;
+		}
+		AI aI = hitter_.GetComponent<Unit>().AI;
+		if (null == aI)
+		{
+			return false;
+		}
+		List<AI> targetAIList = LevelManager.instance.GetTargetAIList(aI, hitData_.targetHitType);
+		if (targetAIList == null)
+		{
+			return false;
+		}
+		for (int i = 0; i < targetAIList.Count; i++)
+		{
+			AI aI2 = targetAIList[i];
+			aI2 = aI2.CheckInsteadOfMe();
+			if (StrightHitVerification(range, aI2))
+			{
+				// Each AI is hit at most once per straight flight. Reset clears this list.
+				if (checkList.Contains(aI2))
+				{
+					return false;
+				}
+				checkList.Add(aI2);
+				return true;
+			}
+			if (aI2.attachInfoList == null)
+			{
+				continue;
+			}
+			int num = aI2.attachInfoList.Length;
+			for (int j = 0; j < num; j++)
+			{
+				AI ai = aI2.attachInfoList[j].ai;
+				if (StrightHitVerification(range, ai))
+				{
+					if (checkList.Contains(ai))
+					{
+						return false;
+					}
+					checkList.Add(ai);
+					return true;
+				}
+			}
+		}
+		return false;
+	}
+
+	private bool StrightHitVerification(float range, AI ai)
+	{
+		if (!ai.IsDead() && !ai.ignore_targeting)
+		{
+			Vector3 position = GetPosition();
+			Vector3 position2 = ai.GetPosition();
+			position.y = (position2.y = 0f);
+			float sqrMagnitude = (position - position2).sqrMagnitude;
+			if (sqrMagnitude <= range * range)
+			{
+				if (hitData_.multiTargetRange <= 0f)
+				{
+					target_ = ai.gameObject;
+				}
+				return true;
+			}
+		}
+		return false;
+	}
+
+	private bool IsReTargetIncludeCurrentTarget()
+	{
+		if (data != null)
+		{
+			return data.moveType == MoveType.Guided;
+		}
+		return false;
+	}
+
+	private GameObject GetReTarget(float range)
+	{
+		if (null == hitter_)
+		{
+			return null;
+		}
+		AI aI = hitter_.GetComponent<Unit>().AI;
+		if (null == aI)
+		{
+			return null;
+		}
+		List<AI> targetAIList = LevelManager.instance.GetTargetAIList(aI, hitData_.targetHitType);
+		GameObject result = null;
+		float num = float.PositiveInfinity;
+		if (targetAIList == null)
+		{
+			return null;
+		}
+		float num2 = range * range;
+		if (data_.randomReTarget)
+		{
+			List<AI> list = new List<AI>();
+			for (int i = 0; i < targetAIList.Count; i++)
+			{
+				AI aI2 = targetAIList[i];
+				if (!(null == aI2))
+				{
+					aI2 = aI2.CheckInsteadOfMe();
+					if (!aI2.IsDead())
+					{
+						if (ReTargetHitVerification(aI2, num2))
+						{
+							list.Add(aI2);
+						}
+						if (aI2.attachInfoList != null)
+						{
+							for (int j = 0; j < aI2.attachInfoList.Length; j++)
+							{
+								AI ai = aI2.attachInfoList[j].ai;
+								if (ReTargetHitVerification(ai, num2))
+								{
+									list.Add(ai);
+								}
+							}
+						}
+					}
+				}
+			}
+			if (list.Count <= 0)
+			{
+				return null;
+			}
+			result = list[UnityEngine.Random.Range(0, list.Count)].cachedRootGameObject;
+		}
+		else
+		{
+			for (int k = 0; k < targetAIList.Count; k++)
+			{
+				AI aI3 = targetAIList[k];
+				if (!(null == aI3))
+				{
+					aI3 = aI3.CheckInsteadOfMe();
+					if (!aI3.IsDead())
+					{
+						float dist = 0f;
+						// Picks the nearest valid target by squared distance. Random mode instead
+						// picks uniformly among all valid targets.
+						if (ReTargetHitVerification(aI3, num2, ref dist) && num > dist)
+						{
+							result = aI3.cachedRootGameObject;
+							num = dist;
+						}
+						if (aI3.attachInfoList != null)
+						{
+							for (int l = 0; l < aI3.attachInfoList.Length; l++)
+							{
+								AI ai2 = aI3.attachInfoList[l].ai;
+								if (ReTargetHitVerification(ai2, num2, ref dist) && num > dist)
+								{
+									result = ai2.cachedRootGameObject;
+									num = dist;
+								}
+							}
+						}
+					}
+				}
+			}
+		}
+		// A Guided projectile that keeps its current target pauses homing briefly.
+		if (data.moveType == MoveType.Guided && result == target_)
+		{
+			SetGuidedRetargetDelayTime();
+		}
+		// If nothing else qualifies, it stays on the current target while that target is alive.
+		if (result == null && null != target_ && target_.activeSelf)
+		{
+			AI aI4 = null;
+			Unit component = target_.GetComponent<Unit>();
+			if (null != component)
+			{
+				aI4 = component.AI;
+			}
+			if (null != aI4 && !aI4.IsDead())
+			{
+				result = target_;
+			}
+		}
+		return result;
+	}
+
+	private bool ReTargetHitVerification(AI ai, float sqrtRange, ref float dist)
+	{
+		dist = float.PositiveInfinity;
+		// The current target is a candidate again only for Guided projectiles.
+		if (!IsReTargetIncludeCurrentTarget() && ai.cachedRootGameObject == target_)
+		{
+			return false;
+		}
+		if (!ai.IsDead() && !ai.IsNoCounter() && !ai.ignore_targeting)
+		{
+			float sqrMagnitude = (GetPosition() - ai.GetPosition()).sqrMagnitude;
+			if (sqrMagnitude <= sqrtRange)
+			{
+				dist = sqrMagnitude;
+				return true;
+			}
+		}
+		return false;
+	}
+
+	private bool ReTargetHitVerification(AI ai, float sqrtRange)
+	{
+		float dist = float.PositiveInfinity;
+		return ReTargetHitVerification(ai, sqrtRange, ref dist);
+	}
+
+	private Vector3 GetPosition()
+	{
+		return transform_.position;
+	}
+
+	public void SetDestroyTime(float destroyTime)
+	{
+		_destroyTime = destroyTime;
+	}
+
+	private bool IsShowCurrentSkillEffectPlayWithCheat()
+	{
+		return true;
+	}
+}
