@@ -11,9 +11,6 @@ using CardLevelInfo = Monster.MonsterCard.CardLevelInfo;
 
 public partial class AI : IComponentBase
 {
-    [HideInInspector]
-    public NavMeshAgent _navAgent;
-
     private void Update()
     {
         // This return comes before the try, so a paused game or a playing stage animation also

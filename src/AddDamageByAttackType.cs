@@ -1,32 +1,5 @@
 using System;
-/// <summary>
-/// None is -1, so MAX_TYPE equals the count of real types, 15.
-/// </summary>
-public enum CharacterAttackType : int
-  {
-    None = -1,
-    WarriorAttack = 0,
-    WarriorBowAttack,
-    WarriorMagicAttack,
-
-    HunterAttack,
-    HunterRifleAttack,
-    HunterSwordAttack,
-
-    GlovieAttack,
-    GlovieRigidAttack,
-    GlovieMagicAttack,
-
-    DevilAttack,
-    DevilMagneticAttack,
-    DevilGravityAttack,
-  	
-	GunnerAttack,
-	GunnerArtilleryAttack,
-	GunnerMineAttack,
-
-	MAX_TYPE
-};
+// CharacterAttackType: see CHARKinds.cs (the copy that was here had other members and no users).
   
 
 [System.Serializable]

@@ -77,8 +77,8 @@ public static class AlarmPushSetting
 		bool nightnotice = false;
 		if (success)
 		{
-			using (LitJson.JsonReader reader = new LitJson.JsonReader(result))
 			{
+				LitJson.JsonReader reader = new LitJson.JsonReader(result);
 				while (reader.Read()) 
 				{
 					if (JsonUtil.IsPropertyName(reader, "notice"))

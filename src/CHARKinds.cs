@@ -17,6 +17,9 @@ public enum CharacterAttackType
 	/// None comes last, so its value is 4, not 0.
 	/// </summary>
 	None,			// 수동기도 (엘레니케 정령 등..)
+	// Other names that callers use for Defense.
+	Defence = Defense,
+	Solo_R = Defense,
 }
 
 // 이펙트 기준 위치 

@@ -3214,8 +3214,8 @@ public class CharacterInfoManage : MonoBehaviour, Monster.IEventListener, IEscap
 	{
 		long csn = 0;
 		bool isLock = false;
-		using (LitJson.JsonReader reader = new LitJson.JsonReader(data))
 		{
+			LitJson.JsonReader reader = new LitJson.JsonReader(data);
 			while (reader.Read())
 			{
 				if(JsonUtil.IsPropertyToken(reader))

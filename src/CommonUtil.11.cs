@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// 일반적으로 사용하는 메소드를 모아논 유틸성 클래스
 /// </summary>
-public class CommonUtil
+public partial class CommonUtil
 {
     /// <summary>
     /// Sets the pet info background by pet group. Any category not listed here, pet or not, gets

@@ -453,8 +453,8 @@ public partial class CommonUtil
 
         List<LevelAnimationData> dataList = null;
         int key = 0;
-        using (var reader = new JsonReader(jsonTextData.text))
         {
+        	JsonReader reader = new JsonReader(jsonTextData.text);
             while (reader.Read())
             {
                 switch (reader.Token)

@@ -619,7 +619,7 @@ public class DungeonRegion : MonoBehaviour
 	//튜토리얼 ui 지정
 	void OnStepStart(TutorialData data)
 	{
-		if(data.step == TUTORIAL_STEP.DUNGEON)
+		if(data.step == (int)TUTORIAL_STEP.DUNGEON)
 		{
 			// The tutorial always starts from the first dungeon stage, whatever stage was selected
 			// before.
@@ -630,17 +630,17 @@ public class DungeonRegion : MonoBehaviour
 				TutorialUI.SetArrowPosition(_curSeleteBtn.gameObject);
 			}
 		}
-		else if(data.step == TUTORIAL_STEP.STAGE_REWARD_1)
+		else if(data.step == (int)TUTORIAL_STEP.STAGE_REWARD_1)
 		{
 			if (null != clearMission)
 				TutorialUI.SetArrowPosition(clearMission.GetClearRewardObj());
 		}
-		else if (data.step == TUTORIAL_STEP.STAGE_REWARD_3)
+		else if (data.step == (int)TUTORIAL_STEP.STAGE_REWARD_3)
 		{
 			if (null != clearMission)
 				TutorialUI.SetArrowPosition(clearMission.GetInfoCloseObj());
 		}
-		else if(data.step == TUTORIAL_STEP.STAGE_ENTER_1 || data.step == TUTORIAL_STEP.STAGE_REWARD_6)
+		else if(data.step == (int)TUTORIAL_STEP.STAGE_ENTER_1 || data.step == (int)TUTORIAL_STEP.STAGE_REWARD_6)
 		{
 			// These steps point at the third stage button, so at least three buttons must exist.
 			if (cachedStageButton != null && cachedStageButton.Count > 2)
@@ -650,23 +650,23 @@ public class DungeonRegion : MonoBehaviour
 
 	void OnStepEnd(TutorialData data)
 	{
-		if (data.step == TUTORIAL_STEP.DUNGEON)
+		if (data.step == (int)TUTORIAL_STEP.DUNGEON)
 		{
 			dungeonInfo.ShowDungoenInfo(SharedData.stageIndex);
 			infoPanel.SetActive(true);
 		}
-		else if (data.step == TUTORIAL_STEP.STAGE_REWARD_1)
+		else if (data.step == (int)TUTORIAL_STEP.STAGE_REWARD_1)
 		{
 			//미션참여버튼을 눌렀으니 detail 보여준다.
 			if (null != clearMission)
 				clearMission.OnSelectClearMission();
 		}
-		else if (data.step == TUTORIAL_STEP.STAGE_REWARD_3)
+		else if (data.step == (int)TUTORIAL_STEP.STAGE_REWARD_3)
 		{
 			if (null != clearMission)
 				clearMission.OnCloseClearMission();
 		}
-		else if (data.step == TUTORIAL_STEP.STAGE_REWARD_6)
+		else if (data.step == (int)TUTORIAL_STEP.STAGE_REWARD_6)
 		{
 			//전송 및 클리어 보상팝업 호출
 			FriendManager.instance.SendTutorialEnd(TUTORIAL_STEP.STAGE_REWARD, null);

@@ -123,8 +123,8 @@ public class EquipmentDecomposeSlot : MonoBehaviour
         long isn = 0;
         bool lock_yn = false;
 
-        using (LitJson.JsonReader reader = new LitJson.JsonReader(data))
         {
+        	LitJson.JsonReader reader = new LitJson.JsonReader(data);
             while (reader.Read())
             {
                 if (JsonUtil.IsPropertyToken(reader))

@@ -1567,7 +1567,8 @@ public class EquipmentDetail : MonoBehaviour
 		long isn = 0;
 		bool lock_yn = false;
 
-		using (JsonReader node = new JsonReader(data)) {
+		{
+			JsonReader node = new JsonReader(data);
 			while (node.Read()) {
                 if ( JsonUtil.IsPropertyToken(node) )
 				{

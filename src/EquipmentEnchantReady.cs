@@ -91,7 +91,7 @@ public class EquipmentEnchantReady : MonoBehaviour, IEventListener {
     void OnDisable() {
         // Removes the listener only while the event manager still exists, so disabling during
         // teardown does not reach a missing manager.
-        if (TManager<EventManager>.IsCreate()) {
+        if (TManager<Monster.EventManager>.IsCreate()) {
             EventManager.RemoveEventListener(this);
         }
     }

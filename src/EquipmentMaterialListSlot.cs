@@ -25,7 +25,7 @@ public class EquipmentMaterialListSlot : UnityEngine.MonoBehaviour, IEventListen
     }
 
     void OnDestroy() {
-        if (TManager<EventManager>.IsCreate()) {
+        if (TManager<Monster.EventManager>.IsCreate()) {
             EventManager.RemoveEventListener(this);
         }
     }

@@ -211,7 +211,7 @@ public class EquipmentSellList : MonoBehaviour, Monster.IEventListener
 		switch (data.step)
 		{
 			// 슬롯 광선 표시
-			case TUTORIAL_STEP.EQUIP_TUTORIAL_SHOW_CHARACTER :
+			case (int)TUTORIAL_STEP.EQUIP_TUTORIAL_SHOW_CHARACTER :
 			{
 				// 꾼 슬롯 선택
 				int slot = 1;

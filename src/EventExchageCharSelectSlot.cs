@@ -113,8 +113,8 @@ public class EventExchangeCharSelectSlot : MonoBehaviour
         long csn = 0;
         bool locked = false;
 
-        using (LitJson.JsonReader reader = new LitJson.JsonReader(data))
         {
+        	LitJson.JsonReader reader = new LitJson.JsonReader(data);
             while (reader.Read())
             {
                 if (true == JsonUtil.IsPropertyToken(reader))

@@ -88,11 +88,11 @@ public class FriendMain : MonoBehaviour
 		{
 			TuTorialSetGMData();
 		}
-		else if(data.step == TUTORIAL_STEP.FRIEND_TUTORIAL_FIND_MYFRIEND_DESC)
+		else if(data.step == (int)TUTORIAL_STEP.FRIEND_TUTORIAL_FIND_MYFRIEND_DESC)
 		{
 			OpenTab(4);
 		}
-		else if(data.step == TUTORIAL_STEP.FRIEND_TUTORIAL_FIND_REQ_ACCEPT_Z_DESC)
+		else if(data.step == (int)TUTORIAL_STEP.FRIEND_TUTORIAL_FIND_REQ_ACCEPT_Z_DESC)
 		{
 			TutorialMsg("onSuccessAccept");
 		}
@@ -104,11 +104,11 @@ public class FriendMain : MonoBehaviour
 		{
 			TutorialMsg("onTutorialSend");
 		}
-		else if(data.step == TUTORIAL_STEP.FRIEND_TUTORIAL_FIND_INVITE_Z_DESC)
+		else if(data.step == (int)TUTORIAL_STEP.FRIEND_TUTORIAL_FIND_INVITE_Z_DESC)
 		{
 			OpenTab(2);
 		}
-		else if(data.step == TUTORIAL_STEP.FRIEND_TUTORIAL_FIND_FRIEND_Z_CLICK)
+		else if(data.step == (int)TUTORIAL_STEP.FRIEND_TUTORIAL_FIND_FRIEND_Z_CLICK)
 		{
 			FriendManager.instance.SendTutorialEnd(TUTORIAL_STEP.MAKEFRIEND, gameObject, "onSuccessTutorial");
 			TutorialMsg("onSuccessDelete");

@@ -103,8 +103,8 @@ public class GuildBoardList : MonoBehaviour {
     void RefreshBoardListData(string data)
     {
         long now = 0;
-        using (JsonReader reader = new JsonReader(data))
         {
+        	JsonReader reader = new JsonReader(data);
             now = long.Parse(JsonUtil.GetValue(reader, "now"));
         }
 
@@ -120,8 +120,8 @@ public class GuildBoardList : MonoBehaviour {
             }
         }
 
-        using (JsonReader reader = new JsonReader(data))
         {
+        	JsonReader reader = new JsonReader(data);
             while (reader.Read())
             {
                 if (JsonUtil.IsPropertyName(reader, "board_list"))

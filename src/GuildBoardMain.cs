@@ -107,13 +107,13 @@ public class GuildBoardMain : MonoBehaviour
     public void RefreshBoardListData(string data, bool scroll = false)
     {
         long now = 0;
-        using (JsonReader reader = new JsonReader(data))
         {
+        	JsonReader reader = new JsonReader(data);
             now = long.Parse(JsonUtil.GetValue(reader, "now"));
         }
 
-        using (JsonReader reader = new JsonReader(data))
         {
+        	JsonReader reader = new JsonReader(data);
             while (reader.Read())
             {
                 if (JsonUtil.IsPropertyName(reader, "board_list"))

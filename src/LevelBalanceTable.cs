@@ -6,17 +6,7 @@ using LitJson;
 
 using AI_SPECIAL_PARAMETER = Monster.AI_SPECIAL_PARAMETER;
 
-public enum LEVELBALANCETABLE_TYPE
-{
-  BOSS = 0,		//보스
-  THEME = 1,	//테마
-  PROOF = 2,	//증명의방
-  ORDEAL = 3,	//시련
-  STAGE = 4,	//스테이지
-  CHANCE = 5,	//찬스랜드
-  PVP = 6,		//PVP
-  GUILDPVP = 7,	//길드 대전
-}
+// LEVELBALANCETABLE_TYPE: see LobbyDefines.cs (the fuller copy, with MAX).
 
 [ObjectToBinaryExportAttr("Assets/Bundle/GameResource/table/data/levelBalance.bytes")]
 [Serializable]
@@ -56,8 +46,8 @@ public class LevelBalanceTable : IObjectToBinaryExport
 	/// </summary>
 	public void LoadBalanceData(string text)
 	{
-		using(JsonReader reader = new JsonReader(text))
 		{
+			JsonReader reader = new JsonReader(text);
 			while(reader.Read())
 			{
 				// Only property tokens matter here. Each recognised name hands the reader to

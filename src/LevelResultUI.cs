@@ -3,12 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using NewResult;
 
-public interface ILevelResultListener
-{
-	void OnStartEffectEnd();
-
-	void OnUpdateUIEnd();
-}
+// ILevelResultListener: see Interfaces.cs.
 
 [AddComponentMenu("Script/UI/newLobby/LevelResult/LevelResultUI")]
 public class LevelResultUI : MonoBehaviour, ILevelResultListener

@@ -162,8 +162,8 @@ public class LockReleaseEquipPopup : AbstractPopupUI<LockReleaseEquipPopup>, IEs
     {
         List<long> rcvIsnList = new List<long>();
         bool lock_yn = false;
-        using (JsonReader reader = new JsonReader(data))
         {
+        	JsonReader reader = new JsonReader(data);
             while (reader.Read())
             {
                 if (JsonUtil.IsPropertyToken(reader) == true)

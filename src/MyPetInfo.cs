@@ -662,8 +662,8 @@ public class MyPetInfo : MyCharacterBaseInfo, Monster.IEventListener
     {
         long pet_no = 0;
         bool locked = false;
-        using (JsonReader reader = new JsonReader(data))
         {
+        	JsonReader reader = new JsonReader(data);
             while (reader.Read())
             {
                 if (JsonUtil.IsPropertyToken(reader))

@@ -73,7 +73,7 @@ public class NetGuildRaidBattleStart : GenericPacket<NetGuildRaidBattleStart>
             this.mFailedCallbackFunc(null);
     }
 
-    public class ResGuildRaidBattleStart : NetworkResult.NetworkResult
+    public class ResGuildRaidBattleStart : Monster.NetworkResult.NetworkResult
     {
         public Detail detail;
 

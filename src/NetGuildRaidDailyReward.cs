@@ -48,7 +48,7 @@ public class NetGuildRaidDailyReward : GenericPacket<NetGuildRaidDailyReward>
             this.mFailedCallbackFunc(null);
     }
 
-    public class ResGuildRaidDailyReward : NetworkResult.NetworkResult
+    public class ResGuildRaidDailyReward : Monster.NetworkResult.NetworkResult
     {
         public Detail detail;
         public class Detail

@@ -47,7 +47,7 @@ public class NetGuildRaidGuildRank : GenericPacket<NetGuildRaidGuildRank>
             this.mFailedCallbackFunc(null);
     }
 
-    public class ResGuildRaidGuildRank : NetworkResult.NetworkResult
+    public class ResGuildRaidGuildRank : Monster.NetworkResult.NetworkResult
     {
         public Detail detail;
         public class Detail

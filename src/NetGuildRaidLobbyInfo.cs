@@ -46,7 +46,7 @@ public class NetGuildRaidLobbyInfo : GenericPacket<NetGuildRaidLobbyInfo>
         base.ResponseFail(text);
     }
 
-    public class ResGuildRaidLobbyInfo : NetworkResult.NetworkResult
+    public class ResGuildRaidLobbyInfo : Monster.NetworkResult.NetworkResult
     {
         public Detail detail;
         /// <summary>

@@ -65,7 +65,7 @@ public class NetGuildRaidMemberRank : GenericPacket<NetGuildRaidMemberRank>
             this.mFailedCallbackFunc(null);
     }
 
-    public class ResGuildRaidMemberRank : NetworkResult.NetworkResult
+    public class ResGuildRaidMemberRank : Monster.NetworkResult.NetworkResult
     {
         public Detail detail;
 

@@ -43,7 +43,7 @@ public class NetGuildRaidSeasonReward : GenericPacket<NetGuildRaidSeasonReward>
             this.mFailedCallbackFunc(null);
     }
 
-    public class ResGuildRaidSeasonReward : NetworkResult.NetworkResult
+    public class ResGuildRaidSeasonReward : Monster.NetworkResult.NetworkResult
     {
         public Detail detail;
         public class Detail

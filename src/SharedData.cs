@@ -1405,8 +1405,8 @@ public class SharedData
         public int need_life;
         public long start_dt;
         public long end_dt;
-        public TimerData startTimer = null;
-        public TimerData endTimer = null;
+        public TimerData startTimer = new TimerData();
+        public TimerData endTimer = new TimerData();
         public life_sale_event_data()
         {
         }

@@ -6,10 +6,10 @@ using System.Collections.Generic;
 using System.Collections;
 using System.Globalization;
 
-using Plugins;
+using static Plugins;
 using LitJson;
 using GuildBattle;
-using SummonsData;
+using static SummonsData;
 using Monster;
 
 public class TitleMain: MonoBehaviour

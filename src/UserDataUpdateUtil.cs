@@ -654,8 +654,8 @@ public class UserDataUpdateUtil : GlobalReferencingMonoBehaviour_Destroyable<Use
 	void onSuccessRefreshGuildState(string data)
 	{
 		long now = 0;
-		using (JsonReader reader = new JsonReader(data))
 		{
+			JsonReader reader = new JsonReader(data);
 			now = long.Parse(JsonUtil.GetValue(reader, "now"));
 		}
 		
@@ -663,8 +663,8 @@ public class UserDataUpdateUtil : GlobalReferencingMonoBehaviour_Destroyable<Use
 		int guildID = guildData.gid;
 		// On this pass "gid" is caught before the scalar parser, so guildData.gid stays as it was
 		// until ResetGuildData applies the new value below.
-		using (JsonReader reader = new JsonReader(data))
 		{
+			JsonReader reader = new JsonReader(data);
 			while (reader.Read())
 			{
 				if (JsonUtil.IsPropertyToken(reader))
@@ -836,8 +836,8 @@ public class UserDataUpdateUtil : GlobalReferencingMonoBehaviour_Destroyable<Use
 	
 	void onSuccessGetGuildBattlePosts(string data)
 	{
-		using( JsonReader reader = new JsonReader(data))
 		{
+			JsonReader reader = new JsonReader(data);
 			while(reader.Read())
 			{
 				// Only "posts" found after "detail" is parsed. The inner loop then reads to the

@@ -209,8 +209,8 @@ namespace GameRoomServerC2S
             Nettention.Proud.RmiID rmiID = ((Nettention.Proud.RmiID)(3004));
             Msg.Write(rmiID);
             // configure goes before character_info; the receiver reads them in this order.
-            this.grmar.Write(Msg, configure);
-            this.grmar.Write(Msg, character_info);
+            grmar.Write(Msg, configure);
+            grmar.Write(Msg, character_info);
             Nettention.Proud.HostID[] SendTo = new Nettention.Proud.HostID[1];
             SendTo[0] = remote;
             return this.RmiSend(SendTo, rmiContext, Msg, string.Empty, ((Nettention.Proud.RmiID)(3004)));
@@ -222,8 +222,8 @@ namespace GameRoomServerC2S
             Msg.SimplePacketMode = this.core.IsSimplePacketMode();
             Nettention.Proud.RmiID rmiID = ((Nettention.Proud.RmiID)(3004));
             Msg.Write(rmiID);
-            this.grmar.Write(Msg, configure);
-            this.grmar.Write(Msg, character_info);
+            grmar.Write(Msg, configure);
+            grmar.Write(Msg, character_info);
             return this.RmiSend(remotes, rmiContext, Msg, string.Empty, ((Nettention.Proud.RmiID)(3004)));
         }
 
@@ -241,7 +241,7 @@ namespace GameRoomServerC2S
             // The uint parameter fixes this field at 32 bits unsigned, whatever integer type the
             // caller started from.
             Nettention.Proud.Marshaler.Write(Msg, stage_id);
-            this.grmar.Write(Msg, character_info);
+            grmar.Write(Msg, character_info);
             Nettention.Proud.HostID[] SendTo = new Nettention.Proud.HostID[1];
             SendTo[0] = remote;
             return this.RmiSend(SendTo, rmiContext, Msg, string.Empty, ((Nettention.Proud.RmiID)(3005)));
@@ -254,7 +254,7 @@ namespace GameRoomServerC2S
             Nettention.Proud.RmiID rmiID = ((Nettention.Proud.RmiID)(3005));
             Msg.Write(rmiID);
             Nettention.Proud.Marshaler.Write(Msg, stage_id);
-            this.grmar.Write(Msg, character_info);
+            grmar.Write(Msg, character_info);
             return this.RmiSend(remotes, rmiContext, Msg, string.Empty, ((Nettention.Proud.RmiID)(3005)));
         }
 
@@ -292,7 +292,7 @@ namespace GameRoomServerC2S
             Nettention.Proud.RmiID rmiID = ((Nettention.Proud.RmiID)(3007));
             Msg.Write(rmiID);
             Nettention.Proud.Marshaler.Write(Msg, room_number);
-            this.grmar.Write(Msg, character_info);
+            grmar.Write(Msg, character_info);
             Nettention.Proud.HostID[] SendTo = new Nettention.Proud.HostID[1];
             SendTo[0] = remote;
             return this.RmiSend(SendTo, rmiContext, Msg, string.Empty, ((Nettention.Proud.RmiID)(3007)));
@@ -305,7 +305,7 @@ namespace GameRoomServerC2S
             Nettention.Proud.RmiID rmiID = ((Nettention.Proud.RmiID)(3007));
             Msg.Write(rmiID);
             Nettention.Proud.Marshaler.Write(Msg, room_number);
-            this.grmar.Write(Msg, character_info);
+            grmar.Write(Msg, character_info);
             return this.RmiSend(remotes, rmiContext, Msg, string.Empty, ((Nettention.Proud.RmiID)(3007)));
         }
 
@@ -702,7 +702,7 @@ namespace GameRoomServerC2S
             Msg.SimplePacketMode = this.core.IsSimplePacketMode();
             Nettention.Proud.RmiID rmiID = ((Nettention.Proud.RmiID)(3024));
             Msg.Write(rmiID);
-            this.grmar.Write(Msg, monsters);
+            grmar.Write(Msg, monsters);
             Nettention.Proud.HostID[] SendTo = new Nettention.Proud.HostID[1];
             SendTo[0] = remote;
             return this.RmiSend(SendTo, rmiContext, Msg, string.Empty, ((Nettention.Proud.RmiID)(3024)));
@@ -714,7 +714,7 @@ namespace GameRoomServerC2S
             Msg.SimplePacketMode = this.core.IsSimplePacketMode();
             Nettention.Proud.RmiID rmiID = ((Nettention.Proud.RmiID)(3024));
             Msg.Write(rmiID);
-            this.grmar.Write(Msg, monsters);
+            grmar.Write(Msg, monsters);
             return this.RmiSend(remotes, rmiContext, Msg, string.Empty, ((Nettention.Proud.RmiID)(3024)));
         }
 
@@ -729,7 +729,7 @@ namespace GameRoomServerC2S
             Nettention.Proud.RmiID rmiID = ((Nettention.Proud.RmiID)(3025));
             Msg.Write(rmiID);
             Nettention.Proud.Marshaler.Write(Msg, hitter_object_id);
-            this.grmar.Write(Msg, hit_info_list);
+            grmar.Write(Msg, hit_info_list);
             Nettention.Proud.HostID[] SendTo = new Nettention.Proud.HostID[1];
             SendTo[0] = remote;
             return this.RmiSend(SendTo, rmiContext, Msg, string.Empty, ((Nettention.Proud.RmiID)(3025)));
@@ -742,7 +742,7 @@ namespace GameRoomServerC2S
             Nettention.Proud.RmiID rmiID = ((Nettention.Proud.RmiID)(3025));
             Msg.Write(rmiID);
             Nettention.Proud.Marshaler.Write(Msg, hitter_object_id);
-            this.grmar.Write(Msg, hit_info_list);
+            grmar.Write(Msg, hit_info_list);
             return this.RmiSend(remotes, rmiContext, Msg, string.Empty, ((Nettention.Proud.RmiID)(3025)));
         }
 
@@ -929,7 +929,7 @@ namespace GameRoomServerC2S
             Nettention.Proud.Marshaler.Write(Msg, skill_index);
             // The Vector3 goes through grmar, not Marshaler, so its encoding follows grmar's Write
             // for that type.
-            this.grmar.Write(Msg, position);
+            grmar.Write(Msg, position);
             Nettention.Proud.HostID[] SendTo = new Nettention.Proud.HostID[1];
             SendTo[0] = remote;
             return this.RmiSend(SendTo, rmiContext, Msg, string.Empty, ((Nettention.Proud.RmiID)(3031)));
@@ -943,7 +943,7 @@ namespace GameRoomServerC2S
             Msg.Write(rmiID);
             Nettention.Proud.Marshaler.Write(Msg, object_id);
             Nettention.Proud.Marshaler.Write(Msg, skill_index);
-            this.grmar.Write(Msg, position);
+            grmar.Write(Msg, position);
             return this.RmiSend(remotes, rmiContext, Msg, string.Empty, ((Nettention.Proud.RmiID)(3031)));
         }
 
@@ -957,7 +957,7 @@ namespace GameRoomServerC2S
             Msg.SimplePacketMode = this.core.IsSimplePacketMode();
             Nettention.Proud.RmiID rmiID = ((Nettention.Proud.RmiID)(3032));
             Msg.Write(rmiID);
-            this.grmar.Write(Msg, ai_phase_info);
+            grmar.Write(Msg, ai_phase_info);
             Nettention.Proud.Marshaler.Write(Msg, sync_hp);
             Nettention.Proud.HostID[] SendTo = new Nettention.Proud.HostID[1];
             SendTo[0] = remote;
@@ -970,7 +970,7 @@ namespace GameRoomServerC2S
             Msg.SimplePacketMode = this.core.IsSimplePacketMode();
             Nettention.Proud.RmiID rmiID = ((Nettention.Proud.RmiID)(3032));
             Msg.Write(rmiID);
-            this.grmar.Write(Msg, ai_phase_info);
+            grmar.Write(Msg, ai_phase_info);
             Nettention.Proud.Marshaler.Write(Msg, sync_hp);
             return this.RmiSend(remotes, rmiContext, Msg, string.Empty, ((Nettention.Proud.RmiID)(3032)));
         }
@@ -985,7 +985,7 @@ namespace GameRoomServerC2S
             Msg.SimplePacketMode = this.core.IsSimplePacketMode();
             Nettention.Proud.RmiID rmiID = ((Nettention.Proud.RmiID)(3033));
             Msg.Write(rmiID);
-            this.grmar.Write(Msg, target_info_list);
+            grmar.Write(Msg, target_info_list);
             Nettention.Proud.HostID[] SendTo = new Nettention.Proud.HostID[1];
             SendTo[0] = remote;
             return this.RmiSend(SendTo, rmiContext, Msg, string.Empty, ((Nettention.Proud.RmiID)(3033)));
@@ -997,7 +997,7 @@ namespace GameRoomServerC2S
             Msg.SimplePacketMode = this.core.IsSimplePacketMode();
             Nettention.Proud.RmiID rmiID = ((Nettention.Proud.RmiID)(3033));
             Msg.Write(rmiID);
-            this.grmar.Write(Msg, target_info_list);
+            grmar.Write(Msg, target_info_list);
             return this.RmiSend(remotes, rmiContext, Msg, string.Empty, ((Nettention.Proud.RmiID)(3033)));
         }
 

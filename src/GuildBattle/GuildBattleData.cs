@@ -709,8 +709,8 @@ namespace GuildBattle
         /// </summary>
         public static void ParseCharacterDeck(string text, ref CharacterData characterData)
         {
-            using (LitJson.JsonReader reader = new LitJson.JsonReader(text))
             {
+            	LitJson.JsonReader reader = new LitJson.JsonReader(text);
                 // Any soul stone slot missing from the text stays at zero for id, enchant, option
                 // type and option value.
                 int[] itemIndexs = new int[CommonConst.SoulStoneSlotCount];

@@ -70,7 +70,7 @@ namespace GuildBattle
 		public UILabel				_labelNextSeaonStartOnOffSeason	= null;
 
 		long _totalTimeOnState = 0;
-		TimerData _remainTimer = null;
+		TimerData _remainTimer = new TimerData();
 		
 		void Awake()
 		{
@@ -347,8 +347,8 @@ namespace GuildBattle
 			// countdowns share the same reference time.
 			long now = CommonUtil.ParseNowTime(data);
 			
-			using(JsonReader reader = new JsonReader(data))
 			{
+				JsonReader reader = new JsonReader(data);
 				while(reader.Read())
 				{
 					// Only the "detail" property is parsed; any other key in the response is

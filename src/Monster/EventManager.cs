@@ -289,6 +289,8 @@ namespace Monster
 			}
 		}
 
+		public static void SendEvent(int eventType, params object[] args) { SendEvent(eventType, true, args); }
+
 		public static void SendEventWithFunction(int eventType, string function, params object[] args)
 		{
 			EventManager eventMng = EventManager.Instance;

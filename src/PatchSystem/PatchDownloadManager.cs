@@ -160,8 +160,8 @@ namespace PatchSystem
 
 			long total_zip_size = 0;
 			var patchFileInfo = new PatchFileInfo();
-			using ( var reader = new JsonReader( text ) )
 			{
+				JsonReader reader = new JsonReader( text );
 				while ( reader.Read() )
 				{
 					if ( JsonUtil.IsObjectStartToken( reader ) )

@@ -76,8 +76,8 @@ namespace RollingBanner
 			// from the same reference.
 			long now = CommonUtil.ParseNowTime(data);
 
-			using (LitJson.JsonReader reader = new LitJson.JsonReader(data))
 			{
+				LitJson.JsonReader reader = new LitJson.JsonReader(data);
 				while (reader.Read())
 				{
 					if (JsonUtil.IsPropertyName(reader, "rollingbanner_hashcode"))

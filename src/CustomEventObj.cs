@@ -1,0 +1,130 @@
+using System.Collections;
+
+/// <summary>
+/// An event of the global EventManager: a type name, which listeners register for, and named
+/// arguments that the sender adds and the listener reads. The constants are the event types the
+/// game uses; each one's value is its own name, so a type given as a literal string ("UI_UPDATE")
+/// is the same event.
+/// </summary>
+public class CustomEventObj
+{
+	public const string APP_PUSH_SETTING = "APP_PUSH_SETTING";
+	public const string BURNING_TIME_REFRESH = "BURNING_TIME_REFRESH";
+	public const string EVENT_EXCHANGE2_ALL = "EVENT_EXCHANGE2_ALL";
+	public const string EVENT_YOUTUBE_VIEW_END = "EVENT_YOUTUBE_VIEW_END";
+	public const string EXCHANGE_BTNCLICK_GO = "EXCHANGE_BTNCLICK_GO";
+	public const string EXCHANGE_REFRESH = "EXCHANGE_REFRESH";
+	public const string EXCHANGE_SLOT_REFRESH = "EXCHANGE_SLOT_REFRESH";
+	public const string GRANDARENA_ENTERCOUNT_CHARGE = "GRANDARENA_ENTERCOUNT_CHARGE";
+	public const string ITEM_FIND = "ITEM_FIND";
+	public const string ITEM_STORE = "ITEM_STORE";
+	public const string LEVEL_OnRestart = "LEVEL_OnRestart";
+	public const string MYITEMPANEL_ITEM_STATE_CHANGE = "MYITEMPANEL_ITEM_STATE_CHANGE";
+	public const string MYITEMPANEL_SELECTED_ITEM = "MYITEMPANEL_SELECTED_ITEM";
+	public const string QUEST_TIMEOVER_UI = "QUEST_TIMEOVER_UI";
+	public const string RAID_ENTERCOUNT_CHARGE = "RAID_ENTERCOUNT_CHARGE";
+	public const string REFRESH_CHARACTER_LIST_FROM_SEARCH = "REFRESH_CHARACTER_LIST_FROM_SEARCH";
+	public const string REFRESH_QUEST_UI = "REFRESH_QUEST_UI";
+	public const string SET_STAGE_ANIMATION_START = "SET_STAGE_ANIMATION_START";
+	public const string TOPUI_CHANGE_BASEGROUP = "TOPUI_CHANGE_BASEGROUP";
+	public const string TOPUI_ENTERCOUNT = "TOPUI_ENTERCOUNT";
+	public const string TOPUI_HELP = "TOPUI_HELP";
+	public const string TOPUI_STAGEINFO = "TOPUI_STAGEINFO";
+	public const string UI_CHANGE_INPUT = "UI_CHANGE_INPUT";
+	public const string UI_CHARACTER_CHANGE_SLOT = "UI_CHARACTER_CHANGE_SLOT";
+	public const string UI_CLICK_CHARACTER = "UI_CLICK_CHARACTER";
+	public const string UI_CLICK_ENCHANTMATERIALITEM = "UI_CLICK_ENCHANTMATERIALITEM";
+	public const string UI_CLICK_ENCHANT_CHARACTER = "UI_CLICK_ENCHANT_CHARACTER";
+	public const string UI_CLICK_ENCHANT_PET = "UI_CLICK_ENCHANT_PET";
+	public const string UI_CLICK_ENCHANT_REMOVE_PET = "UI_CLICK_ENCHANT_REMOVE_PET";
+	public const string UI_COSTUME_CHANGE = "UI_COSTUME_CHANGE";
+	public const string UI_COSTUME_LIST_UPDATE = "UI_COSTUME_LIST_UPDATE";
+	public const string UI_COSTUME_SELECT_SLOT = "UI_COSTUME_SELECT_SLOT";
+	public const string UI_COSTUPDATE = "UI_COSTUPDATE";
+	public const string UI_DARK_ENCHANT_RESULT = "UI_DARK_ENCHANT_RESULT";
+	public const string UI_DIRECT_FUSION_SELECT_OPEN = "UI_DIRECT_FUSION_SELECT_OPEN";
+	public const string UI_DIRECT_MIX_SELECT_OPEN = "UI_DIRECT_MIX_SELECT_OPEN";
+	public const string UI_ENCHANT_AROUSAL_RESULT = "UI_ENCHANT_AROUSAL_RESULT";
+	public const string UI_ENCHANT_BEYOND_RESULT = "UI_ENCHANT_BEYOND_RESULT";
+	public const string UI_ENCHANT_BREAKLIMIT_AROUSAL_RESULT = "UI_ENCHANT_BREAKLIMIT_AROUSAL_RESULT";
+	public const string UI_ENCHANT_BREAKLIMIT_BEYOND_RESULT = "UI_ENCHANT_BREAKLIMIT_BEYOND_RESULT";
+	public const string UI_ENCHANT_BREAKLIMIT_RESULT = "UI_ENCHANT_BREAKLIMIT_RESULT";
+	public const string UI_ENCHANT_CHARACTEREVOLVE_RESULT = "UI_ENCHANT_CHARACTEREVOLVE_RESULT";
+	public const string UI_ENCHANT_CLOSEPANEL = "UI_ENCHANT_CLOSEPANEL";
+	public const string UI_ENCHANT_CONTINUOUSEQUIPMENT_RESULT = "UI_ENCHANT_CONTINUOUSEQUIPMENT_RESULT";
+	public const string UI_ENCHANT_CONTINUOUSSOULSTONE_RESULT = "UI_ENCHANT_CONTINUOUSSOULSTONE_RESULT";
+	public const string UI_ENCHANT_EQUIPMENT_BEYOND_RESULT = "UI_ENCHANT_EQUIPMENT_BEYOND_RESULT";
+	public const string UI_ENCHANT_EQUIPMENT_GROWTH_RESULT = "UI_ENCHANT_EQUIPMENT_GROWTH_RESULT";
+	public const string UI_ENCHANT_EQUIPMENT_RESULT = "UI_ENCHANT_EQUIPMENT_RESULT";
+	public const string UI_ENCHANT_FUSION_RESULT = "UI_ENCHANT_FUSION_RESULT";
+	public const string UI_ENCHANT_MATERIAL_TOOLTIP_TYPE = "UI_ENCHANT_MATERIAL_TOOLTIP_TYPE";
+	public const string UI_ENCHANT_RESET_LIST = "UI_ENCHANT_RESET_LIST";
+	public const string UI_ENCHANT_RESULT = "UI_ENCHANT_RESULT";
+	public const string UI_ENCHANT_SOULSTONE_RESULT = "UI_ENCHANT_SOULSTONE_RESULT";
+	public const string UI_ENCHANT_TUTORIAL_ONCLICK = "UI_ENCHANT_TUTORIAL_ONCLICK";
+	public const string UI_ENTER_SKILL_PREVIEW = "UI_ENTER_SKILL_PREVIEW";
+	public const string UI_FRIEND_TAP_NEW = "UI_FRIEND_TAP_NEW";
+	public const string UI_GAME_MODE = "UI_GAME_MODE";
+	public const string UI_GAME_MODE_REFRESH_POINT = "UI_GAME_MODE_REFRESH_POINT";
+	public const string UI_GUILDBATTLE_INVITE_UPDATE_LIST = "UI_GUILDBATTLE_INVITE_UPDATE_LIST";
+	public const string UI_GUILDBATTLE_LOBBY_REFRESH = "UI_GUILDBATTLE_LOBBY_REFRESH";
+	public const string UI_GUILDBATTLE_LOBBY_UPDATE_MEMBER_CNT = "UI_GUILDBATTLE_LOBBY_UPDATE_MEMBER_CNT";
+	public const string UI_GUILDBATTLE_SEND_UPDATE_DATA = "UI_GUILDBATTLE_SEND_UPDATE_DATA";
+	public const string UI_GUILDBATTLE_SEND_UPDATE_DECK = "UI_GUILDBATTLE_SEND_UPDATE_DECK";
+	public const string UI_GUILDMEMBER_UPDATE = "UI_GUILDMEMBER_UPDATE";
+	public const string UI_GUILD_UPDATE = "UI_GUILD_UPDATE";
+	public const string UI_HISTORY_COLLECT_REWARD = "UI_HISTORY_COLLECT_REWARD";
+	public const string UI_INIT_CHANGE_INPUT = "UI_INIT_CHANGE_INPUT";
+	public const string UI_KAKAOFRIEND_INVITE_UPDATE = "UI_KAKAOFRIEND_INVITE_UPDATE";
+	public const string UI_LOBBY_BUTTON_UPDATE = "UI_LOBBY_BUTTON_UPDATE";
+	public const string UI_MISSION_DATA_UPDATE = "UI_MISSION_DATA_UPDATE";
+	public const string UI_MISSION_INFO_UPDATE = "UI_MISSION_INFO_UPDATE";
+	public const string UI_MISSION_NEW_UPDATE = "UI_MISSION_NEW_UPDATE";
+	public const string UI_MSG_NEW_UPDATE = "UI_MSG_NEW_UPDATE";
+	public const string UI_MYCHARLIST_REFRESH = "UI_MYCHARLIST_REFRESH";
+	public const string UI_OPEN_CHAR_FUSION_PANEL = "UI_OPEN_CHAR_FUSION_PANEL";
+	public const string UI_OPEN_CHAR_MIX_PANEL = "UI_OPEN_CHAR_MIX_PANEL";
+	public const string UI_OPEN_FRIEND_TAB = "UI_OPEN_FRIEND_TAB";
+	public const string UI_OPEN_HISTORY_TAB = "UI_OPEN_HISTORY_TAB";
+	public const string UI_OPEN_MANAGE_TAB = "UI_OPEN_MANAGE_TAB";
+	public const string UI_OPEN_MESSAGE = "UI_OPEN_MESSAGE";
+	public const string UI_RANDOM_LEVELUP = "UI_RANDOM_LEVELUP";
+	public const string UI_READYMAIN_ISOPEN_TEMAMANAGER = "UI_READYMAIN_ISOPEN_TEMAMANAGER";
+	public const string UI_REFRESH_GUILD_BOARD_LIST = "UI_REFRESH_GUILD_BOARD_LIST";
+	public const string UI_REFRESH_GUILD_NOTICE = "UI_REFRESH_GUILD_NOTICE";
+	public const string UI_REFRESH_SHOP = "UI_REFRESH_SHOP";
+	public const string UI_REGION_UPDATE_EVENT_ICON = "UI_REGION_UPDATE_EVENT_ICON";
+	public const string UI_RESET_SELECTIONOBJECT = "UI_RESET_SELECTIONOBJECT";
+	public const string UI_REWARD_CHARACTER_CLOSE = "UI_REWARD_CHARACTER_CLOSE";
+	public const string UI_SELECT_HISTORY_SLOT = "UI_SELECT_HISTORY_SLOT";
+	public const string UI_SELL_REPOSITION_CHARACTERLIST = "UI_SELL_REPOSITION_CHARACTERLIST";
+	public const string UI_SPECIALMISSION_NEW_UPDATE = "UI_SPECIALMISSION_NEW_UPDATE";
+	public const string UI_SUMMONS_CHARACTER_UPDATE = "UI_SUMMONS_CHARACTER_UPDATE";
+	public const string UI_SUMMONS_EQUIPMENT_UPDATE = "UI_SUMMONS_EQUIPMENT_UPDATE";
+	public const string UI_TITLE = "UI_TITLE";
+	public const string UI_UPDATE = "UI_UPDATE";
+	public const string UI_UPDATE_CHAT_GROUP_SELECT = "UI_UPDATE_CHAT_GROUP_SELECT";
+	public const string UI_UPDATE_EQUIPMENT = "UI_UPDATE_EQUIPMENT";
+	public const string UI_UPDATE_FRIEND_SLOT = "UI_UPDATE_FRIEND_SLOT";
+	public const string UI_UPDATE_INVENTORY_SLOT_COUNT = "UI_UPDATE_INVENTORY_SLOT_COUNT";
+	public const string UI_UPDATE_REFRESH_PET = "UI_UPDATE_REFRESH_PET";
+	public const string UI_UPDATE_SHOP = "UI_UPDATE_SHOP";
+	public const string UI_UPDATE_SOULSTONE = "UI_UPDATE_SOULSTONE";
+	public const string UI_WORLD_CLEAR_MISSION_CLOSE = "UI_WORLD_CLEAR_MISSION_CLOSE";
+	public const string UI_WORLD_SELECT_CLEAR_MISSION = "UI_WORLD_SELECT_CLEAR_MISSION";
+	public const string UI_WORLD_SELECT_DUNGEON = "UI_WORLD_SELECT_DUNGEON";
+	public const string UI_WORLD_UPDATE_UI = "UI_WORLD_UPDATE_UI";
+	public const string UPDATE_EQUIP_HISTORY = "UPDATE_EQUIP_HISTORY";
+	public const string ZOOMINIT_TOGGLED = "ZOOMINIT_TOGGLED";
+
+	/// <summary>The event type, matched against the type each listener registered for.</summary>
+	public string type;
+
+	/// <summary>Named arguments; a missing name reads as null.</summary>
+	public Hashtable arguments = new Hashtable();
+
+	public CustomEventObj(string eventType)
+	{
+		type = eventType;
+	}
+}

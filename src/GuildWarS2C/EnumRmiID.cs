@@ -1,0 +1,50 @@
+namespace GuildWarS2C
+{
+	/// <summary>
+	/// The numbers of Common under the names the stub's switch uses: "__rmi" and the call's name,
+	/// with the Response calls written "Response_".
+	/// </summary>
+	enum EnumRmiID
+	{
+		__rmiResponse_Login = (int)Common.ResponseLogin,
+		__rmiResponse_JoinGuildWar = (int)Common.ResponseJoinGuildWar,
+		__rmiResponse_RoomInfo = (int)Common.ResponseRoomInfo,
+		__rmiResponse_PlaceUnitOnTile = (int)Common.ResponsePlaceUnitOnTile,
+		__rmiResponse_WithdrawUnitOnTile = (int)Common.ResponseWithdrawUnitOnTile,
+		__rmiResponse_MyInfo = (int)Common.ResponseMyInfo,
+		__rmiResponse_BattleStart = (int)Common.ResponseBattleStart,
+		__rmiResponse_DamageError = (int)Common.ResponseDamageError,
+		__rmiResponse_ValidateBattle = (int)Common.ResponseValidateBattle,
+		__rmiResponse_SelectMagicBook = (int)Common.ResponseSelectMagicBook,
+		__rmiResponse_UseMagicBook = (int)Common.ResponseUseMagicBook,
+		__rmiResponse_TileMagicBookReward = (int)Common.ResponseTileMagicBookReward,
+		__rmiNotifyTileInfo = (int)Common.NotifyTileInfo,
+		__rmiNotifyMyInfo = (int)Common.NotifyMyInfo,
+		__rmiNotifyDamage = (int)Common.NotifyDamage,
+		__rmiNotifyChangeUnit = (int)Common.NotifyChangeUnit,
+		__rmiNotifyBattleTimeOut = (int)Common.NotifyBattleTimeOut,
+		__rmiNotifyBattleEnd = (int)Common.NotifyBattleEnd,
+		__rmiNotifyAddBattleMember = (int)Common.NotifyAddBattleMember,
+		__rmiNotifyRemoveBattleMember = (int)Common.NotifyRemoveBattleMember,
+		__rmiNotifyGuildResourceInfo = (int)Common.NotifyGuildResourceInfo,
+		__rmiNotifyBothGuildResourceInfo = (int)Common.NotifyBothGuildResourceInfo,
+		__rmiNotifyMagicBookInfo = (int)Common.NotifyMagicBookInfo,
+		__rmiNotifyMagicBookStart = (int)Common.NotifyMagicBookStart,
+		__rmiNotifyMagicBookExpired = (int)Common.NotifyMagicBookExpired,
+		__rmiNotifyDefenseUnit = (int)Common.NotifyDefenseUnit,
+		__rmiNotifyGameOver = (int)Common.NotifyGameOver,
+		__rmiResponse_RemindBattleTime = (int)Common.ResponseRemindBattleTime,
+		__rmiResponseMessage = (int)Common.ResponseMessage,
+		__rmiServerMessage = (int)Common.ServerMessage,
+		__rmiPing = (int)Common.Ping,
+		__rmiResponse_Command = (int)Common.ResponseCommand,
+		__rmiResponse_CancelCommand = (int)Common.ResponseCancelCommand,
+		__rmiNotifyCommand = (int)Common.NotifyCommand,
+		__rmiNotifyMyContribution = (int)Common.NotifyMyContribution,
+		__rmiNotifyOnlineUserCount = (int)Common.NotifyOnlineUserCount,
+		__rmiNotifyVoiceTalkID = (int)Common.NotifyVoiceTalkID,
+		__rmiNotifyAddOnlineMember = (int)Common.NotifyAddOnlineMember,
+		__rmiNotifyRemoveOnlineMember = (int)Common.NotifyRemoveOnlineMember,
+		__rmiResponse_Damage = (int)Common.ResponseDamage,
+	}
+}

@@ -1,0 +1,62 @@
+/// <summary>
+/// A pet the player (or an opponent) owns. A pet is kept like a character (CharacterData, built
+/// with the pet constructor): csn is the pet's serial number (the server's pet_no) and character its
+/// kind (pet_id). On top come its skills: the normal skill (attribute_type), the rare, rare unique
+/// and awakened skills (skill_info_1..3). Partial, so that the pet screens' part may add the skill
+/// table lookups in a file of its own.
+/// </summary>
+public partial class PetData : CharacterData
+{
+	public int normal_skill_type;
+	public int rare_skill_type;
+	public int rare_unique_skill_type;
+	public int awake_skill_type;
+
+	public PetData() : base(true)
+	{
+	}
+
+	/// <summary>The rarity grade of the pet's kind (pet table); 0 for an unknown kind.</summary>
+	public int rare_grade
+	{
+		get
+		{
+			sPetData data = CharacterDataManager.GetPetData(character);
+			return data != null ? data.rare_grade : 0;
+		}
+	}
+
+	/// <summary>Takes over the pet a reward gave.</summary>
+	public void Set(RewardSubDataPet pet)
+	{
+		csn = pet.pet_no;
+		character = pet.pet_id;
+		normal_skill_type = pet.attribute_type;
+		rare_skill_type = pet.skill_info_1;
+		rare_unique_skill_type = pet.skill_info_2;
+		awake_skill_type = pet.skill_info_3;
+		enchant_pnt = pet.enchant_exp;
+		enchant_lv = pet.enchant_lv;
+		locked = pet.lock_yn;
+		isNew = pet.is_new;
+	}
+
+	public override object Clone()
+	{
+		PetData data = new PetData();
+		data.csn = csn;
+		data.character = character;
+		data.exp = exp;
+		data.enchant_lv = enchant_lv;
+		data.enchant_pnt = enchant_pnt;
+		data.locked = locked;
+		data.isNew = isNew;
+		data.participant = participant;
+		data.strategyType = strategyType;
+		data.normal_skill_type = normal_skill_type;
+		data.rare_skill_type = rare_skill_type;
+		data.rare_unique_skill_type = rare_unique_skill_type;
+		data.awake_skill_type = awake_skill_type;
+		return data;
+	}
+}

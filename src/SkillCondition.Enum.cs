@@ -1,0 +1,42 @@
+/// <summary>
+/// When a skill or buff takes effect (the condition of a skill, passive or buff table row).
+/// None, 0, is always; the others are numbered in the order listed.
+/// </summary>
+public enum SkillCondition
+{
+	None = 0,
+	ContinueCanceled,
+	HasBuff,
+	HasDebuff,
+	HasDot,
+	Hit,
+	HitDebuff,
+	HpDown,
+	HpDown2,
+	HpDown3,
+	HpUp,
+	InRange,
+	IsBuff,
+	IsBuffReflection,
+	IsCritical,
+	IsDodge,
+	Load,
+	NoHit,
+	OnDead,
+	OnDead2,
+	OnDead3,
+	OnKill,
+	OnKill2,
+	Once,
+	OutRange,
+	Polymorph,
+	RefDebuff,
+	Strike,
+	StrikeCombo,
+	StrikeProperty,
+	TargetBuff,
+	Transform_Ghastly,
+	UseEnemySkill,
+	UseSkill,
+	hitDebuff2,
+}

@@ -1,0 +1,131 @@
+// Replaces NGUI (the Unity UI library, no registry serves it): UICamera, which turns touches into
+// messages (OnPress, OnClick, OnSelect...) sent to the touched object's components. There is no
+// touch screen here: the start program calls Click(go) or Notify(go, "OnClick", null) instead.
+using System.Collections.Generic;
+using UnityEngine;
+
+public class UICamera : MonoBehaviour
+{
+	/// <summary>State of one touch or mouse button.</summary>
+	public class MouseOrTouch
+	{
+		public GameObject current;
+		public GameObject pressed;
+		public Vector2 pos;
+		public Vector2 delta;
+		public Vector2 totalDelta;
+	}
+
+	public static List<UICamera> list = new List<UICamera>();
+
+	/// <summary>The touch being handled while an event is sent, null otherwise.</summary>
+	public static MouseOrTouch currentTouch;
+
+	static readonly MouseOrTouch[] mMouse = { new MouseOrTouch(), new MouseOrTouch(), new MouseOrTouch() };
+	static GameObject mSelected;
+
+	public LayerMask eventReceiverMask = -1;
+
+	bool mCollision = true;
+	Camera mCam;
+
+	public Camera cachedCamera { get { if (mCam == null) mCam = GetComponent<Camera>(); return mCam; } }
+
+	public static MouseOrTouch GetMouse(int button) { return mMouse[button]; }
+
+	/// <summary>The object that has the focus (an input field being typed into, for example).</summary>
+	public static GameObject selectedObject
+	{
+		get { return mSelected; }
+		set
+		{
+			if (mSelected == value) return;
+			GameObject old = mSelected;
+			mSelected = value;
+			if (old != null) Notify(old, "OnSelect", false);
+			if (value != null) Notify(value, "OnSelect", true);
+		}
+	}
+
+	/// <summary>Stops (false) or restarts this camera's delivery of touches.</summary>
+	public void EnableCollision(bool enable) { mCollision = enable; }
+
+	public bool IsCollisionEnabled() { return mCollision; }
+
+	void OnEnable() { if (!list.Contains(this)) list.Add(this); }
+	void OnDisable() { list.Remove(this); }
+
+	/// <summary>The UI camera that sees the given layer.</summary>
+	public static UICamera FindCameraForLayer(int layer)
+	{
+		int mask = 1 << layer;
+		for (int i = 0; i < list.Count; ++i)
+		{
+			Camera cam = list[i].cachedCamera;
+			if (cam != null && (cam.cullingMask & mask) != 0) return list[i];
+		}
+		return null;
+	}
+
+	/// <summary>Sends the message to every component of the object, as NGUI does for a touch event.</summary>
+	public static void Notify(GameObject go, string funcName, object obj)
+	{
+		if (go == null || !go.activeInHierarchy) return;
+		bool temp = currentTouch == null;
+		if (temp) currentTouch = new MouseOrTouch { current = go, pressed = go };
+		try
+		{
+			if (obj == null) go.SendMessage(funcName, SendMessageOptions.DontRequireReceiver);
+			else go.SendMessage(funcName, obj, SendMessageOptions.DontRequireReceiver);
+		}
+		finally
+		{
+			if (temp) currentTouch = null;
+		}
+	}
+
+	/// <summary>
+	/// Whether a touch would reach the object: it is active, its collider (if any) and button (if
+	/// any) are enabled, and the UI camera of its layer (if any) takes touches on that layer.
+	/// </summary>
+	static bool IsTouchable(GameObject go)
+	{
+		if (go == null || !go.activeInHierarchy) return false;
+		Collider col = go.GetComponent<Collider>();
+		if (col != null && !col.enabled) return false;
+		UIButton btn = go.GetComponent<UIButton>();
+		if (btn != null && !btn.isEnabled) return false;
+		UICamera cam = FindCameraForLayer(go.layer);
+		if (cam != null && (!cam.enabled || !cam.mCollision || (cam.eventReceiverMask.value & (1 << go.layer)) == 0)) return false;
+		return true;
+	}
+
+	/// <summary>
+	/// Taps the object as a finger would: OnPress(true), selection, OnPress(false), then OnClick.
+	/// Returns false (and sends nothing) when a touch could not reach it.
+	/// </summary>
+	public static bool Click(GameObject go)
+	{
+		if (!IsTouchable(go)) return false;
+		MouseOrTouch touch = mMouse[0];
+		touch.current = go;
+		touch.pressed = go;
+		touch.delta = Vector2.zero;
+		touch.totalDelta = Vector2.zero;
+		MouseOrTouch prev = currentTouch;
+		currentTouch = touch;
+		try
+		{
+			Notify(go, "OnPress", true);
+			selectedObject = go;
+			Notify(go, "OnPress", false);
+			Notify(go, "OnClick", null);
+		}
+		finally
+		{
+			touch.pressed = null;
+			currentTouch = prev;
+		}
+		return true;
+	}
+}

@@ -1,0 +1,329 @@
+// Stand-in for the guild war (guild occupy) server (the GuildWarC2S and GuildWarS2C RMI groups):
+// logs a player in, joins it to its match's field of a few tiles, and answers each request with
+// plain success, through src's GuildWarC2S.Stub and GuildWarS2C.Proxy. The first guild on a field
+// plays blue, any other red; nothing is fought out here, the client's own battle decides.
+using System.Collections.Generic;
+using Nettention.Proud;
+
+namespace RealtimeServer
+{
+	internal static class GuildWarService
+	{
+		const eGwERROR Ok = eGwERROR.eGwERROR_NONE;
+
+		/// <summary>Tiles of a new field, numbered from 1: the first blue, the last red.</summary>
+		const int TileCount = 7;
+
+		/// <summary>Seconds left in a new field, and in a new battle on a tile.</summary>
+		const ulong FieldTime = 3600;
+		const uint BattleTime = 180;
+
+		class Field
+		{
+			public int blueGid;
+			public readonly List<GwFieldTile> tiles = new List<GwFieldTile>();
+		}
+
+		static readonly GuildWarS2C.Proxy proxy = new GuildWarS2C.Proxy();
+		static readonly Dictionary<ulong, Field> fields = new Dictionary<ulong, Field>();
+		static readonly Dictionary<HostID, ulong> matchOf = new Dictionary<HostID, ulong>();
+
+		public static void Attach(NetServer server)
+		{
+			fields.Clear();
+			matchOf.Clear();
+			GuildWarC2S.Stub stub = new GuildWarC2S.Stub();
+			server.AttachProxy(proxy);
+			server.AttachStub(stub);
+			stub.RequestLogin = Login;
+			stub.RequestJoinGuildWar = JoinGuildWar;
+			stub.RequestRoomInfo = RoomInfo;
+			stub.RequestPlaceUnitOnTile = PlaceUnitOnTile;
+			stub.RequestWithdrawUnitOnTile = WithdrawUnitOnTile;
+			stub.RequestMyInfo = (remote, context) =>
+			{
+				proxy.ResponseMyInfo(remote, RmiContext.ReliableSend, Ok, StandInServer.Get(remote).guildWarInfo);
+				return true;
+			};
+			stub.RequestBattleStart = BattleStart;
+			stub.RequestDamage = Damage;
+			stub.RequestValidateBattle = (remote, context, tileIndex, unitIndex) =>
+			{
+				proxy.ResponseValidateBattle(remote, RmiContext.ReliableSend, Ok);
+				return true;
+			};
+			stub.RequestRemindBattleTime = (remote, context, tileIndex) =>
+			{
+				proxy.ResponseRemindBattleTime(remote, RmiContext.ReliableSend, tileIndex, BattleTime);
+				return true;
+			};
+			stub.RequestSelectMagicBook = (remote, context, magicGroup, magicID) =>
+			{
+				proxy.ResponseSelectMagicBook(remote, RmiContext.ReliableSend, Ok, magicID);
+				return true;
+			};
+			stub.RequestUseMagicBook = (remote, context, magicID, tileIndex) =>
+			{
+				proxy.ResponseUseMagicBook(remote, RmiContext.ReliableSend, Ok, magicID);
+				return true;
+			};
+			stub.RequestTileMagicBookReward = (remote, context, tileIndex, magicID) =>
+			{
+				proxy.ResponseTileMagicBookReward(remote, RmiContext.ReliableSend, Ok, magicID);
+				return true;
+			};
+			stub.RequestCommand = (remote, context, tileIndex) =>
+			{
+				proxy.ResponseCommand(remote, RmiContext.ReliableSend, Ok);
+				return true;
+			};
+			stub.RequestCancelCommand = (remote, context, tileIndex) =>
+			{
+				proxy.ResponseCancelCommand(remote, RmiContext.ReliableSend, Ok);
+				return true;
+			};
+			stub.RequestSetVoiceTalkID = (remote, context, usn, voiceTalkID) =>
+			{
+				StandInServer.Get(remote).voiceTalkID = voiceTalkID;
+				proxy.NotifyVoiceTalkID(OnField(remote), RmiContext.ReliableSend, usn, voiceTalkID);
+				return true;
+			};
+		}
+
+		/// <summary>Every hash is taken.</summary>
+		static bool Login(HostID remote, RmiContext context, string hash, int gid, ulong usn, string nick, string timeStamp, List<GwDeckChar> deckList, GwPet pet, byte guildMemberGrade)
+		{
+			Session session = StandInServer.Get(remote);
+			session.usn = (long)usn;
+			session.nick = nick ?? string.Empty;
+			session.gid = gid;
+			session.guildWarDeck = deckList ?? new List<GwDeckChar>();
+			session.guildWarPet = pet ?? new GwPet();
+			session.guildMemberGrade = guildMemberGrade;
+			proxy.ResponseLogin(remote, RmiContext.ReliableSend, Ok);
+			return true;
+		}
+
+		static bool JoinGuildWar(HostID remote, RmiContext context, int gameMode, ulong matchID)
+		{
+			Session session = StandInServer.Get(remote);
+			Field field;
+			if (!fields.TryGetValue(matchID, out field))
+			{
+				field = NewField(session.gid);
+				fields[matchID] = field;
+			}
+			matchOf[remote] = matchID;
+			GwMyInfo info = new GwMyInfo();
+			info.team_color = (byte)(session.gid == field.blueGid ? GUILD_BF_TEAM.BLUE : GUILD_BF_TEAM.RED);
+			info.behavior = (byte)CommonConst.GUILD_BATTLE_FIELD_MAX_BEHAVIOR;
+			info.placement_id = (byte)CommonConst.InvalidTileIndex;
+			session.guildWarInfo = info;
+			proxy.ResponseJoinGuildWar(remote, RmiContext.ReliableSend, Ok);
+			return true;
+		}
+
+		static Field NewField(int blueGid)
+		{
+			Field field = new Field();
+			field.blueGid = blueGid;
+			for (int i = 1; i <= TileCount; i++)
+			{
+				GwFieldTile tile = new GwFieldTile();
+				tile.tile_index = (byte)i;
+				tile.state = (byte)GUILD_BF_TILE_STATE.WAIT;
+				tile.owner_team_color = (byte)(i == 1 ? GUILD_BF_TEAM.BLUE : i == TileCount ? GUILD_BF_TEAM.RED : GUILD_BF_TEAM.NEUTRAL);
+				field.tiles.Add(tile);
+			}
+			return field;
+		}
+
+		static bool RoomInfo(HostID remote, RmiContext context)
+		{
+			Session session = StandInServer.Get(remote);
+			Field field = FieldOf(remote);
+			if (field == null || session.guildWarInfo == null)
+			{
+				proxy.ResponseRoomInfo(remote, RmiContext.ReliableSend, eGwERROR.eGwERROR_NOT_EXISTS_BATTLE_FIELD, new GwRoomInfo());
+				return true;
+			}
+			GwMember me = Member(session);
+			HostID[] others = System.Array.FindAll(OnField(remote), id => id != remote);
+			proxy.NotifyAddOnlineMember(others, RmiContext.ReliableSend, me);
+
+			GwRoomInfo room = new GwRoomInfo();
+			room.my_info = session.guildWarInfo;
+			room.remain_time = FieldTime;
+			room.tile_list.AddRange(field.tiles);
+			foreach (HostID id in OnField(remote))
+			{
+				Session member = StandInServer.Get(id);
+				room.online_member_list.Add(Member(member));
+				if (member.gid == field.blueGid)
+				{
+					room.guild_res_blue.online_user_count++;
+				}
+				else
+				{
+					room.guild_res_red.online_user_count++;
+				}
+			}
+			proxy.ResponseRoomInfo(remote, RmiContext.ReliableSend, Ok, room);
+			return true;
+		}
+
+		static bool PlaceUnitOnTile(HostID remote, RmiContext context, byte tileIndex, ulong placementHP)
+		{
+			Session session = StandInServer.Get(remote);
+			GwFieldTile tile = Tile(remote, tileIndex);
+			if (tile == null || session.guildWarInfo == null)
+			{
+				proxy.ResponsePlaceUnitOnTile(remote, RmiContext.ReliableSend, eGwERROR.eGwERROR_FAIL_PLACE_UNIT_ON_TILE, new GwFieldTile(), new GwMyInfo());
+				return true;
+			}
+			tile.deck_info.RemoveAll(d => d.usn == (ulong)session.usn);
+			GwFieldTileDeckInfo deck = new GwFieldTileDeckInfo();
+			deck.usn = (ulong)session.usn;
+			deck.nick = session.nick;
+			deck.hp = placementHP;
+			deck.max_hp = placementHP;
+			deck.char_list.AddRange(session.guildWarDeck);
+			deck.pet = session.guildWarPet;
+			tile.deck_info.Add(deck);
+			session.guildWarInfo.placement_id = tileIndex;
+			session.guildWarInfo.hp = placementHP;
+			session.guildWarInfo.max_hp = placementHP;
+			proxy.ResponsePlaceUnitOnTile(remote, RmiContext.ReliableSend, Ok, tile, session.guildWarInfo);
+			TellOthers(remote, tile);
+			return true;
+		}
+
+		static bool WithdrawUnitOnTile(HostID remote, RmiContext context, byte tileIndex)
+		{
+			Session session = StandInServer.Get(remote);
+			GwFieldTile tile = Tile(remote, tileIndex);
+			if (tile == null || session.guildWarInfo == null)
+			{
+				proxy.ResponseWithdrawUnitOnTile(remote, RmiContext.ReliableSend, eGwERROR.eGwERROR_FAIL_WITHDRAW_UNIT_ON_TILE, new GwFieldTile(), new GwMyInfo());
+				return true;
+			}
+			tile.deck_info.RemoveAll(d => d.usn == (ulong)session.usn);
+			session.guildWarInfo.placement_id = (byte)CommonConst.InvalidTileIndex;
+			proxy.ResponseWithdrawUnitOnTile(remote, RmiContext.ReliableSend, Ok, tile, session.guildWarInfo);
+			TellOthers(remote, tile);
+			return true;
+		}
+
+		/// <summary>The defender is the deck placed at unitIndex on the tile, if there is one.</summary>
+		static bool BattleStart(HostID remote, RmiContext context, byte tileIndex, byte unitIndex)
+		{
+			Session session = StandInServer.Get(remote);
+			GwFieldTile tile = Tile(remote, tileIndex);
+			GwDefenseUnit unit = new GwDefenseUnit();
+			unit.tile_index = tileIndex;
+			unit.unit_index = unitIndex;
+			if (tile != null && unitIndex < tile.deck_info.Count)
+			{
+				GwFieldTileDeckInfo deck = tile.deck_info[unitIndex];
+				unit.usn = deck.usn;
+				unit.current_hp = deck.hp;
+				unit.max_hp = deck.max_hp;
+			}
+			if (tile != null)
+			{
+				tile.battle_remain_time = BattleTime;
+			}
+			byte behavior = session.guildWarInfo == null ? (byte)0 : session.guildWarInfo.behavior;
+			proxy.ResponseBattleStart(remote, RmiContext.ReliableSend, Ok, unit, behavior, behavior);
+			return true;
+		}
+
+		/// <summary>Adds the damage to the sender's team's total on the tile and answers that total.</summary>
+		static bool Damage(HostID remote, RmiContext context, byte tileIndex, byte unitIndex, int damage, string log)
+		{
+			Session session = StandInServer.Get(remote);
+			GwFieldTile tile = Tile(remote, tileIndex);
+			ulong total = 0;
+			if (tile != null && session.guildWarInfo != null)
+			{
+				bool blue = session.guildWarInfo.team_color == (byte)GUILD_BF_TEAM.BLUE;
+				ulong added = damage > 0 ? (ulong)damage : 0;
+				if (blue)
+				{
+					tile.blue_damage += added;
+					total = tile.blue_damage;
+				}
+				else
+				{
+					tile.red_damage += added;
+					total = tile.red_damage;
+				}
+			}
+			proxy.ResponseDamage(remote, RmiContext.ReliableSend, tileIndex, total);
+			return true;
+		}
+
+		static GwMember Member(Session session)
+		{
+			GwMember member = new GwMember();
+			member.usn = (ulong)session.usn;
+			member.nick = session.nick;
+			member.voice_talk_id = session.voiceTalkID;
+			member.guild_member_grade = session.guildMemberGrade;
+			return member;
+		}
+
+		static Field FieldOf(HostID remote)
+		{
+			ulong matchID;
+			Field field;
+			if (matchOf.TryGetValue(remote, out matchID) && fields.TryGetValue(matchID, out field))
+			{
+				return field;
+			}
+			return null;
+		}
+
+		static GwFieldTile Tile(HostID remote, byte tileIndex)
+		{
+			Field field = FieldOf(remote);
+			return field == null ? null : field.tiles.Find(t => t.tile_index == tileIndex);
+		}
+
+		/// <summary>The players on the sender's field, the sender among them.</summary>
+		static HostID[] OnField(HostID remote)
+		{
+			ulong matchID;
+			if (!matchOf.TryGetValue(remote, out matchID))
+			{
+				return new HostID[] { remote };
+			}
+			List<HostID> found = new List<HostID>();
+			foreach (KeyValuePair<HostID, ulong> entry in matchOf)
+			{
+				if (entry.Value == matchID)
+				{
+					found.Add(entry.Key);
+				}
+			}
+			return found.ToArray();
+		}
+
+		static void TellOthers(HostID remote, GwFieldTile tile)
+		{
+			HostID[] others = System.Array.FindAll(OnField(remote), id => id != remote);
+			proxy.NotifyTileInfo(others, RmiContext.ReliableSend, tile.tile_index, tile);
+		}
+
+		public static void OnLeave(Session session)
+		{
+			if (!matchOf.ContainsKey(session.hostID))
+			{
+				return;
+			}
+			HostID[] others = System.Array.FindAll(OnField(session.hostID), id => id != session.hostID);
+			matchOf.Remove(session.hostID);
+			proxy.NotifyRemoveOnlineMember(others, RmiContext.ReliableSend, (ulong)session.usn);
+		}
+	}
+}
