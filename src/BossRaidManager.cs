@@ -34,7 +34,7 @@ public class BossRaidPlayerData
 
 	public BossRaidPlayerData(SR_LOGIN_DATA data)
 	{
-		this.usn = data.usn;
+		this.usn = (long)data.usn;
 		this.nick = data.nick;
 
 		this.ctype = data.ctype;

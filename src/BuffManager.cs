@@ -1251,7 +1251,7 @@ public class BuffManager : IComponentBase
         foreach( KeyValuePair< BuffType, BuffData > pair in bufTable_ )
         {
             BuffData buffData = pair.Value;
-            if ( buffData.cancelCondition != CancelCondition.None )
+            if ( buffData.cancelCondition != BuffCancelConditon.None )
             {
                 ai_.RemoveBuffCnacelConditionTable( buffData );
             }
@@ -1278,7 +1278,7 @@ public class BuffManager : IComponentBase
             if ( IsTransitionBuff( buffData.type ) == false )
             {
                 OnRemoveBuff( buffData.type );
-                if ( buffData.cancelCondition != CancelCondition.None )
+                if ( buffData.cancelCondition != BuffCancelConditon.None )
                     ai_.RemoveBuffCnacelConditionTable( buffData );
 
                 removeBuffTypeList.Add( pair.Key );
@@ -1310,7 +1310,7 @@ public class BuffManager : IComponentBase
 			if (buffData.type != BuffType.Revival)
 			{
 				OnRemoveBuff( buffData.type );
-				if( buffData.cancelCondition != CancelCondition.None )
+				if( buffData.cancelCondition != BuffCancelConditon.None )
 					ai_.RemoveBuffCnacelConditionTable( buffData );
 
 				removeTypes.Add ( pair.Key );
@@ -3289,7 +3289,7 @@ public class BuffManager : IComponentBase
     {
         if ( bufTable_.ContainsKey( type ) )
         {
-            if ( bufTable_[ type ].cancelCondition != CancelCondition.None )
+            if ( bufTable_[ type ].cancelCondition != BuffCancelConditon.None )
             {
                 ai_.RemoveBuffCnacelConditionTable( bufTable_[ type ] );
             }
@@ -3746,7 +3746,7 @@ public class BuffManager : IComponentBase
             a_buffData.buffBehavior.ai = ai_;
         }
 
-        if ( a_buffData.cancelCondition != CancelCondition.None )
+        if ( a_buffData.cancelCondition != BuffCancelConditon.None )
         {
             ai_.AddBuffCancelConditionTable( a_buffData );
         }

@@ -256,7 +256,7 @@ public class DungeonResultPanel : ResultPanel
         // The same query string is kept for the game log.
         requestParamForCyraVan = rForm.ToString();
 
-        WWWUtil.instance.Get(rForm.ToString(), this, "OnSuccess", "OnFail", isShowPopup: true, isShowIndicator: true, isRetryOnConnectionFailed: true);
+        WWWUtil.instance.Get(rForm.ToString(), this, "OnSuccess", "OnFail", true, true, true);
     }
     
     protected override void OnSuccess(IJsonPacket packet, string text, bool isFailed)
@@ -462,7 +462,7 @@ public class DungeonResultPanel : ResultPanel
                     rForm.Append("&src_csns=").Append(materialList[i]);
                 }
 
-                WWWUtil.instance.Get(rForm.ToString(), gameObject, "onSuccessAutoEnchant", "onFailedAutoEnchant", isShowPopup: false, isShowIndicator: false, isRetryOnConnectionFailed: true);
+                WWWUtil.instance.Get(rForm.ToString(), gameObject, "onSuccessAutoEnchant", "onFailedAutoEnchant", true, false, false);
             }
             else
             {

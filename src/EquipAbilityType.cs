@@ -40,5 +40,9 @@ public enum EquipAbilityType
 	IGNORE_HIT_TYPE,
 	WEAKNESS_CRITICAL_HIT,
 	WEAKNESS_CRIDAMAGE_REDUCE,
-	WEAKNESS_CRIDAMAGE
+	WEAKNESS_CRIDAMAGE,
+	// Other names of NONE (no ability) that the equipment code uses.
+	None = NONE,
+	none = NONE,
+	INVALID = NONE,
 }

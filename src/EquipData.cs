@@ -815,6 +815,11 @@ public class EquipData : IDescription
 		get{ return this.grade == EquipGrade.E_EG_LEGENDARY_BEYOND; }
 	}
 	
+	public bool isNCSoftEquipments
+	{
+		get{ return this.grade == EquipGrade.E_EG_NCSOFTITEM; }
+	}
+
 	public bool isCharacterEquipment
 	{
 		get{ return this.grade == EquipGrade.E_EG_CHARACTER_EQUIPMENT; }

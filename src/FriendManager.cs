@@ -51,6 +51,8 @@ public partial class FriendManager
 	public MyData myData = new MyData();
 	/// <summary>The opponent of the current battle.</summary>
 	public UserData enemyData = new UserData();
+	/// <summary>The guild occupation war's season.</summary>
+	public OccupySeasonData occupySeasonData = new OccupySeasonData();
 
 	/// <summary>Number of the team deck in use (1-based) and number of decks the player has.</summary>
 	public int teamDeckSelect = 1;
@@ -64,6 +66,9 @@ public partial class FriendManager
 
 	/// <summary>Platform friends.</summary>
 	public List<KakaoUserData> kakaoFriendList = new List<KakaoUserData>();
+
+	/// <summary>This week's PvP ban list (login "pvp_ban_char_list": [{"ctype", "league_no"}]).</summary>
+	public List<sBanCharacterPvP> pvpBanCharacterList = new List<sBanCharacterPvP>();
 
 	/// <summary>Shared scratch characters: the costume being previewed, and the friend fighting along.</summary>
 	public CharacterData CostumeCharacterData = new CharacterData();
@@ -181,6 +186,10 @@ public partial class FriendManager
 					break;
 				case "last_deck_no":
 					teamDeckSelect = JsonUtil.GetValueInt(reader);
+					break;
+				case "pvp_ban_char_list":
+					pvpBanCharacterList.Clear();
+					JsonUtil.ParseArray<sBanCharacterPvP>(ref reader, ban => pvpBanCharacterList.Add(ban));
 					break;
 				default:
 					bool handled = false;
@@ -587,6 +596,9 @@ public partial class FriendManager
 			}
 		}
 	}
+
+	/// <summary>The characters kept in the storage, as the last storage reply gave them.</summary>
+	public List<CharacterData> storageCharacters { get { return m_storageCharacters; } }
 
 	public CharacterData GetStorageCharacterData(long csn)
 	{

@@ -142,3 +142,22 @@ public enum GUILD_LAB_SKILL : int
 
 
 #endregion
+
+/// <summary>
+/// One guild buff of the guild buff table (GuildBuffDataManager): its group and sub group (which
+/// bonus it gives), the guild shop item that buys it, its name and icon.
+/// </summary>
+public class GuildBuffData
+{
+	public int id;
+	public GUILD_BUFF_GROUP buff_group = GUILD_BUFF_GROUP.NONE;
+	public GUILD_BUFF_SUB_GROUP buff_sub_group = GUILD_BUFF_SUB_GROUP.NONE;
+	public int shop_sn;
+	public string buff_name = string.Empty;
+	public string icon = string.Empty;
+
+	public string name
+	{
+		get { return buff_name; }
+	}
+}

@@ -22,6 +22,16 @@ public partial class InventoryData : IInventoryData
 		get { return EquipDataManager.GetEquipData(item_id); }
 	}
 
+	/// <summary>The set the kind belongs to; null when it is in none.</summary>
+	public SetAbilData setData
+	{
+		get
+		{
+			EquipData equip = data;
+			return equip != null ? EquipDataManager.GetSetData(equip.setOptionIndex) : null;
+		}
+	}
+
 	public EquipGrade grade
 	{
 		get

@@ -1192,7 +1192,7 @@ public class LevelUIManager : MonoBehaviour {
 		int index = 0;
         AddBuffIconByGuildData(ref index, _guildApplyData, icons_enemy, TextAlignment.Right);
         // Enemy magic book icons appear only when an attacking team is set.
-        if(SharedData.attackTeam != AttackTeam.NONE) {
+        if(SharedData.attackTeam != GUILD_BF_TEAM.NONE) {
             AddMagicBookIcon(ref index, SharedData.magicBookData_Enemy, icons_enemy, true, TextAlignment.Right);
         }
 

@@ -4,6 +4,12 @@ using UnityEngine;
 [AddComponentMenu("Script/UI/newLobby/lobby/LobbyCharacterView")]
 public class LobbyCharacterView : MonoBehaviour
 {
+	/// <summary>The view slots (1-based) that the result screens load their character into.</summary>
+	public static class STYLE
+	{
+		public const int DEFAULT = 1;
+	}
+
 	#region Property
 
     public CharacterViewData[] dataList;
@@ -493,6 +499,18 @@ public class LobbyCharacterView : MonoBehaviour
             return LoadCharacter(slot, 0, hideShadow, false, 0);
         }
         
+    }
+
+    /// <summary>Loads the character into the slot with its shadow shown.</summary>
+    public GameObject LoadCharacter(int slot, CharacterData characterData)
+    {
+        return LoadCharacter(slot, characterData, false);
+    }
+
+    /// <summary>Loads the character (0 removes the slot's character) with its shadow shown.</summary>
+    public GameObject LoadCharacter(int slot, int character)
+    {
+        return LoadCharacter(slot, character, false);
     }
 
     public void SetCharacterBackgroundImageByGrade(int grade)

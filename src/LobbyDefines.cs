@@ -498,6 +498,21 @@ public enum MissionType
     REGION_CONQUER                  = 101,
     REGION_CLEAR                    = 102,
     REGION_CLEAR_DUMMY              = 103,
+    // Categories that other parts of the client name; numbered apart from the ones above.
+    NORMAL                          = 104,
+    SPECIAL                         = 105,
+    SPECIAL_REPEAT                  = 106,
+    LINE_AREA                       = 107,
+    LINE_AREA_STORY                 = 108,
+    LINE_AREA_HARD_STORY            = 109,
+    DAILY_CLEAR                     = 110,
+    EXCEPTION_MISSION               = 111,
+    JITSU                           = 112,
+    NOMAD_TOWER_WORLD               = 113,
+    NOMAD_TOWER_DESPAIR             = 114,
+    PONG                            = 115,
+    UNLOCK_CONTENTS                 = 116,
+    USE_STRIKER                     = 117,
 }
 
 public enum NewsEventIndex

@@ -26,6 +26,20 @@ public partial class PetData : CharacterData
 		}
 	}
 
+	/// <summary>The pet's skills: the ability each skill slot holds, from the pet ability table.</summary>
+	public PetAbilityData NormalSkillData { get { return SkillData(PET_SKILL_TYPE.NORMAL, normal_skill_type); } }
+	public PetAbilityData RareSkillData { get { return SkillData(PET_SKILL_TYPE.RARE, rare_skill_type); } }
+	public PetAbilityData RareUniqueSkillData { get { return SkillData(PET_SKILL_TYPE.RARE_UNIQUE, rare_unique_skill_type); } }
+	public PetAbilityData AwakeHeroSkillData { get { return SkillData(PET_SKILL_TYPE.AWAKE, awake_skill_type); } }
+
+	/// <summary>The stat the pet's normal skill raises.</summary>
+	public PetAttackType petAttackType { get { return CharacterDataManager.GetPetAttackType(normal_skill_type); } }
+
+	private PetAbilityData SkillData(PET_SKILL_TYPE skillType, int abilityType)
+	{
+		return abilityType == 0 ? null : PetDataManager.Instance.GetAbilityData(skillType, (EquipAbilityType)abilityType, grade, (PET_RARE_GRADE)rare_grade);
+	}
+
 	/// <summary>Takes over the pet a reward gave.</summary>
 	public void Set(RewardSubDataPet pet)
 	{

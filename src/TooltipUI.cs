@@ -552,6 +552,12 @@ public class TooltipUI : MonoBehaviour
     /// <param name="iconSize">아이콘 사이즈</param>
     /// <param name="textAnchor">위치 타입</param>
     /// <param name="timeout">유지 시간</param>
+    /// <summary>A message in the screen's middle for two seconds, as the team editors show it.</summary>
+    public static void Show(string title, string desc)
+    {
+        Show(title, desc, 0f, 0f, 0f, TextAnchor.MiddleCenter, 2f, false, false, null);
+    }
+
     public static void Show(string title, string desc, float x, float y, float iconSize, TextAnchor textAnchor, float timeout = 0f, bool isFocus = true, bool a_normalBG = true, OnDisableDelegate call_func = null)
     {
         instance._isFocus = isFocus;

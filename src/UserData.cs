@@ -62,6 +62,14 @@ public partial class UserData
 	public PetData[] pet_list = new PetData[3];
 	/// <summary>The opponent's ability levels, by ability key.</summary>
 	public Dictionary<int, int> abliltylist = new Dictionary<int, int>();
+	/// <summary>What the opponent's guild adds to its characters.</summary>
+	public GuildApplyData guild_apply_data = new GuildApplyData();
+	/// <summary>The side a guild occupation tile's defenders are on; AI for a tile no guild holds.</summary>
+	public enum GUILD_BF_TEAM
+	{
+		AI = 0,
+		GUILD = 1,
+	}
 	#endregion
 
 	/// <summary>True when the player blocks messages, in the game or on the platform.</summary>

@@ -808,7 +808,7 @@ namespace GuildBattle
                 // character is set from this text.
                 for (var i = 0; i < CommonConst.SoulStoneSlotCount; i++)
                 {
-                    characterData.SetEquipedSoulStone(0, itemIndexs[i], enchants[i], (AbilityManager.EquipAbilityType)itemOptionTypes[i], itemOpionValues[i]);
+                    characterData.SetEquipedSoulStone(0, itemIndexs[i], enchants[i], (EquipAbilityType)itemOptionTypes[i], itemOpionValues[i]);
                 }
 
                 // Runs after the loop so that both the skin and the character type have been read.

@@ -1,0 +1,9 @@
+namespace BuffBehavior
+{
+	public class Behavior
+	{
+		public Behavior(BuffData data)
+		{
+		}
+	}
+}

@@ -1,0 +1,9 @@
+namespace BuffBehavior
+{
+	public class Ignore_ByDamageType : Behavior
+	{
+		public Ignore_ByDamageType(BuffData data) : base(data)
+		{
+		}
+	}
+}

@@ -1,0 +1,9 @@
+namespace BuffBehavior
+{
+	public class LinkDamage : Behavior
+	{
+		public LinkDamage(BuffData data) : base(data)
+		{
+		}
+	}
+}

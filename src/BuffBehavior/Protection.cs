@@ -1,0 +1,9 @@
+namespace BuffBehavior
+{
+	public class Protection : Behavior
+	{
+		public Protection(BuffData data) : base(data)
+		{
+		}
+	}
+}

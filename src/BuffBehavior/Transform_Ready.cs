@@ -1,0 +1,9 @@
+namespace BuffBehavior
+{
+	public class Transform_Ready : Behavior
+	{
+		public Transform_Ready(BuffData data) : base(data)
+		{
+		}
+	}
+}

@@ -1,0 +1,8 @@
+/// <summary>Character states that AIData names for its delays.</summary>
+public enum CHARACTER_STATE
+{
+	IDLE = 0,
+	HIT,
+	SUMMON,
+	EMERGENCYESCAPE,
+}

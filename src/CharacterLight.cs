@@ -1,0 +1,6 @@
+using UnityEngine;
+
+/// <summary>A light that lights characters (see MonsterShaderLight).</summary>
+public class CharacterLight : MonsterLight
+{
+}

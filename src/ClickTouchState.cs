@@ -1,0 +1,6 @@
+/// <summary>How a character reacts to being tapped.</summary>
+public enum ClickTouchState
+{
+	None = 0,
+	Dim,
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+using Monster;
+
+public class LightSystem : TManager<LightSystem>
+{
+}

@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public partial class MainQuestMissionClearPopup : MonoBehaviour
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>The events a NoHit passive listens to.</summary>
+public enum NoHitEventType
+{
+	PROCESS_DAMAGE = 0,
+	DIE,
+}

@@ -1,0 +1,21 @@
+/// <summary>The kind of PvP match being played (SharedData.pvpMode).</summary>
+public enum PVP_Mode
+{
+	None = -1,
+	Normal = 0,
+	Friend,
+	Guild,
+	Guild_Friend,
+	Guild_3vs1,
+	GrandArena,
+	SliverStar,
+	Guild_Occupation,
+	Class,
+	PVPMode_4x4,
+	Shadow,
+	PvP,
+	MainStream,
+	Ground,
+	GlobalPVPGuild,
+	All,
+}

@@ -1,0 +1,20 @@
+/// <summary>The play mode reported in the play log.</summary>
+public enum SCENE_LOGIC_MODE
+{
+	NORMAL = 0,
+	DAILY,
+	PVP,
+	FRIEND,
+	GUILD,
+	GUILD_FRIEND,
+	GUILD_3VS1,
+	GRAND_ARENA,
+	GUILD_OCCUPATION,
+	GUILD_RAID,
+	AWRAID,
+	ORDEAL,
+	CRACK,
+	BASEMENT,
+	CHANCE_LAND,
+	EVENT_DEFENCE,
+}

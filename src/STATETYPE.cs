@@ -1,0 +1,10 @@
+/// <summary>The kinds of AI state.</summary>
+public enum STATETYPE
+{
+	NONE,
+	IDLE,
+	PATROL,
+	HIT,
+	PETMOVE,
+	PARTYMOVE,
+}
