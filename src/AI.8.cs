@@ -82,12 +82,12 @@ public partial class AI
 			types.Remove(buffData.type);
 	}
 
-	/// <summary>The share of HP left, 0 to 1, reported at the end of a chance-land stage.</summary>
-	public float GetChanceLaneHpRate()
+	/// <summary>The share of HP left in percent, 0 to 100, reported at the end of a chance-land stage (WWWPacket.ChanceLandResult.hp).</summary>
+	public int GetChanceLaneHpRate()
 	{
 		if (status == null || status.maxhp <= 0)
-			return 0f;
-		return Mathf.Clamp01((float)status.hp / status.maxhp);
+			return 0;
+		return Mathf.RoundToInt(Mathf.Clamp01((float)status.hp / status.maxhp) * 100f);
 	}
 
 	/// <summary>Ends a shadow copy's time: it leaves the battle at once.</summary>
@@ -126,19 +126,6 @@ public partial class AI
 		if (limitDamage > 0 && damage > limitDamage)
 			return limitDamage;
 		return damage;
-	}
-
-	/// <summary>Fires this AI's usable passives of the condition, aimed at its target.</summary>
-	public void ProcessSkillConditionOn(SkillCondition cond)
-	{
-		List<int> passives;
-		if (_skillManager == null || !passiveTable.TryGetValue(cond, out passives))
-			return;
-		for (int i = 0, max = passives.Count; i < max; ++i)
-		{
-			if (_skillManager.IsPassiveUseable(passives[i]))
-				_skillManager.UsePassiveSkill(passives[i], _targetAI, null);
-		}
 	}
 
 	/// <summary>When a summon or prop made the kill, its owner's OnKill2 passives fire too.</summary>

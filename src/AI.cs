@@ -376,7 +376,7 @@ public partial class AI : IComponentBase
 		set { shadowPassiveIndex_ = value; }
 	}
 
-	protected ShadowTimer shadowTimer;
+	protected ShadowTimer shadowTimer = new ShadowTimer();
 	public ShadowTimer ShadowTimer
 	{
 		get { return shadowTimer; }

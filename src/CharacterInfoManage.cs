@@ -200,7 +200,7 @@ public class CharacterInfoManage : MonoBehaviour, Monster.IEventListener, IEscap
 
 	public GameObject _gameObjLockStateNotice;
 
-	private E_ABLILTY_MODE _abliltyGameMode = E_ABLILTY_MODE.AM_NONE;
+	private E_ABLILTY_MODE _abliltyGameMode = E_ABLILTY_MODE.NON;
 	public E_ABLILTY_MODE abliltyGameMode {
 		get { return _abliltyGameMode; }
 		set { _abliltyGameMode = value; }
@@ -1406,7 +1406,7 @@ public class CharacterInfoManage : MonoBehaviour, Monster.IEventListener, IEscap
 			{
 				data_.SetEquipedSoulStone(soulStone);
 			}else{
-				data_.SetEquipedSoulStone(soulStoneSSN[i], soulStoneItemID[i]);
+				data_.SetEquipedSoulStone(soulStoneSSN[i], soulStoneItemID[i], 0, EquipAbilityType.NONE, 0);
 			}
 		}
 		
@@ -1761,7 +1761,7 @@ public class CharacterInfoManage : MonoBehaviour, Monster.IEventListener, IEscap
 	{
 		Hide();
 		EnchantMain.instance.mode = mode;
-		EnchantMain.instance.targetCharacterData = this.data_;
+		EnchantMain.instance.targetCharacterData = data_;
 		if (LobbySceneBase.IsCurrentScene(LobbyScene.Manage) ||
 		    LobbySceneBase.IsCurrentScene(LobbyScene.Ready) && SharedData.GetGameMode() == GameMode.PvP &&
 		    SharedData.pvpMode == PVP_Mode.Class)
@@ -3146,7 +3146,9 @@ public class CharacterInfoManage : MonoBehaviour, Monster.IEventListener, IEscap
 			var myData = FriendManager.instance.GetMyCharacterData(this.csn);
 			if (myData == null) return;
 
-			beyondDecompose.instance.SetData(myData);
+			// The breakdown gives back beyond feathers.
+			List<MaterialData> feathers = EnchantMaterialDataManager.instance.GetDataListWithMainType(EnchantMaterialMainType.eMMT_BEYOND_FEATHER);
+			beyondDecompose.instance.SetData(myData, feathers.Count > 0 ? feathers[0].ItemID : 0);
 		}
 	}
 	#endregion

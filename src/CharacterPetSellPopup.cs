@@ -241,7 +241,7 @@ public class CharacterPetSellPopup : AbstractPopupUI<CharacterPetSellPopup>, IEs
         {
             if (data.locked) return false;
             if (CommonUtil.CheckUsingPet(data)) return false;
-            if (data.rare_grade >= 2) return false;
+            if (data.rare_grade >= PET_RARE_GRADE.RARE) return false;
             return true;
         });
         return ret;

@@ -14,4 +14,16 @@ public static class CollectionExtensions
 	{
 		return string.IsNullOrEmpty(text);
 	}
+
+	/// <summary>string.Format with this text as the format.</summary>
+	public static string Fmt(this string format, params object[] args)
+	{
+		return string.Format(format, args);
+	}
+
+	/// <summary>The elements joined with commas, e.g. "1,2,3" (a request parameter list).</summary>
+	public static string ToSplitCommaString<T>(this System.Collections.Generic.List<T> list)
+	{
+		return list == null ? string.Empty : string.Join(",", list);
+	}
 }

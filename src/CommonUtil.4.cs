@@ -1062,4 +1062,324 @@ public partial class CommonUtil
         eventObj.arguments.Add("message", message);
         EventManager.Instance.dispatchEvent(eventObj);
     }
+
+    #region quick links and scene shortcuts
+    /// <summary>
+    /// Goes where a quick link points (a mission's, a banner's or a result screen's "go" button):
+    /// option is the stage index for STAGE_NORMAL and the shop sn for SHOP_ITEM. False when the
+    /// link leads nowhere.
+    /// </summary>
+    public static bool QuickLink(QUICK_LINK_TYPE type, int option)
+    {
+        LobbySceneBase lobby = LobbySceneBase.instance;
+        if (lobby == null)
+        {
+            return false;
+        }
+        switch (type)
+        {
+            case QUICK_LINK_TYPE.TOWN:
+                lobby.SwitchScene(LobbyScene.Main);
+                return true;
+            case QUICK_LINK_TYPE.STAGE_NORMAL:
+                if (option > 0)
+                {
+                    SharedData.stageIndex = option;
+                }
+                lobby.PushToSceneStack(LobbyScene.Main);
+                lobby.SwitchScene(LobbyScene.Dungeon_Region, true);
+                return true;
+            case QUICK_LINK_TYPE.DUNGEON_UNDERTEMPLE:
+                lobby.PushToSceneStack(LobbyScene.Main);
+                lobby.SwitchScene(LobbyScene.Undertemple, true);
+                return true;
+            case QUICK_LINK_TYPE.RAID_NORMAL:
+                lobby.PushToSceneStack(LobbyScene.Main);
+                lobby.SwitchScene(LobbyScene.Raid, true);
+                return true;
+            case QUICK_LINK_TYPE.RAID_AWAKEN:
+                lobby.PushToSceneStack(LobbyScene.Main);
+                lobby.SwitchScene(LobbyScene.RaidEnterUI, true);
+                return true;
+            case QUICK_LINK_TYPE.BATTLE_TEAM:
+                lobby.PushToSceneStack(LobbyScene.Main);
+                lobby.SwitchScene(LobbyScene.GrandArena, true);
+                return true;
+            case QUICK_LINK_TYPE.SHOP_ITEM:
+                OpenShopSceneWithSn(option);
+                return true;
+            case QUICK_LINK_TYPE.SCENE_ORDEAL:
+                lobby.PushToSceneStack(LobbyScene.Main);
+                lobby.SwitchScene(LobbyScene.Ordeal, true);
+                return true;
+            case QUICK_LINK_TYPE.SCENE_GROW_HELP:
+                OpenGrowHelpMissionScene(true);
+                return true;
+        }
+        return false;
+    }
+
+    /// <summary>Opens the shop on the good with that sn (the shop list falls back to its first tab for an unknown sn).</summary>
+    private static void OpenShopSceneWithSn(int sn)
+    {
+        LobbySceneBase.instance.SwitchScene(LobbyScene.Shop, true);
+        Monster.EventManager.SendEvent(GlobalEvents.UI_OPEN_SHOP_WITH_SN, true, sn);
+    }
+
+    public static void OpenShopSceneWithMasterData(ShopMasterData data)
+    {
+        OpenShopSceneWithSn(data != null ? data.sn : 0);
+    }
+
+    /// <summary>Opens the growing help missions; keepStack returns to the scene below when it closes.</summary>
+    public static void OpenGrowHelpMissionScene(bool keepStack)
+    {
+        LobbySceneBase.instance.SwitchScene(LobbyScene.GrowingHelp, keepStack);
+    }
+
+    /// <summary>Opens the screen of a mission's kind (main quest, quest or mission list).</summary>
+    public static void GotoMissionScene(int category, int missionId)
+    {
+        LobbyScene scene = LobbyScene.Mission;
+        if (category == (int)MissionType.MAIN_QUEST)
+        {
+            scene = LobbyScene.MainQuest;
+        }
+        else if (category == (int)MissionType.QUEST || category == (int)MissionType.QUEST_EVENT)
+        {
+            scene = LobbyScene.Quest;
+        }
+        LobbySceneBase.instance.PushToSceneStack(LobbyScene.Main);
+        LobbySceneBase.instance.SwitchScene(scene, true, missionId);
+    }
+
+    /// <summary>Explains how an immortal (advent) character is gained.</summary>
+    public static void OpenImmortalTooltip()
+    {
+        PopupUI.instance.ShowOk(Localization.Localize("IMMORTAL_TOOLTIP"));
+    }
+    #endregion
+
+    #region sorting
+    /// <summary>Higher grade first, then higher enchant, higher level, lower character id.</summary>
+    public static int SortByGrade(CharacterData a, CharacterData b)
+    {
+        int result = b.grade.CompareTo(a.grade);
+        if (result == 0) result = b.enchant_lv.CompareTo(a.enchant_lv);
+        if (result == 0) result = b.level.CompareTo(a.level);
+        if (result == 0) result = a.character.CompareTo(b.character);
+        return result;
+    }
+
+    /// <summary>Higher grade first, then higher rarity, higher enchant, lower pet id.</summary>
+    public static int PetDataSortByGrade(PetData a, PetData b)
+    {
+        int result = b.grade.CompareTo(a.grade);
+        if (result == 0) result = ((int)b.rare_grade).CompareTo((int)a.rare_grade);
+        if (result == 0) result = b.enchant_lv.CompareTo(a.enchant_lv);
+        if (result == 0) result = a.character.CompareTo(b.character);
+        return result;
+    }
+
+    /// <summary>Higher level first, then the grade order.</summary>
+    public static int SortByLevelDown(CharacterData a, CharacterData b)
+    {
+        int result = b.level.CompareTo(a.level);
+        return result != 0 ? result : SortByGrade(a, b);
+    }
+    #endregion
+
+    #region grade texts and sprites
+    /// <summary>Suffix of the TOOLTIPGRADEn texts.</summary>
+    public static string ConvertGradeToString(int grade)
+    {
+        return grade.ToString();
+    }
+
+    /// <summary>A character grade as text (e.g. "7 star"), optionally in the grade's colour.</summary>
+    public static string GetCommonCharacterGradeText(int grade, bool plain = false, bool colored = true)
+    {
+        string text = GetCharacterGradeName(grade);
+        if (plain || !colored)
+        {
+            return text;
+        }
+        return "[" + NGUIText.EncodeColor(GetCharacterGradeColor(grade)) + "]" + text + "[-]";
+    }
+
+    private static Color GetCharacterGradeColor(int grade)
+    {
+        if (grade >= 7) return new Color(1f, 0.5f, 0.1f);
+        if (grade == 6) return new Color(0.8f, 0.3f, 1f);
+        if (grade == 5) return new Color(0.3f, 0.6f, 1f);
+        return Color.white;
+    }
+
+    public static string SelectCostumeGradeText(int grade)
+    {
+        return Localization.Localize("COSTUME_GRADE" + grade);
+    }
+
+    public static string GetCostumeGradeText(int grade, bool plain, bool colored)
+    {
+        string text = SelectCostumeGradeText(grade);
+        return (plain || !colored) ? text : "[" + NGUIText.EncodeColor(GetCharacterGradeColor(grade + 4)) + "]" + text + "[-]";
+    }
+
+    /// <summary>Equipment grades that are announced (event, ancient, legendary and up).</summary>
+    public static bool IsSpecialGradeItem(EquipGrade grade)
+    {
+        return grade >= EquipGrade.E_EG_EVENT;
+    }
+
+    public static string GetSpriteByStrategyType(StrategyType type)
+    {
+        return "ico_strategy_" + (int)type;
+    }
+    #endregion
+
+    #region character kinds and misc checks
+    /// <summary>The break-limit material characters (3006 to 3010).</summary>
+    public static bool IsBreakLimitMobID(int character)
+    {
+        return character >= 3006 && character <= 3010;
+    }
+
+    /// <summary>The enchant material characters (3001 to 3005).</summary>
+    public static bool IsEnchantCharacterID(int character)
+    {
+        return character >= 3001 && character <= 3005;
+    }
+
+    public static bool IsSameString(string a, string b)
+    {
+        return string.Equals(a, b, StringComparison.OrdinalIgnoreCase);
+    }
+
+    /// <summary>True for the UI layers (effects under a UI root are left alone).</summary>
+    public static bool FilterRootLayerName(int layer)
+    {
+        string layerString = LayerMask.LayerToName(layer);
+        return CommonConst.LAYER_NAME_UI == layerString || CommonConst.LAYER_NAME_UI_BACK == layerString
+            || CommonConst.LAYER_NAME_UI_FADE == layerString || CommonConst.LAYER_NAME_UI_NEW == layerString;
+    }
+
+    /// <summary>Equipment stats count in every mode except the ones that fight with bare characters (chance land).</summary>
+    public static bool IsApplyEquipmentStatus()
+    {
+        return SharedData.GetGameMode(-1) != GameMode.CHANCELAND;
+    }
+
+    /// <summary>The team (4x4 and silver star) PvP modes, which fight with the PvP team decks.</summary>
+    public static bool IsTeamPvP()
+    {
+        return SharedData.GetGameMode(-1) == GameMode.PvP && (SharedData.pvpMode == PVP_Mode.PVPMode_4x4 || SharedData.pvpMode == PVP_Mode.SliverStar);
+    }
+
+    /// <summary>The virtual pad can be chosen while its switch is on.</summary>
+    public static bool CheckConditionVirtualPad()
+    {
+        return CommonConst.virtual_pad_enabled;
+    }
+
+    /// <summary>1 while a burning time (bonus hours) runs, else 0.</summary>
+    public static int IsBurningTime()
+    {
+        return SharedData.BurningTime ? 1 : 0;
+    }
+
+    /// <summary>The hour block of the burning time now running (the schedule itself lives in BurningTimeSchedule).</summary>
+    public static void ComputeBurningTime(ref int start, ref int end, int burningType)
+    {
+        if (burningType <= 0)
+        {
+            return;
+        }
+        System.DateTime now = TimerManager.GetLocalDate(SharedData.ServerNow);
+        start = now.Hour;
+        end = (now.Hour + 1) % 24;
+    }
+    #endregion
+
+    #region reply parsers
+    /// <summary>Reads a list of sold (or failed) soul stones {ssn, item_id, enchant_lv}; sold ones leave the inventory.</summary>
+    public static void parseSellSsnList(LitJson.JsonReader reader, bool sold, ref Dictionary<long, SellSoulStoneData> list)
+    {
+        long ssn = 0;
+        int itemId = 0;
+        int enchantLv = 0;
+        while (reader.Read())
+        {
+            if (JsonUtil.IsArrayEndToken(reader))
+            {
+                break;
+            }
+            if (JsonUtil.IsObjectStartToken(reader))
+            {
+                ssn = 0;
+                itemId = 0;
+                enchantLv = 0;
+            }
+            else if (JsonUtil.IsObjectEndToken(reader))
+            {
+                list[ssn] = new SellSoulStoneData(ssn, itemId, enchantLv);
+                if (sold)
+                {
+                    FriendManager.instance.RemoveSoulStone(ssn);
+                }
+            }
+            else if (reader.Token == LitJson.JsonToken.Int || reader.Token == LitJson.JsonToken.Long)
+            {
+                ssn = JsonUtil.GetValueLong(reader);
+                list[ssn] = new SellSoulStoneData(ssn, 0, 0);
+                if (sold)
+                {
+                    FriendManager.instance.RemoveSoulStone(ssn);
+                }
+            }
+            else if (JsonUtil.IsPropertyName(reader, "ssn"))
+            {
+                ssn = JsonUtil.GetValueLong(reader);
+            }
+            else if (JsonUtil.IsPropertyName(reader, "item_id"))
+            {
+                itemId = JsonUtil.GetValueInt(reader);
+            }
+            else if (JsonUtil.IsPropertyName(reader, "enchant_lv"))
+            {
+                enchantLv = JsonUtil.GetValueInt(reader);
+            }
+        }
+    }
+
+    /// <summary>Reads the undertemple key charge reply (basement_life, max_basement_life, cash).</summary>
+    public static void ParseChargeTemplekey(string text)
+    {
+        MyData myData = FriendManager.instance.myData;
+        LitJson.JsonReader reader = new LitJson.JsonReader(text);
+        while (reader.Read())
+        {
+            if (JsonUtil.IsPropertyName(reader, "basement_life"))
+            {
+                myData.basement_life = JsonUtil.GetValueInt(reader);
+            }
+            else if (JsonUtil.IsPropertyName(reader, "max_basement_life"))
+            {
+                myData.max_basement_life = JsonUtil.GetValueInt(reader);
+            }
+            else if (JsonUtil.IsPropertyName(reader, "cash"))
+            {
+                myData.cash = JsonUtil.GetValueInt(reader);
+            }
+        }
+        reader.Close();
+    }
+
+    /// <summary>Reads "gross_per_month": the cash bought this month; a first purchase of the month is still open while it is 0.</summary>
+    public static void ParseMonthlyData(LitJson.JsonReader reader, long date)
+    {
+        int gross = JsonUtil.GetValueInt(reader);
+        FriendManager.instance.myData.isMonthlyFirstBuy = gross <= 0;
+    }
+    #endregion
 }

@@ -89,6 +89,15 @@ public partial class CommonUtil
         return result;
     }
 
+    /// <summary>The states GetStageBtnState answers, as the world map names them.</summary>
+    public static class StageBtnState
+    {
+        public const RegionStageBtn.STATE Lock = RegionStageBtn.STATE.Lock;
+        public const RegionStageBtn.STATE Unlock = RegionStageBtn.STATE.Unlock;
+        public const RegionStageBtn.STATE Open = RegionStageBtn.STATE.Open;
+        public const RegionStageBtn.STATE Fighting = RegionStageBtn.STATE.Fighting;
+    }
+
     /// <summary>
     /// Stage indices carry the stage number in their last decimal digit, and regions are compared
     /// by StageRegion order. Example: the last stage is stage 3 of a region and is cleared, so
@@ -1066,4 +1075,151 @@ public partial class CommonUtil
     {
         return 4 == slot || 5 == slot;
     }
+
+    #region reward texts and icons
+    /// <summary>Name of a reward: the character, equipment or material it names, else the REWARDNAMEn text of its type.</summary>
+    public static string GetRewardName(REWARD_TYPE type, int id = 0)
+    {
+        switch (type)
+        {
+            case REWARD_TYPE.CHARACTER:
+                return CharacterDataManager.GetCharacterName(id);
+            case REWARD_TYPE.EQUIPMENT:
+                return EquipDataManager.GetEquipName(id);
+            case REWARD_TYPE.ENCHANT_MATERIAL:
+                return EnchantMaterialDataManager.instance.GetName(id);
+        }
+        return Localization.Localize("REWARDNAME" + (int)type);
+    }
+
+    /// <summary>"name xN" (name alone for a count of 0 or 1 of a character or an equipment piece).</summary>
+    public static string GetRewardText(REWARD_TYPE type, int id, int count, IRewardSubData subData = null)
+    {
+        string name = GetRewardName(type, id);
+        if (count <= 1 && (type == REWARD_TYPE.CHARACTER || type == REWARD_TYPE.EQUIPMENT))
+        {
+            return name;
+        }
+        return string.Format("{0} x{1:#,###0}", name, count);
+    }
+
+    /// <summary>A mission or shop reward as text; without withCount only the name.</summary>
+    public static string GetMissionRewardText(REWARD_TYPE type, int id, int qty, bool withCount = true)
+    {
+        return withCount ? GetRewardText(type, id, qty) : GetRewardName(type, id);
+    }
+
+    public static string GetMissionRewardText(MissionData mission, bool withCount)
+    {
+        if (mission == null)
+        {
+            return string.Empty;
+        }
+        return GetMissionRewardText((REWARD_TYPE)mission.reward_type, mission.reward_value, mission.reward_qty, withCount);
+    }
+
+    /// <summary>A shop bonus line, e.g. "+ Coin x100".</summary>
+    public static string GetBonusRewardText(REWARD_TYPE type, int id, int qty, bool withCount)
+    {
+        return "+ " + GetMissionRewardText(type, id, qty, withCount);
+    }
+
+    /// <summary>Icon sprite of a reward type in the common atlas (small: the list-size icon).</summary>
+    public static string GetRewardSpriteName(REWARD_TYPE type, int id = 0, bool big = true)
+    {
+        return big ? "ico_reward_" + (int)type : "ico_reward_" + (int)type + "_s";
+    }
+
+    /// <summary>Texture of a reward type for the reward popups.</summary>
+    public static string GetRewardImgName(REWARD_TYPE type)
+    {
+        return "reward_" + (int)type + ".png";
+    }
+
+    /// <summary>Writes the count of a reward into the label ("xN"; hidden for a single character or equipment piece unless always).</summary>
+    public static void SetRewardCntText(REWARD_TYPE type, int count, ref UILabel label, bool always = false)
+    {
+        if (label == null)
+        {
+            return;
+        }
+        bool hide = !always && count <= 1 && (type == REWARD_TYPE.CHARACTER || type == REWARD_TYPE.EQUIPMENT);
+        label.text = hide ? string.Empty : string.Format("x{0:#,###0}", count);
+    }
+
+    public static void SetRewardCntTextWithMission(MissionData mission, ref UILabel label)
+    {
+        if (mission != null)
+        {
+            SetRewardCntText((REWARD_TYPE)mission.reward_type, mission.reward_qty, ref label, true);
+        }
+    }
+    #endregion
+
+    #region experience items
+    /// <summary>How many exp-up items of the kind the player holds.</summary>
+    public static int GetExpUpCountWithRewardType(REWARD_TYPE type)
+    {
+        MyData myData = FriendManager.instance.myData;
+        switch (type)
+        {
+            case REWARD_TYPE.EXPUP_LOW: return myData.expUpLow;
+            case REWARD_TYPE.EXPUP_MIDDLE: return myData.expUpMiddle;
+            case REWARD_TYPE.EXPUP_HIGH: return myData.expUpHigh;
+        }
+        return 0;
+    }
+
+    public static void SetExpUpCountWithRewardType(REWARD_TYPE type, int count)
+    {
+        MyData myData = FriendManager.instance.myData;
+        switch (type)
+        {
+            case REWARD_TYPE.EXPUP_LOW: myData.expUpLow = count; break;
+            case REWARD_TYPE.EXPUP_MIDDLE: myData.expUpMiddle = count; break;
+            case REWARD_TYPE.EXPUP_HIGH: myData.expUpHigh = count; break;
+        }
+    }
+
+    /// <summary>Exp one item of the kind gives (chosen: 100, 1000, 10000).</summary>
+    public static int GetExpValueWithExpUpType(REWARD_TYPE type)
+    {
+        switch (type)
+        {
+            case REWARD_TYPE.EXPUP_LOW: return 100;
+            case REWARD_TYPE.EXPUP_MIDDLE: return 1000;
+            case REWARD_TYPE.EXPUP_HIGH: return 10000;
+        }
+        return 0;
+    }
+    #endregion
+
+    #region stages
+    public static int GetChaosDungeonCount()
+    {
+        if (CommonConst.EnabledChaosStageIndex <= 0)
+        {
+            return 0;
+        }
+        return (GetRegionLocalNum(GetRegion(CommonConst.EnabledChaosStageIndex)) - 1) * 6 + GetStageNum(CommonConst.EnabledChaosStageIndex);
+    }
+
+    /// <summary>Number of the region shown with a stage ("Region 3-2").</summary>
+    public static int GetRegionNumber(StageRegion region)
+    {
+        return GetRegionLocalNum(region);
+    }
+
+    /// <summary>Hard undertemple floors are numbered from 601001 (the floor is index % 600000 - 1000).</summary>
+    public static bool IsUndertempleHardStage(int stageIndex)
+    {
+        return SharedData.GetGameMode(stageIndex) == GameMode.UnderTemple && stageIndex % 600000 > 1000;
+    }
+
+    /// <summary>True when a failed event dungeon run is not counted, so only clears use up an entry.</summary>
+    public static bool GetEventDungeonFailNoCount()
+    {
+        return true;
+    }
+    #endregion
 }

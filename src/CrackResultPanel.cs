@@ -1017,7 +1017,7 @@ public class CrackResultPanel : ResultPanel
 	{
 		if( CheckOpenContents() )
 		{
-			int mode = SharedData.GetGameMode();
+			GameMode mode = SharedData.GetGameMode();
 			if( mode == GameMode.CHANCELAND ) {
 				GoLobbyWithBehavior(LobbyEnterBehavior.ChanceLand);
 			} else {

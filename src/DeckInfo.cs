@@ -109,6 +109,19 @@ public class DeckInfo : ICloneable
 		return csn != 0 ? FriendManager.instance.GetMyCharacterData(csn) : null;
 	}
 
+	/// <summary>The deck's character of that csn and dbid, or null.</summary>
+	public CharacterData GetCharacterData(long csn, int dbid)
+	{
+		for (int d = 0; d < decks.Length; d++)
+			for (int s = 0; s < decks[d].csns.Length; s++)
+			{
+				CharacterData data = GetCharacterData(d, s);
+				if (data != null && data.csn == csn && data.dbid == dbid)
+					return data;
+			}
+		return null;
+	}
+
 	/// <summary>Puts one of the player's characters in the slot.</summary>
 	public void SetCharacterDeckInfo(int deckIdx, int slotIdx, long csn, StrategyType strategy)
 	{

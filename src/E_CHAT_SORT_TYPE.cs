@@ -4,5 +4,6 @@
 public enum E_CHAT_SORT_TYPE
 {
 	eCST_DATE,
-	eCST_NICKNAME
+	eCST_NICKNAME,
+	eCST_NONE = -1
 }

@@ -5,5 +5,8 @@ public enum E_NOTE_MODE
 {
 	eNM_WRITE,
 	eNM_REPLY,
-	eNM_WRITETO
+	eNM_WRITETO,
+	eNM_MENU,
+	eNM_DELETE,
+	eNM_NONE = -1
 }

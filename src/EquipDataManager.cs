@@ -349,5 +349,11 @@ public class EquipDataManager
 		}
 		foreach (SetAbilData set in sets_.Values)
 			set.optionList.Sort((a, b) => a.enableCondition.CompareTo(b.enableCondition));
+		foreach (EquipData data in table.m_list)
+		{
+			SetAbilData set;
+			if (data.setOptionIndex != 0 && sets_.TryGetValue(data.setOptionIndex, out set))
+				set.equipmentIDList.Add(data.id);
+		}
 	}
 }

@@ -8,5 +8,8 @@ public enum GUILD_BF_TILE_STATE
 	INVINCIBLE,
 	RECOVERY,
 	BATTLE_READY,
-	CHANGE_OWNER
+	CHANGE_OWNER,
+	/// <summary>Held by a side, which collects its coin (COIN_COLLECT is the same state).</summary>
+	OCCUPIED,
+	COIN_COLLECT = OCCUPIED
 }

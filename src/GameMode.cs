@@ -13,6 +13,8 @@ public enum GameMode : int
 	None = -1,				// 없다
 
 	Stage = 0,				// 일반 스테이지
+	/// <summary>The adventure (normal stage) mode: another name of Stage.</summary>
+	Adventure = Stage,
 	/// <summary>
 	/// Every mode has an explicit number, and 1, 4, 10, 12 and 17 are unused.
 	/// </summary>

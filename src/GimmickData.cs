@@ -1,7 +1,10 @@
 using System;
-using UnityEngine;
+using System.Collections.Generic;
 
+/// <summary>The gimmicks of one survival round (text/data/survivorGimmickData.txt).</summary>
 [Serializable]
 public class GimmickData
 {
+	public int round;
+	public List<GimmickRegenData> regenList = new List<GimmickRegenData>();
 }

@@ -33,8 +33,8 @@ public class GuildBattleFieldDataManager
 	/// <summary>The guild has fewer members than a war needs.</summary>
 	public bool IsLackJoinPlayer;
 	public bool IsSeasonOff;
-	/// <summary>The day of the week the war is fought (0 Sunday).</summary>
-	public int WeekDay;
+	/// <summary>The day of the week the war is fought.</summary>
+	public WEEK_DAY WeekDay;
 	public int SeasonPlayCount;
 	/// <summary>Ruby each entered member adds to the ranked reward.</summary>
 	public int RankingBonusRate;

@@ -614,14 +614,14 @@ public class GuildBattleFieldReady : MonoBehaviour
             if (BATTLEFIELD_STATE_TYPE.TYPE_BATTLE != NowState)
             {
                 Debug.Log($"GuildBattleFieldReady.cs - UpdateUI");
-                BattleFieldResultPopup.ShowPopup(show: true, resultCallbackObj: gameObject, resultCallbackFunc: "UpdateUI");
+                BattleFieldResultPopup.ShowPopup(true, gameObject, "UpdateUI");
             }
 
             m_isBattleEnd = false;
         }
         else if (true == GuildBattleFieldDataManager.instance.HasRankResult && NowMode == BATTLEFIELD_MODE.MODE_RANKING)
         {
-            BattleFieldResultPopup.ShowPopup(show: false, resultCallbackObj: gameObject, resultCallbackFunc: "UpdateUI");
+            BattleFieldResultPopup.ShowPopup(false, gameObject, "UpdateUI");
 
             // Each pending flag is cleared right after its popup opens, so the popup shows once
             // per flag.
@@ -629,7 +629,7 @@ public class GuildBattleFieldReady : MonoBehaviour
         }
         else if (true == GuildBattleFieldDataManager.instance.HasFriendlyResult && NowMode == BATTLEFIELD_MODE.MODE_FRIENDLY)
         {
-            BattleFieldResultPopup.ShowPopup(show: false, resultCallbackObj: gameObject, resultCallbackFunc: "UpdateUI");
+            BattleFieldResultPopup.ShowPopup(false, gameObject, "UpdateUI");
 
             GuildBattleFieldDataManager.instance.HasFriendlyResult = false;
         }
@@ -885,7 +885,7 @@ public class GuildBattleFieldReady : MonoBehaviour
             Debug.LogError("enemyData has null.");
         }
 
-        CyraVan.OccupationStart(NowMode, beforeScore, myGuildNo, targetGuildNo, (long)GuildBattleFieldDataManager.instance.OrbLevel);
+        CyraVan.OccupationStart(NowMode, beforeScore, myGuildNo, targetGuildNo, GuildBattleFieldDataManager.instance.OrbLevel);
         Debug.Log(">>>>>>>>>>>>> Server Join");
         TManager<GuildOccupyClient>.Instance.WWWRequest_LoginByHash();    // 진영전 입장 시도
     }

@@ -156,6 +156,21 @@ public class GuildBattleFieldTile : MonoBehaviour
 		}
 	}
 
+	/// <summary>The tile's name as the player's side calls it.</summary>
+	public string GetTileName()
+	{
+		return TManager<GuildBattleFieldManager>.Instance.MyTeam == GUILD_BF_TEAM.RED ? data_.name_R : data_.name_B;
+	}
+
+	/// <summary>Shows that a magic book acted on the tile.</summary>
+	public void PlayTileEffect(byte tileIndex, ushort magicId)
+	{
+		if (tileIndex == Index)
+		{
+			ShowMagicBookTouch(false);
+		}
+	}
+
 	public void UpdateStatusUI(GUILD_BF_UI_STATUS status)
 	{
 		if (UI != null)

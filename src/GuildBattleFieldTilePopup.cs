@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
+using Monster;
 using LitJson;
 
 public class GuildBattleFieldTilePopup : AbstractPopupUI<GuildBattleFieldTilePopup>, Monster.IEventListener, IEscapeListener

@@ -136,7 +136,7 @@ public class GuildBattleFieldTileUI : MonoBehaviour, IEventListener
         int spriterXIndex = 0;
         for (int j = 0; j < cnt; ++j)
         {
-            if (CommonUtil.IsUserUsn(ownerTile.MetaData.deck_info[j].usn) == false) continue;
+            if (CommonUtil.IsUserUsn((long)ownerTile.MetaData.deck_info[j].usn) == false) continue;
 
             // Extra user decks get no marker once the sprites run out.
             if (spriterXIndex >= this.sprDefence_.Length)
@@ -152,7 +152,7 @@ public class GuildBattleFieldTileUI : MonoBehaviour, IEventListener
                 this.sprDefence_[spriterXIndex].spriteName = "ico_Goccupy_defence_1";
 
                 //自分のＵＳＮなら、ボタンのアニメーションを起動する。
-                if (ownerTile.MetaData.deck_info[j].usn == FriendManager.instance.myData.usn)
+                if ((long)ownerTile.MetaData.deck_info[j].usn == FriendManager.instance.myData.usn)
                 {
                     ta.ResetToBeginning();
                     ta.PlayForward();

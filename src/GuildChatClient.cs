@@ -25,6 +25,13 @@ public class GuildChatClient : MonoBehaviour {
 		DontConnect=6
 	};
 
+	/// <summary>Connection states as the chat screen asks for them.</summary>
+	public static class ConnectionStatus
+	{
+		/// <summary>The last connection attempt failed or was lost.</summary>
+		public const State Failure = State.NotConnected;
+	}
+
 	private State m_state = State.DontConnect;
 	private ErrorType m_last_error;
 	private DateTime m_last_disconnected_time;

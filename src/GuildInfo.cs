@@ -268,7 +268,7 @@ public class AutoReplayStatus : AutoReplaySetting
         KeyValuePair<AUTO_REPLAY_LIFE_TYPE, int> spendLife = SharedData.GetAutoReplayLife();
         spendLifeType = spendLife.Key;
 
-        if (spendLife.Key == AUTO_REPLAY_LIFE_TYPE.NORMAL)
+        if (spendLife.Key == AUTO_REPLAY_LIFE_TYPE.KEY)
         {
             spendLifeCount += usedLife_ != -1 ? usedLife_ : spendLife.Value;
         }

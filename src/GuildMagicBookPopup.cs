@@ -1,4 +1,5 @@
 using UnityEngine;
+using Monster;
 
 /// <summary>
 /// One popup serving three modes (get, select, use); each mode sets its own labels and OK/Cancel
@@ -32,7 +33,7 @@ public class GuildMagicBookPopup :  AbstractPopupUI<GuildMagicBookPopup>, IEscap
     /// If the book index is not in the table, this returns before the popup is shown or callbacks
     /// are set. Confirm and Cancel then keep whatever callbacks were set before.
     /// </summary>
-    public void Show(E_MB_POPUP_TYPE a_type, int a_tileIndex, int a_bookIndex, bool a_isMarble, GameObject a_eventListener = null, string a_methodName = "")
+    public void Show(E_MB_POPUP_TYPE a_type, int a_tileIndex, int a_bookIndex, bool a_isMarble = false, GameObject a_eventListener = null, string a_methodName = "")
     {
         _tileIndex = a_tileIndex;
         _bookIndex = a_bookIndex;

@@ -1,8 +1,9 @@
 using UnityEngine;
 
 /// <summary>
-/// The battle HUD: the player's portrait with HP, level and skill cool-downs. HUDManager_pvp extends
-/// it with the slots of both sides.
+/// The battle HUD. The adventure HUD shows the controlled character's portrait (player) with its
+/// HP, level and awakening effect. HUDManager_pvp overrides the slot methods for both sides of a
+/// match; here they have no slots to update.
 /// </summary>
 public class HUDManager : MonoBehaviour
 {
@@ -19,4 +20,65 @@ public class HUDManager : MonoBehaviour
 	{
 		if (instance == this) instance = null;
 	}
+
+	public virtual void Restart()
+	{
+		if (player != null)
+			player.InitBuffIcon();
+	}
+
+	public virtual void UpdateHP(long hp, long maxhp)
+	{
+		if (player != null)
+			player.UpdateHP(hp, maxhp);
+	}
+
+	public virtual void UpdateLevel(int level)
+	{
+		if (player != null)
+			player.SetLevel(level);
+	}
+
+	/// <summary>Shows the controlled character; imageId is its skin or character id.</summary>
+	public virtual void SetMyPlayerImage(int imageId, int enchantLv, long csn, bool isTransform)
+	{
+		if (player != null)
+			player.SetPlayerImage(imageId, csn, string.Empty, enchantLv);
+	}
+
+	public virtual void HidePlayerImages(bool hide)
+	{
+		if (player != null)
+			player.gameObject.SetActive(!hide);
+	}
+
+	public virtual void SetBeyondEffect(bool isOn, int index = 0)
+	{
+		if (player != null)
+			player.SetBeyondState(isOn);
+	}
+
+	public virtual void ResetMyHUD() { }
+	public virtual void ResetEnemyHUD() { }
+	public virtual void SetPlayerImages() { }
+	public virtual void SetPlayerImagesForTower() { }
+	public virtual void SetCharacterSkillIcon(int characterId, long csn, CharacterData character, bool isEnemy, int index) { }
+	public virtual void UpdatePvPHP(int index, long hp, long maxhp) { }
+	public virtual void UpdateEnemyHP(int index, long hp, long maxhp) { }
+	public virtual void UpdatePvPCooltime(int index, int skillindex, float delta) { }
+	public virtual void UpdateEnemyCooltime(int index, int skillindex, float delta) { }
+	public virtual void PvPLockSkill(int index, int skillindex, bool bLock) { }
+	public virtual void EnemyLockSkill(int index, int skillindex, bool bLock) { }
+	public virtual void SetEnemyBeyondEffect(bool isOn, int index) { }
+	public virtual void ResetPvpCooltime(int index) { }
+	public virtual void ResetEnemyCooltime(int index) { }
+	public virtual void SetPlayerBuffIcon(PassiveSkillData data, long csn, int skillIndex, int index, Transform parentTransfrom) { }
+	public virtual void SetEnemyBuffIcon(PassiveSkillData data, long csn, int skillIndex, int index, Transform parentTransfrom) { }
+	public virtual void InitPlayerBuffIcons() { }
+	public virtual void InitEnemyBuffIcons() { }
+	public virtual void SetAwChangePlayer(int nextIndex, int dieIndex) { }
+	public virtual void SetAwPlayerReServe(int reserveIndex) { }
+	public virtual void SetChangePlayerImg(int index) { }
+	public virtual void ResetGuildOccupySummonHUD(short index) { }
+	public virtual void SummonChatacterCoolTime() { }
 }

@@ -22,6 +22,7 @@ public enum ITEM_GIVE_TYPE
     MONTHLY_CRISTAL_2       = 6,
     MONTHLY_TYPE_1          = 7,
     DAILY_ADV_BONUS         = 8,
+    ITEM                    = 9,
 }
 
 public enum ITEM_PRICE_TYPE
@@ -40,6 +41,7 @@ public enum ITEM_PRICE_TYPE
     MILEAGE                 = 72,
     RUBY                    = 89,
     GUILD_RUBY              = 90,
+    NONE                    = -1,
 }
 
 public enum ITEM_TYPE_INDEX

@@ -12,7 +12,7 @@ using LitJson;
 public static class JsonUtil
 {
 	/// <summary>The current value as text (numbers in invariant form); a JSON null gives "".</summary>
-	public static string GetValue(JsonReader reader)
+	public static string GetValue(this JsonReader reader)
 	{
 		if (reader.Token == JsonToken.PropertyName)
 		{
@@ -43,7 +43,7 @@ public static class JsonUtil
 		return null;
 	}
 
-	public static int GetValueInt(JsonReader reader)
+	public static int GetValueInt(this JsonReader reader)
 	{
 		string text = GetValue(reader);
 		if (string.IsNullOrEmpty(text))
@@ -60,7 +60,7 @@ public static class JsonUtil
 		return (int)double.Parse(text, NumberStyles.Float, CultureInfo.InvariantCulture);
 	}
 
-	public static long GetValueLong(JsonReader reader)
+	public static long GetValueLong(this JsonReader reader)
 	{
 		string text = GetValue(reader);
 		if (string.IsNullOrEmpty(text))
@@ -160,12 +160,12 @@ public static class JsonUtil
 		return Monster.JsonConverter.ToObjectByString(text, typeof(T)) as T;
 	}
 
-	public static bool IsPropertyToken(JsonReader reader)
+	public static bool IsPropertyToken(this JsonReader reader)
 	{
 		return reader.Token == JsonToken.PropertyName;
 	}
 
-	public static bool IsPropertyName(JsonReader reader, string name)
+	public static bool IsPropertyName(this JsonReader reader, string name)
 	{
 		return reader.Token == JsonToken.PropertyName && (reader.Value as string) == name;
 	}
@@ -181,12 +181,12 @@ public static class JsonUtil
 		return value != null && value.Contains(name);
 	}
 
-	public static bool IsObjectStartToken(JsonReader reader)
+	public static bool IsObjectStartToken(this JsonReader reader)
 	{
 		return reader.Token == JsonToken.ObjectStart;
 	}
 
-	public static bool IsObjectEndToken(JsonReader reader)
+	public static bool IsObjectEndToken(this JsonReader reader)
 	{
 		return reader.Token == JsonToken.ObjectEnd;
 	}
@@ -196,7 +196,7 @@ public static class JsonUtil
 		return reader.Token == JsonToken.ArrayStart;
 	}
 
-	public static bool IsArrayEndToken(JsonReader reader)
+	public static bool IsArrayEndToken(this JsonReader reader)
 	{
 		return reader.Token == JsonToken.ArrayEnd;
 	}

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Monster;
 using System.Collections;
 using System.Collections.Generic;
 
@@ -1822,7 +1823,7 @@ public sealed class LevelManager_GuildOccupation : LevelManager, ICameraObserver
                 // damage. With a tile total of 1000 and members at 300, 200 and 0, the sum is 500,
                 // so the members get 600, 400 and 0. Integer division truncates, so the shares can
                 // add up to a little less than the tile total.
-                ai.giveTotalDamage = (int)((ai.giveTotalDamage * SharedData.guildOccupyAttackTileTotalDamage) / totalDamage);
+                ai.giveTotalDamage = (int)((ai.giveTotalDamage * (long)SharedData.guildOccupyAttackTileTotalDamage) / totalDamage);
 
                 // The running remainder caps each share, so the shares together never exceed the
                 // tile total. In the example the remainder goes 1000, then 400, then 0.

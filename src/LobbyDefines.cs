@@ -61,6 +61,7 @@ public enum LIMIT_PERIOD_TYPE
     /// (3).
     /// </summary>
     HALF_MONTH              = 5,
+    INFINITY                = 6,
 }
 
 public enum LeagueGrade

@@ -129,9 +129,9 @@ public class Localization
 		return key;
 	}
 
-	public static string Localize(string key)
+	public static string Localize(string text_id)
 	{
-		return instance.Get(key);
+		return instance.Get(text_id);
 	}
 
 	/// <summary>The key's text with {0}, {1}... filled from args; the unfilled text when it is no valid format.</summary>

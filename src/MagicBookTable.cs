@@ -15,4 +15,9 @@ public class MagicBookTable
 	public int duration;
 	public int lv3;
 	public int stackCount;
+
+	public E_MAGICBOOK_GROUP bookType
+	{
+		get { return (E_MAGICBOOK_GROUP)group; }
+	}
 }

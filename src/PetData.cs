@@ -16,13 +16,13 @@ public partial class PetData : CharacterData
 	{
 	}
 
-	/// <summary>The rarity grade of the pet's kind (pet table); 0 for an unknown kind.</summary>
-	public int rare_grade
+	/// <summary>The rarity grade of the pet's kind (pet table); NONE for an unknown kind.</summary>
+	public PET_RARE_GRADE rare_grade
 	{
 		get
 		{
 			sPetData data = CharacterDataManager.GetPetData(character);
-			return data != null ? data.rare_grade : 0;
+			return data != null ? (PET_RARE_GRADE)data.rare_grade : PET_RARE_GRADE.NONE;
 		}
 	}
 
@@ -37,7 +37,7 @@ public partial class PetData : CharacterData
 
 	private PetAbilityData SkillData(PET_SKILL_TYPE skillType, int abilityType)
 	{
-		return abilityType == 0 ? null : PetDataManager.Instance.GetAbilityData(skillType, (EquipAbilityType)abilityType, grade, (PET_RARE_GRADE)rare_grade);
+		return abilityType == 0 ? null : PetDataManager.Instance.GetAbilityData(skillType, (EquipAbilityType)abilityType, grade, rare_grade);
 	}
 
 	/// <summary>Takes over the pet a reward gave.</summary>

@@ -942,7 +942,7 @@ public class SharedData
 	//// 10. 길드 점령전
 	//===================================================================
 	private static bool _saveBFZoom = false;
-	private static GUILD_BF_UI_STATUS _saveBFUIStatus = Monster.GUILD_BF_UI_STATUS.NONE;
+	private static GUILD_BF_UI_STATUS _saveBFUIStatus = GUILD_BF_UI_STATUS.NONE;
 
 	public static bool saveBFZoom
 	{
@@ -1310,7 +1310,7 @@ public class SharedData
 	}
 
 
-	private static Monster.GUILD_BF_TEAM _attackTeam = GUILD_BF_TEAM.NONE;
+	private static GUILD_BF_TEAM _attackTeam = GUILD_BF_TEAM.NONE;
 	public static GUILD_BF_TEAM attackTeam
 	{
 		get { return _attackTeam; }
@@ -3642,6 +3642,12 @@ public class SharedData
 			}
 		}
 		return null;
+	}
+
+	/// <summary>The first discount stored under the key, whatever its grades.</summary>
+	public static DiscountData GetDiscountData(int a_key)
+	{
+		return _discountList.Find(d => d.Key == a_key);
 	}
 
 	public static void SetDiscountData(string a_key, int a_percent, System.Collections.Generic.List<int> grades)

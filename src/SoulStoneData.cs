@@ -252,7 +252,7 @@ public class SoulStoneData : IDescription
 	/// Adds the enchant bonus for this type and level to the base value before formatting. For
 	/// example, base 100 with a table bonus of 20 at that level shows 120. Level 0 adds nothing.
 	/// </summary>
-	public static string Desc(EquipAbilityType type, int value, int enchantLevel)
+	public static string Desc(EquipAbilityType type, int value, int enchantLevel = 0)
 	{
 		StringBuilder buffer = new StringBuilder(128);
 

@@ -552,10 +552,28 @@ public class TooltipUI : MonoBehaviour
     /// <param name="iconSize">아이콘 사이즈</param>
     /// <param name="textAnchor">위치 타입</param>
     /// <param name="timeout">유지 시간</param>
+    /// <summary>A message without title in the screen's middle for two seconds.</summary>
+    public static void Show(string desc)
+    {
+        Show(string.Empty, desc);
+    }
+
     /// <summary>A message in the screen's middle for two seconds, as the team editors show it.</summary>
     public static void Show(string title, string desc)
     {
         Show(title, desc, 0f, 0f, 0f, TextAnchor.MiddleCenter, 2f, false, false, null);
+    }
+
+    /// <summary>A text tooltip centred on the point, for a target without icon.</summary>
+    public static void Show(string title, string desc, float x, float y)
+    {
+        Show(title, desc, x, y, 0f);
+    }
+
+    /// <summary>A text tooltip centred on the point.</summary>
+    public static void Show(string title, string desc, float x, float y, float iconSize)
+    {
+        Show(title, desc, x, y, iconSize, TextAnchor.MiddleCenter);
     }
 
     public static void Show(string title, string desc, float x, float y, float iconSize, TextAnchor textAnchor, float timeout = 0f, bool isFocus = true, bool a_normalBG = true, OnDisableDelegate call_func = null)

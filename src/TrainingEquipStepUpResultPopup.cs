@@ -95,9 +95,9 @@ public class TrainingEquipStepUpResultPopup : AbstractPopupUI<TrainingEquipStepU
 
 		type_ = type;
 
-		// objTitle needs two entries: [0] is the title for RESULT_CREATE, [1] is the title for
+		// objTitle needs two entries: [0] is the title for NOMAL, [1] is the title for
 		// every other result type.
-		if (TrainingEquipMain.RESULT_TYPE.RESULT_CREATE == type)
+		if (TrainingEquipMain.RESULT_TYPE.NOMAL == type)
 		{
 			objTitle[0].SetActive(true);
 			objTitle[1].SetActive(false);
@@ -120,7 +120,7 @@ public class TrainingEquipStepUpResultPopup : AbstractPopupUI<TrainingEquipStepU
 		{
 			// The slot is created once and reused by later shows, keeping the character class of
 			// the first character shown.
-			this.slotBase_ = TrainingSlotBase.Create(this.levelTrainingInfo_.m_slotBaseTrans, charData.characterClass, TRAININGSLOT_TYPE.LEVEL);
+			this.slotBase_ = TrainingSlotBase.Create(this.levelTrainingInfo_.m_slotBaseTrans, (int)charData.characterClass, TRAININGSLOT_TYPE.LEVEL);
 		}
 
 		UpdateUI();
@@ -132,7 +132,7 @@ public class TrainingEquipStepUpResultPopup : AbstractPopupUI<TrainingEquipStepU
 		levelTrainingInfo_.root.SetActive(false);
 		abilityTrainingInfo_.root.SetActive(false);
 
-		if (TrainingEquipMain.RESULT_TYPE.RESULT_CREATE == type_)
+		if (TrainingEquipMain.RESULT_TYPE.NOMAL == type_)
 		{
 			if (TRAING_EQUIP_TYPE.TYPE_DAN_UP == this.curTrainingData.training_type)
 			{

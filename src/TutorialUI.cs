@@ -238,6 +238,12 @@ public class TutorialUI : MonoBehaviour, IEscapeListener
         }
 	}
 
+    /// <summary>Starts the tutorial at its first step.</summary>
+    public static void Show(TUTORIAL_STEP step, GameObject eventListener = null)
+    {
+        Show(CommonUtil.GetTutorialStepOfStart(step), eventListener);
+    }
+
     /// <summary>
     /// Passing a null listener keeps the one from the previous step, which lets Next chain steps
     /// without re-supplying it. Input is locked before any content is chosen.

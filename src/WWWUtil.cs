@@ -872,7 +872,9 @@ public sealed class WWWUtil : MonoBehaviour
     {
         // This runs on every game-packet reply, error replies included, before the session and
         // error checks.
-        NetworkCommonPacket _networkCommonPacket = JsonMapper.ToObject<NetworkCommonPacket>(data);
+        // A reply that is not a JSON object (plain text, an array) carries no common part.
+        NetworkCommonPacket _networkCommonPacket = null;
+        try { _networkCommonPacket = JsonMapper.ToObject<NetworkCommonPacket>(data); } catch (JsonException) { }
         if (_networkCommonPacket != null)
         {
             _networkCommonPacket.PacketSetting();

@@ -1,7 +1,8 @@
-using System;
 using UnityEngine;
 
-[Serializable]
+/// <summary>An effect of a character: its data and the object made from it (null until made).</summary>
 public class sEffectPair
 {
+	public EffectData data;
+	public GameObject obj;
 }

@@ -7,7 +7,7 @@ namespace Monster
 	public static class Utility
 	{
 		/// <summary>The element at index, or null when the array is null or too short.</summary>
-		public static object SafeGet(object[] array, int index)
+		public static object SafeGet(this object[] array, int index)
 		{
 			if (array == null || index < 0 || index >= array.Length)
 			{

@@ -131,8 +131,9 @@ namespace RealtimeServer
 			{
 				GwFieldTile tile = new GwFieldTile();
 				tile.tile_index = (byte)i;
-				tile.state = (byte)GUILD_BF_TILE_STATE.WAIT;
 				tile.owner_team_color = (byte)(i == 1 ? GUILD_BF_TEAM.BLUE : i == TileCount ? GUILD_BF_TEAM.RED : GUILD_BF_TEAM.NEUTRAL);
+				// A camp is held from the start (its side may place defenders there); the rest wait.
+				tile.state = (byte)(tile.owner_team_color == (byte)GUILD_BF_TEAM.NEUTRAL ? GUILD_BF_TILE_STATE.WAIT : GUILD_BF_TILE_STATE.OCCUPIED);
 				field.tiles.Add(tile);
 			}
 			return field;

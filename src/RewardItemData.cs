@@ -1,0 +1,7 @@
+/// <summary>One reward of a mission reward list: its type (Key), what it names (Id) and how many (Value).</summary>
+public class RewardItemData
+{
+	public int Key;
+	public int Id;
+	public int Value;
+}
