@@ -39,10 +39,10 @@ public class AIData
 
 	// The state scripts, added by name (an empty name leaves the state out).
 	public string idleScript = "Idle";
-	public string targetedScript = string.Empty;
+	public string targetedScript = "Attack";
 	public string hitScript = "Hit";
-	public string dieScript = string.Empty;
-	public string reviveScript = string.Empty;
+	public string dieScript = "Die";
+	public string reviveScript = "Revive";
 
 	public float scale = 1.0f;
 	public float height = 0f;

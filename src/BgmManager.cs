@@ -64,11 +64,34 @@ public class BgmManager
 		OrientStage = 46,		//ORIENT_STAGE_BG.
 		AWRaid_1 = 47,		//11층.
 		AWRaid_2 = 48,		//16층.
+
+		// The stages' own themes, after the list above.
+		NatureBoss = 49,
+		SwampBoss = 50,
+		DarkBoss = 51,
+		Lava = 52,
+		LavaBoss = 53,
+		Ice = 54,
+		IceBoss = 55,
+		Daily1 = 56,
+		Daily1Boss = 57,
+		WorldTown = 58,
+		WorldTownBoss = 59,
+		WorldRuins = 60,
+		WorldRuinsBoss = 61,
+		WorldForest = 62,
+		WorldForestBoss = 63,
+		WorldMonument = 64,
+		WorldMonumentBoss = 65,
+		WorldGolf = 66,
+		WorldGolfBoss = 67,
+		ExpWorld = 68,
+		ExpWorldBoss = 69,
 	}
 
 	/// <summary>
-	/// Indexed by the BgmIndex value, so the order must match the enum exactly (49 entries, 0 to
-	/// 48). One file may serve several indexes, e.g. 37 and 43.
+	/// Indexed by the BgmIndex value, so the order must match the enum exactly (70 entries, 0 to
+	/// 69). One file may serve several indexes, e.g. 37 and 43.
 	/// </summary>
 	static readonly string[] _bgmPath =
 	{
@@ -133,6 +156,28 @@ public class BgmManager
 
 			"bgm_stage_awraid_01.ogg",
 			"bgm_stage_awraid_02.ogg",
+
+			"stage_bgm_nature_boss.ogg",
+			"stage_bgm_swamp_boss.ogg",
+			"stage_bgm_dark_boss.ogg",
+			"stage_bgm_lava.ogg",
+			"stage_bgm_lava_boss.ogg",
+			"stage_bgm_ice.ogg",
+			"stage_bgm_ice_boss.ogg",
+			"stage_bgm_daily_1.ogg",
+			"stage_bgm_daily_1_boss.ogg",
+			"stage_bgm_world_town.ogg",
+			"stage_bgm_world_town_boss.ogg",
+			"stage_bgm_world_ruins.ogg",
+			"stage_bgm_world_ruins_boss.ogg",
+			"stage_bgm_world_forest.ogg",
+			"stage_bgm_world_forest_boss.ogg",
+			"stage_bgm_world_monument.ogg",
+			"stage_bgm_world_monument_boss.ogg",
+			"stage_bgm_world_golf.ogg",
+			"stage_bgm_world_golf_boss.ogg",
+			"stage_bgm_exp_world.ogg",
+			"stage_bgm_exp_world_boss.ogg",
 	};
 	
 	/// <summary>

@@ -32,7 +32,7 @@ public class BreakLimitCostTable : IDataManager
         }
     }
 
-    public int GetBreakLimitCost( ref PC.CharacterData characterData )
+    public int GetBreakLimitCost( ref CharacterData characterData )
     {
         int nextLevel = GetNextLevel( characterData.maxLevel );
 
@@ -55,7 +55,7 @@ public class BreakLimitCostTable : IDataManager
         return cost;
     }
 
-    public EnchantMain.sPriceMaterialItem GetBreakLimitMaterialItem( PC.CharacterData characterData )
+    public EnchantMain.sPriceMaterialItem GetBreakLimitMaterialItem( CharacterData characterData )
     {
         int nextLevel = GetNextLevel( characterData.maxLevel );
 

@@ -66,6 +66,12 @@ public class CharacterAbliltyDataManager : IDataManager
 		}
 	}
 
+	/// <summary>The abilities of one tab of the ability screen (by category).</summary>
+	public List<AbliltyData> GetAbliltyList(E_ABLILTY_MAIN_TAB mainTab)
+	{
+		return list_.FindAll(d => d.category == (int)mainTab);
+	}
+
 	/// <summary>The first ability that lists the character; null when none does.</summary>
 	public AbliltyData GetAbliltyCharacterData(int characterID)
 	{

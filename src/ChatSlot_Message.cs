@@ -172,7 +172,7 @@ public class ChatSlot_Message : MonoBehaviour
 	/// </summary>
 	public void ChangeMode()
 	{
-		if(ChatUI.instance.currNoteDeleteMode == E_NOTE_DELETE_MODE.eDM_NONE)
+		if(ChatUI.instance.currNoteDeleteMode == E_CHAT_NOTE_DELETE_MODE.eDM_NONE)
 		{
 			if( IsSystemMsg )
 			{
@@ -185,7 +185,7 @@ public class ChatSlot_Message : MonoBehaviour
 					_baseBtnList[i].isEnabled = false;
 				}
 			}
-			else if(ChatUI.instance.currNoteMode == E_NOTE_MODE.eNM_NONE)
+			else if(ChatUI.instance.currNoteMode == E_CHAT_NOTE_MODE.eNM_SENDNOTE)
 			{
 				_buttonGroup[(int)E_NOTE_MODE.eNM_NONE].SetActive(true);
 				_buttonGroup[(int)E_NOTE_MODE.eNM_DELETE].SetActive(false);

@@ -889,7 +889,7 @@ public class ChatUI : MonoBehaviour, IEscapeListener
         {
             // After a failed connection, the chosen channel is used to reconnect. Otherwise the
             // open connection joins it.
-            if(chatClient.GetConnectionStatus() == ChatClient.ConnectionStatus.Failure)
+            if(chatClient.GetConnectionStatus() == ChatClient.State.NotConnected)
             {
                 chatClient.TryConnect(nChannel);
             }

@@ -26,4 +26,33 @@ public static class CollectionExtensions
 	{
 		return list == null ? string.Empty : string.Join(",", list);
 	}
+
+	/// <summary>The element at index, or the default when the array is null or too short.</summary>
+	public static T SafeGet<T>(this T[] array, int index)
+	{
+		return array == null || index < 0 || index >= array.Length ? default(T) : array[index];
+	}
+
+	/// <summary>The list's elements as objects (the form the slot grids take).</summary>
+	public static System.Collections.Generic.List<object> GetObjectList<T>(this System.Collections.Generic.List<T> list)
+	{
+		return CommonUtil.GetObjectList(list);
+	}
+
+	/// <summary>The text without emoji (characters outside the basic plane and the pictograph
+	/// blocks), as chat lines are sent.</summary>
+	public static string WithoutEmoji(this string text)
+	{
+		if (string.IsNullOrEmpty(text))
+			return text;
+		System.Text.StringBuilder sb = new System.Text.StringBuilder(text.Length);
+		for (int i = 0; i < text.Length; ++i)
+		{
+			char c = text[i];
+			if (char.IsSurrogate(c) || (c >= '\u2600' && c <= '\u27BF') || c == '\uFE0F')
+				continue;
+			sb.Append(c);
+		}
+		return sb.ToString();
+	}
 }

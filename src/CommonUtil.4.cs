@@ -1220,6 +1220,11 @@ public partial class CommonUtil
         return Localization.Localize("COSTUME_GRADE" + grade);
     }
 
+    public static string SelectCostumeGradeText(CostumeGrade grade)
+    {
+        return SelectCostumeGradeText((int)grade);
+    }
+
     public static string GetCostumeGradeText(int grade, bool plain, bool colored)
     {
         string text = SelectCostumeGradeText(grade);

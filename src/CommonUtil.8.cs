@@ -518,7 +518,7 @@ public partial class CommonUtil {
     /// <param name="subData">Sub data.</param>
     /// <param name="delStr">Del string.</param>
     /// <param name="colorText">If set to <c>true</c> color text.</param>
-    public static string GetStringRewardTextOfSubString(REWARD_TYPE type, int id, int cnt, string subData, string[] delStr, bool colorText) {
+    public static string GetStringRewardTextOfSubString(REWARD_TYPE type, int id, int cnt, string subData, string[] delStr, bool colorText = true) {
         IRewardSubData reward = GetRewardSubDataWithType((int)type, subData);
         return GetStringRewardText(type, id, cnt, reward, delStr, colorText);
     }
@@ -533,7 +533,7 @@ public partial class CommonUtil {
     /// <param name="subData">Sub data.</param>
     /// <param name="delStr">Del string.</param>
     /// <param name="colorText">If set to <c>true</c> color text.</param>
-    public static string GetStringRewardText(REWARD_TYPE type, int id, int cnt, IRewardSubData subData, string[] delStr, bool colorText) {
+    public static string GetStringRewardText(REWARD_TYPE type, int id, int cnt, IRewardSubData subData, string[] delStr, bool colorText = true) {
         StringBuilder sb = new StringBuilder();
         string copied = string.Empty;
 

@@ -1092,6 +1092,12 @@ public partial class CommonUtil
         return Localization.Localize("REWARDNAME" + (int)type);
     }
 
+    /// <summary>The reward's name alone.</summary>
+    public static string GetRewardText(REWARD_TYPE type, int id)
+    {
+        return GetRewardName(type, id);
+    }
+
     /// <summary>"name xN" (name alone for a count of 0 or 1 of a character or an equipment piece).</summary>
     public static string GetRewardText(REWARD_TYPE type, int id, int count, IRewardSubData subData = null)
     {

@@ -917,7 +917,7 @@ public class CostumeList : UnityEngine.MonoBehaviour
 		if(isFree)
 			CyraVan.BuyCostumeFree(list);
 		else
-			CyraVan.BuyCostume(list);
+			CyraVan.BuyCostume(list, 0);
 		AudioManager.PlaySFX("item_buy");
 
 		RewardItemUI.ShowCharacterCostume(rewardData, Localization.LocalizeStatic("COSTUME25"));

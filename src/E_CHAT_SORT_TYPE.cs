@@ -4,6 +4,8 @@
 public enum E_CHAT_SORT_TYPE
 {
 	eCST_DATE,
+	/// <summary>Another name of eCST_DATE.</summary>
+	DATE = eCST_DATE,
 	eCST_NICKNAME,
 	eCST_NONE = -1
 }

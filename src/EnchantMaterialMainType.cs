@@ -17,7 +17,11 @@ public enum EnchantMaterialMainType
 	eMMT_GROW_TICKET,
 	eMMT_ENCHANT_HAMMER,
 	/// <summary>
-	/// Values 16 and 17 have no member; AROUSAL_MAT follows as 19.
+	/// Gold, where a price or reward is paid in gold instead of a material (shown with the gold icon).
+	/// </summary>
+	eMMT_GOLD = 16,
+	/// <summary>
+	/// Value 17 has no member; AROUSAL_MAT follows as 19.
 	/// </summary>
 	eMMT_ENCHANT_DIMENTION = 18,
 	eMMT_AROUSAL_MAT

@@ -5,6 +5,8 @@
 public enum EnchantMaterialSubType
 {
 	eMST_NONE,
+	/// <summary>Gold (see EnchantMaterialMainType.eMMT_GOLD); below the first material group.</summary>
+	EMST_GOLD = 1,
 	eMST_LEGEND_HALIDOM1 = 10,
 	eMST_LEGEND_HALIDOM2,
 	eMST_LEGEND_HALIDOM3,

@@ -49,11 +49,6 @@ public class EnchantPanel : MonoBehaviour
 		EnchantCharInfo slots = EnchantMain.instance.enchantCharInfo;
 		if (data == null || slots == null || EnchantMain.instance.targetCharacterData == null || data.csn == EnchantMain.instance.targetCharacterData.csn)
 			return;
-		if (data.locked)
-		{
-			PopupUI.instance.ShowOk(Localization.Localize("ENCHANTERROR07"));
-			return;
-		}
 		slots.SetSourceData(data.csn);
 		UpdateInfo();
 	}

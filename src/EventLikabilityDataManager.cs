@@ -242,3 +242,147 @@ public class EventLikabilityRewardData
 		return false;
 	}
 }
+
+//----------------------------------------------------------------
+/// <summary>
+/// The likability event's texts and rewards, from text/data/eventLikability.txt: a JSON object
+/// with "speech" (rows of type (SPEECH_TYPE), level, id, face, text), "question" (rows of id, face,
+/// text, answers) and "reward" (rows of type, rank, rewards).
+/// </summary>
+public class EventLikabilityDataManager
+{
+	public enum SPEECH_TYPE
+	{
+		NORMAL = 1,
+		GIFT1 = 2,
+		GIFT2 = 3,
+		MISSION_REQUEST = 4,
+		MISSION_REWARD = 5,
+	}
+
+	private class SpeechRow
+	{
+		public SPEECH_TYPE type;
+		public int level;
+		public int id;
+		public EventLikabilitySpeechData data;
+	}
+
+	private static EventLikabilityDataManager _instance;
+	public static EventLikabilityDataManager instance
+	{
+		get
+		{
+			if (_instance == null)
+			{
+				_instance = new EventLikabilityDataManager();
+				_instance.Load();
+			}
+			return _instance;
+		}
+	}
+
+	private readonly List<SpeechRow> m_speeches = new List<SpeechRow>();
+	private readonly Dictionary<int, EventLikabilityQuestionData> m_questions = new Dictionary<int, EventLikabilityQuestionData>();
+	private readonly List<EventLikabilityRewardData> m_rewards = new List<EventLikabilityRewardData>();
+
+	private void Load()
+	{
+		TextAsset asset = AssetBundleLoader.Load<TextAsset>("text/data/eventLikability.txt");
+		if (asset == null)
+			return;
+		LitJson.JsonData table = JsonMapper.ToObject(asset.text);
+		if (table.ContainsKey("speech"))
+		{
+			foreach (LitJson.JsonData row in table["speech"])
+			{
+				SpeechRow speech = new SpeechRow();
+				speech.type = (SPEECH_TYPE)Int(row, "type");
+				speech.level = Int(row, "level");
+				speech.id = Int(row, "id");
+				speech.data = new EventLikabilitySpeechData();
+				Fill(row, speech.data.Parse);
+				speech.data.id = speech.id;
+				m_speeches.Add(speech);
+			}
+		}
+		if (table.ContainsKey("question"))
+		{
+			foreach (LitJson.JsonData row in table["question"])
+			{
+				EventLikabilityQuestionData question = new EventLikabilityQuestionData();
+				Fill(row, question.Parse);
+				question.id = Int(row, "id");
+				m_questions[question.id] = question;
+			}
+		}
+		if (table.ContainsKey("reward"))
+		{
+			foreach (LitJson.JsonData row in table["reward"])
+			{
+				EventLikabilityRewardData reward = new EventLikabilityRewardData();
+				Fill(row, reward.Parse);
+				m_rewards.Add(reward);
+			}
+		}
+	}
+
+	private static int Int(LitJson.JsonData row, string key)
+	{
+		return row.ContainsKey(key) && row[key].IsInt ? (int)row[key] : 0;
+	}
+
+	/// <summary>Hands each property of the row to parse.</summary>
+	private static void Fill(LitJson.JsonData row, System.Func<JsonReader, bool> parse)
+	{
+		JsonReader reader = new JsonReader(row.ToJson());
+		while (reader.Read())
+		{
+			if (JsonUtil.IsPropertyToken(reader))
+				parse(reader);
+		}
+	}
+
+	/// <summary>A speech of the type for the level, chosen at random; null when there is none.</summary>
+	public EventLikabilitySpeechData GetRandomSpeechData(SPEECH_TYPE type, int level)
+	{
+		List<SpeechRow> rows = m_speeches.FindAll(row => row.type == type && row.level == level);
+		if (rows.Count == 0)
+			return null;
+		return rows[UnityEngine.Random.Range(0, rows.Count)].data;
+	}
+
+	/// <summary>The speech of the type with the id (for missions, the mission's id).</summary>
+	public EventLikabilitySpeechData GetSpeechData(SPEECH_TYPE type, int id)
+	{
+		SpeechRow found = m_speeches.Find(row => row.type == type && row.id == id);
+		return found == null ? null : found.data;
+	}
+
+	public EventLikabilityQuestionData GetQuestionDatas(int id)
+	{
+		EventLikabilityQuestionData data;
+		return m_questions.TryGetValue(id, out data) ? data : null;
+	}
+
+	public List<EventLikabilityRewardData> GetRewardDatas(EventLikabilityRewardData.TYPE type)
+	{
+		return m_rewards.FindAll(reward => reward.type == type);
+	}
+
+	/// <summary>The rank tier that holds rank, else the percent tier that holds percent; null for
+	/// neither.</summary>
+	public EventLikabilityRewardData GetRewardData(int rank, int percent)
+	{
+		EventLikabilityRewardData found = m_rewards.Find(reward => reward.type == EventLikabilityRewardData.TYPE.RANK && reward.min <= rank && rank <= reward.max);
+		if (found == null)
+			found = m_rewards.Find(reward => reward.type == EventLikabilityRewardData.TYPE.PERCENT && reward.min <= percent && percent <= reward.max);
+		return found;
+	}
+
+	public RewardData[] GetRewards(int rank, int percent)
+	{
+		EventLikabilityRewardData data = GetRewardData(rank, percent);
+		return data == null ? null : data.rewards.ToArray();
+	}
+}

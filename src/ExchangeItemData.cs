@@ -3,10 +3,10 @@ public class ExchangeItemData : JsonParser<ExchangeItemData>
 {
 	public int index;
 	public string Icon;
-	public int buy_type;
+	public REWARD_TYPE buy_type;
 	public int buy_id;
 	public int buy_qty;
-	public int reward_type;
+	public REWARD_TYPE reward_type;
 	public int reward_id;
 	public int reward_qty;
 	public int limit_buy_count;

@@ -10,6 +10,12 @@ public class ExchangeShopSlotData : JsonParser<ExchangeShopSlotData>
 	public int openPrice;
 	public EXCHANGESHOPTYPE shopType;
 
+	/// <summary>The slot's place from 0 (slot counts from 1).</summary>
+	public int index
+	{
+		get { return slot - 1; }
+	}
+
 	private int _openSlot;
 	private int _maxSlot;
 

@@ -328,7 +328,7 @@ public class ExperienceUpItem : MonoBehaviour
 				{
 					// Records that the max-level popup was shown.
 					flag = true;
-					MaxLevelPopupUI.instance.Show(MaxLevelPopupType.LevelUpCharacter);
+					MaxLevelPopupUI.instance.Show(2);
 				}
 			}
 			else if (JsonUtil.IsPropertyName(reader, "updatecharacter"))

@@ -53,6 +53,8 @@ public partial class FriendManager
 	public UserData enemyData = new UserData();
 	/// <summary>The guild occupation war's season.</summary>
 	public OccupySeasonData occupySeasonData = new OccupySeasonData();
+	/// <summary>The discounts of the month's sales that the lobby offers on entry.</summary>
+	public MonthlyGrossDiscountDataTable monthlyGrossDiscountData = new MonthlyGrossDiscountDataTable();
 
 	/// <summary>Number of the team deck in use (1-based) and number of decks the player has.</summary>
 	public int teamDeckSelect = 1;

@@ -27,12 +27,6 @@ public class FusionWishSlot : MonoBehaviour
 		SetCheck(false);
 	}
 
-	/// <summary>The grid of the pick panel gives its slots their character this way.</summary>
-	public void SetData(object data)
-	{
-		SetData((int)data);
-	}
-
 	public void SetCheck(bool check)
 	{
 		checkObj_.SetActive(check);

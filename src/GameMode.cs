@@ -15,6 +15,8 @@ public enum GameMode : int
 	Stage = 0,				// 일반 스테이지
 	/// <summary>The adventure (normal stage) mode: another name of Stage.</summary>
 	Adventure = Stage,
+	/// <summary>The world map's dungeons (normal stages): another name of Stage.</summary>
+	WorldDungeon = Stage,
 	/// <summary>
 	/// Every mode has an explicit number, and 1, 4, 10, 12 and 17 are unused.
 	/// </summary>

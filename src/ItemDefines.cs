@@ -160,6 +160,12 @@ public enum ONESHOT_ITEM_TYPE
     SKIP_10                 = 202,
     SKIP_15                 = 203,
     SKIP_20                 = 204,
+    /// <summary>
+    /// The range of the items kept in SharedData's one-shot bit mask that GetOneshotItemPrice sums:
+    /// from the first priced item up to, not including, MAX.
+    /// </summary>
+    SUPER_DROP              = VIT_5,
+    MAX                     = AUTO_CHANT_ENCHAT + 1,
 }
 
 public enum PURCHASE_LOG_TYPE

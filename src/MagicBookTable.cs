@@ -15,6 +15,10 @@ public class MagicBookTable
 	public int duration;
 	public int lv3;
 	public int stackCount;
+	/// <summary>The effect while it lasts (E_MB_ABILITY_TYPE) and its value: a rate for the stat
+	/// books (0.1 is +10%), seconds for the battle time book.</summary>
+	public int ability;
+	public float param;
 
 	public E_MAGICBOOK_GROUP bookType
 	{

@@ -69,4 +69,10 @@ public class MissionData
 	{
 		return updated && accomplish_yn && !reward_yn && category == (int)MissionType.MAIN_QUEST;
 	}
+
+	/// <summary>The quest the mission is a step of, or null.</summary>
+	public QuestData GetQuestData()
+	{
+		return QuestListManager.instance.GetQuestDataWithMissionID(id);
+	}
 }

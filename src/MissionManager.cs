@@ -1064,6 +1064,7 @@ public class MissionManager
 							rID.Key = RwdType;
 							rID.Value = RwdQty;
 							rID.Id = RwdValue;
+							rID.message_box = messag_box;
 							rewardList.Add(rID);
 							CommonUtil.UpdateNewIconByReward((REWARD_TYPE)RwdType);
 						}

@@ -38,9 +38,9 @@ public class NetPetOptionAccept : GenericPacket<NetPetOptionAccept>
 
 		var res = LitJson.JsonMapper.ToObject<ResPetOptionAccept>(text);
 
-		if (mSuccessCallbackFunc != null)
+		if (mScucessCallbackFunc != null)
 		{
-			mSuccessCallbackFunc(res);
+			mScucessCallbackFunc(res);
 		}
 	}
 	protected override void ResponseFail(string text)

@@ -34,9 +34,9 @@ public class NetPetOptionRandomPick : GenericPacket<NetPetOptionRandomPick>
 
 		var res = LitJson.JsonMapper.ToObject<ResPetOptionRandomPick>(text);
 
-		if (mSuccessCallbackFunc != null)
+		if (mScucessCallbackFunc != null)
 		{
-			mSuccessCallbackFunc(res);
+			mScucessCallbackFunc(res);
 		}
 	}
 	protected override void ResponseFail(string text)

@@ -136,7 +136,7 @@ public class RewardIcon : MonoBehaviour
 		}
 	}
 
-	public virtual void ShowSpriteIconWithTooltipData(REWARD_TYPE type, int id, int qty, TextAnchor alignment, bool isFront = false, IRewardSubData subData = null)
+	public virtual void ShowSpriteIconWithTooltipData(REWARD_TYPE type, int id, int qty, TextAnchor alignment = TextAnchor.UpperRight, bool isFront = false, IRewardSubData subData = null)
 	{
 		ShowSpriteIcon(type, id, isFront);
 

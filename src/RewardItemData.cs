@@ -4,4 +4,6 @@ public class RewardItemData
 	public int Key;
 	public int Id;
 	public int Value;
+	/// <summary>True when the reward went to the mail box.</summary>
+	public bool message_box;
 }

@@ -7,4 +7,7 @@ public enum STATETYPE
 	HIT,
 	PETMOVE,
 	PARTYMOVE,
+	ATTACK,
+	DIE,
+	REVIVE,
 }

@@ -1,7 +1,10 @@
 using System;
-using UnityEngine;
 
+/// <summary>The paramString settings of the Shadow2 and Shadow3 buffs; no caller reads a field of them.</summary>
 [Serializable]
 public class ShadowInfoStatic : BaseBuffInfoStatic
 {
+	public ShadowInfoStatic() { }
+
+	public ShadowInfoStatic(BaseBuffInfoStatic source) { }
 }

@@ -23,6 +23,12 @@ public class ShadowTimer
 		}
 	}
 
+	/// <summary>Whether there is a timer, as BuffManager asks of ai.ShadowTimer.</summary>
+	public static implicit operator bool(ShadowTimer timer)
+	{
+		return timer != null;
+	}
+
 	public void OnStart(float time)
 	{
 		remainTime = time;

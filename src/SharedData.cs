@@ -398,7 +398,7 @@ public class SharedData
 		set { gold_per_mon_.set(value); }
 	}
 
-    public static LobbyEnterBehavior lobbyEnterBehavior = Monster.LobbyEnterBehavior.None;
+    public static LobbyEnterBehavior lobbyEnterBehavior = LobbyEnterBehavior.None;
     public static SHOP_TAB prevShopTab = SHOP_TAB.NONE;
 
     // 바로가기
@@ -1171,7 +1171,7 @@ public class SharedData
 	/// Base summon time plus the summon-time magic book ability of the chosen side. For example, 15
 	/// + 2.5 gives 17.5. With no matching book the base is returned unchanged.
 	/// </summary>
-	public static float GetGuildOccSummonTime(bool a_isEnemy)
+	public static float GetGuildOccSummonTime(bool a_isEnemy = false)
 	{
 		float magicBookAbilityParam = GetGuildOccAbilityParam(E_MB_ABILITY_TYPE.eMBA_ATK_SUMMON_TIME, a_isEnemy);
 
@@ -1885,27 +1885,27 @@ public class SharedData
 
         for (int i = 0; i < a_storage.Count; ++i)
         {
-            Monster.MagicBookData data = a_storage[i];
+            MagicBookData data = a_storage[i];
             if (null != data)
             {
-                switch ((Monster.E_MB_ABILITY_TYPE)data.abilityType)
+                switch ((E_MB_ABILITY_TYPE)data.abilityType)
                 {
-                    case Monster.E_MB_ABILITY_TYPE.eMBA_ATK_ATKDEF:
+                    case E_MB_ABILITY_TYPE.eMBA_ATK_ATKDEF:
                         if (false == a_isEnemy)
                         {
                             float atkValue = (float)a_status.atk * data.param;
                             float defValue = (float)a_status.def * data.param;
-                            a_status.atk = Monster.CommonUtil.RoundToInt((float)a_status.atk + atkValue);
-                            a_status.def = Monster.CommonUtil.RoundToInt((float)a_status.def + defValue);
+                            a_status.atk = CommonUtil.RoundToInt((float)a_status.atk + atkValue);
+                            a_status.def = CommonUtil.RoundToInt((float)a_status.def + defValue);
                         }
                         break;
-                    case Monster.E_MB_ABILITY_TYPE.eMBA_DEF_ATTDEF:
+                    case E_MB_ABILITY_TYPE.eMBA_DEF_ATTDEF:
                         if (true == a_isEnemy)
                         {
                             float atkValue = (float)a_status.atk * data.param;
                             float defValue = (float)a_status.def * data.param;
-                            a_status.atk = Monster.CommonUtil.RoundToInt((float)a_status.atk + atkValue);
-                            a_status.def = Monster.CommonUtil.RoundToInt((float)a_status.def + defValue);
+                            a_status.atk = CommonUtil.RoundToInt((float)a_status.atk + atkValue);
+                            a_status.def = CommonUtil.RoundToInt((float)a_status.def + defValue);
                         }
                         break;
                 }
@@ -3019,7 +3019,7 @@ public class SharedData
 			var csn = m_myPvPInfoStorage[i].get();
 			var data = FriendManager.instance.myData.character_list.Find(x => x.csn == csn);
             // 블랙 혹은 초보자 금지
-            if (Monster.CommonUtil.IsBanCharacterPvPCharacter(data.character, -1))
+            if (CommonUtil.IsBanCharacterPvPCharacter(data.character, -1))
             {
                 return true;
             }
@@ -3378,7 +3378,7 @@ public class SharedData
 	public static bool isGoingBingo = false;
 
 	// 선택 중인 캐릭터가 속한 계열
-	public static CHARACTER_GROUP nowSelectCharGroup = Monster.CHARACTER_GROUP.PARTRON_SAINT;
+	public static CHARACTER_GROUP nowSelectCharGroup = CHARACTER_GROUP.PARTRON_SAINT;
 
 	// 현재 캐릭터 검색 팝업을 열었는지 여부
 	public static bool isCharacterSearchPopup = false;

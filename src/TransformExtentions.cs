@@ -247,6 +247,21 @@ public static class TransformExtentions
         return (RecursiveFind(tm, findName));
     }
 
+    /// <summary>The first descendant (depth first, tm excluded) whose name contains part; null when none.</summary>
+    public static Transform FindByContanName(this Transform tm, string part)
+    {
+        for (int i = 0; i < tm.childCount; i++)
+        {
+            Transform child = tm.GetChild(i);
+            if (child.name.Contains(part))
+                return child;
+            Transform found = child.FindByContanName(part);
+            if (null != found)
+                return found;
+        }
+        return null;
+    }
+
     public static void CollectTM(this Transform tm, ref List<Transform> list)
     {
         // Pre-order and includes tm itself. The list is appended to, never cleared.

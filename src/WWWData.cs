@@ -18,6 +18,17 @@ public class WWWData : ICloneable
 	public string failMethod = string.Empty;
 	public int retryCount = 0;
 	public int failedReason = 0;
+
+	/// <summary>
+	/// Values of failedReason. Any nonzero reason reads as failed; the bundle download tells a full disk
+	/// apart from other failures to offer only quitting.
+	/// </summary>
+	public static class FailedReason
+	{
+		public const int None = 0;
+		public const int Failed = 1;
+		public const int DiskFull = 2;
+	}
 	public bool isGamePacket = false;
 	public bool isEncoded = false;
 	public bool retry = true;

@@ -16,6 +16,16 @@ namespace Monster
 			return array[index];
 		}
 
+		/// <summary>The element at index, or null when the array is null or too short.</summary>
+		public static T SafeGet<T>(this T[] array, int index) where T : class
+		{
+			if (array == null || index < 0 || index >= array.Length)
+			{
+				return null;
+			}
+			return array[index];
+		}
+
 		/// <summary>Empties the list and drops the reference.</summary>
 		public static void SafeClear<T>(ref List<T> list)
 		{

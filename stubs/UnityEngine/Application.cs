@@ -165,15 +165,24 @@ namespace UnityEngine
 			return asset;
 		}
 
-		// A prefab is an object carrying the component named as the file, or a plain object for a file no class matches.
+		// A prefab is an object carrying the components that its .prefab file names, one class name a line;
+		// where the file names none (or there is no file), the component named as the file, or a plain
+		// object for a file no class matches.
 		static GameObject LoadPrefab(string path, string file)
 		{
 			if (prefabs.TryGetValue(path, out GameObject cached) && cached != null) return cached;
 			string name = Path.GetFileName(path);
-			Type type = Engine.FindType(name, typeof(Component));
-			if (type == null && file == null) return null;
-			GameObject go = type == null ? Host.Build(name) : Host.Build(name, type);
-			return prefabs[path] = go;
+			Type[] types = file != null && file.EndsWith(".prefab", StringComparison.OrdinalIgnoreCase)
+				? File.ReadAllLines(file).Select(l => l.Trim()).Where(l => l.Length > 0)
+					.Select(l => Engine.FindType(l, typeof(Component)) ?? throw new InvalidOperationException(file + ": no component class " + l)).ToArray()
+				: new Type[0];
+			if (types.Length == 0)
+			{
+				Type type = Engine.FindType(name, typeof(Component));
+				if (type == null && file == null) return null;
+				types = type == null ? new Type[0] : new[] { type };
+			}
+			return prefabs[path] = Host.Build(name, types);
 		}
 
 		public static Object[] LoadAll(string path) { return LoadAll(path, typeof(Object)); }

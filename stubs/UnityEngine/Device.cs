@@ -55,7 +55,19 @@ namespace UnityEngine
 		public static string deviceName { get { return Environment.MachineName; } }
 		public static int systemMemorySize { get { return 4096; } }
 	}
-	public static class Handheld { public static void Vibrate() { } }
+	public static class Handheld
+	{
+		public static void Vibrate() { }
+		/// <summary>Plays a movie over the whole screen and returns when it ends; a host without a screen has nothing to play.</summary>
+		public static bool PlayFullScreenMovie(string path, Color bgColor, FullScreenMovieControlMode controlMode) { return false; }
+	}
+	public enum FullScreenMovieControlMode { Full = 0, Minimal = 1, CancelOnInput = 2, Hidden = 3 }
+	/// <summary>Immediate-mode debug drawing (OnGUI); a host without a screen draws nothing.</summary>
+	public static class GUI
+	{
+		public static void Box(Rect position, string text) { }
+		public static void Label(Rect position, string text) { }
+	}
 	public static class Caching
 	{
 		public static bool ready { get { return true; } }

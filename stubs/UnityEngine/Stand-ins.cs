@@ -32,6 +32,7 @@ namespace UnityEngine
 		static readonly Dictionary<string, int> ids = new Dictionary<string, int>();
 		public static Shader Find(string name) { return new Shader { name = name }; }
 		public static int PropertyToID(string name) { lock (ids) { if (!ids.TryGetValue(name, out int id)) ids[name] = id = ids.Count + 1; return id; } }
+		internal static string NameOf(int id) { lock (ids) { foreach (var pair in ids) if (pair.Value == id) return pair.Key; return "#" + id; } }
 	}
 	public class Material : Object
 	{
@@ -55,6 +56,9 @@ namespace UnityEngine
 		public Texture GetTexture(string name) { return Get<Texture>(name); }
 		public void SetVector(string name, Vector4 value) { values[name] = value; }
 		public Vector4 GetVector(string name) { return Get<Vector4>(name); }
+		public void SetFloat(int nameID, float value) { SetFloat(Shader.NameOf(nameID), value); }
+		public void SetColor(int nameID, Color value) { SetColor(Shader.NameOf(nameID), value); }
+		public void SetVector(int nameID, Vector4 value) { SetVector(Shader.NameOf(nameID), value); }
 	}
 	public class Mesh : Object
 	{
@@ -109,6 +113,7 @@ namespace UnityEngine
 		public static AssetBundle CreateFromFile(string path) { return null; }
 		public Object mainAsset { get { return null; } }
 		public Object Load(string name, Type type) { return null; }
+		public bool Contains(string name) { return false; }
 		public T LoadAsset<T>(string name) where T : Object { return null; }
 		public Object LoadAsset(string name, Type type) { return null; }
 		public AssetBundleRequest LoadAssetAsync(string name, Type type) { return new AssetBundleRequest { isDone = true }; }
@@ -343,6 +348,7 @@ namespace UnityEngine
 		public bool loop { get; set; }
 		public bool mute { get; set; }
 		public bool playOnAwake { get; set; } = true;
+		public float minDistance { get; set; } = 1f;
 		public float time { get; set; }
 		public bool isPlaying { get; private set; }
 		public void Play() { isPlaying = clip != null; }
@@ -481,6 +487,7 @@ namespace UnityEngine
 		public bool FindClosestEdge(out NavMeshHit hit) { return NavMesh.FindClosestEdge(transform.position, out hit, NavMesh.AllAreas); }
 		public bool Warp(Vector3 newPosition) { transform.position = newPosition; return true; }
 		public void Stop() { isStopped = true; }
+		public void Stop(bool stopUpdates) { isStopped = true; }
 		public void Resume() { isStopped = false; }
 		public void ResetPath() { }
 		public void Move(Vector3 offset) { transform.position += offset; }

@@ -1,0 +1,6 @@
+/// <summary>Mission categories (MissionType numbers) that the likability event reads its level
+/// missions by.</summary>
+public enum MISSION_CATEGORY
+{
+	LIKABILITY_EVENT = (int)MissionType.EVENT_LIKABILITY,
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+/// <summary>A tab page of the mission screen (the challenge tab).</summary>
+public class MissionBaseTab : MonoBehaviour
+{
+}
