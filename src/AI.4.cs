@@ -1058,7 +1058,7 @@ public partial class AI : IComponentBase
             if (SharedData.isGuildOccupy && IsEnemy() && IsFullHP() == false)
             {
                 // This is sent only when the enemy is still below full HP after the heal.
-                Monster.TManager<GuildOccupyClient>.Instance.SendHeal(addHP);
+                Monster.TManager<Monster.GuildOccupyClient>.Instance.SendHeal(addHP);
             }
         }
         else
@@ -1103,7 +1103,7 @@ public partial class AI : IComponentBase
 
             if (SharedData.isGuildOccupy && IsEnemy())
             {
-                Monster.TManager<GuildOccupyClient>.Instance.SendDamage(System.Math.Abs(damage));
+                Monster.TManager<Monster.GuildOccupyClient>.Instance.SendDamage(System.Math.Abs(damage));
             }
             // 보스 몬스터일 경우, Raid server에 누적 대미지 값 전달
             else if (SharedData.GetGameMode() == GameMode.BossRaid ||

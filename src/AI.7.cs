@@ -311,7 +311,7 @@ public partial class AI : IComponentBase
       NGUITools.SetActive(this._hpBar.uiSlider.gameObject, true);
     if ((UnityEngine.Object) this._hpBar.uiPerviousSlider != (UnityEngine.Object) null)
       NGUITools.SetActive(this._hpBar.uiPerviousSlider.gameObject, true);
-    LevelUIManager.instance.ShowDustEffect(this.cachedRootTransform.position, (object) null);
+    LevelUIManager.instance.ShowDustEffect(this.cachedRootTransform.position, (GameObject) null);
     AudioManager.PlaySFX("summon_friend", 0.0f, false);
     this._skillManager.CooltimeReset(false);
     CharacterCombo.ComboManager.instance.Reset(this);

@@ -139,10 +139,11 @@ public partial class AI
 	}
 
 	/// <summary>
-	/// A hit lands on this AI. Dodge and invincibility are checked first; then the damage is
-	/// reckoned (see CalcHitDamage), applied and shown, the hitter's strike passives and combos run,
-	/// the hit's buffs are added, this AI's hit passives and combos run, and it dies at zero HP or
-	/// plays its hit reaction when bSetState and the hit type call for one.
+	/// A hit lands on this AI. The hit is copied first (the AttackToSelectedTarget bonus must not
+	/// reach the skill's stored record). Dodge and invincibility are checked; then the damage is
+	/// reckoned (GetHitDamage), applied and shown, the hitter's strike passives and combos run, the
+	/// hit's buffs are added or reflected, this AI's hit and debuff passives and combos run, and it
+	/// dies at zero HP or plays its hit reaction when bSetState and the hit type call for one.
 	/// </summary>
 	protected virtual void _GotoHitState(GameObject hitterObject, HitData hitData, bool isPassive, GameObject projectileObject,
 		AI targetProp, int a_aiPropIdx, bool bDropBuff, bool bMultiDamageTarget, bool bSetState)
@@ -159,20 +160,31 @@ public partial class AI
 			hitterAI = unit != null ? unit.AI : null;
 		}
 
+		HitData hit = new HitData(hitData);
+		SetGroupDamageOption(ref hit, hitterAI);
+
 		_hitterObject = hitterObject;
 		_projectileObject = projectileObject;
-		_hitData = hitData;
+		_hitData = hit;
+		EnableHPBar_Hit();
 
-		float dodgeRate = (status != null && !hitData.HasBuffType(BuffType.SkillLock_Leader)) ? status.dodge : 0f;
-		if (GotoHitStateWhenExistInvincibleOrDodge(hitterAI, hitterObject, hitData, dodgeRate, bDropBuff))
+		float dodgeRate = (status != null && !hit.HasBuffType(BuffType.SkillLock_Leader)) ? status.dodge : 0f;
+		if (GotoHitStateWhenExistInvincibleOrDodge(hitterAI, hitterObject, hit, dodgeRate, bDropBuff))
 		{
 			CheckBuffCancelCondition(BuffCancelConditon.Dodge);
 			return;
 		}
 
 		LookHitterObject(hitterObject, ref hitterAI);
+		if (hitterObject != null)
+			SetGroupTarget(hitterObject);
 
-		long damage = CalcHitDamage(hitData, hitterAI);
+		if (hit.isCritical && SharedData.recordMode == RecordMode.Record)
+			PvPLogRecorder.Critical(LevelManager.instance.ElapsedPlayTime, pvpIndex);
+
+		long damage = GetHitDamage(hit, hitterAI);
+		string effName = string.Empty;
+		GenerateCriticalEffect(ref hit, ref hitterObject, ref effName);
 		if (damage > 0)
 		{
 			if (IsPlayer())
@@ -180,31 +192,33 @@ public partial class AI
 			damage = GetLimitDamage(damage);
 			damage = ProcessDamage(damage, true);
 
-			string effName = string.Empty;
-			GenerateCriticalEffect(ref hitData, ref hitterObject, ref effName);
-			GenerateDamagePoint(damage, ref hitterObject, ref hitterAI, ref hitData, ref targetProp, a_aiPropIdx, effName);
-			if (hitterAI != null)
-			{
-				hitterAI.giveTotalDamage += damage;
-				hitterAI.DamageReport(hitterAI, this, hitData, damage);
-			}
-		}
-		else if (damage < 0)
-		{
-			// A negative multiplier heals.
-			AddAbsoluteHp(-damage, hitterAI, false, false);
+			GenerateDamagePoint(damage, ref hitterObject, ref hitterAI, ref hit, ref targetProp, a_aiPropIdx, effName);
+			if (hitterAI != null && damage > 0)
+				hitterAI.DamageReport(hitterAI, this, hit, damage);
+
+			BuffData link = _buffManager.GetBuffData(BuffType.LinkDamage);
+			BuffBehavior.LinkDamage linkBehavior = link != null ? link.buffBehavior as BuffBehavior.LinkDamage : null;
+			if (linkBehavior != null)
+				linkBehavior.ShareDamage(damage);
 		}
 
 		if (hitterAI != null && !isPassive)
-			hitterAI.StrikeTarget(damage, hitData, this, false, bMultiDamageTarget);
+			hitterAI.StrikeTarget(damage, hit, this, false, bMultiDamageTarget);
 
-		// The hit's buffs land on this AI or are reflected to the hitter.
-		ProcessBuffReflection(hitData, hitterAI, bDropBuff);
+		// The hit's buffs land on this AI or are reflected to the hitter; a debuff also fires
+		// this AI's debuff passives.
+		ProcessBuffReflection(hit, hitterAI, bDropBuff);
+		if (hit.IsDebuff())
+		{
+			ProcessSkillConditionRefDebuff(hit, hitterAI);
+			ProcessSkillConditionHitDebuff(hit, hitterAI);
+			ProcessSkillConditionHitDebuff2(hit, hitterAI);
+		}
 
 		if (null != _skillManager && hitterAI != null)
 		{
-			_skillManager.CheckPassiveCondition(_skillManager.passiveCondition_Hit, hitterAI, hitData);
-			_skillManager.CheckComboCondition(_skillManager.comboCondition_Hit, hitterAI, hitData.skillIndex, CharacterCombo.ComboType.Hit);
+			_skillManager.CheckPassiveCondition(_skillManager.passiveCondition_Hit, hitterAI, hit);
+			_skillManager.CheckComboCondition(_skillManager.comboCondition_Hit, hitterAI, hit.skillIndex, CharacterCombo.ComboType.Hit);
 		}
 		CheckBuffCancelCondition(BuffCancelConditon.Hit);
 
@@ -214,7 +228,7 @@ public partial class AI
 			return;
 		}
 
-		if (bSetState && !CheckIgnoreHitState() && IsHitMotion(hitData) && hitState != null)
+		if (bSetState && !CheckIgnoreHitState() && IsHitMotion(hit) && hitState != null)
 		{
 			hitState.enabled = false;
 			SetState(hitState);
@@ -226,10 +240,81 @@ public partial class AI
 	}
 
 	/// <summary>
-	/// The damage of a hit: the hitter's attack times the hit's multiplier (plus the bonuses for the
-	/// target's attack type, class and shadow), reduced by this AI's defence as def / (def + 100)
-	/// after the hitter's penetration, raised by critical, beyond and weakness criticals, plus the
-	/// share of this AI's max HP the hit names. A positive multiplier does at least 1.
+	/// What a hit takes off this AI, in the order the AI and BuffManager code gives its parts: no
+	/// damage under a no-damage buff (BuffManager.IsExistNoDamage); the hit's damage
+	/// (CalcHitDamage); none of it when an Ignore_ByDamageType buff ignores this kind of hit; the
+	/// DamageReduce buffs (GetReduceDamage, param1, weakened by the hitter's Fire_Condition) and
+	/// Boss_ProjReduceDamage against projectiles; Absorb (BuffManager.GetAbsorb); the shields
+	/// (ProcessShield); the immortal floor (as AddAbsoluteHp keeps it); and, under Protection_Sub,
+	/// the guard's share goes to the guard.
+	/// </summary>
+	long GetHitDamage(HitData hit, AI hitterAI)
+	{
+		bool isNoDamage = _buffManager.IsExistNoDamage();
+		long damage = isNoDamage ? 0 : CalcHitDamage(hit, hitterAI);
+		if (damage <= 0)
+			return damage;
+
+		if (ProcessBuffIgnoreByDamageType(hit, BuffType.Ignore_ByDamageType, isNoDamage)
+			|| ProcessBuffIgnoreByDamageType(hit, BuffType.Ignore_ByDamageType_L, isNoDamage))
+		{
+			if (SharedData.recordMode != RecordMode.Play)
+				DamageManager.Instance.SetDamagePoint(cachedRootTransform, "n", GetHeight(), null, Color.white, 0.2f);
+			return 0;
+		}
+
+		BuffType[] reduceTypes = { BuffType.DamageReduce, BuffType.DamageReduce_L, BuffType.DamageReduce_P,
+			BuffType.DamageReduce_Pet, BuffType.DamageReduce_E, BuffType.DamageReduce_Ani };
+		for (int i = 0; i < reduceTypes.Length; i++)
+		{
+			if (_buffManager.IsExist(reduceTypes[i]))
+				damage = GetReduceDamage(damage, reduceTypes[i], hitterAI);
+		}
+		if (hit.projectile && _buffManager.IsExist(BuffType.Boss_ProjReduceDamage))
+			damage = GetReduceDamage(damage, BuffType.Boss_ProjReduceDamage, hitterAI);
+		damage = _buffManager.GetAbsorb(damage);
+
+		ProcessShield(ref damage, BuffType.Shield, isNoDamage);
+		ProcessShield(ref damage, BuffType.Shield2, isNoDamage);
+
+		if (damage > 0 && _buffManager.IsImmortalType())
+		{
+			int minHP = GetImmortalMinHP();
+			if (status.hp < minHP)
+				damage = 0;
+			else if (status.hp - damage < minHP)
+				damage = status.hp - minHP;
+		}
+
+		BuffData guard = _buffManager.GetBuffData(BuffType.Protection_Sub);
+		BuffBehavior.Protection_Sub protection = guard != null ? guard.buffBehavior as BuffBehavior.Protection_Sub : null;
+		if (damage > 0 && protection != null && protection.ai == this && protection.Protector != null)
+		{
+			long taken = protection.GetProtectedDamage(damage);
+			protection.Protector.AddAbsoluteHp(-taken, hitterAI, false);
+			damage -= taken;
+		}
+		return damage;
+	}
+
+	/// <summary>
+	/// The damage a hit would do to this AI before its buffs: the multiplier and the share of max HP
+	/// of the hit, each raised by the hit's AddDamageBy* bonuses that match this AI (its attack type,
+	/// its class, an active shadow at its side).
+	/// What src shows is followed: a hit with neither value positive carries no atk damage
+	/// (HitData.IsExistDamageValue), and a negative multiplier is a flat amount, as for dot buffs
+	/// (BuffManager.CalcDamageByDotBuff: -250 does 250); the attack and defence used are the status
+	/// ones made for the damage formula (CharacterStatus.atk, def), plus the net melee, range or
+	/// magic adjustment for the hit's AtkType; penetration is a share of defence and
+	/// ignoreHitterPenetration a share of the hitter's penetration that is ignored; criticalDamage is
+	/// a fraction, beyond and weakness critical damage and the damage reductions are per cent
+	/// (CharacterDetailInfoSlot); the max HP part is taken from maxhpordeal, the value the status
+	/// keeps for the target side of the formula, less damageRateByMaxHPReduce; whole damage is
+	/// floored and at least 1, as for dots.
+	/// Invented, since no file of src holds it: attack and defence combine as
+	/// atk * multiplier * 100 / (100 + defence), a critical adds criticalDamage (0.5 when the status
+	/// has none), the critical, beyond, weakness and reduction factors multiply in that order, and
+	/// an Ignore_HP_Rate_Damage buff (read by its name) drops the max HP part.
 	/// </summary>
 	public long CalcHitDamage(HitData hitData, AI hitterAI)
 	{
@@ -247,35 +332,55 @@ public partial class AI
 			mul += hitData.addDamageByClassType.damageMul;
 			rateByMaxHp += hitData.addDamageByClassType.damageRate_byMaxHp;
 		}
-		if (hitData.addDamageByShadow != null && shadowAI != null && shadowAI.cachedRootGameObject.activeInHierarchy)
+		if (hitData.addDamageByShadow != null && shadowAI != null && shadowAI.cachedRootGameObject != null && shadowAI.cachedRootGameObject.activeInHierarchy)
 		{
 			mul += hitData.addDamageByShadow.damageMul;
 			rateByMaxHp += hitData.addDamageByShadow.damageRate_byMaxHP;
 		}
-		if (mul == 0f && rateByMaxHp <= 0f)
+
+		if (mul < 0f)
+			return Mathf.FloorToInt(-mul);
+		if (mul <= 0f && rateByMaxHp <= 0f)
 			return 0;
 
-		float atk = hitterAI != null && hitterAI.status != null ? hitterAI.status.atk : 0f;
-		if (mul < 0f)
-			return Mathf.RoundToInt(atk * mul);
-
-		float penetration = hitterAI != null && hitterAI.status != null ? Mathf.Clamp01(hitterAI.status.penetration) : 0f;
-		float def = Mathf.Max(0f, status.def * (1f - penetration));
-		float damage = atk * mul * (100f / (100f + def));
-
-		if (hitData.isCritical)
+		CharacterStatus hitter = hitterAI != null ? hitterAI.status : null;
+		float damage = 0f;
+		if (mul > 0f && hitter != null)
 		{
-			float criMul = hitterAI != null && hitterAI.status != null && hitterAI.status.criticalDamage > 0f ? hitterAI.status.criticalDamage : 1.5f;
-			damage *= Mathf.Max(1f, criMul - status.criDamageReduce);
+			float atk = hitter.atk;
+			float def = status.def;
+			switch (hitData.atkType)
+			{
+			case AtkType.Melee: atk += hitter.meleeAtk; def += status.meleeDef; break;
+			case AtkType.Range: atk += hitter.rangeAtk; def += status.rangeDef; break;
+			case AtkType.Magic: atk += hitter.magicAtk; def += status.magicDef; break;
+			}
+			float penetration = Mathf.Clamp01(hitter.penetration) * (1f - Mathf.Clamp01(status.ignoreHitterPenetration));
+			def = Mathf.Max(0f, def * (1f - penetration));
+			damage = Mathf.Max(0f, atk) * mul * 100f / (100f + def);
+
+			if (hitData.isCritical)
+			{
+				float bonus = hitter.criticalDamage > 0f ? hitter.criticalDamage : 0.5f;
+				damage *= 1f + Mathf.Max(0f, bonus - status.criDamageReduce);
+			}
+			if (hitData.isBeyondCritical)
+			{
+				float bonus = (hitter.beyond_criticalDamage + hitter.equipBeyondCriticalDamage) / 100f;
+				damage *= 1f + Mathf.Max(0f, bonus - status.beyondCriDamageReduce);
+				damage *= 1f - Mathf.Clamp01(status.beyondDamageRedution / 100f);
+			}
+			if (hitData.isWeaknessCritical)
+			{
+				float bonus = (hitter.weakness_criticalDamage - status.weaknessCriDamageRedution) / 100f;
+				damage *= 1f + Mathf.Max(0f, bonus);
+			}
 		}
-		if (hitData.isBeyondCritical && hitterAI != null && hitterAI.status != null && hitterAI.status.beyond_criticalDamage > 0f)
-			damage *= Mathf.Max(1f, hitterAI.status.beyond_criticalDamage - status.beyondCriDamageReduce);
-		if (hitData.isWeaknessCritical && hitterAI != null && hitterAI.status != null && hitterAI.status.weakness_criticalDamage > 0f)
-			damage *= Mathf.Max(1f, hitterAI.status.weakness_criticalDamage);
+		damage *= 1f - Mathf.Clamp01(status.DamageRedution / 100f);
 
-		if (rateByMaxHp > 0f)
-			damage += status.maxhp * rateByMaxHp * Mathf.Clamp01(1f - status.damageRateByMaxHPReduce);
+		if (rateByMaxHp > 0f && !_buffManager.IsExist(BuffType.Ignore_HP_Rate_Damage))
+			damage += status.maxhpordeal * rateByMaxHp * (1f - Mathf.Clamp01(status.damageRateByMaxHPReduce));
 
-		return mul > 0f || rateByMaxHp > 0f ? System.Math.Max(1L, (long)Mathf.Round(damage)) : 0L;
+		return System.Math.Max(1L, (long)Mathf.Floor(damage));
 	}
 }

@@ -388,8 +388,8 @@ public partial class AI : IComponentBase
 	bool _Transform_Ghastly = false; // 녹스 변신 버프 상태인지 체크하는 변수
 	public bool IsTransform_Ghastly { get { return _Transform_Ghastly; } }
 
-	private readonly int BUFF_ACTION_TYPE_REMOVE = 1;
-	private readonly int BUFF_ACTION_TYPE_ADD;
+	private const int BUFF_ACTION_TYPE_REMOVE = 1;
+	private const int BUFF_ACTION_TYPE_ADD = 0;
 	private WaitForSeconds RestoreTransformWait;
 
 	#endregion

@@ -74,6 +74,11 @@ public class Attack : State
 		if (_ai._skillManager.IsUsingSkill())
 			return;
 
+		if (_ai._skillManager.SkillList.Count == 0)
+		{
+			PlayWait();
+			return;
+		}
 		int skillIndex = ChooseSkill();
 		if (skillIndex >= _ai._skillManager.SkillList.Count)
 		{

@@ -24,6 +24,8 @@ public enum MobLinkType
 public enum MoveType
 {
     Normal                  = 0,
+    /// <summary>The name Projectile gives Normal.</summary>
+    General                 = Normal,
     Guided                  = 1,
     Snake                   = 2,
 }

@@ -17,6 +17,7 @@ public class BuffIcon : MonoBehaviour
 	public int skillIndex = -1;
 
 	PassiveSkillData data_;
+	List<SkillTimeData> passiveTimeTable_;
 	float activeRemain_;
 	float coolRemain_;
 	float coolTotal_;
@@ -60,8 +61,15 @@ public class BuffIcon : MonoBehaviour
 		PassiveSetCooltime(passiveTimeTable, false);
 	}
 
+	/// <summary>Re-reads the cool-down from the table given last (the battle UI faded back in).</summary>
+	public void PassiveSetCooltime()
+	{
+		PassiveSetCooltime(passiveTimeTable_, false);
+	}
+
 	public void PassiveSetCooltime(List<SkillTimeData> passiveTimeTable, bool isPassiveOff)
 	{
+		passiveTimeTable_ = passiveTimeTable;
 		coolRemain_ = 0f;
 		if (passiveTimeTable != null)
 		{
@@ -84,6 +92,21 @@ public class BuffIcon : MonoBehaviour
 		if (die)
 			coolRemain_ = 0f;
 		Refresh();
+	}
+
+	/// <summary>
+	/// A cancel of that grade struck the owner: like the buffs it removes, the passive's effect ends
+	/// when one of its buffs has a grade not above the cancel's.
+	/// </summary>
+	public void PassiveCancelTime(PassiveSkillData data, float buffGrade)
+	{
+		if (data != null && (IsCancelled(data.buffData, buffGrade) || IsCancelled(data.buffData2, buffGrade)))
+			PassiveCancelTime(data, false, BuffType.Cancel);
+	}
+
+	static bool IsCancelled(BuffData2 buff, float buffGrade)
+	{
+		return buff != null && buff.type != BuffType.None && buff.grade <= buffGrade;
 	}
 
 	public void OffPassiveIcon()

@@ -4488,7 +4488,7 @@ public class BuffManager : IComponentBase
         if ( SharedData.isGuildOccupy && ai_.IsEnemy() 
         && null != listHealAmount && listHealAmount.Count > 0 )
         {
-            Monster.TManager< GuildOccupyClient >.Instance.SendHealList( listHealAmount );
+            Monster.TManager< Monster.GuildOccupyClient >.Instance.SendHealList( listHealAmount );
         }
     }
 
@@ -4589,7 +4589,7 @@ public class BuffManager : IComponentBase
         if ( SharedData.isGuildOccupy && ai_.IsEnemy() 
         && null != listHealAmount && listHealAmount.Count > 0 )
         {
-            Monster.TManager< GuildOccupyClient >.Instance.SendHealList( listHealAmount );
+            Monster.TManager< Monster.GuildOccupyClient >.Instance.SendHealList( listHealAmount );
         }
     }
 

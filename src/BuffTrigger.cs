@@ -75,7 +75,8 @@ public class BuffTrigger : MonoBehaviour
 			BuffData buff = hitData_.subBuffDatas[i];
 			if (buff == null || buff.type == BuffType.None || ai.isImmune(buff.type) || !buff.CheckTargetCodition(hitData_.ai, ai))
 				continue;
-			BuffData copy = new BuffData(buff);
+			BuffData copy = buff.Clone();
+			copy.buffBehavior = null;
 			copy.SetCaster(hitData_.ai);
 			ai._buffManager.AddBuff(copy);
 		}

@@ -5,6 +5,7 @@ public enum CharacterType
 	/// </summary>
 	Player,			// 플레이어 캐릭터
 	Monster,		// 몬스터 캐릭터
+	Unknown,		// not set yet (AI.CharType before the loader sets it)
 }
 
 public enum CharacterAttackType

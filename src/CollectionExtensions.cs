@@ -27,6 +27,12 @@ public static class CollectionExtensions
 		return list == null ? string.Empty : string.Join(",", list);
 	}
 
+	/// <summary>True for a non-null collection (array, list ...) that holds at least one element.</summary>
+	public static bool IsValid(this System.Collections.ICollection collection)
+	{
+		return collection != null && collection.Count > 0;
+	}
+
 	/// <summary>The element at index, or the default when the array is null or too short.</summary>
 	public static T SafeGet<T>(this T[] array, int index)
 	{

@@ -1069,6 +1069,15 @@ public partial class CommonUtil
     /// option is the stage index for STAGE_NORMAL and the shop sn for SHOP_ITEM. False when the
     /// link leads nowhere.
     /// </summary>
+    public static bool QuickLink(QUICK_LINK_TYPE type, string option)
+    {
+        // A link parameter from data (an event's or a banner's) is a number in text; empty or
+        // non-numeric text gives option 0.
+        int value = 0;
+        int.TryParse(option, out value);
+        return QuickLink(type, value);
+    }
+
     public static bool QuickLink(QUICK_LINK_TYPE type, int option)
     {
         LobbySceneBase lobby = LobbySceneBase.instance;

@@ -122,6 +122,13 @@ public class DeckInfo : ICloneable
 		return null;
 	}
 
+	/// <summary>The deck's character of that csn, or null (also for csn 0, an empty slot).</summary>
+	public CharacterData GetCharacterData(long csn)
+	{
+		KeyValuePair<int, int> slot = GetDeckSlotByCharacterCSN(csn);
+		return csn != 0 && slot.Key >= 0 ? GetCharacterData(slot.Key, slot.Value) : null;
+	}
+
 	/// <summary>Puts one of the player's characters in the slot.</summary>
 	public void SetCharacterDeckInfo(int deckIdx, int slotIdx, long csn, StrategyType strategy)
 	{

@@ -128,6 +128,8 @@ public enum AUTO_REPLAY_LIFE_TYPE
 public enum AtkType
 {
 	Default,
+	/// <summary>The name SkillManager gives Default: a hit with no type set.</summary>
+	None = Default,
 	Melee,
 	Range,
 	Magic

@@ -106,6 +106,12 @@ public class GameConfig : TManager<GameConfig>
 		}
 	}
 
+	/// <summary>The values of quality, as Projectile compares them.</summary>
+	public static class Quality
+	{
+		public const int HIGH = 0;
+	}
+
 	int _quality = -1;
 	/// <summary>
 	/// 화질 조절 (0=high, 1=medium, 2=low)

@@ -18,6 +18,12 @@ public static class GameObjectExtentions
 		tm.localScale = localScale;
 	}
 
+	/// <summary>Sets localPosition.y of the object, keeping x and z.</summary>
+	public static void SetLocalPositionY(this GameObject go, float y)
+	{
+		go.transform.SetLocalPositionY(y);
+	}
+
 	/// <summary>Destroys the children named name (e.g. an effect put under the object).</summary>
 	public static void DestroyChild(this GameObject go, string name)
 	{

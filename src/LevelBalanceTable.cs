@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using LitJson;
 
-using AI_SPECIAL_PARAMETER = Monster.AI_SPECIAL_PARAMETER;
-
 // LEVELBALANCETABLE_TYPE: see LobbyDefines.cs (the fuller copy, with MAX).
 
 [ObjectToBinaryExportAttr("Assets/Bundle/GameResource/table/data/levelBalance.bytes")]

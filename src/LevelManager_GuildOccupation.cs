@@ -1054,7 +1054,7 @@ public sealed class LevelManager_GuildOccupation : LevelManager, ICameraObserver
             sourceAI._buffManager.GetBuffList(ref buffList);
             // Buffs are cleared without a status refresh, because they are moved whole to the new
             // form.
-            sourceAI._buffManager.ClearAllBuff(refreshStatus: false);
+            sourceAI._buffManager.ClearAllBuff(false);
 
             // mp등을 고려하여 정렬
             buffList.Sort(delegate(BuffData x1, BuffData x2)
@@ -1070,7 +1070,7 @@ public sealed class LevelManager_GuildOccupation : LevelManager, ICameraObserver
 
             // Transform_State 버프가 Transform_Ready 보다 먼저 들어가는 경우가 생김.
             // 그렇게 되면 Transform_State에서 설정해준 mp값이 무시됨.
-            trasnformedAI._buffManager.AddBuff(buffList.ToArray(), refreshStatus: true, checkLeaderBuff: false);
+            trasnformedAI._buffManager.AddBuff(buffList.ToArray(), true, false);
             TeamBuffManager.instance.CheckTeamBuff(trasnformedAI);
 
             trasnformedAI._skillManager.SyncPassiveTimeTable(sourceAI._skillManager.passiveTimeTable);
@@ -1225,9 +1225,9 @@ public sealed class LevelManager_GuildOccupation : LevelManager, ICameraObserver
             // 변신캐릭터의 statusAdaptor.ResetCache가 호출된다.
             var buffList = new List<BuffData>();
             transformAI._buffManager.GetBuffList(ref buffList);
-            transformAI._buffManager.ClearAllBuff(refreshStatus: false);
+            transformAI._buffManager.ClearAllBuff(false);
 
-            previousAI._buffManager.AddBuff(buffList.ToArray(), refreshStatus: true, checkLeaderBuff: false);
+            previousAI._buffManager.AddBuff(buffList.ToArray(), true, false);
             TeamBuffManager.instance.CheckTeamBuff(previousAI);
 
             previousAI._skillManager.SyncPassiveTimeTable(transformAI._skillManager.passiveTimeTable);
@@ -1758,7 +1758,7 @@ public sealed class LevelManager_GuildOccupation : LevelManager, ICameraObserver
                         // Remaining enemies are forced to zero HP, so a win always shows every
                         // defender dying.
                         e.status.hp = 0;
-                        e.GotoDie(isStopImmediately: false, isForceRemove: false);
+                        e.GotoDie();
                     }
                 }
 

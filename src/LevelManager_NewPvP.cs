@@ -685,7 +685,7 @@ public sealed class LevelManager_NewPvP : LevelManager
 
 		InitCamera();
 		DisableLights();
-		AttachAudioListener();
+		AttachAudioListener(true);
 
 		PlayBGM();
 

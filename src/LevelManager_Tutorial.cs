@@ -168,7 +168,7 @@ public class LevelManager_Tutorial : LevelManager
 
 	private void OnStepStart(TutorialData data)
 	{
-		SetCompassTarget(null, autoDisable: false);
+		SetCompassTarget(null);
 		_tutorialStep = data.step;
 		if (data.step == CommonUtil.GetTutorialStepOfStart(TUTORIAL_STEP.MOVE))
 		{
@@ -178,7 +178,7 @@ public class LevelManager_Tutorial : LevelManager
 		{
 			if (GetMyPlayerAI().targetObject == null)
 			{
-				LevelUIManager.instance.ShowBottomTarget(GetMyPlayerAI().FindClosestTarget(GetMyPlayerAI().data.sight, 0, exceptDeadTarget: false).transform.position);
+				LevelUIManager.instance.ShowBottomTarget(GetMyPlayerAI().FindClosestTarget(GetMyPlayerAI().data.sight, 0).transform.position);
 			}
 			// With the end index at its default, only skill button 0 is revealed.
 			SkillEffectStart(0);
@@ -309,7 +309,7 @@ public class LevelManager_Tutorial : LevelManager
 	private void ShowDefaultGudie()
 	{
 		TutorialUI.ShowPracticeGuide(Localization.Localize("TUTORIAL1"));
-		SetCompassTarget(GetTutorialTriggerOfCompass(), autoDisable: true);
+		SetCompassTarget(GetTutorialTriggerOfCompass());
 	}
 
 	private Transform GetTutorialTriggerOfCompass()
@@ -398,7 +398,7 @@ public class LevelManager_Tutorial : LevelManager
 
 	private void EnableTagButtons(bool bEnable)
 	{
-		GameObject[] arr = LevelUIManager.instance.tagButtonList;
+		GameObject[] arr = LevelUIManager.instance.tagButtonList.ToArray();
 		foreach (GameObject gameObject in arr)
 		{
 			// SendMessage with its default options logs an error if a tag button has no Enable

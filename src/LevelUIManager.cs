@@ -1523,7 +1523,7 @@ public class LevelUIManager : MonoBehaviour {
 		}
 	}
 
-    public void CancelBuffIcon(List<PassiveSkillData> passiveSkill, ProjectileManager projMgr, bool die, long csn, BuffType type = BuffType.NONE) {
+    public void CancelBuffIcon(List<PassiveSkillData> passiveSkill, ProjectileManager projMgr, bool die, long csn, BuffType type = BuffType.None) {
 		if (null != buffIconPivot) {
 			BuffIcon[] list = buffIconPivot.GetComponentsInChildren<BuffIcon>(true);
 			CancelBuffIconDie (list, passiveSkill, projMgr, die, csn, type);

@@ -70,7 +70,7 @@ public class LoadTableRaidStageDropInfo
 			else if (JsonUtil.IsPropertyName(reader, "drop_type")) dropType = JsonUtil.GetValueInt(reader);
 			else if (JsonUtil.IsPropertyName(reader, "type")) data.type = JsonUtil.GetValueInt(reader);
 			else if (JsonUtil.IsPropertyName(reader, "id")) data.id = JsonUtil.GetValueInt(reader);
-			else if (JsonUtil.IsPropertyName(reader, "sub_desc")) data.sub_desc = JsonUtil.GetValue(reader);
+			else if (JsonUtil.IsPropertyName(reader, "sub_desc")) data.sub_desc = JsonUtil.GetValueBoolean(reader);
 			else if (JsonUtil.IsPropertyName(reader, "text_key")) data.text_key = JsonUtil.GetValue(reader);
 		}
 		reader.Close();

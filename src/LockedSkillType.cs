@@ -11,6 +11,8 @@ public enum LockedSkillType
     /// All is zero, so an unset LockedSkillType reads as All rather than one of the narrower kinds.
     /// </summary>
     All = 0,
+    /// <summary>The name SkillManager.GetSkillIdxList gives All.</summary>
+    Normal = All,
     Buff,
     DeBuff,
     Optional,

@@ -27,11 +27,38 @@ public class PassiveSkillData : SkillData
 	public GameObject hitPrefab = null;
 	public bool useAtkProp = false;
 	public List<passivePropAttackData> propAttackList = null;
+	/// <summary>A passive's drop objects, each spawned after its frame (PassiveSkillProcess).</summary>
+	public new List<passiveCharacterDropObjectData> dropObjectDataList = new List<passiveCharacterDropObjectData>();
 
 	[NonSerialized] public bool bEquipmentPassive = false;
 	[NonSerialized] public bool IsOrdealSkill = false;
 	/// <summary>How long the passive's icon shows once it fires.</summary>
 	[NonSerialized] public float iconActiveTime = 0f;
+
+	/// <summary>Copies the skill part (SkillData.CopyTo) and the passive's own settings into data.</summary>
+	public void CopyTo(ref PassiveSkillData data)
+	{
+		SkillData skill = data;
+		CopyTo(ref skill);
+		data.name = name;
+		data.effectName = effectName;
+		data.audioName = audioName;
+		data.delay = delay;
+		data.useRate = useRate;
+		data.condParam2 = condParam2;
+		data.condParam3 = condParam3;
+		data.condParamString = condParamString;
+		data.activeMode = activeMode;
+		data.isLeaderSkill = isLeaderSkill;
+		data.isPetSkill = isPetSkill;
+		data.isOwnerTarget = isOwnerTarget;
+		data.viewCooltime = viewCooltime;
+		data.enablePassiveStartEffect = enablePassiveStartEffect;
+		data.hitPrefab = hitPrefab;
+		data.useAtkProp = useAtkProp;
+		data.propAttackList = propAttackList;
+		data.dropObjectDataList = new List<passiveCharacterDropObjectData>(dropObjectDataList);
+	}
 
 	/// <summary>True when the passive transforms its owner.</summary>
 	public bool IsTransformSkill()

@@ -4,7 +4,7 @@ public class RewardSubDataSoulStone : RewardSubDataBase<RewardSubDataSoulStone>
 	public long ssn;
 	public int item_id;
 	public int enchant_lv;
-	public int option_type;
+	public EquipAbilityType option_type;
 	public int option_value;
 	public bool isLock;
 
@@ -21,7 +21,7 @@ public class RewardSubDataSoulStone : RewardSubDataBase<RewardSubDataSoulStone>
 	{
 		this.ssn = ssn;
 		this.item_id = itemId;
-		this.option_type = (int)optionType;
+		this.option_type = optionType;
 		this.option_value = optionValue;
 		this.isLock = isLock;
 	}

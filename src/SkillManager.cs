@@ -3596,7 +3596,7 @@ public class SkillManager : IComponentBase
         List<long> hitList = _ai.GetHitDamageList();
         if(hitList != null && hitList.Count > 0)
         {
-            Monster.TManager<GuildOccupyClient>.Instance.SendDamageList(hitList);
+            Monster.TManager<Monster.GuildOccupyClient>.Instance.SendDamageList(hitList);
             _ai.ClearHitDamageList();
         }
     }

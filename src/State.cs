@@ -15,6 +15,15 @@ public class State : MonoBehaviour
 
 	protected NavMeshAgent _navAgent { get { return _ai != null ? _ai._navAgent : null; } }
 
+	/// <summary>
+	/// A state starts switched off: AI.SetState turns on one state at a time, and ignores a state
+	/// that is already on.
+	/// </summary>
+	protected virtual void Awake()
+	{
+		enabled = false;
+	}
+
 	public virtual void Init(AI ai)
 	{
 		_ai = ai;

@@ -35,6 +35,14 @@ public class TooltipUI : MonoBehaviour
     /// seconds.
     /// </summary>
     float timeout_ = 0f;
+    /// <summary>Moves the box up by this much from where its anchor puts it (0: no move).</summary>
+    float textOffsetY_ = 0f;
+    /// <summary>Width and height of a non-square icon the box is anchored to; -1 uses iconSize.</summary>
+    float iconWidth_ = -1f;
+    float iconHeight_ = -1f;
+    /// <summary>The description's designed width and the camera's designed depth, captured on first use.</summary>
+    int originDescWidth_ = -1;
+    float originCameraDepth_ = float.NaN;
     #endregion
 
     #region static
@@ -359,8 +367,9 @@ public class TooltipUI : MonoBehaviour
     /// When a_cooltime is given, index 0 is the base cooltime, index 1 the "-" prefixed section and
     /// index 2 the unlock section. Each index is read only when its section is shown.
     /// </summary>
-    public static void Show(int character, int skillIndex, float x, float y, float iconSize, TextAnchor alignment, int a_level = -1, int a_maxLevel = -1, float timeout = 0f, float[] a_cooltime = null)
+    public static void Show(int character, int skillIndex, float x, float y, float iconSize, TextAnchor alignment, int a_level = -1, int a_maxLevel = -1, float timeout = 0f, float[] cooldownList = null, float textOffsetY = 0f)
     {
+        float[] a_cooltime = cooldownList;
         instance.setTitleLabel.text = string.Empty;
         instance.setDescLabel.text = string.Empty;
         // A skin id is converted to its character before the key "character-skillIndex" is built.
@@ -457,15 +466,18 @@ public class TooltipUI : MonoBehaviour
             }
         }
 
-        Show(data.Key, desc.ToString(), x, y, iconSize, alignment, timeout);
+        Show(data.Key, desc.ToString(), x, y, iconSize, alignment, timeout, textOffsetY: textOffsetY);
     }
 
     /// <summary>
-    /// When a_isSame is false, the cooltime is highlighted. Any positive cooltime is shown as a
+    /// iconSpriteWidth and iconSpriteHeight give the size of a non-square icon to anchor at (-1: iconSize).
+    /// When isEqual (a_isSame) is false, the cooltime is highlighted. Any positive cooltime is shown as a
     /// rounded number. A missing key logs an error and hides the open tooltip.
     /// </summary>
-    public static void ShowEquipmentSkill(string equipmentID, float x, float y, float iconSize, TextAnchor alignment, int a_level = -1, int a_maxLevel = -1, float timeout = 0f, float a_cooltime = 0f, bool a_isSame = false)
+    public static void ShowEquipmentSkill(string equipmentID, float x, float y, float iconSize, TextAnchor alignment, int a_level = -1, int a_maxLevel = -1, float timeout = 0f, float cooltime = 0f, bool isEqual = false, int iconSpriteHeight = -1, int iconSpriteWidth = -1, float textOffsetY = 0f)
     {
+        float a_cooltime = cooltime;
+        bool a_isSame = isEqual;
         string key = SkillToolTipDataManager.GetKeyEquipment(equipmentID);
         StringBuilder desc = new StringBuilder(100);
 
@@ -485,7 +497,13 @@ public class TooltipUI : MonoBehaviour
 
             desc.Append("\n").Append("(").Append(Localization.Localize("TOOLTIP8")).Append(" ").Append(colorStr).Append(")");
 
-            Show(data.Key, desc.ToString(), x, y, iconSize, alignment, timeout);
+            Show(data.Key, desc.ToString(), x, y, iconSize, alignment, timeout, textOffsetY: textOffsetY);
+            if (0 <= iconSpriteWidth || 0 <= iconSpriteHeight)
+            {
+                instance.iconWidth_ = iconSpriteWidth;
+                instance.iconHeight_ = iconSpriteHeight;
+                instance.UpdatePosition(x, y, iconSize, alignment);
+            }
         }
         else
         {
@@ -576,9 +594,19 @@ public class TooltipUI : MonoBehaviour
         Show(title, desc, x, y, iconSize, TextAnchor.MiddleCenter);
     }
 
-    public static void Show(string title, string desc, float x, float y, float iconSize, TextAnchor textAnchor, float timeout = 0f, bool isFocus = true, bool a_normalBG = true, OnDisableDelegate call_func = null)
+    /// <summary>
+    /// dispDoubleColumn gives the description twice its designed line width, for long texts.
+    /// isStackable draws the tooltip above every other camera, so it shows over an open popup.
+    /// textOffsetY moves the box up by that much from where the alignment puts it.
+    /// </summary>
+    public static void Show(string title, string desc, float x, float y, float iconSize = 0f, TextAnchor alignment = TextAnchor.MiddleCenter, float timeout = 0f, bool isFocus = true, bool a_normalBG = true, OnDisableDelegate call_func = null, bool dispDoubleColumn = false, bool isStackable = false, float textOffsetY = 0f)
     {
         instance._isFocus = isFocus;
+        instance.textOffsetY_ = textOffsetY;
+        instance.iconWidth_ = -1f;
+        instance.iconHeight_ = -1f;
+        instance.SetDoubleColumn(dispDoubleColumn);
+        instance.SetStackable(isStackable);
 
         instance.gameObject.SetActive(true);
         instance.darkObj.SetActive(true);
@@ -607,9 +635,9 @@ public class TooltipUI : MonoBehaviour
         instance.x_ = x;
         instance.y_ = y;
         instance.iconSize_ = iconSize;
-        instance.alignment_ = textAnchor;
+        instance.alignment_ = alignment;
 
-        instance.UpdatePosition(x, y, iconSize, textAnchor);
+        instance.UpdatePosition(x, y, iconSize, alignment);
 
         // A timeout of zero starts no countdown. The tooltip then closes on tap in Update.
         if(timeout > 0.0f )
@@ -638,6 +666,11 @@ public class TooltipUI : MonoBehaviour
     public static void Show(string title, string desc, string setTitle, string setDesc, float x, float y, float iconSize, TextAnchor alignment, float timeout = 0f, bool isFocus = true, bool a_normalBG = true)
     {
         instance._isFocus = isFocus;
+        instance.textOffsetY_ = 0f;
+        instance.iconWidth_ = -1f;
+        instance.iconHeight_ = -1f;
+        instance.SetDoubleColumn(false);
+        instance.SetStackable(false);
 
         instance.gameObject.SetActive(true);
         instance.darkObj.SetActive(true);
@@ -1234,6 +1267,8 @@ public class TooltipUI : MonoBehaviour
         instance.backSprite.height = Mathf.RoundToInt(totalHeight);
 
         Vector3 titlePos = instance.titleLabel.transform.parent.localPosition;
+        float iconWidth = 0f <= iconWidth_ ? iconWidth_ : iconSize;
+        float iconHeight = 0f <= iconHeight_ ? iconHeight_ : iconSize;
 
         // Left anchors start the box iconSize to the right of the point, Center anchors centre it
         // horizontally, and Right anchors end it at the point. Middle raises the box by half its
@@ -1242,7 +1277,7 @@ public class TooltipUI : MonoBehaviour
         switch (alignment)
         {
             case TextAnchor.UpperLeft:
-                titlePos.x += iconSize;
+                titlePos.x += iconWidth;
                 break;
 
             case TextAnchor.UpperCenter:
@@ -1254,7 +1289,7 @@ public class TooltipUI : MonoBehaviour
                 break;
 
             case TextAnchor.MiddleLeft:
-                titlePos.x += iconSize;
+                titlePos.x += iconWidth;
                 titlePos.y += totalHeight * 0.5f;
                 break;
 
@@ -1269,21 +1304,22 @@ public class TooltipUI : MonoBehaviour
                 break;
 
             case TextAnchor.LowerLeft:
-                titlePos.x += iconSize;
-                titlePos.y += (totalHeight - iconSize);
+                titlePos.x += iconWidth;
+                titlePos.y += (totalHeight - iconHeight);
                 break;
 
             case TextAnchor.LowerCenter:
                 titlePos.x -= totalWidth * 0.5f;
-                titlePos.y += (totalHeight - iconSize);
+                titlePos.y += (totalHeight - iconHeight);
                 break;
 
             case TextAnchor.LowerRight:
                 titlePos.x -= totalWidth;
-                titlePos.y += (totalHeight - iconSize);
+                titlePos.y += (totalHeight - iconHeight);
                 break;
         }
 
+        titlePos.y += textOffsetY_;
         instance.titleLabel.transform.parent.localPosition = titlePos;
 
         // 툴팁 박스가 화면을 벗어나는지 체크
@@ -1344,6 +1380,32 @@ public class TooltipUI : MonoBehaviour
     /// <summary>
     /// update
     /// </summary>
+    private void SetDoubleColumn(bool doubleColumn)
+    {
+        if (originDescWidth_ < 0)
+            originDescWidth_ = descLabel.width;
+        descLabel.width = doubleColumn ? originDescWidth_ * 2 : originDescWidth_;
+    }
+
+    private void SetStackable(bool stackable)
+    {
+        if (null == rootCamera || null == rootCamera.camera)
+            return;
+        Camera own = rootCamera.camera;
+        if (float.IsNaN(originCameraDepth_))
+            originCameraDepth_ = own.depth;
+        float depth = originCameraDepth_;
+        if (stackable)
+        {
+            foreach (Camera cam in Camera.allCameras)
+            {
+                if (cam != own && cam.depth >= depth)
+                    depth = cam.depth + 1f;
+            }
+        }
+        own.depth = depth;
+    }
+
     protected void Update()
     {
         // Unfocused tooltips are neither repositioned nor closed by tapping. Only a timeout or

@@ -55,7 +55,8 @@ namespace BuffBehavior
 			List<AI> team = GetTeammates();
 			for (int i = 0; i < team.Count; i++)
 			{
-				BuffData sub = new BuffData(data_);
+				BuffData sub = data_.Clone();
+				sub.buffBehavior = null;
 				sub.type = subType;
 				sub.delay = 0;
 				sub.SetCaster(ai);

@@ -737,9 +737,9 @@ namespace GuildBattle
                     else if (JsonUtil.IsPropertyName(reader, "costume_grade"))
                         characterData.skin_grade = JsonUtil.GetValueInt(reader);
                     else if (JsonUtil.IsPropertyName(reader, "btype"))
-                        characterData.strategyTypeGuildBattle = characterData.strategyType = (CharacterDataManager.StrategyType)JsonUtil.GetValueInt(reader);
+                        characterData.strategyTypeGuildBattle = characterData.strategyType = (StrategyType)JsonUtil.GetValueInt(reader);
                     else if (JsonUtil.IsPropertyName(reader, "strategy"))
-                        characterData.strategyTypeBattleField = (CharacterDataManager.StrategyType)JsonUtil.GetValueInt(reader);
+                        characterData.strategyTypeBattleField = (StrategyType)JsonUtil.GetValueInt(reader);
                     else if (JsonUtil.IsPropertyName(reader, "weapon_item_id"))
                         characterData.weapon_item_id = JsonUtil.GetValueInt(reader);
                     else if (JsonUtil.IsPropertyName(reader, "weapon_enchant_lv"))

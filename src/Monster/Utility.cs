@@ -17,7 +17,7 @@ namespace Monster
 		}
 
 		/// <summary>The element at index, or null when the array is null or too short.</summary>
-		public static T SafeGet<T>(this T[] array, int index) where T : class
+		public static T SafeGet<T>(T[] array, int index) where T : class
 		{
 			if (array == null || index < 0 || index >= array.Length)
 			{

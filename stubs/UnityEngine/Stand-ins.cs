@@ -262,6 +262,7 @@ namespace UnityEngine
 		public void CrossFade(string animation, float fadeLength, PlayMode mode) { Play(animation, mode); }
 		public AnimationState PlayQueued(string animation) { Play(animation); return this[animation]; }
 		public AnimationState PlayQueued(string animation, QueueMode queue) { return PlayQueued(animation); }
+		public AnimationState PlayQueued(string animation, QueueMode queue, PlayMode mode) { return PlayQueued(animation); }
 		public AnimationState CrossFadeQueued(string animation, float fadeLength, QueueMode queue) { return PlayQueued(animation); }
 		public void Blend(string animation, float targetWeight, float fadeLength) { }
 		public void Stop() { foreach (AnimationState s in states) s.enabled = false; }
