@@ -116,8 +116,8 @@ namespace RealtimeServer
 			matchOf[remote] = matchID;
 			GwMyInfo info = new GwMyInfo();
 			info.team_color = (byte)(session.gid == field.blueGid ? GUILD_BF_TEAM.BLUE : GUILD_BF_TEAM.RED);
-			info.behavior = (byte)CommonConst.GUILD_BATTLE_FIELD_MAX_BEHAVIOR;
-			info.placement_id = (byte)CommonConst.InvalidTileIndex;
+			info.behavior = (byte)Monster.CommonConst.GUILD_BATTLE_FIELD_MAX_BEHAVIOR;
+			info.placement_id = (byte)Monster.CommonConst.InvalidTileIndex;
 			session.guildWarInfo = info;
 			proxy.ResponseJoinGuildWar(remote, RmiContext.ReliableSend, Ok);
 			return true;
@@ -209,7 +209,7 @@ namespace RealtimeServer
 				return true;
 			}
 			tile.deck_info.RemoveAll(d => d.usn == (ulong)session.usn);
-			session.guildWarInfo.placement_id = (byte)CommonConst.InvalidTileIndex;
+			session.guildWarInfo.placement_id = (byte)Monster.CommonConst.InvalidTileIndex;
 			proxy.ResponseWithdrawUnitOnTile(remote, RmiContext.ReliableSend, Ok, tile, session.guildWarInfo);
 			TellOthers(remote, tile);
 			return true;

@@ -58,6 +58,20 @@ namespace UnityEngine
 			return null;
 		}
 
+		// An animation event reaches each script of the object that has its function, with the parameter its signature takes.
+		internal static void FireAnimationEvent(GameObject go, AnimationEvent e)
+		{
+			foreach (Component c in go.components.ToArray())
+				if (c is MonoBehaviour mb && !mb.destroyed)
+					foreach (MethodInfo m in Methods(mb.GetType(), e.functionName).Take(1))
+					{
+						Type p = m.GetParameters().Select(x => x.ParameterType).FirstOrDefault();
+						object arg = p == null ? null : p == typeof(string) ? e.stringParameter : p == typeof(int) ? e.intParameter
+							: p == typeof(float) ? e.floatParameter : p == typeof(AnimationEvent) ? e : (object)e.objectReferenceParameter;
+						Call(mb, e.functionName, arg, p != null, true);
+					}
+		}
+
 		internal static void Send(GameObject go, string name, object arg, bool hasArg, SendMessageOptions options)
 		{
 			Send(new List<GameObject> { go }, name, arg, hasArg, options);
@@ -253,6 +267,9 @@ namespace UnityEngine
 				if (!i.target.destroyed) Call(i.target, i.method, null, false, true);
 			}
 			CallAll("Update");
+			foreach (GameObject go in objects.ToArray())
+				foreach (Component c in go.components.ToArray())
+					if (c is Animation a && !a.destroyed && a.isActiveAndEnabled) a.Advance(Time.deltaTime);
 			ResumeCoroutines(false);
 			CallAll("LateUpdate");
 			ResumeCoroutines(true);

@@ -271,6 +271,25 @@ namespace UnityEngine
 		public void Rewind(string name) { AnimationState s = this[name]; if (s != null) s.time = 0f; }
 		public void Sample() { }
 		public bool IsPlaying(string name) { AnimationState s = this[name]; return s != null && s.enabled; }
+
+		// Moves the playing clips on by the frame's time, fires the events passed on the way, and ends a clip
+		// that does not loop at its length.
+		internal void Advance(float deltaTime)
+		{
+			foreach (AnimationState s in states.Where(x => x.enabled).ToList())
+			{
+				float from = s.time, length = s.length;
+				s.time += deltaTime * s.speed;
+				if (s.clip != null)
+					foreach (AnimationEvent e in s.clip.events)
+						if ((e.time > from || (from == 0f && e.time == 0f)) && e.time <= s.time) Engine.FireAnimationEvent(gameObject, e);
+				WrapMode mode = s.wrapMode != WrapMode.Default ? s.wrapMode : s.clip != null && s.clip.wrapMode != WrapMode.Default ? s.clip.wrapMode : wrapMode;
+				if (s.time < length) { s.normalizedTime = length > 0f ? s.time / length : 1f; continue; }
+				if (mode == WrapMode.Loop || mode == WrapMode.PingPong) { s.time = length > 0f ? s.time % length : 0f; s.normalizedTime = length > 0f ? s.time / length : 0f; }
+				else if (mode == WrapMode.ClampForever) { s.time = length; s.normalizedTime = 1f; }
+				else { s.enabled = false; s.time = 0f; s.normalizedTime = 0f; }
+			}
+		}
 	}
 	public struct AnimatorStateInfo
 	{
