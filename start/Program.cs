@@ -43,7 +43,10 @@ static class Program
 
 		Host.httpHostOverride = "127.0.0.1:" + web.port;
 		Host.resourcesPath = Path.Combine(AppContext.BaseDirectory, "Resources");
+		// A fresh device each run, as the web server stand-in starts with no players.
 		Host.persistentDataPath = Path.Combine(Path.GetTempPath(), "start-device");
+		if (Directory.Exists(Host.persistentDataPath))
+			Directory.Delete(Host.persistentDataPath, true);
 		Scenes.Register();
 		UnityEngine.SceneManagement.SceneManager.LoadScene("title");
 

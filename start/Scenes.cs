@@ -4,17 +4,29 @@
 // where). Host.Spawn fills every other field with a new child object named after it.
 using UnityEngine;
 
-static class Scenes
+static partial class Scenes
 {
+	// Each part of the game adds its lobby screens in its own file (Scenes.PART.cs).
+	static partial void LobbyItems(LobbyMainNew lobby);
+	static partial void LobbyMenus(LobbyMainNew lobby);
+	static partial void LobbyGuild(LobbyMainNew lobby);
+	static partial void LobbyPvp(LobbyMainNew lobby);
+	static partial void LobbyBattle(LobbyMainNew lobby);
+
 	internal static void Register()
 	{
 		Host.RegisterScene("title", Title);
 		Host.RegisterScene("lobby_main", Lobby);
+		Host.RegisterScene("sceneBase", () => Battle(false));
+		Host.RegisterScene("sceneBase_pve", () => Battle(false));
+		Host.RegisterScene("sceneBase_raid", () => Battle(false));
+		Host.RegisterScene("sceneBase_pvp", () => Battle(true));
+		Host.RegisterScene("sceneBase_GuildOccupy", () => Battle(true, typeof(LevelManager_GuildOccupation)));
 	}
 
 	static void Title()
 	{
-		TitleMain title = Host.Spawn("TitleMain", typeof(TitleMain)).GetComponent<TitleMain>();
+		TitleMain title = Spawn("TitleMain", typeof(TitleMain)).GetComponent<TitleMain>();
 		OnClick(title.button.gameObject, title, "ClickConnect");
 		OnClick(title.touchObj, title, "ClickConnect");
 		OnClick(title.kakaoLoginButton, title, "ClickKakaoLogin");
@@ -49,10 +61,28 @@ static class Scenes
 	static void Lobby()
 	{
 		// The screen switcher first: each screen registers with it when it awakes.
-		Host.Spawn("LobbySceneBase", typeof(LobbySceneBase));
-		Host.Spawn("ShopMain", typeof(ShopMain));
-		Host.Spawn("MainQuestMain", typeof(MainQuestMain));
-		LobbyMainNew lobby = Host.Spawn("LobbyMainNew", typeof(LobbyMainNew)).GetComponent<LobbyMainNew>();
+		Spawn("LobbySceneBase", typeof(LobbySceneBase));
+		Spawn("ShopMain", typeof(ShopMain));
+		Spawn("MainQuestMain", typeof(MainQuestMain));
+		LobbyMainNew lobby = Spawn("LobbyMainNew", typeof(LobbyMainNew)).GetComponent<LobbyMainNew>();
+
+		// The team's three character slots and the pet's, with the places their models stand.
+		lobby._characterView.dataList = new CharacterViewData[3];
+		for (int i = 0; i < 3; i++)
+		{
+			lobby._characterView.dataList[i] = new CharacterViewData();
+			GameObject slot = Child(lobby.gameObject, "slot" + (i + 1));
+			lobby._charList.Add(new LobbyMainNew.LobbySlotData
+			{
+				toggle = slot.AddComponent<UIToggle>(),
+				icon = Child(slot, "icon").AddComponent<UISprite>(),
+				collider = slot.AddComponent<BoxCollider2D>(),
+			});
+		}
+		lobby._petView.dataList = new[] { new CharacterViewData() };
+		lobby._lobbyBuffCtrl.gameObject.AddComponent<UIWidget>();
+		for (int i = 0; i < lobby._lobbyBuffCtrl._buffIconObjects.Length; i++)
+			lobby._lobbyBuffCtrl._buffIconObjects[i] = Child(lobby._lobbyBuffCtrl.gameObject, "buffIcon" + (i + 1));
 
 		// The bottom menu bar: a button for each GNBButtonType, a panel for each LobbyMainMenu.
 		GNB.GNBController gnb = lobby._gnbCtrl;
@@ -67,13 +97,50 @@ static class Scenes
 			button.AddComponent<GNB.GNBButtonEventDispatcher>()._buttonType = type;
 		}
 
+		LobbyItems(lobby);
+		LobbyMenus(lobby);
+		LobbyGuild(lobby);
+		LobbyPvp(lobby);
+		LobbyBattle(lobby);
+
 		Popups();
+	}
+
+	// A battle scene: the level loader, the battle UI (the PvP scenes show both sides' HUD) and the
+	// level manager of the mode being played.
+	static void Battle(bool pvp, System.Type levelManager = null)
+	{
+		Spawn("LevelLoader", typeof(LevelLoader));
+		Spawn("LevelUIManager", typeof(LevelUIManager), GaugeIcons);
+		Spawn("HUDManager", pvp ? typeof(HUDManager_pvp) : typeof(HUDManager), GaugeIcons);
+		Spawn("ControlUIManager", typeof(ControlUIManager), GaugeIcons);
+		Spawn("LevelManager", levelManager ?? LevelManagerKind(), GaugeIcons);
+		Popups();
+	}
+
+	static System.Type LevelManagerKind()
+	{
+		if (FriendManager.instance.IsTutorialPlaying(TUTORIAL_STEP.STAGE))
+			return typeof(LevelManager_Tutorial);
+		switch (SharedData.GetGameMode())
+		{
+			case GameMode.PvP: return typeof(LevelManager_NewPvP);
+			case GameMode.Arena: return typeof(LevelManager_Arena);
+			case GameMode.Preview: return typeof(LevelManager_CostumePreview);
+			case GameMode.Defence: return typeof(LevelManager_Defence);
+			case GameMode.Ordeal: return typeof(LevelManager_Ordeal);
+			case GameMode.Chaos: return typeof(LevelManager_Chaos);
+			case GameMode.BossRaid: return typeof(LevelManager_BossRaid);
+			case GameMode.AWRaid: return typeof(LevelManager_AWRaid);
+			case GameMode.GUILD_RAID: return typeof(LevelManager_GuildRaid);
+			default: return typeof(LevelManager);
+		}
 	}
 
 	// The message box and the wait overlay that every screen's scene holds.
 	static void Popups()
 	{
-		PopupUI popup = Host.Spawn("PopupUI", typeof(PopupUI)).GetComponent<PopupUI>();
+		PopupUI popup = Spawn("PopupUI", typeof(PopupUI)).GetComponent<PopupUI>();
 		GameObject box = popup.rootCamera.gameObject;
 		Put(popup.messageLabel.gameObject, box);
 		Put(popup.okButton.gameObject, box);
@@ -83,7 +150,34 @@ static class Scenes
 		popup.innerUI.gameObject.SetActive(false);
 		popup.image.gameObject.SetActive(false);
 		box.SetActive(false);
-		Host.Spawn("ProgressUI", typeof(ProgressUI));
+		Spawn("ProgressUI", typeof(ProgressUI)).GetComponent<ProgressUI>().overlay.SetActive(false);
+	}
+
+	static GameObject Spawn(string name, params System.Type[] components)
+	{
+		GameObject go = Host.Spawn(name, components);
+		Screen.sceneRoots.Add(go);
+		return go;
+	}
+
+	// A root whose tree needs wiring before it awakes: built as its type's prefab, wired, then
+	// placed in the scene.
+	static GameObject Spawn(string name, System.Type component, System.Action<GameObject> wire)
+	{
+		GameObject prefab = Resources.Load<GameObject>(component.Name);
+		wire(prefab);
+		GameObject go = (GameObject)Object.Instantiate(prefab);
+		go.name = name;
+		Screen.sceneRoots.Add(go);
+		return go;
+	}
+
+	// An image gauge shows a row of icon sprites, at least one.
+	static void GaugeIcons(GameObject root)
+	{
+		foreach (UIImageGauge gauge in root.GetComponentsInChildren<UIImageGauge>(true))
+			if (gauge.GetComponentsInChildren<UISprite>(true).Length == 0)
+				Child(gauge.gameObject, "icon").AddComponent<UISprite>().spriteName = string.Empty;
 	}
 
 	static GameObject Child(GameObject parent, string name)

@@ -14,6 +14,10 @@ static class Screen
 	// The objects in view after the last frame, with their paths and parents then.
 	static Dictionary<GameObject, (string path, GameObject parent)> shown = new Dictionary<GameObject, (string, GameObject)>();
 	static readonly Dictionary<UILabel, string> texts = new Dictionary<UILabel, string>();
+	// The root objects that the scenes hold; and the ones that code makes at run time with nothing
+	// to show (managers, request helpers), which go untold.
+	internal static readonly HashSet<GameObject> sceneRoots = new HashSet<GameObject>();
+	static readonly HashSet<GameObject> quiet = new HashSet<GameObject>();
 
 	internal static void Print(string line)
 	{
@@ -33,15 +37,21 @@ static class Screen
 		{
 			scene = now;
 			texts.Clear();
+			quiet.Clear();
 			Print("scene " + now);
 		}
 		else
 		{
 			foreach (var pair in active)
 				if (!shown.ContainsKey(pair.Key) && (pair.Value.Item2 == null || shown.ContainsKey(pair.Value.Item2)))
-					Print("show " + PathOf(pair.Key));
+				{
+					if (pair.Value.Item2 == null && !sceneRoots.Contains(pair.Key) && pair.Key.GetComponentsInChildren<UIRect>(true).Length == 0)
+						quiet.Add(pair.Key);
+					if (!quiet.Contains(pair.Key))
+						Print("show " + PathOf(pair.Key));
+				}
 			foreach (var pair in shown)
-				if (!active.ContainsKey(pair.Key) && (pair.Value.parent == null || active.ContainsKey(pair.Value.parent)))
+				if (!active.ContainsKey(pair.Key) && (pair.Value.parent == null || active.ContainsKey(pair.Value.parent)) && !quiet.Contains(pair.Key))
 					Print("hide " + pair.Value.path);
 		}
 		foreach (GameObject go in new List<GameObject>(active.Keys))

@@ -1,11 +1,11 @@
 // Stand-in for the game's web server: the patch host (version, server and patch lists, language
 // text, super-user list) and the game API that WWWUtil calls. It listens on 127.0.0.1 only and
 // answers each path from a data file in data/: data/files/NAME for a file the client fetches by
-// address (matched by its last path segment), data/api/PATH.json for an API call under /api/.
+// address (matched by its last path segment), data/api/PATH.json for an API call under /api/
+// (data/api/PATH@KEY=VALUE.json for the calls whose parameter KEY has that value).
 // A path without a data file gets 404. "{key}" in a reply is filled from the values given to
 // Start, from the request's own parameters, and "{now}" with the time in seconds.
 using System;
-using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.IO;
@@ -21,7 +21,7 @@ public sealed class WebServer
 	readonly string dataPath;
 	readonly Dictionary<string, string> values;
 	// The players created so far (nickname and user number), by pid.
-	readonly ConcurrentDictionary<string, (string nick, long usn)> players = new ConcurrentDictionary<string, (string, long)>();
+	readonly Dictionary<string, (string nick, long usn)> players = new Dictionary<string, (string, long)>();
 
 	public int port { get; private set; }
 	public string url { get { return "http://127.0.0.1:" + port; } }
@@ -93,7 +93,7 @@ public sealed class WebServer
 				if (key != null)
 					args[key] = query[key];
 			log("web: api " + name + (args.Count > 0 ? " " + string.Join("&", Pairs(args)) : ""));
-			body = name == "login" ? Login(args) : Read(Path.Combine("api", name + ".json"));
+			body = name == "login" ? Login(args) : ReadApi(name, args);
 		}
 		else
 		{
@@ -130,20 +130,19 @@ public sealed class WebServer
 		args.TryGetValue("pid", out pid);
 		args.TryGetValue("nick", out nick);
 		pid = pid ?? string.Empty;
+		(string nick, long usn) player;
 		lock (players)
 		{
 			if (!string.IsNullOrEmpty(nick) && !players.ContainsKey(pid))
 			{
-				nick = Uri.UnescapeDataString(nick);
 				foreach (var pair in players)
 					if (pair.Value.nick == nick)
 						return Read(Path.Combine("api", "login-already-exist-nick.json"));
 				players[pid] = (nick, players.Count + 1);
 			}
+			if (!players.TryGetValue(pid, out player))
+				return Read(Path.Combine("api", "login-input-nick.json"));
 		}
-		(string nick, long usn) player;
-		if (!players.TryGetValue(pid, out player))
-			return Read(Path.Combine("api", "login-input-nick.json"));
 		args["nick"] = player.nick;
 		args["usn"] = player.usn.ToString();
 		return Read(Path.Combine("api", "login.json"));
@@ -154,6 +153,18 @@ public sealed class WebServer
 	static string DecodePacket(string epp)
 	{
 		return Encoding.UTF8.GetString(Convert.FromBase64String(epp.Substring(32)));
+	}
+
+	// NAME@KEY=VALUE.json answers the calls whose parameter KEY has that value; NAME.json the others.
+	string ReadApi(string name, Dictionary<string, string> args)
+	{
+		foreach (var pair in args)
+		{
+			string variant = Read(Path.Combine("api", name + "@" + pair.Key + "=" + pair.Value + ".json"));
+			if (variant != null)
+				return variant;
+		}
+		return Read(Path.Combine("api", name + ".json"));
 	}
 
 	string Read(string relative)
