@@ -90,7 +90,10 @@ public partial class FriendManager
 	/// <summary>Forgets everything, as before a new login.</summary>
 	public void Clear()
 	{
+		// The player id that sign-in set outlives the clear: the login that follows sends it.
+		string pid = myData.pid;
 		myData = new MyData();
+		myData.pid = pid;
 		enemyData = new UserData();
 		teamDeckSelect = 1;
 		teamDeck_max = 1;
@@ -118,6 +121,8 @@ public partial class FriendManager
 	/// <summary>Takes over the player's data from the login reply.</summary>
 	public void Login(string text)
 	{
+		// The stage life sales and free passes running now: none unless the reply lists some.
+		SharedData.life_sale_event_lists = new Dictionary<int, SharedData.life_sale_event_data>();
 		JsonReader reader = new JsonReader(text);
 		ParseUserData(reader);
 		reader.Close();
@@ -188,6 +193,9 @@ public partial class FriendManager
 					break;
 				case "last_deck_no":
 					teamDeckSelect = JsonUtil.GetValueInt(reader);
+					break;
+				case "life_sale_event_list":
+					ParseLifeSaleEventList(reader);
 					break;
 				case "pvp_ban_char_list":
 					pvpBanCharacterList.Clear();
@@ -310,6 +318,34 @@ public partial class FriendManager
 			}
 			onObjectEnd();
 		}
+	}
+
+	/// <summary>
+	/// Stage life sales (need_life 0: a free pass), keyed by dungeon_id (0 every chapter stage, a
+	/// stage theme, a hundreds bucket or one stage), open from start_dt to end_dt.
+	/// </summary>
+	private void ParseLifeSaleEventList(JsonReader reader)
+	{
+		SharedData.life_sale_event_data current = null;
+		ReadObjectArray(reader,
+			() => current = new SharedData.life_sale_event_data(),
+			name =>
+			{
+				switch (name)
+				{
+					case "dungeon_id": current.dungeon_id = JsonUtil.GetValueInt(reader); break;
+					case "need_life": current.need_life = JsonUtil.GetValueInt(reader); break;
+					case "start_dt": current.start_dt = JsonUtil.GetValueLong(reader); break;
+					case "end_dt": current.end_dt = JsonUtil.GetValueLong(reader); break;
+					default: SkipValue(reader); break;
+				}
+			},
+			() =>
+			{
+				current.startTimer.Setup(myData.now, current.start_dt);
+				current.endTimer.Setup(myData.now, current.end_dt);
+				SharedData.life_sale_event_lists[current.dungeon_id] = current;
+			});
 	}
 
 	/// <summary>

@@ -14,6 +14,8 @@ public class LevelLoader : MonoBehaviour
 {
 	public static LevelLoader instance;
 
+	// Set when the party is built (not a scene reference).
+	[HideInInspector]
 	public GameObject myPlayer;
 	/// <summary>The monster built for a gift box of the round data.</summary>
 	public int giftBoxId;
@@ -398,6 +400,7 @@ public class LevelLoader : MonoBehaviour
 		{
 			ai = aiObj.AddComponent<AI>();
 			ai.data = new AIData();
+			ai.hpBarPrefabPath = type == CharacterType.Monster ? "ui/MonsterHPBar.prefab" : "ui/PlayerHPBar.prefab";
 			aiObj.AddComponent<SkillManager>();
 			aiObj.AddComponent<EffectController>();
 			aiObj.AddComponent<SoundController>();

@@ -2,7 +2,6 @@
 // code that was moved or removed). They are declared here, empty, so that those directives
 // resolve. Namespace declarations merge, so a later file may still add types to any of them.
 namespace AssetBundles { }
-namespace Cauly { }
 namespace ClientCommon { }
 namespace CQCry { }
 namespace CustomDataOption { }
@@ -40,7 +39,6 @@ namespace NSGameServerDefine { }
 namespace nsCharacter { }
 namespace nsMail { }
 namespace ObjectMath { }
-namespace ObscuredTypes { }
 namespace PaymentUtil.PACKAGE { }
 namespace PlayerInfo { }
 namespace PROTOCOL.GAME { }
@@ -54,7 +52,6 @@ namespace Save { }
 namespace SaveData { }
 namespace ServerCommonSettings { }
 namespace SkillAndEffect { }
-namespace SmallJson.Extension { }
 namespace table { }
 namespace TooltipSystem { }
 namespace Tutorial { }

@@ -291,7 +291,8 @@ public class ShopManager
 			ShopBuyEvent.ShowBanner(data);
 	}
 
-	private void OnSuccessShopData(string text)
+	// WWWUtil calls a receiver that is no GameObject with (packet, text, failed).
+	private void OnSuccessShopData(IJsonPacket packet, string text, bool failed)
 	{
 		_loading = false;
 		JsonReader reader = new JsonReader(text);
@@ -329,13 +330,13 @@ public class ShopManager
 			handler(this, EventArgs.Empty);
 	}
 
-	private void OnFailShopData(string text)
+	private void OnFailShopData(IJsonPacket packet, string text, bool failed)
 	{
 		_loading = false;
 		OnSuccessLoadData = null;
 	}
 
-	private void OnSuccessShopEvent(string text)
+	private void OnSuccessShopEvent(IJsonPacket packet, string text, bool failed)
 	{
 		JsonReader reader = new JsonReader(text);
 		while (reader.Read())
@@ -352,7 +353,7 @@ public class ShopManager
 			handler(this, EventArgs.Empty);
 	}
 
-	private void OnFailShopEvent(string text)
+	private void OnFailShopEvent(IJsonPacket packet, string text, bool failed)
 	{
 		OnSuccessResponseEvent = null;
 	}

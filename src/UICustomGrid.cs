@@ -95,6 +95,9 @@ public class UICustomGrid : UIGrid
 		go.transform.SetSiblingIndex(index);
 		items_.Insert(index, go);
 		dataList_.Insert(index, data);
+		// A slot may hide itself in Awake until its data comes: it takes the data while shown.
+		if (!go.activeSelf)
+			go.SetActive(true);
 		go.SendMessage("SetData", data, SendMessageOptions.DontRequireReceiver);
 		return go;
 	}

@@ -33,28 +33,13 @@ static class Program
 		if (!verbose)
 			Screen.output.WriteLine("(game log: " + logPath + ")");
 
-		int realtimePort = RealtimeServer.StandInServer.Start(0);
-		WebServer web = WebServer.Start(new Dictionary<string, string>
-		{
-			{ "realtime_ip", RealtimeServer.StandInServer.Address },
-			{ "realtime_port", realtimePort.ToString() },
-		});
-		web.log = log.WriteLine;
-
-		Host.httpHostOverride = "127.0.0.1:" + web.port;
-		Host.resourcesPath = Path.Combine(AppContext.BaseDirectory, "Resources");
-		// A fresh device each run, as the web server stand-in starts with no players.
-		Host.persistentDataPath = Path.Combine(Path.GetTempPath(), "start-device");
-		if (Directory.Exists(Host.persistentDataPath))
-			Directory.Delete(Host.persistentDataPath, true);
-		Scenes.Register();
+		Boot.Start(log.WriteLine, "start-device");
 		UnityEngine.SceneManagement.SceneManager.LoadScene("title");
 
 		new Thread(ReadInput) { IsBackground = true }.Start();
 		Run();
 
-		web.Stop();
-		RealtimeServer.StandInServer.Stop();
+		Boot.Stop();
 		return 0;
 	}
 
@@ -122,14 +107,14 @@ static class Program
 			switch (words[0])
 			{
 				case "click":
-					if (!UICamera.Click(Find(rest)))
+					if (!Touch.Click(rest))
 						Screen.Print("(" + rest + " takes no touch)");
 					break;
 				case "call":
-					Call(Find(words[1]), words.Length > 2 ? words[2] : "");
+					Touch.Call(words[1], words.Length > 2 ? words[2] : "");
 					break;
 				case "type":
-					TypeInto(Find(words[1]), words.Length > 2 ? words[2] : "");
+					Touch.Type(words[1], words.Length > 2 ? words[2] : "");
 					break;
 				case "wait":
 					double seconds;
@@ -164,41 +149,5 @@ static class Program
 			Screen.Print("(" + inner.GetType().Name + ": " + inner.Message + ")");
 			Console.Error.WriteLine(inner);
 		}
-	}
-
-	// An active object by name or path ("TitleMain/nicknamePanel/nicknameInput").
-	static GameObject Find(string path)
-	{
-		GameObject go = GameObject.Find(path);
-		if (go == null)
-			throw new ArgumentException("no active object " + path);
-		return go;
-	}
-
-	// What NGUI does when a widget notifies its target: the named [NGUIEventHandler] method runs.
-	static void Call(GameObject go, string method)
-	{
-		foreach (MonoBehaviour script in go.GetComponents<MonoBehaviour>())
-			for (Type t = script.GetType(); t != null; t = t.BaseType)
-			{
-				MethodInfo m = t.GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-				if (m == null || !m.IsDefined(typeof(NGUIEventHandlerAttribute), true))
-					continue;
-				object[] args = m.GetParameters().Select(p => p.HasDefaultValue ? p.DefaultValue : p.ParameterType.IsValueType ? Activator.CreateInstance(p.ParameterType) : null).ToArray();
-				m.Invoke(script, args);
-				return;
-			}
-		throw new ArgumentException("no [NGUIEventHandler] " + method + " on " + go.name);
-	}
-
-	// Typing into a text field: it gets the focus, the text, and the keyboard's Done.
-	static void TypeInto(GameObject go, string text)
-	{
-		UIInput field = go.GetComponent<UIInput>();
-		if (field == null)
-			throw new ArgumentException(go.name + " is no UIInput");
-		UICamera.Click(go);
-		field.value = text;
-		field.Submit();
 	}
 }

@@ -22,6 +22,7 @@ static partial class Scenes
 		Host.RegisterScene("sceneBase_raid", () => Battle(false));
 		Host.RegisterScene("sceneBase_pvp", () => Battle(true));
 		Host.RegisterScene("sceneBase_GuildOccupy", () => Battle(true, typeof(LevelManager_GuildOccupation)));
+		Host.RegisterPrefab("ui/ChatUI", ChatUIPrefab);
 	}
 
 	static void Title()
@@ -110,11 +111,13 @@ static partial class Scenes
 	// level manager of the mode being played.
 	static void Battle(bool pvp, System.Type levelManager = null)
 	{
+		BattlePrefabs();
 		Spawn("LevelLoader", typeof(LevelLoader));
+		// The level manager comes first: the battle UI looks it up when it is enabled.
+		Spawn("LevelManager", levelManager ?? LevelManagerKind(), GaugeIcons);
 		Spawn("LevelUIManager", typeof(LevelUIManager), GaugeIcons);
 		Spawn("HUDManager", pvp ? typeof(HUDManager_pvp) : typeof(HUDManager), GaugeIcons);
 		Spawn("ControlUIManager", typeof(ControlUIManager), GaugeIcons);
-		Spawn("LevelManager", levelManager ?? LevelManagerKind(), GaugeIcons);
 		Popups();
 	}
 
@@ -135,6 +138,48 @@ static partial class Scenes
 			case GameMode.GUILD_RAID: return typeof(LevelManager_GuildRaid);
 			default: return typeof(LevelManager);
 		}
+	}
+
+	// The chat window (its scripts are listed in Resources/ui/ChatUI.prefab): a tab, a chat list and
+	// a new-message mark for each ChatMode (chat, guild chat, notes), and the notes' refresh button.
+	static void ChatUIPrefab(GameObject prefab)
+	{
+		ChatUI chat = prefab.GetComponent<ChatUI>();
+		GameObject window = chat.rootCamera.gameObject;
+		int modes = (int)ChatUI.ChatMode.Max;
+		chat._tabs = new UICustomCheckbox[modes];
+		chat.chatObjects = new ChatUIObject[modes];
+		chat._newMarkGroup = new NewMarkGroup[modes];
+		for (int i = 0; i < modes; i++)
+		{
+			string mode = ((ChatUI.ChatMode)i).ToString();
+			chat._tabs[i] = Part<UICustomCheckbox>(window, "tab" + mode);
+			GameObject list = Child(window, "chat" + mode);
+			chat.chatObjects[i] = new ChatUIObject
+			{
+				labelTitle = Part<UILabel>(list, "title"),
+				_chatObject = list,
+				_chatList = Part<ChatList>(list, "list"),
+				_input = Child(list, "input"),
+			};
+			GameObject mark = Child(chat._tabs[i].gameObject, "newMark");
+			chat._newMarkGroup[i] = new NewMarkGroup { _gameObject = mark, _count = Part<UILabel>(mark, "count") };
+		}
+		// The chat clients write into the lists of their tabs.
+		ChatClient client = prefab.GetComponent<ChatClient>();
+		GuildChatClient guildClient = prefab.GetComponent<GuildChatClient>();
+		Object.DestroyImmediate(client.chatList.gameObject);
+		Object.DestroyImmediate(guildClient.chatList.gameObject);
+		client.chatList = chat.chatObjects[(int)ChatUI.ChatMode.All]._chatList;
+		guildClient.chatList = chat.chatObjects[(int)ChatUI.ChatMode.Guild]._chatList;
+		GameObject refresh = Child(window, "refreshButton");
+		chat._refreshGroup = new ChatNoteRefersh
+		{
+			_btn = refresh.AddComponent<UIButton>(),
+			_label = Part<UILabel>(refresh, "label"),
+			_icon = Part<UISprite>(refresh, "icon"),
+			_collider = refresh.AddComponent<BoxCollider2D>(),
+		};
 	}
 
 	// The message box and the wait overlay that every screen's scene holds.
@@ -180,11 +225,15 @@ static partial class Scenes
 				Child(gauge.gameObject, "icon").AddComponent<UISprite>().spriteName = string.Empty;
 	}
 
+	// A child carrying a script, its fields filled as a loaded prefab's.
+	static T Part<T>(GameObject parent, string name) where T : Component
+	{
+		return Host.Part(parent, name, typeof(T)).GetComponent<T>();
+	}
+
 	static GameObject Child(GameObject parent, string name)
 	{
-		GameObject go = new GameObject(name);
-		Put(go, parent);
-		return go;
+		return Host.Part(parent, name);
 	}
 
 	static void Put(GameObject go, GameObject parent)

@@ -15,9 +15,9 @@ namespace StateMachine
 	{
 		readonly Dictionary<Enum, StateMapping> stateLookup = new Dictionary<Enum, StateMapping>();
 		StateMapping currentState;
-		StateMapping destinationState;
+		StateMapping destinationState, queuedState;
 		bool inTransition;
-		Coroutine exitRoutine, enterRoutine;
+		Coroutine transitionRoutine, exitRoutine, enterRoutine;
 
 		public static IEnumerator DoNothingCoroutine() { yield break; }
 
@@ -67,30 +67,50 @@ namespace StateMachine
 			StateMapping next;
 			if (!stateLookup.TryGetValue(newState, out next))
 				throw new Exception("No state " + newState + " was initialized");
-			if (currentState == next) return;
 			if (inTransition)
 			{
-				if (transition == StateTransition.Safe) return;
+				// A Safe change asked for while a state still exits or enters (LobbyMainNew asks
+				// from inside its _Enter hooks) runs when that transition ends; the last one asked wins.
+				if (transition == StateTransition.Safe)
+				{
+					queuedState = next;
+					return;
+				}
+				StopCoroutine(transitionRoutine);
 				if (exitRoutine != null) StopCoroutine(exitRoutine);
 				if (enterRoutine != null) StopCoroutine(enterRoutine);
+				queuedState = null;
 			}
+			else if (currentState == next) return;
 			destinationState = next;
-			StartCoroutine(Transition());
+			transitionRoutine = StartCoroutine(Transition());
 		}
 
 		IEnumerator Transition()
 		{
 			inTransition = true;
-			if (currentState != null)
+			while (destinationState != null)
 			{
-				exitRoutine = StartCoroutine(currentState.Exit());
-				yield return exitRoutine;
-				currentState.Finally();
+				if (currentState != null)
+				{
+					exitRoutine = StartCoroutine(currentState.Exit());
+					yield return exitRoutine;
+					currentState.Finally();
+				}
+				currentState = destinationState;
+				enterRoutine = StartCoroutine(currentState.Enter());
+				yield return enterRoutine;
+				destinationState = queuedState != currentState ? queuedState : null;
+				queuedState = null;
 			}
-			currentState = destinationState;
-			enterRoutine = StartCoroutine(currentState.Enter());
-			yield return enterRoutine;
 			inTransition = false;
+		}
+
+		// Deactivation stops the coroutines, and with them a transition still running.
+		void OnDisable()
+		{
+			inTransition = false;
+			destinationState = queuedState = null;
 		}
 
 		void Update()

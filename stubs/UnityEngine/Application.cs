@@ -182,7 +182,9 @@ namespace UnityEngine
 				if (type == null && file == null) return null;
 				types = type == null ? new Type[0] : new[] { type };
 			}
-			return prefabs[path] = Host.Build(name, types);
+			GameObject prefab = prefabs[path] = Host.Build(name, types);
+			Host.WirePrefab(path, prefab);
+			return prefab;
 		}
 
 		public static Object[] LoadAll(string path) { return LoadAll(path, typeof(Object)); }

@@ -50,7 +50,7 @@ namespace UnityEngine
 	{
 		public static int processorCount { get { return Environment.ProcessorCount; } }
 		public static string operatingSystem { get { return Environment.OSVersion.ToString(); } }
-		public static string deviceUniqueIdentifier { get { return "standin-" + Environment.MachineName; } }
+		public static string deviceUniqueIdentifier { get { return Host.deviceId; } }
 		public static string deviceModel { get { return "Stand-in"; } }
 		public static string deviceName { get { return Environment.MachineName; } }
 		public static int systemMemorySize { get { return 4096; } }

@@ -22,6 +22,8 @@ namespace UnityEngine
 		public static float frameTime = 1f / 30f;
 		public static RuntimePlatform platform = RuntimePlatform.LinuxPlayer;
 		public static string version = "1.0";
+		/// <summary>SystemInfo.deviceUniqueIdentifier: a new one is a new device, as a new player has.</summary>
+		public static string deviceId = "standin-" + Environment.MachineName;
 		public static bool quitRequested;
 
 		static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
@@ -33,6 +35,23 @@ namespace UnityEngine
 		}
 		/// <summary>A scene built by code (use Spawn for objects whose fields are wired as a loaded scene's).</summary>
 		public static void RegisterScene(string name, Action build) { scenes[name] = build; }
+
+		static readonly Dictionary<string, Action<GameObject>> prefabWiring = new Dictionary<string, Action<GameObject>>(StringComparer.OrdinalIgnoreCase);
+
+		/// <summary>The wiring a prefab holds besides its scripts' own fields (arrays, which child sits where): done
+		/// once on the prefab that Resources.Load builds for that path (as Load names it, without extension).</summary>
+		public static void RegisterPrefab(string path, Action<GameObject> wire) { prefabWiring[path] = wire; }
+		internal static void WirePrefab(string path, GameObject prefab) { if (prefabWiring.TryGetValue(path, out Action<GameObject> wire)) wire(prefab); }
+
+		/// <summary>For wiring a prefab or scene: a child of parent carrying these components, their fields filled as a
+		/// loaded prefab's; it awakes with its parent.</summary>
+		public static GameObject Part(GameObject parent, string objectName, params Type[] components)
+		{
+			GameObject go = Build(objectName, components);
+			go.transform.SetParentSilently(parent.transform);
+			if (!parent.dormant) Engine.Activate(go);
+			return go;
+		}
 
 		/// <summary>A root object carrying these components, their serialized fields filled as a loaded scene's, then awoken.</summary>
 		public static GameObject Spawn(string objectName, params Type[] components)

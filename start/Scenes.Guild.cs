@@ -1,0 +1,195 @@
+// The guild screens of the lobby scene, as its scene file holds them: the guild lobby with its
+// buildings, the square (guild list, search, creation, join requests), management (members,
+// board, exchange), shop, monster, the battle field (occupation war) lobby and the guild battle.
+// Each screen registers with the lobby's screen switcher when it awakes; the lobby's guild button
+// opens the guild lobby, and each building there opens its screen.
+using UnityEngine;
+
+static partial class Scenes
+{
+	static partial void LobbyGuild(LobbyMainNew lobby)
+	{
+		GuildLobby();
+		GuildSquare();
+		GuildManage();
+		GuildShop();
+		GuildMonster();
+		GuildBattleField();
+		Spawn("GuildBattleMain", typeof(GuildBattle.GuildBattleMain));
+
+		// The lobby's guild button opens the guild lobby.
+		OnClick(lobby._guildButton, () => LobbySceneBase.instance.SwitchScene(LobbyScene.Guild));
+	}
+
+	// The guild lobby: the guild's name, its buildings on the land, the notice ticker and the
+	// event marks.
+	static void GuildLobby()
+	{
+		GuildMain main = Spawn("GuildMain", typeof(GuildMain)).GetComponent<GuildMain>();
+		GUILD_BUILDING_TYPE[] types =
+		{
+			GUILD_BUILDING_TYPE.NONE, GUILD_BUILDING_TYPE.MANAGEMENT, GUILD_BUILDING_TYPE.SHOP, GUILD_BUILDING_TYPE.LAB,
+			GUILD_BUILDING_TYPE.BATTLE, GUILD_BUILDING_TYPE.MONSTER, GUILD_BUILDING_TYPE.OCCUPY, GUILD_BUILDING_TYPE.GUILD_RAID,
+		};
+		foreach (GUILD_BUILDING_TYPE type in types)
+		{
+			// The square is the building without a type.
+			GameObject go = Child(main.m_objectLand, type == GUILD_BUILDING_TYPE.NONE ? "SQUARE" : type.ToString());
+			go.AddComponent<UIButton>();
+			GuildLobbyBuilding building = go.AddComponent<GuildLobbyBuilding>();
+			building.m_type = type;
+			building.m_labelName = Child(go, "name").AddComponent<UILabel>();
+			building.m_labelLevel = Child(go, "level").AddComponent<UILabel>();
+			main.m_buildings.Add(building);
+		}
+		for (int i = 0; i < main.m_objectEventMarks.Length; i++)
+			main.m_objectEventMarks[i] = Child(main.m_objectGuildEvent, "eventMark" + (i + 1));
+		Put(main.m_labelNotice.gameObject, main.m_objectNoticeRoot);
+		OnClick(main.m_objectGuildJoin, main, "OnClickGuildJoin");
+		OnClick(main.m_objectGuildEvent, main, "OnClickGuildEventInfo");
+		OnClick(main.m_objectNoticeRoot, main, "OnClickGuildNotice");
+	}
+
+	// The square: the guild list (ranking, search, creation) and the join tab (invitations and
+	// the player's own join requests).
+	static void GuildSquare()
+	{
+		GuildSquareMain square = Spawn("GuildSquareMain", typeof(GuildSquareMain)).GetComponent<GuildSquareMain>();
+		square.m_tabs = Tabs(square.gameObject, square.gameObject, "totalTab", "joinTab");
+
+		GuildSquareTotal total = square.m_total;
+		total.m_tabs = Tabs(total.gameObject, total.gameObject, "rankTab", "searchTab");
+		OnClick(total.m_buttonCreate.gameObject, total, "OnClickCreate");
+
+		GuildSquareTotalRank rank = total.m_rank;
+		rank.m_tabs = Tabs(rank.gameObject, rank.gameObject, "myRankTab", "topRankTab");
+		rank.m_prefab = Prefab("GuildRankSlotItem", slot => OnClick(Child(slot, "visitButton"), slot.GetComponent<GuildRankSlotItem>(), "OnClickVisit"));
+
+		GuildSquareTotalSearch search = total.m_search;
+		search.m_checkBoxJoinTypes = Tabs(search.gameObject, null, "requestJoinType", "freeJoinType");
+		OnClick(Child(search.gameObject, "joinTypeSearchButton"), search, "OnClickSearchByJoinType");
+		OnClick(Child(search.gameObject, "nameSearchButton"), search, "OnClickSearchByName");
+		search.m_prefab = Prefab("GuildSearchSlotItem", slot =>
+		{
+			GuildSearchSlotItem item = slot.GetComponent<GuildSearchSlotItem>();
+			// A join button for each GuildJoinType: a request, a free join.
+			item._buttonJoin = new[] { Child(slot, "requestButton").AddComponent<UIButton>(), Child(slot, "joinButton").AddComponent<UIButton>() };
+			OnClick(item._buttonJoin[0].gameObject, item, "OnClickJoin");
+			OnClick(item._buttonJoin[1].gameObject, item, "OnClickJoin");
+			OnClick(Child(slot, "visitButton"), item, "OnClickVisit");
+		});
+
+		GuildCreatePopup create = total.m_createPopup;
+		create.m_checkBoxJoinTypes = Tabs(create.gameObject, null, "requestJoinType", "freeJoinType");
+		Put(create.m_inputName.gameObject, create.gameObject);
+		OnClick(Child(create.gameObject, "createButton"), create, "OnClickCreate");
+		OnClick(Child(create.gameObject, "cancelButton"), create, "OnClickCancel");
+		create.gameObject.SetActive(false);
+
+		GuildSquareJoin join = square.m_join;
+		join.m_checkBoxTabs = Tabs(join.gameObject, join.gameObject, "inviteTab", "requestTab");
+		// The tabs open the panel they stand for when the square shows.
+		join.gameObject.SetActive(false);
+		rank.gameObject.SetActive(false);
+	}
+
+	// Management: the guild's information, its members (list, settings, join requests), the board
+	// and the exchange, one tab each; the board's writing popup.
+	static void GuildManage()
+	{
+		GuildManageMain manage = Spawn("GuildManageMain", typeof(GuildManageMain)).GetComponent<GuildManageMain>();
+		GameObject members = Host.Part(manage.gameObject, "members", typeof(GuildManageMembers));
+		manage.tabCheckbox = Tabs(manage.gameObject, manage.gameObject, "infoTab", "membersTab", "boardTab", "exchangeTab");
+		foreach (UICustomCheckbox box in manage.tabCheckbox)
+			box.functionName = "OnActivateTab";
+		manage.tabObject = new[] { Host.Part(manage.gameObject, "info", typeof(GuildManageInfo)), members, manage.m_board.gameObject, manage.m_exchange.gameObject };
+
+		GuildManageMembers tabs = members.GetComponent<GuildManageMembers>();
+		tabs.m_tabs = Tabs(members, members, "listTab", "settingTab", "joinTab");
+		GuildManageMembersJoin join = Host.Part(members, "join", typeof(GuildManageMembersJoin)).GetComponent<GuildManageMembersJoin>();
+		tabs.m_tabObjects = new[] { Host.Part(members, "list", typeof(GuildManageMembersList)), Host.Part(members, "setting", typeof(GuildManageMembersSetting)), join.gameObject };
+		join.m_prefab = Prefab("GuildApplicantSlotItem", slot =>
+		{
+			GuildApplicantSlotItem item = slot.GetComponent<GuildApplicantSlotItem>();
+			OnClick(Child(slot, "acceptButton"), item, "OnClickAccept");
+			OnClick(Child(slot, "refuseButton"), item, "OnClickRefuse");
+		});
+
+		GuildManageBoard board = manage.m_board;
+		board.m_prefab = Resources.Load<GameObject>("GuildManageBoardSlot");
+		OnClick(Child(board.gameObject, "writeButton"), board, "OnClickWrite");
+
+		GuildManageBoardWritePopup write = manage.m_popupBoardWrite;
+		write.m_inputBoardTitle.onChange.Add(new EventDelegate(write, "OnChangeInput"));
+		write.m_inputBoardContant.onChange.Add(new EventDelegate(write, "OnChangeInputContent"));
+		OnClick(write.m_buttonSubmit.gameObject, write, "OnClickSubmit");
+		OnClick(Child(write.gameObject, "cancelButton"), write, "OnClickCancel");
+		foreach (MonoBehaviour popup in new MonoBehaviour[] { write, manage.m_popupMenu, manage.m_popupBuildLevelup, manage.m_popupBoardDetail, manage.m_popupExchange })
+			popup.gameObject.SetActive(false);
+	}
+
+	// The shop: the guild's items for guild ruby, a row each with its buy button.
+	static void GuildShop()
+	{
+		GuildShopMain shop = Spawn("GuildShopMain", typeof(GuildShopMain)).GetComponent<GuildShopMain>();
+		shop.slotPrefab = Prefab("GuildShopMain+Slot", slot =>
+		{
+			OnClick(Child(slot, "buyButton"), slot.GetComponent<GuildShopMain.Slot>(), "OnClickBuy");
+		});
+		OnClick(Child(shop.gameObject, "buffTab"), shop, "OnClickTabBuff");
+		OnClick(Child(shop.gameObject, "itemTab"), shop, "OnClickTabItem");
+		OnClick(Child(shop.gameObject, "costumeTab"), shop, "OnClickTabCostume");
+	}
+
+	// The monster farm: the guild's monster and its food shop.
+	static void GuildMonster()
+	{
+		GameObject main = Spawn("GuildMonsterMain", typeof(GuildMonsterMain));
+		GuildMonsterEat eat = Host.Part(main, "eat", typeof(GuildMonsterEat)).GetComponent<GuildMonsterEat>();
+		eat._prefab = Prefab("GuildMonsterEatSlot", slot =>
+		{
+			OnClick(Child(slot, "buyButton"), slot.GetComponent<MonoBehaviour>(), "OnClickBuy");
+		});
+	}
+
+	// The occupation war: its lobby, whose ready panel enters the war, and the battle field.
+	static void GuildBattleField()
+	{
+		GuildBattleFieldLobby lobby = Spawn("GuildBattleFieldLobby", typeof(GuildBattleFieldLobby)).GetComponent<GuildBattleFieldLobby>();
+		GuildBattleFieldReady ready = lobby.m_ready;
+		OnClick(Child(ready.gameObject, "entranceButton"), ready, "OnEntrance");
+		OnClick(Child(ready.gameObject, "voiceTalkRoleButton"), ready, "OnClickVoicetalkRoleSetup");
+		Spawn("GuildBattleFieldMain", typeof(GuildBattleFieldMain));
+	}
+
+	// A radio group of check boxes, children of parent, radio ids in order; each tells receiver
+	// (OnActivate) when it is checked (null: the boxes are only read).
+	static UICustomCheckbox[] Tabs(GameObject parent, GameObject receiver, params string[] names)
+	{
+		UICustomCheckbox[] boxes = new UICustomCheckbox[names.Length];
+		for (int i = 0; i < names.Length; i++)
+		{
+			UICustomCheckbox box = Child(parent, names[i]).AddComponent<UICustomCheckbox>();
+			box.radioButtonID = i;
+			box.radioButtonRoot = parent.transform;
+			box.eventReceiver = receiver;
+			if (receiver == null)
+				box.functionName = null;
+			boxes[i] = box;
+		}
+		return boxes;
+	}
+
+	// A prefab that a field of a screen holds (a list's slot), with the wiring it needs.
+	static GameObject Prefab(string name, System.Action<GameObject> wire)
+	{
+		Host.RegisterPrefab(name, wire);
+		return Resources.Load<GameObject>(name);
+	}
+
+	static void OnClick(GameObject go, EventDelegate.Callback call)
+	{
+		UIButton button = go.GetComponent<UIButton>() ?? go.AddComponent<UIButton>();
+		button.onClick.Add(new EventDelegate(call));
+	}
+}
