@@ -50,11 +50,11 @@ public class DeckInfo : ICloneable
 			decks[i] = new Deck(slotCount);
 	}
 
-	/// <summary>Empties every slot and pet, keeping the sizes.</summary>
+	/// <summary>Drops the decks (decks is null again, as before the first Init): the next deck
+	/// reply fills them anew.</summary>
 	public void Clear()
 	{
-		KeyValuePair<int, int> count = GetDeckCharacterSlotCount();
-		Init(count.Key, count.Value);
+		decks = null;
 	}
 
 	public object Clone()

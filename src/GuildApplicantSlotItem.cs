@@ -27,7 +27,7 @@ public class GuildApplicantSlotItem : MonoBehaviour
 		}
 	}
 
-	void Send(string api, string onSuccess)
+	void Send(string api)
 	{
 		if (_data == null || !FriendManager.instance.myData.guildData.isManagerGrade)
 		{
@@ -37,33 +37,22 @@ public class GuildApplicantSlotItem : MonoBehaviour
 		sb.Append(api).Append("?sid=").Append(FriendManager.instance.myData.sid);
 		sb.Append("&gid=").Append(FriendManager.instance.myData.guildData.gid);
 		sb.Append("&target_usn=").Append(_data.usn);
-		WWWUtil.instance.Get(sb.ToString(), gameObject, onSuccess, "onFailed", true, false, true);
+		WWWUtil.instance.Get(sb.ToString(), gameObject, "onSuccess", "onFailed", true, false, true);
 	}
 
 	[NGUIEventHandler]
 	void OnClickAccept()
 	{
-		Send("guildmemberaccept", "onSuccessAccept");
+		Send("guildmemberaccept");
 	}
 
 	[NGUIEventHandler]
 	void OnClickRefuse()
 	{
-		Send("guildmemberrefuse", "onSuccessRefuse");
+		Send("guildmemberrefuse");
 	}
 
-	void onSuccessAccept(string text)
-	{
-		PopupUI.instance.ShowOk(string.Format(Localization.Localize("GUILD_JOIN_ACCEPT"), _data.nick), null, string.Empty);
-		Refresh();
-	}
-
-	void onSuccessRefuse(string text)
-	{
-		Refresh();
-	}
-
-	void Refresh()
+	void onSuccess(string text)
 	{
 		UserDataUpdateUtil.Instance.SendUpdateMyGuildInfoAll(null, string.Empty);
 	}

@@ -371,8 +371,8 @@ public class LevelLoader : MonoBehaviour
 
 	#region character
 	/// <summary>
-	/// The inactive root of a character: the AI prefab of the character table under a root named
-	/// after its model. An AI prefab without an AI of its own gets the default parts (AI with
+	/// The root of a character (awake, with its model): the AI prefab of the character table under
+	/// a root named after its model. An AI prefab without an AI of its own gets the default parts (AI with
 	/// default data, skills, animation, effects and sound).
 	/// </summary>
 	GameObject CreateCharacter(int characterId, long csn, int level, int skinIdx, string tag, int partyIndex, CharacterType type)
@@ -400,7 +400,6 @@ public class LevelLoader : MonoBehaviour
 		{
 			ai = aiObj.AddComponent<AI>();
 			ai.data = new AIData();
-			ai.hpBarPrefabPath = type == CharacterType.Monster ? "ui/MonsterHPBar.prefab" : "ui/PlayerHPBar.prefab";
 			aiObj.AddComponent<SkillManager>();
 			aiObj.AddComponent<EffectController>();
 			aiObj.AddComponent<SoundController>();
@@ -413,6 +412,9 @@ public class LevelLoader : MonoBehaviour
 		ai.CharType = type;
 		CharacterDataManager.GetStatusData(csn, characterId, Mathf.Max(level, 1), type, ref ai.status);
 
+		// The model is attached to the awake character: the controller finds the model's
+		// Animation among active objects only.
+		root.SetActive(true);
 		AnimationController aniCtrl = aiObj.GetComponentInChildren<AnimationController>(true);
 		if (aniCtrl != null)
 			aniCtrl.AttachModel(root.name, name, -1);

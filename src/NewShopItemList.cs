@@ -116,9 +116,7 @@ public class NewShopItemList : MonoBehaviour
 				if (datas[i].sn == 180)
 					continue;
 
-				Debug.Log("DBG push "+GetSlotPrefab(datas[i].prefab));
 				GameObject item = itemTable.PushBack( GetSlotPrefab(datas[i].prefab) );
-				Debug.Log("DBG pushed "+item+item.activeSelf+item.activeInHierarchy+" "+itemTable.gameObject.activeInHierarchy+" "+item.transform.parent.name);
 				NGUITools.SetLayer(item, gameObject.layer);
 
 				ShopEventData eventData = ShopManager.instance._shopEventData;
@@ -131,7 +129,6 @@ public class NewShopItemList : MonoBehaviour
 					if ( itemSlot != null )
 					{
 						itemSlot.SetData( datas[i] );
-						Debug.Log("DBG set "+itemSlot.nameLabel.text+"|"+itemSlot.nameLabel.gameObject.activeInHierarchy+" "+(itemSlot.nameLabel.transform.parent==itemSlot.transform)+" "+itemSlot.nameLabel.transform.parent.name+" "+itemSlot.nameLabel.gameObject.activeSelf); for (Transform t = itemSlot.nameLabel.transform; t != null; t = t.parent) Debug.Log("DBG  "+t.name+" "+t.gameObject.activeSelf);
 
 						// 초기화에 지정된 아이템 선택
 						if(_selectSN != 0 && itemSlot.CheckSn(_selectSN))
@@ -172,7 +169,6 @@ public class NewShopItemList : MonoBehaviour
 		if (shopTab == SHOP_TAB.EVENT)
 			return;
 
-		Debug.Log("DBG ShowTap "+shopTab+" "+ShopManager.GetTable(shopTab).Count);
 		shopTabUi.CheckTabStatus(shopTab);
 		_selectTab = shopTab;
 		// checkBoxes is indexed by the tab's enum value, so it needs an entry for every tab shown.
@@ -294,7 +290,6 @@ public class NewShopItemList : MonoBehaviour
 	{
 		// Only the checked branch rebuilds the list here; the other branch only updates tab status
 		// and ticks the box.
-		Debug.Log("DBG loaded "+_selectTab+checkBoxes[(int)_selectTab].isChecked);
 		if (!checkBoxes[(int)_selectTab].isChecked)
 		{
 			shopTabUi.CheckTabStatus(_selectTab);
@@ -308,7 +303,6 @@ public class NewShopItemList : MonoBehaviour
 
 	private void OpenShop(SHOP_TAB category)
 	{
-		Debug.Log("DBG OpenShop "+category);
 		_selectTab = category;
 		ShopManager.CheckValidData(OnSuccessLoadData);
 	}

@@ -73,6 +73,7 @@ public class ShopBuyClient : Monster.TManager<ShopBuyClient>
 			case ITEM_PRICE_TYPE.MILEAGE: return my.mileage_pnt;
 			case ITEM_PRICE_TYPE.RUBY: return my.ruby;
 			case ITEM_PRICE_TYPE.RAID: return (int)my.raid_point;
+			case ITEM_PRICE_TYPE.GUILD_RUBY: return my.guildData.guild_ruby;
 		}
 		return -1;
 	}
@@ -135,6 +136,8 @@ public class ShopBuyClient : Monster.TManager<ShopBuyClient>
 				my.friendship = JsonUtil.GetValueInt(reader);
 			else if (JsonUtil.IsPropertyName(reader, "raid_point"))
 				my.raid_point = JsonUtil.GetValueLong(reader);
+			else if (JsonUtil.IsPropertyName(reader, "guild_ruby"))
+				my.guildData.guild_ruby = JsonUtil.GetValueInt(reader);
 			else if (JsonUtil.IsPropertyName(reader, "mission_list"))
 				MissionManager.UpdateMissionList(reader, true, true);
 		}

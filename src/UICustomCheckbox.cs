@@ -47,7 +47,6 @@ public class UICustomCheckbox : MonoBehaviour
 
 	private void OnClick()
 	{
-		Debug.Log("DBG box click "+name+started_+isChecked);
 		if (!enabled)
 			return;
 		// A checked radio box stays checked when clicked.

@@ -1,6 +1,9 @@
 // The battle part of the scenes: the lobby's way into a stage (the dungeon map, the stage's info
 // panel, the ready screen with its start button) and the wiring of the battle prefabs that the
 // battle scenes load by path.
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
 using UnityEngine;
 
 static partial class Scenes
@@ -9,8 +12,127 @@ static partial class Scenes
 	{
 	}
 
-	// The battle prefabs' wiring that a prefab file (a list of components) can't hold.
-	static void BattlePrefabs()
+	// The battle UI: the info labels sit each in its own box (the UI hides a box, not the whole
+	// UI); the arena's round marks, two of each.
+	static void LevelUI(GameObject root)
 	{
+		GaugeIcons(root);
+		LevelUIManager ui = root.GetComponent<LevelUIManager>();
+		foreach (UIWidget label in new UIWidget[] { ui.stageLabel, ui.scoreLabel, ui.coinLabel, ui.roundLabel, ui.bossTimeLabel, ui.batteryLevel })
+			Put(label.gameObject, Child(root, label.name + "Box"));
+		ui.arenaRoundMark = new UISprite[2];
+		ui.arenaRoundEff = new GameObject[2];
+		ui._pvpRoundMark = new UISprite[2];
+		GameObject marks = Child(root, "arenaRoundMarks");
+		for (int i = 0; i < 2; i++)
+		{
+			ui.arenaRoundMark[i] = Child(marks, "arenaRoundMark" + (i + 1)).AddComponent<UISprite>();
+			ui.arenaRoundEff[i] = Child(marks, "arenaRoundEff" + (i + 1));
+			ui._pvpRoundMark[i] = Child(root, "pvpRoundMark" + (i + 1)).AddComponent<UISprite>();
+		}
+	}
+
+	// The battle prefabs' wiring that a prefab file (a list of components) can't hold: every
+	// character's AI prefab (ai/ai/NAME_AI) and model (monster/NAME). Registered before any scene
+	// is built, as the lobby shows the characters too.
+	static Scenes()
+	{
+		foreach (string file in PrefabFiles("ai/ai"))
+			Host.RegisterPrefab("ai/ai/" + file, AIPrefab);
+		foreach (string file in PrefabFiles("monster"))
+			Host.RegisterPrefab("monster/" + file, ModelPrefab);
+		foreach (string file in PrefabFiles("map"))
+			Host.RegisterPrefab("map/" + file, MapPrefab);
+	}
+
+	static IEnumerable<string> PrefabFiles(string folder)
+	{
+		string dir = Path.Combine(Host.resourcesPath, folder);
+		if (!Directory.Exists(dir))
+			yield break;
+		foreach (string file in Directory.GetFiles(dir, "*.prefab"))
+			yield return Path.GetFileNameWithoutExtension(file);
+	}
+
+	// A character's AI: its plain data, the hp bar it shows, and one skill, the normal attack
+	// (attack01, whose hit comes at its 10th frame), in reach of a melee fighter. The player's
+	// characters (char_*) are the ones summoned into a stage; monsters (mob_*) are not.
+	static void AIPrefab(GameObject prefab)
+	{
+		Unwired(prefab);
+		AI ai = prefab.GetComponent<AI>();
+		ai.data = Serialized(new AIData());
+		ai.summonType = prefab.name.StartsWith("char_") ? SummonType.Normal : SummonType.None;
+		ai.hpBarPrefabPath = "ui/HPBar.prefab";
+		SkillData attack = Serialized(new SkillData());
+		attack.aniName = "attack01";
+		attack.range = 2f;
+		prefab.GetComponent<SkillManager>().skillList = new List<SkillData> { attack };
+		AnimationSignalData hit = Serialized(new AnimationSignalData());
+		hit.aniName = "attack01";
+		hit.signalFrames = "10";
+		hit.signalType = SignalType.Skill;
+		prefab.GetComponent<AnimationController>().signalDataList = new List<AnimationSignalData> { hit };
+	}
+
+	// A character's model: the animations it plays (clips of a second, no asset).
+	static void ModelPrefab(GameObject prefab)
+	{
+		Unwired(prefab);
+		prefab.GetComponent<AnimationLinker>().animationNames = new List<string> { "idle", "wait", "walk", "run", "dash", "attack01", "hit", "die", "win" };
+	}
+
+	// A map: its start point (facing the monsters), its numbered respawn points ahead of it, and the
+	// ground under them.
+	static void MapPrefab(GameObject prefab)
+	{
+		Child(prefab, "StartPoint").tag = Monster.CommonConst._TAG_NAME_STARTPOINT_;
+		for (int i = 1; i <= 4; i++)
+		{
+			GameObject point = Child(prefab, "RegenPoint" + i);
+			point.tag = Monster.CommonConst._TAG_NAME_RESPAWN_;
+			point.transform.localPosition = new Vector3((i - 2.5f) * 2f, 0f, 8f);
+			point.transform.localRotation = Quaternion.Euler(0f, 180f, 0f);
+		}
+	}
+
+	// An object of a serializable class as a loaded asset holds it: no field left null (strings
+	// empty, lists and arrays empty, nested serializable objects made).
+	static T Serialized<T>(T obj, int depth = 0)
+	{
+		for (System.Type t = obj.GetType(); t != null && t != typeof(object); t = t.BaseType)
+			foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+			{
+				if (f.GetValue(obj) != null || f.IsInitOnly || f.IsNotSerialized || !(f.IsPublic || f.IsDefined(typeof(SerializeField), true)))
+					continue;
+				System.Type ft = f.FieldType;
+				if (ft == typeof(string))
+					f.SetValue(obj, string.Empty);
+				else if (ft.IsArray)
+					f.SetValue(obj, System.Array.CreateInstance(ft.GetElementType(), 0));
+				else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))
+					f.SetValue(obj, System.Activator.CreateInstance(ft));
+				else if (depth < 4 && ft.IsClass && !ft.IsAbstract && ft.IsDefined(typeof(System.SerializableAttribute), false)
+					&& !typeof(Object).IsAssignableFrom(ft) && ft.GetConstructor(System.Type.EmptyTypes) != null)
+					f.SetValue(obj, Serialized(System.Activator.CreateInstance(ft), depth + 1));
+			}
+		return obj;
+	}
+
+	// A prefab whose fields all point at nothing: the objects a loaded prefab gets for its
+	// unset fields go away.
+	static void Unwired(GameObject prefab)
+	{
+		foreach (MonoBehaviour script in prefab.GetComponents<MonoBehaviour>())
+			for (System.Type t = script.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					Object value = f.GetValue(script) as Object;
+					GameObject go = value as GameObject ?? (value as Component)?.gameObject;
+					if (go != null && go != prefab && go.transform.IsChildOf(prefab.transform))
+						f.SetValue(script, null);
+				}
+		for (int i = prefab.transform.childCount - 1; i >= 0; i--)
+			Object.DestroyImmediate(prefab.transform.GetChild(i).gameObject);
 	}
 }

@@ -7,13 +7,21 @@ static partial class Scenes
 {
 	static partial void LobbyItems(LobbyMainNew lobby)
 	{
+		// The lobby's message box starts closed (while open, a touched character slot only tells
+		// the message's listener).
+		lobby._message.SetActive(false);
+
+		// The prefabs the screens load by path: an image gauge shows at least one icon.
+		foreach (string prefab in new[] { "ui/CharacterInfoManage" })
+			Host.RegisterPrefab(prefab, GaugeIcons);
+
 		Spawn("EnchantMain", typeof(EnchantMain));
 		Spawn("EnchantPet", typeof(EnchantPet));
 		Spawn("ManageMain", typeof(ManageMain), WireManage);
 
 		// The lobby's menu buttons, each opening its screen.
 		OpenButton(lobby, "manageButton", LobbyScene.Manage);
-		Spawn("DebugDump").AddComponent<UIButton>().onClick.Add(new EventDelegate(() => { foreach (GameObject r in Screen.sceneRoots) if (r != null && r.activeInHierarchy && r.name != "DebugDump") Dump(r.transform, ""); }));
+		Spawn("DebugDump").AddComponent<UIButton>().onClick.Add(new EventDelegate(() => { foreach (GameObject r in Object.FindObjectsOfType<GameObject>()) if (r.transform.parent == null && r.name != "DebugDump" && r.name != "PopupUI" && r.name != "LobbyMainNew") Dump(r.transform, ""); }));
 	}
 
 	static void WireManage(GameObject root)

@@ -55,10 +55,16 @@ static partial class Scenes
 			ArenaRankListGrid grid = list.rankListGrid.AddComponent<ArenaRankListGrid>();
 			grid.prefab = Resources.Load<GameObject>("ArenaAttackSlot");
 			grid.main = list.gameObject;
-			// The chosen opponent goes to the ready page, which takes its team view.
-			GameObject go = Child(list.gameObject, "readyButton");
-			go.AddComponent<UIButton>().onClick.Add(new EventDelegate(() =>
-				ArenaMain.SwitchArenaPage(ArenaMain.ArenaPage.Ready, "SetEnemy", list._teamInfo)));
+			// The chosen opponent (the selected row) goes to the ready page, which takes its team view.
+			// (Wired on the prefab: the copy's page is found from the button touched.)
+			Child(list.gameObject, "readyButton").AddComponent<UIButton>().onClick.Add(new EventDelegate(() =>
+			{
+				ArenaRankListPage page = UIButton.current.GetComponentInParent<ArenaRankListPage>();
+				foreach (ArenaAttackSlot slot in page.rankListGrid.GetComponentsInChildren<ArenaAttackSlot>())
+					if (slot._selectObj.activeSelf)
+						page._teamInfo._arenaUserData = slot.GetData();
+				ArenaMain.SwitchArenaPage(ArenaMain.ArenaPage.Ready, "SetEnemy", page._teamInfo);
+			}));
 			OnClick(Child(list.gameObject, "infoButton"), list, "ClickGotoInfo");
 
 			foreach (ArenaMain.ArenaPage page in new[] { ArenaMain.ArenaPage.AttackPage, ArenaMain.ArenaPage.DefencePage })

@@ -107,15 +107,16 @@ static partial class Scenes
 		Popups();
 	}
 
-	// A battle scene: the level loader, the battle UI (the PvP scenes show both sides' HUD) and the
-	// level manager of the mode being played.
+	// A battle scene: the stage's base object (with its score), the level loader, the level manager
+	// of the mode being played and the battle UI (the PvP scenes show both sides' HUD).
 	static void Battle(bool pvp, System.Type levelManager = null)
 	{
-		BattlePrefabs();
+		// The stage's base object first: the code asks it whether a stage is being played.
+		Spawn("LevelBase", pvp ? typeof(LevelBase_pvp) : typeof(LevelBase), typeof(LevelScoreData));
 		Spawn("LevelLoader", typeof(LevelLoader));
-		// The level manager comes first: the battle UI looks it up when it is enabled.
+		// The level manager comes next: the battle UI looks it up when it is enabled.
 		Spawn("LevelManager", levelManager ?? LevelManagerKind(), GaugeIcons);
-		Spawn("LevelUIManager", typeof(LevelUIManager), GaugeIcons);
+		Spawn("LevelUIManager", typeof(LevelUIManager), LevelUI);
 		Spawn("HUDManager", pvp ? typeof(HUDManager_pvp) : typeof(HUDManager), GaugeIcons);
 		Spawn("ControlUIManager", typeof(ControlUIManager), GaugeIcons);
 		Popups();

@@ -12,8 +12,9 @@ public class EventDelegate
 {
 	public delegate void Callback();
 
-	MonoBehaviour mTarget;
-	string mMethodName;
+	// Serialized as NGUI's are, so a copy of a prefab calls its own copy of the target.
+	[SerializeField] MonoBehaviour mTarget;
+	[SerializeField] string mMethodName;
 	Callback mCallback;
 	MethodInfo mMethod;
 

@@ -126,7 +126,9 @@ namespace UnityEngine
 
 		Http.Result Result { get { return task.IsCompleted ? task.Result : null; } }
 		public string url { get; private set; }
-		public bool isDone { get { return task.IsCompleted; } }
+		// As in the engine, a request finishes at a frame after the one that made it.
+		readonly int frame = Time.frameCount;
+		public bool isDone { get { return task.IsCompleted && Time.frameCount > frame; } }
 		public float progress { get { return isDone ? 1f : 0f; } }
 		public float uploadProgress { get { return progress; } }
 		public int bytesDownloaded { get { return Result?.data.Length ?? 0; } }

@@ -1,0 +1,84 @@
+using Xunit;
+
+namespace Start;
+
+// The title: a new guest goes through its buttons into the lobby, and the nickname a new player
+// picks is checked as the code checks it.
+public class TitleTests
+{
+	const string NicknameInput = "TitleMain/nicknamePanel/nicknameInput";
+	const string CreateButton = "TitleMain/nicknamePanel/createButton";
+	const string Ok = "PopupUI/rootCamera/okButton", Cancel = "PopupUI/rootCamera/cancelButton";
+
+	// A new device's guest login, up to the nickname panel (kept open from the case before).
+	static void NewGuestAtNicknamePanel()
+	{
+		if (GameHost.Scene == "title" && GameHost.Active("TitleMain/nicknamePanel") && GameHost.Popup == null)
+			return;
+		GameHost.ToTitle();
+		GameHost.GuestLogin();
+		Assert.True(GameHost.Active("TitleMain/nicknamePanel"));
+	}
+
+	static string Create(string nickname)
+	{
+		GameHost.Type(NicknameInput, nickname);
+		GameHost.Click(CreateButton);
+		return GameHost.Popup;
+	}
+
+	[Fact]
+	public void NewGuestGoesFromTheTitleIntoTheLobby()
+	{
+		NewGuestAtNicknamePanel();
+		Assert.Equal("TITLE10", Create("Hero7"));
+		GameHost.Click(Ok);
+
+		// The lobby's entry chain runs to its last notice, the guest's warning; declining it leaves the lobby at rest.
+		GameHost.RunUntil(() => GameHost.Popup == "LOBBY105");
+		Assert.Equal("lobby_main", GameHost.Scene);
+		GameHost.Click(Cancel);
+		GameHost.RunUntil(GameHost.LobbyIdle);
+
+		Assert.Contains(GameHost.requests, r => r.StartsWith("login pid=" + UnityEngine.Host.deviceId + "&") && r.Contains("nick=Hero7"));
+		Assert.Equal("Hero7", FriendManager.instance.myData.nick);
+		Assert.Empty(GameHost.exceptions);
+	}
+
+	// Letters and digits count 1, Hangul 2; 2 letters at least, 14 units at most; no spaces or
+	// signs; no banned word (text/data/TB_M_BAN_WORD.txt); TITLE10 asks to confirm a good one.
+	[Theory]
+	[InlineData("A", "TITLE9")]
+	[InlineData("Abcdefghijklmno", "TITLE9")]
+	[InlineData("가나다라마바사아", "TITLE9")]
+	[InlineData("가나다라마바사", "TITLE10")]
+	[InlineData("ab가나", "TITLE10")]
+	[InlineData("Hero 7", "TITLE8")]
+	[InlineData("Hero!", "TITLE8")]
+	[InlineData("iAmBadwordKing", "TITLE7")]
+	public void NicknameIsCheckedBeforeItIsSent(string nickname, string message)
+	{
+		NewGuestAtNicknamePanel();
+		int logins = GameHost.requests.Count;
+		Assert.Equal(message, Create(nickname));
+		GameHost.Click(message == "TITLE10" ? Cancel : Ok);
+		Assert.True(GameHost.Active("TitleMain/nicknamePanel"));
+		Assert.Equal(logins, GameHost.requests.Count);
+	}
+
+	[Fact]
+	public void TakenNicknameIsRefusedAndAskedAgain()
+	{
+		GameHost.ToLobby();
+		string taken = FriendManager.instance.myData.nick;
+
+		NewGuestAtNicknamePanel();
+		Assert.Equal("TITLE10", Create(taken));
+		GameHost.Click(Ok);
+		GameHost.RunUntil(() => GameHost.Popup != null);
+		Assert.Equal("TITLE6", GameHost.Popup);
+		Assert.True(GameHost.Active("TitleMain/nicknamePanel"));
+		GameHost.Click(Ok);
+		Assert.Equal("title", GameHost.Scene);
+	}
+}
