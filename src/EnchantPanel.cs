@@ -70,11 +70,7 @@ public class EnchantPanel : MonoBehaviour
 	{
 		int prob = 0;
 		foreach (CharacterData m in materials)
-		{
-			sEnchantProbData row = EnchantProbDataManager.Instance.GetData(target.grade.ToString() + m.grade.ToString());
-			if (row != null)
-				prob += row.prob;
-		}
+			prob += EnchantProbDataManager.Instance.GetData(target.grade.ToString() + m.grade.ToString()).prob;
 		return Mathf.Min(100, prob);
 	}
 
@@ -142,8 +138,9 @@ public class EnchantPanel : MonoBehaviour
 			target.enchant_pnt = (int)reply["enchant_pnt"];
 		if (reply.ContainsKey("coin"))
 			FriendManager.instance.myData.coin = (int)reply["coin"];
-		foreach (CharacterData m in GetMaterials())
-			FriendManager.instance.RemoveMyCharacter(m.csn);
+		List<long> used = GetMaterials().ConvertAll(m => m.csn);
+		foreach (long csn in used)
+			FriendManager.instance.RemoveMyCharacter(csn);
 		EnchantMain.instance.enchantCharInfo.Clear();
 		EnchantMain.instance.enchantCharInfo.SetTargetData(target);
 		UpdateInfo();
@@ -154,6 +151,7 @@ public class EnchantPanel : MonoBehaviour
 		evt.arguments.Add("enchant_pnt", target.enchant_pnt);
 		evt.arguments.Add("added_enchant_pnt", target.enchant_pnt - prevPnt);
 		evt.arguments.Add("success", success);
+		evt.arguments.Add("csnList", used);
 		GlobalReferencingMonoBehaviour<EventManager>.Instance.dispatchEvent(evt);
 	}
 

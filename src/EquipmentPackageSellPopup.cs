@@ -50,6 +50,9 @@ public class EquipmentPackageSellPopup : AbstractPopupUI<EquipmentPackageSellPop
 		List<object> list = new List<object>(items.ToArray());
 		grid_.Clear();
 		grid_.SetDataList(prefab_, list);
+		// A cell tells this popup when its check box changes.
+		for (int i = 0; i < items.Count; i++)
+			grid_.GetItem(i).GetComponent<EquipmentPackageSellCell>().SetData(items[i], gameObject);
 		grid_.repositionNow = true;
 		if (null != panel_)
 			panel_.ResetPosition();

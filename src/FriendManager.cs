@@ -1276,11 +1276,12 @@ public partial class FriendManager
 		return user;
 	}
 
-	/// <summary>Adds or replaces a player the game knows.</summary>
+	/// <summary>Adds or replaces a player of the friend list (a friend, or one asked to be).</summary>
 	public void AddFriend(UserData user)
 	{
 		if (user != null)
 		{
+			user.isFriend = true;
 			m_users[user.usn] = user;
 		}
 	}

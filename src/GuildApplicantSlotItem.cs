@@ -3,8 +3,9 @@ using UnityEngine;
 
 /// <summary>
 /// A player asking to join the guild, in the guild management's join tab (GuildManageMembersJoin
-/// lists GuildData.applicant_list): its name and level; a master or sub-master accepts
-/// (guildmemberaccept) or refuses (guildmemberrefuse) it, and the guild's data is fetched again.
+/// lists GuildData.applicant_list): its name and level. A master or sub-master accepts
+/// (guildmemberaccept) or refuses (guildmemberrefuse) it, named as the member requests name a
+/// member (gid, musn, as guildleavememberforced does); the member list is then fetched again.
 /// </summary>
 [AddComponentMenu("Script/UI/newLobby/Guild/GuildApplicantSlotItem")]
 public class GuildApplicantSlotItem : MonoBehaviour
@@ -29,15 +30,11 @@ public class GuildApplicantSlotItem : MonoBehaviour
 
 	void Send(string api)
 	{
-		if (_data == null || !FriendManager.instance.myData.guildData.isManagerGrade)
-		{
-			return;
-		}
 		StringBuilder sb = new StringBuilder(100);
 		sb.Append(api).Append("?sid=").Append(FriendManager.instance.myData.sid);
 		sb.Append("&gid=").Append(FriendManager.instance.myData.guildData.gid);
-		sb.Append("&target_usn=").Append(_data.usn);
-		WWWUtil.instance.Get(sb.ToString(), gameObject, "onSuccess", "onFailed", true, false, true);
+		sb.Append("&musn=").Append(_data.usn);
+		WWWUtil.instance.Get(sb.ToString(), gameObject, "onSuccess", "onFailed");
 	}
 
 	[NGUIEventHandler]
@@ -54,14 +51,11 @@ public class GuildApplicantSlotItem : MonoBehaviour
 
 	void onSuccess(string text)
 	{
-		UserDataUpdateUtil.Instance.SendUpdateMyGuildInfoAll(null, string.Empty);
+		GuildManageMain.instance.RefreshGuildInfoData();
 	}
 
 	void onFailed(string reason)
 	{
-		if (!GuildBattleFieldDataManager.OnFailCommonError(reason))
-		{
-			PopupUI.instance.ShowOk(reason, null, string.Empty);
-		}
+		PopupUI.instance.ShowOk(reason, null, string.Empty);
 	}
 }

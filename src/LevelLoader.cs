@@ -50,6 +50,7 @@ public class LevelLoader : MonoBehaviour
 	{
 		yield return null;
 		ShowMap(level, step);
+		bool partyMade = false;
 		receiver.SendMessage("OnLoadLevelStart", SendMessageOptions.DontRequireReceiver);
 		if (SharedData.isGuildOccupy)
 		{
@@ -70,12 +71,18 @@ public class LevelLoader : MonoBehaviour
 		else if (myPlayer == null)
 		{
 			CreateParty();
+			partyMade = true;
 		}
 		else
 		{
 			PlaceAtStart(myPlayer, 0);
 		}
 		yield return null;
+		// The tag partners of a new party wait hidden, once they have started (their managers made).
+		if (partyMade)
+			foreach (AI deck in LevelManager.instance.GetDeckPlayerAIList())
+				if (deck != null)
+					deck.cachedRootGameObject.SetActive(false);
 		receiver.SendMessage("OnLoadLevelComplete", SendMessageOptions.DontRequireReceiver);
 	}
 
@@ -147,7 +154,9 @@ public class LevelLoader : MonoBehaviour
 	/// </summary>
 	void CreateParty()
 	{
-		AI main = CreatePlayer(FriendManager.instance.GetMyCharacterData(SharedData.myCsn), 0, "Player", true);
+		// A raid fights with the stage's raid team (its deck), not the lobby's team.
+		bool raid = SharedData.GetGameMode() == GameMode.BossRaid || SharedData.GetGameMode() == GameMode.AWRaid;
+		AI main = CreatePlayer(FriendManager.instance.GetMyCharacterData(raid ? SharedData.GetBossRaidDeckCSN(0) : SharedData.myCsn), 0, "Player", true);
 		if (main == null)
 			return;
 		myPlayer = main.cachedRootGameObject;
@@ -157,17 +166,17 @@ public class LevelLoader : MonoBehaviour
 
 		for (int i = 0; i < SharedData.slot.Length; ++i)
 		{
-			long csn = SharedData.slot[i].get();
+			long csn = raid ? SharedData.GetBossRaidDeckCSN(i + 1) : SharedData.slot[i].get();
 			if (csn <= 0)
 				continue;
 			AI deck = CreatePlayer(FriendManager.instance.GetMyCharacterData(csn), i + 1, "Player", true);
 			if (deck == null)
 				continue;
-			deck.cachedRootGameObject.SetActive(false);
 			LevelManager.instance.SetDeckPlayerAI(i, deck, true);
 		}
 
-		PetData pet = SharedData.myPetCsn > 0 ? FriendManager.instance.GetMyPetData(SharedData.myPetCsn) : null;
+		long petCsn = raid ? SharedData.GetBossRaidDeckPetCSN(SharedData.stageIndex) : SharedData.myPetCsn;
+		PetData pet = petCsn > 0 ? FriendManager.instance.GetMyPetData(petCsn) : null;
 		if (pet != null)
 		{
 			AI petAI = CreatePlayer(pet, 3, "Pet", true);
@@ -202,12 +211,16 @@ public class LevelLoader : MonoBehaviour
 			SharedData.IsMyPvPLoading = true;
 		else
 			SharedData.isEnemyPvPLoading = true;
-		List<TORRALOR.TorraLorLong> slots = my ? SharedData.GetMyPvPSlotList() : SharedData.GetEnemyPvPSlotList();
-		int first = (SharedData.PvPRound % 3) * 3;
+		// The grand arena plays its stored squads round by round: the player's from the arena slots,
+		// the opponent's from its character list.
+		bool arena = SharedData.pvpMode == PVP_Mode.GrandArena;
+		List<TORRALOR.TorraLorLong> slots = arena ? new List<TORRALOR.TorraLorLong>(SharedData.myArenaSlot) : my ? SharedData.GetMyPvPSlotList() : SharedData.GetEnemyPvPSlotList();
+		int first = ((arena ? SharedData.arenaRound : SharedData.PvPRound) % 3) * 3;
 		for (int i = 0; i < 3 && first + i < slots.Count; ++i)
 		{
 			long csn = slots[first + i].get();
-			CharacterData data = my ? SharedData.GetInGameCharacter(csn) ?? FriendManager.instance.GetMyCharacterData(csn) : SharedData.GetInGameEnemy(csn);
+			List<CharacterData> enemies = FriendManager.instance.enemyData.character_list;
+			CharacterData data = arena && !my ? (first + i < enemies.Count ? enemies[first + i] : null) : my ? SharedData.GetInGameCharacter(csn) ?? FriendManager.instance.GetMyCharacterData(csn) : SharedData.GetInGameEnemy(csn);
 			AI ai = CreateSquadMember(data, i, my);
 			if (ai == null)
 				continue;

@@ -28,8 +28,12 @@ public class MissionList : MonoBehaviour
 			int order = Rank(a).CompareTo(Rank(b));
 			return order != 0 ? order : a.order.CompareTo(b.order);
 		});
+		// Each slot gets its mission, its place in the list, and whether it is still open.
+		List<QuestMissionSlotData> slots = missions.ConvertAll(data => new QuestMissionSlotData { mission = data, isNow = !data.reward_yn });
+		for (int i = 0; i < slots.Count; i++)
+			slots[i].index = i + 1;
 		if (grid != null)
-			grid.SetDataList(slotPrefab, missions);
+			grid.SetDataList(slotPrefab, slots);
 	}
 
 	private static int Rank(MissionData data)

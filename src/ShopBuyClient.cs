@@ -8,6 +8,8 @@ using UnityEngine;
 /// "buyshopitem" (reply: the new amounts cash, coin, mileage, life, friendship, ruby, raid_point,
 /// and buy_list). An item paid with real money starts with "billingstart" and goes to the store
 /// (PlatformPlugins.Purchase), which settles it. status is WAIT (NONE) while no buy is under way.
+/// An equipment draw (Equipment_Gacha_Special) answers with the drawn piece (item_id, isn), which
+/// joins the inventory and is shown with the shop's card presentation.
 /// </summary>
 public class ShopBuyClient : Monster.TManager<ShopBuyClient>
 {
@@ -119,12 +121,18 @@ public class ShopBuyClient : Monster.TManager<ShopBuyClient>
 	{
 		status = BILLING_STATUS.NONE;
 		MyData my = FriendManager.instance.myData;
+		int drawnId = 0;
+		long drawnSn = 0;
 		JsonReader reader = new JsonReader(text);
 		while (reader.Read())
 		{
 			if (!JsonUtil.IsPropertyToken(reader))
 				continue;
-			if (JsonUtil.IsPropertyName(reader, "cash"))
+			if (JsonUtil.IsPropertyName(reader, "item_id"))
+				drawnId = JsonUtil.GetValueInt(reader);
+			else if (JsonUtil.IsPropertyName(reader, "isn"))
+				drawnSn = JsonUtil.GetValueLong(reader);
+			else if (JsonUtil.IsPropertyName(reader, "cash"))
 				my.cash = JsonUtil.GetValueInt(reader);
 			else if (JsonUtil.IsPropertyName(reader, "coin"))
 				my.coin = JsonUtil.GetValueInt(reader);
@@ -148,7 +156,13 @@ public class ShopBuyClient : Monster.TManager<ShopBuyClient>
 
 		EventManager eventManager = GlobalReferencingMonoBehaviour<EventManager>.Instance;
 		eventManager.dispatchEvent(new CustomEventObj(CustomEventObj.UI_UPDATE));
-		RewardItemUI.ShowRewardWithFileName(_data.icon, Localization.Localize("SHOP8"), _data.name);
+		if (_data.GetItemType() == ITEM_TYPE_INDEX.Equipment_Gacha_Special && drawnId != 0)
+		{
+			FriendManager.instance.AddInventory(drawnSn, drawnId, true, false);
+			RewardItemUI.ShowEquipmentShopGachaResult(_data, drawnId, 1, null, string.Empty);
+		}
+		else
+			RewardItemUI.ShowRewardWithFileName(_data.icon, Localization.Localize("SHOP8"), _data.name);
 		if (_listener != null)
 			_listener.onSuccessBuyItem();
 	}

@@ -203,6 +203,8 @@ public sealed class WWWUtil : MonoBehaviour
 
     public void Get(string param, WWWEventDelivery eventDelivery, bool useSnappy = false)
     {
+        // Get(url, null) sends the request and leaves its reply unhandled.
+        if (eventDelivery == null) { Get(param, (object)null, string.Empty); return; }
         Get(param, eventDelivery.gameObject,
             eventDelivery.onSuccessEventFunc != null ? WWWEventDelivery.OnSuccessEventName : string.Empty,
             eventDelivery.onFailedEventFunc != null ? WWWEventDelivery.OnFailedEventName : string.Empty,

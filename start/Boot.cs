@@ -33,5 +33,7 @@ static class Boot
 	{
 		web.Stop();
 		RealtimeServer.StandInServer.Stop();
+		if (Directory.Exists(Host.persistentDataPath))
+			Directory.Delete(Host.persistentDataPath, true);
 	}
 }

@@ -33,7 +33,7 @@ static class Program
 		if (!verbose)
 			Screen.output.WriteLine("(game log: " + logPath + ")");
 
-		Boot.Start(log.WriteLine, "start-device");
+		Boot.Start(log.WriteLine, "start-device-" + Environment.ProcessId);
 		UnityEngine.SceneManagement.SceneManager.LoadScene("title");
 
 		new Thread(ReadInput) { IsBackground = true }.Start();

@@ -10,6 +10,25 @@ static partial class Scenes
 {
 	static partial void LobbyBattle(LobbyMainNew lobby)
 	{
+		ReadyScreen();
+	}
+
+	// The ready screen (LobbyScene.Ready, where a chosen stage is started): the helper list (a grid
+	// of its own, as the grid clears its children), and the start button that starts the stage.
+	static void ReadyScreen()
+	{
+		GameObject ready = Spawn("ReadyMain");
+		FriendList friends = Part<FriendList>(ready, "friendList");
+		friends.gameObject.AddComponent<UICustomGrid>();
+		foreach (GameObject go in new[] { friends.rootCamera.gameObject, friends.notTogetherFriend, friends.topButtonObj, friends.prefab })
+			Put(go, ready);
+		friends.prefab.SetActive(false);
+		Object.DestroyImmediate(friends.startButton.gameObject);
+		friends.startButton = Child(ready, "startButton").AddComponent<UIButton>();
+		friends.startButton.gameObject.AddComponent<GameStartButton>();
+		OnClick(friends.startButton.gameObject, friends, "ClickStart");
+		ready.SetActive(false);
+		LobbySceneBase.instance.AddUI(LobbyScene.Ready, ready);
 	}
 
 	// The battle UI: the info labels sit each in its own box (the UI hides a box, not the whole
@@ -30,6 +49,10 @@ static partial class Scenes
 			ui.arenaRoundEff[i] = Child(marks, "arenaRoundEff" + (i + 1));
 			ui._pvpRoundMark[i] = Child(root, "pvpRoundMark" + (i + 1)).AddComponent<UISprite>();
 		}
+		// The level's end shows the result UI (hidden until then), which loads the mode's result panel.
+		Object.DestroyImmediate(ui.levelClear);
+		ui.levelClear = Host.Part(root, "levelClear", typeof(LevelResultUI));
+		ui.levelClear.SetActive(false);
 	}
 
 	// The battle prefabs' wiring that a prefab file (a list of components) can't hold: every
@@ -43,6 +66,49 @@ static partial class Scenes
 			Host.RegisterPrefab("monster/" + file, ModelPrefab);
 		foreach (string file in PrefabFiles("map"))
 			Host.RegisterPrefab("map/" + file, MapPrefab);
+		// A stage's result panel comes up without a start effect.
+		Host.RegisterPrefab("ui/levelResult/DungeonResultPanel", DungeonResultPanelPrefab);
+	}
+
+	// A stage's result panel: it comes up without a start effect; a button row for each
+	// RESULT_BUTTON_TYPE (clear: world map, replay, next; daily clear: replay, world map; first
+	// failure: next page; second failure: replay, world map), three character slots, five reward boxes.
+	static void DungeonResultPanelPrefab(GameObject prefab)
+	{
+		DungeonResultPanel panel = prefab.GetComponent<DungeonResultPanel>();
+		panel.m_isPlayStartEffect = false;
+		GameObject root = panel.m_rootObject;
+		string[][] rows = {
+			new[] { "ClickWorldMap", "ClickReplay", "ClickNext" },
+			new[] { "ClickReplay", "ClickWorldMap" },
+			new[] { "ClickFailNext" },
+			new[] { "ClickReplay", "ClickWorldMap" },
+		};
+		string[] names = System.Enum.GetNames(typeof(DungeonResultPanel).GetNestedType("RESULT_BUTTON_TYPE", BindingFlags.NonPublic));
+		panel.m_buttons = new GameObject[rows.Length];
+		for (int i = 0; i < rows.Length; i++)
+		{
+			panel.m_buttons[i] = Child(root, names[i]);
+			foreach (string method in rows[i])
+				OnClick(Child(panel.m_buttons[i], method.Substring(5) + "Button"), panel, method);
+		}
+		panel.m_characterSlots = new StageResultCharacterSlot[3];
+		for (int i = 0; i < 3; i++)
+			panel.m_characterSlots[i] = Part<StageResultCharacterSlot>(root, "characterSlot" + (i + 1));
+		panel.m_rewardSlots = new DungeonResultPanel.ResultRewardUI[5];
+		for (int i = 0; i < 5; i++)
+		{
+			GameObject slot = Child(panel.m_rewardObj, "reward" + (i + 1));
+			panel.m_rewardSlots[i] = new DungeonResultPanel.ResultRewardUI
+			{
+				gameObject = slot,
+				rewardBox = Part<StageResultRewardBox>(slot, "box"),
+				rewardItem = Part<StageResultRewardItem>(slot, "item"),
+			};
+		}
+		foreach (GameObject go in new[] { panel.m_rewardObj, panel.m_failRewardObj, panel.m_guideRoot, panel.m_rewardRoot, panel.m_succTitle, panel.m_failTitle })
+			Put(go, root);
+		GaugeIcons(prefab);
 	}
 
 	static IEnumerable<string> PrefabFiles(string folder)

@@ -157,9 +157,34 @@ static partial class Scenes
 	{
 		GuildBattleFieldLobby lobby = Spawn("GuildBattleFieldLobby", typeof(GuildBattleFieldLobby)).GetComponent<GuildBattleFieldLobby>();
 		GuildBattleFieldReady ready = lobby.m_ready;
-		OnClick(Child(ready.gameObject, "entranceButton"), ready, "OnEntrance");
+		// The ready panel's parts: a panel a phase (sign-up, battle) and a card a guild.
+		Panel(ready.m_readyUIObj, ready.gameObject, "readyPanel");
+		Panel(ready.m_battleUIObj, ready.gameObject, "battlePanel");
+		Panel(ready.m_myGuildObj, ready.gameObject, "myGuild");
+		Panel(ready.m_enemyGuildObj, ready.gameObject, "enemyGuild");
+		OnClick(ready.m_battleUIObj.entranceButton, ready, "OnEntrance");
 		OnClick(Child(ready.gameObject, "voiceTalkRoleButton"), ready, "OnClickVoicetalkRoleSetup");
-		Spawn("GuildBattleFieldMain", typeof(GuildBattleFieldMain));
+		// The field: a card a team, the war's timer, the orb's magic book and the view's switches.
+		Spawn("GuildBattleFieldMain", typeof(GuildBattleFieldMain), go =>
+		{
+			GuildBattleFieldMain main = go.GetComponent<GuildBattleFieldMain>();
+			for (int i = 0; i < main.info_.Length; i++)
+			{
+				main.info_[i] = new GuildBattleFieldMain.BaseInfo();
+				Panel(main.info_[i], go, "teamInfo" + i);
+			}
+			Panel(main.timerGroup_, go, "timerGroup");
+			Panel(main._orbMagicBookGroup, go, "orbMagicBookGroup");
+			string[] switches = { "zoomCheck", "tileNameCheck", "graphCheck" };
+			main.checkboxControl_ = new UICustomCheckbox[switches.Length];
+			for (int i = 0; i < switches.Length; i++)
+			{
+				main.checkboxControl_[i] = Child(go, switches[i]).AddComponent<UICustomCheckbox>();
+				main.checkboxControl_[i].radioButtonID = i;
+				main.checkboxControl_[i].eventReceiver = go;
+			}
+			OnClick(Child(go, "backButton"), main, "OnClickBack");
+		});
 	}
 
 	// A radio group of check boxes, children of parent, radio ids in order; each tells receiver
@@ -178,6 +203,22 @@ static partial class Scenes
 			boxes[i] = box;
 		}
 		return boxes;
+	}
+
+	// A part of a screen that a plain serialized object describes: its object (a field
+	// "gameObject") under parent, and a child for each of its objects and scripts, named as the field.
+	static void Panel(object panel, GameObject parent, string name)
+	{
+		GameObject go = Child(parent, name);
+		foreach (System.Reflection.FieldInfo f in panel.GetType().GetFields())
+		{
+			if (f.Name == "gameObject")
+				f.SetValue(panel, go);
+			else if (f.FieldType == typeof(GameObject))
+				f.SetValue(panel, Child(go, f.Name));
+			else if (typeof(Component).IsAssignableFrom(f.FieldType))
+				f.SetValue(panel, Host.Part(go, f.Name, f.FieldType).GetComponent(f.FieldType));
+		}
 	}
 
 	// A prefab that a field of a screen holds (a list's slot), with the wiring it needs.

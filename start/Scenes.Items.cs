@@ -12,16 +12,36 @@ static partial class Scenes
 		lobby._message.SetActive(false);
 
 		// The prefabs the screens load by path: an image gauge shows at least one icon.
-		foreach (string prefab in new[] { "ui/CharacterInfoManage" })
-			Host.RegisterPrefab(prefab, GaugeIcons);
+		Host.RegisterPrefab("ui/CharacterInfoManage", CharacterInfoPrefab);
+		Host.RegisterPrefab("ui/EquipmentDetailPopup", EquipmentDetailPrefab);
+		Host.RegisterPrefab("ui/SoulStoneDescPopupUI", SoulStoneDescPrefab);
 
-		Spawn("EnchantMain", typeof(EnchantMain));
+		Spawn("EnchantMain", typeof(EnchantMain), WireEnchant);
 		Spawn("EnchantPet", typeof(EnchantPet));
 		Spawn("ManageMain", typeof(ManageMain), WireManage);
 
 		// The lobby's menu buttons, each opening its screen.
 		OpenButton(lobby, "manageButton", LobbyScene.Manage);
-		Spawn("DebugDump").AddComponent<UIButton>().onClick.Add(new EventDelegate(() => { foreach (GameObject r in Object.FindObjectsOfType<GameObject>()) if (r.transform.parent == null && r.name != "DebugDump" && r.name != "PopupUI" && r.name != "LobbyMainNew") Dump(r.transform, ""); }));
+	}
+
+	// The enchant screen: the target's slot and five material slots, the list of characters to
+	// pick materials from, and the panel's enchant button.
+	static void WireEnchant(GameObject root)
+	{
+		EnchantMain enchant = root.GetComponent<EnchantMain>();
+		GaugeIcons(root);
+		EnchantCharInfo slots = enchant.enchantCharInfo;
+		slots.slotDataList_ = new EnchantCharSourceSlot[5];
+		slots.slotLockBg = new GameObject[5];
+		for (int i = 0; i < 5; i++)
+		{
+			slots.slotDataList_[i] = Part<EnchantCharSourceSlot>(slots.gameObject, "material" + (i + 1));
+			slots.slotLockBg[i] = Child(slots.gameObject, "lock" + (i + 1));
+		}
+		GaugeIcons(slots.gameObject);
+		Grid(enchant.characterList.gameObject, "MyCharacterSlot", out enchant.characterList.prefab);
+		enchant.characterList.grid = enchant.characterList.GetComponent<UICustomGrid>();
+		OnClick(Child(enchant.enchantPanel.gameObject, "enchantButton"), enchant.enchantPanel, "OnClickEnchant");
 	}
 
 	static void WireManage(GameObject root)
@@ -29,6 +49,81 @@ static partial class Scenes
 		ManageMain manage = root.GetComponent<ManageMain>();
 		GaugeIcons(root);
 		Grid(manage.myCharacterList.gameObject, "MyCharacterSlot", out manage.myCharacterList._prefabMyCharSlot);
+	}
+
+	// The character's screen: its views (each a group of objects that ShowViewType turns on), the
+	// buttons of the info view, the place the character's model stands, the equipment list.
+	static void CharacterInfoPrefab(GameObject root)
+	{
+		CharacterInfoManage info = root.GetComponent<CharacterInfoManage>();
+		GaugeIcons(root);
+		foreach (LobbyCharacterView view in root.GetComponentsInChildren<LobbyCharacterView>(true))
+			view.dataList = new[] { new CharacterViewData() };
+		info.setCharacterInfo.characterView = info.CostumeList.characterView = info._characterView;
+		info.charInfoGroup.Add(info.setCharacterInfo.gameObject);
+		foreach (string button in new[] { "RunEnchant", "RunEquip", "OpenSoulStone", "GotoInfoView", "OnClickClose" })
+		{
+			GameObject go = Child(root, button + "Button");
+			OnClick(go, info, button);
+			if (button != "OnClickClose" && button != "GotoInfoView")
+				info.charInfoGroup.Add(go);
+		}
+		OnClick(info.soulStoneBtn, info, "OpenSoulStone");
+		info.costumeGroup.Add(info.CostumeList.gameObject);
+		info.equipmentGroup.Add(info.equipmentEquip.gameObject);
+		info.skillchangeGroup.Add(info.objSkillChange);
+		info.skillchangeGroup.Add(info.skillChangeCharacterInfo.gameObject);
+		info.experienceUpGroup.Add(info.experienceCharacterInfo.gameObject);
+		info.historyInfoGroup.Add(info.historyInfo.gameObject);
+		foreach (System.Collections.Generic.List<GameObject> group in new[] { info.costumeGroup, info.equipmentGroup, info.skillchangeGroup, info.experienceUpGroup, info.historyInfoGroup })
+			foreach (GameObject go in group)
+				go.SetActive(false);
+
+		// The soul stone view: a socket for each of the five slot directions, the list of the stones held.
+		SoulStoneInfoUI stones = info.soulStoneUI;
+		for (int i = 0; i < 5; i++)
+		{
+			SoulStoneSocket socket = Part<SoulStoneSocket>(stones.gameObject, "socket" + (i + 1));
+			OnClick(socket.gameObject, socket, "OnClick");
+			stones.socketList_.Add(socket);
+		}
+		Grid(stones.itemGrid_.gameObject, "SoulStoneSlot", out stones.soulStonePrefab_);
+		stones.soulStonePrefab_.AddComponent<UIButton>();
+		stones.gameObject.SetActive(false);
+
+		EquipmentList list = info.equipmentEquip.equipmentList;
+		Grid(list.gameObject, "EquipmentListSlot_equip", out list.prefab);
+		EquipmentListSlot_equip slot = list.prefab.GetComponent<EquipmentListSlot_equip>();
+		OnClick(list.prefab, slot, "ClickDetail");
+	}
+
+	// The item popup: each of its two panels (the item picked, the one worn) has four buttons
+	// (decompose, equip, enchant, beyond) that tell the panel which was touched.
+	static void EquipmentDetailPrefab(GameObject root)
+	{
+		EquipmentDetailPopup popup = root.GetComponent<EquipmentDetailPopup>();
+		GaugeIcons(root);
+		foreach (EquipmentDetail detail in new[] { popup.selectedEquip, popup.equipedEquip })
+			for (int i = 0; i < 4; i++)
+			{
+				GameObject button = Child(detail.gameObject, "button" + i);
+				detail.m_buttons[i] = button.AddComponent<UIButton>();
+				detail.m_labelButtons[i] = Part<UILabel>(button, "label");
+				ClickMessageToParentInt message = button.AddComponent<ClickMessageToParentInt>();
+				message.targetObject = detail.gameObject;
+				message.methodName = "OnClickButton";
+				detail.m_buttonClickMessages[i] = message;
+			}
+	}
+
+	// A soul stone's popup: its equip, enchant and sell buttons.
+	static void SoulStoneDescPrefab(GameObject root)
+	{
+		SoulStoneDescPopupUI popup = root.GetComponent<SoulStoneDescPopupUI>();
+		GaugeIcons(root);
+		OnClick(popup.equipBtn_.gameObject, popup, "OnEquip");
+		OnClick(popup.enchantBtn_.gameObject, popup, "OnEnchant");
+		OnClick(popup.sellBtn_.gameObject, popup, "OnSell");
 	}
 
 	// A list: the grid that lays out its slots, in a scroll view, and the slot prefab it copies.
@@ -39,15 +134,6 @@ static partial class Scenes
 		list.AddComponent<UICustomGrid>();
 		prefab = Resources.Load<GameObject>(slotPrefab);
 		GaugeIcons(prefab);
-	}
-
-	static void Dump(Transform t, string indent)
-	{
-		string comps = "";
-		foreach (Component c in t.GetComponents<Component>()) comps += " " + c.GetType().Name;
-		UILabel l = t.GetComponent<UILabel>();
-		System.Console.WriteLine("DUMP " + indent + t.name + (t.gameObject.activeSelf ? "" : " (off)") + " :" + comps + (l != null ? " = " + l.text : ""));
-		for (int i = 0; i < t.childCount; i++) Dump(t.GetChild(i), indent + "  ");
 	}
 
 	static void OpenButton(LobbyMainNew lobby, string name, LobbyScene scene)

@@ -9,92 +9,48 @@ static partial class Scenes
 	static partial void LobbyMenus(LobbyMainNew lobby)
 	{
 		Shop();
-		Missions(lobby);
-		Config();
+		Events(lobby);
 	}
 
-	// The lobby's mission button opens the missions screen: a tab box for each MissionSpecialMain.TAB
-	// (DAILY .. LOGIN), the daily page with its reward boxes (one for each daily reward mission,
-	// each claiming its own) and the two mission lists.
-	static void Missions(LobbyMainNew lobby)
+	// The bottom bar's Event page: a button for each event the server runs (geteventmenulist), each
+	// opening its event; the rock-paper-scissors popup's three hands.
+	static void Events(LobbyMainNew lobby)
 	{
-		MissionSpecialMain main = Spawn("MissionSpecialMain", typeof(MissionSpecialMain)).GetComponent<MissionSpecialMain>();
-		MenuClick(lobby.missionSubButton, () => LobbySceneBase.instance.SwitchScene(LobbyScene.MissionSpecial));
-
-		string[] tabs = { "Daily", "Event", "Weekly", "Challenge", "Login" };
-		GameObject tabRoot = Child(main.gameObject, "tabs");
-		main.checkbox = new UICustomCheckbox[tabs.Length];
-		for (int i = 0; i < tabs.Length; i++)
-			main.checkbox[i] = MenuTab(tabRoot, tabs[i], main.gameObject, "SelectTab" + tabs[i]);
-
-		GameObject daily = Child(main.gameObject, "dailyPage");
-		main.dailyObj = new[] { daily };
-		main.weeklyObj = new[] { main.weeklyMissionListGrid.gameObject };
-		Put(main.dailyMissionListGrid.gameObject, daily);
-		MissionSpecialDailyUI ui = main.dailyMissionUI;
-		ui.m_rewardList = new System.Collections.Generic.List<RewardObject>();
-		ui.m_rewardEffectList = new System.Collections.Generic.List<GameObject>();
-		ui.m_stampList = new System.Collections.Generic.List<GameObject>();
-		for (int i = 0; i < Monster.CommonConst.dailyRewardIdArr.Length; i++)
+		GameObject page = lobby._gnbCtrl._gameObjMenu[(int)GNB.LobbyMainMenu.Event];
+		page.AddComponent<EventMenu.EventMenuButtonEventReciever>();
+		lobby._gnbCtrl.gameObject.AddComponent<MenuEventPage>().page = page;
+		Host.RegisterPrefab("ui/EventRPSPopup", popup =>
 		{
-			int index = i + 1;
-			GameObject box = Child(daily, "reward" + index);
-			ui.m_rewardList.Add(box.AddComponent<RewardObject>());
-			ui.m_rewardEffectList.Add(Child(box, "effect"));
-			ui.m_stampList.Add(Child(box, "stamp"));
-			MenuClick(box, () => main.SendMessage("OnClickDailyRewardButton", index));
-		}
-		ui.m_cntLabel = Child(daily, "count").AddComponent<UILabel>();
-		ui.m_timerLabel = Child(daily, "timer").AddComponent<UILabel>();
-		ui.m_slider = Child(daily, "slider").AddComponent<UISlider>();
-		main.countRewardBtn.gameObject.AddComponent<TweenScale>();
-		foreach (MissionList list in new[] { main.dailyMissionListGrid, main.weeklyMissionListGrid })
-			list.slotPrefab = Resources.Load<GameObject>("QuestMissionSlot");
+			EventRPSPopup rps = popup.GetComponent<EventRPSPopup>();
+			foreach (string hand in new[] { "Rock", "Paper", "Scissors" })
+				MenuPrefabClick(Child(popup, hand.ToLowerInvariant() + "Button"), rps, "OnClick" + hand);
+		});
 	}
 
-	// The settings window (GNB's Config button): a tab box for each ConfigUI.TAB_TYPE showing its
-	// page; the game page holds two boxes (on, off) for each option, the sound page likewise.
-	static void Config()
+	// The Event page, filled as the lobby starts: the event list, one button each (named by its
+	// sort order).
+	internal sealed class MenuEventPage : MonoBehaviour
 	{
-		ConfigUI config = MenuPopup<ConfigUI>();
-		GameObject tabRoot = Child(config.gameObject, "tabs");
-		string[] pages = System.Enum.GetNames(typeof(ConfigUI.TAB_TYPE));
-		config.checkBoxList = new UICustomCheckbox[pages.Length - 1];
-		config.settingPanels = new GameObject[pages.Length - 1];
-		for (int i = 0; i < config.checkBoxList.Length; i++)
+		public GameObject page;
+
+		void Start()
 		{
-			config.settingPanels[i] = Child(config.gameObject, pages[i]);
-			config.checkBoxList[i] = MenuTab(tabRoot, pages[i], config.gameObject, "OnActive", i);
+			EventMenu.EventMenuDataList.instance.RefreshData(Fill, true);
 		}
-		MenuPrefabClick(Child(config.gameObject, "closeButton"), config, "OnClickToClose");
 
-		GameObject gamePage = config.settingPanels[(int)ConfigUI.TAB_TYPE.GAME];
-		GameOptionPanel game = Child(gamePage, "GameOptionPanel").AddComponent<GameOptionPanel>();
-		game._panel_AppPushAlarm = Child(game.gameObject, "appPushAlarm");
-		game._labelCharacterChangeRate = Child(game.gameObject, "characterChangeRate").AddComponent<UILabel>();
-		game.holdChecker = new HoldChecker[0];
-		game._checkboxesVibration = MenuOptions(game, "vibration", "OnSelectVibration");
-		game._checkboxesAutoScreenOff = MenuOptions(game, "autoScreenOff", "OnSelectAutoScreenOff");
-		game._checkboxesProfileThumb = MenuOptions(game, "profileThumb", "OnSelectShowPicture");
-		game._checkboxesAutoReversalAttack = MenuOptions(game, "autoCounterAttack", "OnSelectAutoCounterAttack");
-		game._checkboxesGuide = MenuOptions(game, "guide", "OnSelectGuide");
-		game._checkboxesBossAnimation = MenuOptions(game, "bossAnimation", "OnSelectBossAnimation");
-		game._checkboxesAlarmForNotice = MenuOptions(game, "alarmNotice", "OnSelectAlarmNotice");
-		game._checkboxesAlarmForNoticeNight = MenuOptions(game, "alarmNoticeNight", "OnSelectAlarmNoticeNight");
-		game._checkboxesAlarmForKakaoMsg = MenuOptions(game, "alarmKakaoMsg", "OnSelectAlarmKakaoMsg");
-		game._checkboxeControlType = MenuOptions(game, "controlType", "OnChangeControllType");
-		game._checkboxesAlarmNoticeGuildMaster = MenuOptions(game, "alarmGuildMaster", "OnSelectAlarmNoticeGuildMaster");
-		game._checkboxesEventNoticeAlarm = MenuOptions(game, "eventNoticeAlarm", "OnSelectEventNoticeAlarm");
-		game._checkboxeNormalChatting = MenuOptions(game, "normalChatting", "OnSelectNormalChatting");
-		game.blockList = new GameObject[(int)GameOptionPanel.BLOCK_TYPE.MAX];
-		for (int i = 0; i < game.blockList.Length; i++)
-			game.blockList[i] = Child(game.gameObject, "block" + i);
-
-		GameObject soundPage = config.settingPanels[(int)ConfigUI.TAB_TYPE.DETAIL];
-		SoundOptionPanel sound = Child(soundPage, "SoundOptionPanel").AddComponent<SoundOptionPanel>();
-		sound._checkboxesFrameRate = MenuOptions(sound, "frameRate", "OnSelectFrame");
-		sound._checkboxesQuality = MenuOptions(sound, "quality", "OnSelectQuality");
-		sound._checkboxesSpringCamera = MenuOptions(sound, "springCamera", "OnSelectSpringCamera");
+		void Fill()
+		{
+			if (page == null)
+				return;
+			EventMenu.EventMenuButtonEventReciever receiver = page.GetComponent<EventMenu.EventMenuButtonEventReciever>();
+			foreach (EventMenu.EventMenuData data in EventMenu.EventMenuDataList.instance.GetDataList(EventMenu.EVENT_RECOMMEND_TYPE.EVENT_LIMIT_EVENT))
+			{
+				EventMenu.EventMenuButtonController button = Host.Part(page, "event", typeof(BoxCollider2D), typeof(EventMenu.EventMenuButtonController)).GetComponent<EventMenu.EventMenuButtonController>();
+				// The days left sit in their own box, which a long event hides.
+				Put(button._labelDay.gameObject, Child(button.gameObject, "dayBox"));
+				button.SetData(data, d => receiver.ExecuteEvent(d, true));
+			}
+		}
 	}
 
 	// An option's two boxes ("1" on, "2" off) in one radio group; checking one tells the panel its
@@ -153,15 +109,70 @@ static partial class Scenes
 		}
 		list.shopTabUi.ShopItemList = list;
 
-		GameObject slot = Resources.Load<GameObject>("shop/ShopItemSlot");
-		ShopItemSlot item = slot.GetComponent<ShopItemSlot>();
-		MenuPrefabClick(item.buttonBuy.gameObject, item, "Buy");
-		// The price grade sits in its own box, which a slot hides.
-		Put(item.priceGrade.gameObject, Child(slot, "gradeBox"));
-		list.prefab = slot;
+		// The prefabs are wired once, as they are first built (each lobby load runs this again).
+		Host.RegisterPrefab("shop/ShopItemSlot", slot =>
+		{
+			ShopItemSlot item = slot.GetComponent<ShopItemSlot>();
+			MenuPrefabClick(item.buttonBuy.gameObject, item, "Buy");
+			// The price grade sits in its own box, which a slot hides.
+			Put(item.priceGrade.gameObject, Child(slot, "gradeBox"));
+		});
+		Host.RegisterPrefab("ui/ShopBuyPopup", popup =>
+		{
+			ShopBuyPopup buy = popup.GetComponent<ShopBuyPopup>();
+			MenuPrefabClick(buy.m_buttonBuy.gameObject, buy, "OnClickBuy");
+		});
+		Host.RegisterPrefab("ui/ShopGacha/ShopGacha_1Item", GachaCard);
+		list.prefab = Resources.Load<GameObject>("shop/ShopItemSlot");
+	}
 
-		ShopBuyPopup buy = MenuPopup<ShopBuyPopup>();
-		MenuPrefabClick(buy.m_buttonBuy.gameObject, buy, "OnClickBuy");
+	// A drawn piece of equipment's card (ShopGacha_1Item): its label's tween, its own camera (drawn
+	// over the screens, whose touches the card turns off while it shows), its model (the card
+	// follows its bone), which tells the card it is attached as it wakes, and the card that opens
+	// on a touch.
+	static void GachaCard(GameObject prefab)
+	{
+		ShopGachaPresentation.ShopGachaCardController card = prefab.GetComponent<ShopGachaPresentation.ShopGachaCardController>();
+		card._labelTweener = Host.Part(prefab, "_labelTweener", typeof(TweenAlpha)).GetComponent<TweenAlpha>();
+		Host.Part(prefab, "camera", typeof(Camera), typeof(UICamera)).GetComponent<Camera>().depth = 100;
+		Child(Host.Part(prefab, "model", typeof(Animator), typeof(MenuAttachedModel)), "cardBone");
+		card._shopGachaCard._boneNameToLink = "cardBone";
+		MenuPrefabClick(card._shopGachaCard.gameObject, card, "OnClickCard");
+		// An item's card shows no character picture, and no effect asset is here for its grades.
+		ShopGachaPresentation.UIShopGachaCard face = card._shopGachaCard;
+		Object.DestroyImmediate(face._cardImage.gameObject);
+		face._cardImage = null;
+		foreach (string[] paths in new[] { face._gradeMaterialPath, face._gradeIdleEffectPrefabPath, face._gradeOpenEffectPrefabPath })
+			for (int i = 0; i < paths.Length; i++)
+				paths[i] = string.Empty;
+	}
+
+	// The card's model: it announces itself to the card as it wakes (to the card's face once that
+	// shows), and its animator's controller runs appear, idle, then (once "Open" is set) open and
+	// finish, a frame each.
+	internal sealed class MenuAttachedModel : MonoBehaviour
+	{
+		string state;
+		bool faceTold;
+
+		void Awake()
+		{
+			transform.parent.gameObject.SendMessage("OnAttachedModel", gameObject);
+		}
+
+		void Update()
+		{
+			GameObject face = transform.parent.GetComponent<ShopGachaPresentation.ShopGachaCardController>()._shopGachaCard.gameObject;
+			if (!faceTold && face.activeInHierarchy)
+			{
+				faceTold = true;
+				face.SendMessage("OnAttachedModel", gameObject);
+			}
+			Animator animator = GetComponent<Animator>();
+			state = state == null ? "appear" : state == "appear" ? "idle"
+				: state == "idle" && animator.GetBool("Open") ? "open" : state == "open" ? "finish" : state;
+			animator.Play(state);
+		}
 	}
 
 	// The prefab that AbstractPopupUI<T> loads, to be wired before its first copy is made.

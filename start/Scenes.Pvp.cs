@@ -12,10 +12,49 @@ static partial class Scenes
 		GameObject battle = gnb._gameObjMenu[(int)GNB.LobbyMainMenu.Battle];
 		GameObject challenge = gnb._gameObjMenu[(int)GNB.LobbyMainMenu.Challenge];
 
+		// The PvP scene's level manager: the grand arena's three rounds against a stored team have
+		// their own; the real-time and guild modes take the battle part's choice.
+		Host.RegisterScene("sceneBase_pvp", () => Battle(true, SharedData.pvpMode == PVP_Mode.GrandArena ? typeof(LevelManager_Arena) : null));
+
 		// The arena opens as the code's own link to it does.
 		MenuButton(battle, "arenaButton", () => CommonUtil.QuickLink(QUICK_LINK_TYPE.BATTLE_TEAM, 0));
 
+		// The boss raid opens on its first stage, as the raid entry screen leads to it.
+		MenuButton(challenge, "bossRaidButton", () =>
+		{
+			SharedData.stageIndex = Monster.CommonConst.BOSSRAID_STAGEINDEX[0];
+			LobbySceneBase.instance.PushToSceneStack(LobbyScene.Main);
+			LobbySceneBase.instance.SwitchScene(LobbyScene.BossRaid, true);
+		});
+
 		Arena();
+		BossRaid();
+	}
+
+	// The boss raid lobby: the team's three characters and pet on view, its buttons, and the
+	// matching popup (hidden until a match starts) with its cancel button.
+	static void BossRaid()
+	{
+		Spawn("BossRaidLobbyMain", typeof(BossRaidLobbyMain), root =>
+		{
+			BossRaidLobbyMain raid = root.GetComponent<BossRaidLobbyMain>();
+			raid.m_characterView.dataList = new CharacterViewData[4];
+			for (int i = 0; i < raid.m_characterView.dataList.Length; i++)
+				raid.m_characterView.dataList[i] = new CharacterViewData();
+			raid.checkBoxs = new UICustomCheckbox[0];
+			raid.m_defaultUIArr = new GameObject[0];
+			raid.m_buttonMatch.gameObject.AddComponent<BoxCollider2D>();
+			OnClick(raid.m_buttonMatch.gameObject, raid, "OnClickMatch");
+			OnClick(Child(root, "teamEditButton"), raid, "OnClickTeamEdit");
+			OnClick(Child(root, "rewardInfoButton"), raid, "OnClickRewardInfo");
+			OnClick(Child(root, "helpButton"), raid, "OnClickHelp");
+			BossRaidLobbyMatchingPopup popup = raid.m_matchPopup;
+			popup.m_animationMatching = new BundleAnimation[0];
+			OnClick(popup.m_buttonCancel.gameObject, popup, "OnClickCancel");
+			popup.gameObject.SetActive(false);
+			raid.m_guidePopup.SetActive(false);
+			raid.m_boosInfoPopup.SetActive(false);
+		});
 	}
 
 	static void MenuButton(GameObject menu, string name, EventDelegate.Callback open)

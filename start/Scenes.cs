@@ -9,6 +9,8 @@ static partial class Scenes
 	// Each part of the game adds its lobby screens in its own file (Scenes.PART.cs).
 	static partial void LobbyItems(LobbyMainNew lobby);
 	static partial void LobbyMenus(LobbyMainNew lobby);
+	static partial void LobbyItems2(LobbyMainNew lobby);
+	static partial void LobbyMenus2(LobbyMainNew lobby);
 	static partial void LobbyGuild(LobbyMainNew lobby);
 	static partial void LobbyPvp(LobbyMainNew lobby);
 	static partial void LobbyBattle(LobbyMainNew lobby);
@@ -100,6 +102,8 @@ static partial class Scenes
 
 		LobbyItems(lobby);
 		LobbyMenus(lobby);
+		LobbyItems2(lobby);
+		LobbyMenus2(lobby);
 		LobbyGuild(lobby);
 		LobbyPvp(lobby);
 		LobbyBattle(lobby);
@@ -206,12 +210,16 @@ static partial class Scenes
 		return go;
 	}
 
+	static readonly System.Collections.Generic.HashSet<GameObject> wiredPrefabs = new System.Collections.Generic.HashSet<GameObject>();
+
 	// A root whose tree needs wiring before it awakes: built as its type's prefab, wired, then
 	// placed in the scene.
 	static GameObject Spawn(string name, System.Type component, System.Action<GameObject> wire)
 	{
 		GameObject prefab = Resources.Load<GameObject>(component.Name);
-		wire(prefab);
+		// The prefab is loaded once: it is wired the first time only.
+		if (wiredPrefabs.Add(prefab))
+			wire(prefab);
 		GameObject go = (GameObject)Object.Instantiate(prefab);
 		go.name = name;
 		Screen.sceneRoots.Add(go);

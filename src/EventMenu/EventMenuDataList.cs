@@ -62,7 +62,8 @@ namespace EventMenu
 			WWWUtil.instance.Get("geteventmenulist?sid=" + FriendManager.instance.myData.sid, this, "OnSuccessRefresh", "OnFailRefresh");
 		}
 
-		private void OnSuccessRefresh(string text)
+		// WWWUtil calls a receiver that is no GameObject with (packet, text, failed).
+		private void OnSuccessRefresh(IJsonPacket packet, string text, bool failed)
 		{
 			_requesting = false;
 			Parse(text);
@@ -72,7 +73,7 @@ namespace EventMenu
 				call();
 		}
 
-		private void OnFailRefresh(string text)
+		private void OnFailRefresh(IJsonPacket packet, string text, bool failed)
 		{
 			_requesting = false;
 			_waiting.Clear();

@@ -55,16 +55,18 @@ public class UICamera : MonoBehaviour
 	void OnEnable() { if (!list.Contains(this)) list.Add(this); }
 	void OnDisable() { list.Remove(this); }
 
-	/// <summary>The UI camera that sees the given layer.</summary>
+	/// <summary>The UI camera that sees the given layer (the one drawn last, of the highest depth, as
+	/// NGUI's touches go to it first).</summary>
 	public static UICamera FindCameraForLayer(int layer)
 	{
 		int mask = 1 << layer;
+		UICamera found = null;
 		for (int i = 0; i < list.Count; ++i)
 		{
 			Camera cam = list[i].cachedCamera;
-			if (cam != null && (cam.cullingMask & mask) != 0) return list[i];
+			if (cam != null && (cam.cullingMask & mask) != 0 && (found == null || cam.depth > found.cachedCamera.depth)) found = list[i];
 		}
-		return null;
+		return found;
 	}
 
 	/// <summary>Sends the message to every component of the object, as NGUI does for a touch event.</summary>

@@ -43,10 +43,13 @@ namespace UnityEngine
 		internal static object Call(MonoBehaviour target, string name, object arg, bool hasArg, bool startRoutine = false)
 		{
 			MethodInfo[] found = Methods(target.GetType(), name);
-			MethodInfo m = found.FirstOrDefault(x => x.GetParameters().Length == (hasArg ? 1 : 0)) ?? found.FirstOrDefault();
+			// Of overloads, the one whose parameter takes the argument's type.
+			// (A parameter after the first may be optional: it takes its default.)
+			MethodInfo m = (hasArg && arg != null ? found.FirstOrDefault(x => x.GetParameters().Length >= 1 && x.GetParameters()[0].ParameterType.IsInstanceOfType(arg) && x.GetParameters().Skip(1).All(p => p.HasDefaultValue)) : null)
+				?? found.FirstOrDefault(x => x.GetParameters().Length == (hasArg ? 1 : 0)) ?? found.FirstOrDefault();
 			if (m == null) return null;
 			ParameterInfo[] ps = m.GetParameters();
-			object[] args = ps.Length == 0 ? null : new[] { hasArg || !ps[0].HasDefaultValue ? arg : ps[0].DefaultValue };
+			object[] args = ps.Length == 0 ? null : ps.Select((p, i) => i == 0 && (hasArg || !p.HasDefaultValue) ? arg : p.DefaultValue).ToArray();
 			try
 			{
 				object result = m.Invoke(target, args);
@@ -266,6 +269,8 @@ namespace UnityEngine
 				if (i.repeat > 0f) i.time += Math.Max(i.repeat, 0.0001f); else invokes.Remove(i);
 				if (!i.target.destroyed) Call(i.target, i.method, null, false, true);
 			}
+			// One physics step a frame (the network clients pump their events in FixedUpdate).
+			CallAll("FixedUpdate");
 			CallAll("Update");
 			foreach (GameObject go in objects.ToArray())
 				foreach (Component c in go.components.ToArray())

@@ -295,7 +295,8 @@ namespace UnityEngine
 	{
 		public float normalizedTime { get; set; }
 		public float length { get; set; }
-		public bool IsName(string name) { return false; }
+		internal string name;
+		public bool IsName(string name) { return this.name != null && (this.name == name || name.EndsWith("." + this.name)); }
 	}
 	public class RuntimeAnimatorController : Object { }
 	public class Animator : Behaviour
@@ -303,10 +304,12 @@ namespace UnityEngine
 		readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
 		public RuntimeAnimatorController runtimeAnimatorController { get; set; }
 		public float speed { get; set; } = 1f;
-		public void Play(string stateName) { }
-		public void Play(string stateName, int layer) { }
-		public void Play(string stateName, int layer, float normalizedTime) { }
-		public void CrossFade(string stateName, float transitionDuration) { }
+		// The state last played (no controller runs here: whatever drives the states plays them).
+		string state;
+		public void Play(string stateName) { state = stateName; }
+		public void Play(string stateName, int layer) { state = stateName; }
+		public void Play(string stateName, int layer, float normalizedTime) { state = stateName; }
+		public void CrossFade(string stateName, float transitionDuration) { state = stateName; }
 		public void SetTrigger(string name) { parameters[name] = true; }
 		public void ResetTrigger(string name) { parameters.Remove(name); }
 		public void SetBool(string name, bool value) { parameters[name] = value; }
@@ -315,7 +318,7 @@ namespace UnityEngine
 		public int GetInteger(string name) { return parameters.TryGetValue(name, out object v) && v is int i ? i : 0; }
 		public void SetFloat(string name, float value) { parameters[name] = value; }
 		public float GetFloat(string name) { return parameters.TryGetValue(name, out object v) && v is float f ? f : 0f; }
-		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo(); }
+		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo { name = state }; }
 	}
 
 	// ---- particles ----

@@ -32,7 +32,10 @@ public static class GameHost
 		if (booted)
 			return;
 		booted = true;
-		var log = new Log(Path.Combine(Path.GetTempPath(), "game-tests.log"));
+		// Test runs side by side each get their own log (when game-tests.log is taken) and device folder.
+		Log log;
+		try { log = new Log(Path.Combine(Path.GetTempPath(), "game-tests.log")); }
+		catch (IOException) { log = new Log(Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId + ".log")); }
 		Console.SetOut(log);
 		Console.SetError(log);
 		global::Boot.Start(line =>
@@ -41,7 +44,7 @@ public static class GameHost
 			if (line.StartsWith("web: api "))
 				lock (requests)
 					requests.Add(line.Substring(9));
-		}, "game-tests-device");
+		}, "game-tests-device-" + Environment.ProcessId);
 	}
 
 	/// <summary>The lobby at rest (its entry done, its notices closed): a guest login through the

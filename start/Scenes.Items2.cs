@@ -1,0 +1,180 @@
+// The lobby's second set of item screens, as the lobby scene file holds them: storage, selling and
+// decomposing, teams, costumes and pets. Each screen's root registers itself with LobbySceneBase
+// when it awakes; here are its lists' slot prefabs and the buttons that call its methods.
+using UnityEngine;
+
+static partial class Scenes
+{
+	static partial void LobbyItems2(LobbyMainNew lobby)
+	{
+		StorageMain storage = Spawn("StorageMain", typeof(StorageMain), WireStorage).GetComponent<StorageMain>();
+		// The management screen's buttons open the storage on its character or equipment tab.
+		ManageMain manage = ManageMain.instance;
+		OnClick(Child(manage.gameObject, "storageCharacterButton"), manage, "GoToStorageSceneCharacterTab");
+		OnClick(Child(manage.gameObject, "storageEquipmentButton"), manage, "GoToStorageSceneEquipmentTab");
+
+		// The management screen's team box: the team's name field, the buttons that step through the
+		// teams and the one that adds a team.
+		TeamAdd team = manage.teamAdd;
+		Put(team.teamName.gameObject, team.gameObject);
+		team.teamName.onSubmit.Add(new EventDelegate(team, "OnSubmit"));
+		OnClick(Child(team.gameObject, "addButton"), team, "ClickAddTeam");
+		OnClick(Child(team.gameObject, "prevButton"), team, "ClickPreTeam");
+		OnClick(Child(team.gameObject, "nextButton"), team, "ClickNextTeam");
+
+		// The management screen's pets: a touched pet opens its info, whose buttons put it in the
+		// team or take it out.
+		PetList pets = manage.myPetList;
+		pets._grid.gameObject.AddComponent<UIPanel>();
+		pets._prefab = SlotPrefab("PetSlot");
+		Host.RegisterPrefab("ui/PetInfoManage", PetInfoPrefab);
+
+		// The character screen's tabs (its prefab, as the lobby first loads it): the info tab and the
+		// costume tab, whose list picks a costume to wear or buy.
+		CharacterInfoManage info = Resources.Load<GameObject>("ui/CharacterInfoManage").GetComponent<CharacterInfoManage>();
+		if (info.tabList == null || info.tabList.Length == 0)
+			WireCostumes(info);
+
+		// The management screen's inventory: the equipment no one wears, with the buttons that sell
+		// or decompose several at once (each opens its popup).
+		Host.RegisterPrefab("ui/EquipmentPackageSellPopup", PackageSellPopup);
+		Host.RegisterPrefab("ui/EquipmentDecomposePopup", DecomposePopup);
+		Host.RegisterPrefab("ui/Equip_Soulstone_DecomposeResultPopup", DecomposeResultPopup);
+		GameObject view = Child(manage.gameObject, "inventory");
+		view.AddComponent<UIPanel>();
+		view.AddComponent<UIScrollView>();
+		EquipmentSellList inventory = Part<EquipmentSellList>(view, "equipmentSellList");
+		inventory.gameObject.AddComponent<UICustomGrid>();
+		inventory.prefab = SlotPrefab("EquipmentListSlot_equip");
+		OnClick(Child(view, "packageSellButton"), inventory, "OnPackageSell");
+		OnClick(Child(view, "packageDecomposeButton"), inventory, "OnPackageDecompose");
+	}
+
+	static void WireCostumes(CharacterInfoManage info)
+	{
+		GameObject tabs = Child(info.gameObject, "tabs");
+		string[] names = { "OnTabCharInfo", "OnTabCostume", "OnTabHistoryInfo" };
+		info.tabList = new UICustomCheckbox[names.Length];
+		for (int i = 0; i < names.Length; i++)
+		{
+			UICustomCheckbox box = info.tabList[i] = Part<UICustomCheckbox>(tabs, names[i].Substring(5) + "Tab");
+			box.radioButtonRoot = tabs.transform;
+			box.radioButtonID = i;
+			box.eventReceiver = info.gameObject;
+			box.functionName = names[i];
+		}
+		CostumeList list = info.CostumeList;
+		GameObject view = Child(list.gameObject, "view");
+		view.AddComponent<UIPanel>();
+		view.AddComponent<UIScrollView>();
+		Put(list.grid.gameObject, view);
+		list.prefab = SlotPrefab("CostumeChangeSlot");
+		OnClick(list.wearButton.gameObject, list, "ClickWear");
+		OnClick(list.purchaseButton.gameObject, list, "ClickBuy");
+		OnClick(Child(list.gameObject, "closeButton"), list, "OnClickClose");
+	}
+
+	static void PetInfoPrefab(GameObject prefab)
+	{
+		PetInfoManage info = prefab.GetComponent<PetInfoManage>();
+		GaugeIcons(prefab);
+		info._tabTypeObjs = new[] { info._petInfoObj, info._historyInfo.gameObject };
+		foreach (LobbyCharacterView view in prefab.GetComponentsInChildren<LobbyCharacterView>(true))
+			view.dataList = new[] { new CharacterViewData() };
+		PetOptionChange option = info._optionChange;
+		for (int i = 0; i < option._skillIcons.Length; i++)
+		{
+			GameObject icon = Child(option.gameObject, "skill" + (i + 1));
+			option._skillIcons[i] = new PetOptionChange.SkillData
+			{
+				rot = icon,
+				icon = Part<UITexture>(icon, "icon"),
+				desc = Part<UILabel>(icon, "desc"),
+				blind = Child(icon, "blind"),
+				effect = Part<CustomEffectComponent>(icon, "effect"),
+			};
+		}
+		Put(info._selectBtn, info._bottomRightButtonRoot);
+		Put(info._unselectBtn, info._bottomRightButtonRoot);
+		OnClick(info._selectBtn, info, "OnClickSelectPet");
+		OnClick(info._unselectBtn, info, "OnClickUnselectPet");
+		OnClick(Child(info.rootCamera_.gameObject, "closeButton"), info, "OnClose");
+	}
+
+	// Selling several pieces at once: a cell with a check box for each piece, the sell and close buttons.
+	static void PackageSellPopup(GameObject prefab)
+	{
+		EquipmentPackageSellPopup popup = prefab.GetComponent<EquipmentPackageSellPopup>();
+		Put(popup.grid_.gameObject, popup.rootCamera_.gameObject);
+		popup.prefab_ = SlotPrefab("EquipmentPackageSellCell");
+		EquipmentPackageSellCell cell = popup.prefab_.GetComponent<EquipmentPackageSellCell>();
+		cell.checkBox.eventReceiver = cell.gameObject;
+		Put(popup.sellbutton_.gameObject, popup.rootCamera_.gameObject);
+		OnClick(popup.sellbutton_.gameObject, popup, "OnClickOk");
+		OnClick(Child(popup.rootCamera_.gameObject, "closeButton"), popup, "OnClose");
+	}
+
+	// Decomposing several pieces at once: a check box for each grade group (its id the group's bit,
+	// as the pieces' select grades give it), a slot for each piece, the materials it gives.
+	static void DecomposePopup(GameObject prefab)
+	{
+		EquipmentDecomposePopup popup = prefab.GetComponent<EquipmentDecomposePopup>();
+		GameObject window = popup.rootCamera_.gameObject;
+		Put(popup.grid_.gameObject, window);
+		Put(popup.okButton_.gameObject, window);
+		popup.checkBoxes_ = new UICustomCheckbox[6];
+		for (int i = 0; i < popup.checkBoxes_.Length; i++)
+		{
+			UICustomCheckbox box = popup.checkBoxes_[i] = Part<UICustomCheckbox>(window, "grade" + (1 << i));
+			box.radioButtonID = 1 << i;
+			box.eventReceiver = prefab;
+			box.functionName = "OnCheckGrade";
+		}
+		popup.equipSlotPrefab_ = SlotPrefab("EquipmentDecomposeSlot");
+		EquipmentDecomposeSlot slot = popup.equipSlotPrefab_.GetComponent<EquipmentDecomposeSlot>();
+		slot.checkBox_.eventReceiver = slot.gameObject;
+		slot.checkBox_.functionName = "OnCheck";
+		popup.resultSlotPrefab_ = SlotPrefab("DecomposeResultSlot");
+		OnClick(popup.okButton_.gameObject, popup, "OnClickDecompose");
+		OnClick(Child(window, "closeButton"), popup, "OnClose");
+	}
+
+	static void DecomposeResultPopup(GameObject prefab)
+	{
+		Equip_Soulstone_DecomposeResultPopup popup = prefab.GetComponent<Equip_Soulstone_DecomposeResultPopup>();
+		popup.slotPrefab_ = SlotPrefab("DecomposeResultSlot");
+		OnClick(Child(popup.rootCamera_.gameObject, "okButton"), popup, "OnClose");
+	}
+
+	// The storage: its character tab holds the roster's list and the storage's list, its equipment
+	// tab the roster's equipment; each list's buttons pick none again or move the picked ones.
+	static void WireStorage(GameObject root)
+	{
+		StorageMain storage = root.GetComponent<StorageMain>();
+		OnClick(Child(root, "characterTabButton"), storage, "OnClickCharacterTab");
+		OnClick(Child(root, "equipmentTabButton"), storage, "OnClickEquipmentTab");
+
+		CharacterListInMy my = Part<CharacterListInMy>(storage.m_characterTab, "myList");
+		my.m_charSlotPrefab = SlotPrefab("MyCharacterSlot");
+		OnClick(my.m_storeMyChar.gameObject, my, "GoToStorage");
+		OnClick(my.m_cancelSelect.gameObject, my, "SelectCancelBTN");
+
+		CharacterListInStorage stored = Part<CharacterListInStorage>(storage.m_characterTab, "storageList");
+		stored.m_charSlotPrefab = SlotPrefab("MyCharacterSlot");
+		OnClick(stored.m_findMyChar.gameObject, stored, "GoToMy");
+		OnClick(stored.m_cancelSelect.gameObject, stored, "SelectCancelBTN");
+
+		EquipmentListInMy equip = Part<EquipmentListInMy>(storage.m_equipmentTab, "myList");
+		equip.m_equipmentPrefab = SlotPrefab("EquipmentSlot");
+		OnClick(equip.m_storeMyEquip.gameObject, equip, "GoToStorage");
+		OnClick(equip.m_cancelSelect.gameObject, equip, "SelectCancelBTN");
+	}
+
+	// A list's slot prefab.
+	static GameObject SlotPrefab(string name)
+	{
+		GameObject prefab = Resources.Load<GameObject>(name);
+		GaugeIcons(prefab);
+		return prefab;
+	}
+}

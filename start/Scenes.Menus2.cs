@@ -1,0 +1,237 @@
+// The lobby's menus of the second half: missions, quests and tutorial, mail, notes and chat,
+// friends, rankings, user info, options and notices, as the lobby scene and the popup prefabs hold
+// them (which button calls which method, which tab opens which page, arrays a screen indexes).
+using UnityEngine;
+
+static partial class Scenes
+{
+	static partial void LobbyMenus2(LobbyMainNew lobby)
+	{
+		Host.RegisterPrefab("ui/SpriteRewardIcon", RewardIconPrefab);
+		Host.RegisterPrefab("ui/FullPopupUI", FullPopupPrefab);
+		Host.RegisterPrefab("ui/ChatUI", prefab => { ChatUIPrefab(prefab); ChatNotesPrefab(prefab); });
+		Host.RegisterPrefab("ui/ChatWriteMessage", NoteWritePrefab);
+		Missions(lobby);
+		Config();
+		Mail(lobby);
+		Friends(lobby);
+		// The lobby's chat button opens the chat window (chat, guild chat and notes).
+		MenuClick(Child(lobby.gameObject, "chatButton"), () => ChatUI.ShowList(true));
+	}
+
+	// The lobby's mission button opens the missions screen: a tab box for each MissionSpecialMain.TAB
+	// (DAILY .. LOGIN), the daily page with its reward boxes (one for each daily reward mission,
+	// each claiming its own) and the two mission lists.
+	static void Missions(LobbyMainNew lobby)
+	{
+		MissionSpecialMain main = Spawn("MissionSpecialMain", typeof(MissionSpecialMain)).GetComponent<MissionSpecialMain>();
+		MenuClick(lobby.missionSubButton, () => LobbySceneBase.instance.SwitchScene(LobbyScene.MissionSpecial));
+
+		string[] tabs = { "Daily", "Event", "Weekly", "Challenge", "Login" };
+		GameObject tabRoot = Child(main.gameObject, "tabs");
+		main.checkbox = new UICustomCheckbox[tabs.Length];
+		for (int i = 0; i < tabs.Length; i++)
+			main.checkbox[i] = MenuTab(tabRoot, tabs[i], main.gameObject, "SelectTab" + tabs[i]);
+
+		GameObject daily = Child(main.gameObject, "dailyPage");
+		main.dailyObj = new[] { daily };
+		main.weeklyObj = new[] { main.weeklyMissionListGrid.gameObject };
+		Put(main.dailyMissionListGrid.gameObject, daily);
+		MissionSpecialDailyUI ui = main.dailyMissionUI;
+		ui.m_rewardList = new System.Collections.Generic.List<RewardObject>();
+		ui.m_rewardEffectList = new System.Collections.Generic.List<GameObject>();
+		ui.m_stampList = new System.Collections.Generic.List<GameObject>();
+		for (int i = 0; i < Monster.CommonConst.dailyRewardIdArr.Length; i++)
+		{
+			int index = i + 1;
+			GameObject box = Host.Part(daily, "reward" + index, typeof(RewardObject));
+			ui.m_rewardList.Add(box.GetComponent<RewardObject>());
+			ui.m_rewardEffectList.Add(Child(box, "effect"));
+			ui.m_stampList.Add(Child(box, "stamp"));
+			MenuClick(box, () => main.SendMessage("OnClickDailyRewardButton", index));
+		}
+		ui.m_cntLabel = Child(daily, "count").AddComponent<UILabel>();
+		ui.m_timerLabel = Child(daily, "timer").AddComponent<UILabel>();
+		ui.m_slider = Child(daily, "slider").AddComponent<UISlider>();
+		main.countRewardBtn.gameObject.AddComponent<TweenScale>();
+		foreach (MissionList list in new[] { main.dailyMissionListGrid, main.weeklyMissionListGrid })
+			list.slotPrefab = Resources.Load<GameObject>("QuestMissionSlot");
+	}
+
+	// The settings window (GNB's Config button): a tab box for each ConfigUI.TAB_TYPE showing its
+	// page; the game page holds two boxes (on, off) for each option, the sound page likewise.
+	static void Config()
+	{
+		ConfigUI config = MenuPopup<ConfigUI>();
+		GameObject tabRoot = Child(config.gameObject, "tabs");
+		string[] pages = System.Enum.GetNames(typeof(ConfigUI.TAB_TYPE));
+		config.checkBoxList = new UICustomCheckbox[pages.Length - 1];
+		config.settingPanels = new GameObject[pages.Length - 1];
+		for (int i = 0; i < config.checkBoxList.Length; i++)
+		{
+			config.settingPanels[i] = Child(config.gameObject, pages[i]);
+			config.checkBoxList[i] = MenuTab(tabRoot, pages[i], config.gameObject, "OnActive", i);
+		}
+		MenuPrefabClick(Child(config.gameObject, "closeButton"), config, "OnClickToClose");
+
+		GameObject gamePage = config.settingPanels[(int)ConfigUI.TAB_TYPE.GAME];
+		GameOptionPanel game = Child(gamePage, "GameOptionPanel").AddComponent<GameOptionPanel>();
+		game._panel_AppPushAlarm = Child(game.gameObject, "appPushAlarm");
+		game._labelCharacterChangeRate = Child(game.gameObject, "characterChangeRate").AddComponent<UILabel>();
+		game.holdChecker = new HoldChecker[0];
+		game._checkboxesVibration = MenuOptions(game, "vibration", "OnSelectVibration");
+		game._checkboxesAutoScreenOff = MenuOptions(game, "autoScreenOff", "OnSelectAutoScreenOff");
+		game._checkboxesProfileThumb = MenuOptions(game, "profileThumb", "OnSelectShowPicture");
+		game._checkboxesAutoReversalAttack = MenuOptions(game, "autoCounterAttack", "OnSelectAutoCounterAttack");
+		game._checkboxesGuide = MenuOptions(game, "guide", "OnSelectGuide");
+		game._checkboxesBossAnimation = MenuOptions(game, "bossAnimation", "OnSelectBossAnimation");
+		game._checkboxesAlarmForNotice = MenuOptions(game, "alarmNotice", "OnSelectAlarmNotice");
+		game._checkboxesAlarmForNoticeNight = MenuOptions(game, "alarmNoticeNight", "OnSelectAlarmNoticeNight");
+		game._checkboxesAlarmForKakaoMsg = MenuOptions(game, "alarmKakaoMsg", "OnSelectAlarmKakaoMsg");
+		game._checkboxeControlType = MenuOptions(game, "controlType", "OnChangeControllType");
+		game._checkboxesAlarmNoticeGuildMaster = MenuOptions(game, "alarmGuildMaster", "OnSelectAlarmNoticeGuildMaster");
+		game._checkboxesEventNoticeAlarm = MenuOptions(game, "eventNoticeAlarm", "OnSelectEventNoticeAlarm");
+		game._checkboxeNormalChatting = MenuOptions(game, "normalChatting", "OnSelectNormalChatting");
+		game.blockList = new GameObject[(int)GameOptionPanel.BLOCK_TYPE.MAX];
+		for (int i = 0; i < game.blockList.Length; i++)
+			game.blockList[i] = Child(game.gameObject, "block" + i);
+
+		GameObject soundPage = config.settingPanels[(int)ConfigUI.TAB_TYPE.DETAIL];
+		SoundOptionPanel sound = Child(soundPage, "SoundOptionPanel").AddComponent<SoundOptionPanel>();
+		sound._checkboxesFrameRate = MenuOptions(sound, "frameRate", "OnSelectFrame");
+		sound._checkboxesQuality = MenuOptions(sound, "quality", "OnSelectQuality");
+		sound._checkboxesSpringCamera = MenuOptions(sound, "springCamera", "OnSelectSpringCamera");
+	}
+
+	// A reward's sprite icon: a front and a main group, each an icon with its line and summon marks.
+	static void RewardIconPrefab(GameObject prefab)
+	{
+		SpriteRewardIcon icon = prefab.GetComponent<SpriteRewardIcon>();
+		icon.m_frontSprite = IconGroup(prefab, "front");
+		icon.m_mainSprite = IconGroup(prefab, "main");
+	}
+
+	static SpriteIconObject IconGroup(GameObject parent, string name)
+	{
+		GameObject go = Child(parent, name);
+		return new SpriteIconObject
+		{
+			gameObject = go,
+			iconSprite = Part<UISprite>(go, "icon"),
+			lineSprite = Part<UISprite>(go, "line"),
+			summonsSprite = Part<UISprite>(go, "summons"),
+		};
+	}
+
+	// The full-screen reward popup: a panel for each of its kinds, and its OK button.
+	static void FullPopupPrefab(GameObject prefab)
+	{
+		FullPopupUI popup = prefab.GetComponent<FullPopupUI>();
+		GameObject window = popup.rootCamera.gameObject;
+		for (int i = 0; i < popup.panelList.Length; i++)
+			popup.panelList[i] = Part<UIPanel>(window, "panel" + i);
+		MenuPrefabClick(Child(window, "okButton"), popup, "onPressOk");
+	}
+
+	// The chat window's buttons: each tab shows its mode, the notes page has a write button and the
+	// window a close button.
+	static void ChatNotesPrefab(GameObject prefab)
+	{
+		ChatUI chat = prefab.GetComponent<ChatUI>();
+		string[] tabMethods = { "OnClickChatAll", "OnClickChatGuild", "OnClickChatMessage" };
+		for (int i = 0; i < tabMethods.Length; i++)
+		{
+			chat._tabs[i].gameObject.AddComponent<BoxCollider2D>();
+			chat._tabs[i].radioButtonRoot = chat.rootCamera.transform;
+			chat._tabs[i].eventReceiver = prefab;
+			chat._tabs[i].functionName = tabMethods[i];
+		}
+		GameObject notes = chat.chatObjects[(int)ChatUI.ChatMode.Message]._chatObject;
+		MenuPrefabClick(Child(notes, "writeButton"), chat, "WriteNote");
+		MenuPrefabClick(Child(chat.rootCamera.gameObject, "closeButton"), chat, "OnClose");
+	}
+
+	// The note writing popup: the receiver and text fields and the send button.
+	static void NoteWritePrefab(GameObject prefab)
+	{
+		ChatWriteMessage write = prefab.GetComponent<ChatWriteMessage>();
+		MenuPrefabClick(Child(prefab, "sendButton"), write, "OnClickSend");
+	}
+
+	// The lobby's mail button opens the mail box; the mail box has a tab for each MESSAGE_TAB, a
+	// "read all" button that opens the pick list, and a close button; the pick list's slots check
+	// a message and its get button takes the checked ones.
+	static void Mail(LobbyMainNew lobby)
+	{
+		lobby._buttonMessage.AddComponent<BoxCollider2D>();
+		lobby._buttonMessage.AddComponent<ClickOpenMessageUI>();
+		Host.RegisterPrefab("ui/MessageUI", MailPrefab);
+	}
+
+	static void MailPrefab(GameObject prefab)
+	{
+		MessageUI mail = prefab.GetComponent<MessageUI>();
+		GameObject slot = Resources.Load<GameObject>("MessageListSelectMessageSlot");
+		MenuPrefabClick(slot, slot.GetComponent<MessageListSelectMessageSlot>(), "onClickCheckbox");
+		mail.slotPrefab = slot;
+		string[] tabs = System.Enum.GetNames(typeof(MESSAGE_TAB));
+		GameObject tabRoot = Child(prefab, "tabs");
+		mail.tabs = new UICustomCheckbox[tabs.Length - 1];
+		for (int i = 0; i < mail.tabs.Length; i++)
+			mail.tabs[i] = MenuTab(tabRoot, ((MESSAGE_TAB)i).ToString(), prefab, "OnSelectTab", i);
+		MenuPrefabClick(Child(prefab, "readAllButton"), mail, "OnClickReadAll");
+		MenuPrefabClick(Child(prefab, "closeButton"), mail, "OnClickClose");
+
+		MessageListSelectPopupUI pick = mail.selectPopup;
+		pick.m_prefabList = slot;
+		pick.m_prefabMainCategory = Resources.Load<GameObject>("MessageListSelectCategorySlot");
+		pick.m_prefabSubCategory = pick.m_prefabMainCategory;
+		MenuPrefabClick(pick.m_buttonGet.gameObject, pick, "onClickGet");
+		Object.DestroyImmediate(pick.m_objectSelectCategory);
+		Object.DestroyImmediate(pick.m_objectListEmptyMsg);
+		pick.m_objectSelectCategory = Part<UILabel>(pick.gameObject, "selectCategoryMsg").gameObject;
+		pick.m_objectListEmptyMsg = Part<UILabel>(pick.gameObject, "listEmptyMsg").gameObject;
+		pick.gameObject.SetActive(false);
+	}
+
+	// The lobby's friend button opens the friends screen: a tab box for each FRIEND_TAB, the search
+	// field (its submit looks the nickname up), the list slots with their buttons, and send-all.
+	static void Friends(LobbyMainNew lobby)
+	{
+		FriendMain main = Spawn("FriendMain", typeof(FriendMain)).GetComponent<FriendMain>();
+		MenuClick(Child(lobby.gameObject, "friendButton"), () => LobbySceneBase.instance.SwitchScene(LobbyScene.Friend));
+		MyFriendList list = main.friendList;
+		GameObject tabRoot = Child(main.gameObject, "tabs");
+		foreach (FRIEND_TAB tab in new[] { FRIEND_TAB.KAKAOFRIEND, FRIEND_TAB.FRIEND, FRIEND_TAB.REQUESTED, FRIEND_TAB.INVITE })
+		{
+			GameObject box = Host.Part(tabRoot, tab.ToString(), typeof(OpenFriendTab));
+			box.AddComponent<BoxCollider2D>();
+			box.GetComponent<OpenFriendTab>().friendTab = tab;
+		}
+		list.inputText.onSubmit.Add(new EventDelegate(list, "OnSubmit"));
+		OnClick(list.sendallObj, list, "OnSendFriendShipAll");
+
+		GameObject found = Resources.Load<GameObject>("GameFriendInviteListSlot");
+		GameFriendInviteListSlot foundSlot = found.GetComponent<GameFriendInviteListSlot>();
+		MenuPrefabClick(foundSlot.addBtn.gameObject, foundSlot, "ClickAdd");
+		MenuPrefabClick(foundSlot.visitBtn.gameObject, foundSlot, "ClickVisit");
+		list.gameFriendInvitePrefab = found;
+
+		GameObject friend = Resources.Load<GameObject>("MyFriendListSlot");
+		MyFriendListSlot friendSlot = friend.GetComponent<MyFriendListSlot>();
+		MenuPrefabClick(friendSlot.sendBtn.gameObject, friendSlot, "ClickSend");
+		MenuPrefabClick(friendSlot.visitBtn.gameObject, friendSlot, "ClickVisit");
+		MenuPrefabClick(friendSlot.acceptBtn.gameObject, friendSlot, "ClickAccept");
+		MenuPrefabClick(friendSlot.deleteBtn.gameObject, friendSlot, "ClickDelete");
+		// The time until friendship points can be sent again shows in a label of its own.
+		Part<UILabel>(friendSlot.timeObjectPoint, "label");
+		list.friendPrefab = friend;
+		list.acceptPrefab = friend;
+
+		// A player's info (from a list's visit button): add as a friend, send friendship points.
+		UserInfoMain info = Spawn("UserInfoMain", typeof(UserInfoMain)).GetComponent<UserInfoMain>();
+		OnClick(info.addButton.gameObject, info, "ClickAdd");
+		OnClick(info.sendButton.gameObject, info, "ClickSend");
+		Part<UILabel>(info.timeObjectPoint, "label");
+	}
+}

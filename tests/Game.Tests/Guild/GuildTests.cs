@@ -1,0 +1,249 @@
+using System;
+using System.Linq;
+using Xunit;
+
+namespace Guild;
+
+// The guild screens, opened from the lobby's guild button and the guild lobby's buildings, each doing
+// its action through the web server stand-in.
+public class GuildTests : IDisposable
+{
+	const string Ok = "PopupUI/rootCamera/okButton";
+	const string Square = "GuildSquareMain/m_total", Create = Square + "/m_createPopup";
+	static string Sid => "sid=" + FriendManager.instance.myData.sid;
+	bool signedIn;
+
+	// The buildings turn guests away (ERROR19): past that check, the tests play a player signed in
+	// with an account; after each, the guest without a guild comes back.
+	public void Dispose()
+	{
+		if (signedIn)
+		{
+			Monster.TManager<GameConfig>.Instance.isGuestLogined = true;
+			FriendManager.instance.myData.guildData.gid = 0;
+		}
+	}
+
+	// The lobby at rest with the player in guild gid (0: none): the lobby fetches the guild as it loads.
+	void Lobby(int gid)
+	{
+		GameHost.ToLobby();
+		if (FriendManager.instance.myData.guildData.gid != gid)
+		{
+			FriendManager.instance.myData.guildData.gid = gid;
+			GameHost.ToLobby();
+		}
+		Monster.TManager<GameConfig>.Instance.isGuestLogined = false;
+		signedIn = true;
+	}
+
+	// The lobby's guild button, then a building of the guild lobby.
+	static void Building(string name)
+	{
+		GameHost.Click("LobbyMainNew/_guildButton");
+		GameHost.RunUntil(() => GameHost.Active("GuildMain/m_objectLand"));
+		GameHost.Click("GuildMain/m_objectLand/" + name);
+	}
+
+	[Fact]
+	public void GuestIsTurnedAwayAtTheSquare()
+	{
+		GameHost.ToLobby();
+		Building("SQUARE");
+		Assert.Equal("ERROR19", GameHost.Popup);
+		GameHost.Click(Ok);
+		Assert.False(GameHost.Active("GuildSquareMain"));
+		Assert.Empty(GameHost.exceptions);
+	}
+
+	[Fact]
+	public void PlayerCreatesAGuildInTheSquare()
+	{
+		Lobby(0);
+		Building("SQUARE");
+		GameHost.RunUntil(() => GameHost.Active(Square + "/m_buttonCreate"));
+		GameHost.Click(Square + "/m_buttonCreate");
+		GameHost.Type(Create + "/m_inputName", "Knights");
+		GameHost.Click(Create + "/createButton");
+		GameHost.RunUntil(() => GameHost.Popup == "GUILD6");
+		Assert.Contains(GameHost.requests, r => r.StartsWith("createguild ") && r.Contains("name=Knights&autojoin=1&price=100000"));
+		GameHost.Click(Ok);
+		Assert.Equal("GUILD18", GameHost.Popup);
+		GameHost.Click(Ok);
+		Assert.Equal(1001, FriendManager.instance.myData.guildData.gid);
+		Assert.Equal((int)GuildGradeType.MASTER, FriendManager.instance.myData.guildData.my_grade);
+		Assert.Empty(GameHost.exceptions);
+	}
+
+	[Fact]
+	public void PlayerAppliesToAGuildOfTheSquare()
+	{
+		Lobby(0);
+		Building("SQUARE");
+		const string slot = Square + "/m_search/m_grid/GuildSearchSlotItem";
+		GameHost.RunUntil(() => GameHost.Active(slot + "/requestButton"));
+		GameHost.Click(slot + "/requestButton");
+		Assert.Equal("GUILD28", GameHost.Popup);
+		GameHost.Click(Ok);
+		GameHost.RunUntil(() => GameHost.Popup == "GUILD36");
+		Assert.Contains(GameHost.requests, r => r.StartsWith("guildmemberapply ") && r.EndsWith("gid=1001"));
+		GameHost.Click(Ok);
+		Assert.False(FriendManager.instance.myData.guildData.hasJoined());
+		Assert.Empty(GameHost.exceptions);
+	}
+
+	[Fact]
+	public void MasterAcceptsAnApplicant()
+	{
+		Lobby(1001);
+		Building("MANAGEMENT");
+		GameHost.RunUntil(() => GameHost.Active("GuildManageMain/membersTab"));
+		GameHost.Click("GuildManageMain/membersTab");
+		GameHost.Frames(1);
+		GameHost.Click("GuildManageMain/members/joinTab");
+		const string slot = "GuildManageMain/members/join/m_grid/GuildApplicantSlotItem";
+		GameHost.RunUntil(() => GameHost.Active(slot));
+		Assert.Equal("applicant", GameHost.Label(slot + "/_labelName"));
+		int asked = GameHost.requests.Count;
+		GameHost.Click(slot + "/acceptButton");
+		GameHost.RunUntil(() => GameHost.requests.Skip(asked).Any(r => r.StartsWith("guildmanage ")));
+		Assert.Contains(GameHost.requests, r => r == "guildmemberaccept " + Sid + "&gid=1001&musn=10002");
+		Assert.Null(GameHost.Popup);
+		Assert.Empty(GameHost.exceptions);
+	}
+
+	[Fact]
+	public void MemberWritesOnTheBoard()
+	{
+		Lobby(1001);
+		Building("MANAGEMENT");
+		GameHost.RunUntil(() => GameHost.Active("GuildManageMain/boardTab"));
+		GameHost.Click("GuildManageMain/boardTab");
+		GameHost.Frames(1);
+		GameHost.Click("GuildManageMain/m_board/writeButton");
+		const string popup = "GuildManageMain/m_popupBoardWrite";
+		GameHost.Type(popup + "/m_inputBoardTitle", "Raid tonight");
+		GameHost.Type(popup + "/m_inputBoardContant", "Meet at nine");
+		GameHost.Click(popup + "/m_buttonSubmit");
+		GameHost.RunUntil(() => GameHost.Active("GuildManageMain/m_board/m_grid/GuildManageBoardSlot"));
+		Assert.Contains(GameHost.requests, r => r == "writeguildboard " + Sid + "&text=Meet at nine&title=Raid tonight&notice=0&boast=0");
+		Assert.False(GameHost.Active(popup));
+		Assert.Equal("Raid tonight", GuildManageMain.instance.board.GetGuildManageBoardData("b1").title);
+		Assert.Empty(GameHost.exceptions);
+	}
+
+	[Fact]
+	public void MemberBuysInTheGuildShop()
+	{
+		Lobby(1001);
+		Building("SHOP");
+		GameHost.RunUntil(() => GameHost.Active("GuildShopMain"));
+		GameHost.Click("GuildShopMain/itemTab");
+		GameHost.Frames(2);
+		Assert.Equal("Guild coin pouch", GameHost.Label("GuildShopMain/grid/GuildShopMain+Slot/nameLabel"));
+		GameHost.Click("GuildShopMain/grid/GuildShopMain+Slot/buyButton");
+		GameHost.Click("ShopBuyPopup(Clone)/m_buttonBuy");
+		GameHost.RunUntil(() => GameHost.Active("RewardItemUI(Clone)"));
+		Assert.Contains(GameHost.requests, r => r.StartsWith("buyshopitem " + Sid + "&sn=5001&"));
+		Assert.Equal(900, FriendManager.instance.myData.guildData.guild_ruby);
+		Assert.Equal("900", GameHost.Label("GuildShopMain/rubyLabel"));
+		GameHost.Click("RewardItemUI(Clone)/closeButton");
+		Assert.Empty(GameHost.exceptions);
+	}
+
+	[Fact]
+	public void MemberEntersTheOccupationWar()
+	{
+		Lobby(1001);
+		Building("OCCUPY");
+		const string entrance = "GuildBattleFieldLobby/m_ready/battlePanel/entranceButton";
+		GameHost.RunUntil(() => GameHost.Label("GuildBattleFieldLobby/m_ready/enemyGuild/nameLabel") == "[rival]");
+		GameHost.Click(entrance);
+		GameHost.RunUntil(() => GameHost.Active("GuildBattleFieldMain"));
+		Assert.Contains(GameHost.requests, r => r == "getcaptureloginhash " + Sid);
+		GuildBattleFieldManager war = Monster.TManager<GuildBattleFieldManager>.Instance;
+		Assert.Equal(GUILD_BF_TEAM.BLUE, war.MyTeam);
+		Assert.NotNull(war.GetTileByIndex(1));
+
+		// Leaving the field ends the connection and shows the war's lobby again.
+		GameHost.Click("GuildBattleFieldMain/backButton");
+		GameHost.RunUntil(() => GameHost.Active("GuildBattleFieldLobby"));
+		GameHost.Frames(1);
+		Assert.False(GameHost.Active("GuildOccupyClient"));
+		Assert.Empty(GameHost.exceptions);
+	}
+
+	// A guild's name: letters and digits count 1, Hangul 2; 2 letters at least, 12 units at most;
+	// no spaces or signs; no banned word. The name is trimmed first; a good one is sent.
+	[Theory]
+	[InlineData("", "GUILD_SQUARE_12")]
+	[InlineData("   ", "GUILD_SQUARE_12")]
+	[InlineData("K", "GUILD82")]
+	[InlineData("Knightsofthe", null)]
+	[InlineData("Knightsofther", "GUILD82")]
+	[InlineData("가나다라마바", null)]
+	[InlineData("가나다라마바사", "GUILD82")]
+	[InlineData("Round table", "TITLE8")]
+	[InlineData("Knights!", "TITLE8")]
+	[InlineData("theBadwordGuild", "GUILD83")]
+	public void GuildNameIsCheckedBeforeItIsSent(string name, string message)
+	{
+		Lobby(0);
+		Building("SQUARE");
+		GameHost.RunUntil(() => GameHost.Active(Square + "/m_buttonCreate"));
+		int sent = GameHost.requests.Count(r => r.StartsWith("createguild "));
+		GameHost.Click(Square + "/m_buttonCreate");
+		GameHost.Type(Create + "/m_inputName", name);
+		GameHost.Click(Create + "/createButton");
+		if (message == null)
+		{
+			GameHost.RunUntil(() => GameHost.Popup == "GUILD6");
+			Assert.EndsWith("&name=" + name.Trim() + "&autojoin=1&price=100000", GameHost.requests.Last(r => r.StartsWith("createguild ")));
+		}
+		else
+		{
+			Assert.Equal(message, GameHost.Popup);
+			Assert.Equal(sent, GameHost.requests.Count(r => r.StartsWith("createguild ")));
+		}
+		GameHost.Click(Ok);
+		Assert.Empty(GameHost.exceptions);
+	}
+
+	// The price is checked against the player's coins before anything is sent.
+	[Fact]
+	public void APlayerShortOfThePriceGetsTheGamesMessage()
+	{
+		Lobby(0);
+		FriendManager.instance.myData.coin = FriendManager.instance.myData.guild_create_price - 1;
+		Building("SQUARE");
+		GameHost.RunUntil(() => GameHost.Active(Square + "/m_buttonCreate"));
+		int sent = GameHost.requests.Count(r => r.StartsWith("createguild "));
+		GameHost.Click(Square + "/m_buttonCreate");
+		GameHost.Type(Create + "/m_inputName", "Knights");
+		GameHost.Click(Create + "/createButton");
+		Assert.Equal("GUILD8", GameHost.Popup);
+		Assert.Equal(sent, GameHost.requests.Count(r => r.StartsWith("createguild ")));
+		GameHost.Click(Ok);
+		Assert.Empty(GameHost.exceptions);
+	}
+
+	// The members tab offers what the player's grade allows: the master sets the guild up and takes
+	// applicants, a sub-master only takes applicants, a member sees the list (the guild lobby tells
+	// the grade: 1001 master, 1003 sub-master, 1002 member).
+	[Theory]
+	[InlineData(1001, true, true)]
+	[InlineData(1003, false, true)]
+	[InlineData(1002, false, false)]
+	public void MembersTabFollowsTheGrade(int gid, bool setting, bool join)
+	{
+		Lobby(gid);
+		Building("MANAGEMENT");
+		GameHost.RunUntil(() => GameHost.Active("GuildManageMain/membersTab"));
+		GameHost.Click("GuildManageMain/membersTab");
+		GameHost.Frames(1);
+		Assert.True(GameHost.Active("GuildManageMain/members/listTab"));
+		Assert.Equal(setting, GameHost.Active("GuildManageMain/members/settingTab"));
+		Assert.Equal(join, GameHost.Active("GuildManageMain/members/joinTab"));
+		Assert.Empty(GameHost.exceptions);
+	}
+}

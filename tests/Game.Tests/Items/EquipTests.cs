@@ -1,0 +1,39 @@
+using System.Linq;
+using Xunit;
+
+namespace Items;
+
+// The character's screen from the lobby's manage list, and a piece of equipment put on from its list.
+public class EquipTests : System.IDisposable
+{
+	const string Info = Manage.Info;
+
+	public void Dispose() { Manage.Leave(); }
+
+	[Fact]
+	public void RingFromTheListIsPutOnTheCharacter()
+	{
+		CharacterData hero = Manage.OpenFirstCharacter();
+		Assert.Equal("CHAR_" + hero.character, GameHost.Label(Info + "/setCharacterInfo/nameLabel"));
+
+		GameHost.Click(Info + "/RunEquipButton");
+		GameHost.RunUntil(() => GameHost.Active(Info + "/equipmentEquip/equipmentList/EquipmentListSlot_equip"));
+		// The list's first item (highest grade first) is the ring, worn by no one yet.
+		Assert.Equal("EQUIP_5003", GameHost.Label(Info + "/equipmentEquip/equipmentList/EquipmentListSlot_equip/nameLabel"));
+		Assert.False(GameHost.Active(Info + "/equipmentEquip/ringSlot/iconTexture"));
+
+		GameHost.Click(Info + "/equipmentEquip/equipmentList/EquipmentListSlot_equip");
+		GameHost.RunUntil(() => GameHost.Active("EquipmentDetailPopup(Clone)/selectedEquip/button1"));
+		Assert.Equal("COMMON61", GameHost.Label("EquipmentDetailPopup(Clone)/selectedEquip/button1/label"));
+		int sent = GameHost.requests.Count;
+		GameHost.Click("EquipmentDetailPopup(Clone)/selectedEquip/button1");
+		GameHost.RunUntil(() => GameHost.Active(Info + "/equipmentEquip/ringSlot/iconTexture"));
+
+		Assert.Contains("equip sid=" + FriendManager.instance.myData.sid + "&csn=" + hero.csn + "&isn=13", GameHost.requests.Skip(sent));
+		Assert.Equal(13, hero.ring_isn);
+		Assert.Equal(11, hero.weapon_isn);
+		Assert.True(FriendManager.instance.FindInventoryItem(13).equipped);
+		Assert.False(GameHost.Active("EquipmentDetailPopup(Clone)"));
+		Assert.Empty(GameHost.exceptions);
+	}
+}

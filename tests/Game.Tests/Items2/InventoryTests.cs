@@ -1,0 +1,70 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Items2;
+
+// The management screen's inventory: equipment no one wears is sold or decomposed several at once.
+public class InventoryTests
+{
+	const string Ok = "PopupUI/rootCamera/okButton";
+	const string Sell = "EquipmentPackageSellPopup(Clone)/rootCamera_", Decompose = "EquipmentDecomposePopup(Clone)/rootCamera_";
+
+	static void OpenInventory(string button)
+	{
+		GameHost.ToLobby();
+		GameHost.Click("LobbyMainNew/manageButton");
+		GameHost.Click("ManageMain/inventory/" + button);
+		// The check boxes take touches once they have started.
+		GameHost.Frames(1);
+	}
+
+	[Fact]
+	public void PickedEquipmentIsSold()
+	{
+		OpenInventory("packageSellButton");
+		EquipmentPackageSellCell cell = GameObject.Find(Sell + "/grid_").GetComponentsInChildren<EquipmentPackageSellCell>().First(c => c.Data.isn == 15);
+		UICamera.Click(cell.checkBox.gameObject);
+		Assert.Equal("1", GameHost.Label("EquipmentPackageSellPopup(Clone)/labelCount_"));
+		GameHost.Click(Sell + "/sellbutton_");
+		Assert.Equal("LOBBY85", GameHost.Popup);
+		GameHost.Click(Ok);
+		GameHost.RunUntil(() => FriendManager.instance.FindInventoryItem(15) == null);
+		Assert.Contains(GameHost.requests, r => r.StartsWith("sellitemmultiple ") && r.EndsWith("isns=15"));
+		Assert.Equal(200200, FriendManager.instance.myData.GetCoin());
+		Assert.Empty(GameHost.exceptions);
+	}
+
+	[Fact]
+	public void PickedEquipmentIsDecomposedIntoMaterials()
+	{
+		OpenInventory("packageDecomposeButton");
+		EquipmentDecomposeSlot slot = GameObject.Find(Decompose + "/grid_").GetComponentsInChildren<EquipmentDecomposeSlot>().First(s => s.Data.isn == 14);
+		UICamera.Click(slot.CheckBox.gameObject);
+		Assert.Equal("1", GameHost.Label("EquipmentDecomposePopup(Clone)/equipCount_"));
+		GameHost.Click(Decompose + "/okButton_");
+		Assert.Equal("LOBBY91", GameHost.Popup);
+		GameHost.Click(Ok);
+		GameHost.RunUntil(() => FriendManager.instance.FindInventoryItem(14) == null);
+		Assert.Contains(GameHost.requests, r => r.StartsWith("decompositionitem ") && r.Contains("isns=14&"));
+		Assert.Equal(3, FriendManager.instance.myData.MaterialList.Find(m => m.ItemID == 90001).StackCnt);
+		Assert.Empty(GameHost.exceptions);
+	}
+
+	// The decompose preview adds up each material over the picked pieces (text/data/decomposeList.txt
+	// by grade: grade 5 gives 3 of 90001, grade 6 gives 5 of 90001 and 90002 by chance), in material
+	// order; a chance material shows no count.
+	[Fact]
+	public void DecomposePreviewAddsUpEachMaterialOverThePickedPieces()
+	{
+		OpenInventory("packageDecomposeButton");
+		foreach (EquipmentDecomposeSlot slot in GameObject.Find(Decompose + "/grid_").GetComponentsInChildren<EquipmentDecomposeSlot>())
+			if (slot.Data.isn == 12 || slot.Data.isn == 13)
+				UICamera.Click(slot.CheckBox.gameObject);
+		Assert.Equal("2", GameHost.Label("EquipmentDecomposePopup(Clone)/equipCount_"));
+		DecomposeResultSlot[] results = GameObject.Find("EquipmentDecomposePopup(Clone)/resultGrid_").GetComponentsInChildren<DecomposeResultSlot>();
+		Assert.Equal(new[] { "MATERIAL_90001 X8", "MATERIAL_90002 X?" }, results.Select(r => r.labelmName_.text + " " + r.labelCount_.text));
+		GameHost.Click(Decompose + "/closeButton");
+		Assert.Empty(GameHost.exceptions);
+	}
+}

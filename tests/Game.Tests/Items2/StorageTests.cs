@@ -1,0 +1,48 @@
+using System.Linq;
+using Xunit;
+
+namespace Items2;
+
+// The storage (from the management screen): a character the team does not use goes into the
+// storage and comes back out for needStoreCoinChar coins.
+public class StorageTests
+{
+	const string MyList = "StorageMain/m_characterTab/myList", StoredList = "StorageMain/m_characterTab/storageList";
+	const string Ok = "PopupUI/rootCamera/okButton", Cancel = "PopupUI/rootCamera/cancelButton";
+
+	static void OpenStorage()
+	{
+		GameHost.ToLobby();
+		GameHost.Click("LobbyMainNew/manageButton");
+		GameHost.Click("ManageMain/storageCharacterButton");
+		GameHost.RunUntil(() => GameHost.Active(StoredList + "/m_grid/MyCharacterSlot"));
+	}
+
+	static MyCharacterSlot Slot(string list, long csn)
+	{
+		return UnityEngine.GameObject.Find(list + "/m_grid").GetComponentsInChildren<MyCharacterSlot>().First(s => s.data.csn == csn);
+	}
+
+	[Fact]
+	public void CharacterGoesIntoTheStorageAndComesBack()
+	{
+		OpenStorage();
+		// Only the character outside the team is offered (csn 3; the team holds 1, 2 and 4).
+		Assert.Equal(new long[] { 3 }, UnityEngine.GameObject.Find(MyList + "/m_grid").GetComponentsInChildren<MyCharacterSlot>().Select(s => s.data.csn));
+		UICamera.Click(Slot(MyList, 3).gameObject);
+		Assert.Equal("(1)", GameHost.Label(MyList + "/m_selectCancelCount"));
+		GameHost.Click(MyList + "/m_storeMyChar");
+		GameHost.RunUntil(() => FriendManager.instance.GetStorageCharacterData(3) != null);
+		Assert.Contains(GameHost.requests, r => r.StartsWith("pushstorehouse ") && r.Contains("store_type=1") && r.Contains("source_list=3"));
+		Assert.Null(FriendManager.instance.GetMyCharacterData(3));
+
+		UICamera.Click(Slot(StoredList, 3).gameObject);
+		GameHost.Click(StoredList + "/m_findMyChar");
+		Assert.Equal("STORAGE_CHARFIND_POPUP", GameHost.Popup);
+		GameHost.Click(Ok);
+		GameHost.RunUntil(() => FriendManager.instance.GetMyCharacterData(3) != null);
+		Assert.Contains(GameHost.requests, r => r.StartsWith("popstorehouse ") && r.Contains("source_list=3"));
+		Assert.Equal("199,000", GameHost.Label("StorageMain/m_haveCoin"));
+		Assert.Empty(GameHost.exceptions);
+	}
+}

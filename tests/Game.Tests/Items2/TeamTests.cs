@@ -1,0 +1,71 @@
+using Xunit;
+
+namespace Items2;
+
+// The management screen's team box: the team is renamed and a team is added; a name is checked
+// before it is sent.
+public class TeamTests
+{
+	const string Team = "ManageMain/teamAdd";
+
+	static void OpenManage()
+	{
+		GameHost.ToLobby();
+		GameHost.Click("LobbyMainNew/manageButton");
+	}
+
+	[Fact]
+	public void TeamIsRenamedAndATeamIsAdded()
+	{
+		OpenManage();
+		FriendManager friends = FriendManager.instance;
+		int teams = friends.myData.teamDeck_list.Count;
+		GameHost.Type(Team + "/teamName", "Dragons");
+		GameHost.RunUntil(() => GameHost.requests.Exists(r => r.StartsWith("updatechardeck ") && r.Contains("deck_name=Dragons")));
+		Assert.Equal("Dragons", friends.myData.teamDeck_list[friends.teamDeckSelect - 1].teamNameStr);
+
+		GameHost.Click(Team + "/addButton");
+		GameHost.RunUntil(() => GameHost.Popup != null);
+		if (teams > 1)
+		{
+			// From two teams up the player confirms first.
+			Assert.StartsWith("MANAGE", GameHost.Popup);
+			GameHost.Click("PopupUI/rootCamera/okButton");
+			GameHost.RunUntil(() => GameHost.Popup != null);
+		}
+		Assert.Equal("MANAGE1", GameHost.Popup);
+		Assert.Contains(GameHost.requests, r => r.StartsWith("createchardeck2 ") && r.Contains("csn_1=" + friends.myData.csn));
+		Assert.Equal(teams + 1, friends.myData.teamDeck_list.Count);
+		Assert.Equal(friends.myData.teamDeck_list.Count, friends.teamDeckSelect);
+		GameHost.Click("PopupUI/rootCamera/okButton");
+		Assert.Empty(GameHost.exceptions);
+	}
+
+	// Letters, digits and spaces count 1, Hangul 2; 14 units at most, one at least; no signs and no
+	// banned word: CHANGENICK2 and no request otherwise.
+	[Theory]
+	[InlineData("Bad!", false)]
+	[InlineData("가나다라마바사아", false)]
+	[InlineData("iAmBadwordKing", false)]
+	[InlineData("가나다라마바사", true)]
+	[InlineData("Team 7", true)]
+	public void TeamNameIsCheckedBeforeItIsSent(string name, bool sent)
+	{
+		OpenManage();
+		int requests = GameHost.requests.Count;
+		GameHost.Type(Team + "/teamName", name);
+		if (sent)
+		{
+			GameHost.RunUntil(() => GameHost.requests.Count > requests);
+			Assert.StartsWith("updatechardeck ", GameHost.requests[requests]);
+			Assert.Null(GameHost.Popup);
+		}
+		else
+		{
+			Assert.Equal("CHANGENICK2", GameHost.Popup);
+			Assert.Equal(requests, GameHost.requests.Count);
+			GameHost.Click("PopupUI/rootCamera/okButton");
+		}
+		Assert.Empty(GameHost.exceptions);
+	}
+}

@@ -1,0 +1,78 @@
+using Xunit;
+
+namespace Menus;
+
+// The events the lobby opens: the bottom bar's Event page lists the events the server runs
+// (geteventmenulist); the rock-paper-scissors event plays a round for anniversary coins and gives
+// its reward; the lobby's attendance button shows the days attended.
+public class EventTests
+{
+	const string EventButton = "LobbyMainNew/_gnbCtrl/_uiWidgetContainer/EventButton";
+	const string RpsEntry = "LobbyMainNew/_gnbCtrl/Event/000";
+	const string Rps = "EventRPSPopup(Clone)/";
+
+	// The Event page, then the rock-paper-scissors event, its coins shown from eventrpsstatus.
+	static void OpenRockPaperScissors()
+	{
+		GameHost.ToLobby();
+		GameHost.RunUntil(() => EventMenu.EventMenuDataList.instance.CountLimitEvent > 0);
+		GameHost.Click(EventButton);
+		Assert.Equal("Rock paper scissors", GameHost.Label(RpsEntry + "/_labelTitle"));
+		GameHost.Click(RpsEntry);
+		GameHost.RunUntil(() => GameHost.Label(Rps + "coinLabel") == "30");
+	}
+
+	[Fact]
+	public void ARockPaperScissorsRoundGivesItsReward()
+	{
+		OpenRockPaperScissors();
+		GameHost.Click(Rps + "rockButton");
+		GameHost.RunUntil(() => GameHost.Active("FullPopupUI(Clone)"));
+
+		Assert.Contains(GameHost.requests, r => r == "eventrpsplay sid=" + FriendManager.instance.myData.sid + "&select=1");
+		Assert.Equal("EVENT_RPS_RESULT_2", GameHost.Label(Rps + "resultLabel"));
+		Assert.Equal("REWARDNAME2 x500", GameHost.Label("FullPopupUI(Clone)/rewardLabel"));
+		Assert.Equal(20, FriendManager.instance.myData.anniversary_coin);
+		Assert.Empty(GameHost.exceptions);
+	}
+
+	[Fact]
+	public void TheAttendanceButtonShowsTheDaysAttended()
+	{
+		GameHost.ToLobby();
+		GameHost.Call("LobbyMainNew", "OnClickAttendanceReward");
+
+		Assert.True(GameHost.Active("CombackAttendancePopupUI_New(Clone)"));
+		Assert.Equal("ATTENDANCE_TITLE_1", GameHost.Label("CombackAttendancePopupUI_New(Clone)/titleLabel"));
+		Assert.Equal(3, FriendManager.instance.myData.attendance_cnt);
+		Assert.Equal(0, FriendManager.instance.myData.attendance_new);
+		Assert.Empty(GameHost.exceptions);
+	}
+
+	// A round costs the event's price in anniversary coins: with 30 held, a price of 30 plays and
+	// 31 gets the game's not-enough message without asking the server.
+	[Theory]
+	[InlineData(30, true)]
+	[InlineData(31, false)]
+	public void ARoundNeedsThePriceInCoins(int price, bool plays)
+	{
+		int before = CommonData.eventRPSPrice;
+		CommonData.eventRPSPrice = price;
+		try
+		{
+			OpenRockPaperScissors();
+			int rounds = GameHost.requests.FindAll(r => r.StartsWith("eventrpsplay ")).Count;
+			GameHost.Click(Rps + "paperButton");
+			if (plays)
+				GameHost.RunUntil(() => GameHost.Active("FullPopupUI(Clone)"));
+			else
+				Assert.Equal("SHOP1", GameHost.Popup);
+			Assert.Equal(plays ? rounds + 1 : rounds, GameHost.requests.FindAll(r => r.StartsWith("eventrpsplay ")).Count);
+		}
+		finally
+		{
+			CommonData.eventRPSPrice = before;
+		}
+		Assert.Empty(GameHost.exceptions);
+	}
+}

@@ -1,0 +1,117 @@
+using Xunit;
+
+namespace Menus;
+
+// The shop, opened from the lobby's shop button: an item paid in the game's money is confirmed and
+// bought with buyshopitem, a purse that falls short gets the game's own message, and an item paid
+// with real money goes to the store, which answers unpaid here.
+public class ShopTests
+{
+	const string Tabs = "ShopMain/ShopItemList/shopTabUi/m_normalTab/";
+	const string Slot = "ShopMain/ShopItemList/itemTable/ShopItemSlot(Clone)/";
+	const string ConfirmBuy = "ShopBuyPopup(Clone)/m_buttonBuy";
+
+	// The lobby's shop button, then a tab (its first slot showing the item named).
+	static void OpenShop(string tab, string item)
+	{
+		GameHost.ToLobby();
+		GameHost.Call("LobbyMainNew", "OnClickShop");
+		GameHost.RunUntil(() => GameHost.Label(Slot + "nameLabel") != null);
+		GameHost.Frames(3);
+		if (tab != null)
+			GameHost.Click(Tabs + tab);
+		// The tab's old slots go at the frame's end.
+		GameHost.Frames(1);
+		Assert.Equal(item, GameHost.Label(Slot + "nameLabel"));
+	}
+
+	[Fact]
+	public void KeysAreBoughtWithCoins()
+	{
+		FriendManager.instance.myData.coin = 200000;
+		OpenShop(null, "Key bundle");
+		Assert.Equal("5,000", GameHost.Label(Slot + "priceLabel"));
+
+		GameHost.Click(Slot + "buttonBuy");
+		Assert.Equal("Key bundle", GameHost.Label("ShopBuyPopup(Clone)/m_labelTitle"));
+		GameHost.Click(ConfirmBuy);
+		GameHost.RunUntil(() => GameHost.Active("RewardItemUI(Clone)"));
+
+		Assert.Contains(GameHost.requests, r => r.StartsWith("buyshopitem ") && r.Contains("sn=1002&shophashcode=101"));
+		Assert.Equal(195000, FriendManager.instance.myData.coin);
+		Assert.Equal("SHOP8", GameHost.Label("RewardItemUI(Clone)/titleLabel"));
+		Assert.Empty(GameHost.exceptions);
+	}
+
+	[Fact]
+	public void CrystalsBoughtWithRealMoneyComeBackUnpaid()
+	{
+		OpenShop("CASH", "Crystal pack");
+		int cash = FriendManager.instance.myData.cash;
+
+		GameHost.Click(Slot + "buttonBuy");
+		GameHost.RunUntil(() => GameHost.Popup != null);
+
+		Assert.Equal("SHOP9", GameHost.Popup);
+		Assert.Contains(GameHost.requests, r => r.StartsWith("billingstart ") && r.Contains("sn=2001") && r.Contains("itemid=crystal_300"));
+		Assert.Contains(GameHost.requests, r => r == "billingcancel sid=" + FriendManager.instance.myData.sid + "&tid=T2001");
+		Assert.Equal(BILLING_STATUS.NONE, Monster.TManager<ShopBuyClient>.Instance.status);
+		Assert.Equal(cash, FriendManager.instance.myData.cash);
+		GameHost.Click("PopupUI/rootCamera/okButton");
+		Assert.Empty(GameHost.exceptions);
+	}
+
+	[Fact]
+	public void AnEquipmentDrawShowsTheDrawnPieceOnItsCard()
+	{
+		FriendManager.instance.myData.coin = 200000;
+		OpenShop("GACHA", "Equipment draw");
+
+		GameHost.Click(Slot + "buttonBuy");
+		GameHost.Click(ConfirmBuy);
+		GameHost.RunUntil(() => GameHost.Active("ShopGacha_1Item(Clone)/_shopGachaCard"));
+		GameHost.Click("ShopGacha_1Item(Clone)/_shopGachaCard");
+		GameHost.RunUntil(() => GameHost.Active("RewardItemUI(Clone)"));
+
+		Assert.Contains(GameHost.requests, r => r.StartsWith("buyshopitem ") && r.Contains("sn=3001&"));
+		Assert.Equal("EQUIP_5003", GameHost.Label("RewardItemUI(Clone)/rewardEquipmentResultUI/nameLabel"));
+		Assert.Equal(5003, FriendManager.instance.FindInventoryItemId(900301));
+		Assert.Equal(197000, FriendManager.instance.myData.coin);
+		Assert.False(GameHost.Active("ShopGacha_1Item(Clone)"));
+		Assert.Empty(GameHost.exceptions);
+	}
+
+	// The purse is checked against the price (the sale price, when on sale) before anything is
+	// sent: short by one coin gets SHOP1, no crystals SHOP3 (whose OK opens the crystal tab); the
+	// exact price buys.
+	[Theory]
+	[InlineData(null, "Key bundle", 4999, "SHOP1")]
+	[InlineData(null, "Key bundle", 5000, null)]
+	[InlineData("ETC", "Sale key bundle", 3999, "SHOP1")]
+	[InlineData("ETC", "Sale key bundle", 4000, null)]
+	[InlineData("COIN_KEY", "Coin pouch", 200000, "SHOP3")]
+	public void APurseThatFallsShortGetsTheGamesMessage(string tab, string item, int coin, string message)
+	{
+		FriendManager.instance.myData.coin = coin;
+		FriendManager.instance.myData.cash = 0;
+		OpenShop(tab, item);
+		int buys = GameHost.requests.FindAll(r => r.StartsWith("buyshopitem ")).Count;
+
+		GameHost.Click(Slot + "buttonBuy");
+		GameHost.Click(ConfirmBuy);
+
+		if (message == null)
+		{
+			GameHost.RunUntil(() => GameHost.Active("RewardItemUI(Clone)"));
+			Assert.Equal(buys + 1, GameHost.requests.FindAll(r => r.StartsWith("buyshopitem ")).Count);
+			return;
+		}
+		Assert.Equal(message, GameHost.Popup);
+		Assert.Equal(buys, GameHost.requests.FindAll(r => r.StartsWith("buyshopitem ")).Count);
+		GameHost.Click("PopupUI/rootCamera/okButton");
+		if (message == "SHOP3")
+			Assert.Equal("Crystal pack", GameHost.Label(Slot + "nameLabel"));
+		Assert.Equal(coin, FriendManager.instance.myData.coin);
+		Assert.Empty(GameHost.exceptions);
+	}
+}

@@ -1,0 +1,138 @@
+using UnityEngine;
+using Xunit;
+
+namespace Menus2;
+
+// The lobby's menus of the second half, each opened the way the lobby opens it and its action done
+// through the server stand-in.
+public class MenuJobTests
+{
+	const string Ok = "PopupUI/rootCamera/okButton";
+
+	[Fact]
+	public void DailyRewardIsClaimedFromTheMissionsScreen()
+	{
+		GameHost.ToLobby();
+		GameHost.Click("LobbyMainNew/missionSubButton");
+		GameHost.RunUntil(() => GameHost.requests.Count > 0 && GameHost.Active("MissionSpecialMain") && !GameHost.Active("ProgressUI/overlay"));
+		GameHost.Click("MissionSpecialMain/tabs/Daily");
+		GameHost.RunUntil(() => GameHost.Active("MissionSpecialMain/dailyPage"));
+		Assert.False(MissionManager.GetMissionData(1).reward_yn);
+
+		int sent = GameHost.requests.Count;
+		GameHost.Click("MissionSpecialMain/dailyPage/reward1");
+		GameHost.RunUntil(() => GameHost.Active("FullPopupUI(Clone)/rootCamera"));
+
+		Assert.Contains(Since(sent), r => r.StartsWith("getmissionreward ") && r.EndsWith("&id=1"));
+		Assert.Equal("REWARDNAME4 x500", GameHost.Label("FullPopupUI(Clone)/rewardLabel"));
+		Assert.True(MissionManager.GetMissionData(1).reward_yn);
+		Assert.Equal(500, FriendManager.instance.myData.cash);
+		GameHost.Click("FullPopupUI(Clone)/rootCamera/okButton");
+		Assert.False(GameHost.Active("FullPopupUI(Clone)/rootCamera"));
+		Assert.Empty(GameHost.exceptions);
+	}
+
+	[Fact]
+	public void VibrationIsTurnedOffInTheSettings()
+	{
+		GameHost.ToLobby();
+		PlayerPrefs.SetInt("vibration", 0);
+		GameHost.Click("LobbyMainNew/_gnbCtrl/_uiWidgetContainer/ConfigButton");
+		GameHost.RunUntil(() => GameHost.Active("ConfigUI(Clone)"));
+		GameHost.Click("ConfigUI(Clone)/tabs/GAME");
+		Assert.True(GameHost.Active("ConfigUI(Clone)/GAME/GameOptionPanel"));
+		// The page's boxes show the stored options once it has started.
+		GameHost.Frames(2);
+
+		GameHost.Click("ConfigUI(Clone)/GAME/GameOptionPanel/vibration/2");
+		Assert.Equal(1, PlayerPrefs.GetInt("vibration"));
+		Assert.Equal(1, Monster.TManager<GameConfig>.Instance.vibration);
+		Assert.Empty(GameHost.exceptions);
+	}
+
+	// The sent requests since the given count.
+	static System.Collections.Generic.List<string> Since(int sent)
+	{
+		return GameHost.requests.GetRange(sent, GameHost.requests.Count - sent);
+	}
+
+	[Fact]
+	public void MailRewardIsTakenThroughReadAll()
+	{
+		GameHost.ToLobby();
+		int sent = GameHost.requests.Count;
+		GameHost.Click("LobbyMainNew/_buttonMessage");
+		GameHost.RunUntil(() => Since(sent).Exists(r => r.StartsWith("getmessagelist ")) && !GameHost.Active("ProgressUI/overlay"));
+		GameHost.Click("MessageUI(Clone)/tabs/OTHER");
+		GameHost.RunUntil(() => Since(sent).Exists(r => r.EndsWith("&tab=3"))
+			&& GameHost.Label("MessageUI(Clone)/grid/MessageListSelectMessageSlot/m_labelName") == "REWARDNAME2 x1,000");
+		GameHost.Click("MessageUI(Clone)/readAllButton");
+		GameHost.RunUntil(() => GameHost.Active("MessageUI(Clone)/selectPopup/m_gridList/MessageListSelectMessageSlot"));
+		GameHost.Click("MessageUI(Clone)/selectPopup/m_gridList/MessageListSelectMessageSlot");
+		GameHost.RunUntil(() => GameHost.Label("MessageUI(Clone)/selectPopup/m_labelSelectCount") == "1/30");
+
+		sent = GameHost.requests.Count;
+		GameHost.Click("MessageUI(Clone)/selectPopup/m_buttonGet");
+		GameHost.RunUntil(() => GameHost.Active("RewardItemUI(Clone)"));
+		Assert.Contains(Since(sent), r => r.StartsWith("readmessage ") && r.EndsWith("&sn=7"));
+		Assert.Equal("REWARDNAME2 x1,000", GameHost.Label("RewardItemUI(Clone)/countLabel"));
+		Assert.False(GameHost.Active("MessageUI(Clone)/selectPopup"));
+		Assert.Empty(GameHost.exceptions);
+	}
+
+	[Fact]
+	public void NoteIsWrittenAndSentFromTheChatWindow()
+	{
+		GameHost.ToLobby();
+		GameHost.Click("LobbyMainNew/chatButton");
+		GameHost.Click("ChatUI(Clone)/rootCamera/tabMessage");
+		GameHost.RunUntil(() => GameHost.Active("ChatUI(Clone)/rootCamera/chatMessage"));
+		GameHost.Click("ChatUI(Clone)/rootCamera/chatMessage/writeButton");
+		GameHost.Type("ChatWriteMessage(Clone)/receiverInput", "friend");
+		GameHost.Type("ChatWriteMessage(Clone)/messageInput", "hello there");
+
+		int sent = GameHost.requests.Count;
+		GameHost.Click("ChatWriteMessage(Clone)/sendButton");
+		GameHost.RunUntil(() => !GameHost.Active("ChatWriteMessage(Clone)"));
+		Assert.Contains(Since(sent), r => r.StartsWith("notesend ") && r.EndsWith("&receive_nick=friend&msg=hello there"));
+		// The note list is fetched again once the note is sent.
+		GameHost.RunUntil(() => Since(sent).Exists(r => r.StartsWith("notelistget ")));
+		Assert.Null(GameHost.Popup);
+		Assert.Empty(GameHost.exceptions);
+	}
+
+	[Fact]
+	public void FriendIsFoundAddedAndSentFriendshipPoints()
+	{
+		GameHost.ToLobby();
+		GameHost.Click("LobbyMainNew/friendButton");
+		GameHost.RunUntil(() => GameHost.Active("FriendMain"));
+		GameHost.Frames(2);
+		int sent = GameHost.requests.Count;
+		GameHost.Click("FriendMain/tabs/REQUESTED");
+		// The tab fetches players to suggest (none here) first.
+		GameHost.RunUntil(() => Since(sent).Exists(r => r.StartsWith("getrandombuddy ")) && !GameHost.Active("ProgressUI/overlay"));
+		GameHost.Type("FriendMain/friendList/inputText", "friend");
+		GameHost.RunUntil(() => GameHost.Label("FriendMain/friendList/randomUserList/GameFriendInviteListSlot/nameLabel") == "friend");
+
+		GameHost.Click("FriendMain/friendList/randomUserList/GameFriendInviteListSlot/addBtn");
+		Assert.Equal("FRIEND1", GameHost.Popup);
+		GameHost.Click(Ok);
+		GameHost.RunUntil(() => GameHost.Popup == "FRIEND9");
+		GameHost.Click(Ok);
+		Assert.Contains(GameHost.requests, r => r.StartsWith("addfriend ") && r.EndsWith("&nick=friend"));
+		UserData friend = FriendManager.instance.FindUserData(10002);
+		Assert.Equal(FRIEND_STATE.ISFRIEND, friend.buddystate);
+
+		GameHost.Click("FriendMain/tabs/FRIEND");
+		Assert.Equal("friend", GameHost.Label("FriendMain/friendList/mainList/MyFriendListSlot/nameLabel"));
+		Assert.True(friend.friendship_sender.IsSendable());
+		sent = GameHost.requests.Count;
+		GameHost.Click("FriendMain/friendList/sendallObj");
+		Assert.Equal("FRIEND45", GameHost.Popup);
+		GameHost.Click(Ok);
+		GameHost.RunUntil(() => !friend.friendship_sender.IsSendable());
+		Assert.Contains(Since(sent), r => r.StartsWith("sendfriendshippoint ") && r.EndsWith("&send_type=1"));
+		Assert.Empty(GameHost.exceptions);
+	}
+}
