@@ -15,7 +15,7 @@ using UnityEngine;
 ///
 /// Login reply: every property whose name is a field or property of MyData (number, text or flag)
 /// sets it; "characters", "pets", "items", "soulstones", "summons", "team_deck_list", "tutorial",
-/// "president" and "dungeon_list" are read as described at their parsers; a property named after
+/// "president", "dungeon_list" and "weekday_dungeon_list" are read as described at their parsers; a property named after
 /// a TimerData field of TimerManager holds that timer's end time (server seconds). Partial: a part
 /// keeps its own data of the player (guild battle season, pvp bans, shop discounts) in a
 /// FriendManager file of its own and reads its login properties in ParsePartData.
@@ -196,6 +196,13 @@ public partial class FriendManager
 					break;
 				case "life_sale_event_list":
 					ParseLifeSaleEventList(reader);
+					break;
+				case "weekday_dungeon_list":
+					// The week days whose daily dungeon is open today (1 to 7).
+					myData.dailyData.dungeon_list.Clear();
+					reader.Read();
+					while (reader.Read() && reader.Token != JsonToken.ArrayEnd)
+						myData.dailyData.dungeon_list.Add(JsonUtil.GetValueInt(reader));
 					break;
 				case "pvp_ban_char_list":
 					pvpBanCharacterList.Clear();

@@ -153,8 +153,8 @@ public class JsonParser<T>
 		}
 
 		// An unmatched or unread property still has its value consumed, keeping the reader aligned
-		// for the next property.
-		if (isParsed == false)
+		// for the next property (a token that is no property has no value to skip).
+		if (isParsed == false && JsonUtil.IsPropertyToken(reader))
 			MoveToNextProperty(reader);
 	}
 

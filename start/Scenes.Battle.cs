@@ -10,7 +10,40 @@ static partial class Scenes
 {
 	static partial void LobbyBattle(LobbyMainNew lobby)
 	{
+		AdventureButton(lobby);
+		WorldMap();
 		ReadyScreen();
+	}
+
+	// The menu bar's battle menu: its adventure button links to the world map at the player's stage
+	// (the first stage of the first region while none is chosen).
+	static void AdventureButton(LobbyMainNew lobby)
+	{
+		GameObject menu = lobby._gnbCtrl._gameObjMenu[(int)GNB.LobbyMainMenu.Battle];
+		UIButton button = Child(menu, "adventureButton").AddComponent<UIButton>();
+		button.onClick.Add(new EventDelegate(() => CommonUtil.QuickLink(QUICK_LINK_TYPE.STAGE_NORMAL,
+			SharedData.IsWorldDungeonStage() ? SharedData.stageIndex : CommonUtil.GetFirstStageInRegion(StageRegion.Easy_Frontier))));
+	}
+
+	// The world map (LobbyScene.Dungeon_Region): a region's stage buttons (built from a button
+	// prefab under stageButtonRoot), and the stage's info panel, whose enter button opens the ready
+	// screen.
+	static void WorldMap()
+	{
+		Spawn("DungeonRegion", typeof(DungeonRegion), root =>
+		{
+			DungeonRegion map = root.GetComponent<DungeonRegion>();
+			GameObject prefabs = Child(root, "prefabs");
+			prefabs.SetActive(false);
+			Object.DestroyImmediate(map.stageButtonPrefab);
+			map.stageButtonPrefab = Host.Part(prefabs, "stageButton", typeof(RegionStageBtn));
+			map.stageButtonPrefab.GetComponent<RegionStageBtn>().missionBubble.gameObject.SetActive(false);
+			Put(map.dungeonInfo.gameObject, map.infoPanel);
+			OnClick(map.dungeonInfo.m_buttonOk, map.dungeonInfo, "OnClickEnter");
+			map.infoPanel.SetActive(false);
+			map.characterView.dataList = new[] { new CharacterViewData(), new CharacterViewData() };
+			GaugeIcons(root);
+		});
 	}
 
 	// The ready screen (LobbyScene.Ready, where a chosen stage is started): the helper list (a grid

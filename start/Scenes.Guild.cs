@@ -185,6 +185,25 @@ static partial class Scenes
 			}
 			OnClick(Child(go, "backButton"), main, "OnClickBack");
 		});
+		// A tile's popup: its tabs' panels (information, battle), an action button each (join the
+		// battle, join the defence, withdraw, in that order), the defenders' slots, the magic book.
+		Host.RegisterPrefab("ui/GuildBattleFieldTilePopup", go =>
+		{
+			GuildBattleFieldTilePopup popup = go.GetComponent<GuildBattleFieldTilePopup>();
+			popup.panels_ = new[] { Child(go, "infoPanel"), Child(go, "battlePanel") };
+			string[] actions = { "OnClickJoinBattle", "OnClickJoinDefense", "OnClickWithdraw" };
+			popup.buttons_ = new GameObject[actions.Length];
+			for (int i = 0; i < actions.Length; i++)
+			{
+				popup.buttons_[i] = Child(go, actions[i].Substring(7) + "Button");
+				OnClick(popup.buttons_[i], popup, actions[i]);
+			}
+			popup.defenceDeck_ = new GuildBattleFieldDeckSlot[5];
+			for (int i = 0; i < popup.defenceDeck_.Length; i++)
+				popup.defenceDeck_[i] = Part<GuildBattleFieldDeckSlot>(go, "defenceDeck" + i);
+			Panel(popup._magicbookGroup, go, "magicbookGroup");
+			OnClick(Child(go, "closeButton"), popup, "OnClickClose");
+		});
 	}
 
 	// A radio group of check boxes, children of parent, radio ids in order; each tells receiver

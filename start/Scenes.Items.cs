@@ -11,7 +11,7 @@ static partial class Scenes
 		// the message's listener).
 		lobby._message.SetActive(false);
 
-		// The prefabs the screens load by path: an image gauge shows at least one icon.
+		// The prefabs the screens load by path, as their prefab files hold them.
 		Host.RegisterPrefab("ui/CharacterInfoManage", CharacterInfoPrefab);
 		Host.RegisterPrefab("ui/EquipmentDetailPopup", EquipmentDetailPrefab);
 		Host.RegisterPrefab("ui/SoulStoneDescPopupUI", SoulStoneDescPrefab);
@@ -42,6 +42,40 @@ static partial class Scenes
 		Grid(enchant.characterList.gameObject, "MyCharacterSlot", out enchant.characterList.prefab);
 		enchant.characterList.grid = enchant.characterList.GetComponent<UICustomGrid>();
 		OnClick(Child(enchant.enchantPanel.gameObject, "enchantButton"), enchant.enchantPanel, "OnClickEnchant");
+
+		// The outcome panel: the character's model, the ten lines of a soul stone's run of tries.
+		EnchantResultPanel result = Part<EnchantResultPanel>(root, "resultPanel");
+		Object.DestroyImmediate(result.m_enchantPanel.gameObject);
+		result.m_enchantPanel = enchant.enchantPanel;
+		result.characterView.dataList = new[] { new CharacterViewData() };
+		result._labelContinuous = new UILabel[10];
+		for (int i = 0; i < result._labelContinuous.Length; i++)
+			result._labelContinuous[i] = Part<UILabel>(result.gameObject, "continuous" + (i + 1));
+		result._continuousEffect = new[] { Child(result.gameObject, "centerEffect"), Child(result.gameObject, "labelEffect"), Child(result.gameObject, "successCenterEffect") };
+		result._whitePanel.AddComponent<TweenAlpha>();
+		result._continuousEffect[1].AddComponent<TweenAlpha>();
+		// What a run of tries used: the coins, and the material.
+		result.consumeMaterial = new EquipmentEnchantUIGroup.MaterialGroup[2];
+		for (int i = 0; i < 2; i++)
+		{
+			GameObject cost = Child(result._objContinuousConsumeMaterial, "cost" + (i + 1));
+			result.consumeMaterial[i] = new EquipmentEnchantUIGroup.MaterialGroup { baseObj = cost, labelCount = Part<UILabel>(cost, "count"), sprIcon = Part<UISprite>(cost, "icon") };
+		}
+		// The rows of levels and stats before and after, for a success and for a failure.
+		foreach (EnchantResultPanel.EnchantLevelCompareUI rows in new[] { result.m_succCompareUI, result.m_failCompareUI })
+		{
+			rows.gameObject = rows.gameObject ?? Child(result.gameObject, rows == result.m_succCompareUI ? "succCompare" : "failCompare");
+			GameObject go = rows.gameObject;
+			rows.prevLevel = Part<UILabel>(go, "prevLevel");
+			rows.prevHp = Part<UILabel>(go, "prevHp");
+			rows.prevAtk = Part<UILabel>(go, "prevAtk");
+			rows.prevDef = Part<UILabel>(go, "prevDef");
+			rows.nextLevel = Part<UILabel>(go, "nextLevel");
+			rows.nextHp = Part<UILabel>(go, "nextHp");
+			rows.nextAtk = Part<UILabel>(go, "nextAtk");
+			rows.nextDef = Part<UILabel>(go, "nextDef");
+		}
+		GaugeIcons(result.gameObject);
 	}
 
 	static void WireManage(GameObject root)
@@ -69,6 +103,7 @@ static partial class Scenes
 				info.charInfoGroup.Add(go);
 		}
 		OnClick(info.soulStoneBtn, info, "OpenSoulStone");
+		OnClick(Child(info.setCharacterInfo.gameObject, "levelUpButton"), info.setCharacterInfo, "ClickRandomLevelUp");
 		info.costumeGroup.Add(info.CostumeList.gameObject);
 		info.equipmentGroup.Add(info.equipmentEquip.gameObject);
 		info.skillchangeGroup.Add(info.objSkillChange);

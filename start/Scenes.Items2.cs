@@ -29,6 +29,10 @@ static partial class Scenes
 		pets._prefab = SlotPrefab("PetSlot");
 		Host.RegisterPrefab("ui/PetInfoManage", PetInfoPrefab);
 
+		// The pet enchant screen: its enchant page (EnchantMode.Enchant) with the picked materials and
+		// the enchant button and popup, and the list of pets to feed it.
+		WirePetEnchant(EnchantPet.instance);
+
 		// The character screen's tabs (its prefab, as the lobby first loads it): the info tab and the
 		// costume tab, whose list picks a costume to wear or buy.
 		CharacterInfoManage info = Resources.Load<GameObject>("ui/CharacterInfoManage").GetComponent<CharacterInfoManage>();
@@ -69,9 +73,32 @@ static partial class Scenes
 		view.AddComponent<UIScrollView>();
 		Put(list.grid.gameObject, view);
 		list.prefab = SlotPrefab("CostumeChangeSlot");
+		Part<UILabel>(list.wearButton.gameObject, "label");
 		OnClick(list.wearButton.gameObject, list, "ClickWear");
+		Part<UILabel>(list.purchaseButton.gameObject, "label");
+		// The price's icon: cash, coins.
+		list.priceTypeSprites = new[] { Part<UISprite>(list.purchaseButton.gameObject, "cashIcon"), Part<UISprite>(list.purchaseButton.gameObject, "coinIcon") };
 		OnClick(list.purchaseButton.gameObject, list, "ClickBuy");
 		OnClick(Child(list.gameObject, "closeButton"), list, "OnClickClose");
+	}
+
+	static void WirePetEnchant(EnchantPet screen)
+	{
+		GaugeIcons(screen.gameObject);
+		EnchantPetEnchant page = Part<EnchantPetEnchant>(screen.gameObject, "enchant");
+		screen.m_enchantUI.Clear();
+		screen.m_enchantUI.Add(page);
+		page.m_prefabSelectedSlot = SlotPrefab("PetSlotSource");
+		OnClick(page.m_buttonEnchant.gameObject, page, "OnClickEnchant");
+		EnchantPetEnchantPopupUI popup = page.m_popupUI;
+		popup.gameObject.SetActive(false);
+		foreach (LobbyCharacterView view in page.GetComponentsInChildren<LobbyCharacterView>(true))
+			view.dataList = new[] { new CharacterViewData() };
+		GaugeIcons(page.gameObject);
+		OnClick(Child(popup.m_objectReady, "enchantButton"), popup, "OnClickEnchant");
+		// The white flash fades out.
+		popup.m_objectWhitePanel.AddComponent<TweenAlpha>();
+		screen.m_materialList.m_prefab = SlotPrefab("PetSlot");
 	}
 
 	static void PetInfoPrefab(GameObject prefab)
@@ -98,6 +125,7 @@ static partial class Scenes
 		Put(info._unselectBtn, info._bottomRightButtonRoot);
 		OnClick(info._selectBtn, info, "OnClickSelectPet");
 		OnClick(info._unselectBtn, info, "OnClickUnselectPet");
+		OnClick(Child(info._rightButtonRoot, "enchantButton"), info, "OnClickEnchant");
 		OnClick(Child(info.rootCamera_.gameObject, "closeButton"), info, "OnClose");
 	}
 

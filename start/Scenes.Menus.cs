@@ -19,12 +19,53 @@ static partial class Scenes
 		GameObject page = lobby._gnbCtrl._gameObjMenu[(int)GNB.LobbyMainMenu.Event];
 		page.AddComponent<EventMenu.EventMenuButtonEventReciever>();
 		lobby._gnbCtrl.gameObject.AddComponent<MenuEventPage>().page = page;
+		LuckyBag();
 		Host.RegisterPrefab("ui/EventRPSPopup", popup =>
 		{
 			EventRPSPopup rps = popup.GetComponent<EventRPSPopup>();
 			foreach (string hand in new[] { "Rock", "Paper", "Scissors" })
 				MenuPrefabClick(Child(popup, hand.ToLowerInvariant() + "Button"), rps, "OnClick" + hand);
 		});
+	}
+
+	// The lucky bag event's screen (LobbyScene.EventLuckyBag): a tab box for each
+	// EVENT_LUCKYBAG_TAB_TYPE showing its page; on the bags' page a slot for each bag kind, with its
+	// open and open-all buttons; the rewards popup (one reward icon, a close button), hidden.
+	static void LuckyBag()
+	{
+		EventLuckyBagMain main = Spawn("EventLuckyBagMain", typeof(EventLuckyBagMain)).GetComponent<EventLuckyBagMain>();
+		GameObject tabRoot = Child(main.gameObject, "tabs");
+		EVENT_LUCKYBAG_TAB_TYPE[] tabs = { EVENT_LUCKYBAG_TAB_TYPE.MISSION, EVENT_LUCKYBAG_TAB_TYPE.LUCKYBAG };
+		main.m_tabs = new UICustomCheckbox[tabs.Length];
+		main.m_tabObjects = new GameObject[tabs.Length];
+		for (int i = 0; i < tabs.Length; i++)
+		{
+			GameObject box = Child(tabRoot, tabs[i].ToString());
+			box.AddComponent<BoxCollider2D>();
+			UICustomCheckbox check = main.m_tabs[i] = box.AddComponent<UICustomCheckbox>();
+			check.radioButtonRoot = tabRoot.transform;
+			check.radioButtonID = (int)tabs[i];
+			check.eventReceiver = main.gameObject;
+			check.functionName = "OnActivateTab";
+			main.m_tabObjects[i] = Child(main.gameObject, tabs[i] + "Page");
+		}
+		main.m_missionSlots = new EventLuckyBagMissionSlot[0];
+
+		EVENT_LUCKYBAG_TYPE[] bags = { EVENT_LUCKYBAG_TYPE.EASY, EVENT_LUCKYBAG_TYPE.NORMAL, EVENT_LUCKYBAG_TYPE.HARD };
+		main.m_luckybagSlots = new EventLuckyBagSlot[bags.Length];
+		for (int i = 0; i < bags.Length; i++)
+		{
+			EventLuckyBagSlot slot = main.m_luckybagSlots[i] = Part<EventLuckyBagSlot>(main.m_tabObjects[1], bags[i].ToString());
+			slot.type = bags[i];
+			OnClick(Child(slot.gameObject, "openButton"), slot, "OnClickOpen");
+			OnClick(Child(slot.gameObject, "openAllButton"), slot, "OnClickOpenAll");
+		}
+
+		EventLuckyBagRewardPopup rewards = main.m_popupRewardUI;
+		rewards.rewardIcons = new[] { Part<RewardIcon>(rewards.gameObject, "reward1") };
+		OnClick(Child(rewards.gameObject, "closeButton"), rewards, "OnClickClose");
+		rewards.gameObject.SetActive(false);
+		main.m_popupUI.gameObject.SetActive(false);
 	}
 
 	// The Event page, filled as the lobby starts: the event list, one button each (named by its

@@ -227,11 +227,39 @@ static partial class Scenes
 		Part<UILabel>(friendSlot.timeObjectPoint, "label");
 		list.friendPrefab = friend;
 		list.acceptPrefab = friend;
+		// A slot that is done with (a friend removed) tells its list through the list's grid.
+		list.mainList.gameObject.AddComponent<MenuSlotRelay>().list = list;
 
 		// A player's info (from a list's visit button): add as a friend, send friendship points.
 		UserInfoMain info = Spawn("UserInfoMain", typeof(UserInfoMain)).GetComponent<UserInfoMain>();
 		OnClick(info.addButton.gameObject, info, "ClickAdd");
 		OnClick(info.sendButton.gameObject, info, "ClickSend");
 		Part<UILabel>(info.timeObjectPoint, "label");
+		// The add button pulses (its first child's tween).
+		Part<TweenScale>(info.addButton.gameObject, "scale");
+		// The team's three characters and the pet, each character with its name and grade.
+		info.characterView.dataList = new CharacterViewData[4];
+		info.nameLabel = new UILabel[3];
+		info.gradeGauges = new UIImageGauge[3];
+		for (int i = 0; i < info.characterView.dataList.Length; i++)
+			info.characterView.dataList[i] = new CharacterViewData();
+		for (int i = 0; i < info.nameLabel.Length; i++)
+		{
+			info.nameLabel[i] = Part<UILabel>(info.gameObject, "name" + (i + 1));
+			info.gradeGauges[i] = Part<UIImageGauge>(info.gameObject, "grade" + (i + 1));
+		}
+		GaugeIcons(info.gameObject);
+		info.leagueEmblem = new[] { Part<EmblemIcon>(info.gameObject, "leagueEmblem") };
+	}
+
+	// The friend list's grid passes a slot's DeleteSlot on to the list.
+	internal sealed class MenuSlotRelay : MonoBehaviour
+	{
+		public MyFriendList list;
+
+		void DeleteSlot(object item)
+		{
+			list.SendMessage("DeleteSlot", item);
+		}
 	}
 }

@@ -11,10 +11,18 @@ static partial class Scenes
 		GNB.GNBController gnb = lobby._gnbCtrl;
 		GameObject battle = gnb._gameObjMenu[(int)GNB.LobbyMainMenu.Battle];
 		GameObject challenge = gnb._gameObjMenu[(int)GNB.LobbyMainMenu.Challenge];
+		Host.RegisterPrefab("ui/BanCharacterPvPVotePopup", BanVotePopupPrefab);
 
 		// The PvP scene's level manager: the grand arena's three rounds against a stored team have
 		// their own; the real-time and guild modes take the battle part's choice.
-		Host.RegisterScene("sceneBase_pvp", () => Battle(true, SharedData.pvpMode == PVP_Mode.GrandArena ? typeof(LevelManager_Arena) : null));
+		// (Its camera follows the fighters, switching to the next when one falls.)
+		Host.RegisterScene("sceneBase_pvp", () =>
+		{
+			bool arena = SharedData.pvpMode == PVP_Mode.GrandArena;
+			Battle(true, arena ? typeof(LevelManager_Arena) : null);
+			if (arena)
+				Spawn("CameraZoom", typeof(TargetSwitchCamera));
+		});
 
 		// The arena opens as the code's own link to it does.
 		MenuButton(battle, "arenaButton", () => CommonUtil.QuickLink(QUICK_LINK_TYPE.BATTLE_TEAM, 0));
@@ -27,8 +35,55 @@ static partial class Scenes
 			LobbySceneBase.instance.SwitchScene(LobbyScene.BossRaid, true);
 		});
 
+		// The hall of fame: the top three of the arena and of PvP.
+		MenuButton(battle, "hallOfFameButton", () =>
+		{
+			LobbySceneBase.instance.PushToSceneStack(LobbyScene.Main);
+			LobbySceneBase.instance.SwitchScene(LobbyScene.HallOfFrame, true);
+		});
+
 		Arena();
 		BossRaid();
+		HallOfFame();
+	}
+
+	// The hall of fame: a place, a nick and an info button for each of the top three, the mode
+	// toggles (named after their HOF_GAMEMODE) and the deck of the one picked.
+	static void HallOfFame()
+	{
+		Spawn("HallOfFrameMain", typeof(HallOfFrameMain), root =>
+		{
+			HallOfFrameModeRankingView view = root.GetComponent<HallOfFrameMain>()._rankingView;
+			GameObject go = view.gameObject;
+			view.m_LobbyCharacterView.dataList = new CharacterViewData[3];
+			view.m_NickLable = new UILabel[3];
+			view.m_InfoButton = new UIButton[3];
+			for (int i = 0; i < 3; i++)
+			{
+				view.m_LobbyCharacterView.dataList[i] = new CharacterViewData();
+				GameObject place = Child(go, "rank" + (i + 1));
+				view.m_NickLable[i] = Part<UILabel>(place, "nick");
+				view.m_InfoButton[i] = Part<UIButton>(place, "infoButton");
+				int rank = i + 1;
+				view.m_InfoButton[i].onClick.Add(new EventDelegate(() => UIButton.current.GetComponentInParent<HallOfFrameModeRankingView>().SendMessage("OnShowDack", rank)));
+			}
+			view.defaultToggle = ModeToggles(view.defaultToggleRoot, HOF_GAMEMODE.MODE_ARENA, HOF_GAMEMODE.MODE_PVP);
+			view.chancelandToggle = ModeToggles(view.chancelandToggleRoot, HOF_GAMEMODE.CHANCELAND_DICE_MIN, HOF_GAMEMODE.CHANCELAND_CHAR_MIN);
+			view.rankTitleLabel = new[] { Child(view.rankTitleLabelRoot, "diceTitle"), Child(view.rankTitleLabelRoot, "characterTitle") };
+			go.SetActive(false);
+		});
+	}
+
+	static UIToggle[] ModeToggles(GameObject root, params HOF_GAMEMODE[] modes)
+	{
+		UIToggle[] toggles = new UIToggle[modes.Length];
+		for (int i = 0; i < modes.Length; i++)
+		{
+			toggles[i] = Part<UIToggle>(root, modes[i].ToString());
+			toggles[i].group = 7301;
+			toggles[i].onChange.Add(new EventDelegate(() => UIToggle.current.GetComponentInParent<HallOfFrameModeRankingView>().OnSelectGameMode(UIToggle.current)));
+		}
+		return toggles;
 	}
 
 	// The boss raid lobby: the team's three characters and pet on view, its buttons, and the
@@ -130,5 +185,39 @@ static partial class Scenes
 			team.petSlot[i] = Host.Part(team.gameObject, "pet" + (i + 1), typeof(ArenaPetSlot)).GetComponent<ArenaPetSlot>();
 			team.petSlot[i].idx = i;
 		}
+	}
+
+	// The weekly ban vote: next week's ban slots (as the vote names them, not this week's), a row
+	// for each candidate with its share and a box to pick it, and the vote buttons.
+	static void BanVotePopupPrefab(GameObject prefab)
+	{
+		BanCharacterPvPVotePopup popup = prefab.GetComponent<BanCharacterPvPVotePopup>();
+		GameObject window = popup.rootCamera_.gameObject;
+		popup._characterSlots = new BanCharacterSlot[Monster.CommonConst.PVPBanCharacterCount];
+		for (int i = 0; i < popup._characterSlots.Length; i++)
+		{
+			popup._characterSlots[i] = Part<BanCharacterSlot>(window, "banSlot" + (i + 1));
+			popup._characterSlots[i]._index = i;
+			popup._characterSlots[i]._autoThisWeekBan = false;
+		}
+		popup._voteCharSlots = new BanCharacterPvPVotePopup.BanCharacterPvPVoteCharItem[4];
+		for (int i = 0; i < popup._voteCharSlots.Length; i++)
+		{
+			GameObject row = Child(window, "candidate" + (i + 1));
+			popup._voteCharSlots[i] = new BanCharacterPvPVotePopup.BanCharacterPvPVoteCharItem
+			{
+				_characterIcon = Part<UISprite>(row, "icon"),
+				_grade = Part<UIImageGauge>(row, "grade"),
+				_percent = Part<UILabel>(row, "percent"),
+			};
+			UICustomCheckbox pick = Part<UICustomCheckbox>(row, "pick");
+			pick.radioButtonID = i;
+			pick.radioButtonRoot = window.transform;
+			pick.startsChecked = i == 0;
+			pick.eventReceiver = prefab;
+		}
+		OnClick(popup._voteButton.gameObject, popup, "OnClickBanVote");
+		OnClick(popup._voteSelectButton.gameObject, popup, "OnClickBanVoteSelect");
+		GaugeIcons(prefab);
 	}
 }

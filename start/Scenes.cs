@@ -11,6 +11,7 @@ static partial class Scenes
 	static partial void LobbyMenus(LobbyMainNew lobby);
 	static partial void LobbyItems2(LobbyMainNew lobby);
 	static partial void LobbyMenus2(LobbyMainNew lobby);
+	static partial void LobbyPvp2(LobbyMainNew lobby);
 	static partial void LobbyGuild(LobbyMainNew lobby);
 	static partial void LobbyPvp(LobbyMainNew lobby);
 	static partial void LobbyBattle(LobbyMainNew lobby);
@@ -104,6 +105,7 @@ static partial class Scenes
 		LobbyMenus(lobby);
 		LobbyItems2(lobby);
 		LobbyMenus2(lobby);
+		LobbyPvp2(lobby);
 		LobbyGuild(lobby);
 		LobbyPvp(lobby);
 		LobbyBattle(lobby);
@@ -123,6 +125,8 @@ static partial class Scenes
 		Spawn("LevelUIManager", typeof(LevelUIManager), LevelUI);
 		Spawn("HUDManager", pvp ? typeof(HUDManager_pvp) : typeof(HUDManager), GaugeIcons);
 		Spawn("ControlUIManager", typeof(ControlUIManager), GaugeIcons);
+		// The auto-battle switch of the player's control (the PvE and chaos modes turn it).
+		Spawn("ChangeCtrlState", typeof(ChangeCtrlState));
 		Popups();
 	}
 

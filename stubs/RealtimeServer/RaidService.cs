@@ -66,8 +66,8 @@ namespace RealtimeServer
 			};
 		}
 
-		/// <summary>Answers with no wait, tells the room about each other, and appoints the room's
-		/// first player its super peer.</summary>
+		/// <summary>Appoints the room's first player its super peer, answers with no wait, and tells
+		/// the room about each other.</summary>
 		static bool Login(HostID remote, RmiContext context, SR_LOGIN_DATA loginData)
 		{
 			Session session = StandInServer.Get(remote);
@@ -76,17 +76,10 @@ namespace RealtimeServer
 			session.raidMatchID = loginData.matchID;
 			session.raidLogin = loginData;
 			session.raidDamage = 0;
-			proxy.Login(remote, RmiContext.ReliableSend, 0, Ok);
 
+			// The super peer is named first: the client starts the raid at the end of the login's
+			// wait only if it is the super peer by then.
 			HostID[] room = Room(remote);
-			proxy.PlayerInfo(room, RmiContext.ReliableSend, loginData, Ok);
-			foreach (HostID member in room)
-			{
-				if (member != remote)
-				{
-					proxy.PlayerInfo(remote, RmiContext.ReliableSend, StandInServer.Get(member).raidLogin, Ok);
-				}
-			}
 			bool hasSuperPeer = false;
 			foreach (HostID member in room)
 			{
@@ -96,6 +89,16 @@ namespace RealtimeServer
 			{
 				session.raidSuperPeer = true;
 				proxy.AppointSuperPeer(remote, RmiContext.ReliableSend);
+			}
+			proxy.Login(remote, RmiContext.ReliableSend, 0, Ok);
+
+			proxy.PlayerInfo(room, RmiContext.ReliableSend, loginData, Ok);
+			foreach (HostID member in room)
+			{
+				if (member != remote)
+				{
+					proxy.PlayerInfo(remote, RmiContext.ReliableSend, StandInServer.Get(member).raidLogin, Ok);
+				}
 			}
 			return true;
 		}

@@ -2,8 +2,9 @@ using Xunit;
 
 namespace Battle;
 
-// A normal stage, started from the lobby's ready screen, fought on the frame loop (auto battle)
-// to its result screen, and left for the lobby.
+// A normal stage chosen in the lobby (battle menu, adventure, the world map's stage button, its
+// info panel's enter, the ready screen's start) is fought on the frame loop (auto battle) to its
+// result screen, and left for the lobby.
 public class StageTests
 {
 	const string Result = "LevelUIManager/levelClear/DungeonResultPanel(Clone)/m_rootObject/";
@@ -12,9 +13,13 @@ public class StageTests
 	public void StageChosenInTheLobbyIsFoughtToItsResult()
 	{
 		GameHost.ToLobby();
-		// The world map's stage (its info panel's enter button opens the ready screen).
-		SharedData.stageIndex = 710101;
-		LobbySceneBase.instance.SwitchScene(LobbyScene.Ready);
+		GameHost.Click("LobbyMainNew/_gnbCtrl/_uiWidgetContainer/BattleButton");
+		GameHost.RunUntil(() => GameHost.Active("LobbyMainNew/_gnbCtrl/Battle/adventureButton"));
+		GameHost.Click("LobbyMainNew/_gnbCtrl/Battle/adventureButton");
+		GameHost.RunUntil(() => GameHost.Active("DungeonRegion/stageButtonRoot/stageButton(Clone)"));
+		GameHost.Click("DungeonRegion/stageButtonRoot/stageButton(Clone)");
+		GameHost.Frames(1);
+		GameHost.Click("DungeonRegion/infoPanel/dungeonInfo/m_buttonOk");
 		GameHost.Click("ReadyMain/startButton");
 		GameHost.RunUntil(() => GameHost.Scene == "sceneBase");
 		GameHost.RunUntil(() => GameHost.Active(Result + "CLEAR_DUNGEON/WorldMapButton"), 30);

@@ -20,7 +20,7 @@ public class GuildTests : IDisposable
 		if (signedIn)
 		{
 			Monster.TManager<GameConfig>.Instance.isGuestLogined = true;
-			FriendManager.instance.myData.guildData.gid = 0;
+			FriendManager.instance.myData.guildData = new GuildData();
 		}
 	}
 
@@ -163,7 +163,15 @@ public class GuildTests : IDisposable
 		Assert.Contains(GameHost.requests, r => r == "getcaptureloginhash " + Sid);
 		GuildBattleFieldManager war = Monster.TManager<GuildBattleFieldManager>.Instance;
 		Assert.Equal(GUILD_BF_TEAM.BLUE, war.MyTeam);
-		Assert.NotNull(war.GetTileByIndex(1));
+
+		// The player joins the guard of the guild's camp (tile 1): the server places the deck there.
+		GameHost.Click("GuildBattleFieldMain/fieldRoot_/tile1");
+		GameHost.Click("GuildBattleFieldTilePopup(Clone)/JoinDefenseButton");
+		Assert.Equal("GUILD_FIELD25", GameHost.Popup);
+		GameHost.Click(Ok);
+		GameHost.RunUntil(() => war.MyInfo.placement_id == 1);
+		Assert.Equal(2, war.GetTileByIndex(1).MetaData.deck_info.Count);
+		GameHost.Click("GuildBattleFieldTilePopup(Clone)/closeButton");
 
 		// Leaving the field ends the connection and shows the war's lobby again.
 		GameHost.Click("GuildBattleFieldMain/backButton");
@@ -244,6 +252,34 @@ public class GuildTests : IDisposable
 		Assert.True(GameHost.Active("GuildManageMain/members/listTab"));
 		Assert.Equal(setting, GameHost.Active("GuildManageMain/members/settingTab"));
 		Assert.Equal(join, GameHost.Active("GuildManageMain/members/joinTab"));
+		Assert.Empty(GameHost.exceptions);
+	}
+
+	// A guild found by its name is applied to; the server's refusal gets the code's own message,
+	// and a name that finds nothing says so (the stand-in's guilds: Full, Queue, Left; Nobody none).
+	[Theory]
+	[InlineData("Full", "GUILD30")]
+	[InlineData("Queue", "GUILD31")]
+	[InlineData("Left", "GUILD79")]
+	[InlineData("Nobody", "GUILD_SQUARE_29")]
+	public void ARefusedApplicationGetsTheGamesMessage(string name, string message)
+	{
+		Lobby(0);
+		Building("SQUARE");
+		const string search = Square + "/m_search";
+		GameHost.RunUntil(() => GameHost.Active(search + "/m_grid/GuildSearchSlotItem"));
+		GameHost.Type(search + "/m_inputSearchName", name);
+		GameHost.Click(search + "/nameSearchButton");
+		if (message != "GUILD_SQUARE_29")
+		{
+			GameHost.RunUntil(() => GameHost.Label(search + "/m_grid/GuildSearchSlotItem/_guildName") == name);
+			GameHost.Click(search + "/m_grid/GuildSearchSlotItem/requestButton");
+			GameHost.Click(Ok);
+		}
+		GameHost.RunUntil(() => GameHost.Popup != null);
+		Assert.Equal(message, GameHost.Popup);
+		GameHost.Click(Ok);
+		Assert.False(FriendManager.instance.myData.guildData.hasJoined());
 		Assert.Empty(GameHost.exceptions);
 	}
 }

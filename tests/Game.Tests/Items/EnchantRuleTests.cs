@@ -6,11 +6,9 @@ namespace Items;
 
 // The rules the enchant screens rest on: the success chance a material adds (the probability table
 // row of the target's and the material's grade), the coins, the exp a piece of equipment needs for its
-// next level, and the mistakes the screens refuse with their own message.
-public class EnchantRuleTests : System.IDisposable
+// next level.
+public class EnchantRuleTests
 {
-	public void Dispose() { Manage.Leave(); }
-
 	static CharacterData Character(int id) { return new CharacterData { character = id }; }
 
 	// Grades: 1001 and 1002 are 3, 1003 is 2, 1004 is 5; the table gives 30% for the same grade,
@@ -43,6 +41,13 @@ public class EnchantRuleTests : System.IDisposable
 		GameHost.Boot();
 		Assert.Equal(exp, CommonUtil.GetEquipCurMaxExp(grade, enchantLv, 0));
 	}
+
+}
+
+// The mistakes the enchant screens refuse with their own message, sending nothing.
+public class EnchantRefusalTests : System.IDisposable
+{
+	public void Dispose() { Manage.NewPlayer(); }
 
 	// A character at the top enchant level is not taken to the enchant screen.
 	[Fact]

@@ -9,7 +9,7 @@ public class EnchantTests : System.IDisposable
 {
 	const string Enchant = "EnchantMain";
 
-	public void Dispose() { Manage.Leave(); }
+	public void Dispose() { Manage.NewPlayer(); }
 
 	[Fact]
 	public void CharacterIsEnchantedWithAMaterialFromTheList()
@@ -36,6 +36,9 @@ public class EnchantTests : System.IDisposable
 
 		Assert.Contains("enchantcharacter sid=" + FriendManager.instance.myData.sid + "&csn=" + hero.csn + "&src_list=3", GameHost.requests.Skip(sent));
 		Assert.Equal("+1", GameHost.Label(Enchant + "/enchantCharInfo/targetSlot_/enchantLabel"));
+		// The outcome panel compares the levels before and after.
+		Assert.Equal("0", GameHost.Label(Enchant + "/resultPanel/succCompare/prevLevel"));
+		Assert.Equal("1", GameHost.Label(Enchant + "/resultPanel/succCompare/nextLevel"));
 		Assert.Equal(199000, FriendManager.instance.myData.coin);
 		Assert.Null(FriendManager.instance.GetMyCharacterData(3));
 		Assert.False(GameHost.Active(Enchant + "/characterList/MyCharacterSlot"));

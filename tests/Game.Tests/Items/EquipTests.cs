@@ -8,7 +8,7 @@ public class EquipTests : System.IDisposable
 {
 	const string Info = Manage.Info;
 
-	public void Dispose() { Manage.Leave(); }
+	public void Dispose() { Manage.NewPlayer(); }
 
 	[Fact]
 	public void RingFromTheListIsPutOnTheCharacter()
@@ -34,6 +34,30 @@ public class EquipTests : System.IDisposable
 		Assert.Equal(11, hero.weapon_isn);
 		Assert.True(FriendManager.instance.FindInventoryItem(13).equipped);
 		Assert.False(GameHost.Active("EquipmentDetailPopup(Clone)"));
+		Assert.Empty(GameHost.exceptions);
+	}
+
+	// A locked weapon is not taken off for another: the second sword of the list is refused while the
+	// worn one is locked, and nothing is sent.
+	[Fact]
+	public void LockedWornPieceIsNotReplaced()
+	{
+		CharacterData hero = Manage.OpenFirstCharacter();
+		FriendManager.instance.FindInventoryItem(hero.weapon_isn).locked = true;
+		GameHost.Click(Info + "/RunEquipButton");
+		GameHost.RunUntil(() => GameHost.Active(Info + "/equipmentEquip/equipmentList/EquipmentListSlot_equip"));
+		EquipmentListSlot_equip sword = CharacterInfoManage.instance.equipmentEquip.equipmentList.GetComponentsInChildren<EquipmentListSlot_equip>().Single(s => s.isn == 14);
+		Assert.True(UICamera.Click(sword.gameObject));
+		GameHost.RunUntil(() => GameHost.Active("EquipmentDetailPopup(Clone)/selectedEquip/button1"));
+		// The worn sword shows beside the one picked.
+		Assert.True(GameHost.Active("EquipmentDetailPopup(Clone)/equipedEquip"));
+
+		int sent = GameHost.requests.Count;
+		GameHost.Click("EquipmentDetailPopup(Clone)/selectedEquip/button1");
+		Assert.Equal("EQUIPERROR03", GameHost.Popup);
+		GameHost.Click("PopupUI/rootCamera/okButton");
+		Assert.Equal(sent, GameHost.requests.Count);
+		Assert.Equal(11, hero.weapon_isn);
 		Assert.Empty(GameHost.exceptions);
 	}
 }

@@ -9,7 +9,7 @@ public class SoulStoneTests : System.IDisposable
 {
 	const string Stones = Manage.Info + "/soulStoneUI";
 
-	public void Dispose() { Manage.Leave(); }
+	public void Dispose() { Manage.NewPlayer(); }
 
 	[Fact]
 	public void StoneFromTheListGoesIntoItsSocket()
@@ -32,6 +32,33 @@ public class SoulStoneTests : System.IDisposable
 		Assert.True(FriendManager.instance.myData.soulStoneItemList.Single(s => s.ssn == 21).equipped);
 		Assert.True(GameHost.Active(Stones + "/socket1/iconTexture_"));
 		Assert.False(GameHost.Active(Stones + "/socket1/emptyObj_"));
+		Assert.Empty(GameHost.exceptions);
+	}
+
+	// The stone's popup takes it to the enchant screen; one run of tries (failed, succeeded, stopped)
+	// raises it a level, as the outcome panel plays the run out.
+	[Fact]
+	public void StoneIsEnchantedInARunOfTries()
+	{
+		Manage.OpenFirstCharacter();
+		GameHost.Click(Manage.Info + "/OpenSoulStoneButton");
+		GameHost.RunUntil(() => GameHost.Active(Stones + "/itemGrid_/SoulStoneSlot"));
+		GameHost.Click(Stones + "/itemGrid_/SoulStoneSlot");
+		GameHost.RunUntil(() => GameHost.Active("SoulStoneDescPopupUI(Clone)/enchantBtn_"));
+		GameHost.Click("SoulStoneDescPopupUI(Clone)/enchantBtn_");
+		GameHost.RunUntil(() => GameHost.Active("EnchantMain/enchantPanel/enchantButton"));
+		SoulStoneItem stone = FriendManager.instance.myData.soulStoneItemList.Single(s => s.ssn == 21);
+		Assert.Same(stone, EnchantMain.instance.targetSoulStoneItem);
+
+		int sent = GameHost.requests.Count;
+		GameHost.Click("EnchantMain/enchantPanel/enchantButton");
+		GameHost.RunUntil(() => GameHost.Label("EnchantMain/resultPanel/continuous3") == "ENCHANT20");
+
+		Assert.Contains("enchantsoulstone sid=" + FriendManager.instance.myData.sid + "&ssn=21", GameHost.requests.Skip(sent));
+		Assert.Equal(new[] { "ENCHANT28", "ENCHANT27" }, new[] { GameHost.Label("EnchantMain/resultPanel/continuous1"), GameHost.Label("EnchantMain/resultPanel/continuous2") });
+		Assert.Equal(1, stone.enchant_lv);
+		Assert.Equal(199000, FriendManager.instance.myData.coin);
+		Assert.Equal("[-]1,000", GameHost.Label("EnchantMain/resultPanel/_objContinuousConsumeMaterial/cost1/count"));
 		Assert.Empty(GameHost.exceptions);
 	}
 }

@@ -67,4 +67,26 @@ public class InventoryTests
 		GameHost.Click(Decompose + "/closeButton");
 		Assert.Empty(GameHost.exceptions);
 	}
+
+	// With no piece picked the popup's button takes no touch: it turns on with a pick and off again
+	// when the pick is undone, and nothing is sent.
+	[Theory]
+	[InlineData("packageSellButton", "EquipmentPackageSellPopup(Clone)", "sellbutton_")]
+	[InlineData("packageDecomposeButton", "EquipmentDecomposePopup(Clone)", "okButton_")]
+	public void NothingPickedLeavesTheButtonOff(string open, string popup, string button)
+	{
+		OpenInventory(open);
+		int requests = GameHost.requests.Count;
+		UIButton action = GameObject.Find(popup + "/rootCamera_/" + button).GetComponent<UIButton>();
+		UICustomCheckbox box = GameObject.Find(popup + "/rootCamera_/grid_").GetComponentsInChildren<UICustomCheckbox>()[0];
+		Assert.False(action.isEnabled);
+		UICamera.Click(box.gameObject);
+		Assert.True(action.isEnabled);
+		UICamera.Click(box.gameObject);
+		Assert.False(action.isEnabled);
+		Assert.Throws<System.InvalidOperationException>(() => GameHost.Click(popup + "/rootCamera_/" + button));
+		Assert.Equal(requests, GameHost.requests.Count);
+		GameHost.Click(popup + "/rootCamera_/closeButton");
+		Assert.Empty(GameHost.exceptions);
+	}
 }

@@ -1,3 +1,4 @@
+using System.Linq;
 using Xunit;
 
 namespace Items2;
@@ -12,7 +13,7 @@ public class PetTests
 		GameHost.ToLobby();
 		GameHost.Click("LobbyMainNew/manageButton");
 		GameHost.RunUntil(() => GameHost.Active("ManageMain/myPetList/_grid/PetSlot"));
-		GameHost.Click("ManageMain/myPetList/_grid/PetSlot");
+		UICamera.Click(UnityEngine.GameObject.Find("ManageMain/myPetList/_grid").GetComponentsInChildren<PetSlot>().First(s => s.csn == 101).gameObject);
 		Assert.True(GameHost.Active("PetInfoManage(Clone)"));
 	}
 
@@ -30,5 +31,50 @@ public class PetTests
 		GameHost.RunUntil(() => FriendManager.instance.myData.slotPetcsn == 0);
 		Assert.Contains(GameHost.requests, r => r.StartsWith("updatechardeck ") && r.Contains("pet_no=0&"));
 		Assert.Empty(GameHost.exceptions);
+	}
+
+	// The pet's info opens the enchant screen: another pet is fed to it (the code asks first for a
+	// pet of grade 3 and up), the enchant popup sends it, and the fed pet leaves the player's pets.
+	[Fact]
+	public void PetIsFedAnotherPet()
+	{
+		OpenPetInfo();
+		const string Screen = "EnchantPet/enchant";
+		GameHost.Click("PetInfoManage(Clone)/_rightButtonRoot/enchantButton");
+		GameHost.RunUntil(() => GameHost.Active("EnchantPet/m_materialList/m_grid/PetSlot"));
+		GameHost.Frames(1);
+		GameHost.Click("EnchantPet/m_materialList/m_grid/PetSlot");
+		Assert.Equal("PET_ENCHANT", GameHost.Popup);
+		GameHost.Click("PopupUI/rootCamera/okButton");
+		Assert.Equal("1/5", GameHost.Label(Screen + "/m_labelSelectedCount"));
+		Assert.Equal("500", GameHost.Label(Screen + "/m_labelEnchantPrice"));
+		GameHost.Click(Screen + "/m_buttonEnchant");
+		GameHost.Click(Screen + "/m_popupUI/m_objectReady/enchantButton");
+		GameHost.RunUntil(() => FriendManager.instance.GetMyPetData(5000000102) == null);
+		Assert.Contains(GameHost.requests, r => r == "enchantpet sid=" + FriendManager.instance.myData.sid + "&pet_no=101&src_pets=5000000102");
+		Assert.Equal(60, FriendManager.instance.GetMyPetData(101).enchant_pnt);
+		Assert.Equal(199500, FriendManager.instance.myData.GetCoin());
+		Assert.Empty(GameHost.exceptions);
+	}
+
+	// Feeding a pet (PetEnchantExpDataManager.Calculate, tables text/data/PetEnchantExp.txt and
+	// PetEnchantMaterialExp.txt): a grade 3 level 1 pet material gives 60 points for 500 coins;
+	// levels 2, 3 and 4 need 100, 250 and 450; points past a level carry over, several levels at
+	// once, and at the cap the rest is not counted; a material without a row gives nothing.
+	[Theory]
+	[InlineData(1, 1, 10, 1, 60, 60, 500)]
+	[InlineData(2, 1, 10, 2, 20, 120, 1000)]
+	[InlineData(6, 1, 10, 3, 10, 360, 3000)]
+	[InlineData(6, 1, 3, 3, 250, 350, 3000)]
+	[InlineData(2, 2, 10, 1, 0, 0, 0)]
+	public void FedMaterialsRaiseThePetsLevel(int count, int materialLevel, int maxLevel, int level, int exp, int added, int price)
+	{
+		GameHost.ToLobby();
+		PetData pet = new PetData { character = 50001, enchant_lv = 1 };
+		var materials = new System.Collections.Generic.List<PetData>();
+		for (int i = 0; i < count; i++)
+			materials.Add(new PetData { csn = 200 + i, character = 50001, enchant_lv = materialLevel });
+		PetEnchantCalculateData result = PetEnchantExpDataManager.instance.Calculate(pet, materials, maxLevel);
+		Assert.Equal((level, exp, added, price), (result.LevelAfter, result.ExpAfter, result.AddExp, result.Price));
 	}
 }

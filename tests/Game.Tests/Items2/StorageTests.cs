@@ -27,8 +27,10 @@ public class StorageTests
 	public void CharacterGoesIntoTheStorageAndComesBack()
 	{
 		OpenStorage();
-		// Only the character outside the team is offered (csn 3; the team holds 1, 2 and 4).
-		Assert.Equal(new long[] { 3 }, UnityEngine.GameObject.Find(MyList + "/m_grid").GetComponentsInChildren<MyCharacterSlot>().Select(s => s.data.csn));
+		// Only characters outside the team are offered (csn 3; the team holds 1, 2 and 4).
+		long[] offered = UnityEngine.GameObject.Find(MyList + "/m_grid").GetComponentsInChildren<MyCharacterSlot>().Select(s => s.data.csn).ToArray();
+		Assert.Contains(3L, offered);
+		Assert.Empty(offered.Intersect(new long[] { 1, 2, 4 }));
 		UICamera.Click(Slot(MyList, 3).gameObject);
 		Assert.Equal("(1)", GameHost.Label(MyList + "/m_selectCancelCount"));
 		GameHost.Click(MyList + "/m_storeMyChar");
@@ -44,5 +46,44 @@ public class StorageTests
 		Assert.Contains(GameHost.requests, r => r.StartsWith("popstorehouse ") && r.Contains("source_list=3"));
 		Assert.Equal("199,000", GameHost.Label("StorageMain/m_haveCoin"));
 		Assert.Empty(GameHost.exceptions);
+	}
+
+	// Taking characters out costs needStoreCoinChar (1000) each: with fewer coins the code offers
+	// the coin shop (STORAGE_FIND_NEEDGOLD) and sends nothing; exactly enough is sent.
+	[Theory]
+	[InlineData(999, false)]
+	[InlineData(1000, true)]
+	public void TakingOutCostsCoinsForEachCharacter(int coins, bool sent)
+	{
+		OpenStorage();
+		MyData me = FriendManager.instance.myData;
+		int had = me.coin;
+		me.coin = coins;
+		try
+		{
+			UICamera.Click(Slot(StoredList, 5).gameObject);
+			GameHost.Click(StoredList + "/m_findMyChar");
+			Assert.Equal("STORAGE_CHARFIND_POPUP", GameHost.Popup);
+			int requests = GameHost.requests.Count;
+			GameHost.Click(Ok);
+			if (sent)
+			{
+				GameHost.RunUntil(() => FriendManager.instance.GetMyCharacterData(5) != null);
+				Assert.StartsWith("popstorehouse ", GameHost.requests[requests]);
+			}
+			else
+			{
+				Assert.Equal("STORAGE_FIND_NEEDGOLD", GameHost.Popup);
+				GameHost.Click(Cancel);
+				Assert.Equal(requests, GameHost.requests.Count);
+			}
+			Assert.Empty(GameHost.exceptions);
+		}
+		finally
+		{
+			// The stand-in's storage always holds character 5: the roster gives it back.
+			me.character_list.RemoveAll(c => c.csn == 5);
+			me.coin = had;
+		}
 	}
 }

@@ -4,7 +4,8 @@ namespace Menus;
 
 // The events the lobby opens: the bottom bar's Event page lists the events the server runs
 // (geteventmenulist); the rock-paper-scissors event plays a round for anniversary coins and gives
-// its reward; the lobby's attendance button shows the days attended.
+// its reward; the lucky bag event opens a bag held for its rewards; the lobby's attendance button
+// shows the days attended.
 public class EventTests
 {
 	const string EventButton = "LobbyMainNew/_gnbCtrl/_uiWidgetContainer/EventButton";
@@ -17,7 +18,8 @@ public class EventTests
 		GameHost.ToLobby();
 		GameHost.RunUntil(() => EventMenu.EventMenuDataList.instance.CountLimitEvent > 0);
 		GameHost.Click(EventButton);
-		Assert.Equal("Rock paper scissors", GameHost.Label(RpsEntry + "/_labelTitle"));
+		// The page's buttons come with this lobby's list.
+		GameHost.RunUntil(() => GameHost.Label(RpsEntry + "/_labelTitle") == "Rock paper scissors");
 		GameHost.Click(RpsEntry);
 		GameHost.RunUntil(() => GameHost.Label(Rps + "coinLabel") == "30");
 	}
@@ -33,6 +35,49 @@ public class EventTests
 		Assert.Equal("EVENT_RPS_RESULT_2", GameHost.Label(Rps + "resultLabel"));
 		Assert.Equal("REWARDNAME2 x500", GameHost.Label("FullPopupUI(Clone)/rewardLabel"));
 		Assert.Equal(20, FriendManager.instance.myData.anniversary_coin);
+		Assert.Empty(GameHost.exceptions);
+	}
+
+	// The Event page, then the lucky bag event on its bags' tab, the bags held shown from
+	// getluckybageventstatus.
+	static void OpenLuckyBags()
+	{
+		GameHost.ToLobby();
+		GameHost.RunUntil(() => EventMenu.EventMenuDataList.instance.CountLimitEvent > 0);
+		GameHost.Click(EventButton);
+		GameHost.RunUntil(() => GameHost.Label("LobbyMainNew/_gnbCtrl/Event/002/_labelTitle") == "Lucky bags");
+		GameHost.Click("LobbyMainNew/_gnbCtrl/Event/002");
+		GameHost.RunUntil(() => GameHost.Active("EventLuckyBagMain/tabs/LUCKYBAG"));
+		GameHost.Click("EventLuckyBagMain/tabs/LUCKYBAG");
+		GameHost.RunUntil(() => GameHost.Label(Bags + "EASY/countLabel") == "x1");
+	}
+
+	const string Bags = "EventLuckyBagMain/LUCKYBAGPage/";
+
+	[Fact]
+	public void ALuckyBagIsOpenedForItsRewards()
+	{
+		OpenLuckyBags();
+		GameHost.Click(Bags + "EASY/openButton");
+		GameHost.RunUntil(() => GameHost.Active("EventLuckyBagMain/m_popupRewardUI"));
+
+		Assert.Contains(GameHost.requests, r => r == "getluckybageventreward sid=" + FriendManager.instance.myData.sid + "&luckybag_type=3&is_all=0");
+		Assert.Equal("+10", GameHost.Label("EventLuckyBagMain/m_popupRewardUI/coinLabel"));
+		GameHost.Click("EventLuckyBagMain/m_popupRewardUI/closeButton");
+		Assert.Equal("x0", GameHost.Label(Bags + "EASY/countLabel"));
+		Assert.Empty(GameHost.exceptions);
+	}
+
+	// A bag kind the player holds none of says so and asks the server nothing.
+	[Fact]
+	public void AnEmptyBagKindIsNotOpened()
+	{
+		OpenLuckyBags();
+		int opens = GameHost.requests.FindAll(r => r.StartsWith("getluckybageventreward ")).Count;
+		GameHost.Click(Bags + "NORMAL/openAllButton");
+
+		Assert.Equal("EVENT_LUCKYBAG_EMPTY", GameHost.Popup);
+		Assert.Equal(opens, GameHost.requests.FindAll(r => r.StartsWith("getluckybageventreward ")).Count);
 		Assert.Empty(GameHost.exceptions);
 	}
 

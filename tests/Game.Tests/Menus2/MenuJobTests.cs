@@ -13,13 +13,14 @@ public class MenuJobTests
 	public void DailyRewardIsClaimedFromTheMissionsScreen()
 	{
 		GameHost.ToLobby();
+		int sent = GameHost.requests.Count;
 		GameHost.Click("LobbyMainNew/missionSubButton");
-		GameHost.RunUntil(() => GameHost.requests.Count > 0 && GameHost.Active("MissionSpecialMain") && !GameHost.Active("ProgressUI/overlay"));
+		GameHost.RunUntil(() => Since(sent).Exists(r => r.StartsWith("getmissionlist ")) && !GameHost.Active("ProgressUI/overlay"));
 		GameHost.Click("MissionSpecialMain/tabs/Daily");
 		GameHost.RunUntil(() => GameHost.Active("MissionSpecialMain/dailyPage"));
 		Assert.False(MissionManager.GetMissionData(1).reward_yn);
 
-		int sent = GameHost.requests.Count;
+		sent = GameHost.requests.Count;
 		GameHost.Click("MissionSpecialMain/dailyPage/reward1");
 		GameHost.RunUntil(() => GameHost.Active("FullPopupUI(Clone)/rootCamera"));
 
@@ -85,6 +86,10 @@ public class MenuJobTests
 	{
 		GameHost.ToLobby();
 		GameHost.Click("LobbyMainNew/chatButton");
+		// The window's tabs answer once they have started; the window keeps its tab across lobby
+		// loads: the chat tab first, then the notes.
+		GameHost.Frames(2);
+		GameHost.Click("ChatUI(Clone)/rootCamera/tabAll");
 		GameHost.Click("ChatUI(Clone)/rootCamera/tabMessage");
 		GameHost.RunUntil(() => GameHost.Active("ChatUI(Clone)/rootCamera/chatMessage"));
 		GameHost.Click("ChatUI(Clone)/rootCamera/chatMessage/writeButton");
@@ -102,7 +107,7 @@ public class MenuJobTests
 	}
 
 	[Fact]
-	public void FriendIsFoundAddedAndSentFriendshipPoints()
+	public void FriendIsFoundAddedSentFriendshipPointsAndRemoved()
 	{
 		GameHost.ToLobby();
 		GameHost.Click("LobbyMainNew/friendButton");
@@ -133,6 +138,49 @@ public class MenuJobTests
 		GameHost.Click(Ok);
 		GameHost.RunUntil(() => !friend.friendship_sender.IsSendable());
 		Assert.Contains(Since(sent), r => r.StartsWith("sendfriendshippoint ") && r.EndsWith("&send_type=1"));
+
+		// The friend is removed from the list again.
+		GameHost.Click("FriendMain/friendList/mainList/MyFriendListSlot/deleteBtn");
+		Assert.Equal("FRIEND12", GameHost.Popup);
+		GameHost.Click(Ok);
+		GameHost.RunUntil(() => !GameHost.Active("FriendMain/friendList/mainList/MyFriendListSlot"));
+		Assert.Contains(GameHost.requests, r => r.StartsWith("deletefriend ") && r.EndsWith("&fusn=10002"));
+		Assert.Equal(FRIEND_STATE.NOT, friend.buddystate);
+		Assert.Empty(GameHost.exceptions);
+	}
+
+	[Fact]
+	public void BattleMenuShowsAfterTheRankSummary()
+	{
+		GameHost.ToLobby();
+		SharedData.myPvpRank = 0;
+		int sent = GameHost.requests.Count;
+		GameHost.Click("LobbyMainNew/_gnbCtrl/_uiWidgetContainer/BattleButton");
+		GameHost.RunUntil(() => GameHost.Active("LobbyMainNew/_gnbCtrl/Battle"));
+		Assert.Contains(Since(sent), r => r.StartsWith("getranksummary "));
+		Assert.Equal(12, SharedData.myPvpRank);
+		Assert.False(GameHost.Active("LobbyMainNew/_gnbCtrl/Lobby"));
+		Assert.Empty(GameHost.exceptions);
+	}
+
+	[Fact]
+	public void PlayersInfoIsShownFromTheFriendSearch()
+	{
+		GameHost.ToLobby();
+		GameHost.Click("LobbyMainNew/friendButton");
+		GameHost.RunUntil(() => GameHost.Active("FriendMain"));
+		GameHost.Frames(2);
+		GameHost.Click("FriendMain/tabs/REQUESTED");
+		GameHost.RunUntil(() => !GameHost.Active("ProgressUI/overlay"));
+		GameHost.Type("FriendMain/friendList/inputText", "stranger");
+		GameHost.RunUntil(() => GameHost.Label("FriendMain/friendList/randomUserList/GameFriendInviteListSlot/nameLabel") == "stranger");
+
+		int sent = GameHost.requests.Count;
+		GameHost.Click("FriendMain/friendList/randomUserList/GameFriendInviteListSlot/visitBtn");
+		GameHost.RunUntil(() => GameHost.Label("UserInfoMain/nickLabel") == "stranger");
+		Assert.Contains(Since(sent), r => r.StartsWith("friendinfo ") && r.EndsWith("&fusn=10003"));
+		Assert.False(GameHost.Active("FriendMain"));
+		Assert.Equal("PVP_GRADE_1", GameHost.Label("UserInfoMain/leagueEmblem/gradeLabel"));
 		Assert.Empty(GameHost.exceptions);
 	}
 }

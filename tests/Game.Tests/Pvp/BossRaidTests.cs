@@ -66,5 +66,6 @@ public class BossRaidTests
 		Assert.Contains(Monster.TManager<BossRaidManager>.Instance.players, p => p.usn == FriendManager.instance.myData.usn);
 		Assert.Equal(4, LevelManager.instance.GetMyPlayerAI().csn);
 		Assert.Empty(GameHost.exceptions);
+		Monster.TManager<BossRaidClient>.Instance.DisConnect(true);
 	}
 }

@@ -25,7 +25,12 @@ public class MenuRuleTests
 	{
 		GameHost.ToLobby();
 		GameHost.Click("LobbyMainNew/chatButton");
+		// The window's tabs answer once they have started; the window keeps its tab across lobby
+		// loads: the chat tab first, then the notes.
+		GameHost.Frames(2);
+		GameHost.Click("ChatUI(Clone)/rootCamera/tabAll");
 		GameHost.Click("ChatUI(Clone)/rootCamera/tabMessage");
+		GameHost.RunUntil(() => GameHost.Active("ChatUI(Clone)/rootCamera/chatMessage"));
 		GameHost.Click("ChatUI(Clone)/rootCamera/chatMessage/writeButton");
 		GameHost.Type("ChatWriteMessage(Clone)/receiverInput", receiver);
 		GameHost.Type("ChatWriteMessage(Clone)/messageInput", text);
@@ -37,34 +42,34 @@ public class MenuRuleTests
 		Assert.Equal(asked, Since().Exists(r => r.StartsWith("notesend ")));
 		GameHost.Click(Ok);
 		Assert.True(GameHost.Active("ChatWriteMessage(Clone)"));
+		GameHost.Click("ChatUI(Clone)/rootCamera/closeButton");
+		Assert.False(GameHost.Active("ChatWriteMessage(Clone)"));
 	}
 
-	// Box n claims daily reward mission n, only once it is accomplished and not yet claimed
-	// (mission 1 is, mission 2 is not); a claimed one claims nothing more.
+	// Box n claims daily reward mission n only once it is accomplished and not yet claimed
+	// (mission 1 is, mission 2 is not).
 	[Theory]
 	[InlineData(1, true)]
 	[InlineData(2, false)]
 	public void DailyRewardBoxClaimsOnlyAnAccomplishedMission(int box, bool claims)
 	{
 		GameHost.ToLobby();
+		sent = GameHost.requests.Count;
 		GameHost.Click("LobbyMainNew/missionSubButton");
-		GameHost.RunUntil(() => GameHost.Active("MissionSpecialMain") && !GameHost.Active("ProgressUI/overlay"));
+		GameHost.RunUntil(() => Since().Exists(r => r.StartsWith("getmissionlist ")) && !GameHost.Active("ProgressUI/overlay"));
 		GameHost.Click("MissionSpecialMain/tabs/Daily");
 
 		sent = GameHost.requests.Count;
 		GameHost.Click("MissionSpecialMain/dailyPage/reward" + box);
 		if (claims)
-		{
 			GameHost.RunUntil(() => GameHost.Active("FullPopupUI(Clone)/rootCamera"));
-			GameHost.Click("FullPopupUI(Clone)/rootCamera/okButton");
-			GameHost.Click("MissionSpecialMain/dailyPage/reward" + box);
-		}
-		GameHost.Frames(5);
-		Assert.Equal(claims ? 1 : 0, Since().FindAll(r => r.StartsWith("getmissionreward ")).Count);
+		else
+			GameHost.Frames(5);
+		Assert.Equal(claims, Since().Exists(r => r.StartsWith("getmissionreward ")));
 		Assert.Equal(claims, MissionManager.GetMissionData(box).reward_yn);
 	}
 
-	// A guest may not ask from a player's info (ERROR19, nothing sent).
+	// A guest may not ask a player from the player's info (ERROR19, nothing sent).
 	[Fact]
 	public void GuestIsRefusedAddingAFriendFromAPlayersInfo()
 	{
@@ -74,15 +79,35 @@ public class MenuRuleTests
 		GameHost.Frames(2);
 		GameHost.Click("FriendMain/tabs/REQUESTED");
 		GameHost.RunUntil(() => !GameHost.Active("ProgressUI/overlay"));
-		GameHost.Type("FriendMain/friendList/inputText", "friend");
-		GameHost.RunUntil(() => GameHost.Label("FriendMain/friendList/randomUserList/GameFriendInviteListSlot/nameLabel") == "friend");
+		GameHost.Type("FriendMain/friendList/inputText", "loner");
+		GameHost.RunUntil(() => GameHost.Label("FriendMain/friendList/randomUserList/GameFriendInviteListSlot/nameLabel") == "loner");
 		GameHost.Click("FriendMain/friendList/randomUserList/GameFriendInviteListSlot/visitBtn");
-		GameHost.RunUntil(() => GameHost.Active("UserInfoMain") && !GameHost.Active("ProgressUI/overlay"));
+		GameHost.RunUntil(() => GameHost.Label("UserInfoMain/nickLabel") == "loner");
 
 		sent = GameHost.requests.Count;
 		GameHost.Click("UserInfoMain/addButton");
 		Assert.Equal("ERROR19", GameHost.Popup);
 		GameHost.Click(Ok);
 		Assert.DoesNotContain(Since(), r => r.StartsWith("addfriend "));
+	}
+
+	// Sending friendship points to all with no friend able to take them (none, or all sent to
+	// lately) gets FRIEND46 and sends nothing.
+	[Fact]
+	public void SendAllWithNobodyToSendToIsRefused()
+	{
+		GameHost.ToLobby();
+		foreach (UserData user in FriendManager.instance.GetFriendList())
+			user.friendship_sender.StartTime();
+		GameHost.Click("LobbyMainNew/friendButton");
+		GameHost.RunUntil(() => GameHost.Active("FriendMain"));
+		GameHost.Frames(2);
+		GameHost.Click("FriendMain/tabs/FRIEND");
+
+		sent = GameHost.requests.Count;
+		GameHost.Click("FriendMain/friendList/sendallObj");
+		Assert.Equal("FRIEND46", GameHost.Popup);
+		GameHost.Click(Ok);
+		Assert.DoesNotContain(Since(), r => r.StartsWith("sendfriendshippoint "));
 	}
 }

@@ -1,0 +1,95 @@
+using System.Collections.Generic;
+using Xunit;
+
+namespace Battle;
+
+// The rules a battle rests on, on the characters of a running stage (710101: the team's leader,
+// atk 120 def 60, against level 1 monsters, atk 60 def 20), held still (control off) while a rule is
+// tried.
+public class BattleRulesTests
+{
+	static AI player, mob;
+
+	static void Stage()
+	{
+		if (GameHost.Scene == "sceneBase" && player != null && player.gameObject.activeInHierarchy && !player.IsDead() && mob != null && !mob.IsDead())
+			return;
+		GameHost.ToLobby();
+		SharedData.stageIndex = 710101;
+		LobbySceneBase.instance.SwitchScene(LobbyScene.Ready);
+		GameHost.Click("ReadyMain/startButton");
+		GameHost.RunUntil(() => GameHost.Scene == "sceneBase" && LevelManager.instance != null && LevelManager.instance.isControlEnabled()
+			&& LevelManager.instance.GetMonsterAIList().Count == 2 && LevelManager.instance.GetMonsterAIList().TrueForAll(m => m._buffManager != null));
+		LevelManager.instance.SetControlEnabled(false);
+		player = LevelManager.instance.GetMyPlayerAI();
+		mob = LevelManager.instance.GetMonsterAIList()[0];
+	}
+
+	// atk * multiplier * 100 / (100 + def), floored, at least 1; a critical adds the hitter's
+	// critical damage (half when it has none); a negative multiplier is a flat amount; a hit with
+	// no multiplier does nothing.
+	[Theory]
+	[InlineData(true, 1f, false, 100)]
+	[InlineData(true, 2f, false, 200)]
+	[InlineData(true, 1f, true, 150)]
+	[InlineData(false, 1f, false, 37)]
+	[InlineData(true, -250f, false, 250)]
+	[InlineData(true, 0f, false, 0)]
+	[InlineData(true, 0.001f, false, 1)]
+	public void HitDamageFollowsAttackAndDefence(bool playerHits, float multiplier, bool critical, long damage)
+	{
+		Stage();
+		AI hitter = playerHits ? player : mob, target = playerHits ? mob : player;
+		HitData hit = new HitData { damageMul = multiplier, isCritical = critical, atkType = AtkType.None };
+		Assert.Equal(damage, target.CalcHitDamage(hit, hitter));
+	}
+
+	// An attack buff raises the attack the damage uses by its rate (param 1), a debuff lowers it;
+	// both run out after their time.
+	[Theory]
+	[InlineData(BuffType.Buff_Atk, 0.5f, 180)]
+	[InlineData(BuffType.Debuff_Atk, 0.25f, 90)]
+	public void AttackBuffChangesAttackUntilItsTimeIsOut(BuffType type, float rate, int attack)
+	{
+		Stage();
+		Assert.Equal(120, player.status.atk);
+		player._buffManager.AddBuff(new BuffData { type = type, time = 1f, param1 = rate });
+		Assert.Equal(attack, player.status.atk);
+		GameHost.RunUntil(() => !player._buffManager.IsExist(type), 5);
+		Assert.Equal(120, player.status.atk);
+		Assert.Empty(GameHost.exceptions);
+	}
+
+	// A used skill with an icon waits out its cooldown (coolTime times the character's cooltime
+	// rate); a reduction takes a share of what remains, a share of the whole cooldown and some
+	// seconds, and leaves no less than nothing.
+	[Theory]
+	[InlineData(0.2f, 0.1f, 1f, 20f)]
+	[InlineData(0f, 0f, 5f, 25f)]
+	[InlineData(0f, 1f, 0f, 0f)]
+	public void UsedSkillWaitsOutItsReducedCooldown(float shareOfRemaining, float shareOfCooldown, float seconds, float remaining)
+	{
+		Stage();
+		SkillManager skills = player._skillManager;
+		SkillData attack = skills.SkillList[0];
+		float coolTime = attack.coolTime;
+		UnityEngine.Texture icon = attack.skillIcon;
+		attack.coolTime = 30f;
+		attack.skillIcon = new UnityEngine.Texture2D(1, 1);
+		try
+		{
+			Assert.True(skills.IsUseable(0));
+			Assert.True(skills.UseSkill(0));
+			Assert.False(skills.IsUseable(0));
+			Assert.Equal(30f * player.cooltimeRate, skills.GetSkillCoolTime(0), 3);
+			skills.ReduceCooltime(new[] { 0 }, shareOfRemaining, shareOfCooldown, seconds);
+			Assert.Equal(remaining, skills.GetSkillCoolTime(0), 3);
+		}
+		finally
+		{
+			attack.coolTime = coolTime;
+			attack.skillIcon = icon;
+			CooltimeManager.instance.GetMySkillCooltime(player.csn).Clear();
+		}
+	}
+}

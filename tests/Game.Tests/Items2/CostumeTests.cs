@@ -1,0 +1,71 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Items2;
+
+// The character screen's costume tab (from the lobby's manage list): an owned costume is worn.
+public class CostumeTests
+{
+	const string Info = "CharacterInfoManage(Clone)", List = Info + "/CostumeList";
+
+	static CostumeChangeSlot[] OpenCostumes()
+	{
+		GameHost.ToLobby();
+		GameHost.Click("LobbyMainNew/manageButton");
+		GameHost.RunUntil(() => GameHost.Active("ManageMain/myCharacterList/MyCharacterSlot"));
+		GameHost.Click("ManageMain/myCharacterList/MyCharacterSlot");
+		GameHost.RunUntil(() => GameHost.Active(Info + "/tabs/CostumeTab"));
+		CharacterData hero = FriendManager.instance.GetMyCharacterData(CharacterInfoManage.instance.csn);
+		GameHost.Frames(1);
+		GameHost.Click(Info + "/tabs/CostumeTab");
+		GameHost.RunUntil(() => GameHost.Active(List + "/view/grid") && GameObject.Find(List + "/view/grid").GetComponentsInChildren<CostumeChangeSlot>().Length == 4);
+		Assert.Contains(GameHost.requests, r => r.StartsWith("getcharactercostume ") && r.EndsWith("ctype=" + hero.character));
+		GameHost.Frames(1);
+		return GameObject.Find(List + "/view/grid").GetComponentsInChildren<CostumeChangeSlot>();
+	}
+
+	[Fact]
+	public void OwnedCostumeIsWorn()
+	{
+		CostumeChangeSlot costume = OpenCostumes().Single(s => s.data.costume_id == 1101);
+		CharacterData hero = FriendManager.instance.GetMyCharacterData(CharacterInfoManage.instance.csn);
+		UICamera.Click(costume.gameObject);
+		GameHost.RunUntil(() => GameHost.Active(List + "/wearButton"));
+		GameHost.Click(List + "/wearButton");
+		GameHost.RunUntil(() => hero.skinIdx == 1101);
+		Assert.Contains(GameHost.requests, r => r.StartsWith("wearcharactercostume ") && r.Contains("csn=" + hero.csn + "&costumeid=1101"));
+		Assert.Equal(5, hero.skin_grade);
+		Assert.Empty(GameHost.exceptions);
+	}
+
+	// A costume is bought in cash when it has a cash price, else in coins: enough of it asks to
+	// confirm (COSTUME01 for cash, COSTUME02 for coins), too little offers the shop (SHOP3, SHOP1).
+	[Theory]
+	[InlineData(1102, 0, 4999, "SHOP1")]
+	[InlineData(1102, 0, 5000, "COSTUME02")]
+	[InlineData(1103, 299, 100000, "SHOP3")]
+	[InlineData(1103, 300, 0, "COSTUME01")]
+	public void CostumeIsBoughtOnlyWithEnoughCashOrCoins(int costumeId, int cash, int coins, string message)
+	{
+		CostumeChangeSlot costume = OpenCostumes().Single(s => s.data.costume_id == costumeId);
+		MyData me = FriendManager.instance.myData;
+		(int hadCash, int hadCoins) = (me.cash, me.coin);
+		(me.cash, me.coin) = (cash, coins);
+		try
+		{
+			UICamera.Click(costume.gameObject);
+			GameHost.RunUntil(() => GameHost.Active(List + "/purchaseButton"));
+			int requests = GameHost.requests.Count;
+			GameHost.Click(List + "/purchaseButton");
+			Assert.Equal(message, GameHost.Popup);
+			GameHost.Click("PopupUI/rootCamera/cancelButton");
+			Assert.Equal(requests, GameHost.requests.Count);
+			Assert.Empty(GameHost.exceptions);
+		}
+		finally
+		{
+			(me.cash, me.coin) = (hadCash, hadCoins);
+		}
+	}
+}

@@ -1,0 +1,31 @@
+using Xunit;
+
+namespace Pvp;
+
+// The hall of fame, opened from the Battle menu: the top three of each mode and a deck on demand.
+public class HallOfFameTests
+{
+	const string View = "HallOfFrameMain/_rankingView/";
+
+	[Fact]
+	public void TopPlayersOfEachModeAreShown()
+	{
+		GameHost.ToLobby();
+		GameHost.Click("LobbyMainNew/_gnbCtrl/_uiWidgetContainer/BattleButton");
+		GameHost.RunUntil(() => GameHost.Active("LobbyMainNew/_gnbCtrl/Battle/hallOfFameButton"));
+		GameHost.Click("LobbyMainNew/_gnbCtrl/Battle/hallOfFameButton");
+		GameHost.RunUntil(() => GameHost.Label(View + "rank1/nick") == "Arena1");
+		Assert.Equal("Arena2", GameHost.Label(View + "rank2/nick"));
+		// No third place in the arena: its deck can't be asked for.
+		Assert.False(HallOfFrameMain.instance._rankingView.m_InfoButton[2].isEnabled);
+
+		GameHost.Click(View + "rank1/infoButton");
+		Assert.Equal("1. Arena1\nCHAR_1004 Lv.60\nCHAR_1002 Lv.55\nCHAR_1003 Lv.50", GameHost.Label("HallOfFrameMain/_deckLabel"));
+
+		GameHost.Click(View + "defaultToggleRoot/MODE_PVP");
+		Assert.Equal("Champion", GameHost.Label(View + "rank1/nick"));
+		Assert.False(HallOfFrameMain.instance._rankingView.m_InfoButton[1].isEnabled);
+		Assert.Contains(GameHost.requests, r => r.StartsWith("gethofinfo "));
+		Assert.Empty(GameHost.exceptions);
+	}
+}
