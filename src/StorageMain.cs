@@ -60,10 +60,14 @@ public class StorageMain : MonoBehaviour
 	void OnEnable()
 	{
 		ShowTab(m_tempCurrentTab);
+		// A picked or unpicked slot tells the cost changed.
+		GlobalReferencingMonoBehaviour<EventManager>.Instance.addEventListener(CustomEventObj.UI_COSTUPDATE, gameObject, "CostUpdate");
 	}
 
 	void OnDisable()
 	{
+		if (GlobalReferencingMonoBehaviour<EventManager>.IsCreated())
+			GlobalReferencingMonoBehaviour<EventManager>.Instance.removeEventListener(CustomEventObj.UI_COSTUPDATE, gameObject);
 		m_tempCurrentTab = m_currentTab;
 		m_selectCharacter_My.Clear();
 		m_selectCharacter_Storage.Clear();
@@ -99,14 +103,13 @@ public class StorageMain : MonoBehaviour
 		return string.Format("{0:#,##0}", FriendManager.instance.myData.needStoreCoinChar * m_selectCharacter_Storage.Count);
 	}
 
-	/// <summary>Shows the coins owned and needed, and tells the lists the cost changed.</summary>
+	/// <summary>Shows the coins owned and the coins the picked storage characters need.</summary>
 	public void CostUpdate()
 	{
 		if (null != m_haveCoin)
 			m_haveCoin.text = string.Format("{0:#,##0}", FriendManager.instance.myData.GetCoin());
 		if (null != m_needCoin)
 			m_needCoin.text = GetNeedCoin();
-		GlobalReferencingMonoBehaviour<EventManager>.Instance.dispatchEvent(new CustomEventObj(CustomEventObj.UI_COSTUPDATE));
 	}
 
 	/// <summary>Higher grade first, then higher level, then by kind.</summary>

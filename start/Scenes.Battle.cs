@@ -139,7 +139,8 @@ static partial class Scenes
 				rewardItem = Part<StageResultRewardItem>(slot, "item"),
 			};
 		}
-		foreach (GameObject go in new[] { panel.m_rewardObj, panel.m_failRewardObj, panel.m_guideRoot, panel.m_rewardRoot, panel.m_succTitle, panel.m_failTitle })
+		foreach (GameObject go in new[] { panel.m_rewardObj, panel.m_failRewardObj, panel.m_guideRoot, panel.m_rewardRoot, panel.m_succTitle, panel.m_failTitle,
+			panel.m_clearTimeLabel.gameObject, panel.m_getCoinLabel.gameObject, panel.m_lableDungenName.gameObject, panel.m_lableDungenFailName.gameObject })
 			Put(go, root);
 		GaugeIcons(prefab);
 	}

@@ -15,6 +15,8 @@ static partial class Scenes
 		Host.RegisterPrefab("ui/CharacterInfoManage", CharacterInfoPrefab);
 		Host.RegisterPrefab("ui/EquipmentDetailPopup", EquipmentDetailPrefab);
 		Host.RegisterPrefab("ui/SoulStoneDescPopupUI", SoulStoneDescPrefab);
+		// The level up's outcome closes with its OK button.
+		Host.RegisterPrefab("ui/MyLevelUpUI", prefab => OnClick(Child(prefab.GetComponent<MyLevelUpUI>().rootCamera.gameObject, "okButton"), prefab.GetComponent<MyLevelUpUI>(), "onClickOK"));
 
 		Spawn("EnchantMain", typeof(EnchantMain), WireEnchant);
 		Spawn("EnchantPet", typeof(EnchantPet));

@@ -13,7 +13,7 @@ static partial class Scenes
 	}
 
 	// The bottom bar's Event page: a button for each event the server runs (geteventmenulist), each
-	// opening its event; the rock-paper-scissors popup's three hands.
+	// opening its event; the lucky bag screen; the rock-paper-scissors popup's three hands.
 	static void Events(LobbyMainNew lobby)
 	{
 		GameObject page = lobby._gnbCtrl._gameObjMenu[(int)GNB.LobbyMainMenu.Event];

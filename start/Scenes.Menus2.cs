@@ -12,7 +12,7 @@ static partial class Scenes
 		Host.RegisterPrefab("ui/ChatUI", prefab => { ChatUIPrefab(prefab); ChatNotesPrefab(prefab); });
 		Host.RegisterPrefab("ui/ChatWriteMessage", NoteWritePrefab);
 		Missions(lobby);
-		Config();
+		Host.RegisterPrefab("ui/ConfigUI", Config);
 		Mail(lobby);
 		Friends(lobby);
 		// The lobby's chat button opens the chat window (chat, guild chat and notes).
@@ -60,9 +60,9 @@ static partial class Scenes
 
 	// The settings window (GNB's Config button): a tab box for each ConfigUI.TAB_TYPE showing its
 	// page; the game page holds two boxes (on, off) for each option, the sound page likewise.
-	static void Config()
+	static void Config(GameObject prefab)
 	{
-		ConfigUI config = MenuPopup<ConfigUI>();
+		ConfigUI config = prefab.GetComponent<ConfigUI>();
 		GameObject tabRoot = Child(config.gameObject, "tabs");
 		string[] pages = System.Enum.GetNames(typeof(ConfigUI.TAB_TYPE));
 		config.checkBoxList = new UICustomCheckbox[pages.Length - 1];

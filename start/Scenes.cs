@@ -12,6 +12,7 @@ static partial class Scenes
 	static partial void LobbyItems2(LobbyMainNew lobby);
 	static partial void LobbyMenus2(LobbyMainNew lobby);
 	static partial void LobbyPvp2(LobbyMainNew lobby);
+	static partial void LobbyMenus3(LobbyMainNew lobby);
 	static partial void LobbyGuild(LobbyMainNew lobby);
 	static partial void LobbyPvp(LobbyMainNew lobby);
 	static partial void LobbyBattle(LobbyMainNew lobby);
@@ -106,6 +107,7 @@ static partial class Scenes
 		LobbyItems2(lobby);
 		LobbyMenus2(lobby);
 		LobbyPvp2(lobby);
+		LobbyMenus3(lobby);
 		LobbyGuild(lobby);
 		LobbyPvp(lobby);
 		LobbyBattle(lobby);

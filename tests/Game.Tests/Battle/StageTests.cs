@@ -27,6 +27,8 @@ public class StageTests
 		Assert.Contains(GameHost.requests, r => r.StartsWith("startgame ") && r.Contains("stage=710101"));
 		Assert.Contains(GameHost.requests, r => r.StartsWith("gameovernew ") && r.Contains("gamekey=stage-710101"));
 		Assert.True(LevelScoreData.instance.isCleared);
+		// The coins the result reply gives (addcoin) count up on the panel.
+		GameHost.RunUntil(() => GameHost.Label(Result + "m_getCoinLabel") == "20");
 
 		GameHost.Click(Result + "CLEAR_DUNGEON/WorldMapButton");
 		GameHost.RunUntil(() => GameHost.Scene == "lobby_main");

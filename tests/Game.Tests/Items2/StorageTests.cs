@@ -39,6 +39,7 @@ public class StorageTests
 		Assert.Null(FriendManager.instance.GetMyCharacterData(3));
 
 		UICamera.Click(Slot(StoredList, 3).gameObject);
+		Assert.Equal("1,000", GameHost.Label("StorageMain/m_needCoin"));
 		GameHost.Click(StoredList + "/m_findMyChar");
 		Assert.Equal("STORAGE_CHARFIND_POPUP", GameHost.Popup);
 		GameHost.Click(Ok);
