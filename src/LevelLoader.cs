@@ -173,6 +173,7 @@ public class LevelLoader : MonoBehaviour
 			if (deck == null)
 				continue;
 			LevelManager.instance.SetDeckPlayerAI(i, deck, true);
+			LevelUIManager.instance.AddTagButton(i, deck.characterId, csn, true);
 		}
 
 		long petCsn = raid ? SharedData.GetBossRaidDeckPetCSN(SharedData.stageIndex) : SharedData.myPetCsn;

@@ -8,6 +8,93 @@ static partial class Scenes
 	static partial void LobbyMenus3(LobbyMainNew lobby)
 	{
 		Host.RegisterPrefab("ui/EventBingoPopup", BingoPopup);
+		// The likability event's settings, which the game reads from a settings table that no src
+		// file loads: the likability a gift of each kind gives, and the most the event counts.
+		CommonData.EventLikabilityGiftNormalReward = 10;
+		CommonData.EventLikabilityGiftSpceialReward = 50;
+		CommonData.EventLikabilityRewardMax = 1000;
+		Spawn("EventLikabilityMain", typeof(EventLikabilityMain), Likability);
+		// The world map's burning time icon opens the week's burning time schedule.
+		Host.RegisterPrefab("DungeonRegion", map =>
+		{
+			DungeonRegionEventIcon icon = Part<DungeonRegionEventIcon>(map, "burningTimeIcon");
+			icon.m_type = DungeonRegionEventIcon.EVENT_TYPE.BURNING_TIME;
+			icon.gameObject.AddComponent<BoxCollider2D>();
+			MenuPrefabClick(icon.gameObject, icon, "OnButtonClick");
+		});
+		Host.RegisterPrefab("ui/BurningTimeSchedule", BurningSchedule);
+	}
+
+	// The burning time schedule: a today mark for each day of the week, two time slots (each its
+	// row, time label, empty label and running effect), two event cells (icon, label) a slot.
+	static void BurningSchedule(GameObject prefab)
+	{
+		BurningTimeSchedule schedule = prefab.GetComponent<BurningTimeSchedule>();
+		schedule.m_todayMark = new GameObject[7];
+		for (int i = 0; i < 7; i++)
+		{
+			schedule.m_todayMark[i] = Child(prefab, "today" + i);
+			schedule.m_todayMark[i].SetActive(false);
+		}
+		schedule.m_burningTime = new GameObject[2];
+		schedule.m_burningTime_label = new UILabel[2];
+		schedule.m_burningTime_Empty = new UILabel[2];
+		schedule.m_curBurningTimeEff = new GameObject[2];
+		schedule.m_burningtype_sprite = new UISprite[4];
+		schedule.m_burningtype_label = new UILabel[4];
+		for (int i = 0; i < 2; i++)
+		{
+			GameObject slot = schedule.m_burningTime[i] = Child(prefab, "slot" + i);
+			schedule.m_burningTime_label[i] = Part<UILabel>(slot, "timeLabel");
+			schedule.m_burningTime_Empty[i] = Part<UILabel>(prefab, "empty" + i);
+			schedule.m_curBurningTimeEff[i] = Child(slot, "effect");
+			for (int j = 0; j < 2; j++)
+			{
+				schedule.m_burningtype_sprite[i * 2 + j] = Part<UISprite>(slot, "icon" + j);
+				schedule.m_burningtype_label[i * 2 + j] = Part<UILabel>(slot, "label" + j);
+			}
+		}
+	}
+
+	// The likability event's screen (LobbyScene.EventLikability): a panel for each SCENE_PANEL, the
+	// menu's tab box for each (radio ids from 1) showing its panel; on the gift panel the two
+	// gifts, each a touch of which drops it on the character (the panel); the rank popup and the
+	// messages, hidden.
+	static void Likability(GameObject prefab)
+	{
+		EventLikabilityMain main = prefab.GetComponent<EventLikabilityMain>();
+		EventLikabilityPanelGift gift = Part<EventLikabilityPanelGift>(prefab, "GIFTPanel");
+		EventLikabilityPanelLobby lobbyPanel = Part<EventLikabilityPanelLobby>(prefab, "LOBBYPanel");
+		main.m_panels = new EventLikabilityPanel[] { lobbyPanel, Part<EventLikabilityPanelSpeech>(prefab, "SPEECHPanel"),
+			Part<EventLikabilityPanelMission>(prefab, "MISSIONPanel"), gift };
+		EventLikabilityBaseUI baseUI = main.m_baseUI;
+		string[] panels = System.Enum.GetNames(typeof(EventLikabilityMain.SCENE_PANEL));
+		baseUI.m_checkboxMenu = new UICustomCheckbox[panels.Length];
+		for (int i = 0; i < panels.Length; i++)
+		{
+			baseUI.m_checkboxMenu[i] = MenuTab(baseUI.m_objectMenuRoot, panels[i], baseUI.gameObject, "OnActivateMenu");
+			baseUI.m_checkboxMenu[i].radioButtonID = i + 1;
+		}
+		lobbyPanel.m_collect.m_collectItems = new EventLikabilityCollectItem[0];
+		lobbyPanel.m_rankPopup.gameObject.SetActive(false);
+		foreach (BoxCollider2D box in new[] { gift.m_colliderNormal, gift.m_colliderSpecial })
+		{
+			box.gameObject.AddComponent<EventLikabilityDragDropItem>().type = box == gift.m_colliderNormal
+				? EventLikabilityDragDropItem.TYPE.NORMAL : EventLikabilityDragDropItem.TYPE.SPECIAL;
+			box.gameObject.AddComponent<MenuDrop>().target = gift.gameObject;
+		}
+		baseUI.m_messageBottom.gameObject.SetActive(false);
+	}
+
+	// A dragged item let go over its target: the target gets OnDrop with the item.
+	internal sealed class MenuDrop : MonoBehaviour
+	{
+		public GameObject target;
+
+		void OnClick()
+		{
+			target.SendMessage("OnDrop", gameObject);
+		}
 	}
 
 	// The bingo popup: a tab box for each BINGO_TAB_TYPE showing its page; on the board's page the 25

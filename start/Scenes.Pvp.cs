@@ -1,7 +1,7 @@
 // The lobby's player-against-player and raid screens, as the lobby scene file holds them: the
 // buttons of the menu bar's Battle and Challenge menus that open each mode's lobby, the grand
-// arena with its pages, the PvP page of the games screen, the boss raid lobby with its matching
-// popup, and the daily, world and undertemple dungeons' lobbies.
+// arena with its pages (and its fight scene's level manager), the boss raid lobby with its
+// matching popup, the hall of fame, and the weekly ban vote popup.
 using UnityEngine;
 
 static partial class Scenes

@@ -129,6 +129,8 @@ static partial class Scenes
 		Spawn("ControlUIManager", typeof(ControlUIManager), GaugeIcons);
 		// The auto-battle switch of the player's control (the PvE and chaos modes turn it).
 		Spawn("ChangeCtrlState", typeof(ChangeCtrlState));
+		// The arrow that points the player to the next target or door.
+		Spawn("Compass", typeof(Compass));
 		Popups();
 	}
 

@@ -95,6 +95,8 @@ public class UICamera : MonoBehaviour
 		if (go == null || !go.activeInHierarchy) return false;
 		Collider col = go.GetComponent<Collider>();
 		if (col != null && !col.enabled) return false;
+		Collider2D col2D = go.GetComponent<Collider2D>();
+		if (col2D != null && !col2D.enabled) return false;
 		UIButton btn = go.GetComponent<UIButton>();
 		if (btn != null && !btn.isEnabled) return false;
 		UICamera cam = FindCameraForLayer(go.layer);

@@ -102,6 +102,8 @@ public static class GameHost
 		if (newPlayer)
 			Host.deviceId = "test-device-" + ++devices;
 		LevelLoaderUtil.LoadTitleLevel();
+		// The scene loads at the next frame (a title already showing would pass the wait at once).
+		Frames(1);
 		RunUntil(() => Scene == "title" && Active("TitleMain/kakaoLoginButton"));
 	}
 

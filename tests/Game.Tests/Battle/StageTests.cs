@@ -34,4 +34,33 @@ public class StageTests
 		GameHost.RunUntil(() => GameHost.Scene == "lobby_main");
 		Assert.Empty(GameHost.exceptions);
 	}
+
+	// A stage the team loses (every member left at 1 HP against the monsters) ends on the fail
+	// result: the failure is sent (gameoverfailed), the first page offers the next page, whose row
+	// leads back to the world map.
+	[Fact]
+	public void LostStageEndsOnTheFailResult()
+	{
+		GameHost.ToLobby();
+		SharedData.stageIndex = 710101;
+		LobbySceneBase.instance.SwitchScene(LobbyScene.Ready);
+		GameHost.Click("ReadyMain/startButton");
+		GameHost.RunUntil(() => GameHost.Scene == "sceneBase" && LevelManager.instance != null && LevelManager.instance.isControlEnabled());
+		LevelManager.instance.GetMyPlayerAI().status.hp = 1;
+		foreach (AI partner in LevelManager.instance.GetDeckPlayerAIList())
+			if (partner != null)
+				partner.status.hp = 1;
+		GameHost.RunUntil(() => GameHost.Active(Result + "FAIL_STEP_1/FailNextButton"), 30);
+
+		Assert.False(LevelScoreData.instance.isCleared);
+		string sent = GameHost.requests.FindLast(r => r.StartsWith("gameover"));
+		Assert.StartsWith("gameoverfailed sid=", sent);
+		Assert.Contains("gamekey=stage-710101", sent);
+
+		GameHost.Click(Result + "FAIL_STEP_1/FailNextButton");
+		GameHost.RunUntil(() => GameHost.Active(Result + "FAIL_STEP_2/WorldMapButton"));
+		GameHost.Click(Result + "FAIL_STEP_2/WorldMapButton");
+		GameHost.RunUntil(() => GameHost.Scene == "lobby_main");
+		Assert.Empty(GameHost.exceptions);
+	}
 }

@@ -65,6 +65,13 @@ public class BossRaidTests
 		Assert.True(Monster.TManager<BossRaidClient>.Instance.isSuperPeer);
 		Assert.Contains(Monster.TManager<BossRaidManager>.Instance.players, p => p.usn == FriendManager.instance.myData.usn);
 		Assert.Equal(4, LevelManager.instance.GetMyPlayerAI().csn);
+
+		// Hits are gathered and sent together; the room's running total comes back as the
+		// player's damage, which the raid's ranking goes by.
+		BossRaidClient client = Monster.TManager<BossRaidClient>.Instance;
+		client.StackInGameAddDamage(120);
+		client.StackInGameAddDamage(80);
+		GameHost.RunUntil(() => Monster.TManager<BossRaidManager>.Instance.GetMyPlayerData().damage == 200);
 		Assert.Empty(GameHost.exceptions);
 		Monster.TManager<BossRaidClient>.Instance.DisConnect(true);
 	}
