@@ -101,6 +101,16 @@ static partial class Scenes
 			Host.RegisterPrefab("map/" + file, MapPrefab);
 		// A stage's result panel comes up without a start effect.
 		Host.RegisterPrefab("ui/levelResult/DungeonResultPanel", DungeonResultPanelPrefab);
+		Host.RegisterPrefab("ui/levelResult/ArenaResultPanel", PlainResultPanelPrefab);
+	}
+
+	// A mode whose result screen has no class of its own: the plain result panel, without a start
+	// effect, and its one button back to the lobby.
+	static void PlainResultPanelPrefab(GameObject prefab)
+	{
+		ResultPanel panel = prefab.GetComponent<ResultPanel>();
+		panel.m_isPlayStartEffect = false;
+		OnClick(Child(prefab, "lobbyButton"), panel, "ExitToLobby");
 	}
 
 	// A stage's result panel: it comes up without a start effect; a button row for each

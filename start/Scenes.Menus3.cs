@@ -1,6 +1,7 @@
-// The lobby's further events, opened from the bottom bar's Event page as the event menu opens them:
-// the bingo board, as its popup prefab holds it (which button calls which method, which tab opens
-// which page, the arrays of cells, lines and stamps the popup indexes).
+// The lobby's further events: the bingo board and the likability event, opened from the bottom
+// bar's Event page as the event menu opens them, and the burning time schedule, opened from the
+// world map's icon; as their prefabs and scene objects hold them (which button calls which method,
+// which tab opens which page, the arrays of cells, lines, slots and stamps the screens index).
 using UnityEngine;
 
 static partial class Scenes
@@ -8,11 +9,6 @@ static partial class Scenes
 	static partial void LobbyMenus3(LobbyMainNew lobby)
 	{
 		Host.RegisterPrefab("ui/EventBingoPopup", BingoPopup);
-		// The likability event's settings, which the game reads from a settings table that no src
-		// file loads: the likability a gift of each kind gives, and the most the event counts.
-		CommonData.EventLikabilityGiftNormalReward = 10;
-		CommonData.EventLikabilityGiftSpceialReward = 50;
-		CommonData.EventLikabilityRewardMax = 1000;
 		Spawn("EventLikabilityMain", typeof(EventLikabilityMain), Likability);
 		// The world map's burning time icon opens the week's burning time schedule.
 		Host.RegisterPrefab("DungeonRegion", map =>

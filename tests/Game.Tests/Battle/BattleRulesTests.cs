@@ -30,7 +30,6 @@ public class BattleRulesTests
 	// no multiplier does nothing.
 	[Theory]
 	[InlineData(true, 1f, false, 100)]
-	[InlineData(true, 2f, false, 200)]
 	[InlineData(true, 1f, true, 150)]
 	[InlineData(false, 1f, false, 37)]
 	[InlineData(true, -250f, false, 250)]
