@@ -36,6 +36,9 @@ public class AbliltyToHoldMain : MonoBehaviour, Monster.IEventListener
 	{
 		instance = this;
 		Monster.EventManager.AddEventListener(GlobalEvents.UI_ABLILTYTOHOLD_CHARACTER_INFO, this, "OnCharacterInfo");
+		gameObject.SetActive(false);
+		if (null != LobbySceneBase.instance)
+			LobbySceneBase.instance.AddUI(LobbyScene.AbliltyToHold, gameObject);
 	}
 
 	void OnDestroy()

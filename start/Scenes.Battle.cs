@@ -102,6 +102,8 @@ static partial class Scenes
 		// A stage's result panel comes up without a start effect.
 		Host.RegisterPrefab("ui/levelResult/DungeonResultPanel", DungeonResultPanelPrefab);
 		Host.RegisterPrefab("ui/levelResult/ArenaResultPanel", PlainResultPanelPrefab);
+		Host.RegisterPrefab("ui/levelResult/RaidResultPanel2", PlainResultPanelPrefab);
+		Host.RegisterPrefab("ui/levelResult/OrdealIslandResultPanel", PlainResultPanelPrefab);
 	}
 
 	// A mode whose result screen has no class of its own: the plain result panel, without a start

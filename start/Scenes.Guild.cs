@@ -102,7 +102,19 @@ static partial class Scenes
 		manage.tabCheckbox = Tabs(manage.gameObject, manage.gameObject, "infoTab", "membersTab", "boardTab", "exchangeTab");
 		foreach (UICustomCheckbox box in manage.tabCheckbox)
 			box.functionName = "OnActivateTab";
-		manage.tabObject = new[] { Host.Part(manage.gameObject, "info", typeof(GuildManageInfo)), members, manage.m_board.gameObject, manage.m_exchange.gameObject };
+		GuildManageInfo info = Host.Part(manage.gameObject, "info", typeof(GuildManageInfo)).GetComponent<GuildManageInfo>();
+		manage.tabObject = new[] { info.gameObject, members, manage.m_board.gameObject, manage.m_exchange.gameObject };
+		// The info tab's buildings, a row each with its level-up button and its link to the building.
+		info.m_prefab = Prefab("GuildManageBuildingSlot", slot =>
+		{
+			GuildManageBuildingSlot item = slot.GetComponent<GuildManageBuildingSlot>();
+			OnClick(item.m_buttonLevelUp.gameObject, item, "OnClickLevelUp");
+			OnClick(item.m_buttonQuickLink.gameObject, item, "OnClickQuickLink");
+		});
+		// The building's level-up popup: its button asks the server, its close button hides it.
+		GuildBuildingLevelupPopup levelup = manage.m_popupBuildLevelup;
+		OnClick(Child(levelup.gameObject, "levelUpButton"), levelup, "OnClickLevelUp");
+		OnClick(Child(levelup.gameObject, "closeButton"), levelup, "OnClickClose");
 
 		GuildManageMembers tabs = members.GetComponent<GuildManageMembers>();
 		tabs.m_tabs = Tabs(members, members, "listTab", "settingTab", "joinTab");

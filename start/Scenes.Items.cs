@@ -21,6 +21,8 @@ static partial class Scenes
 		Spawn("EnchantMain", typeof(EnchantMain), WireEnchant);
 		Spawn("EnchantPet", typeof(EnchantPet));
 		Spawn("ManageMain", typeof(ManageMain), WireManage);
+		Host.RegisterPrefab("ui/TrainingStepUpPopup", TrainingStepUpPrefab);
+		Spawn("TrainingMain", typeof(TrainingMain), WireTraining);
 
 		// The lobby's menu buttons, each opening its screen.
 		OpenButton(lobby, "manageButton", LobbyScene.Manage);
@@ -85,6 +87,70 @@ static partial class Scenes
 		ManageMain manage = root.GetComponent<ManageMain>();
 		GaugeIcons(root);
 		Grid(manage.myCharacterList.gameObject, "MyCharacterSlot", out manage.myCharacterList._prefabMyCharSlot);
+	}
+
+	// The training screen: its road of step slots (slot1 is step 1), each slot's place, the list's
+	// drag panel.
+	static void WireTraining(GameObject root)
+	{
+		TrainingMain training = root.GetComponent<TrainingMain>();
+		training.dragPanel_.gameObject.AddComponent<UIPanel>();
+		training.arSlot = new Transform[3];
+		for (int i = 0; i < training.arSlot.Length; i++)
+		{
+			TrainingSlot slot = Part<TrainingSlot>(training.rootSlotList_.gameObject, "slot" + (i + 1));
+			slot.level_ = i + 1;
+			slot.transform.localPosition = new Vector3(200f * i, 0f, 0f);
+			training.arSlot[i] = slot.transform;
+		}
+		NoEffectTarget(root);
+	}
+
+	// An effect passes itself to no unit unless the prefab names one.
+	static void NoEffectTarget(GameObject root)
+	{
+		foreach (CustomEffectComponent effect in root.GetComponentsInChildren<CustomEffectComponent>(true))
+			effect.parantTrfm = null;
+	}
+
+	// A training step's popup: the four material characters, the coin and material prices, the
+	// before/after rows of each kind of step, and its two training buttons.
+	static void TrainingStepUpPrefab(GameObject root)
+	{
+		TrainingStepUpPopup popup = root.GetComponent<TrainingStepUpPopup>();
+		for (int i = 0; i < popup.matCharSlotList_.Length; i++)
+		{
+			popup.matCharSlotList_[i] = Part<TrainingMatCharSlot>(root, "material" + (i + 1));
+			popup.matCharSlotList_[i].gameObject.SetActive(false);
+		}
+		for (int i = 0; i < 2; i++)
+		{
+			GameObject price = Child(root, "price" + (i + 1));
+			popup.labelPrice_[i] = Part<UILabel>(price, "label");
+			popup.spritePrice_[i] = Part<UISprite>(price, "icon");
+		}
+		TrainingStepUpPopup.LevelTrainingInfo level = popup.levelTrainingInfo_;
+		level.root = Child(root, "levelInfo");
+		level.labelLevel = Labels(level.root, "level");
+		level.labelHp = Labels(level.root, "hp");
+		level.labelAtk = Labels(level.root, "atk");
+		level.labelDef = Labels(level.root, "def");
+		popup.abilityTrainingInfo_.root = Child(root, "abilityInfo");
+		popup.abilityTrainingInfo_.labelDesc = Labels(popup.abilityTrainingInfo_.root, "desc");
+		TrainingStepUpPopup.SkillTrainingInfo skill = popup.skillTrainingInfo_;
+		skill.root = Child(root, "skillInfo");
+		skill.texIcon = new[] { Part<UITexture>(skill.root, "icon1"), Part<UITexture>(skill.root, "icon2") };
+		skill.labelName = Labels(skill.root, "name");
+		skill.labelDesc = Labels(skill.root, "desc");
+		OnClick(popup.btnTraining_.gameObject, popup, "OnClickTraining");
+		OnClick(popup.m_TicketTrainingBTN.gameObject, popup, "OnClickUseTicketTraining");
+		NoEffectTarget(root);
+	}
+
+	// A before (1) and after (2) label.
+	static UILabel[] Labels(GameObject parent, string name)
+	{
+		return new[] { Part<UILabel>(parent, name + "1"), Part<UILabel>(parent, name + "2") };
 	}
 
 	// The character's screen: its views (each a group of objects that ShowViewType turns on), the

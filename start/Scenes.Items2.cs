@@ -37,7 +37,11 @@ static partial class Scenes
 		// costume tab, whose list picks a costume to wear or buy.
 		CharacterInfoManage info = Resources.Load<GameObject>("ui/CharacterInfoManage").GetComponent<CharacterInfoManage>();
 		if (info.tabList == null || info.tabList.Length == 0)
+		{
 			WireCostumes(info);
+			// Its ability button (shown for a character an ability lists) opens the ability screen on it.
+			OnClick(info.setCharacterInfo.buttonAblilty.gameObject, info, "OnClickGotoAblityScene");
+		}
 
 		// The management screen's inventory: the equipment no one wears, with the buttons that sell
 		// or decompose several at once (each opens its popup).
@@ -52,6 +56,37 @@ static partial class Scenes
 		inventory.prefab = SlotPrefab("EquipmentListSlot_equip");
 		OnClick(Child(view, "packageSellButton"), inventory, "OnPackageSell");
 		OnClick(Child(view, "packageDecomposeButton"), inventory, "OnPackageDecompose");
+
+		// The possession ability screen, opened by the management screen's ability button.
+		Spawn("AbliltyToHoldMain", typeof(AbliltyToHoldMain), WireAblilty);
+		OnClick(Child(manage.gameObject, "abliltyButton"), manage, "OnClickAbliltyToHold");
+	}
+
+	// The ability screen: a row for each ability of the tab, a slot for each character it lists;
+	// the main tabs (stage, special, pets) and the sub tabs (all, collected, missing).
+	static void WireAblilty(GameObject root)
+	{
+		AbliltyToHoldMain screen = root.GetComponent<AbliltyToHoldMain>();
+		screen.rowPrefab = SlotPrefab("AbliltyToHoldSlot");
+		screen.rowPrefab.GetComponent<AbliltyToHoldSlot>()._childprefab = SlotPrefab("AbliltyChildSlot");
+		int[] mainTabs = { (int)E_ABLILTY_MAIN_TAB.STAGE, (int)E_ABLILTY_MAIN_TAB.SPECIAL, (int)E_ABLILTY_MAIN_TAB.PET_POSSESS };
+		string[] mainNames = { "stageTab", "specialTab", "petTab" };
+		string[] subNames = { "allTab", "getTab", "nogetTab" };
+		GameObject main = Child(root, "mainTabs");
+		GameObject sub = Child(root, "subTabs");
+		for (int i = 0; i < 3; i++)
+		{
+			UICustomCheckbox box = Part<UICustomCheckbox>(main, mainNames[i]);
+			box.radioButtonRoot = main.transform;
+			box.radioButtonID = mainTabs[i];
+			box.eventReceiver = root;
+			box.functionName = "OnActivateMainTab";
+			box = Part<UICustomCheckbox>(sub, subNames[i]);
+			box.radioButtonRoot = sub.transform;
+			box.radioButtonID = i;
+			box.eventReceiver = root;
+			box.functionName = "OnActivateSubTab";
+		}
 	}
 
 	static void WireCostumes(CharacterInfoManage info)

@@ -56,6 +56,19 @@ static partial class Scenes
 		main.countRewardBtn.gameObject.AddComponent<TweenScale>();
 		foreach (MissionList list in new[] { main.dailyMissionListGrid, main.weeklyMissionListGrid })
 			list.slotPrefab = Resources.Load<GameObject>("QuestMissionSlot");
+
+		// The login page: a slot for each day of the login reward list (seven), each icon with
+		// its pulse tween.
+		GameObject login = Host.Part(main.gameObject, "loginPage", typeof(accLoginMissionTab));
+		accLoginMissionTab tab = login.GetComponent<accLoginMissionTab>();
+		tab.slots = new accLoginMissionSlot[7];
+		for (int i = 0; i < tab.slots.Length; i++)
+		{
+			tab.slots[i] = Host.Part(tab.objectAccSlot, "slot" + (i + 1), typeof(accLoginMissionSlot)).GetComponent<accLoginMissionSlot>();
+			tab.slots[i].icon.AddComponent<TweenScale>();
+		}
+		main.loginObj = new[] { login };
+		login.SetActive(false);
 	}
 
 	// The settings window (GNB's Config button): a tab box for each ConfigUI.TAB_TYPE showing its

@@ -2,6 +2,8 @@
 // challenge menu's button to the daily dungeon, and the daily dungeon screen (a button for each
 // week day, a slot for each difficulty with its lock). The world dungeon's stage panel sits on the
 // world map (Scenes.Battle.cs); both lead to the ready screen, whose start button starts the stage.
+// The Battle menu's PvP button opens the games screen on its PvP page (PVPMain: the player's PvP
+// rank, rating, wins and keys, and the rank list), as LobbyMainNew's SetGameModeScene does.
 using UnityEngine;
 
 static partial class Scenes
@@ -20,6 +22,38 @@ static partial class Scenes
 		});
 
 		DailyDungeon();
+
+		GameObject battle = lobby._gnbCtrl._gameObjMenu[(int)GNB.LobbyMainMenu.Battle];
+		MenuButton(battle, "pvpButton", () =>
+		{
+			LobbySceneBase.instance.PushToSceneStack(LobbyScene.Main);
+			LobbySceneBase.instance.SwitchScene(LobbyScene.Games, true);
+			CustomEventObj eventObj = new CustomEventObj(CustomEventObj.UI_GAME_MODE);
+			eventObj.arguments.Add("param", SCENE_GAMES_MODE.PVP);
+			GlobalReferencingMonoBehaviour<EventManager>.Instance.dispatchEvent(eventObj);
+		});
+		Games();
+	}
+
+	// The games screen: one page a mode; the PvP page's rank list is a grid in a scroll view.
+	static void Games()
+	{
+		Spawn("GamesMain", typeof(GamesMain), root =>
+		{
+			GamesMain games = root.GetComponent<GamesMain>();
+			games.modePages = new GameObject[System.Enum.GetValues(typeof(SCENE_GAMES_MODE)).Length];
+			PVPMain pvp = Part<PVPMain>(root, "PVP");
+			games.modePages[(int)SCENE_GAMES_MODE.PVP] = pvp.gameObject;
+			GameObject view = Host.Part(pvp.gameObject, "scrollView", typeof(UIPanel), typeof(UIScrollView));
+			Put(pvp.pvpRankList, view);
+			pvp.pvpRankList.AddComponent<UICustomGrid>();
+			ArenaRankListGrid grid = pvp.pvpRankList.AddComponent<ArenaRankListGrid>();
+			grid.prefab = Child(pvp.gameObject, "rankRow");
+			grid.prefab.SetActive(false);
+			grid.main = pvp.gameObject;
+			OnClick(pvp.rewardButton.gameObject, pvp, "ClickReward");
+			GaugeIcons(root);
+		});
 	}
 
 	// The daily dungeon: seven week-day buttons (each with its check mark) that pick the day the

@@ -93,6 +93,8 @@ public sealed class WebServer
 				if (key != null)
 					args[key] = query[key];
 			log("web: api " + name + (args.Count > 0 ? " " + string.Join("&", Pairs(args)) : ""));
+			if (name != "login")
+				Session(args);
 			body = name == "login" ? Login(args) : ReadApi(name, args);
 		}
 		else
@@ -121,6 +123,22 @@ public sealed class WebServer
 		context.Response.ContentType = "text/plain; charset=utf-8";
 		context.Response.ContentLength64 = bytes.Length;
 		context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+	}
+
+	// A call with a session id (login gives player N the sid "sN") is answered for its player:
+	// {usn} and {nick} in the reply are the player's, unless the call gives them itself.
+	void Session(Dictionary<string, string> args)
+	{
+		string sid;
+		if (!args.TryGetValue("sid", out sid))
+			return;
+		lock (players)
+			foreach (var player in players.Values)
+				if ("s" + player.usn == sid)
+				{
+					args.TryAdd("usn", player.usn.ToString());
+					args.TryAdd("nick", player.nick);
+				}
 	}
 
 	// A new pid must pick a nickname first; the login that carries one creates the player.

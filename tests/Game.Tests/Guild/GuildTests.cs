@@ -171,6 +171,9 @@ public class GuildTests : IDisposable
 		GameHost.Click(Ok);
 		GameHost.RunUntil(() => war.MyInfo.placement_id == 1);
 		Assert.Equal(2, war.GetTileByIndex(1).MetaData.deck_info.Count);
+		// The placed deck is the player's own: the popup now offers the withdrawal.
+		GameHost.RunUntil(() => GameHost.Active("GuildBattleFieldTilePopup(Clone)/WithdrawButton"));
+		Assert.False(GameHost.Active("GuildBattleFieldTilePopup(Clone)/JoinDefenseButton"));
 		GameHost.Click("GuildBattleFieldTilePopup(Clone)/closeButton");
 
 		// Leaving the field ends the connection and shows the war's lobby again.

@@ -62,14 +62,14 @@ public class StorageTests
 		me.coin = coins;
 		try
 		{
-			UICamera.Click(Slot(StoredList, 5).gameObject);
+			UICamera.Click(Slot(StoredList, 50).gameObject);
 			GameHost.Click(StoredList + "/m_findMyChar");
 			Assert.Equal("STORAGE_CHARFIND_POPUP", GameHost.Popup);
 			int requests = GameHost.requests.Count;
 			GameHost.Click(Ok);
 			if (sent)
 			{
-				GameHost.RunUntil(() => FriendManager.instance.GetMyCharacterData(5) != null);
+				GameHost.RunUntil(() => FriendManager.instance.GetMyCharacterData(50) != null);
 				Assert.StartsWith("popstorehouse ", GameHost.requests[requests]);
 			}
 			else
@@ -82,8 +82,8 @@ public class StorageTests
 		}
 		finally
 		{
-			// The stand-in's storage always holds character 5: the roster gives it back.
-			me.character_list.RemoveAll(c => c.csn == 5);
+			// The stand-in's storage always holds character 50: the roster gives it back.
+			me.character_list.RemoveAll(c => c.csn == 50);
 			me.coin = had;
 		}
 	}

@@ -3,11 +3,12 @@ using Xunit;
 namespace Pvp;
 
 // The grand arena: opened from the Battle menu, an opponent picked from the ranking list, and a
-// fight started against that player's stored team.
+// fight started against that player's stored team; the two-minute clock ends it in a draw (no
+// death is counted), and the result screen's button leads back to the lobby.
 public class ArenaTests
 {
 	[Fact]
-	public void ArenaFightStartsAgainstTheChosenOpponent()
+	public void ArenaFightAgainstTheChosenOpponentEndsInAResultAndBackToTheLobby()
 	{
 		GameHost.ToLobby();
 		GameHost.Click("LobbyMainNew/_gnbCtrl/_uiWidgetContainer/BattleButton");
@@ -30,6 +31,12 @@ public class ArenaTests
 		GameHost.RunUntil(() => GameHost.Label("HUDManager/enemyName") == "Arena1");
 		Assert.IsType<LevelManager_Arena>(LevelManager.instance);
 		Assert.Equal(FriendManager.instance.myData.nick, GameHost.Label("HUDManager/myName"));
+
+		const string lobbyButton = "LevelUIManager/levelClear/ArenaResultPanel(Clone)/lobbyButton";
+		GameHost.RunUntil(() => GameHost.Active(lobbyButton), 40);
+		Assert.True(LevelScoreData.instance.isDrawed);
+		GameHost.Click(lobbyButton);
+		GameHost.RunUntil(() => GameHost.Scene == "lobby_main");
 		Assert.Empty(GameHost.exceptions);
 	}
 }

@@ -75,4 +75,25 @@ public class BossRaidTests
 		Assert.Empty(GameHost.exceptions);
 		Monster.TManager<BossRaidClient>.Instance.DisConnect(true);
 	}
+
+	// The raid's clock running out kills the party; the last death ends the raid through the
+	// in-game server, and the result screen's button leads back to the lobby.
+	[Fact]
+	public void RaidClockRunningOutEndsInAResultAndBackToTheLobby()
+	{
+		SharedData.AllClearBossRaidDeckCSN(stage);
+		OpenRaidLobby();
+		SharedData.SetBossRaidDeck(stage, 4, 2, 1, 0);
+		BossRaidLobbyMain.instance.matchPopup.StartMatching();
+		GameHost.RunUntil(() => GameHost.Scene == "sceneBase_raid", 40);
+		GameHost.RunUntil(() => LevelManager.instance.isControlEnabled());
+
+		LevelManager.instance.SetBattleTimer(1f);
+		const string lobbyButton = "LevelUIManager/levelClear/RaidResultPanel2(Clone)/lobbyButton";
+		GameHost.RunUntil(() => GameHost.Active(lobbyButton));
+		Assert.True(Monster.TManager<BossRaidManager>.Instance.IsPlayerAllDead());
+		GameHost.Click(lobbyButton);
+		GameHost.RunUntil(() => GameHost.Scene == "lobby_main");
+		Assert.Empty(GameHost.exceptions);
+	}
 }

@@ -1,0 +1,63 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Items;
+
+// Training: a training-class character's enchant button opens the training road, whose slot of the
+// next step opens the step-up popup; its training button pays coins through enchantoriental.
+public class TrainingTests
+{
+	const string Popup = "TrainingStepUpPopup(Clone)";
+
+	// The player's training character (csn 21, CHAR_4001) from the manage list, then its training road.
+	static CharacterData OpenTraining()
+	{
+		Manage.NewPlayer();
+		GameHost.Click("manageButton");
+		GameHost.RunUntil(() => GameHost.Active("ManageMain/myCharacterList/MyCharacterSlot"));
+		MyCharacterSlot slot = Object.FindObjectsOfType<MyCharacterSlot>().First(s => s.csn == 21 && s.gameObject.activeInHierarchy);
+		Assert.True(UICamera.Click(slot.gameObject));
+		GameHost.RunUntil(() => GameHost.Active(Manage.Info + "/setCharacterInfo/nameLabel"));
+		GameHost.Click(Manage.Info + "/RunEnchantButton");
+		GameHost.RunUntil(() => GameHost.Active("TrainingMain/rootSlotList_/slot1"));
+		return FriendManager.instance.GetMyCharacterData(21);
+	}
+
+	[Fact]
+	public void TrainingCharacterStepsUpForCoins()
+	{
+		CharacterData hero = OpenTraining();
+		GameHost.Call("TrainingMain/rootSlotList_/slot1", "OnSlotClick");
+		GameHost.RunUntil(() => GameHost.Active(Popup + "/btnTraining_"));
+		Assert.Equal("1,000", GameHost.Label(Popup + "/price1/label"));
+
+		// The button wakes a second after the popup has counted the step's materials (none) and prices.
+		GameHost.RunUntil(() => AbstractPopupUI<TrainingStepUpPopup>.instance.btnTraining_.isEnabled);
+		int sent = GameHost.requests.Count;
+		GameHost.Click(Popup + "/btnTraining_");
+		GameHost.RunUntil(() => GameHost.Active("TrainingStepUpResultPopup(Clone)/nameLabel_"));
+
+		Assert.Contains("enchantoriental sid=" + FriendManager.instance.myData.sid + "&csn=21&ticket_use=0", GameHost.requests.Skip(sent));
+		Assert.Equal(1, hero.enchant_lv);
+		Assert.Equal(199000, FriendManager.instance.myData.coin);
+		Assert.Equal("CHAR_4001", GameHost.Label("TrainingStepUpResultPopup(Clone)/nameLabel_"));
+		Assert.Empty(GameHost.exceptions);
+	}
+
+	// Short of the step's coins, the training button sends nothing and offers the coin shop.
+	[Fact]
+	public void StepUpShortOfCoinsOffersTheCoinShop()
+	{
+		OpenTraining();
+		GameHost.Call("TrainingMain/rootSlotList_/slot1", "OnSlotClick");
+		GameHost.RunUntil(() => GameHost.Active(Popup + "/btnTraining_"));
+		FriendManager.instance.myData.coin = 999;
+		int sent = GameHost.requests.Count;
+		GameHost.Call(Popup, "OnClickTraining");
+		Assert.Equal("SHOP1", GameHost.Popup);
+		Assert.Equal(sent, GameHost.requests.Count);
+		GameHost.Click("PopupUI/rootCamera/okButton");
+		Assert.Empty(GameHost.exceptions);
+	}
+}
