@@ -1,6 +1,7 @@
 // The guild screens of the lobby scene, as its scene file holds them: the guild lobby with its
-// buildings, the square (guild list, search, creation, join requests), management (members,
-// board, exchange), shop, monster, the battle field (occupation war) lobby and the guild battle.
+// buildings, the square (guild list, search, creation, join requests), management (information
+// with the buildings' level-up, members, board, exchange), shop, monster, the battle field
+// (occupation war) lobby and the guild battle.
 // Each screen registers with the lobby's screen switcher when it awakes; the lobby's guild button
 // opens the guild lobby, and each building there opens its screen.
 using UnityEngine;

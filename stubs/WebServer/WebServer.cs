@@ -4,7 +4,8 @@
 // address (matched by its last path segment), data/api/PATH.json for an API call under /api/
 // (data/api/PATH@KEY=VALUE.json for the calls whose parameter KEY has that value).
 // A path without a data file gets 404. "{key}" in a reply is filled from the values given to
-// Start, from the request's own parameters, and "{now}" with the time in seconds.
+// Start, from the request's own parameters ({usn} and {nick}: the player of the call's sid, if the
+// call gives none), and "{now}" with the time in seconds.
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;

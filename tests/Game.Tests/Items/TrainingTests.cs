@@ -11,7 +11,7 @@ public class TrainingTests
 	const string Popup = "TrainingStepUpPopup(Clone)";
 
 	// The player's training character (csn 21, CHAR_4001) from the manage list, then its training road.
-	static CharacterData OpenTraining()
+	static CharacterData OpenTraining(int enchantLv = 0)
 	{
 		Manage.NewPlayer();
 		GameHost.Click("manageButton");
@@ -19,6 +19,7 @@ public class TrainingTests
 		MyCharacterSlot slot = Object.FindObjectsOfType<MyCharacterSlot>().First(s => s.csn == 21 && s.gameObject.activeInHierarchy);
 		Assert.True(UICamera.Click(slot.gameObject));
 		GameHost.RunUntil(() => GameHost.Active(Manage.Info + "/setCharacterInfo/nameLabel"));
+		FriendManager.instance.GetMyCharacterData(21).enchant_lv = enchantLv;
 		GameHost.Click(Manage.Info + "/RunEnchantButton");
 		GameHost.RunUntil(() => GameHost.Active("TrainingMain/rootSlotList_/slot1"));
 		return FriendManager.instance.GetMyCharacterData(21);
@@ -58,6 +59,20 @@ public class TrainingTests
 		Assert.Equal("SHOP1", GameHost.Popup);
 		Assert.Equal(sent, GameHost.requests.Count);
 		GameHost.Click("PopupUI/rootCamera/okButton");
+		Assert.Empty(GameHost.exceptions);
+	}
+
+	// The road's slots: a step below the character's training value is done, the next one is ready
+	// (the only one whose training button wakes), the rest wait.
+	[Theory]
+	[InlineData(0, TRAININGSLOT_STATE.PREPARED, TRAININGSLOT_STATE.UNPREPARED)]
+	[InlineData(1, TRAININGSLOT_STATE.COMPLETE, TRAININGSLOT_STATE.PREPARED)]
+	[InlineData(2, TRAININGSLOT_STATE.COMPLETE, TRAININGSLOT_STATE.COMPLETE)]
+	public void StepSlotsFollowTheTrainingValue(int enchantLv, TRAININGSLOT_STATE step1, TRAININGSLOT_STATE step2)
+	{
+		OpenTraining(enchantLv);
+		Assert.Equal(step1, GameObject.Find("TrainingMain/rootSlotList_/slot1").GetComponent<TrainingSlot>().State);
+		Assert.Equal(step2, GameObject.Find("TrainingMain/rootSlotList_/slot2").GetComponent<TrainingSlot>().State);
 		Assert.Empty(GameHost.exceptions);
 	}
 }
