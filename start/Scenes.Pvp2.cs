@@ -33,6 +33,7 @@ static partial class Scenes
 			GlobalReferencingMonoBehaviour<EventManager>.Instance.dispatchEvent(eventObj);
 		});
 		Games();
+		LobbyOrdeal(lobby);
 	}
 
 	// The games screen: one page a mode; the PvP page's rank list is a grid in a scroll view.
