@@ -12,6 +12,8 @@ public class StageTests
 	[Fact]
 	public void StageChosenInTheLobbyIsFoughtToItsResult()
 	{
+		// A new player: a stage cleared by another test keeps its own best time.
+		GameHost.ToTitle();
 		GameHost.ToLobby();
 		GameHost.Click("LobbyMainNew/_gnbCtrl/_uiWidgetContainer/BattleButton");
 		GameHost.RunUntil(() => GameHost.Active("LobbyMainNew/_gnbCtrl/Battle/adventureButton"));
@@ -19,6 +21,9 @@ public class StageTests
 		GameHost.RunUntil(() => GameHost.Active("DungeonRegion/stageButtonRoot/stageButton(Clone)"));
 		GameHost.Click("DungeonRegion/stageButtonRoot/stageButton(Clone)");
 		GameHost.Frames(1);
+		// The stage panel shows the stage and the best clear time the server gives (getmydungeoninfo).
+		Assert.Equal("WORLD_REGION_NAME0 1-1", GameHost.Label("DungeonRegion/infoPanel/dungeonInfo/m_StageLabel"));
+		Assert.Equal("00:01:15", GameHost.Label("DungeonRegion/infoPanel/dungeonInfo/m_timeLabel"));
 		GameHost.Click("DungeonRegion/infoPanel/dungeonInfo/m_buttonOk");
 		GameHost.Click("ReadyMain/startButton");
 		GameHost.RunUntil(() => GameHost.Scene == "sceneBase");
