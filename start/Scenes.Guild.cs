@@ -259,10 +259,4 @@ static partial class Scenes
 		Host.RegisterPrefab(name, wire);
 		return Resources.Load<GameObject>(name);
 	}
-
-	static void OnClick(GameObject go, EventDelegate.Callback call)
-	{
-		UIButton button = go.GetComponent<UIButton>() ?? go.AddComponent<UIButton>();
-		button.onClick.Add(new EventDelegate(call));
-	}
 }

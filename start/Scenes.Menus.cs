@@ -123,12 +123,6 @@ static partial class Scenes
 		return box;
 	}
 
-	static void MenuClick(GameObject go, EventDelegate.Callback call)
-	{
-		UIButton button = go.GetComponent<UIButton>() ?? go.AddComponent<UIButton>();
-		button.onClick.Add(new EventDelegate(call));
-	}
-
 	// The shop (spawned by Lobby): one tab box for each SHOP_TAB, in one radio group, each opening
 	// its tab; a slot's buy button buys its item, the buy popup's button confirms.
 	static void Shop()

@@ -16,7 +16,7 @@ static partial class Scenes
 		Mail(lobby);
 		Friends(lobby);
 		// The lobby's chat button opens the chat window (chat, guild chat and notes).
-		MenuClick(Child(lobby.gameObject, "chatButton"), () => ChatUI.ShowList(true));
+		OnClick(Child(lobby.gameObject, "chatButton"), () => ChatUI.ShowList(true));
 	}
 
 	// The lobby's mission button opens the missions screen: a tab box for each MissionSpecialMain.TAB
@@ -25,7 +25,7 @@ static partial class Scenes
 	static void Missions(LobbyMainNew lobby)
 	{
 		MissionSpecialMain main = Spawn("MissionSpecialMain", typeof(MissionSpecialMain)).GetComponent<MissionSpecialMain>();
-		MenuClick(lobby.missionSubButton, () => LobbySceneBase.instance.SwitchScene(LobbyScene.MissionSpecial));
+		OnClick(lobby.missionSubButton, () => LobbySceneBase.instance.SwitchScene(LobbyScene.MissionSpecial));
 
 		string[] tabs = { "Daily", "Event", "Weekly", "Challenge", "Login" };
 		GameObject tabRoot = Child(main.gameObject, "tabs");
@@ -48,7 +48,7 @@ static partial class Scenes
 			ui.m_rewardList.Add(box.GetComponent<RewardObject>());
 			ui.m_rewardEffectList.Add(Child(box, "effect"));
 			ui.m_stampList.Add(Child(box, "stamp"));
-			MenuClick(box, () => main.SendMessage("OnClickDailyRewardButton", index));
+			OnClick(box, () => main.SendMessage("OnClickDailyRewardButton", index));
 		}
 		ui.m_cntLabel = Child(daily, "count").AddComponent<UILabel>();
 		ui.m_timerLabel = Child(daily, "timer").AddComponent<UILabel>();
@@ -212,7 +212,7 @@ static partial class Scenes
 	static void Friends(LobbyMainNew lobby)
 	{
 		FriendMain main = Spawn("FriendMain", typeof(FriendMain)).GetComponent<FriendMain>();
-		MenuClick(Child(lobby.gameObject, "friendButton"), () => LobbySceneBase.instance.SwitchScene(LobbyScene.Friend));
+		OnClick(Child(lobby.gameObject, "friendButton"), () => LobbySceneBase.instance.SwitchScene(LobbyScene.Friend));
 		MyFriendList list = main.friendList;
 		GameObject tabRoot = Child(main.gameObject, "tabs");
 		foreach (FRIEND_TAB tab in new[] { FRIEND_TAB.KAKAOFRIEND, FRIEND_TAB.FRIEND, FRIEND_TAB.REQUESTED, FRIEND_TAB.INVITE })

@@ -263,4 +263,10 @@ static partial class Scenes
 		UIButton button = go.GetComponent<UIButton>() ?? go.AddComponent<UIButton>();
 		button.onClick.Add(new EventDelegate(target, method));
 	}
+
+	static void OnClick(GameObject go, EventDelegate.Callback call)
+	{
+		UIButton button = go.GetComponent<UIButton>() ?? go.AddComponent<UIButton>();
+		button.onClick.Add(new EventDelegate(call));
+	}
 }
