@@ -49,7 +49,8 @@ public class Attack : State
 
 	protected virtual void Update()
 	{
-		if (_ai == null || !_ai.AIEnable || _ai.IsDead() || StageAnimationUI.IsPlaying())
+		// An action lock (the preview's training monsters) keeps the AI still.
+		if (_ai == null || !_ai.AIEnable || _ai.IsDead() || _ai.CheckMask((int)AI.Mask.ActionLock) || StageAnimationUI.IsPlaying())
 			return;
 		if (LevelManager.instance == null || !LevelManager.instance.isControlEnabled())
 			return;

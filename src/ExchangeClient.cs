@@ -17,18 +17,18 @@ public static class ExchangeClient
 		public EXCHANGESHOPTYPE type;
 		public OnSuccess onSuccess;
 
-		private void OnSuccessStatus(string text)
+		// WWWUtil calls a receiver that is no GameObject with (packet, text, failed).
+		private void OnStatus(IJsonPacket packet, string text, bool failed)
 		{
 			pending.Remove(this);
+			if (failed)
+			{
+				PopupUI.instance.ShowOk(string.Format(Localization.Localize("ERROR4"), text));
+				return;
+			}
 			ExchangeShopData data = Parse(text, type);
 			if (onSuccess != null)
 				onSuccess(data);
-		}
-
-		private void OnFailStatus(string text)
-		{
-			pending.Remove(this);
-			PopupUI.instance.ShowOk(string.Format(Localization.Localize("ERROR4"), text));
 		}
 	}
 
@@ -37,7 +37,7 @@ public static class ExchangeClient
 		string url = "tradestatus?sid=" + FriendManager.instance.myData.sid + "&trade_type=" + (int)type + "&reset=" + (reset ? 1 : 0);
 		Request request = new Request { type = type, onSuccess = onSuccess };
 		pending.Add(request);
-		WWWUtil.instance.Get(url, request, "OnSuccessStatus", "OnFailStatus");
+		WWWUtil.instance.Get(url, request, "OnStatus", "OnStatus");
 	}
 
 	private static ExchangeShopData Parse(string text, EXCHANGESHOPTYPE type)

@@ -699,6 +699,9 @@ public partial class FriendManager
 
 	public CharacterData GetMyCharacterData(long csn)
 	{
+		// The character of a costume or skill preview plays under the preview csn.
+		if (csn == Monster.CommonConst.CostumePreviewCsn)
+			return CostumeCharacterData;
 		return myData.character_list.Find(c => c.csn == csn);
 	}
 

@@ -156,6 +156,18 @@ public class LevelLoader : MonoBehaviour
 	{
 		// A raid fights with the stage's raid team (its deck), not the lobby's team.
 		bool raid = SharedData.GetGameMode() == GameMode.BossRaid || SharedData.GetGameMode() == GameMode.AWRaid;
+		// A costume or skill preview plays the shared preview character alone, under the preview csn.
+		if (SharedData.GetGameMode() == GameMode.Preview)
+		{
+			CharacterData shown = FriendManager.instance.CostumeCharacterData;
+			GameObject go = CreateCharacter(shown.character, CommonConst.CostumePreviewCsn, shown.level, shown.skinIdx, "Player", 0, CharacterType.Player);
+			PlaceAtStart(go, 0);
+			AttachNavMeshAgent(go, go.GetComponent<Unit>().AI.AutoObstacleAvoidanceType);
+			myPlayer = go;
+			LevelManager.instance.AddMyAI(go.GetComponent<Unit>().AI);
+			myTeam_.Add(go);
+			return;
+		}
 		AI main = CreatePlayer(FriendManager.instance.GetMyCharacterData(raid ? SharedData.GetBossRaidDeckCSN(0) : SharedData.myCsn), 0, "Player", true);
 		if (main == null)
 			return;

@@ -39,6 +39,14 @@ public class MainQuestMain : MonoBehaviour, IEscapeListener
 	{
 		LobbySceneBase.AddEscapeUI(this);
 		Refresh();
+		// The player's progress is fetched anew each time the screen opens, as the quest screen does.
+		MissionManager.RequestMissionList(gameObject, "OnMissionList");
+	}
+
+	private void OnMissionList(string text)
+	{
+		MissionManager.ReceiveMissionList(text);
+		Refresh();
 	}
 
 	void OnDisable()
@@ -90,10 +98,12 @@ public class MainQuestMain : MonoBehaviour, IEscapeListener
 			dialog.Show(nextMission, MainQuestDialog.PLAY_TYPE.START);
 	}
 
-	/// <summary>Shows what the mission asks, after its start dialog; the mission becomes the one in play.</summary>
+	/// <summary>Shows what the mission asks, after its start dialog (which closes); the mission becomes the one in play.</summary>
 	public void ShowMissionPopup(int missionId)
 	{
 		FriendManager.instance.myData.last_main_quest_mission = missionId;
+		if (dialog != null)
+			dialog.Close();
 		MissionData mission = MissionManager.GetMissionData(missionId);
 		if (mission == null)
 			return;

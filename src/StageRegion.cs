@@ -1,7 +1,8 @@
 /// <summary>
 /// The regions of the stage map, in the order the map walks them (CommonUtil tests ranges of this
 /// order): the five worlds at easy, normal and hard, then Despair, Heaven, Orient, Destruction, the
-/// chaos regions, and last the regions outside the main walk.
+/// chaos regions, and last the regions outside the main walk (the crack regions are 90 and 91,
+/// as CommonUtil.GetLastStageIndex tests them).
 /// </summary>
 public enum StageRegion
 {
@@ -35,7 +36,7 @@ public enum StageRegion
 	Mineral_Chaos,
 	Lava_Chaos,
 	Swamp_Chaos,
-	CRACK_FIRST,
+	CRACK_FIRST = 90,
 	CRACK_SECOND,
 	Easy_Event,
 	Borderline,

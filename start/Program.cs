@@ -126,6 +126,10 @@ static class Program
 						waitUntil = clock.Elapsed.TotalSeconds + 30;
 					}
 					break;
+				case "key":
+					// A key of the device (its back button is Escape).
+					Host.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), rest));
+					break;
 				case "frames":
 					Host.RunFrames(int.Parse(rest));
 					break;
@@ -139,7 +143,7 @@ static class Program
 					quit = true;
 					break;
 				default:
-					Screen.Print("(commands: click PATH | call PATH METHOD | type PATH TEXT | wait SECONDS | wait TEXT | frames N | scene | look | quit)");
+					Screen.Print("(commands: click PATH | call PATH METHOD | type PATH TEXT | key NAME | wait SECONDS | wait TEXT | frames N | scene | look | quit)");
 					break;
 			}
 		}

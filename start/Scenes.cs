@@ -16,6 +16,16 @@ static partial class Scenes
 	static partial void LobbyGuild(LobbyMainNew lobby);
 	static partial void LobbyPvp(LobbyMainNew lobby);
 	static partial void LobbyBattle(LobbyMainNew lobby);
+	static partial void LobbyDuel(LobbyMainNew lobby);
+	static partial void LobbyPreview(LobbyMainNew lobby);
+	static partial void LobbyAutoEnchant(LobbyMainNew lobby);
+	static partial void LobbyChance(LobbyMainNew lobby);
+	static partial void LobbyEvents2(LobbyMainNew lobby);
+	static partial void LobbyQuest(LobbyMainNew lobby);
+	static partial void LobbyTutorial(LobbyMainNew lobby);
+	static partial void LobbyCrack(LobbyMainNew lobby);
+	static partial void LobbyExtra(LobbyMainNew lobby);
+	static partial void LobbyChat(LobbyMainNew lobby);
 
 	internal static void Register()
 	{
@@ -27,6 +37,7 @@ static partial class Scenes
 		Host.RegisterScene("sceneBase_pvp", () => Battle(true));
 		Host.RegisterScene("sceneBase_GuildOccupy", () => Battle(true, typeof(LevelManager_GuildOccupation)));
 		Host.RegisterPrefab("ui/ChatUI", ChatUIPrefab);
+		Host.RegisterPrefab("ui/TutorialUI", TutorialUIPrefab);
 	}
 
 	static void Title()
@@ -111,6 +122,16 @@ static partial class Scenes
 		LobbyGuild(lobby);
 		LobbyPvp(lobby);
 		LobbyBattle(lobby);
+		LobbyDuel(lobby);
+		LobbyPreview(lobby);
+		LobbyAutoEnchant(lobby);
+		LobbyChance(lobby);
+		LobbyEvents2(lobby);
+		LobbyQuest(lobby);
+		LobbyTutorial(lobby);
+		LobbyCrack(lobby);
+		LobbyExtra(lobby);
+		LobbyChat(lobby);
 
 		Popups();
 	}

@@ -34,7 +34,9 @@ namespace Monster
 		public void DisableTrigger(AI ai)
 		{
 			List<BuffTrigger> list = new List<BuffTrigger>();
-			list.AddRange(chaseBuffTriggerList[ai.csn]);
+			// A character that never got a trigger has no list (see RemoveTrigger).
+			if(null != chaseBuffTriggerList[ai.csn])
+				list.AddRange(chaseBuffTriggerList[ai.csn]);
 
 			for(int i=0; i<list.Count; i++)
 			{

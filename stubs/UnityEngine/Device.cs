@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine: screen, input, device and platform services of a desktop host
-// (no touches, no keys pressed, no Java bridge).
+// (no touches, no keys held but those the host presses, no Java bridge).
 using System;
 
 namespace UnityEngine
@@ -39,7 +39,10 @@ namespace UnityEngine
 		public static bool GetMouseButtonDown(int button) { return false; }
 		public static bool GetMouseButtonUp(int button) { return false; }
 		public static bool GetKey(KeyCode key) { return false; }
-		public static bool GetKeyDown(KeyCode key) { return false; }
+		/// <summary>True during the frame after the host pressed the key (Host.PressKey).</summary>
+		public static bool GetKeyDown(KeyCode key) { return key == pressed && Time.frameCount == pressedFrame; }
+		internal static KeyCode pressed;
+		internal static int pressedFrame = -1;
 		public static bool GetKeyUp(KeyCode key) { return false; }
 		public static bool GetKeyDown(string name) { return false; }
 		public static float GetAxis(string axisName) { return 0f; }

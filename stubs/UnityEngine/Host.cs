@@ -78,6 +78,9 @@ namespace UnityEngine
 			return true;
 		}
 
+		/// <summary>A key press (a device's back button is Escape): Input.GetKeyDown reports it during the next frame.</summary>
+		public static void PressKey(KeyCode key) { Input.pressed = key; Input.pressedFrame = Time.frameCount + 1; }
+
 		public static void RunFrame() { Engine.RunFrame(); }
 		public static void RunFrames(int count) { for (int i = 0; i < count; i++) Engine.RunFrame(); }
 	}

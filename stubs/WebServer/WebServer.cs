@@ -142,7 +142,8 @@ public sealed class WebServer
 				}
 	}
 
-	// A new pid must pick a nickname first; the login that carries one creates the player.
+	// A new pid must pick a nickname first; the login that carries one creates the player. The
+	// reply is login.json, or a login@KEY=VALUE.json variant (nick: the player's nickname).
 	string Login(Dictionary<string, string> args)
 	{
 		string pid, nick;
@@ -164,7 +165,7 @@ public sealed class WebServer
 		}
 		args["nick"] = player.nick;
 		args["usn"] = player.usn.ToString();
-		return Read(Path.Combine("api", "login.json"));
+		return ReadApi("login", args);
 	}
 
 	// The client's packet encoding: a 32-character MD5 hex sum, then the query string as base64

@@ -14,6 +14,7 @@ using UnityEngine;
 public static class GameHost
 {
 	static bool booted, loggedIn;
+	static int loginCoins;
 	static int devices;
 
 	/// <summary>Game time runs at most this many times faster than real time (the code's own HTTP
@@ -57,6 +58,8 @@ public static class GameHost
 			exceptions.Clear();
 		if (loggedIn)
 		{
+			// Each test starts with the login's coins, whatever the tests before it spent or set.
+			FriendManager.instance.myData.coin = loginCoins;
 			Monster.SceneManager.ChangeScene("lobby_main", true);
 			Frames(1);
 		}
@@ -73,6 +76,8 @@ public static class GameHost
 			}
 		}
 		RunUntil(LobbyIdle, 30);
+		if (!loggedIn)
+			loginCoins = FriendManager.instance.myData.coin;
 		loggedIn = true;
 	}
 
@@ -179,7 +184,8 @@ public static class GameHost
 		public override void WriteLine(string value)
 		{
 			file.WriteLine(value);
-			if (value != null && value.StartsWith("Exception: "))
+			// WWWUtil logs a reply handler's exception as a plain line (Debug.Log(e)).
+			if (value != null && (value.StartsWith("Exception: ") || value.StartsWith("System.Reflection.TargetInvocationException")))
 				lock (exceptions)
 					exceptions.Add(value);
 		}

@@ -28,7 +28,6 @@ public class ShopTests
 	[Fact]
 	public void KeysAreBoughtWithCoins()
 	{
-		FriendManager.instance.myData.coin = 200000;
 		OpenShop(null, "Key bundle");
 		Assert.Equal("5,000", GameHost.Label(Slot + "priceLabel"));
 
@@ -64,7 +63,6 @@ public class ShopTests
 	[Fact]
 	public void AnEquipmentDrawShowsTheDrawnPieceOnItsCard()
 	{
-		FriendManager.instance.myData.coin = 200000;
 		OpenShop("GACHA", "Equipment draw");
 
 		GameHost.Click(Slot + "buttonBuy");
@@ -92,9 +90,9 @@ public class ShopTests
 	[InlineData("COIN_KEY", "Coin pouch", 200000, "SHOP3")]
 	public void APurseThatFallsShortGetsTheGamesMessage(string tab, string item, int coin, string message)
 	{
+		OpenShop(tab, item);
 		FriendManager.instance.myData.coin = coin;
 		FriendManager.instance.myData.cash = 0;
-		OpenShop(tab, item);
 		int buys = GameHost.requests.FindAll(r => r.StartsWith("buyshopitem ")).Count;
 
 		GameHost.Click(Slot + "buttonBuy");

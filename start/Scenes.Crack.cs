@@ -1,0 +1,47 @@
+using UnityEngine;
+
+// The world map's arrows to the next and the previous region, and the result screen of the crack
+// modes (the Event page's gold crack, which opens through the mission shortcut popup that
+// Scenes.Quest.cs wires).
+static partial class Scenes
+{
+	static partial void LobbyCrack(LobbyMainNew lobby)
+	{
+		Host.RegisterPrefab("ui/levelResult/CrackResultPanel", CrackResultPanelPrefab);
+		foreach (GameObject root in Screen.sceneRoots)
+		{
+			DungeonRegion map = root.GetComponent<DungeonRegion>();
+			if (map == null)
+				continue;
+			OnClick(map._rightMoveBtn, map, "OnNextRegion");
+			OnClick(map._leftMoveBtn, map, "OnPrevRegion");
+		}
+	}
+
+	// The crack result panel: it comes up without a start effect; the team (three characters and
+	// the pet), three reward boxes with the reward each opens, and its buttons back to the lobby
+	// (exit), the world map and replay.
+	static void CrackResultPanelPrefab(GameObject prefab)
+	{
+		CrackResultPanel panel = prefab.GetComponent<CrackResultPanel>();
+		panel.m_isPlayStartEffect = false;
+		GameObject root = panel.m_rootObject;
+		foreach (GameObject go in new[] { panel.m_objectSuccess, panel.m_objectFaild, panel.m_labelClearTime.gameObject })
+			Put(go, root);
+		panel.m_characterView.dataList = new CharacterViewData[4];
+		for (int i = 0; i < panel.m_characterView.dataList.Length; i++)
+			panel.m_characterView.dataList[i] = new CharacterViewData();
+		panel.m_rewardBox = new StageResultRewardBox[3];
+		panel.m_rewardItem = new StageResultRewardItem[3];
+		for (int i = 0; i < 3; i++)
+		{
+			GameObject slot = Child(root, "reward" + (i + 1));
+			panel.m_rewardBox[i] = Part<StageResultRewardBox>(slot, "box");
+			panel.m_rewardItem[i] = Part<StageResultRewardItem>(slot, "item");
+		}
+		OnClick(Child(root, "exitButton"), panel, "OnClickExit");
+		OnClick(Child(root, "worldMapButton"), panel, "OnClickWorldMap");
+		OnClick(Child(root, "replayButton"), panel, "OnClickReplay");
+		GaugeIcons(prefab);
+	}
+}

@@ -1,0 +1,98 @@
+// Screens the lobby scene holds besides the parts' own: the training equipment screen (a training
+// character's equip button opens it), with its step popup and result popup; the exchange shop (the
+// boss raid lobby's shop button opens the raid's).
+using UnityEngine;
+
+static partial class Scenes
+{
+	static partial void LobbyExtra(LobbyMainNew lobby)
+	{
+		Host.RegisterPrefab("ui/TrainingEquipStepUpPopup", TrainingEquipStepUpPrefab);
+		Host.RegisterPrefab("ui/TrainingEquipStepUpResultPopup", TrainingEquipStepUpResultPrefab);
+		Spawn("TrainingEquipMain", typeof(TrainingEquipMain), WireTrainingEquip);
+
+		// The exchange shop: its goods list of slots, and a background for each shop kind.
+		Host.RegisterPrefab("ui/ExchangeShopSlot", prefab =>
+		{
+			ExchangeShopSlot slot = prefab.GetComponent<ExchangeShopSlot>();
+			OnClick(slot.m_buyButton.gameObject, slot, "OnClickExchange");
+			OnClick(slot.m_extendButton.gameObject, slot, "OnClickExtend");
+		});
+		Spawn("LobbyExchangeShopMain", typeof(LobbyExchangeShopMain), root =>
+		{
+			LobbyExchangeShopMain shop = root.GetComponent<LobbyExchangeShopMain>();
+			shop.m_prefab = Resources.Load<GameObject>("ui/ExchangeShopSlot");
+			shop.m_prefabBg = new[] { Child(root, "bgMiho"), Child(root, "bgRaid") };
+		});
+		// The boss raid lobby's shop button.
+		if (BossRaidLobbyMain.instance != null)
+			OnClick(Child(BossRaidLobbyMain.instance.gameObject, "shopButton"), BossRaidLobbyMain.instance, "OnClickShop");
+	}
+
+	// The training equipment screen: a road of 15 step slots (slot1 is step 1), the five pieces
+	// (weapon, armor, necklace, ring, orb) to pick from, and each piece's step-change effect.
+	static void WireTrainingEquip(GameObject root)
+	{
+		TrainingEquipMain main = root.GetComponent<TrainingEquipMain>();
+		main.dragPanel_.gameObject.AddComponent<UIPanel>();
+		for (int i = 0; i < Monster.CommonConst.T_E_LV_3; i++)
+		{
+			TrainingSlot slot = Part<TrainingSlot>(main.rootSlotList_.gameObject, "slot" + (i + 1));
+			slot.trainingtype_ = TRAINING_TYPE_CHAR_EQUIP.EQUIP_TRAINING;
+			slot.level_ = i + 1;
+			slot.transform.localPosition = new Vector3(100f * i, 0f, 0f);
+		}
+		main.firstSlot_ = main.rootSlotList_.GetChild(0);
+		main.changeslotBoom = new CustomEffectComponent[main._EquipmentSlot.Length];
+		for (int i = 0; i < main._EquipmentSlot.Length; i++)
+		{
+			main._EquipmentSlot[i] = Part<EquipmentSlot>(main._EquipSlotPanel.gameObject, "equip" + (i + 1));
+			main.changeslotBoom[i] = Part<CustomEffectComponent>(main._EquipSlotPanel.gameObject, "boom" + (i + 1));
+		}
+		NoEffectTarget(root);
+	}
+
+	// A step's popup: four material slots, the coin and two material prices, the before/after
+	// rows of a level step and of an ability step, the coin and ticket training buttons.
+	static void TrainingEquipStepUpPrefab(GameObject root)
+	{
+		TrainingEquipStepUpPopup popup = root.GetComponent<TrainingEquipStepUpPopup>();
+		for (int i = 0; i < popup.matCharSlotList_.Length; i++)
+			popup.matCharSlotList_[i] = Part<TrainingEquipMaterialSlot>(root, "material" + (i + 1));
+		for (int i = 0; i < popup.labelPrice_.Length; i++)
+		{
+			popup.ObjPrice_[i] = Child(root, "price" + (i + 1));
+			popup.labelPrice_[i] = Part<UILabel>(popup.ObjPrice_[i], "label");
+			popup.spritePrice_[i] = Part<UISprite>(popup.ObjPrice_[i], "icon");
+		}
+		TrainingEquipStepUpPopup.LevelTrainingInfo level = popup.levelTrainingInfo_;
+		level.root = Child(root, "levelInfo");
+		level.labelstaitc = Part<UILabel>(level.root, "stat");
+		level.labelLevel = Labels(level.root, "level");
+		level.labelValue = Labels(level.root, "value");
+		popup.abilityTrainingInfo_.root = Child(root, "abilityInfo");
+		popup.abilityTrainingInfo_.labelDesc = Labels(popup.abilityTrainingInfo_.root, "desc");
+		OnClick(popup.btnTraining_.gameObject, popup, "OnClickTraining");
+		OnClick(popup.m_TicketTrainingBTN.gameObject, popup, "OnClickUseTicketTraining");
+		NoEffectTarget(root);
+	}
+
+	// The outcome: its two titles (a step, a new skill), the rows of a level step and of an ability
+	// step, and its OK button.
+	static void TrainingEquipStepUpResultPrefab(GameObject root)
+	{
+		TrainingEquipStepUpResultPopup popup = root.GetComponent<TrainingEquipStepUpResultPopup>();
+		for (int i = 0; i < popup.objTitle.Length; i++)
+			popup.objTitle[i] = Child(root, "title" + (i + 1));
+		TrainingEquipStepUpResultPopup.LevelTrainingInfo level = popup.levelTrainingInfo_;
+		level.root = Child(root, "levelInfo");
+		level.labelLevel = Part<UILabel>(level.root, "level");
+		level.labelStatic = Part<UILabel>(level.root, "stat");
+		level.labelValue = Part<UILabel>(level.root, "value");
+		level.labelInfo = Part<UILabel>(level.root, "info");
+		level.m_slotBaseTrans = Child(level.root, "slot").transform;
+		popup.abilityTrainingInfo_.root = Child(root, "abilityInfo");
+		popup.abilityTrainingInfo_.labelDesc = Part<UILabel>(popup.abilityTrainingInfo_.root, "desc");
+		OnClick(Child(root, "okButton"), popup, "OnClickClose");
+	}
+}

@@ -1,0 +1,51 @@
+// The main quest screen (LobbyScene.MainQuest, opened by the lobby's OnClickMainQuest), as its scene
+// objects and prefabs hold it: the chapter slot the chapter list copies (a touch picks the chapter),
+// the story dialog's tap area and skip button and its text box's fade, and the mission popup that
+// follows a start dialog (its character pictures, its buttons, its reward panel).
+using UnityEngine;
+
+static partial class Scenes
+{
+	static partial void LobbyQuest(LobbyMainNew lobby)
+	{
+		Host.RegisterPrefab("MainQuestChapterSlot", ChapterSlotPrefab);
+		Host.RegisterPrefab("ui/MissionControlShortcutPopupUI", ShortcutPopupPrefab);
+
+		MainQuestMain main = MainQuestMain.instance;
+		main.chapterPrefab = Resources.Load<GameObject>("MainQuestChapterSlot");
+
+		MainQuestDialog dialog = main.dialog;
+		MainQuestDialogTextBox box = dialog.m_textBox;
+		box.m_spriteBackground.gameObject.AddComponent<TweenAlpha>();
+		// A tap on the text box shows the next line (the box drops its tap until that line shows).
+		GameObject tap = box.m_collider.gameObject;
+		OnClick(tap, box, "OnClickTextBoxCollider");
+		OnClick(tap, dialog, "OnClickTextBoxCollider");
+		OnClick(dialog.m_buttonSkip.gameObject, dialog, "OnClickSkip");
+		dialog.gameObject.SetActive(false);
+	}
+
+	// A chapter of the list: its picture, its name and count labels, the lock and new marks; a touch
+	// on it picks the chapter. The opening effect's background fades with its tween.
+	static void ChapterSlotPrefab(GameObject prefab)
+	{
+		MainQuestChapterSlot slot = prefab.GetComponent<MainQuestChapterSlot>();
+		prefab.AddComponent<BoxCollider2D>();
+		MenuPrefabClick(prefab, slot, "OnClickSlot");
+		slot.m_spriteEffectBG.gameObject.AddComponent<TweenAlpha>();
+		slot.m_spriteEffectBG.gameObject.SetActive(false);
+		MenuPrefabClick(slot.m_buttonMovie.gameObject, slot, "OnClickMovie");
+	}
+
+	// The mission popup: a picture for each of its characters (training, mission, event), its quick,
+	// link and close buttons, and its quest reward panel (hidden for a mission).
+	static void ShortcutPopupPrefab(GameObject prefab)
+	{
+		MissionControlShortcutPopupUI popup = prefab.GetComponent<MissionControlShortcutPopupUI>();
+		popup.characterIMG = new[] { Child(prefab, "pranTraining"), Child(prefab, "mission"), Child(prefab, "eventArborDay") };
+		MenuPrefabClick(popup.m_quickButton, popup, "ClickGotoMission");
+		MenuPrefabClick(popup.m_linkButton, popup, "OnClickLinkQuest");
+		MenuPrefabClick(popup.m_cancelButton, popup, "ClickClose");
+		popup.m_rewardUI.gameObject = Child(prefab, "rewardUI");
+	}
+}

@@ -1,0 +1,107 @@
+using System.Linq;
+using Xunit;
+
+namespace Chat;
+
+// The lobby's chat: a line typed into the chat tab goes to the chat server (PVPServerC2S.SendChat on
+// the real-time stand-in, reached with the getchatloginhash key), comes back to everyone in the
+// channel, the sender included, and the chat list shows it.
+public class ChatTests
+{
+	const string Input = "ChatUI(Clone)/rootCamera/chatAll/input";
+	const string ChatTab = "ChatUI(Clone)/rootCamera/tabAll", GuildTab = "ChatUI(Clone)/rootCamera/tabGuild";
+
+	// The chat window opened from the lobby's chat button, once the chat client is in its channel,
+	// on the chat tab; a touch on that tab turns normal chat on, but a checked tab takes no touch,
+	// so it comes from the guild tab.
+	static void OpenChat()
+	{
+		GameHost.ToLobby();
+		GameHost.RunUntil(() => ChatUI.instance.chatClient.GetConnectionStatus() == ChatClient.State.JoinChannel);
+		GameHost.Click("LobbyMainNew/chatButton");
+		// The tabs answer once they have started.
+		GameHost.Frames(2);
+		GameHost.Click(GuildTab);
+		GameHost.Click(ChatTab);
+	}
+
+	static ChatList List(ChatUI.ChatMode mode)
+	{
+		return ChatUI.instance.chatObjects[(int)mode]._chatList;
+	}
+
+	// The chat lines that a tab's list shows.
+	static string[] Lines(ChatUI.ChatMode mode)
+	{
+		return List(mode).GetComponentsInChildren<ChatNormal>().Select(c => c._chat.text).ToArray();
+	}
+
+	// The system lines of the chat tab's list (the channel notices, announcements).
+	static string[] SystemLines()
+	{
+		return List(ChatUI.ChatMode.All).GetComponentsInChildren<ChatListItem>()
+			.Select(i => string.Concat(i.GetComponentsInChildren<UILabel>().Select(l => l.text))).ToArray();
+	}
+
+	[Fact]
+	public void LineTypedInTheChatTabComesBackIntoTheList()
+	{
+		OpenChat();
+		GameHost.Type(Input, "Hello from the chat tab");
+		GameHost.RunUntil(() => Lines(ChatUI.ChatMode.All).Contains("Hello from the chat tab"));
+		// The field is cleared for the next line.
+		Assert.Equal(string.Empty, UnityEngine.GameObject.Find(Input).GetComponent<UIInput>().value);
+		Assert.Null(GameHost.Popup);
+		Assert.Empty(GameHost.exceptions);
+	}
+
+	// The chat tab masks the banned words (text/data/TB_M_BAN_WORD.txt) before it sends: the first
+	// letter as typed, then a '#' a letter, whatever the case, every time the word appears.
+	[Theory]
+	[InlineData("a badword here", "a b###### here")]
+	[InlineData("BADWORD, Badword", "B######, B######")]
+	public void BannedWordsAreMaskedBeforeTheLineIsSent(string typed, string shown)
+	{
+		OpenChat();
+		GameHost.Type(Input, typed);
+		GameHost.RunUntil(() => Lines(ChatUI.ChatMode.All).Contains(shown));
+		Assert.DoesNotContain(typed, Lines(ChatUI.ChatMode.All));
+	}
+
+	// With normal chat off (the option's 1, a new player's setting) the players' lines that come
+	// back are dropped and announcements (ANNO, CHAT24) still shown; touching the chat tab turns
+	// normal chat on again.
+	[Fact]
+	public void NormalChatOffDropsPlayersLinesUntilTheChatTabIsTouched()
+	{
+		OpenChat();
+		Monster.TManager<GameConfig>.Instance.normalChatting = 1;
+		int notices = SystemLines().Count(l => l == "CHAT24");
+		GameHost.Type(Input, "line while chat is off");
+		ChatUI.SendChat("ANNO", "notice");
+		// The server answers in order: the line came back before the announcement.
+		GameHost.RunUntil(() => SystemLines().Count(l => l == "CHAT24") > notices);
+		Assert.DoesNotContain("line while chat is off", Lines(ChatUI.ChatMode.All));
+
+		GameHost.Click(GuildTab);
+		GameHost.Click(ChatTab);
+		Assert.Equal(0, Monster.TManager<GameConfig>.Instance.normalChatting);
+		GameHost.Type(Input, "line once chat is on");
+		GameHost.RunUntil(() => Lines(ChatUI.ChatMode.All).Contains("line once chat is on"));
+	}
+
+	// The guild chat tab of a player without a guild sends nothing and says so (CHAT100).
+	[Fact]
+	public void GuildTabWithoutAGuildGetsTheCodesMessage()
+	{
+		// Out of the guild that another test may have left the player in.
+		GameHost.ToLobby();
+		FriendManager.instance.myData.guildData.gid = 0;
+		OpenChat();
+		GameHost.Click(GuildTab);
+		GameHost.Type("ChatUI(Clone)/rootCamera/chatGuild/input", "hello guild");
+		Assert.Equal("CHAT100", GameHost.Popup);
+		GameHost.Click("PopupUI/rootCamera/okButton");
+		Assert.Empty(Lines(ChatUI.ChatMode.Guild));
+	}
+}

@@ -1,0 +1,39 @@
+using Xunit;
+
+namespace Crack;
+
+// The Event page's hero dungeon opens the world map on the event region (its first stage, 90141);
+// the stage's info panel leads to the ready screen, the fight to the dungeon result panel, whose
+// world map button goes back to the event region.
+public class HeroDungeonTests
+{
+	const string Result = "LevelUIManager/levelClear/DungeonResultPanel(Clone)/m_rootObject/";
+
+	[Fact]
+	public void HeroDungeonOfTheEventPageIsFoughtToItsResult()
+	{
+		GameHost.ToLobby();
+		GameHost.RunUntil(() => EventMenu.EventMenuDataList.instance.CountLimitEvent > 0);
+		GameHost.Click("LobbyMainNew/_gnbCtrl/_uiWidgetContainer/EventButton");
+		GameHost.RunUntil(() => GameHost.Label("LobbyMainNew/_gnbCtrl/Event/032/_labelTitle") == "Hero dungeon");
+		GameHost.Click("LobbyMainNew/_gnbCtrl/Event/032");
+		GameHost.RunUntil(() => GameHost.Active("DungeonRegion/stageButtonRoot/stageButton(Clone)"));
+		Assert.Equal(StageRegion.Easy_Event, DungeonRegion.curRegion);
+		GameHost.Click("DungeonRegion/stageButtonRoot/stageButton(Clone)");
+		GameHost.Frames(1);
+		GameHost.Click("DungeonRegion/infoPanel/dungeonInfo/m_buttonOk");
+		GameHost.Click("ReadyMain/startButton");
+		GameHost.RunUntil(() => GameHost.Scene == "sceneBase");
+		GameHost.RunUntil(() => GameHost.Active(Result + "CLEAR_DUNGEON/WorldMapButton"), 30);
+
+		Assert.Equal(GameMode.EventDungeon, SharedData.GetGameMode());
+		Assert.Contains(GameHost.requests, r => r.StartsWith("startgame ") && r.Contains("stage=90141"));
+		Assert.Contains(GameHost.requests, r => r.StartsWith("gameovernew ") && r.Contains("gamekey=stage-90141"));
+
+		GameHost.Click(Result + "CLEAR_DUNGEON/WorldMapButton");
+		GameHost.RunUntil(() => GameHost.Scene == "lobby_main");
+		GameHost.RunUntil(() => GameHost.Active("DungeonRegion/stageButtonRoot/stageButton(Clone)"));
+		Assert.Equal(StageRegion.Easy_Event, DungeonRegion.curRegion);
+		Assert.Empty(GameHost.exceptions);
+	}
+}

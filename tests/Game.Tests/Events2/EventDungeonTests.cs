@@ -1,0 +1,74 @@
+using Xunit;
+
+namespace Events2;
+
+// The Christmas and summer events, from the bottom bar's Event page: their popup shows the plays
+// left of the event's limit and a button for each of its two stages (the base stage, from the
+// version reply's settings, and the next), which opens the ready screen; the fight ends on its result.
+public class EventDungeonTests
+{
+	const string Popup = "EventDungeonPopup(Clone)/";
+	const string Result = "LevelUIManager/levelClear/DungeonResultPanel(Clone)/m_rootObject/CLEAR_DUNGEON/WorldMapButton";
+
+	// The popup of the event at that entry of the Event page, with the plays made so far.
+	static void OpenPopup(string entry, string title, int played)
+	{
+		GameHost.ToLobby();
+		FriendManager.instance.myData.event_play_cnt = played;
+		GameHost.RunUntil(() => EventMenu.EventMenuDataList.instance.CountLimitEvent > 0);
+		GameHost.Click("LobbyMainNew/_gnbCtrl/_uiWidgetContainer/EventButton");
+		GameHost.RunUntil(() => GameHost.Label("LobbyMainNew/_gnbCtrl/Event/" + entry + "/_labelTitle") == title);
+		GameHost.Click("LobbyMainNew/_gnbCtrl/Event/" + entry);
+		GameHost.RunUntil(() => GameHost.Active(Popup + "stageButton1"));
+	}
+
+	[Fact]
+	public void TheChristmasDungeonIsFoughtToItsResult()
+	{
+		OpenPopup("025", "Christmas dungeon", 0);
+		GameHost.Click(Popup + "stageButton1");
+		GameHost.RunUntil(() => GameHost.Active("ReadyMain/startButton"));
+		Assert.False(GameHost.Active("EventDungeonPopup(Clone)"));
+		GameHost.Click("ReadyMain/startButton");
+		GameHost.RunUntil(() => GameHost.Scene == "sceneBase");
+		GameHost.RunUntil(() => GameHost.Active(Result), 30);
+
+		Assert.True(LevelScoreData.instance.isCleared);
+		Assert.Contains(GameHost.requests, r => r.StartsWith("startgame ") && r.Contains("stage=90142"));
+		Assert.Contains(GameHost.requests, r => r.StartsWith("gameovernew ") && r.Contains("gamekey=stage-90142"));
+		GameHost.Click(Result);
+		GameHost.RunUntil(() => GameHost.Scene == "lobby_main");
+		Assert.Empty(GameHost.exceptions);
+	}
+
+	// The first button starts the event's base stage, the second the one after it.
+	[Theory]
+	[InlineData("stageButton1", 90142)]
+	[InlineData("stageButton2", 90143)]
+	public void EachButtonStartsItsStage(string button, int stage)
+	{
+		OpenPopup("026", "Summer dungeon", 0);
+		GameHost.Click(Popup + button);
+		GameHost.RunUntil(() => GameHost.Active("ReadyMain/startButton"));
+
+		Assert.Equal(stage, SharedData.stageIndex);
+		Assert.True(SharedData.bEventDungeonExp);
+		Assert.Empty(GameHost.exceptions);
+	}
+
+	// The event allows five plays (the login's event_play_limit): with none left the stage buttons
+	// take no touch.
+	[Theory]
+	[InlineData(4, true)]
+	[InlineData(5, false)]
+	[InlineData(6, false)]
+	public void TheStagesOpenOnlyWhilePlaysAreLeft(int played, bool open)
+	{
+		OpenPopup("025", "Christmas dungeon", played);
+		GameHost.Frames(1);
+
+		foreach (string button in new[] { "stageButton1", "stageButton2" })
+			Assert.Equal(open, UnityEngine.GameObject.Find(Popup + button).GetComponent<UIButton>().isEnabled);
+		Assert.Empty(GameHost.exceptions);
+	}
+}

@@ -1,0 +1,63 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Extra;
+
+// The raid's exchange shop: the boss raid lobby's shop button asks for the shop's state
+// (tradestatus) and opens the shop; a slot's buy button, confirmed in the buy popup, trades the
+// raid coins for the goods (trade).
+public class ExchangeShopTests
+{
+	const string Shop = "LobbyExchangeShopMain";
+	const string Slot = Shop + "/m_grid/ExchangeShopSlot";
+	const int RaidCoin = 90120;
+
+	static void OpenRaidShop(int coins)
+	{
+		GameHost.ToLobby();
+		FriendManager.instance.myData.SetMaterialList(RaidCoin, coins);
+		GameHost.Click("LobbyMainNew/_gnbCtrl/_uiWidgetContainer/ChallengeButton");
+		GameHost.RunUntil(() => GameHost.Active("LobbyMainNew/_gnbCtrl/Challenge/bossRaidButton"));
+		GameHost.Click("LobbyMainNew/_gnbCtrl/Challenge/bossRaidButton");
+		GameHost.RunUntil(() => GameHost.Active("BossRaidLobbyMain/shopButton"));
+		GameHost.Click("BossRaidLobbyMain/shopButton");
+		GameHost.RunUntil(() => GameHost.Active(Slot + "/m_buyButton"));
+	}
+
+	[Fact]
+	public void RaidCoinsBuyTheGoods()
+	{
+		OpenRaidShop(20);
+		Assert.Contains(GameHost.requests, r => r == "tradestatus sid=" + FriendManager.instance.myData.sid + "&trade_type=2&reset=0");
+		Assert.Equal("10", GameHost.Label(Slot + "/m_priceLabel"));
+		GameHost.Click(Slot + "/m_buyButton");
+		GameHost.RunUntil(() => GameHost.Active("ShopBuyPopup(Clone)/m_buttonBuy"));
+		int sent = GameHost.requests.Count;
+		GameHost.Click("ShopBuyPopup(Clone)/m_buttonBuy");
+		GameHost.RunUntil(() => GameHost.requests.Count > sent && GameHost.Active("RewardItemUI(Clone)"));
+
+		Assert.Equal("trade sid=" + FriendManager.instance.myData.sid + "&hash_code=7&slot=1&index=1&trade_type=2", GameHost.requests[sent]);
+		Assert.Equal(10, FriendManager.instance.myData.GetMaterialQty(RaidCoin));
+		// A raid slot has no buy limit: after the trade it still sells.
+		Assert.True(GameObject.Find(Slot).GetComponent<ExchangeShopSlot>().m_buyButton.isEnabled);
+		Assert.Equal("LOBBY_EXCHANGE_SHOP11", GameHost.Label(Slot + "/m_buyCntLabel"));
+		Assert.Empty(GameHost.exceptions);
+	}
+
+	// Short of the raid coins, the buy gets the code's own message and nothing is sent.
+	[Fact]
+	public void ShortOfRaidCoinsNothingIsSent()
+	{
+		OpenRaidShop(9);
+		GameHost.Click(Slot + "/m_buyButton");
+		GameHost.RunUntil(() => GameHost.Active("ShopBuyPopup(Clone)/m_buttonBuy"));
+		int sent = GameHost.requests.Count;
+		GameHost.Click("ShopBuyPopup(Clone)/m_buttonBuy");
+		Assert.Equal("COMMON12", GameHost.Popup);
+		Assert.Equal(sent, GameHost.requests.Count);
+		Assert.Equal(9, FriendManager.instance.myData.GetMaterialQty(RaidCoin));
+		GameHost.Click("PopupUI/rootCamera/okButton");
+		Assert.Empty(GameHost.exceptions);
+	}
+}
