@@ -60,6 +60,12 @@ static class Program
 			Host.RunFrame();
 			Screen.Report();
 			double now = clock.Elapsed.TotalSeconds;
+			// A "wait PATH" also ends when that object is active (it may show with its parent, unprinted).
+			if (waitText != null && GameObject.Find(waitText) != null)
+			{
+				waitText = null;
+				waitUntil = 0;
+			}
 			if (waitText != null && now > waitUntil)
 			{
 				Screen.Print("(no \"" + waitText + "\" yet)");

@@ -65,7 +65,7 @@ public class MenuJobTests
 		GameHost.Click("LobbyMainNew/_buttonMessage");
 		GameHost.RunUntil(() => Since(sent).Exists(r => r.StartsWith("getmessagelist ")) && !GameHost.Active("ProgressUI/overlay"));
 		GameHost.Click("MessageUI(Clone)/tabs/OTHER");
-		GameHost.RunUntil(() => Since(sent).Exists(r => r.EndsWith("&tab=3"))
+		GameHost.RunUntil(() => Since(sent).Exists(r => r.EndsWith("&tab=3")) && !GameHost.Active("ProgressUI/overlay")
 			&& GameHost.Label("MessageUI(Clone)/grid/MessageListSelectMessageSlot/m_labelName") == "REWARDNAME2 x1,000");
 		GameHost.Click("MessageUI(Clone)/readAllButton");
 		GameHost.RunUntil(() => GameHost.Active("MessageUI(Clone)/selectPopup/m_gridList/MessageListSelectMessageSlot"));
