@@ -201,12 +201,15 @@ static partial class Scenes
 	}
 
 	// The item popup: each of its two panels (the item picked, the one worn) has four buttons
-	// (decompose, equip, enchant, beyond) that tell the panel which was touched.
+	// (decompose, equip, enchant, beyond) that tell the panel which was touched, and its lock button
+	// (named after the lock button's sprite).
 	static void EquipmentDetailPrefab(GameObject root)
 	{
 		EquipmentDetailPopup popup = root.GetComponent<EquipmentDetailPopup>();
 		GaugeIcons(root);
 		foreach (EquipmentDetail detail in new[] { popup.selectedEquip, popup.equipedEquip })
+		{
+			OnClick(detail._buttonSpriteLocker.gameObject, detail, "OnClickLock");
 			for (int i = 0; i < 4; i++)
 			{
 				GameObject button = Child(detail.gameObject, "button" + i);
@@ -217,6 +220,7 @@ static partial class Scenes
 				message.methodName = "OnClickButton";
 				detail.m_buttonClickMessages[i] = message;
 			}
+		}
 	}
 
 	// A soul stone's popup: its equip, enchant and sell buttons.

@@ -10,13 +10,17 @@ static partial class Scenes
 	{
 		Host.RegisterPrefab("ui/EventBingoPopup", BingoPopup);
 		Spawn("EventLikabilityMain", typeof(EventLikabilityMain), Likability);
-		// The world map's burning time icon opens the week's burning time schedule.
+		// The world map's burning time icon opens the week's burning time schedule, its crack bless
+		// icon the crack bless shop.
 		Host.RegisterPrefab("DungeonRegion", map =>
 		{
-			DungeonRegionEventIcon icon = Part<DungeonRegionEventIcon>(map, "burningTimeIcon");
-			icon.m_type = DungeonRegionEventIcon.EVENT_TYPE.BURNING_TIME;
-			icon.gameObject.AddComponent<BoxCollider2D>();
-			MenuPrefabClick(icon.gameObject, icon, "OnButtonClick");
+			foreach (var kind in new[] { ("burningTimeIcon", DungeonRegionEventIcon.EVENT_TYPE.BURNING_TIME), ("crackBlessIcon", DungeonRegionEventIcon.EVENT_TYPE.CRACK_BLESS) })
+			{
+				DungeonRegionEventIcon icon = Part<DungeonRegionEventIcon>(map, kind.Item1);
+				icon.m_type = kind.Item2;
+				icon.gameObject.AddComponent<BoxCollider2D>();
+				MenuPrefabClick(icon.gameObject, icon, "OnButtonClick");
+			}
 		});
 		Host.RegisterPrefab("ui/BurningTimeSchedule", BurningSchedule);
 	}

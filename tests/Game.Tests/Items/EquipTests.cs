@@ -37,20 +37,22 @@ public class EquipTests : System.IDisposable
 		Assert.Empty(GameHost.exceptions);
 	}
 
-	// A locked weapon is not taken off for another: the second sword of the list is refused while the
-	// worn one is locked, and nothing is sent.
+	// A locked weapon is not taken off for another: once the worn one is locked from the popup, the
+	// second sword of the list is refused and nothing is sent.
 	[Fact]
 	public void LockedWornPieceIsNotReplaced()
 	{
 		CharacterData hero = Manage.OpenFirstCharacter();
-		FriendManager.instance.FindInventoryItem(hero.weapon_isn).locked = true;
 		GameHost.Click(Info + "/RunEquipButton");
 		GameHost.RunUntil(() => GameHost.Active(Info + "/equipmentEquip/equipmentList/EquipmentListSlot_equip"));
 		EquipmentListSlot_equip sword = CharacterInfoManage.instance.equipmentEquip.equipmentList.GetComponentsInChildren<EquipmentListSlot_equip>().Single(s => s.isn == 14);
 		Assert.True(UICamera.Click(sword.gameObject));
 		GameHost.RunUntil(() => GameHost.Active("EquipmentDetailPopup(Clone)/selectedEquip/button1"));
-		// The worn sword shows beside the one picked.
+		// The worn sword shows beside the one picked; its lock button locks it.
 		Assert.True(GameHost.Active("EquipmentDetailPopup(Clone)/equipedEquip"));
+		GameHost.Click("EquipmentDetailPopup(Clone)/equipedEquip/_buttonSpriteLocker");
+		GameHost.RunUntil(() => FriendManager.instance.FindInventoryItem(hero.weapon_isn).locked);
+		Assert.Contains(GameHost.requests, r => r.StartsWith("updateitemlock ") && r.EndsWith("&isn=11&lock_yn=1"));
 
 		int sent = GameHost.requests.Count;
 		GameHost.Click("EquipmentDetailPopup(Clone)/selectedEquip/button1");
