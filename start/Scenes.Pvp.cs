@@ -12,6 +12,7 @@ static partial class Scenes
 		GameObject battle = gnb._gameObjMenu[(int)GNB.LobbyMainMenu.Battle];
 		GameObject challenge = gnb._gameObjMenu[(int)GNB.LobbyMainMenu.Challenge];
 		Host.RegisterPrefab("ui/BanCharacterPvPVotePopup", BanVotePopupPrefab);
+		Host.RegisterPrefab("ui/TeamEditorPopup", RaidTeamEditorPrefab);
 
 		// The PvP scene's level manager: the grand arena's three rounds against a stored team have
 		// their own; the real-time and guild modes take the battle part's choice.
@@ -110,6 +111,22 @@ static partial class Scenes
 			raid.m_guidePopup.SetActive(false);
 			raid.m_boosInfoPopup.SetActive(false);
 		});
+	}
+
+	// The boss raid team editor (the lobby's teamEditButton opens it): the team's three places, the
+	// list of the characters the raid lets in, and the close button that saves the team.
+	static void RaidTeamEditorPrefab(GameObject prefab)
+	{
+		TeamEditorPopup popup = prefab.GetComponent<TeamEditorPopup>();
+		GameObject window = popup.rootCamera_.gameObject;
+		popup.characterSlots = new TeamEditorStaticSlot[3];
+		for (int i = 0; i < popup.characterSlots.Length; i++)
+			popup.characterSlots[i] = Part<TeamEditorStaticSlot>(window, "slot" + (i + 1));
+		Put(popup.grid.gameObject, Host.Part(window, "characterList", typeof(UIPanel), typeof(UIScrollView)));
+		popup.characterPrefab = Resources.Load<GameObject>("MyCharacterSlot");
+		GaugeIcons(popup.characterPrefab);
+		OnClick(Child(window, "closeButton"), popup, "OnClickClose");
+		GaugeIcons(prefab);
 	}
 
 	static void MenuButton(GameObject menu, string name, EventDelegate.Callback open)
