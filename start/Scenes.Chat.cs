@@ -9,8 +9,7 @@ static partial class Scenes
 {
 	static partial void LobbyChat(LobbyMainNew lobby)
 	{
-		// The window's prefab is wired once, by the lobby's (Scenes.cs), the notes' (Menus2) and these.
-		Host.RegisterPrefab("ui/ChatUI", prefab => { ChatUIPrefab(prefab); ChatNotesPrefab(prefab); ChatTabsPrefab(prefab); });
+		// The chat window's prefab (ui/ChatUI) is wired in Scenes.Register, with these tabs (ChatTabsPrefab).
 		Host.RegisterPrefab("ChatLineLabel", prefab => Child(prefab, "underline").AddComponent<UISprite>());
 		Host.RegisterPrefab("ChatId", prefab => prefab.AddComponent<BoxCollider2D>());
 	}

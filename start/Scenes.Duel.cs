@@ -8,8 +8,6 @@ static partial class Scenes
 	static partial void LobbyDuel(LobbyMainNew lobby)
 	{
 		MyFriendListSlot friendSlot = Resources.Load<GameObject>("MyFriendListSlot").GetComponent<MyFriendListSlot>();
-		// The prefab is loaded once, the lobby built again after each battle: it is wired once.
-		if (friendSlot.battleBtn.GetComponent<MenuClickCalls>() == null)
-			MenuPrefabClick(friendSlot.battleBtn.gameObject, friendSlot, "ClickDuelWithFriend");
+		MenuPrefabClick(friendSlot.battleBtn.gameObject, friendSlot, "ClickDuelWithFriend");
 	}
 }

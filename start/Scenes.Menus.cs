@@ -220,6 +220,10 @@ static partial class Scenes
 	// prefab calls its own copy of the script.
 	static void MenuPrefabClick(GameObject button, MonoBehaviour target, string method)
 	{
+		// A prefab kept from an earlier lobby (the lobby is built again after each battle) is wired already.
+		foreach (MenuClickCalls wired in button.GetComponents<MenuClickCalls>())
+			if (wired.method == method)
+				return;
 		if (button.GetComponent<UIButton>() == null)
 			button.AddComponent<UIButton>();
 		MenuClickCalls click = button.AddComponent<MenuClickCalls>();

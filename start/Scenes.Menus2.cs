@@ -9,7 +9,6 @@ static partial class Scenes
 	{
 		Host.RegisterPrefab("ui/SpriteRewardIcon", RewardIconPrefab);
 		Host.RegisterPrefab("ui/FullPopupUI", FullPopupPrefab);
-		Host.RegisterPrefab("ui/ChatUI", prefab => { ChatUIPrefab(prefab); ChatNotesPrefab(prefab); });
 		Host.RegisterPrefab("ui/ChatWriteMessage", NoteWritePrefab);
 		Missions(lobby);
 		Host.RegisterPrefab("ui/ConfigUI", Config);
@@ -236,8 +235,10 @@ static partial class Scenes
 		MenuPrefabClick(friendSlot.visitBtn.gameObject, friendSlot, "ClickVisit");
 		MenuPrefabClick(friendSlot.acceptBtn.gameObject, friendSlot, "ClickAccept");
 		MenuPrefabClick(friendSlot.deleteBtn.gameObject, friendSlot, "ClickDelete");
-		// The time until friendship points can be sent again shows in a label of its own.
-		Part<UILabel>(friendSlot.timeObjectPoint, "label");
+		// The time until friendship points can be sent again shows in a label of its own (the prefab
+		// is kept from an earlier lobby's wiring after the first).
+		if (wiredPrefabs.Add(friend))
+			Part<UILabel>(friendSlot.timeObjectPoint, "label");
 		list.friendPrefab = friend;
 		list.acceptPrefab = friend;
 		// A slot that is done with (a friend removed) tells its list through the list's grid.

@@ -18,8 +18,6 @@ static partial class Scenes
 	static partial void LobbyBattle(LobbyMainNew lobby);
 	static partial void LobbyDuel(LobbyMainNew lobby);
 	static partial void LobbyPreview(LobbyMainNew lobby);
-	static partial void LobbyAutoEnchant(LobbyMainNew lobby);
-	static partial void LobbyChance(LobbyMainNew lobby);
 	static partial void LobbyEvents2(LobbyMainNew lobby);
 	static partial void LobbyQuest(LobbyMainNew lobby);
 	static partial void LobbyTutorial(LobbyMainNew lobby);
@@ -36,7 +34,7 @@ static partial class Scenes
 		Host.RegisterScene("sceneBase_raid", () => Battle(false));
 		Host.RegisterScene("sceneBase_pvp", () => Battle(true));
 		Host.RegisterScene("sceneBase_GuildOccupy", () => Battle(true, typeof(LevelManager_GuildOccupation)));
-		Host.RegisterPrefab("ui/ChatUI", ChatUIPrefab);
+		Host.RegisterPrefab("ui/ChatUI", prefab => { ChatUIPrefab(prefab); ChatNotesPrefab(prefab); ChatTabsPrefab(prefab); });
 		Host.RegisterPrefab("ui/TutorialUI", TutorialUIPrefab);
 	}
 
@@ -124,8 +122,6 @@ static partial class Scenes
 		LobbyBattle(lobby);
 		LobbyDuel(lobby);
 		LobbyPreview(lobby);
-		LobbyAutoEnchant(lobby);
-		LobbyChance(lobby);
 		LobbyEvents2(lobby);
 		LobbyQuest(lobby);
 		LobbyTutorial(lobby);
