@@ -445,7 +445,7 @@ public partial class AI : IComponentBase
 			_audioSource = _aniCtrl.GetComponent<AudioSource>();
 			
 			// NOTICE: 0은 일반 모드 1은 팀전 모드
-			if(SharedData.GetGameMode(-1) == GameMode.PvP && SharedData.pvpMode == PVP_Mode.Normal)
+			if(SharedData.GetGameMode(-1) == GameMode.PvP && SharedData.pvpMode == Pvp.PVP_MODE.NORMAL)
 			{
 				_audioSource.minDistance = 10f;
 			}

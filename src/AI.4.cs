@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using Monster;
 
 public partial class AI : IComponentBase
 {
@@ -1058,7 +1059,7 @@ public partial class AI : IComponentBase
             if (SharedData.isGuildOccupy && IsEnemy() && IsFullHP() == false)
             {
                 // This is sent only when the enemy is still below full HP after the heal.
-                Monster.TManager<Monster.GuildOccupyClient>.Instance.SendHeal(addHP);
+                Monster.TManager<GuildOccupyClient>.Instance.SendHeal(addHP);
             }
         }
         else
@@ -1103,7 +1104,7 @@ public partial class AI : IComponentBase
 
             if (SharedData.isGuildOccupy && IsEnemy())
             {
-                Monster.TManager<Monster.GuildOccupyClient>.Instance.SendDamage(System.Math.Abs(damage));
+                Monster.TManager<GuildOccupyClient>.Instance.SendDamage(System.Math.Abs(damage));
             }
             // 보스 몬스터일 경우, Raid server에 누적 대미지 값 전달
             else if (SharedData.GetGameMode() == GameMode.BossRaid ||

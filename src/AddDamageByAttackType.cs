@@ -1,5 +1,4 @@
 using System;
-// CharacterAttackType: see CHARKinds.cs (the copy that was here had other members and no users).
   
 
 [System.Serializable]

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Text;
 using System.Collections;
 using CharacterCombo;
+using Monster;
 
 
 /// <summary>
@@ -1251,7 +1252,7 @@ public class BuffManager : IComponentBase
         foreach( KeyValuePair< BuffType, BuffData > pair in bufTable_ )
         {
             BuffData buffData = pair.Value;
-            if ( buffData.cancelCondition != BuffCancelConditon.None )
+            if ( buffData.cancelCondition != CancelCondition.None )
             {
                 ai_.RemoveBuffCnacelConditionTable( buffData );
             }
@@ -1278,7 +1279,7 @@ public class BuffManager : IComponentBase
             if ( IsTransitionBuff( buffData.type ) == false )
             {
                 OnRemoveBuff( buffData.type );
-                if ( buffData.cancelCondition != BuffCancelConditon.None )
+                if ( buffData.cancelCondition != CancelCondition.None )
                     ai_.RemoveBuffCnacelConditionTable( buffData );
 
                 removeBuffTypeList.Add( pair.Key );
@@ -1310,7 +1311,7 @@ public class BuffManager : IComponentBase
 			if (buffData.type != BuffType.Revival)
 			{
 				OnRemoveBuff( buffData.type );
-				if( buffData.cancelCondition != BuffCancelConditon.None )
+				if( buffData.cancelCondition != CancelCondition.None )
 					ai_.RemoveBuffCnacelConditionTable( buffData );
 
 				removeTypes.Add ( pair.Key );
@@ -3289,7 +3290,7 @@ public class BuffManager : IComponentBase
     {
         if ( bufTable_.ContainsKey( type ) )
         {
-            if ( bufTable_[ type ].cancelCondition != BuffCancelConditon.None )
+            if ( bufTable_[ type ].cancelCondition != CancelCondition.None )
             {
                 ai_.RemoveBuffCnacelConditionTable( bufTable_[ type ] );
             }
@@ -3746,7 +3747,7 @@ public class BuffManager : IComponentBase
             a_buffData.buffBehavior.ai = ai_;
         }
 
-        if ( a_buffData.cancelCondition != BuffCancelConditon.None )
+        if ( a_buffData.cancelCondition != CancelCondition.None )
         {
             ai_.AddBuffCancelConditionTable( a_buffData );
         }
@@ -4488,7 +4489,7 @@ public class BuffManager : IComponentBase
         if ( SharedData.isGuildOccupy && ai_.IsEnemy() 
         && null != listHealAmount && listHealAmount.Count > 0 )
         {
-            Monster.TManager< Monster.GuildOccupyClient >.Instance.SendHealList( listHealAmount );
+            Monster.TManager< GuildOccupyClient >.Instance.SendHealList( listHealAmount );
         }
     }
 
@@ -4589,7 +4590,7 @@ public class BuffManager : IComponentBase
         if ( SharedData.isGuildOccupy && ai_.IsEnemy() 
         && null != listHealAmount && listHealAmount.Count > 0 )
         {
-            Monster.TManager< Monster.GuildOccupyClient >.Instance.SendHealList( listHealAmount );
+            Monster.TManager< GuildOccupyClient >.Instance.SendHealList( listHealAmount );
         }
     }
 

@@ -17,7 +17,7 @@ public class ButtomLineItem
 	/// Used only with the image back type, as the offset of the front label's UIButtonLabelAlign.
 	/// </summary>
 	public float mImageOffset = 7f;
-	public TimerData mTimer = new TimerData();
+	public TimerData mTimer = null;
 }
 public class ButtomLinePopupUI : AbstractPopupUI<ButtomLinePopupUI>
 {

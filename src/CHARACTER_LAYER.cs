@@ -1,7 +1,5 @@
-/// <summary>Which of the UI character views a model is drawn in (each view renders its own layer).</summary>
-public enum CHARACTER_LAYER
+/// <summary>Which of the UI character views a model is drawn in: the view's slot.</summary>
+public static class CHARACTER_LAYER
 {
-	UI_CHARACTER_LAYER_1 = 0,
-	UI_CHARACTER_LAYER_2,
-	UI_CHARACTER_LAYER_3,
+	public const int UI_CHARACTER_LAYER_2 = 1;
 }

@@ -4,6 +4,7 @@
 public enum COMPARE_FUNC
 {
 	None,
+	INVALID = None,
 	Equal,
 	Less,
 	Greater,

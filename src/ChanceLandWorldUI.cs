@@ -288,11 +288,11 @@ public class ChanceLandWorldUI : MonoBehaviour
 		ChanceLandStageButton stageButtonData = GetStageButtonDataWithPosition(ChanceLandDataManager.instance.curStagePosition);
 		if(stageButtonData != null && stageButtonData.GetStagePointData() != null)
 		{
-			if(stageButtonData.GetStagePointData().status != (int)CHANCELAND_STAGE_STATUS.COMPLETE && stageButtonData.GetKindOfStage() != 0)
+			if(stageButtonData.GetStagePointData().status != (int)CHANCELAND_STAEGE_STATUS.COMPLETE && stageButtonData.GetKindOfStage() != 0)
 			{
 				DiceColliderONOFF(false);
 			}
-			else if(stageButtonData.GetStagePointData().status == (int)CHANCELAND_STAGE_STATUS.COMPLETE && stageButtonData.GetKindOfStage() == (int)CHANCELAND_KIND_OF_STAGE.WAIT)
+			else if(stageButtonData.GetStagePointData().status == (int)CHANCELAND_STAEGE_STATUS.COMPLETE && stageButtonData.GetKindOfStage() == (int)CHANCELAND_KIND_OF_STAGE.WAIT)
 				DiceColliderONOFF(false);
 			else if(battleFromMove)
 				DiceColliderONOFF(false);
@@ -423,7 +423,7 @@ public class ChanceLandWorldUI : MonoBehaviour
 		for(int i = 0 ; i < stageObjectList.Count; ++i)
 		{
 			// True while any BEAD stage is not complete.
-			if(stageObjectList[i].GetKindOfStage() == (int)CHANCELAND_KIND_OF_STAGE.BEAD && stageObjectList[i].GetStagePointData().status != (int)CHANCELAND_STAGE_STATUS.COMPLETE)
+			if(stageObjectList[i].GetKindOfStage() == (int)CHANCELAND_KIND_OF_STAGE.BEAD && stageObjectList[i].GetStagePointData().status != (int)CHANCELAND_STAEGE_STATUS.COMPLETE)
 				return true;
 		}
 

@@ -11,7 +11,7 @@ public class CharacterBanContainer
 
 	#region Method
 	/// <summary>
-	/// Returns false for a NONE condition, a None func, an exact duplicate, or a null Create
+	/// Returns false for a NONE condition, an INVALID func, an exact duplicate, or a null Create
 	/// result. Returns true only when a rule was added.
 	/// </summary>
 	public bool AddBanType(CHARACTER_BAN_CONDITION condition, int value, COMPARE_FUNC func)
@@ -23,7 +23,7 @@ public class CharacterBanContainer
 		}
 
 		// Check Parameter Validation
-		if (func == COMPARE_FUNC.None)
+		if (func == COMPARE_FUNC.INVALID)
 		{
 			return false;
 		}

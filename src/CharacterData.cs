@@ -521,6 +521,12 @@ public class CharacterData : ICloneable, ICharacterData
         }
     }
 
+    /// <summary>A stone with no enchant and no option.</summary>
+    public void SetEquipedSoulStone(long ssn, int item_id)
+    {
+        SetEquipedSoulStone(ssn, item_id, 0, EquipAbilityType.NONE, 0);
+    }
+
     /// <summary>
     /// This places the stone by its own slot_direction, not by any caller index. Stones with null
     /// data are ignored.

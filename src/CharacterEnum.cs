@@ -89,6 +89,7 @@ public enum CHARACTER_CLASS
 	ADVENTURER		= 1,	// 모험가
 	GUARDIAN		= 2,	// 수호자
 	IMMORTAL		= 3,	// 불멸자
+	CHARACTER_CLASS_IMMORTAL = IMMORTAL,
 	ORIENTAL		= 4,	// 이국
 	DESTRUCTION		= 5,	// 파괴신
 	DIMENTIONAL		= 6,	// 차원신
@@ -178,6 +179,12 @@ public enum CHARACTER_GROUP
 	DAILY	= 200,	// 일일 퀘스트 캐릭터
 	EVENT	= 201,	// 이벤트 캐릭터
 	PROBATION = 202,// 시험의 산 캐릭터
+}
+
+/// <summary>What a character view shows; the value is the view's slot (LobbyCharacterView.LoadCharacter).</summary>
+public enum CHARACTER_TYPE
+{
+    PET = 1,
 }
 
 /// <summary>

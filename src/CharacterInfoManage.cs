@@ -200,7 +200,7 @@ public class CharacterInfoManage : MonoBehaviour, Monster.IEventListener, IEscap
 
 	public GameObject _gameObjLockStateNotice;
 
-	private E_ABLILTY_MODE _abliltyGameMode = E_ABLILTY_MODE.NON;
+	private E_ABLILTY_MODE _abliltyGameMode = E_ABLILTY_MODE.AM_NONE;
 	public E_ABLILTY_MODE abliltyGameMode {
 		get { return _abliltyGameMode; }
 		set { _abliltyGameMode = value; }
@@ -1406,7 +1406,7 @@ public class CharacterInfoManage : MonoBehaviour, Monster.IEventListener, IEscap
 			{
 				data_.SetEquipedSoulStone(soulStone);
 			}else{
-				data_.SetEquipedSoulStone(soulStoneSSN[i], soulStoneItemID[i], 0, EquipAbilityType.NONE, 0);
+				data_.SetEquipedSoulStone(soulStoneSSN[i], soulStoneItemID[i]);
 			}
 		}
 		
@@ -3146,9 +3146,7 @@ public class CharacterInfoManage : MonoBehaviour, Monster.IEventListener, IEscap
 			var myData = FriendManager.instance.GetMyCharacterData(this.csn);
 			if (myData == null) return;
 
-			// The breakdown gives back beyond feathers.
-			List<MaterialData> feathers = EnchantMaterialDataManager.instance.GetDataListWithMainType(EnchantMaterialMainType.eMMT_BEYOND_FEATHER);
-			beyondDecompose.instance.SetData(myData, feathers.Count > 0 ? feathers[0].ItemID : 0);
+			beyondDecompose.instance.SetData(myData);
 		}
 	}
 	#endregion

@@ -21,6 +21,13 @@ public class ChatClient : MonoBehaviour
         DontConnect,
     }
 
+    /// <summary>Connection states as the chat screen asks for them.</summary>
+    public static class ConnectionStatus
+    {
+        /// <summary>The last connection attempt failed or was lost.</summary>
+        public const State Failure = State.NotConnected;
+    }
+
     public enum Filter
     {
         All,

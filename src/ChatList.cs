@@ -256,7 +256,7 @@ public class ChatList : MonoBehaviour
         _table.Clear();
         List<object> list = new List<object>(10);
 
-        if (ChatUI.instance.currNoteMode == E_CHAT_NOTE_MODE.eNM_RECEIVENOTE)
+        if (ChatUI.instance.currNoteMode == ChatNoteMain.NOTE_MODE.eRECV)
         {
             for (int i = 0; i < SharedData.GetReceiveNoteListCount(); ++i)
             {

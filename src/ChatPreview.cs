@@ -37,7 +37,7 @@ public class ChatPreview : MonoBehaviour
 		// 로비에서 대전 상태 숨기기 : 다른 곳에서는 그냥 보여준다
 		GameMode gameMode = SharedData.GetGameMode(-1);
 		// In the lobby, PvP mode suppresses the bubble even when it has not been hidden.
-		if (LobbySceneBase.GetCurrentScene() == LobbyScene.Main && gameMode == GameMode.PvP)
+		if (LobbySceneBase.GetCurrentScene() == LobbyScene.Lobby && gameMode == GameMode.PvP)
 		{
 			return false;
 		}

@@ -172,7 +172,7 @@ public class ChatSlot_Message : MonoBehaviour
 	/// </summary>
 	public void ChangeMode()
 	{
-		if(ChatUI.instance.currNoteDeleteMode == E_CHAT_NOTE_DELETE_MODE.eDM_NONE)
+		if(ChatUI.instance.currNoteDeleteMode == E_NOTE_DELETE_MODE.eDM_NONE)
 		{
 			if( IsSystemMsg )
 			{

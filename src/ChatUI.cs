@@ -889,7 +889,7 @@ public class ChatUI : MonoBehaviour, IEscapeListener
         {
             // After a failed connection, the chosen channel is used to reconnect. Otherwise the
             // open connection joins it.
-            if(chatClient.GetConnectionStatus() == ChatClient.State.NotConnected)
+            if(chatClient.GetConnectionStatus() == ChatClient.ConnectionStatus.Failure)
             {
                 chatClient.TryConnect(nChannel);
             }

@@ -561,7 +561,7 @@ public class ClickPausePanelButton : MonoBehaviour
 
 		if( SharedData.autoReplayStatus != null )
 		{
-			SharedData.autoReplayStatus.EndGame( SharedData.stageIndex, LevelScoreData.instance.isCleared, addCoin, 0, null );
+			SharedData.autoReplayStatus.EndGame( SharedData.stageIndex, LevelScoreData.instance.isCleared, addCoin, 0 );
 		}
 		SendFriendList();
 	}

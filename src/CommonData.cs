@@ -33,6 +33,12 @@ public static class CommonData
 	public static Vector3 DieMobPos;
 	public static bool ExchangeisinProgress;
 	public static bool IsRecordAudioPermission;
+
+	/// <summary>The clear reward notices (SharedData.clearRewardNoticeType), as the result screens name them.</summary>
+	public static class ClearReward
+	{
+		public const ClearRewardNoticeType None = ClearRewardNoticeType.None;
+	}
 	#endregion
 
 	#region guild battle field

@@ -389,7 +389,7 @@ public partial class CommonUtil
 			TimerManager.instance.timeLimitCostume.Remove(costumeID);
 		}
 		
-		TimerData timerData = new TimerData();
+		TimerData timerData = null;
 		
 		timerData = new TimerData();
 		// The timer starts from the last server time stored by ParseNowTime, not from the device

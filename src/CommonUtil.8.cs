@@ -508,6 +508,10 @@ public partial class CommonUtil {
         }
     }
 
+    public static string GetStringRewardTextOfSubString(REWARD_TYPE type, int id, int cnt, string subData, string[] delStr) {
+        return GetStringRewardTextOfSubString(type, id, cnt, subData, delStr, true);
+    }
+
     /// <summary>
     /// 보상 type에 따른 text를 반환해주는 함수
     /// </summary>
@@ -518,9 +522,13 @@ public partial class CommonUtil {
     /// <param name="subData">Sub data.</param>
     /// <param name="delStr">Del string.</param>
     /// <param name="colorText">If set to <c>true</c> color text.</param>
-    public static string GetStringRewardTextOfSubString(REWARD_TYPE type, int id, int cnt, string subData, string[] delStr, bool colorText = true) {
+    public static string GetStringRewardTextOfSubString(REWARD_TYPE type, int id, int cnt, string subData, string[] delStr, bool colorText) {
         IRewardSubData reward = GetRewardSubDataWithType((int)type, subData);
         return GetStringRewardText(type, id, cnt, reward, delStr, colorText);
+    }
+
+    public static string GetStringRewardText(REWARD_TYPE type, int id, int cnt, IRewardSubData subData, string[] delStr) {
+        return GetStringRewardText(type, id, cnt, subData, delStr, true);
     }
 
     /// <summary>
@@ -533,7 +541,7 @@ public partial class CommonUtil {
     /// <param name="subData">Sub data.</param>
     /// <param name="delStr">Del string.</param>
     /// <param name="colorText">If set to <c>true</c> color text.</param>
-    public static string GetStringRewardText(REWARD_TYPE type, int id, int cnt, IRewardSubData subData, string[] delStr, bool colorText = true) {
+    public static string GetStringRewardText(REWARD_TYPE type, int id, int cnt, IRewardSubData subData, string[] delStr, bool colorText) {
         StringBuilder sb = new StringBuilder();
         string copied = string.Empty;
 

@@ -299,11 +299,17 @@ public partial class CommonUtil
         return result.ToString();
     }
 
+    /// <summary>The player's own league.</summary>
+    public static int ConvertLeagueGradeToUsedCharNum()
+    {
+        return ConvertLeagueGradeToUsedCharNum(false);
+    }
+
     /// <summary>
     /// Grades 0 to 4 allow 3 characters, 5 to 10 allow 6 and 11 to 18 allow 9. Negative grades or
     /// grades above 18 return -1.
     /// </summary>
-    public static int ConvertLeagueGradeToUsedCharNum(bool a_isEnenmy = false)
+    public static int ConvertLeagueGradeToUsedCharNum(bool a_isEnenmy)
     {
         int league_grade = a_isEnenmy ? FriendManager.instance.enemyData.pvp_league_grade : FriendManager.instance.myData.pvp_league_grade;
         if (0 <= league_grade && 5 > league_grade)
@@ -463,7 +469,7 @@ public partial class CommonUtil
         List<LevelAnimationData> dataList = null;
         int key = 0;
         {
-        	JsonReader reader = new JsonReader(jsonTextData.text);
+            JsonReader reader = new JsonReader(jsonTextData.text);
             while (reader.Read())
             {
                 switch (reader.Token)

@@ -917,7 +917,7 @@ public class CostumeList : UnityEngine.MonoBehaviour
 		if(isFree)
 			CyraVan.BuyCostumeFree(list);
 		else
-			CyraVan.BuyCostume(list, 0);
+			CyraVan.BuyCostume(list);
 		AudioManager.PlaySFX("item_buy");
 
 		RewardItemUI.ShowCharacterCostume(rewardData, Localization.LocalizeStatic("COSTUME25"));

@@ -1075,7 +1075,7 @@ public class CrackResultPanel : ResultPanel
 			}
 			// The new run starts only when no clear-reward notice is pending. Otherwise this click
 			// does nothing more.
-			if(SharedData.clearRewardNoticeType == ClearRewardNoticeType.None) {
+			if(SharedData.clearRewardNoticeType == CommonData.ClearReward.None) {
 				CheckStartGame(LobbyEnterBehavior.Dungeon_Replay);
 			}
 		}

@@ -4226,6 +4226,11 @@ public static class CyraVan
         Send();
     }
 
+    public static void BuyCostume(List<CyraVanCostumeData> items)
+    {
+        BuyCostume(items, 0);
+    }
+
     public static void BuyCostume(List<CyraVanCostumeData> items, int snCostumeCatalogue)
     {
         Ready(17, 1);

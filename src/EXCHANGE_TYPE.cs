@@ -6,5 +6,8 @@ public enum EXCHANGE_TYPE
 	NONE,
 	FUSION,
 	MIX,
-	RESELECT_GACHA
+	RESELECT_GACHA,
+	// Other names that the mix screen uses.
+	EXCHANGE = RESELECT_GACHA,
+	COMPOSE = MIX,
 }

@@ -6,6 +6,7 @@ public enum E_ABLILTY_MODE
 {
 	ALL = -1,
 	NON,
+	AM_NONE = NON,
 	STAGE = 10,
 	GUILE_OCCUPATION,
 	ORDEAL,

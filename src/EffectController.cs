@@ -276,8 +276,14 @@ public class EffectController : MonoBehaviour
         }
 	}
 	
+	public void OnScaleSignal( string signalParam, bool play, bool bFollow, bool bTargeted, bool bSaveTargetPos )
+	{
+		OnScaleSignal( signalParam, play, bFollow, bTargeted, bSaveTargetPos, false );
+	}
+
 	// 스킬 지속 이펙트를 위한 함수로 param의 맨 뒤 인자는 종료 프레임, 그 앞 인자는 스케일로 받아들이는 방식으로 작성됨.
-	public void OnScaleSignal( string signalParam, bool play, bool bFollow, bool bTargeted, bool bSaveTargetPos, bool bEffectRoot = false )
+
+	public void OnScaleSignal( string signalParam, bool play, bool bFollow, bool bTargeted, bool bSaveTargetPos, bool bEffectRoot )
 	{
 		// For example, "fx_a,fx_b,1.5,45" plays fx_a and fx_b scaled 1.5 on x and z and stops them
 		// after 45 / 30 = 1.5 s. A non-numeric last or second-to-last entry makes Convert.ToSingle

@@ -5,6 +5,7 @@
 public enum EnchantMaterialSubType
 {
 	eMST_NONE,
+	NONE = eMST_NONE,
 	/// <summary>Gold (see EnchantMaterialMainType.eMMT_GOLD); below the first material group.</summary>
 	EMST_GOLD = 1,
 	eMST_LEGEND_HALIDOM1 = 10,

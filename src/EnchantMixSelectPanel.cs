@@ -181,7 +181,7 @@ public class EnchantMixSelectPanel : MonoBehaviour
         if (!isExchange_)
         {
             FriendManager.instance.RemoveMyCharacter(selectData.csn);
-            FriendManager.instance.AddMyCharacter(selectData, asNew: true);
+            FriendManager.instance.AddMyCharacter(selectData, isNotify: true);
         }
 
         if (is_new)
@@ -192,7 +192,7 @@ public class EnchantMixSelectPanel : MonoBehaviour
         if (deletedCsn != 0)
         {
             FriendManager.instance.RemoveMyCharacter(deletedCsn);
-            FriendManager.instance.AddMyCharacter(selectData, asNew: true);
+            FriendManager.instance.AddMyCharacter(selectData, isNotify:true);
         }
 
         CHARACTER_CLASS charClass = CharacterDataManager.GetCharacterClass(selectData.character);
@@ -320,7 +320,7 @@ public class EnchantMixSelectPanel : MonoBehaviour
 			}
 		}
 
-        CyraVan.FinalSelectCharacter(ownerCsn, ctype, isExchange_ ? EXCHANGE_TYPE.RESELECT_GACHA : EXCHANGE_TYPE.MIX);
+        CyraVan.FinalSelectCharacter(ownerCsn, ctype, isExchange_ ? EXCHANGE_TYPE.EXCHANGE : EXCHANGE_TYPE.COMPOSE);
 	}
 
 	void onFailSelect(string error)

@@ -250,7 +250,7 @@ public class EnchantPetEnchant : EnchantPetUI {
 			isAutoSelect = (bool)evt.arguments["isAuto"];
 
 		// 희귀도가 고급 보통 이상.
-		if (isAutoSelect == false && data.grade >= 3 && PET_RARE_GRADE.NORMAL <= data.rare_grade)
+		if (isAutoSelect == false && data.grade >= 3 && ENUM_PET_RARE_GRADE.COMMON <= data.rare_grade)
 		{
 			// A pet with grade 3 or more and rarity COMMON or higher needs confirmation. The pet
 			// is held here until the OK button calls onAddMaterialByTempData by name. Auto-select
@@ -427,7 +427,7 @@ public class EnchantPetEnchant : EnchantPetUI {
 	private bool autoSelectCondition(PetData data)
 	{
 		// 희귀도가 고급 보통 이상
-		if (data.grade >= 3 && PET_RARE_GRADE.NORMAL <= data.rare_grade)
+		if (data.grade >= 3 && ENUM_PET_RARE_GRADE.COMMON <= data.rare_grade)
 			return false;
 
 		// 강화가 되어있으면 제외

@@ -76,7 +76,7 @@ public class EnchantPetEnchantSpiritPopupUI : MonoBehaviour, IEscapeListener
 		if (null != m_petView)
 		{
 			m_petView.gameObject.SetActive(false);
-			m_petView.LoadCharacter(1, 0, true, false, 0, false);
+			m_petView.LoadCharacter((int)CHARACTER_TYPE.PET, 0, true, false, 0, false);
 		}
 
 		if (null != m_objectWhitePanel)
@@ -156,7 +156,7 @@ public class EnchantPetEnchantSpiritPopupUI : MonoBehaviour, IEscapeListener
 		{
 			// 뷰는 무조건
 			m_petView.gameObject.SetActive(true);
-			m_petView.LoadCharacter(1, m_calData.Target, true);
+			m_petView.LoadCharacter((int)CHARACTER_TYPE.PET, m_calData.Target, true);
 		}
 
 		// 상태에 따라 처리

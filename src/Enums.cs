@@ -118,6 +118,8 @@ public enum AUTO_REPLAY_LIFE_TYPE
 	/// </summary>
 	NONE = -1,
 	KEY,
+	/// <summary>The normal stages' life: the key (another name of KEY).</summary>
+	NORMAL = KEY,
 	CRACKSTONE,
 	DAILY,
 	BOSSRAID,
@@ -277,6 +279,12 @@ public enum BuffCancelConditon
 	OnDead
 }
 
+/// <summary>Another name of BuffCancelConditon that BuffManager uses.</summary>
+public static class CancelCondition
+{
+	public const BuffCancelConditon None = BuffCancelConditon.None;
+}
+
 public enum BuffTarget
 {
 	eBT_NONE,
@@ -305,6 +313,7 @@ public enum BuffType
 	DeBuff = -2,
 	Buff = -1,
 	None = 0,
+	NONE = None,
 	Stun = 1,
 	Fright = 2,
 	Debuff_All = 3,
@@ -665,9 +674,9 @@ public enum CHANCELAND_KIND_OF_STAGE
 
 public enum CHANCELAND_LOBBY_STATE
 {
+	NONE = -1,
 	LOBBY,
-	MAP,
-	NONE = -1
+	MAP
 }
 
 public enum CHANCELAND_MARBLE_USE
@@ -678,6 +687,12 @@ public enum CHANCELAND_MARBLE_USE
 	REVIVAL = 1,
 	RECOVER,
 	BLESS
+}
+
+/// <summary>Another name of CHANCELAND_STAGE_STATUS that the chance land map uses.</summary>
+public static class CHANCELAND_STAEGE_STATUS
+{
+	public const CHANCELAND_STAGE_STATUS COMPLETE = CHANCELAND_STAGE_STATUS.COMPLETE;
 }
 
 public enum CHANCELAND_STAGE_STATUS

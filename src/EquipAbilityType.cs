@@ -5,6 +5,10 @@
 public enum EquipAbilityType
 {
 	NONE,
+	// Other names of NONE (no ability) that the equipment code uses.
+	None = NONE,
+	none = NONE,
+	INVALID = NONE,
 	ATK,
 	DEF,
 	ATKSPEED,
@@ -40,9 +44,31 @@ public enum EquipAbilityType
 	IGNORE_HIT_TYPE,
 	WEAKNESS_CRITICAL_HIT,
 	WEAKNESS_CRIDAMAGE_REDUCE,
-	WEAKNESS_CRIDAMAGE,
-	// Other names of NONE (no ability) that the equipment code uses.
-	None = NONE,
-	none = NONE,
-	INVALID = NONE,
+	WEAKNESS_CRIDAMAGE
+}
+
+// Other names of EquipAbilityType.NONE (no ability) that the equipment and soul stone screens use.
+public static class AbilityType
+{
+	public const EquipAbilityType NONE = EquipAbilityType.NONE;
+}
+
+public static class ACTION_TYPE
+{
+	public const EquipAbilityType NONE = EquipAbilityType.NONE;
+}
+
+public static class ENUM_ABILITY_DATA_TYPE
+{
+	public const EquipAbilityType NONE = EquipAbilityType.NONE;
+}
+
+public static class SetEffectType
+{
+	public const EquipAbilityType INVALID = EquipAbilityType.NONE;
+}
+
+public static class SOUL_STONE_SPECIAL_OPTION
+{
+	public const EquipAbilityType NONE = EquipAbilityType.NONE;
 }

@@ -1,6 +1,8 @@
 public enum EquipGrade
 {
 	E_EG_NONE,
+	/// <summary>Energy pieces, which are not announced; no equipment of the tables has this grade.</summary>
+	ENERGY,
 	E_EG_NORMAL = 5,
 	E_EG_HIGH,
 	E_EG_RARE,
@@ -8,6 +10,7 @@ public enum EquipGrade
 	E_EG_NCSOFTITEM = 90,
 	E_EG_ANCIENT = 95,
 	E_EG_LEGENDARY = 99,
+	LEGENDARY = E_EG_LEGENDARY,
 	E_EG_LEGENDARY_BEYOND = 100,
 	/// <summary>
 	/// These members continue implicitly from 100, giving 101, 102 and 103.

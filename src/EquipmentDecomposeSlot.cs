@@ -124,7 +124,7 @@ public class EquipmentDecomposeSlot : MonoBehaviour
         bool lock_yn = false;
 
         {
-        	LitJson.JsonReader reader = new LitJson.JsonReader(data);
+            LitJson.JsonReader reader = new LitJson.JsonReader(data);
             while (reader.Read())
             {
                 if (JsonUtil.IsPropertyToken(reader))

@@ -16,7 +16,7 @@ public class EquipmentEnchantResultAbility : MonoBehaviour {
     public void SetData(int level, EquipData data) {
         levelLabel.text = level.ToString();
 
-        if (data.type_1st != EquipAbilityType.NONE) {
+        if (data.type_1st != AbilityType.NONE) {
             abilityName_type1.gameObject.SetActive(true);
             type1_img.gameObject.SetActive(true);
             type1_num.gameObject.SetActive(true);

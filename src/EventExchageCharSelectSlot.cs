@@ -114,7 +114,7 @@ public class EventExchangeCharSelectSlot : MonoBehaviour
         bool locked = false;
 
         {
-        	LitJson.JsonReader reader = new LitJson.JsonReader(data);
+            LitJson.JsonReader reader = new LitJson.JsonReader(data);
             while (reader.Read())
             {
                 if (true == JsonUtil.IsPropertyToken(reader))

@@ -328,7 +328,7 @@ public class ExperienceUpItem : MonoBehaviour
 				{
 					// Records that the max-level popup was shown.
 					flag = true;
-					MaxLevelPopupUI.instance.Show(2);
+					MaxLevelPopupUI.instance.Show(MaxLevelPopupType.LevelUpCharacter);
 				}
 			}
 			else if (JsonUtil.IsPropertyName(reader, "updatecharacter"))

@@ -716,14 +716,14 @@ public partial class FriendManager
 		return GetMyCharacterData(csn) != null;
 	}
 
-	/// <summary>Adds the character (replacing one with the same csn); with asNew it is marked new.</summary>
-	public void AddMyCharacter(CharacterData data, bool asNew = false)
+	/// <summary>Adds the character (replacing one with the same csn); with isNotify it is marked new.</summary>
+	public void AddMyCharacter(CharacterData data, bool isNotify = false)
 	{
 		if (data == null)
 		{
 			return;
 		}
-		if (asNew)
+		if (isNotify)
 		{
 			data.isNew = true;
 		}

@@ -9,3 +9,9 @@ public enum GUILD_BF_TEAM
 	RED,
 	MAX
 }
+
+/// <summary>Another name of GUILD_BF_TEAM that the battle screen uses.</summary>
+public static class AttackTeam
+{
+	public const GUILD_BF_TEAM NONE = GUILD_BF_TEAM.NONE;
+}

@@ -17,6 +17,8 @@ public enum GameMode : int
 	Adventure = Stage,
 	/// <summary>The world map's dungeons (normal stages): another name of Stage.</summary>
 	WorldDungeon = Stage,
+	/// <summary>The main (normal stage) mode: another name of Stage.</summary>
+	Main = Stage,
 	/// <summary>
 	/// Every mode has an explicit number, and 1, 4, 10, 12 and 17 are unused.
 	/// </summary>
@@ -34,6 +36,7 @@ public enum GameMode : int
 	Crack					= 16,			// 끊임없는 균열
 	Orient					= 18,			// 오리엔탈
 	BossRaid				= 19,			// 보스 레이드
+	Raid					= BossRaid,
 	EventDungeon			= 20,
 	GoldCrack				= 21,			// 탐욕의 오렌지(구 황금의 균열)
 	EventDescent			= 22,			// 보스강림

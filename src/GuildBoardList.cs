@@ -104,7 +104,7 @@ public class GuildBoardList : MonoBehaviour {
     {
         long now = 0;
         {
-        	JsonReader reader = new JsonReader(data);
+            JsonReader reader = new JsonReader(data);
             now = long.Parse(JsonUtil.GetValue(reader, "now"));
         }
 
@@ -121,7 +121,7 @@ public class GuildBoardList : MonoBehaviour {
         }
 
         {
-        	JsonReader reader = new JsonReader(data);
+            JsonReader reader = new JsonReader(data);
             while (reader.Read())
             {
                 if (JsonUtil.IsPropertyName(reader, "board_list"))

@@ -108,12 +108,12 @@ public class GuildBoardMain : MonoBehaviour
     {
         long now = 0;
         {
-        	JsonReader reader = new JsonReader(data);
+            JsonReader reader = new JsonReader(data);
             now = long.Parse(JsonUtil.GetValue(reader, "now"));
         }
 
         {
-        	JsonReader reader = new JsonReader(data);
+            JsonReader reader = new JsonReader(data);
             while (reader.Read())
             {
                 if (JsonUtil.IsPropertyName(reader, "board_list"))

@@ -74,7 +74,7 @@ public class GuildBoardNoticeIP : MonoBehaviour {
             PopupUI.instance.ShowOk(Localization.instance.Get("GUILD47"), gameObject, "OnErrorOK");
         }else if(reason == "guild-not-exists")
         {
-            GlobalReferencingMonoBehaviour_Destroyable<UserDataUpdateUtil>.Instance.ResetGuildData(0);
+            GlobalReferencingMonoBehaviour_Destroyable<UserDataUpdateUtil>.Instance.ResetGuildData();
             PopupUI.instance.ShowOk(Localization.Localize("GUILD29"), null, "MoveToLobby");
 		
         }else

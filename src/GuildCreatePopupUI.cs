@@ -73,7 +73,7 @@ public class GuildCreatePopupUI : AbstractPopupUI<GuildCreatePopupUI>
             case eGUILD_GOAL.eGUILDGOAL_FREE: checkGoal.text = Localization.LocalizeStatic("GUILDCONFIG4"); break;
         }
 
-        if(GetJoinFree() == GuildJoinType.Free) checkJoin.text = Localization.LocalizeStatic("GUILDCONFIG21");
+        if(GetJoinFree() == GuildJoinType.Auto) checkJoin.text = Localization.LocalizeStatic("GUILDCONFIG21");
         else checkJoin.text = Localization.LocalizeStatic("GUILDCONFIG22");
 
         if(GetSerachLock() == 0) checkSerach.text = Localization.LocalizeStatic("GUILDCONFIG17");

@@ -268,7 +268,7 @@ public class AutoReplayStatus : AutoReplaySetting
         KeyValuePair<AUTO_REPLAY_LIFE_TYPE, int> spendLife = SharedData.GetAutoReplayLife();
         spendLifeType = spendLife.Key;
 
-        if (spendLife.Key == AUTO_REPLAY_LIFE_TYPE.KEY)
+        if (spendLife.Key == AUTO_REPLAY_LIFE_TYPE.NORMAL)
         {
             spendLifeCount += usedLife_ != -1 ? usedLife_ : spendLife.Value;
         }
@@ -288,6 +288,12 @@ public class AutoReplayStatus : AutoReplaySetting
 		{
 			spendLifeCount += spendLife.Value;
 		}
+    }
+
+    /// <summary>A result with no dropped items.</summary>
+    public void EndGame(int stageIndex_, bool isClear_, int addCoin_, int addRuby_)
+    {
+        EndGame(stageIndex_, isClear_, addCoin_, addRuby_, null);
     }
 
     /// <summary>

@@ -12,6 +12,7 @@ public enum GuildJoinType
 {
 	Request = 0,		// 승인 필요
     Free = 1,			// 자유가입
+    Auto = Free,
 }
 
 public enum GuildState

@@ -29,11 +29,17 @@ public class GuildMagicBookPopup :  AbstractPopupUI<GuildMagicBookPopup>, IEscap
     #endregion
 
     #region public
+    /// <summary>A book that is not a marble's.</summary>
+    public void Show(E_MB_POPUP_TYPE a_type, int a_tileIndex, int a_bookIndex)
+    {
+        Show(a_type, a_tileIndex, a_bookIndex, false);
+    }
+
     /// <summary>
     /// If the book index is not in the table, this returns before the popup is shown or callbacks
     /// are set. Confirm and Cancel then keep whatever callbacks were set before.
     /// </summary>
-    public void Show(E_MB_POPUP_TYPE a_type, int a_tileIndex, int a_bookIndex, bool a_isMarble = false, GameObject a_eventListener = null, string a_methodName = "")
+    public void Show(E_MB_POPUP_TYPE a_type, int a_tileIndex, int a_bookIndex, bool a_isMarble, GameObject a_eventListener = null, string a_methodName = "")
     {
         _tileIndex = a_tileIndex;
         _bookIndex = a_bookIndex;

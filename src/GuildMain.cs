@@ -723,7 +723,7 @@ public class GuildMain : MonoBehaviour, Monster.IEventListener
             // The visit and guild data are reset before the popup so no screen keeps the removed
             // guild.
             ResetMember();
-            UserDataUpdateUtil.Instance.ResetGuildData(0);
+            UserDataUpdateUtil.Instance.ResetGuildData();
             PopupUI.instance.ShowOk(Localization.Localize("GUILD29"), null, "MoveToLobbyStateAlram");
         }
         else

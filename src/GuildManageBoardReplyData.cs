@@ -9,7 +9,7 @@ public class GuildManageBoardReplyData
 	public long usn = 0L;
 	public int member_grade = 0;
 	public long write_dt = 0L;
-	public TimerData write_timer = new TimerData();
+	public TimerData write_timer = null;
 	public string text = string.Empty;
 	public string img_url = string.Empty;
 	public int _thumnailID = 0;

@@ -31,7 +31,7 @@ public class GuildManageBoardData
     public string	title 		= string.Empty;
     public string	content		= string.Empty;
     public long		write_dt  	= 0;
-    public TimerData write_timer= new TimerData();
+    public TimerData write_timer= null;
     public int     	reply 		= 0; 
     public bool 	is_new 		= false;
 		

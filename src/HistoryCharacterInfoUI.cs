@@ -111,7 +111,7 @@ public class HistoryCharacterInfoUI : MonoBehaviour, IStatHoldCheckerListener
     {
         get
         {
-            return (CHARACTER_CLASS.IMMORTAL == CharacterDataManager.GetCharacterClass(m_characterID < 0 ? m_characterID * -1 : m_characterID));
+            return (CHARACTER_CLASS.CHARACTER_CLASS_IMMORTAL == CharacterDataManager.GetCharacterClass(m_characterID < 0 ? m_characterID * -1 : m_characterID));
         }
     }
 

@@ -537,7 +537,7 @@ public class HistoryPetInfoUI : MonoBehaviour, IStatHoldCheckerListener
 				}
 			}
 		}
-		_iconUniqueSkill.SetPassiveIcon( skillIconID, 28, 55, 0 );
+		_iconUniqueSkill.SetPassiveIcon( skillIconID, 28, 55 );
 		// //////////////////////// 스킬에 대한 설명 ////////////////////////
 		//	펫의 유니크 스킬 dataTable 을 가져오자
 		StringBuilder sbBuilder = new StringBuilder(32);
@@ -703,7 +703,7 @@ public class HistoryPetInfoUI : MonoBehaviour, IStatHoldCheckerListener
 
 		// A reference match in the list's data, or -1 if absent.
 		_currentSelectedNormalSkillItemIdx = UIScrollablePopupList.current.itemData.IndexOf( petAbilityData );
-		_iconNormalSkill.SetIcon( skillIconID, 28, 55, 0 );
+		_iconNormalSkill.SetIcon( skillIconID, 28, 55 );
 
 		// The list is fetched again so the attack type comes from the ability at the selected
 		// index.
@@ -732,7 +732,7 @@ public class HistoryPetInfoUI : MonoBehaviour, IStatHoldCheckerListener
 		_currentSelectedRareSkillItemIdx = UIScrollablePopupList.current.itemData.IndexOf( petAbilityData );
 		_currentSelectedRareSkill = (EquipAbilityType) petAbilityData.type;
 
-		_iconRareSkill.SetIcon( skillIconID, 28, 55, 0 );
+		_iconRareSkill.SetIcon( skillIconID, 28, 55 );
 	}
 	
 	/// <summary>
@@ -749,7 +749,7 @@ public class HistoryPetInfoUI : MonoBehaviour, IStatHoldCheckerListener
 
 		_currentSelectedRareUniqueSkillItemIdx = UIScrollablePopupList.current.itemData.IndexOf( petAbilityData );
 
-		_iconRareUniqueSkill.SetIcon( skillIconID, 28, 55, 0 );
+		_iconRareUniqueSkill.SetIcon( skillIconID, 28, 55 );
 	}
 	
 	/// <summary>
@@ -766,7 +766,7 @@ public class HistoryPetInfoUI : MonoBehaviour, IStatHoldCheckerListener
 
 		_currentSelectedAwarkeHeroSKillItemIdx = UIScrollablePopupList.current.itemData.IndexOf( petAbilityData );
 
-		_iconAwakeHeroSkill.SetIcon( skillIconID, 28, 55, 0 );
+		_iconAwakeHeroSkill.SetIcon( skillIconID, 28, 55 );
 	}
 
 	/// <summary>

@@ -177,3 +177,9 @@ public enum PURCHASE_LOG_TYPE
     TYPE_VERIFY_ERROR       = 1,
     TYPE_VERIFY_ERROR_CONSUME = 2,
 }
+
+/// <summary>Item kinds, as indexes of SharedData.isManageClear (the manage list that shows them).</summary>
+public enum ItemType
+{
+    ENCHANT_MATERIAL = (int)ManageSubMenu.MATERIAL,
+}

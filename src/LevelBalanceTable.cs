@@ -4,7 +4,8 @@ using System.Collections.Generic;
 using UnityEngine;
 using LitJson;
 
-// LEVELBALANCETABLE_TYPE: see LobbyDefines.cs (the fuller copy, with MAX).
+using AI_SPECIAL_PARAMETER = Monster.AI_SPECIAL_PARAMETER;
+
 
 [ObjectToBinaryExportAttr("Assets/Bundle/GameResource/table/data/levelBalance.bytes")]
 [Serializable]

@@ -2505,6 +2505,12 @@ public class LevelManager : MonoBehaviour {
 		FriendManager.instance.myData.randomitemid = 0;
 		SharedData.autoEnchant = false;
 	}
+	/// <summary>Attaches the listener to the player.</summary>
+	public void AttachAudioListener()
+	{
+		AttachAudioListener(true);
+	}
+
 	/// <summary>
 	/// Nothing happens without a player. Attaching moves the manager's listener onto the player;
 	/// detaching moves the player's listener back under this object.

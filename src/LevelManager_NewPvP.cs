@@ -38,11 +38,11 @@ public sealed class LevelManager_NewPvP : LevelManager
     {
         get
         {
-            return currEnemyDeadCount_.get();
+            return currEnemyDeadCount_.Get();
         }
         set
         {
-            currEnemyDeadCount_.set(value);
+            currEnemyDeadCount_.Set(value);
         }
     }
 
@@ -53,11 +53,11 @@ public sealed class LevelManager_NewPvP : LevelManager
     {
         get
         {
-            return totalEnenmyDeadCount_.get();
+            return totalEnenmyDeadCount_.Get();
         }
         set
         {
-            totalEnenmyDeadCount_.set(value);
+            totalEnenmyDeadCount_.Set(value);
         }
     }
 
@@ -65,11 +65,11 @@ public sealed class LevelManager_NewPvP : LevelManager
     {
         get
         {
-            return currMyDeadCount_.get();
+            return currMyDeadCount_.Get();
         }
         set
         {
-            currMyDeadCount_.set(value);
+            currMyDeadCount_.Set(value);
         }
     }
 
@@ -77,11 +77,11 @@ public sealed class LevelManager_NewPvP : LevelManager
     {
         get
         {
-            return totalMyDeadCount_.get();
+            return totalMyDeadCount_.Get();
         }
         set
         {
-            totalMyDeadCount_.set(value);
+            totalMyDeadCount_.Set(value);
         }
     }
 
@@ -89,11 +89,11 @@ public sealed class LevelManager_NewPvP : LevelManager
     {
         get
         {
-            return endTimer_.get();
+            return endTimer_.Get();
         }
         set
         {
-            endTimer_.set(value);
+            endTimer_.Set(value);
         }
     }
 
@@ -376,7 +376,7 @@ public sealed class LevelManager_NewPvP : LevelManager
 
 		// charNum is 0 until InitPvpMode sets it. With 0 the end test below passes at once, so
 		// Update must not get past the early returns before the intro has finished.
-		int charNum = m_pvpPlayerCount.get();
+		int charNum = m_pvpPlayerCount.Get();
 		// After the game is over this branch returns every frame. Squad changes, camera follow and
 		// play time stop, while the timer display keeps showing its last value.
 		if( totalMyDeadCount >= charNum || totalEnemyDeadCount >= charNum || endTimer <= 0 )
@@ -450,7 +450,7 @@ public sealed class LevelManager_NewPvP : LevelManager
                     var allMyList = SharedData.GetMyPvPSlotList();
                     for (int i = 0; i < allMyList.Count; i++)
                     {
-                        var cd = SharedData.GetInGameCharacter(allMyList[i].get());
+                        var cd = SharedData.GetInGameCharacter(allMyList[i].Get());
                         if (cd == null)
                             tempStr.Append(i).Append("NULL");
                         else
@@ -460,7 +460,7 @@ public sealed class LevelManager_NewPvP : LevelManager
                     var allEnemyList = SharedData.GetEnemyPvPSlotList();
                     for (int i = 0; i < allEnemyList.Count; i++)
                     {
-                        var cd = SharedData.GetInGameEnemy(allEnemyList[i].get());
+                        var cd = SharedData.GetInGameEnemy(allEnemyList[i].Get());
                         if (cd == null)
                             tempStr.Append(i).Append("NULL");
                         else
@@ -685,7 +685,7 @@ public sealed class LevelManager_NewPvP : LevelManager
 
 		InitCamera();
 		DisableLights();
-		AttachAudioListener(true);
+		AttachAudioListener();
 
 		PlayBGM();
 
@@ -708,7 +708,7 @@ public sealed class LevelManager_NewPvP : LevelManager
 			Debug.LogError("Diff Deck Count My :" + my_char_num + ", Enemy : " + enemy_char_num);
 		
 		
-		m_pvpPlayerCount.set( my_char_num);
+		m_pvpPlayerCount.Set( my_char_num);
 		StartCoroutine( "ShowPvPInfo" );
 
     }

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using NewResult;
 
-// ILevelResultListener: see Interfaces.cs.
 
 [AddComponentMenu("Script/UI/newLobby/LevelResult/LevelResultUI")]
 public class LevelResultUI : MonoBehaviour, ILevelResultListener

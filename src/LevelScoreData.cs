@@ -172,7 +172,7 @@ public class LevelScoreData : MonoBehaviour {
 	IEnumerator LogRoutine() {
 		yield return new WaitForSeconds(2.0f);
 		
-		if(SharedData.GetGameMode(-1) == GameMode.BossRaid)
+		if(SharedData.GetGameMode(-1) == GameMode.Raid)
 			yield break;
 	}
 	

@@ -1192,7 +1192,7 @@ public class LevelUIManager : MonoBehaviour {
 		int index = 0;
         AddBuffIconByGuildData(ref index, _guildApplyData, icons_enemy, TextAlignment.Right);
         // Enemy magic book icons appear only when an attacking team is set.
-        if(SharedData.attackTeam != GUILD_BF_TEAM.NONE) {
+        if(SharedData.attackTeam != AttackTeam.NONE) {
             AddMagicBookIcon(ref index, SharedData.magicBookData_Enemy, icons_enemy, true, TextAlignment.Right);
         }
 
@@ -1523,7 +1523,7 @@ public class LevelUIManager : MonoBehaviour {
 		}
 	}
 
-    public void CancelBuffIcon(List<PassiveSkillData> passiveSkill, ProjectileManager projMgr, bool die, long csn, BuffType type = BuffType.None) {
+    public void CancelBuffIcon(List<PassiveSkillData> passiveSkill, ProjectileManager projMgr, bool die, long csn, BuffType type = BuffType.NONE) {
 		if (null != buffIconPivot) {
 			BuffIcon[] list = buffIconPivot.GetComponentsInChildren<BuffIcon>(true);
 			CancelBuffIconDie (list, passiveSkill, projMgr, die, csn, type);

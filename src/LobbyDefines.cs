@@ -202,8 +202,12 @@ public enum LobbyScene
     /// </summary>
     None                    = 0,
     Main                    = 1,
+    /// <summary>The lobby's main screen (another name of Main).</summary>
+    Lobby                   = Main,
     Games                   = 3,
     Ready                   = 4,
+    /// <summary>Not a scene: the materials list's flag in SharedData.isManageClear (ManageSubMenu.MATERIAL).</summary>
+    MaterialSell            = 4,
     Shop                    = 5,
     Enchant                 = 6,
     Manage                  = 7,

@@ -163,7 +163,7 @@ public class LockReleaseEquipPopup : AbstractPopupUI<LockReleaseEquipPopup>, IEs
         List<long> rcvIsnList = new List<long>();
         bool lock_yn = false;
         {
-        	JsonReader reader = new JsonReader(data);
+            JsonReader reader = new JsonReader(data);
             while (reader.Read())
             {
                 if (JsonUtil.IsPropertyToken(reader) == true)

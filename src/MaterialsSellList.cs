@@ -29,10 +29,10 @@ public class MaterialsSellList: MonoBehaviour
 		// flag is consumed here. In any other scene it always rebuilds on enable.
 		if(LobbySceneBase.IsCurrentScene(LobbyScene.Manage))
 		{
-			if(SharedData.isManageClear[(int)ManageSubMenu.MATERIAL])
+			if(SharedData.isManageClear[(int)LobbyScene.MaterialSell])
 			{
 				update_ = true;
-				SharedData.isManageClear[(int)ManageSubMenu.MATERIAL] = false;
+				SharedData.isManageClear[(int)LobbyScene.MaterialSell] = false;
 			}
 			else
 				return;
@@ -49,7 +49,7 @@ public class MaterialsSellList: MonoBehaviour
 		// had consumed its flag, every manage list is marked for rebuild.
 		if(LobbySceneBase.IsCurrentScene(LobbyScene.Manage)) return;
 		m_customGrid.Clear();
-		if(SharedData.isManageClear[(int)ManageSubMenu.MATERIAL] == false) 
+		if(SharedData.isManageClear[(int)LobbyScene.MaterialSell] == false) 
 		{	
 			for(int i=0;i<SharedData.isManageClear.Length;i++)
 				SharedData.isManageClear[i] = true;	
@@ -63,10 +63,10 @@ public class MaterialsSellList: MonoBehaviour
 			update_ = false;
 			UpdateList();
 		}
-		else if(LobbySceneBase.IsCurrentScene(LobbyScene.Manage) && SharedData.isManageClear[(int)ManageSubMenu.MATERIAL])
+		else if(LobbySceneBase.IsCurrentScene(LobbyScene.Manage) && SharedData.isManageClear[(int)LobbyScene.MaterialSell])
 		{
 			update_ = true;
-			SharedData.isManageClear[(int)ManageSubMenu.MATERIAL] = false;
+			SharedData.isManageClear[(int)LobbyScene.MaterialSell] = false;
 		}
 	}
 	

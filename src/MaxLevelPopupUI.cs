@@ -101,3 +101,9 @@ public class MaxLevelPopupUI : AbstractPopupUI<MaxLevelPopupUI>, IEscapeListener
         }
     }
 }
+
+/// <summary>What the popup is shown for: the value is the depth that Show takes.</summary>
+public static class MaxLevelPopupType
+{
+    public const int LevelUpCharacter = 2;
+}

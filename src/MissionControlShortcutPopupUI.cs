@@ -208,7 +208,12 @@ public class MissionControlShortcutPopupUI : MonoBehaviour, IEscapeListener
 		_prefabObject.transform.localPosition = loadLocalPosition;
 	}
 
-	public void ShowOpenQuest( QuestData quest, string desc,  bool isGuide = false, close_call_back call_func = null)
+	public void ShowOpenQuest( QuestData quest, string desc )
+	{
+		ShowOpenQuest( quest, desc, false );
+	}
+
+	public void ShowOpenQuest( QuestData quest, string desc,  bool isGuide, close_call_back call_func = null)
 	{
 		if (null == quest)
 		{

@@ -70,6 +70,17 @@ public class MyCharacterSkillIcon : MonoBehaviour
         m_alignment = alignment;
 	}
 	
+    /// <summary>An icon of no skill slot (skill index 0), as the history screens show a pet's skills.</summary>
+    public void SetIcon(int iconNumber, int textureSize, int depth)
+    {
+        SetIcon(iconNumber, textureSize, depth, 0);
+    }
+
+    public void SetPassiveIcon(int iconNumber, int textureSize, int depth)
+    {
+        SetPassiveIcon(iconNumber, textureSize, depth, 0);
+    }
+
     public void SetIcon(int iconNumber, int textureSize, int depth, int skillIndex, bool isLock = false, bool isExclusive = false, string desc = "")
     {
         skillIndex_ = skillIndex;

@@ -1658,7 +1658,7 @@ public class MyData
 
             // Marks the enchant-material list as changed. IDs of zero or below skip the whole
             // block and leave the flag alone.
-            SharedData.isManageClear[(int)ManageSubMenu.MATERIAL] = true;
+            SharedData.isManageClear[(int)ItemType.ENCHANT_MATERIAL] = true;
         }
     }
 
@@ -1684,7 +1684,7 @@ public class MyData
                 target.StackCnt += a_qty;
             }
 
-            SharedData.isManageClear[(int)ManageSubMenu.MATERIAL] = true;
+            SharedData.isManageClear[(int)ItemType.ENCHANT_MATERIAL] = true;
         }
     }
 

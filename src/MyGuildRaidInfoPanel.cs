@@ -55,7 +55,7 @@ public class MyGuildRaidInfoPanel : MonoBehaviour
         if (tabType == 0)
             SetBossInfoText();
         else if (tabType == 1)
-            GenericPacket<NetGuildRaidMemberRank>.SendPacket(new CallbackPacket(OnSuccess), null, (int)GuildRaidMembersRank.MEMBER_RANK_TYPE.THIS_WEEK);
+            GenericPacket<NetGuildRaidMemberRank>.SendPacket(new CallbackPacket(OnSuccess), null, GuildRaidMembersRank.MEMBER_RANK_TYPE.THIS_WEEK);
     }
 
     private void OnActivate(bool isChecked)

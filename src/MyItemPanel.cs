@@ -91,7 +91,7 @@ public class MyItemPanel : MonoBehaviour {
 		EventManager.Instance.addEventListener(CustomEventObj.MYITEMPANEL_SELECTED_ITEM, gameObject, "OnSelectedItem");
 		UpdateOneshotItems();
 		UpdateRandomItem(true);
-		itemDesc.SelectItem(ONESHOT_ITEM_TYPE.NONE, false);
+		itemDesc.SelectItem(ONESHOT_ITEM_TYPE.NONE);
 
 		bool bAutoEnchantEvent = SharedData.IsAutoEnchantStage();
 		bool unlockEnchant = FriendManager.instance.CheckTutorialCleared(TUTORIAL_STEP.ENCHANT);

@@ -663,7 +663,7 @@ public class MyPetInfo : MyCharacterBaseInfo, Monster.IEventListener
         long pet_no = 0;
         bool locked = false;
         {
-        	JsonReader reader = new JsonReader(data);
+            JsonReader reader = new JsonReader(data);
             while (reader.Read())
             {
                 if (JsonUtil.IsPropertyToken(reader))

@@ -1,6 +1,5 @@
-// Namespaces that src files import with a using directive but take no type from (left over from
-// code that was moved or removed). They are declared here, empty, so that those directives
-// resolve. Namespace declarations merge, so a later file may still add types to any of them.
+// Namespaces that src files import with a using directive but take no type from. They are
+// declared here, empty, so that those directives resolve. Namespace declarations merge, so a later file may still add types to any of them.
 namespace AssetBundles { }
 namespace ClientCommon { }
 namespace CQCry { }

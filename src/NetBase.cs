@@ -18,6 +18,8 @@ public abstract class NetBase : INetBase
     /// </summary>
     protected CallbackPacket mScucessCallbackFunc;
     protected CallbackPacket mFailedCallbackFunc;
+    /// <summary>The success callback under the name some packets use.</summary>
+    protected CallbackPacket mSuccessCallbackFunc { get { return mScucessCallbackFunc; } }
     protected abstract string mPacketName { get; }
 
     /// <summary>

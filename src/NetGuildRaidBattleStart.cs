@@ -1,5 +1,6 @@
 using LitJson;
 using Monster;
+using NetworkResult = Monster.NetworkResult;
 using System.Collections.Generic;
 using System.Text;
 
@@ -73,7 +74,7 @@ public class NetGuildRaidBattleStart : GenericPacket<NetGuildRaidBattleStart>
             this.mFailedCallbackFunc(null);
     }
 
-    public class ResGuildRaidBattleStart : Monster.NetworkResult.NetworkResult
+    public class ResGuildRaidBattleStart : NetworkResult.NetworkResult
     {
         public Detail detail;
 

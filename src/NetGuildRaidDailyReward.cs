@@ -1,5 +1,6 @@
 using LitJson;
 using Monster;
+using NetworkResult = Monster.NetworkResult;
 using System.Collections.Generic;
 
 public class NetGuildRaidDailyReward : GenericPacket<NetGuildRaidDailyReward>
@@ -48,7 +49,7 @@ public class NetGuildRaidDailyReward : GenericPacket<NetGuildRaidDailyReward>
             this.mFailedCallbackFunc(null);
     }
 
-    public class ResGuildRaidDailyReward : Monster.NetworkResult.NetworkResult
+    public class ResGuildRaidDailyReward : NetworkResult.NetworkResult
     {
         public Detail detail;
         public class Detail

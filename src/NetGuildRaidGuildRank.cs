@@ -1,5 +1,6 @@
 using LitJson;
 using Monster;
+using NetworkResult = Monster.NetworkResult;
 using System.Collections.Generic;
 using System.Text;
 
@@ -47,7 +48,7 @@ public class NetGuildRaidGuildRank : GenericPacket<NetGuildRaidGuildRank>
             this.mFailedCallbackFunc(null);
     }
 
-    public class ResGuildRaidGuildRank : Monster.NetworkResult.NetworkResult
+    public class ResGuildRaidGuildRank : NetworkResult.NetworkResult
     {
         public Detail detail;
         public class Detail

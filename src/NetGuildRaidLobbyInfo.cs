@@ -1,5 +1,6 @@
 using LitJson;
 using Monster;
+using NetworkResult = Monster.NetworkResult;
 using System.Collections.Generic;
 
 public class NetGuildRaidLobbyInfo : GenericPacket<NetGuildRaidLobbyInfo>
@@ -46,7 +47,7 @@ public class NetGuildRaidLobbyInfo : GenericPacket<NetGuildRaidLobbyInfo>
         base.ResponseFail(text);
     }
 
-    public class ResGuildRaidLobbyInfo : Monster.NetworkResult.NetworkResult
+    public class ResGuildRaidLobbyInfo : NetworkResult.NetworkResult
     {
         public Detail detail;
         /// <summary>

@@ -1,5 +1,6 @@
 using LitJson;
 using Monster;
+using NetworkResult = Monster.NetworkResult;
 using System.Collections.Generic;
 using System.Text;
 
@@ -65,7 +66,7 @@ public class NetGuildRaidMemberRank : GenericPacket<NetGuildRaidMemberRank>
             this.mFailedCallbackFunc(null);
     }
 
-    public class ResGuildRaidMemberRank : Monster.NetworkResult.NetworkResult
+    public class ResGuildRaidMemberRank : NetworkResult.NetworkResult
     {
         public Detail detail;
 

@@ -1,5 +1,6 @@
 using LitJson;
 using Monster;
+using NetworkResult = Monster.NetworkResult;
 using System.Collections.Generic;
 
 public class NetGuildRaidSeasonReward : GenericPacket<NetGuildRaidSeasonReward>
@@ -43,7 +44,7 @@ public class NetGuildRaidSeasonReward : GenericPacket<NetGuildRaidSeasonReward>
             this.mFailedCallbackFunc(null);
     }
 
-    public class ResGuildRaidSeasonReward : Monster.NetworkResult.NetworkResult
+    public class ResGuildRaidSeasonReward : NetworkResult.NetworkResult
     {
         public Detail detail;
         public class Detail

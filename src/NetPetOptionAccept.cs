@@ -38,9 +38,9 @@ public class NetPetOptionAccept : GenericPacket<NetPetOptionAccept>
 
 		var res = LitJson.JsonMapper.ToObject<ResPetOptionAccept>(text);
 
-		if (mScucessCallbackFunc != null)
+		if (mSuccessCallbackFunc != null)
 		{
-			mScucessCallbackFunc(res);
+			mSuccessCallbackFunc(res);
 		}
 	}
 	protected override void ResponseFail(string text)

@@ -34,9 +34,9 @@ public class NetPetOptionRandomPick : GenericPacket<NetPetOptionRandomPick>
 
 		var res = LitJson.JsonMapper.ToObject<ResPetOptionRandomPick>(text);
 
-		if (mScucessCallbackFunc != null)
+		if (mSuccessCallbackFunc != null)
 		{
-			mScucessCallbackFunc(res);
+			mSuccessCallbackFunc(res);
 		}
 	}
 	protected override void ResponseFail(string text)

@@ -12,6 +12,12 @@ public class OneShotItemDesc : MonoBehaviour
 	
     }
 
+    /// <summary>A one-shot item (not a random one).</summary>
+    public void SelectItem(ONESHOT_ITEM_TYPE itemType)
+    {
+        SelectItem(itemType, false);
+    }
+
     /// <summary>
     /// NONE hides the panel. Otherwise the key is ITEMDESC plus the numeric item type, e.g. type 3
     /// gives ITEMDESC3. _PVP is appended only for AUTO_REPLAY in a PvP game on the PVP scene mode.

@@ -799,7 +799,7 @@ public class OptionChangePopup : AbstractPopupUI<OptionChangePopup>, Monster.IEv
 			data = EnchantMaterialDataManager.instance.GetEnchantMaterialData(value);
 		}
 
-		string spriteName = CommonUtil.GetSpriteName((data == null) ? EnchantMaterialSubType.eMST_NONE : data.SubType);
+		string spriteName = CommonUtil.GetSpriteName((data == null) ? EnchantMaterialSubType.NONE : data.SubType);
 		if (string.IsNullOrEmpty(spriteName) == false)
 		{
 			spr.spriteName = spriteName;

@@ -329,21 +329,21 @@ public class PVPTeamManager : AbstractPopupUI<PVPTeamManager>, Monster.IEventLis
     public void settingLock()
     {
         // All three locks are shown first, then the first unlockTabCount are hidden. A grade below
-        // E_PG_ROOKIE keeps the default of one open tab. _tabLock needs at least three entries.
+        // NOVICE_1 keeps the default of one open tab. _tabLock needs at least three entries.
         for (int i = 0; i < 3; ++i)
             _tabLock[i].gameObject.SetActive(true);
 
         E_PVPGRADE _playPvPGrade = (E_PVPGRADE)(FriendManager.instance.myData.pvp_league_grade);
         int unlockTabCount = 1;
-        if(_playPvPGrade >= E_PVPGRADE.E_PG_ROOKIE && _playPvPGrade < E_PVPGRADE.E_PG_GOLD1)
+        if(_playPvPGrade >= E_PVPGRADE.NOVICE_1 && _playPvPGrade < E_PVPGRADE.SOLDIER_1)
         {
             unlockTabCount = 1;
         }
-        else if(_playPvPGrade >= E_PVPGRADE.E_PG_GOLD1 && _playPvPGrade < E_PVPGRADE.E_PG_DIAMOND1)
+        else if(_playPvPGrade >= E_PVPGRADE.SOLDIER_1 && _playPvPGrade < E_PVPGRADE.CAPTAIN_1)
         {
             unlockTabCount = 2;
         }
-        else if(_playPvPGrade >= E_PVPGRADE.E_PG_DIAMOND1)
+        else if(_playPvPGrade >= E_PVPGRADE.CAPTAIN_1)
         {
             unlockTabCount = 3;
         }

@@ -19,3 +19,17 @@ public enum PVP_Mode
 	GlobalPVPGuild,
 	All,
 }
+
+/// <summary>Other names of PVP_Mode values that some screens use.</summary>
+public static class PVP_MODE
+{
+	public const PVP_Mode TYPE_1 = PVP_Mode.MainStream;
+}
+
+namespace Pvp
+{
+	public static class PVP_MODE
+	{
+		public const PVP_Mode NORMAL = PVP_Mode.Normal;
+	}
+}

@@ -9,6 +9,10 @@ using UnityEngine;
 [Serializable]
 public class PassiveSkillData : SkillData
 {
+	/// <summary>A passive's cool-down, as the passive behaviours hold it (SkillManager gives it as a SkillTimeData).</summary>
+	public class PassiveTimeData
+	{
+	}
 	public string name = string.Empty;
 	public string effectName = string.Empty;
 	public string audioName = string.Empty;

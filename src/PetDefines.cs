@@ -15,6 +15,12 @@ public enum PET_RARE_GRADE
     END                     = 5,
 }
 
+/// <summary>Another name of PET_RARE_GRADE that the pet enchant screen uses.</summary>
+public static class ENUM_PET_RARE_GRADE
+{
+    public const PET_RARE_GRADE COMMON = PET_RARE_GRADE.NORMAL;
+}
+
 /// <summary>
 /// There is no zero member, so a default-initialised value (0) matches no named skill type.
 /// </summary>

@@ -45,7 +45,7 @@ public class PetMove : State {
 
 			// The pet follows the player only in these modes. In the others it stays put and plays
 			// idle animations.
-			if(gameMode == GameMode.Stage 
+			if(gameMode == GameMode.Main 
 			|| gameMode == GameMode.Frontier
 			|| gameMode == GameMode.DespairWorld
 			|| gameMode == GameMode.Heaven

@@ -175,7 +175,7 @@ public class PetSlot : PetSlotBase, Monster.IEventListener
 		if( _newObj != null )
 			_newObj.SetActive(mData.isNew);
 
-		if( LobbySceneBase.IsCurrentScene(LobbyScene.Ready) && SharedData.GetGameMode() == GameMode.PvP && SharedData.pvpMode == PVP_Mode.MainStream)
+		if( LobbySceneBase.IsCurrentScene(LobbyScene.Ready) && SharedData.GetGameMode() == GameMode.PvP && SharedData.pvpMode == PVP_MODE.TYPE_1)
 		{
 			// The reset goes out first so that this slot's own outline is turned on after every
 			// slot has been cleared.

@@ -80,9 +80,9 @@ public class ResultCharacterGrowUI : AbstractPopupUI<ResultCharacterGrowUI>, IEs
 		// A short pause comes before the model loads. After 0.5 s more, the success clip plays and
 		// then returns to the wait clip.
 		yield return new WaitForSeconds(0.05f);
-		charView_.LoadCharacter((int)CHARACTER_LAYER.UI_CHARACTER_LAYER_2,  characterId, true, false, skinId);
+		charView_.LoadCharacter(CHARACTER_LAYER.UI_CHARACTER_LAYER_2,  characterId, true, false, skinId);
 		yield return new WaitForSeconds(0.5f);
-		charView_.PlayAnimation((int)CHARACTER_LAYER.UI_CHARACTER_LAYER_2, "succ", "wait");
+		charView_.PlayAnimation(CHARACTER_LAYER.UI_CHARACTER_LAYER_2, ExClip.Succ, ExNextClip.WAIT);
 	}
 	
 	protected override void OnClose()

@@ -136,7 +136,13 @@ public class RewardIcon : MonoBehaviour
 		}
 	}
 
-	public virtual void ShowSpriteIconWithTooltipData(REWARD_TYPE type, int id, int qty, TextAnchor alignment = TextAnchor.UpperRight, bool isFront = false, IRewardSubData subData = null)
+	/// <summary>The tooltip opens to the upper right.</summary>
+	public void ShowSpriteIconWithTooltipData(REWARD_TYPE type, int id, int qty)
+	{
+		ShowSpriteIconWithTooltipData(type, id, qty, TextAnchor.UpperRight);
+	}
+
+	public virtual void ShowSpriteIconWithTooltipData(REWARD_TYPE type, int id, int qty, TextAnchor alignment, bool isFront = false, IRewardSubData subData = null)
 	{
 		ShowSpriteIcon(type, id, isFront);
 

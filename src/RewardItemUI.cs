@@ -718,7 +718,7 @@ public class RewardItemUI : MonoBehaviour, IEscapeListener
 
 			// Chat only goes out when all four conditions hold. An empty chatMsgType_ falls back
 			// to "EQUTKT".
-			if(isChat && !data.isNCSoftEquipments && isMsgReward && data.grade >= EquipGrade.E_EG_LEGENDARY)
+			if(isChat && !data.isNCSoftEquipments && isMsgReward && data.grade >= EquipGrade.LEGENDARY)
 			{
 				if(string.IsNullOrEmpty(chatMsgType_))
 					ChatUI.SendChat("EQUTKT", data.id.ToString());
@@ -1118,9 +1118,9 @@ public class RewardItemUI : MonoBehaviour, IEscapeListener
 		instance.countLabel.text = msg;
 
 		// This sends only when a chat type was set, for example "EQU" from ShowEquipmentGacha, and
-		// the grade is special. The type is not cleared here, so every item of the
+		// the grade is special but not ENERGY. The type is not cleared here, so every item of the
 		// same draw can announce.
-		if(string.IsNullOrEmpty(chatMsgType_) == false && CommonUtil.IsSpecialGradeItem((EquipGrade)grade))
+		if(string.IsNullOrEmpty(chatMsgType_) == false && CommonUtil.IsSpecialGradeItem((EquipGrade)grade) && (EquipGrade)grade != EquipGrade.ENERGY)
 		{
 			ChatUI.SendChat(chatMsgType_, item_id.ToString());
 			VibrationManager.Vibrate();
@@ -1335,7 +1335,7 @@ public class RewardItemUI : MonoBehaviour, IEscapeListener
 			{
 				// Shop draws announce legendary or better under "EQUGACHA", unless the item is
 				// flagged isNCSoftEquipments.
-				if(!data.isNCSoftEquipments && data.grade >= EquipGrade.E_EG_LEGENDARY)
+				if(!data.isNCSoftEquipments && data.grade >= EquipGrade.LEGENDARY)
 				{
 					ChatUI.SendChat("EQUGACHA", data.id.ToString());
 					VibrationManager.Vibrate();

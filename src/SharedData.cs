@@ -1167,11 +1167,17 @@ public class SharedData
 
 	private static TORRALOR.TorraLorFloat _guildOccSummonTime = new TORRALOR.TorraLorFloat(15.0f);
 
+	/// <summary>The player's own side.</summary>
+	public static float GetGuildOccSummonTime()
+	{
+		return GetGuildOccSummonTime(false);
+	}
+
 	/// <summary>
 	/// Base summon time plus the summon-time magic book ability of the chosen side. For example, 15
 	/// + 2.5 gives 17.5. With no matching book the base is returned unchanged.
 	/// </summary>
-	public static float GetGuildOccSummonTime(bool a_isEnemy = false)
+	public static float GetGuildOccSummonTime(bool a_isEnemy)
 	{
 		float magicBookAbilityParam = GetGuildOccAbilityParam(E_MB_ABILITY_TYPE.eMBA_ATK_SUMMON_TIME, a_isEnemy);
 
@@ -1405,8 +1411,8 @@ public class SharedData
         public int need_life;
         public long start_dt;
         public long end_dt;
-        public TimerData startTimer = new TimerData();
-        public TimerData endTimer = new TimerData();
+        public TimerData startTimer = null;
+        public TimerData endTimer = null;
         public life_sale_event_data()
         {
         }

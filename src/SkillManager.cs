@@ -3,6 +3,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Random = UnityEngine.Random;
+using Monster;
 
 public class SkillManager : IComponentBase
 {
@@ -3596,7 +3597,7 @@ public class SkillManager : IComponentBase
         List<long> hitList = _ai.GetHitDamageList();
         if(hitList != null && hitList.Count > 0)
         {
-            Monster.TManager<Monster.GuildOccupyClient>.Instance.SendDamageList(hitList);
+            Monster.TManager<GuildOccupyClient>.Instance.SendDamageList(hitList);
             _ai.ClearHitDamageList();
         }
     }

@@ -1,5 +1,5 @@
 /// <summary>The cool-down of one skill or passive: remainTime counts down to zero, when the skill is ready again.</summary>
-public class SkillTimeData
+public class SkillTimeData : PassiveSkillData.PassiveTimeData
 {
 	public int skillIndex;
 	public float remainTime;

@@ -248,11 +248,17 @@ public class SoulStoneData : IDescription
 		}
 	}
 
+	/// <summary>The value as it is, with no enchant bonus.</summary>
+	public static string Desc(EquipAbilityType type, int value)
+	{
+		return Desc(type, value, 0);
+	}
+
 	/// <summary>
 	/// Adds the enchant bonus for this type and level to the base value before formatting. For
 	/// example, base 100 with a table bonus of 20 at that level shows 120. Level 0 adds nothing.
 	/// </summary>
-	public static string Desc(EquipAbilityType type, int value, int enchantLevel = 0)
+	public static string Desc(EquipAbilityType type, int value, int enchantLevel)
 	{
 		StringBuilder buffer = new StringBuilder(128);
 

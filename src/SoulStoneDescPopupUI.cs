@@ -167,7 +167,7 @@ public class SoulStoneDescPopupUI : AbstractPopupUI<SoulStoneDescPopupUI>, IEsca
 		{
 			// 이 캐릭터로 세트를 이뤘을 경우
 			
-			if(EquipAbilityType.NONE != setData.type_2nd)
+			if(ACTION_TYPE.NONE != setData.type_2nd)
 			{
 				setEffLabel_.text = string.Format("[FFFFFF]{0}\n{1} / {2}[-]", setData.name, SoulStoneData.Desc(setData.type_1st, setData.value_1st), SoulStoneData.Desc(setData.type_2nd, setData.value_2nd));
 			}
@@ -182,7 +182,7 @@ public class SoulStoneDescPopupUI : AbstractPopupUI<SoulStoneDescPopupUI>, IEsca
 		{
 			// 이 캐릭터로 세트를 이루지 않았을 경우
 			
-			if(EquipAbilityType.NONE != setData.type_2nd)
+			if(ACTION_TYPE.NONE != setData.type_2nd)
 			{
 				setEffLabel_.text = string.Format("[515151]{0}\n{1} / {2}[-]", setData.name, SoulStoneData.Desc(setData.type_1st, setData.value_1st), SoulStoneData.Desc(setData.type_2nd, setData.value_2nd));
 			}

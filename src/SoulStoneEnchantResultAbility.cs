@@ -20,7 +20,7 @@ public class SoulStoneEnchantResultAbility : MonoBehaviour {
 		levelLabel.text = enchantLv.ToString();
 		
 		
-		if (item.data.type_1st != EquipAbilityType.NONE)
+		if (item.data.type_1st != ENUM_ABILITY_DATA_TYPE.NONE)
 		{
 			abilityName_type1.gameObject.SetActive(true);
 			type1_img.gameObject.SetActive(true);
@@ -53,7 +53,7 @@ public class SoulStoneEnchantResultAbility : MonoBehaviour {
 		
 		// The option ability needs both the max enchant level and a set option_type. Its value is
 		// shown as stored, with no level bonus.
-		if (enchantLv >= CommonConst.MaxSoulStoneEnchantLevel && item.option_type != EquipAbilityType.NONE)
+		if (enchantLv >= CommonConst.MaxSoulStoneEnchantLevel && item.option_type != ENUM_ABILITY_DATA_TYPE.NONE)
 		{
 			abilityName_type2.gameObject.SetActive(true);
 			type2_img.gameObject.SetActive(true);

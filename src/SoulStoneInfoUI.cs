@@ -230,7 +230,7 @@ public class SoulStoneInfoUI : MonoBehaviour, Monster.IEventListener {
 		for ( int i = 0; i < list.Count; i++ ) {
             // Sets whose first effect is INVALID don't use up a slot. Sets beyond the number of
             // slots are dropped.
-            if (list[i] != null && setGroupList_ != null && setGroupList_.Length > groupIdx && EquipAbilityType.INVALID != list[i].type_1st) {
+            if (list[i] != null && setGroupList_ != null && setGroupList_.Length > groupIdx && SetEffectType.INVALID != list[i].type_1st) {
                 setGroupList_[groupIdx].SetData(list[i]);
                 groupIdx++;
             }
@@ -256,7 +256,7 @@ public class SoulStoneInfoUI : MonoBehaviour, Monster.IEventListener {
 
 		int groupIdx = 0;
 		for (int i = 0; i < list.Count; i++) {
-			if (list[i] != null && setGroupList_ != null && setGroupList_.Length > groupIdx && EquipAbilityType.INVALID != list[i].type_1st) {
+			if (list[i] != null && setGroupList_ != null && setGroupList_.Length > groupIdx && SetEffectType.INVALID != list[i].type_1st) {
 				setGroupList_[groupIdx].SetData(list[i]);
 				groupIdx++;
 			}

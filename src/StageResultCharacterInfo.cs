@@ -134,7 +134,7 @@ public class StageResultCharacterInfo : MonoBehaviour
 				desc = SoulStoneData.Desc(soul_stone_data.type_1st, soul_stone_data.value_1st)
 					+ " / " + SoulStoneData.Desc(sub_data.option_type, sub_data.option_value);
 			}
-			else if(soul_stone_data.type_1st != EquipAbilityType.NONE)
+			else if(soul_stone_data.type_1st != SOUL_STONE_SPECIAL_OPTION.NONE)
 			{
 				desc = SoulStoneData.Desc(soul_stone_data.type_1st, soul_stone_data.value_1st)
 					+ " / " + SoulStoneData.Desc(soul_stone_data.option_type, soul_stone_data.option_default_value);

@@ -3,7 +3,8 @@ using UnityEngine;
 /// <summary>
 /// A countdown in seconds. Setup(start, end) counts the span from start to end (server times in
 /// seconds) and stamps the real time of the call; Elapse takes off the real time passed since the
-/// last stamp. A value type: a field of it counts on its own, a copy counts separately.
+/// last stamp. A value type: a field of it counts on its own, a copy counts separately (most lines
+/// use a field without making one); the lines that set one to null get a timer never set up.
 /// </summary>
 public struct TimerData
 {
@@ -20,6 +21,11 @@ public struct TimerData
 		timeStamp = 0f;
 		dest = 0;
 		Setup(start, end);
+	}
+
+	public static implicit operator TimerData(TimerData[] none)
+	{
+		return new TimerData();
 	}
 
 	/// <summary>Counts down from start to end.</summary>

@@ -35,11 +35,6 @@ public class TooltipUI : MonoBehaviour
     /// seconds.
     /// </summary>
     float timeout_ = 0f;
-    /// <summary>Moves the box up by this much from where its anchor puts it (0: no move).</summary>
-    float textOffsetY_ = 0f;
-    /// <summary>Width and height of a non-square icon the box is anchored to; -1 uses iconSize.</summary>
-    float iconWidth_ = -1f;
-    float iconHeight_ = -1f;
     /// <summary>The description's designed width and the camera's designed depth, captured on first use.</summary>
     int originDescWidth_ = -1;
     float originCameraDepth_ = float.NaN;
@@ -466,12 +461,12 @@ public class TooltipUI : MonoBehaviour
             }
         }
 
-        Show(data.Key, desc.ToString(), x, y, iconSize, alignment, timeout, textOffsetY: textOffsetY);
+        Show(data.Key, desc.ToString(), x, y, iconSize, alignment, timeout);
     }
 
     /// <summary>
-    /// iconSpriteWidth and iconSpriteHeight give the size of a non-square icon to anchor at (-1: iconSize).
-    /// When isEqual (a_isSame) is false, the cooltime is highlighted. Any positive cooltime is shown as a
+    /// The callers pass the icon sprite sizes -1 (the box is placed by iconSize) and textOffsetY 0.
+    /// When a_isSame is false, the cooltime is highlighted. Any positive cooltime is shown as a
     /// rounded number. A missing key logs an error and hides the open tooltip.
     /// </summary>
     public static void ShowEquipmentSkill(string equipmentID, float x, float y, float iconSize, TextAnchor alignment, int a_level = -1, int a_maxLevel = -1, float timeout = 0f, float cooltime = 0f, bool isEqual = false, int iconSpriteHeight = -1, int iconSpriteWidth = -1, float textOffsetY = 0f)
@@ -497,13 +492,7 @@ public class TooltipUI : MonoBehaviour
 
             desc.Append("\n").Append("(").Append(Localization.Localize("TOOLTIP8")).Append(" ").Append(colorStr).Append(")");
 
-            Show(data.Key, desc.ToString(), x, y, iconSize, alignment, timeout, textOffsetY: textOffsetY);
-            if (0 <= iconSpriteWidth || 0 <= iconSpriteHeight)
-            {
-                instance.iconWidth_ = iconSpriteWidth;
-                instance.iconHeight_ = iconSpriteHeight;
-                instance.UpdatePosition(x, y, iconSize, alignment);
-            }
+            Show(data.Key, desc.ToString(), x, y, iconSize, alignment, timeout);
         }
         else
         {
@@ -560,16 +549,6 @@ public class TooltipUI : MonoBehaviour
             instance.backSprite.spriteName = SpriteDefine._SPRITE_TOOLTIP_BG_4;
     }
 
-    /// <summary>
-    /// 툴팁 출력(제목, 설명)
-    /// </summary>
-    /// <param name="title">제목</param>
-    /// <param name="desc">설명</param>
-    /// <param name="x">출력 x좌표</param>
-    /// <param name="y">출력 y좌표</param>
-    /// <param name="iconSize">아이콘 사이즈</param>
-    /// <param name="textAnchor">위치 타입</param>
-    /// <param name="timeout">유지 시간</param>
     /// <summary>A message without title in the screen's middle for two seconds.</summary>
     public static void Show(string desc)
     {
@@ -582,29 +561,23 @@ public class TooltipUI : MonoBehaviour
         Show(title, desc, 0f, 0f, 0f, TextAnchor.MiddleCenter, 2f, false, false, null);
     }
 
-    /// <summary>A text tooltip centred on the point, for a target without icon.</summary>
-    public static void Show(string title, string desc, float x, float y)
-    {
-        Show(title, desc, x, y, 0f);
-    }
-
-    /// <summary>A text tooltip centred on the point.</summary>
-    public static void Show(string title, string desc, float x, float y, float iconSize)
-    {
-        Show(title, desc, x, y, iconSize, TextAnchor.MiddleCenter);
-    }
-
     /// <summary>
-    /// dispDoubleColumn gives the description twice its designed line width, for long texts.
-    /// isStackable draws the tooltip above every other camera, so it shows over an open popup.
-    /// textOffsetY moves the box up by that much from where the alignment puts it.
+    /// 툴팁 출력(제목, 설명)
     /// </summary>
+    /// <param name="title">제목</param>
+    /// <param name="desc">설명</param>
+    /// <param name="x">출력 x좌표</param>
+    /// <param name="y">출력 y좌표</param>
+    /// <param name="iconSize">아이콘 사이즈</param>
+    /// <param name="textAnchor">위치 타입</param>
+    /// <param name="timeout">유지 시간</param>
+    /// <param name="dispDoubleColumn">twice the description's designed line width, for long texts</param>
+    /// <param name="isStackable">above every other camera, so that it shows over an open popup</param>
+    /// <param name="textOffsetY">the callers pass 0: the box stays where the alignment puts it</param>
     public static void Show(string title, string desc, float x, float y, float iconSize = 0f, TextAnchor alignment = TextAnchor.MiddleCenter, float timeout = 0f, bool isFocus = true, bool a_normalBG = true, OnDisableDelegate call_func = null, bool dispDoubleColumn = false, bool isStackable = false, float textOffsetY = 0f)
     {
+        TextAnchor textAnchor = alignment;
         instance._isFocus = isFocus;
-        instance.textOffsetY_ = textOffsetY;
-        instance.iconWidth_ = -1f;
-        instance.iconHeight_ = -1f;
         instance.SetDoubleColumn(dispDoubleColumn);
         instance.SetStackable(isStackable);
 
@@ -635,9 +608,9 @@ public class TooltipUI : MonoBehaviour
         instance.x_ = x;
         instance.y_ = y;
         instance.iconSize_ = iconSize;
-        instance.alignment_ = alignment;
+        instance.alignment_ = textAnchor;
 
-        instance.UpdatePosition(x, y, iconSize, alignment);
+        instance.UpdatePosition(x, y, iconSize, textAnchor);
 
         // A timeout of zero starts no countdown. The tooltip then closes on tap in Update.
         if(timeout > 0.0f )
@@ -666,9 +639,6 @@ public class TooltipUI : MonoBehaviour
     public static void Show(string title, string desc, string setTitle, string setDesc, float x, float y, float iconSize, TextAnchor alignment, float timeout = 0f, bool isFocus = true, bool a_normalBG = true)
     {
         instance._isFocus = isFocus;
-        instance.textOffsetY_ = 0f;
-        instance.iconWidth_ = -1f;
-        instance.iconHeight_ = -1f;
         instance.SetDoubleColumn(false);
         instance.SetStackable(false);
 
@@ -890,6 +860,12 @@ public class TooltipUI : MonoBehaviour
                 ShowRewardToolTip(reward.type, reward.id, reward.qty, x, y, alignment, isSubDesc, reward.sub_data);
             }
         }
+    }
+
+    /// <summary>A reward's tooltip to the upper right of the point.</summary>
+    public static void ShowRewardToolTip(REWARD_TYPE type, int value, int qty, float x, float y)
+    {
+        ShowRewardToolTip(type, value, qty, x, y, TextAnchor.UpperRight);
     }
 
     public static void ShowRewardToolTip(REWARD_TYPE type, int value, int qty, float x, float y, TextAnchor alignment, bool isSubDesc = false, IRewardSubData sub_data = null)
@@ -1267,8 +1243,6 @@ public class TooltipUI : MonoBehaviour
         instance.backSprite.height = Mathf.RoundToInt(totalHeight);
 
         Vector3 titlePos = instance.titleLabel.transform.parent.localPosition;
-        float iconWidth = 0f <= iconWidth_ ? iconWidth_ : iconSize;
-        float iconHeight = 0f <= iconHeight_ ? iconHeight_ : iconSize;
 
         // Left anchors start the box iconSize to the right of the point, Center anchors centre it
         // horizontally, and Right anchors end it at the point. Middle raises the box by half its
@@ -1277,7 +1251,7 @@ public class TooltipUI : MonoBehaviour
         switch (alignment)
         {
             case TextAnchor.UpperLeft:
-                titlePos.x += iconWidth;
+                titlePos.x += iconSize;
                 break;
 
             case TextAnchor.UpperCenter:
@@ -1289,7 +1263,7 @@ public class TooltipUI : MonoBehaviour
                 break;
 
             case TextAnchor.MiddleLeft:
-                titlePos.x += iconWidth;
+                titlePos.x += iconSize;
                 titlePos.y += totalHeight * 0.5f;
                 break;
 
@@ -1304,22 +1278,21 @@ public class TooltipUI : MonoBehaviour
                 break;
 
             case TextAnchor.LowerLeft:
-                titlePos.x += iconWidth;
-                titlePos.y += (totalHeight - iconHeight);
+                titlePos.x += iconSize;
+                titlePos.y += (totalHeight - iconSize);
                 break;
 
             case TextAnchor.LowerCenter:
                 titlePos.x -= totalWidth * 0.5f;
-                titlePos.y += (totalHeight - iconHeight);
+                titlePos.y += (totalHeight - iconSize);
                 break;
 
             case TextAnchor.LowerRight:
                 titlePos.x -= totalWidth;
-                titlePos.y += (totalHeight - iconHeight);
+                titlePos.y += (totalHeight - iconSize);
                 break;
         }
 
-        titlePos.y += textOffsetY_;
         instance.titleLabel.transform.parent.localPosition = titlePos;
 
         // 툴팁 박스가 화면을 벗어나는지 체크
@@ -1377,9 +1350,6 @@ public class TooltipUI : MonoBehaviour
     /// </summary>
     bool _isFocus = true;
 
-    /// <summary>
-    /// update
-    /// </summary>
     private void SetDoubleColumn(bool doubleColumn)
     {
         if (originDescWidth_ < 0)
@@ -1406,6 +1376,9 @@ public class TooltipUI : MonoBehaviour
         own.depth = depth;
     }
 
+    /// <summary>
+    /// update
+    /// </summary>
     protected void Update()
     {
         // Unfocused tooltips are neither repositioned nor closed by tapping. Only a timeout or

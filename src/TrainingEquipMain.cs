@@ -11,6 +11,8 @@ public class TrainingEquipMain : MonoBehaviour, Monster.IEventListener, IEscapeL
     {
         NOMAL,
         ADDSKILL,
+        /// <summary>The result of creating a training piece (another name of NOMAL).</summary>
+        RESULT_CREATE = NOMAL,
     }
 
     public Transform rootSlotList_;

@@ -279,7 +279,7 @@ public class TrainingEquipStepUpPopup : AbstractPopupUI<TrainingEquipStepUpPopup
 		
 		// When the second material is unknown, the price sprite falls back to the NONE sub-type.
 		MaterialData data = EnchantMaterialDataManager.instance.GetEnchantMaterialData(stepUpData_.PRICE_MAT_ID_02);
-		var type = (data == null) ? EnchantMaterialSubType.eMST_NONE : data.SubType;
+		var type = (data == null) ? EnchantMaterialSubType.NONE : data.SubType;
 		string spriteName = CommonUtil.GetSpriteName(type);
 
 		sprPrice.spriteName = spriteName;

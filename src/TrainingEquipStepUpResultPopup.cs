@@ -95,9 +95,9 @@ public class TrainingEquipStepUpResultPopup : AbstractPopupUI<TrainingEquipStepU
 
 		type_ = type;
 
-		// objTitle needs two entries: [0] is the title for NOMAL, [1] is the title for
+		// objTitle needs two entries: [0] is the title for RESULT_CREATE, [1] is the title for
 		// every other result type.
-		if (TrainingEquipMain.RESULT_TYPE.NOMAL == type)
+		if (TrainingEquipMain.RESULT_TYPE.RESULT_CREATE == type)
 		{
 			objTitle[0].SetActive(true);
 			objTitle[1].SetActive(false);
@@ -132,7 +132,7 @@ public class TrainingEquipStepUpResultPopup : AbstractPopupUI<TrainingEquipStepU
 		levelTrainingInfo_.root.SetActive(false);
 		abilityTrainingInfo_.root.SetActive(false);
 
-		if (TrainingEquipMain.RESULT_TYPE.NOMAL == type_)
+		if (TrainingEquipMain.RESULT_TYPE.RESULT_CREATE == type_)
 		{
 			if (TRAING_EQUIP_TYPE.TYPE_DAN_UP == this.curTrainingData.training_type)
 			{

@@ -696,6 +696,12 @@ public class UserDataUpdateUtil : GlobalReferencingMonoBehaviour_Destroyable<Use
 		PopupUI.instance.ShowOk(reason, null, string.Empty);
 	}
 	
+	/// <summary>Leaves the guild data as for a player with no guild.</summary>
+	public void ResetGuildData()
+	{
+		ResetGuildData(0);
+	}
+
 	public void ResetGuildData(int newGID)
 	{
 		ChatUI.CleanChatMessages(ChatUI.ChatMode.Guild);

@@ -204,7 +204,11 @@ public sealed class WWWUtil : MonoBehaviour
     public void Get(string param, WWWEventDelivery eventDelivery, bool useSnappy = false)
     {
         // Get(url, null) sends the request and leaves its reply unhandled.
-        if (eventDelivery == null) { Get(param, (object)null, string.Empty); return; }
+        if (eventDelivery == null)
+        {
+            Get(param, (object)null, string.Empty);
+            return;
+        }
         Get(param, eventDelivery.gameObject,
             eventDelivery.onSuccessEventFunc != null ? WWWEventDelivery.OnSuccessEventName : string.Empty,
             eventDelivery.onFailedEventFunc != null ? WWWEventDelivery.OnFailedEventName : string.Empty,
@@ -876,7 +880,13 @@ public sealed class WWWUtil : MonoBehaviour
         // error checks.
         // A reply that is not a JSON object (plain text, an array) carries no common part.
         NetworkCommonPacket _networkCommonPacket = null;
-        try { _networkCommonPacket = JsonMapper.ToObject<NetworkCommonPacket>(data); } catch (JsonException) { }
+        try
+        {
+            _networkCommonPacket = JsonMapper.ToObject<NetworkCommonPacket>(data);
+        }
+        catch (JsonException)
+        {
+        }
         if (_networkCommonPacket != null)
         {
             _networkCommonPacket.PacketSetting();

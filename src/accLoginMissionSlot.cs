@@ -132,6 +132,6 @@ public class accLoginMissionSlot : MonoBehaviour
 	void OnClickShowTooltip()
 	{
 		Vector3 tooltip_pos = transform.position;
-		TooltipUI.ShowRewardToolTip( (REWARD_TYPE)data_.item_type, (int)data_.item_id, data_.item_count, tooltip_pos.x, tooltip_pos.y, TextAnchor.UpperRight );	
+		TooltipUI.ShowRewardToolTip( (REWARD_TYPE)data_.item_type, (int)data_.item_id, data_.item_count, tooltip_pos.x, tooltip_pos.y );	
 	}
 }

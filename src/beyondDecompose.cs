@@ -81,6 +81,13 @@ public class beyondDecompose : AbstractPopupUI<beyondDecompose>
 		_buttonObject[(int)BUTTON_TYPE.eType_Confirm].SetActive(false);
 	}
 
+	/// <summary>The breakdown gives back beyond feathers.</summary>
+	public void SetData(CharacterData a_sourceSlot)
+	{
+		List<MaterialData> feathers = EnchantMaterialDataManager.instance.GetDataListWithMainType(EnchantMaterialMainType.eMMT_BEYOND_FEATHER);
+		SetData(a_sourceSlot, feathers.Count > 0 ? feathers[0].ItemID : 0);
+	}
+
 	public void SetData(CharacterData a_sourceSlot, int a_materialID)
 	{
 		// Cleared first so StartDecompose refuses to run if the unit or table lookup below fails.

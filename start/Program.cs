@@ -83,10 +83,11 @@ static class Program
 		}
 	}
 
-	// A line printed to the screen ends a "wait TEXT" that it contains.
+	// A line printed to the screen ends a "wait TEXT" that it contains. The typed lines and the
+	// program's own notes in brackets (such as "(no "X" yet)") are not the screen's.
 	internal static void Printed(string line)
 	{
-		if (line.StartsWith("> "))
+		if (line.StartsWith("> ") || line.StartsWith("("))
 			return;
 		current.Add(line);
 		if (waitText != null && line.Contains(waitText))

@@ -1,6 +1,7 @@
 using UnityEngine;
 using gu3.Localization;
 using Monster;
+using NetworkResult = Monster.NetworkResult;
 using LitJson;
 
 namespace GameDataSelectUI
@@ -35,14 +36,14 @@ namespace GameDataSelectUI
 		/// <summary>
 		/// Either info may be null, and its nickname label then shows "-".
 		/// </summary>
-		public static void Show(Monster.NetworkResult.PIDInfo bernaInfo, Monster.NetworkResult.PIDInfo bibianInfo, CallbackVoidFunc ok_func)
+		public static void Show(NetworkResult.PIDInfo bernaInfo, NetworkResult.PIDInfo bibianInfo, CallbackVoidFunc ok_func)
 		{
 			instance.OnShow(bernaInfo, bibianInfo, ok_func);
 		}
 		#endregion
 
 		#region OnEvent
-		void OnShow(Monster.NetworkResult.PIDInfo bernaInfo, Monster.NetworkResult.PIDInfo bibianInfo, CallbackVoidFunc ok_func)
+		void OnShow(NetworkResult.PIDInfo bernaInfo, NetworkResult.PIDInfo bibianInfo, CallbackVoidFunc ok_func)
 		{			
 			// A null callback keeps the earlier one, which then still runs on close.
 			if(ok_func != null)

@@ -710,7 +710,7 @@ namespace GuildBattle
         public static void ParseCharacterDeck(string text, ref CharacterData characterData)
         {
             {
-            	LitJson.JsonReader reader = new LitJson.JsonReader(text);
+                LitJson.JsonReader reader = new LitJson.JsonReader(text);
                 // Any soul stone slot missing from the text stays at zero for id, enchant, option
                 // type and option value.
                 int[] itemIndexs = new int[CommonConst.SoulStoneSlotCount];

@@ -70,7 +70,7 @@ namespace GuildBattle
 		public UILabel				_labelNextSeaonStartOnOffSeason	= null;
 
 		long _totalTimeOnState = 0;
-		TimerData _remainTimer = new TimerData();
+		TimerData _remainTimer = null;
 		
 		void Awake()
 		{

@@ -732,7 +732,7 @@ namespace Monster
             {
                 var currState = LevelManager.instance.GetPvPState();
 
-                if (null == LevelManager.instance || E_PVP_STATE.ePS_GAME_LOADING == currState || E_PVP_STATE.ePS_GAME_NONE == currState)
+                if (null == LevelManager.instance || E_PVP_STATE.ePS_GAME_LOADING == currState || E_PVP_STATE.ePS_NONE == currState)
                 {
                     if (SharedData._guildReserveData == null)
                         SharedData._guildReserveData = new uGuildReserveData();
@@ -1039,7 +1039,7 @@ namespace Monster
                                 //skip
                                 break;
                             case E_PVP_STATE.ePS_GAME_LOADING:
-                            case E_PVP_STATE.ePS_GAME_NONE:
+                            case E_PVP_STATE.ePS_NONE:
                                 _processchangeteame(defense_unit);
                                 break;
                             default:
@@ -1215,7 +1215,7 @@ namespace Monster
                             //skip
                             break;
                         case E_PVP_STATE.ePS_GAME_LOADING:
-                        case E_PVP_STATE.ePS_GAME_NONE:
+                        case E_PVP_STATE.ePS_NONE:
                             processreservedata(a_result);                            
                             break;
                         default:

@@ -188,7 +188,7 @@ namespace PassiveBehavior
 		protected virtual bool CheckPassiveUsable_Cooltime()
 		{
 			// 이미 Passive 스킬이 cooltime이면 발동 하지 않는다.
-			SkillTimeData passiveTimeData = ai_._skillManager.GetPassiveTimeData( passiveIndex_ );
+			PassiveSkillData.PassiveTimeData passiveTimeData = ai_._skillManager.GetPassiveTimeData( passiveIndex_ );
 			// Any time data for this slot means it is still cooling down.
 			return null == passiveTimeData ? true : false;
 		}

@@ -411,6 +411,10 @@ namespace TORRALOR {
 			}
 		}
 		
+		// Get and Set: the names that the PvP level manager uses.
+		public int Get() { return get(); }
+		public bool Set(int value) { return set(value); }
+
 		public int get()
 		{
 			if (m_handle == 0 || m_bIsExc) 
@@ -532,6 +536,8 @@ namespace TORRALOR {
 			}
 		}
 		
+		public long Get() { return get(); }
+
 		public long get()
 		{
 			if (m_handle == 0 || m_bIsExc) 
@@ -653,6 +659,9 @@ namespace TORRALOR {
 			}
 		}
 		
+		public float Get() { return get(); }
+		public bool Set(float value) { return set(value); }
+
 		public float get()
 		{
 			if (m_handle == 0 || m_bIsExc) 

@@ -1,5 +1,6 @@
 // Stands in for the BestHTTP client: a GET request that streams the body in fragments, built on
-// System.Net.Http. Only the members that src (AssetBundleManager.cs) uses.
+// System.Net.Http, sent to UnityEngine.Host.httpHostOverride as WWW's requests are. Only the members
+// that src (AssetBundleManager.cs) uses.
 
 using System;
 using System.Collections.Generic;
@@ -87,7 +88,7 @@ namespace BestHTTP
 			{
 				using (var handler = new SocketsHttpHandler { ConnectTimeout = ConnectTimeout })
 				using (var client = new HttpClient(handler) { Timeout = Timeout.InfiniteTimeSpan })
-				using (var message = new HttpRequestMessage(HttpMethod.Get, Uri))
+				using (var message = new HttpRequestMessage(HttpMethod.Get, UnityEngine.Http.Target(Uri.AbsoluteUri)))
 				{
 					if (rangeStart >= 0)
 						message.Headers.Range = new RangeHeaderValue(rangeStart, null);

@@ -12,20 +12,21 @@ public class EnchantRuleTests
 	static CharacterData Character(int id) { return new CharacterData { character = id }; }
 
 	// Grades: 1001 and 1002 are 3, 1003 is 2, 1004 is 5; the table gives 30% for the same grade,
-	// 10 more or less a grade up or down, 5 at least; the sum stops at 100.
+	// 10 more or less a grade up or down, 5 at least; the sum stops at 100. Each material costs
+	// 1,000 coins.
 	[Theory]
-	[InlineData(1001, new[] { 1003 }, 20)]
-	[InlineData(1001, new[] { 1002 }, 30)]
-	[InlineData(1001, new[] { 1003, 1004 }, 70)]
-	[InlineData(1001, new[] { 1004, 1004, 1004 }, 100)]
-	[InlineData(1004, new[] { 1003 }, 5)]
-	[InlineData(1001, new int[0], 0)]
-	public void EachMaterialAddsTheChanceOfItsGradeRow(int target, int[] materials, int percent)
+	[InlineData(1001, new[] { 1003 }, 20, 1000)]
+	[InlineData(1001, new[] { 1002 }, 30, 1000)]
+	[InlineData(1001, new[] { 1003, 1004 }, 70, 2000)]
+	[InlineData(1001, new[] { 1004, 1004, 1004 }, 100, 3000)]
+	[InlineData(1004, new[] { 1003 }, 5, 1000)]
+	[InlineData(1001, new int[0], 0, 0)]
+	public void EachMaterialAddsTheChanceOfItsGradeRow(int target, int[] materials, int percent, int coins)
 	{
 		GameHost.Boot();
 		List<CharacterData> list = materials.Select(Character).ToList();
 		Assert.Equal(percent, EnchantPanel.GetProbability(Character(target), list));
-		Assert.Equal(EnchantPanel.ENCHANT_PRICE_PER_MATERIAL * materials.Length, EnchantPanel.GetPrice(list));
+		Assert.Equal(coins, EnchantPanel.GetPrice(list));
 	}
 
 	// The exp from an equipment level to the next (the table's totals: grade 5 has 200 l², grade 6

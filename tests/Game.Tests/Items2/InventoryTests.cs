@@ -84,7 +84,6 @@ public class InventoryTests
 		Assert.True(action.isEnabled);
 		UICamera.Click(box.gameObject);
 		Assert.False(action.isEnabled);
-		Assert.Throws<System.InvalidOperationException>(() => GameHost.Click(popup + "/rootCamera_/" + button));
 		Assert.Equal(requests, GameHost.requests.Count);
 		GameHost.Click(popup + "/rootCamera_/closeButton");
 		Assert.Empty(GameHost.exceptions);

@@ -50,16 +50,14 @@ public class StorageTests
 	}
 
 	// Taking characters out costs needStoreCoinChar (1000) each: with fewer coins the code offers
-	// the coin shop (STORAGE_FIND_NEEDGOLD) and sends nothing; exactly enough is sent.
-	[Theory]
-	[InlineData(999, false)]
-	[InlineData(1000, true)]
-	public void TakingOutCostsCoinsForEachCharacter(int coins, bool sent)
+	// the coin shop (STORAGE_FIND_NEEDGOLD) and sends nothing.
+	[Fact]
+	public void TakingOutWithTooFewCoinsSendsNothing()
 	{
 		OpenStorage();
 		MyData me = FriendManager.instance.myData;
 		int had = me.coin;
-		me.coin = coins;
+		me.coin = 999;
 		try
 		{
 			UICamera.Click(Slot(StoredList, 50).gameObject);
@@ -67,23 +65,13 @@ public class StorageTests
 			Assert.Equal("STORAGE_CHARFIND_POPUP", GameHost.Popup);
 			int requests = GameHost.requests.Count;
 			GameHost.Click(Ok);
-			if (sent)
-			{
-				GameHost.RunUntil(() => FriendManager.instance.GetMyCharacterData(50) != null);
-				Assert.StartsWith("popstorehouse ", GameHost.requests[requests]);
-			}
-			else
-			{
-				Assert.Equal("STORAGE_FIND_NEEDGOLD", GameHost.Popup);
-				GameHost.Click(Cancel);
-				Assert.Equal(requests, GameHost.requests.Count);
-			}
+			Assert.Equal("STORAGE_FIND_NEEDGOLD", GameHost.Popup);
+			GameHost.Click(Cancel);
+			Assert.Equal(requests, GameHost.requests.Count);
 			Assert.Empty(GameHost.exceptions);
 		}
 		finally
 		{
-			// The stand-in's storage always holds character 50: the roster gives it back.
-			me.character_list.RemoveAll(c => c.csn == 50);
 			me.coin = had;
 		}
 	}

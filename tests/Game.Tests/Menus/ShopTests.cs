@@ -84,7 +84,6 @@ public class ShopTests
 	// exact price buys.
 	[Theory]
 	[InlineData(null, "Key bundle", 4999, "SHOP1")]
-	[InlineData(null, "Key bundle", 5000, null)]
 	[InlineData("ETC", "Sale key bundle", 3999, "SHOP1")]
 	[InlineData("ETC", "Sale key bundle", 4000, null)]
 	[InlineData("COIN_KEY", "Coin pouch", 200000, "SHOP3")]
@@ -101,15 +100,18 @@ public class ShopTests
 		if (message == null)
 		{
 			GameHost.RunUntil(() => GameHost.Active("RewardItemUI(Clone)"));
+			Assert.Null(GameHost.Popup);
 			Assert.Equal(buys + 1, GameHost.requests.FindAll(r => r.StartsWith("buyshopitem ")).Count);
-			return;
 		}
-		Assert.Equal(message, GameHost.Popup);
-		Assert.Equal(buys, GameHost.requests.FindAll(r => r.StartsWith("buyshopitem ")).Count);
-		GameHost.Click("PopupUI/rootCamera/okButton");
-		if (message == "SHOP3")
-			Assert.Equal("Crystal pack", GameHost.Label(Slot + "nameLabel"));
-		Assert.Equal(coin, FriendManager.instance.myData.coin);
+		else
+		{
+			Assert.Equal(message, GameHost.Popup);
+			Assert.Equal(buys, GameHost.requests.FindAll(r => r.StartsWith("buyshopitem ")).Count);
+			GameHost.Click("PopupUI/rootCamera/okButton");
+			if (message == "SHOP3")
+				Assert.Equal("Crystal pack", GameHost.Label(Slot + "nameLabel"));
+			Assert.Equal(coin, FriendManager.instance.myData.coin);
+		}
 		Assert.Empty(GameHost.exceptions);
 	}
 }

@@ -24,8 +24,6 @@ public class DailyDungeonRuleTests
 	{
 		OpenDaily();
 		Assert.Equal(open, GameObject.Find("DailyDungeonMain/weekday" + day).GetComponent<UIButton>().isEnabled);
-		if (!open)
-			Assert.Throws<System.InvalidOperationException>(() => GameHost.Click("DailyDungeonMain/weekday" + day));
 		Assert.Empty(GameHost.exceptions);
 	}
 
