@@ -1,5 +1,5 @@
 /// <summary>
-/// Write is 0 and therefore the default.
+/// Write is 0 and therefore the default. A note row's button groups are indexed by the last three.
 /// </summary>
 public enum E_NOTE_MODE
 {
@@ -8,5 +8,5 @@ public enum E_NOTE_MODE
 	eNM_WRITETO,
 	eNM_MENU,
 	eNM_DELETE,
-	eNM_NONE = -1
+	eNM_NONE
 }

@@ -2,7 +2,8 @@
 // whose Done runs ChatInput.OnSubmit, which sends the line through ChatUI to the chat server), the
 // slots its chat list adds (ChatNormal for a player's line, ChatListItem for a system line), the
 // lines kept while the window is closed, and the pieces a system line or the lobby's chat bubble
-// is made of (a label with its underline, a nickname).
+// is made of (a label with its underline, a nickname). The notes page: its rows (ChatSlot_Message),
+// the delete mode's and the block list's buttons, the player's card and the block list popups.
 using UnityEngine;
 
 static partial class Scenes
@@ -12,6 +13,23 @@ static partial class Scenes
 		// The chat window's prefab (ui/ChatUI) is wired in Scenes.Register, with these tabs (ChatTabsPrefab).
 		Host.RegisterPrefab("ChatLineLabel", prefab => Child(prefab, "underline").AddComponent<UISprite>());
 		Host.RegisterPrefab("ChatId", prefab => prefab.AddComponent<BoxCollider2D>());
+		// A player's card (a note row's nickname): write a note, visit (where the opener gives one), close.
+		Host.RegisterPrefab("ui/ChatUserPopUp", prefab =>
+		{
+			ChatUserPopUp card = prefab.GetComponent<ChatUserPopUp>();
+			MenuPrefabClick(Child(prefab, "noteButton"), card, "OnClickNote");
+			MenuPrefabClick(card.visitButton, card, "OnClickVisit");
+			MenuPrefabClick(Child(prefab, "closeButton"), card, "OnClose");
+		});
+		// The blocked players, a row each with its unblock button; the close button.
+		Host.RegisterPrefab("ui/ChatBlockList", prefab =>
+		{
+			ChatBlockList list = prefab.GetComponent<ChatBlockList>();
+			Object.DestroyImmediate(list._prefab);
+			list._prefab = Resources.Load<GameObject>("ChatBlockSlot");
+			MenuPrefabClick(Child(list._prefab, "unblockButton"), list._prefab.GetComponent<ChatBlockSlot>(), "UnBlock");
+			MenuPrefabClick(Child(prefab, "closeButton"), list, "OnClose");
+		});
 	}
 
 	static void ChatTabsPrefab(GameObject prefab)
@@ -35,6 +53,44 @@ static partial class Scenes
 			tab._chatList.prefab = system;
 			tab._chatList._isSaveChatData = true;
 		}
+		ChatNotePage(chat);
+	}
+
+	// The notes page: the rows of the list; the normal buttons (delete mode, the block list) and
+	// the delete mode's (delete the checked notes, cancel), each group shown in its mode.
+	static void ChatNotePage(ChatUI chat)
+	{
+		ChatUIObject notes = chat.chatObjects[(int)ChatUI.ChatMode.Message];
+		Object.DestroyImmediate(notes._chatList._chatNotePrefab);
+		notes._chatList._chatNotePrefab = Resources.Load<GameObject>("ChatSlot_Message");
+		ChatNoteRow(notes._chatList._chatNotePrefab);
+		GameObject normal = Child(notes._chatObject, "normalGroup"), delete = Child(notes._chatObject, "deleteGroup");
+		chat._noteNormalGroup = new[] { normal };
+		chat._noteDeleteGroup = new[] { delete };
+		Put(chat._noteDeleteBtn.gameObject, normal);
+		MenuPrefabClick(chat._noteDeleteBtn.gameObject, chat, "DeleteNote");
+		MenuPrefabClick(Child(normal, "blockListButton"), chat, "BlockList");
+		Put(chat._confirmDelete.gameObject, delete);
+		Put(chat._deleteCount.gameObject, delete);
+		MenuPrefabClick(chat._confirmDelete.gameObject, chat, "ConfirmDeleteNote");
+		MenuPrefabClick(Child(delete, "cancelButton"), chat, "CancelDelteNote");
+	}
+
+	// A note row: its nickname a button (the player's card); a group for each E_NOTE_MODE that
+	// ChangeMode shows: a received note's menu (reply, block), the delete mode's check box, none.
+	static void ChatNoteRow(GameObject prefab)
+	{
+		ChatSlot_Message row = prefab.GetComponent<ChatSlot_Message>();
+		MenuPrefabClick(row._nickNameBtn.gameObject, row, "ShowUserInfo");
+		row._buttonGroup = new GameObject[(int)E_NOTE_MODE.eNM_NONE + 1];
+		GameObject menu = row._buttonGroup[(int)E_NOTE_MODE.eNM_MENU] = Child(prefab, "menu");
+		GameObject delete = row._buttonGroup[(int)E_NOTE_MODE.eNM_DELETE] = Child(prefab, "delete");
+		row._buttonGroup[(int)E_NOTE_MODE.eNM_NONE] = Child(prefab, "none");
+		MenuPrefabClick(Child(menu, "replyButton"), row, "Reply");
+		Put(row._blockBtn.gameObject, menu);
+		MenuPrefabClick(row._blockBtn.gameObject, row, "Block");
+		Put(row._deleteChk.gameObject, delete);
+		row._deleteChk.eventReceiver = prefab;
 	}
 
 	static void ChatLinePieces(ChatListItem item)

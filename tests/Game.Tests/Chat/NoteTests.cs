@@ -1,0 +1,100 @@
+using Xunit;
+
+namespace Chat;
+
+// The notes page of the chat window: each received note is a row (notelistget: one from "friend",
+// usn 10002) whose nickname opens the sender's card and whose menu replies or blocks
+// (noteblockadd); the page's buttons check notes for deletion (notedelete) and list the blocked
+// players, each with its unblock button (noteblockdelete).
+public class NoteTests
+{
+	const string Page = "ChatUI(Clone)/rootCamera/chatMessage/";
+	const string Row = Page + "list/_table/ChatSlot_Message(Clone)/";
+	const string Ok = "PopupUI/rootCamera/okButton";
+	const long Friend = 10002;
+
+	// The notes tab, with the list fetched anew (the refresh button's wait over).
+	static void OpenNotes()
+	{
+		GameHost.ToLobby();
+		GameHost.Click("LobbyMainNew/chatButton");
+		GameHost.Frames(2);
+		GameHost.Click("ChatUI(Clone)/rootCamera/tabAll");
+		GameHost.RunUntil(() => ChatUI.instance._refreshGroup._btn.isEnabled);
+		GameHost.Click("ChatUI(Clone)/rootCamera/tabMessage");
+		GameHost.RunUntil(() => GameHost.Label(Row + "_nickname") == "friend");
+	}
+
+	[Fact]
+	public void NoteRowOpensTheSendersCardAndBlocksThem()
+	{
+		SharedData.UnBlockUser(Friend);
+		OpenNotes();
+		try
+		{
+			GameHost.Click(Row + "_nickNameBtn");
+			Assert.Equal("friend", GameHost.Label("ChatUserPopUp(Clone)/nickLabel"));
+			// A note's card offers no visit.
+			Assert.False(GameHost.Active("ChatUserPopUp(Clone)/visitButton"));
+			GameHost.Click("ChatUserPopUp(Clone)/noteButton");
+			Assert.False(GameHost.Active("ChatUserPopUp(Clone)"));
+			Assert.Equal("friend", GameHost.Label("ChatWriteMessage(Clone)/receiverInput/label"));
+
+			int sent = GameHost.requests.Count;
+			GameHost.Click(Row + "menu/_blockBtn");
+			Assert.Equal("CHAT135", GameHost.Popup);
+			GameHost.Click(Ok);
+			GameHost.RunUntil(() => GameHost.Active(Row + "_blockIcon"));
+			Assert.Equal("noteblockadd sid=" + FriendManager.instance.myData.sid + "&block_nick=friend", GameHost.requests[sent]);
+			Assert.True(SharedData.IsBlockUser(Friend));
+			// A blocked sender's row takes no second block, nor opens the card.
+			Assert.Throws<System.InvalidOperationException>(() => GameHost.Click(Row + "menu/_blockBtn"));
+			GameHost.Click(Row + "_nickNameBtn");
+			Assert.False(GameHost.Active("ChatUserPopUp(Clone)"));
+		}
+		finally
+		{
+			SharedData.UnBlockUser(Friend);
+		}
+		Assert.Empty(GameHost.exceptions);
+	}
+
+	[Fact]
+	public void BlockedPlayerIsUnblockedAndCheckedNotesDeleted()
+	{
+		if (!SharedData.IsBlockUser(Friend))
+			SharedData.AddBlockUser(new stChatBlockList { _usn = Friend, _nickname = "friend", _imgURL = string.Empty });
+		OpenNotes();
+		string sid = FriendManager.instance.myData.sid;
+		GameHost.Click(Page + "normalGroup/blockListButton");
+		// The list fills when it starts.
+		GameHost.RunUntil(() => GameHost.Label("ChatBlockList(Clone)/_grid/ChatBlockSlot/_nickname") == "friend");
+		GameHost.Click("ChatBlockList(Clone)/_grid/ChatBlockSlot/unblockButton");
+		Assert.Equal("CHAT129", GameHost.Popup);
+		int sent = GameHost.requests.Count;
+		GameHost.Click(Ok);
+		GameHost.RunUntil(() => !SharedData.IsBlockUser(Friend));
+		Assert.Equal("noteblockdelete sid=" + sid + "&delete_usn=" + Friend, GameHost.requests[sent]);
+		Assert.False(GameHost.Active("ChatBlockList(Clone)/_grid/ChatBlockSlot"));
+		GameHost.Click("ChatBlockList(Clone)/closeButton");
+
+		// Delete mode: nothing checked, the delete takes no touch; the checked note goes.
+		GameHost.Click(Page + "normalGroup/_noteDeleteBtn");
+		// The rows' check boxes, shown now, answer once started.
+		GameHost.Frames(1);
+		Assert.Throws<System.InvalidOperationException>(() => GameHost.Click(Page + "deleteGroup/_confirmDelete"));
+		GameHost.Click(Row + "delete/_deleteChk");
+		GameHost.Click(Page + "deleteGroup/_confirmDelete");
+		Assert.Equal("CHAT142", GameHost.Popup);
+		sent = GameHost.requests.Count;
+		GameHost.Click(Ok);
+		GameHost.RunUntil(() => GameHost.Popup == "CHAT143");
+		// Every note of the list checked: the delete-all kind, without note numbers.
+		Assert.Equal("notedelete sid=" + sid + "&delete_type=2", GameHost.requests[sent]);
+		Assert.Equal(0, SharedData.GetReceiveNoteListCount());
+		GameHost.Click(Ok);
+		GameHost.Click(Page + "deleteGroup/cancelButton");
+		Assert.True(GameHost.Active(Page + "normalGroup"));
+		Assert.Empty(GameHost.exceptions);
+	}
+}
