@@ -1,6 +1,6 @@
 // Screens the lobby scene holds besides the parts' own: the training equipment screen (a training
 // character's equip button opens it), with its step popup and result popup; the exchange shop (the
-// boss raid lobby's shop button opens the raid's).
+// boss raid lobby's shop button opens the raid's); the boss raid's reward info popup.
 using UnityEngine;
 
 static partial class Scenes
@@ -27,6 +27,18 @@ static partial class Scenes
 		// The boss raid lobby's shop button.
 		if (BossRaidLobbyMain.instance != null)
 			OnClick(Child(BossRaidLobbyMain.instance.gameObject, "shopButton"), BossRaidLobbyMain.instance, "OnClickShop");
+		// The raid's reward info (the boss raid lobby's reward info button): a grid of drop icons for
+		// each reward grade, and its close button.
+		Host.RegisterPrefab("ui/BossRaidLobbyRewardInfoPopup", prefab =>
+		{
+			BossRaidLobbyRewardInfoPopup popup = prefab.GetComponent<BossRaidLobbyRewardInfoPopup>();
+			popup.m_grids = new UICustomGrid[4];
+			for (int i = 0; i < popup.m_grids.Length; i++)
+				popup.m_grids[i] = Part<UICustomGrid>(prefab, "grade" + (i + 1));
+			Object.DestroyImmediate(popup.m_prefab);
+			popup.m_prefab = Resources.Load<GameObject>("DropListSlot");
+			MenuPrefabClick(Child(prefab, "closeButton"), popup, "OnClickClose");
+		});
 	}
 
 	// The training equipment screen: a road of 15 step slots (slot1 is step 1), the five pieces
