@@ -58,15 +58,18 @@ static partial class Scenes
 
 	// The likability event's screen (LobbyScene.EventLikability): a panel for each SCENE_PANEL, the
 	// menu's tab box for each (radio ids from 1) showing its panel; on the gift panel the two
-	// gifts, each a touch of which drops it on the character (the panel); the rank popup and the
-	// messages, hidden.
+	// gifts, each a touch of which drops it on the character (the panel); the lobby panel's total
+	// rank button and the rank popup, hidden; the speech panel's answers; the messages, hidden.
 	static void Likability(GameObject prefab)
 	{
 		EventLikabilityMain main = prefab.GetComponent<EventLikabilityMain>();
 		EventLikabilityPanelGift gift = Part<EventLikabilityPanelGift>(prefab, "GIFTPanel");
 		EventLikabilityPanelLobby lobbyPanel = Part<EventLikabilityPanelLobby>(prefab, "LOBBYPanel");
-		main.m_panels = new EventLikabilityPanel[] { lobbyPanel, Part<EventLikabilityPanelSpeech>(prefab, "SPEECHPanel"),
-			Part<EventLikabilityPanelMission>(prefab, "MISSIONPanel"), gift };
+		EventLikabilityPanelSpeech speech = Part<EventLikabilityPanelSpeech>(prefab, "SPEECHPanel");
+		main.m_panels = new EventLikabilityPanel[] { lobbyPanel, speech, Part<EventLikabilityPanelMission>(prefab, "MISSIONPanel"), gift };
+		LikabilitySpeech(speech);
+		MenuPrefabClick(Child(lobbyPanel.gameObject, "totalRankButton"), lobbyPanel, "OnClickTotalRank");
+		LikabilityRank(lobbyPanel.m_rankPopup);
 		EventLikabilityBaseUI baseUI = main.m_baseUI;
 		string[] panels = System.Enum.GetNames(typeof(EventLikabilityMain.SCENE_PANEL));
 		baseUI.m_checkboxMenu = new UICustomCheckbox[panels.Length];
@@ -84,6 +87,41 @@ static partial class Scenes
 			box.gameObject.AddComponent<MenuDrop>().target = gift.gameObject;
 		}
 		baseUI.m_messageBottom.gameObject.SetActive(false);
+	}
+
+	// The speech panel: a question's two answer buttons (each with its label); the reaction's
+	// button on to the next question.
+	static void LikabilitySpeech(EventLikabilityPanelSpeech speech)
+	{
+		speech.m_buttonAnswers = new UIButton[2];
+		speech.m_labelAnswers = new UILabel[2];
+		for (int i = 0; i < 2; i++)
+		{
+			speech.m_buttonAnswers[i] = Part<UIButton>(speech.m_objectQuestion, "answer" + (i + 1));
+			speech.m_labelAnswers[i] = Part<UILabel>(speech.m_buttonAnswers[i].gameObject, "label");
+			MenuPrefabClick(speech.m_buttonAnswers[i].gameObject, speech, "OnClickAnswer" + (i + 1));
+		}
+		MenuPrefabClick(Child(speech.m_objectAnswerReaction, "nextButton"), speech, "OnClickNextQuestion");
+	}
+
+	// The rank popup: a tab box for each TAB_TYPE (its radio id) showing its page, whose grid lists
+	// the ranks or the rank rewards; its close button.
+	static void LikabilityRank(EventLikabilityRankPopup rank)
+	{
+		string[] tabs = System.Enum.GetNames(typeof(EventLikabilityRankPopup.TAB_TYPE));
+		GameObject tabRoot = Child(rank.gameObject, "tabs");
+		rank.m_tabs = new UICustomCheckbox[tabs.Length];
+		rank.m_objectTabs = new GameObject[tabs.Length];
+		rank.m_grid = new UICustomGrid[tabs.Length];
+		for (int i = 0; i < tabs.Length; i++)
+		{
+			rank.m_tabs[i] = MenuTab(tabRoot, tabs[i], rank.gameObject, "OnActivate");
+			rank.m_tabs[i].radioButtonID = i;
+			rank.m_objectTabs[i] = Child(rank.gameObject, tabs[i] + "Page");
+			rank.m_grid[i] = Part<UICustomGrid>(rank.m_objectTabs[i], "grid");
+		}
+		rank.m_prefab = new[] { Resources.Load<GameObject>("EventLikabilityRankItem"), Resources.Load<GameObject>("EventLikabilityRewardItem") };
+		MenuPrefabClick(Child(rank.gameObject, "closeButton"), rank, "OnClickClose");
 	}
 
 	// A dragged item let go over its target: the target gets OnDrop with the item.

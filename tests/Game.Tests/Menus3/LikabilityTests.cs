@@ -4,14 +4,15 @@ namespace Menus3;
 
 // The likability event, from the bottom bar's Event page: its screen shows the player's state
 // (getlikabilityeventstatus); on the gift panel a gift dropped on the character is given
-// (getlikabilityeventgift) for likability.
+// (getlikabilityeventgift) for likability; the lobby panel's total rank shows the ranks
+// (getlikabilityeventrank); the speech panel asks the day's questions (getlikabilityeventspeech).
 public class LikabilityTests
 {
 	const string Main = "EventLikabilityMain/";
 	const string Normal = Main + "GIFTPanel/m_colliderNormal";
 
-	// The Event page, the likability event, then its gift panel with the one normal gift held.
-	static void OpenGifts()
+	// The Event page, the likability event on its lobby panel.
+	static void OpenEvent()
 	{
 		GameHost.ToLobby();
 		GameHost.RunUntil(() => EventMenu.EventMenuDataList.instance.CountLimitEvent > 0);
@@ -19,6 +20,12 @@ public class LikabilityTests
 		GameHost.RunUntil(() => GameHost.Label("LobbyMainNew/_gnbCtrl/Event/004/_labelTitle") == "Likability");
 		GameHost.Click("LobbyMainNew/_gnbCtrl/Event/004");
 		GameHost.RunUntil(() => GameHost.Label(Main + "m_baseUI/m_labelLikabilityLevel") == "EVENT_LIKABILITY_LV_1");
+	}
+
+	// The gift panel with the one normal gift held.
+	static void OpenGifts()
+	{
+		OpenEvent();
 		GameHost.Click(Main + "m_baseUI/m_objectMenuRoot/GIFT");
 		Assert.Equal("x1", GameHost.Label(Main + "GIFTPanel/m_labelCountNormal"));
 	}
@@ -65,6 +72,45 @@ public class LikabilityTests
 		{
 			CommonData.EventLikabilityRewardMax = before;
 		}
+		Assert.Empty(GameHost.exceptions);
+	}
+
+	[Fact]
+	public void TotalRankListsTheRanks()
+	{
+		OpenEvent();
+		GameHost.Click(Main + "LOBBYPanel/totalRankButton");
+		const string Rank = Main + "LOBBYPanel/m_rankPopup/";
+		GameHost.RunUntil(() => GameHost.Label(Rank + "RANKPage/grid/EventLikabilityRankItem/m_labelName") == "friend");
+		Assert.Contains(GameHost.requests, r => r == "getlikabilityeventrank sid=" + FriendManager.instance.myData.sid);
+		Assert.Equal("120", GameHost.Label(Rank + "RANKPage/grid/EventLikabilityRankItem/m_labelLikability"));
+		GameHost.Click(Rank + "tabs/REWARD");
+		Assert.True(GameHost.Active(Rank + "REWARDPage"));
+		Assert.False(GameHost.Active(Rank + "RANKPage"));
+		GameHost.Click(Rank + "closeButton");
+		Assert.False(GameHost.Active(Rank));
+		Assert.Empty(GameHost.exceptions);
+	}
+
+	// The day's first question (1001: level 1, speech 1 of text/data/eventLikability.txt): an answer
+	// sends its likability, the reaction shows, and the next question (1002) follows.
+	[Fact]
+	public void AnsweredQuestionGivesItsLikability()
+	{
+		OpenEvent();
+		GameHost.Click(Main + "m_baseUI/m_objectMenuRoot/SPEECH");
+		const string Speech = Main + "SPEECHPanel/";
+		Assert.Equal("Do you like chocolate?", GameHost.Label(Speech + "m_labelSpeech"));
+		Assert.Equal("(1/3)", GameHost.Label(Speech + "m_labelQuestionNumber"));
+		GameHost.Click(Speech + "m_objectQuestion/answer2");
+		GameHost.RunUntil(() => GameHost.Active(Speech + "m_objectAnswerReaction"));
+		Assert.Contains(GameHost.requests, r => r == "getlikabilityeventspeech sid=" + FriendManager.instance.myData.sid + "&speech_id=1&reward_likability_value=5");
+		Assert.Equal("Oh, I see.", GameHost.Label(Speech + "m_labelSpeech"));
+		Assert.Equal("( EVENT_LIKABILITY + 5 )", GameHost.Label(Speech + "m_labelAnswerLikability"));
+		Assert.False(GameHost.Active(Speech + "m_objectQuestion/answer1"));
+		GameHost.Click(Speech + "m_objectAnswerReaction/nextButton");
+		Assert.Equal("Shall we walk?", GameHost.Label(Speech + "m_labelSpeech"));
+		Assert.Equal("(2/3)", GameHost.Label(Speech + "m_labelQuestionNumber"));
 		Assert.Empty(GameHost.exceptions);
 	}
 }
