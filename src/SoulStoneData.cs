@@ -57,6 +57,15 @@ public class SoulStoneOptionChangeData : JsonParser<SoulStoneOptionChangeData>
 	int value;
 	int qty;
 
+	// The table's columns are these private fields, which the base reader (public fields only)
+	// passes over.
+	public override void Parse(SoulStoneOptionChangeData obj, JsonReader reader)
+	{
+		System.Reflection.FieldInfo field = typeof(SoulStoneOptionChangeData).GetField(reader.Value.ToString(), System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+		if (field != null)
+			field.SetValue(obj, JsonUtil.GetValueInt(reader));
+	}
+
 	/// <summary>
 	/// Grouping key for GetChangeDataList, as (area, grade).
 	/// </summary>
