@@ -151,6 +151,15 @@ static partial class Scenes
 				rewardItem = Part<StageResultRewardItem>(slot, "item"),
 			};
 		}
+		// The failure guide's recommended team button opens the stage's advice (a line for each
+		// DUNGEONINFO_GUIDE_TYPE), which its close button shuts.
+		OnClick(Child(panel.m_guideRoot, "recommendTeamButton"), panel, "ClickRecommendTeam");
+		DungeonRecommendPopup recommend = panel.m_failRecommend;
+		recommend.m_guideLabel = new UILabel[4];
+		for (int i = 0; i < 4; i++)
+			recommend.m_guideLabel[i] = Part<UILabel>(recommend.gameObject, "guide" + (i + 1));
+		OnClick(Child(recommend.gameObject, "closeButton"), panel, "ClickRecommendTeamClose");
+		recommend.gameObject.SetActive(false);
 		foreach (GameObject go in new[] { panel.m_rewardObj, panel.m_failRewardObj, panel.m_guideRoot, panel.m_rewardRoot, panel.m_succTitle, panel.m_failTitle,
 			panel.m_clearTimeLabel.gameObject, panel.m_getCoinLabel.gameObject, panel.m_lableDungenName.gameObject, panel.m_lableDungenFailName.gameObject })
 			Put(go, root);

@@ -1,5 +1,5 @@
 // Screens the lobby scene holds besides the parts' own: the training equipment screen (a training
-// character's equip button opens it), with its step popup and result popup; the exchange shop (the
+// character's equip button opens it), with its step popup, material picker and result popup; the exchange shop (the
 // boss raid lobby's shop button opens the raid's).
 using UnityEngine;
 
@@ -9,6 +9,7 @@ static partial class Scenes
 	{
 		Host.RegisterPrefab("ui/TrainingEquipStepUpPopup", TrainingEquipStepUpPrefab);
 		Host.RegisterPrefab("ui/TrainingEquipStepUpResultPopup", TrainingEquipStepUpResultPrefab);
+		Host.RegisterPrefab("ui/TrainingEquipStepUpMatEquipSelectPopup", TrainingEquipMatSelectPrefab);
 		Spawn("TrainingEquipMain", typeof(TrainingEquipMain), WireTrainingEquip);
 
 		// The exchange shop: its goods list of slots, and a background for each shop kind.
@@ -58,7 +59,11 @@ static partial class Scenes
 	{
 		TrainingEquipStepUpPopup popup = root.GetComponent<TrainingEquipStepUpPopup>();
 		for (int i = 0; i < popup.matCharSlotList_.Length; i++)
-			popup.matCharSlotList_[i] = Part<TrainingEquipMaterialSlot>(root, "material" + (i + 1));
+		{
+			TrainingEquipMaterialSlot slot = popup.matCharSlotList_[i] = Part<TrainingEquipMaterialSlot>(root, "material" + (i + 1));
+			slot.m_slotIndex = i;
+			OnClick(slot.btnSelect_.gameObject, slot, "OnClickSelectMat");
+		}
 		for (int i = 0; i < popup.labelPrice_.Length; i++)
 		{
 			popup.ObjPrice_[i] = Child(root, "price" + (i + 1));
@@ -75,6 +80,21 @@ static partial class Scenes
 		OnClick(popup.btnTraining_.gameObject, popup, "OnClickTraining");
 		OnClick(popup.m_TicketTrainingBTN.gameObject, popup, "OnClickUseTicketTraining");
 		NoEffectTarget(root);
+	}
+
+	// A step's material picker: a slot with a check box for each piece that can be given, the count
+	// picked, the button that gives them and the close button.
+	static void TrainingEquipMatSelectPrefab(GameObject root)
+	{
+		TrainingEquipStepUpMatEquipSelectPopup popup = root.GetComponent<TrainingEquipStepUpMatEquipSelectPopup>();
+		popup.m_panel.gameObject.AddComponent<UIPanel>();
+		Put(popup.m_grid.gameObject, popup.m_panel.gameObject);
+		popup.m_prefab = SlotPrefab("EquipmentDecomposeSlot");
+		EquipmentDecomposeSlot slot = popup.m_prefab.GetComponent<EquipmentDecomposeSlot>();
+		slot.checkBox_.eventReceiver = slot.gameObject;
+		slot.checkBox_.functionName = "OnCheck";
+		OnClick(popup.m_button.gameObject, popup, "OnClickSelect");
+		OnClick(Child(root, "closeButton"), popup, "OnClickClose");
 	}
 
 	// The outcome: its two titles (a step, a new skill), the rows of a level step and of an ability

@@ -15,6 +15,7 @@ static partial class Scenes
 		Host.RegisterPrefab("ui/CharacterInfoManage", CharacterInfoPrefab);
 		Host.RegisterPrefab("ui/EquipmentDetailPopup", EquipmentDetailPrefab);
 		Host.RegisterPrefab("ui/SoulStoneDescPopupUI", SoulStoneDescPrefab);
+		Host.RegisterPrefab("ui/OptionChangePopup", OptionChangePrefab);
 		// The level up's outcome closes with its OK button.
 		Host.RegisterPrefab("ui/MyLevelUpUI", prefab => OnClick(Child(prefab.GetComponent<MyLevelUpUI>().rootCamera.gameObject, "okButton"), prefab.GetComponent<MyLevelUpUI>(), "onClickOK"));
 
@@ -22,6 +23,7 @@ static partial class Scenes
 		Spawn("EnchantPet", typeof(EnchantPet));
 		Spawn("ManageMain", typeof(ManageMain), WireManage);
 		Host.RegisterPrefab("ui/TrainingStepUpPopup", TrainingStepUpPrefab);
+		Host.RegisterPrefab("ui/TrainingStepUpMatCharSelectPopup", TrainingMatCharSelectPrefab);
 		Spawn("TrainingMain", typeof(TrainingMain), WireTraining);
 
 		// The lobby's menu buttons, each opening its screen.
@@ -120,9 +122,11 @@ static partial class Scenes
 		TrainingStepUpPopup popup = root.GetComponent<TrainingStepUpPopup>();
 		for (int i = 0; i < popup.matCharSlotList_.Length; i++)
 		{
-			popup.matCharSlotList_[i] = Part<TrainingMatCharSlot>(root, "material" + (i + 1));
-			popup.matCharSlotList_[i].gameObject.SetActive(false);
+			TrainingMatCharSlot slot = popup.matCharSlotList_[i] = Part<TrainingMatCharSlot>(root, "material" + (i + 1));
+			OnClick(slot.btnSelect_.gameObject, slot, "OnClickSelectMat");
+			slot.gameObject.SetActive(false);
 		}
+		GaugeIcons(root);
 		for (int i = 0; i < 2; i++)
 		{
 			GameObject price = Child(root, "price" + (i + 1));
@@ -147,6 +151,29 @@ static partial class Scenes
 		NoEffectTarget(root);
 	}
 
+	// A lock's notice: its label, shown while it fades out, then hidden.
+	static void LockNotice(GameObject notice, MonoBehaviour target)
+	{
+		Part<UILabel>(notice, "label");
+		notice.AddComponent<TweenAlpha>().onFinished.Add(new EventDelegate(target, "HideLockStateNotice"));
+		notice.SetActive(false);
+	}
+
+	// A training step's material picker: a slot for each character that can be given (a touch picks
+	// it), the count picked, the button that gives them and the close button.
+	static void TrainingMatCharSelectPrefab(GameObject root)
+	{
+		TrainingStepUpMatCharSelectPopup popup = root.GetComponent<TrainingStepUpMatCharSelectPopup>();
+		popup.panel_.gameObject.AddComponent<UIPanel>();
+		Put(popup.grid_.gameObject, popup.panel_.gameObject);
+		popup.slotPrefab_ = Resources.Load<GameObject>("EventExchangeCharSelectSlot");
+		EventExchangeCharSelectSlot slot = popup.slotPrefab_.GetComponent<EventExchangeCharSelectSlot>();
+		GaugeIcons(slot.gameObject);
+		OnClick(slot.gameObject, slot, "OnClickSlot");
+		OnClick(popup.btnExchange_.gameObject, popup, "OnClickSelect");
+		OnClick(Child(root, "closeButton"), popup, "OnClickClose");
+	}
+
 	// A before (1) and after (2) label.
 	static UILabel[] Labels(GameObject parent, string name)
 	{
@@ -163,7 +190,7 @@ static partial class Scenes
 			view.dataList = new[] { new CharacterViewData() };
 		info.setCharacterInfo.characterView = info.CostumeList.characterView = info._characterView;
 		info.charInfoGroup.Add(info.setCharacterInfo.gameObject);
-		foreach (string button in new[] { "RunEnchant", "RunEquip", "OpenSoulStone", "GotoInfoView", "OnClickClose" })
+		foreach (string button in new[] { "RunEnchant", "RunEquip", "OpenSoulStone", "GotoInfoView", "OnClickClose", "RunBreakLimit", "RunBeyond", "RunArousal" })
 		{
 			GameObject go = Child(root, button + "Button");
 			OnClick(go, info, button);
@@ -171,6 +198,16 @@ static partial class Scenes
 				info.charInfoGroup.Add(go);
 		}
 		OnClick(info.soulStoneBtn, info, "OpenSoulStone");
+		// The info view's lock button and its notice; its sell button, among the menu buttons that
+		// turn themselves off for the character shown (a locked one is not sold).
+		OnClick(info.lockBtn, info, "OnClickLockCharacter");
+		info.charInfoGroup.Add(info.lockBtn);
+		LockNotice(info._gameObjLockStateNotice, info);
+		GameObject menu = info.setCharacterInfo.menuButtonRoot;
+		menu.AddComponent<ToggleButtonStateUpdater>();
+		Put(info.sellBtn, menu);
+		OnClick(info.sellBtn, info, "RunSell");
+		info.sellBtn.AddComponent<ToggleCharacterSellButton>();
 		OnClick(Child(info.setCharacterInfo.gameObject, "levelUpButton"), info.setCharacterInfo, "ClickRandomLevelUp");
 		info.costumeGroup.Add(info.CostumeList.gameObject);
 		info.equipmentGroup.Add(info.equipmentEquip.gameObject);
@@ -223,7 +260,8 @@ static partial class Scenes
 		}
 	}
 
-	// A soul stone's popup: its equip, enchant and sell buttons.
+	// A soul stone's popup: its equip, enchant, sell and option change buttons, its lock button (the
+	// padlock sprite) and the lock's message, which fades out.
 	static void SoulStoneDescPrefab(GameObject root)
 	{
 		SoulStoneDescPopupUI popup = root.GetComponent<SoulStoneDescPopupUI>();
@@ -231,6 +269,29 @@ static partial class Scenes
 		OnClick(popup.equipBtn_.gameObject, popup, "OnEquip");
 		OnClick(popup.enchantBtn_.gameObject, popup, "OnEnchant");
 		OnClick(popup.sellBtn_.gameObject, popup, "OnSell");
+		OnClick(popup.changeOptionBtn_.gameObject, popup, "OnClickChangeOption");
+		OnClick(popup.spriteLock_.gameObject, popup, "OnClickLock");
+		Put(popup.labelMessage_.gameObject, popup.spriteMessage_.gameObject);
+		popup.spriteMessage_.gameObject.AddComponent<TweenAlpha>();
+		popup.spriteMessage_.gameObject.SetActive(false);
+	}
+
+	// The option change of a soul stone: the ready page's change button, the result page's retry and
+	// keep-the-old-option buttons, and the close button (which keeps the new one).
+	static void OptionChangePrefab(GameObject root)
+	{
+		OptionChangePopup popup = root.GetComponent<OptionChangePopup>();
+		GameObject change = Child(root, "changeButton");
+		OnClick(change, popup, "OnClickChange");
+		popup.m_readyRootObj.Add(change);
+		GameObject before = Child(root, "beforeButton");
+		OnClick(before, popup, "OnClickBeforeOption");
+		OnClick(popup.m_retryButton.gameObject, popup, "OnClickRetry");
+		popup.m_resultRootObj.AddRange(new[] { before, popup.m_retryButton.gameObject });
+		OnClick(Child(root, "closeButton"), popup, "OnClickClose");
+		popup.optionAutoChangePopup.SetActive(false);
+		popup.stopAutoChangeButton.SetActive(false);
+		NoEffectTarget(root);
 	}
 
 	// A list: the grid that lays out its slots, in a scroll view, and the slot prefab it copies.

@@ -26,6 +26,9 @@ static partial class Scenes
 		// team or take it out.
 		PetList pets = manage.myPetList;
 		pets._grid.gameObject.AddComponent<UIPanel>();
+		// The list sits in a scroll view (a sold pet's slot goes, and the view scrolls back).
+		pets.gameObject.AddComponent<UIPanel>();
+		pets.gameObject.AddComponent<UIScrollView>();
 		pets._prefab = SlotPrefab("PetSlot");
 		Host.RegisterPrefab("ui/PetInfoManage", PetInfoPrefab);
 
@@ -56,6 +59,9 @@ static partial class Scenes
 		inventory.prefab = SlotPrefab("EquipmentListSlot_equip");
 		OnClick(Child(view, "packageSellButton"), inventory, "OnPackageSell");
 		OnClick(Child(view, "packageDecomposeButton"), inventory, "OnPackageDecompose");
+		// Its lock release button opens the list of the locked pieces to release.
+		OnClick(Child(view, "lockReleaseButton"), inventory, "OnClickLockRelease");
+		Host.RegisterPrefab("ui/LockReleaseEquipPopup", LockReleasePopup);
 
 		// The possession ability screen, opened by the management screen's ability button.
 		Spawn("AbliltyToHoldMain", typeof(AbliltyToHoldMain), WireAblilty);
@@ -114,7 +120,15 @@ static partial class Scenes
 		// The price's icon: cash, coins.
 		list.priceTypeSprites = new[] { Part<UISprite>(list.purchaseButton.gameObject, "cashIcon"), Part<UISprite>(list.purchaseButton.gameObject, "coinIcon") };
 		OnClick(list.purchaseButton.gameObject, list, "ClickBuy");
+		OnClick(list.evolveButton, list, "ClickEvolve");
 		OnClick(Child(list.gameObject, "closeButton"), list, "OnClickClose");
+		// The evolve popup: the grades before and after, its evolve and close buttons.
+		Host.RegisterPrefab("ui/CostumeEvolvePopupUI", prefab =>
+		{
+			CostumeEvolvePopupUI popup = prefab.GetComponent<CostumeEvolvePopupUI>();
+			OnClick(Child(popup.rootCamera_.gameObject, "evolveButton"), popup, "OnClickEvolve");
+			OnClick(Child(popup.rootCamera_.gameObject, "closeButton"), popup, "OnClickClose");
+		});
 	}
 
 	static void WirePetEnchant(EnchantPet screen)
@@ -125,10 +139,14 @@ static partial class Scenes
 		screen.m_enchantUI.Add(page);
 		page.m_prefabSelectedSlot = SlotPrefab("PetSlotSource");
 		OnClick(page.m_buttonEnchant.gameObject, page, "OnClickEnchant");
+		OnClick(Child(page.gameObject, "autoSelectButton"), page, "OnClickAutoSelect");
 		EnchantPetEnchantPopupUI popup = page.m_popupUI;
 		popup.gameObject.SetActive(false);
 		foreach (LobbyCharacterView view in page.GetComponentsInChildren<LobbyCharacterView>(true))
 			view.dataList = new[] { new CharacterViewData() };
+		// The pet's skill rows show an icon a skill.
+		foreach (PetSkillIcons icons in page.GetComponentsInChildren<PetSkillIcons>(true))
+			icons.prefab = SlotPrefab("MyCharacterSkillIcon");
 		GaugeIcons(page.gameObject);
 		OnClick(Child(popup.m_objectReady, "enchantButton"), popup, "OnClickEnchant");
 		// The white flash fades out.
@@ -143,6 +161,7 @@ static partial class Scenes
 		info._tabTypeObjs = new[] { info._petInfoObj, info._historyInfo.gameObject };
 		foreach (LobbyCharacterView view in prefab.GetComponentsInChildren<LobbyCharacterView>(true))
 			view.dataList = new[] { new CharacterViewData() };
+		info._petInfo._skillIcons.prefab = SlotPrefab("MyCharacterSkillIcon");
 		PetOptionChange option = info._optionChange;
 		for (int i = 0; i < option._skillIcons.Length; i++)
 		{
@@ -156,11 +175,35 @@ static partial class Scenes
 				effect = Part<CustomEffectComponent>(icon, "effect"),
 			};
 		}
+		// Each skill's change button passes its skill (1 to 4); the info view comes back when it closes.
+		option._objChangeBtn = new GameObject[option._skillIcons.Length];
+		for (int i = 0; i < option._objChangeBtn.Length; i++)
+		{
+			ClickMessageToParentInt message = Child(option._skillIcons[i].rot, "changeButton").AddComponent<ClickMessageToParentInt>();
+			message.targetObject = option.gameObject;
+			message.index = i + 1;
+			message.methodName = "OnClickChange";
+			option._objChangeBtn[i] = message.gameObject;
+		}
+		option._gameObjRoot = prefab;
 		Put(info._selectBtn, info._bottomRightButtonRoot);
 		Put(info._unselectBtn, info._bottomRightButtonRoot);
 		OnClick(info._selectBtn, info, "OnClickSelectPet");
 		OnClick(info._unselectBtn, info, "OnClickUnselectPet");
-		OnClick(Child(info._rightButtonRoot, "enchantButton"), info, "OnClickEnchant");
+		// The right buttons, in the order MyPetInfo indexes them; it shows those that apply to the pet.
+		string[] rights = { "Evolve", "Enchant", "EnchantUnique", "EvolveRareGrade", "OptionChange", "Awake" };
+		MyPetInfo pet = info._petInfo;
+		pet._rightButton = new UIButton[rights.Length];
+		for (int i = 0; i < rights.Length; i++)
+		{
+			GameObject button = Child(info._rightButtonRoot, char.ToLower(rights[i][0]) + rights[i].Substring(1) + "Button");
+			OnClick(button, info, "OnClick" + rights[i]);
+			pet._rightButton[i] = button.GetComponent<UIButton>();
+		}
+		// The pet's lock (its padlock sprite) and the lock's notice, and its sell button.
+		OnClick(pet._lockSprite.gameObject, pet, "OnClickLockPet");
+		LockNotice(pet._lockObject, pet);
+		OnClick(pet._sellbtn.gameObject, pet, "OnClickSellPet");
 		OnClick(Child(info.rootCamera_.gameObject, "closeButton"), info, "OnClose");
 	}
 
@@ -199,6 +242,39 @@ static partial class Scenes
 		slot.checkBox_.functionName = "OnCheck";
 		popup.resultSlotPrefab_ = SlotPrefab("DecomposeResultSlot");
 		OnClick(popup.okButton_.gameObject, popup, "OnClickDecompose");
+		OnClick(Child(window, "closeButton"), popup, "OnClose");
+	}
+
+	// Releasing locks: a cell with a check box for each locked piece no one wears, a check box for each
+	// grade group (its id the group's bit, as for decomposing) and for each limit level (40 to 45 and
+	// over; they count while the unique group is checked), the release button and its notice.
+	static void LockReleasePopup(GameObject prefab)
+	{
+		LockReleaseEquipPopup popup = prefab.GetComponent<LockReleaseEquipPopup>();
+		GameObject window = popup.rootCamera_.gameObject;
+		Put(popup.scrollView.gameObject, window);
+		popup.scrollView.gameObject.AddComponent<UIPanel>();
+		Put(popup.grid.gameObject, popup.scrollView.gameObject);
+		popup.equipmentPrefab = SlotPrefab("EquipmentPackageSellCell");
+		EquipmentPackageSellCell cell = popup.equipmentPrefab.GetComponent<EquipmentPackageSellCell>();
+		cell.checkBox.eventReceiver = cell.gameObject;
+		popup.checkEquipType = new UICustomCheckbox[6];
+		popup.checkLimitLevel = new UICustomCheckbox[6];
+		for (int i = 0; i < 6; i++)
+		{
+			popup.checkEquipType[i] = Part<UICustomCheckbox>(window, "grade" + (1 << i));
+			popup.checkEquipType[i].radioButtonID = 1 << i;
+			popup.checkLimitLevel[i] = Part<UICustomCheckbox>(window, "level" + (40 + i));
+			popup.checkLimitLevel[i].radioButtonID = 40 + i;
+			popup.checkEquipType[i].eventReceiver = popup.checkLimitLevel[i].eventReceiver = prefab;
+		}
+		Put(popup.releaseLock.gameObject, window);
+		OnClick(popup.releaseLock.gameObject, popup, "OnClickEquipLockRelease");
+		Put(popup.lockNoticeLabel.gameObject, popup.lockNoticeObject);
+		Object.DestroyImmediate(popup.lockNoticeObjectTweenAlpha.gameObject);
+		popup.lockNoticeObjectTweenAlpha = popup.lockNoticeObject.AddComponent<TweenAlpha>();
+		popup.lockNoticeObjectTweenAlpha.onFinished.Add(new EventDelegate(popup, "HideLockStateNotice"));
+		popup.lockNoticeObject.SetActive(false);
 		OnClick(Child(window, "closeButton"), popup, "OnClose");
 	}
 

@@ -185,6 +185,10 @@ static partial class Scenes
 			GameObject info = arena._modePage[(int)ArenaMain.ArenaPage.Info];
 			Child(info, "attackButton").AddComponent<UIButton>().onClick.Add(new EventDelegate(() =>
 				ArenaMain.SwitchArenaPage(ArenaMain.ArenaPage.AttackList)));
+			// Its reward list button shows the reward list and hides it again.
+			ArenaInfo rewards = info.GetComponent<ArenaInfo>();
+			rewards._rewardList.SetActive(false);
+			OnClick(Child(info, "rewardListButton"), rewards, "ClickRewardList");
 			OnClick(Child(root, "backButton"), arena, "ClickBackButton");
 			GaugeIcons(root);
 		});

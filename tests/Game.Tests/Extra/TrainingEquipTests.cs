@@ -7,13 +7,17 @@ namespace Extra;
 // Training equipment: a training-class character's equip button opens the training equipment
 // screen; the next step of a piece opens its popup, whose training button pays through
 // enchantorientalitem.
-public class TrainingEquipTests
+public class TrainingEquipTests : System.IDisposable
 {
+	// A step's material leaves the bag: the tests after start from a new player.
+	public void Dispose() { Items.Manage.NewPlayer(); }
+
 	const string Info = "CharacterInfoManage(Clone)";
 	const string Popup = "TrainingEquipStepUpPopup(Clone)";
 
-	// The player's training character (csn 21, CHAR_4001) from the manage list, then its equipment.
-	static CharacterData OpenTrainingEquip()
+	// The player's training character (csn 21, CHAR_4001) from the manage list, then its equipment
+	// (its weapon at the given step).
+	static CharacterData OpenTrainingEquip(int weaponStep = 0)
 	{
 		Items.Manage.NewPlayer();
 		GameHost.Click("manageButton");
@@ -21,6 +25,7 @@ public class TrainingEquipTests
 		MyCharacterSlot slot = Object.FindObjectsOfType<MyCharacterSlot>().First(s => s.csn == 21 && s.gameObject.activeInHierarchy);
 		Assert.True(UICamera.Click(slot.gameObject));
 		GameHost.RunUntil(() => GameHost.Active(Info + "/setCharacterInfo/nameLabel"));
+		FriendManager.instance.GetMyCharacterData(21).weapon_item_id = weaponStep;
 		GameHost.Click(Info + "/RunEquipButton");
 		GameHost.RunUntil(() => GameHost.Active("TrainingEquipMain/rootSlotList_/slot1"));
 		return FriendManager.instance.GetMyCharacterData(21);
@@ -43,6 +48,34 @@ public class TrainingEquipTests
 		Assert.Equal(199000, FriendManager.instance.myData.coin);
 		GameHost.Click("TrainingEquipStepUpResultPopup(Clone)/okButton");
 		Assert.Equal(TRAININGSLOT_STATE.PREPARED, GameObject.Find("TrainingEquipMain/rootSlotList_/slot2").GetComponent<TrainingSlot>().State);
+		Assert.Empty(GameHost.exceptions);
+	}
+
+	// Step 2 takes an EQUIP_5002 (the table's material): the material slot's picker lists the pieces
+	// no one wears, and the one ticked is given (enchantorientalitemaddmaterial) and leaves the bag;
+	// then the training button wakes.
+	[Fact]
+	public void StepTakesThePieceItNeeds()
+	{
+		CharacterData hero = OpenTrainingEquip(1);
+		GameHost.Call("TrainingEquipMain/rootSlotList_/slot2", "OnSlotClick");
+		GameHost.RunUntil(() => GameHost.Active(Popup + "/material1/btnSelect_"));
+		GameHost.Click(Popup + "/material1/btnSelect_");
+		const string Picker = "TrainingEquipStepUpMatEquipSelectPopup(Clone)";
+		GameHost.RunUntil(() => GameHost.Active(Picker + "/m_panel/m_grid/EquipmentDecomposeSlot"));
+		GameHost.Frames(1);
+		EquipmentDecomposeSlot[] pieces = GameObject.Find(Picker + "/m_panel/m_grid").GetComponentsInChildren<EquipmentDecomposeSlot>();
+		Assert.All(pieces, p => Assert.Equal(5002, p.Data.item_id));
+		Assert.True(UICamera.Click(pieces[0].CheckBox.gameObject));
+		GameHost.Click(Picker + "/m_button");
+		Assert.Equal("TRAINIG_EQUIP_STEPUP1", GameHost.Popup);
+		GameHost.Click("PopupUI/rootCamera/okButton");
+		GameHost.RunUntil(() => GameHost.Active(Popup + "/material1/objReady_"));
+		long isn = pieces[0].Data.isn;
+		Assert.Contains("enchantorientalitemaddmaterial sid=" + FriendManager.instance.myData.sid + "&csn=21&subcategory=210&itemslot=500200&src_isns=" + isn, GameHost.requests);
+		Assert.Null(FriendManager.instance.FindInventoryItem(isn));
+		Assert.Equal(1, hero.trainingEquip_info.Single(m => m.characterId == 5002).qty);
+		GameHost.RunUntil(() => AbstractPopupUI<TrainingEquipStepUpPopup>.instance.btnTraining_.isEnabled);
 		Assert.Empty(GameHost.exceptions);
 	}
 

@@ -61,4 +61,61 @@ public class SoulStoneTests : System.IDisposable
 		Assert.Equal("[-]1,000", GameHost.Label("EnchantMain/resultPanel/_objContinuousConsumeMaterial/cost1/count"));
 		Assert.Empty(GameHost.exceptions);
 	}
+
+	const string Desc = "SoulStoneDescPopupUI(Clone)", Change = "OptionChangePopup(Clone)";
+
+	// The first character's stone list, and the popup of its stone (ssn 21).
+	static SoulStoneItem OpenStonePopup()
+	{
+		Manage.OpenFirstCharacter();
+		GameHost.Click(Manage.Info + "/OpenSoulStoneButton");
+		GameHost.RunUntil(() => GameHost.Active(Stones + "/itemGrid_/SoulStoneSlot"));
+		GameHost.Click(Stones + "/itemGrid_/SoulStoneSlot");
+		GameHost.RunUntil(() => GameHost.Active(Desc + "/spriteLock_"));
+		return FriendManager.instance.myData.soulStoneItemList.Single(s => s.ssn == 21);
+	}
+
+	// The stone's popup locks it (its option change is then off) and unlocks it; the option change
+	// rolls a new option for 1,000 coins (trychangesoulstoneoption) and closing keeps it
+	// (choicechangesoulstoneoption, choice 1).
+	[Fact]
+	public void StoneIsLockedAndItsOptionChanged()
+	{
+		SoulStoneItem stone = OpenStonePopup();
+		GameHost.Click(Desc + "/spriteLock_");
+		GameHost.RunUntil(() => stone.isLock);
+		Assert.Contains("updatesoulstonelock sid=" + FriendManager.instance.myData.sid + "&ssn=21&lock_yn=1", GameHost.requests);
+		Assert.Equal("SOULSTONE_LOCK", GameHost.Label(Desc + "/spriteMessage_/labelMessage_"));
+		Assert.False(Touch.Click(Desc + "/changeOptionBtn_"));
+		GameHost.Click(Desc + "/spriteLock_");
+		GameHost.RunUntil(() => !stone.isLock);
+
+		GameHost.Click(Desc + "/changeOptionBtn_");
+		GameHost.RunUntil(() => GameHost.Label(Change + "/m_priceLabel") == "[-]1,000");
+		GameHost.Click(Change + "/changeButton");
+		GameHost.RunUntil(() => GameHost.Active(Change + "/beforeButton"));
+		Assert.Contains("trychangesoulstoneoption sid=" + FriendManager.instance.myData.sid + "&ssn=21", GameHost.requests);
+		Assert.Equal(199000, FriendManager.instance.myData.coin);
+		GameHost.Click(Change + "/closeButton");
+		GameHost.RunUntil(() => !GameHost.Active(Change));
+		Assert.Contains("choicechangesoulstoneoption sid=" + FriendManager.instance.myData.sid + "&ssn=21&choice=1", GameHost.requests);
+		Assert.Equal(5, stone.option_value);
+		Assert.Empty(GameHost.exceptions);
+	}
+
+	// Short of the change's price, the code refuses and sends nothing.
+	[Fact]
+	public void OptionChangeShortOfCoinsIsRefused()
+	{
+		OpenStonePopup();
+		GameHost.Click(Desc + "/changeOptionBtn_");
+		GameHost.RunUntil(() => GameHost.Label(Change + "/m_priceLabel") == "[-]1,000");
+		FriendManager.instance.myData.coin = 999;
+		int sent = GameHost.requests.Count;
+		GameHost.Click(Change + "/changeButton");
+		Assert.Equal("BREAKLIMIT_BEYOND_ERROR03", GameHost.Popup);
+		Assert.Equal(sent, GameHost.requests.Count);
+		GameHost.Click("PopupUI/rootCamera/okButton");
+		Assert.Empty(GameHost.exceptions);
+	}
 }

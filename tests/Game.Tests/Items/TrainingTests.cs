@@ -6,8 +6,11 @@ namespace Items;
 
 // Training: a training-class character's enchant button opens the training road, whose slot of the
 // next step opens the step-up popup; its training button pays coins through enchantoriental.
-public class TrainingTests
+public class TrainingTests : System.IDisposable
 {
+	// A step's material leaves the roster: the tests after start from a new player.
+	public void Dispose() { Manage.NewPlayer(); }
+
 	const string Popup = "TrainingStepUpPopup(Clone)";
 
 	// The player's training character (csn 21, CHAR_4001) from the manage list, then its training road.
@@ -59,6 +62,34 @@ public class TrainingTests
 		Assert.Equal("SHOP1", GameHost.Popup);
 		Assert.Equal(sent, GameHost.requests.Count);
 		GameHost.Click("PopupUI/rootCamera/okButton");
+		Assert.Empty(GameHost.exceptions);
+	}
+
+	// Step 2 takes a CHAR_1003 (the table's material): its training button stays off until the
+	// material slot's picker gives the player's one (enchantorientaladdmaterial), which leaves the
+	// roster.
+	[Fact]
+	public void StepTakesTheCharacterItNeeds()
+	{
+		CharacterData hero = OpenTraining(1);
+		GameHost.Call("TrainingMain/rootSlotList_/slot2", "OnSlotClick");
+		GameHost.RunUntil(() => GameHost.Active(Popup + "/material1/btnSelect_"));
+		Assert.Equal("CHAR_1003", GameHost.Label(Popup + "/material1/labelName_"));
+		GameHost.Frames(30);
+		Assert.False(AbstractPopupUI<TrainingStepUpPopup>.instance.btnTraining_.isEnabled);
+
+		GameHost.Click(Popup + "/material1/btnSelect_");
+		const string Picker = "TrainingStepUpMatCharSelectPopup(Clone)";
+		GameHost.RunUntil(() => GameHost.Active(Picker + "/panel_/grid_/EventExchangeCharSelectSlot"));
+		GameHost.Click(Picker + "/panel_/grid_/EventExchangeCharSelectSlot");
+		GameHost.Click(Picker + "/btnExchange_");
+		Assert.Equal("TRAINIG_STEPUP10", GameHost.Popup);
+		GameHost.Click("PopupUI/rootCamera/okButton");
+		GameHost.RunUntil(() => GameHost.Active(Popup + "/material1/objReady_"));
+		Assert.Contains("enchantorientaladdmaterial sid=" + FriendManager.instance.myData.sid + "&csn=21&material_ctype=1003&src_csns=3", GameHost.requests);
+		Assert.Null(FriendManager.instance.GetMyCharacterData(3));
+		Assert.Equal(1, hero.training_info.Single(m => m.characterId == 1003).qty);
+		GameHost.RunUntil(() => AbstractPopupUI<TrainingStepUpPopup>.instance.btnTraining_.isEnabled);
 		Assert.Empty(GameHost.exceptions);
 	}
 

@@ -39,6 +39,25 @@ public class CostumeTests
 		Assert.Empty(GameHost.exceptions);
 	}
 
+	// An owned costume's evolve button opens the evolve popup (its grade now and next), whose button
+	// sends evolvecharactercostume; the list is read again.
+	[Fact]
+	public void OwnedCostumeEvolves()
+	{
+		CostumeChangeSlot costume = OpenCostumes().Single(s => s.data.costume_id == 1101);
+		CharacterData hero = FriendManager.instance.GetMyCharacterData(CharacterInfoManage.instance.csn);
+		UICamera.Click(costume.gameObject);
+		GameHost.RunUntil(() => GameHost.Active(List + "/evolveButton"));
+		GameHost.Click(List + "/evolveButton");
+		const string Popup = "CostumeEvolvePopupUI(Clone)";
+		Assert.Equal(("COSTUME_GRADE5", "COSTUME_GRADE6"), (GameHost.Label(Popup + "/gradeBefore/_gradeLabel"), GameHost.Label(Popup + "/gradeAfter/_gradeLabel")));
+		int sent = GameHost.requests.Count;
+		GameHost.Click(Popup + "/rootCamera_/evolveButton");
+		GameHost.RunUntil(() => !GameHost.Active(Popup) && GameHost.requests.Skip(sent).Count(r => r.StartsWith("getcharactercostume ")) == 1);
+		Assert.Contains(GameHost.requests, r => r == "evolvecharactercostume sid=" + FriendManager.instance.myData.sid + "&csn=" + hero.csn + "&costumeid=1101&ctype=" + hero.character);
+		Assert.Empty(GameHost.exceptions);
+	}
+
 	// A costume is bought in cash when it has a cash price, else in coins: enough of it asks to
 	// confirm (COSTUME01 for cash, COSTUME02 for coins), too little offers the shop (SHOP3, SHOP1).
 	[Theory]

@@ -89,4 +89,24 @@ public class InventoryTests
 		GameHost.Click(popup + "/rootCamera_/closeButton");
 		Assert.Empty(GameHost.exceptions);
 	}
+
+	// The lock release lists the locked pieces no one wears; a grade's box ticks them, and the
+	// release button sends UpdateItemLockMultiple and unlocks them.
+	[Fact]
+	public void LockedPieceIsReleased()
+	{
+		GameHost.ToLobby();
+		InventoryData piece = FriendManager.instance.myData.inventory_list.First(i => !i.equipped && i.data.grade == EquipGrade.E_EG_NORMAL);
+		piece.locked = true;
+		OpenInventory("lockReleaseButton");
+		const string Window = "LockReleaseEquipPopup(Clone)/rootCamera_";
+		GameHost.RunUntil(() => GameHost.Active(Window + "/scrollView/grid/EquipmentPackageSellCell"));
+		Assert.Equal(piece.isn, GameObject.Find(Window + "/scrollView/grid").GetComponentInChildren<EquipmentPackageSellCell>().Data.isn);
+		GameHost.Click(Window + "/grade1");
+		GameHost.Click(Window + "/releaseLock");
+		GameHost.RunUntil(() => !piece.locked);
+		Assert.Contains("UpdateItemLockMultiple sid=" + FriendManager.instance.myData.sid + "&isnList=" + piece.isn + "&lock_yn=0", GameHost.requests);
+		Assert.Equal("COMMON192", GameHost.Label("LockReleaseEquipPopup(Clone)/lockNoticeObject/lockNoticeLabel"));
+		Assert.Empty(GameHost.exceptions);
+	}
 }

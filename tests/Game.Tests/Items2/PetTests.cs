@@ -57,6 +57,68 @@ public class PetTests
 		Assert.Empty(GameHost.exceptions);
 	}
 
+	// The pet's lock turns its sell and evolve buttons off; unlocked, it is sold (LOBBY10, then
+	// sellpetmultiple) and leaves the player's pets.
+	[Fact]
+	public void LockedPetIsSoldOnlyOnceUnlocked()
+	{
+		const string Info = "PetInfoManage(Clone)/_petInfo";
+		OpenPetInfo();
+		PetData pet = FriendManager.instance.GetMyPetData(101);
+		try
+		{
+			GameHost.Click(Info + "/_lockSprite");
+			GameHost.RunUntil(() => pet.locked);
+			Assert.Contains("updatepetlock sid=" + FriendManager.instance.myData.sid + "&pet_no=101&lock=1", GameHost.requests);
+			Assert.Equal("CHARACTER_LOCK01", GameHost.Label(Info + "/_lockObject/label"));
+			Assert.False(Touch.Click(Info + "/_sellbtn"));
+			Assert.False(Touch.Click("PetInfoManage(Clone)/_rightButtonRoot/evolveButton"));
+
+			GameHost.Click(Info + "/_lockSprite");
+			GameHost.RunUntil(() => !pet.locked);
+			GameHost.Click(Info + "/_sellbtn");
+			Assert.Equal("LOBBY10", GameHost.Popup);
+			GameHost.Click("PopupUI/rootCamera/okButton");
+			GameHost.RunUntil(() => FriendManager.instance.GetMyPetData(101) == null);
+			Assert.Contains("sellpetmultiple sid=" + FriendManager.instance.myData.sid + "&src_pet_nos=101", GameHost.requests);
+			Assert.Equal(200100, FriendManager.instance.myData.coin);
+			Assert.False(GameHost.Active("PetInfoManage(Clone)"));
+			Assert.Empty(GameHost.exceptions);
+		}
+		finally
+		{
+			Items.Manage.NewPlayer();
+		}
+	}
+
+	// With an option change ticket the info offers the option change: a skill's change button asks
+	// (PET_OPTION_CHANGE_1), then petoptionchange gives the skill its new ability.
+	[Fact]
+	public void PetSkillIsChangedWithATicket()
+	{
+		GameHost.ToLobby();
+		FriendManager.instance.myData.SetMaterialList(100000, 1);
+		try
+		{
+			OpenPetInfo();
+			PetData pet = FriendManager.instance.GetMyPetData(101);
+			GameHost.Click("PetInfoManage(Clone)/_rightButtonRoot/optionChangeButton");
+			GameHost.RunUntil(() => GameHost.Active("PetInfoManage(Clone)/_optionChange/skill1/changeButton"));
+			Assert.Equal("1", GameHost.Label("PetInfoManage(Clone)/_optionChange/_labelTick"));
+			GameHost.Click("PetInfoManage(Clone)/_optionChange/skill1/changeButton");
+			Assert.Equal("PET_OPTION_CHANGE_1", GameHost.Popup);
+			GameHost.Click("PopupUI/rootCamera/okButton");
+			GameHost.RunUntil(() => pet.normal_skill_type == 2);
+			Assert.Contains("petoptionchange sid=" + FriendManager.instance.myData.sid + "&skill_type=1&pet_no=101", GameHost.requests);
+			Assert.Equal(0, FriendManager.instance.myData.GetMaterialQty(100000));
+			Assert.Empty(GameHost.exceptions);
+		}
+		finally
+		{
+			Items.Manage.NewPlayer();
+		}
+	}
+
 	// Feeding a pet (PetEnchantExpDataManager.Calculate, tables text/data/PetEnchantExp.txt and
 	// PetEnchantMaterialExp.txt): a grade 3 level 1 pet material gives 60 points for 500 coins;
 	// levels 2, 3 and 4 need 100, 250 and 450; points past a level carry over, several levels at

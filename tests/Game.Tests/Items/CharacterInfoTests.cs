@@ -1,0 +1,78 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Items;
+
+// The character screen's own buttons: the lock (a locked character's sell button is off), the sale,
+// and the enchant modes that the break limit, beyond and arousal buttons open.
+public class CharacterInfoTests : System.IDisposable
+{
+	const string Sell = Manage.Info + "/setCharacterInfo/menuButtonRoot/sellBtn";
+
+	public void Dispose() { Manage.NewPlayer(); }
+
+	// A new player's CHAR_1003 (csn 3), which is in no team.
+	static CharacterData OpenSpareCharacter()
+	{
+		Manage.NewPlayer();
+		GameHost.Click("manageButton");
+		GameHost.RunUntil(() => GameHost.Active("ManageMain/myCharacterList/MyCharacterSlot"));
+		Assert.True(UICamera.Click(Object.FindObjectsOfType<MyCharacterSlot>().First(s => s.csn == 3).gameObject));
+		GameHost.RunUntil(() => GameHost.Active(Manage.Info + "/setCharacterInfo/nameLabel"));
+		return FriendManager.instance.GetMyCharacterData(3);
+	}
+
+	[Fact]
+	public void LockedCharacterIsSoldOnlyOnceUnlocked()
+	{
+		CharacterData spare = OpenSpareCharacter();
+		GameHost.Click(Manage.Info + "/lockBtn");
+		GameHost.RunUntil(() => spare.locked);
+		Assert.Contains("updatecharacterlock sid=" + FriendManager.instance.myData.sid + "&csn=3&lock_yn=1", GameHost.requests);
+		Assert.Equal("CHARACTER_LOCK01", GameHost.Label(Manage.Info + "/_gameObjLockStateNotice/label"));
+		Assert.False(Touch.Click(Sell));
+
+		GameHost.Click(Manage.Info + "/lockBtn");
+		GameHost.RunUntil(() => !spare.locked);
+		GameHost.Click(Sell);
+		Assert.Equal("LOBBY10", GameHost.Popup);
+		GameHost.Click("PopupUI/rootCamera/okButton");
+		GameHost.RunUntil(() => FriendManager.instance.GetMyCharacterData(3) == null);
+		Assert.Contains("sellcharacter sid=" + FriendManager.instance.myData.sid + "&csn=3", GameHost.requests);
+		Assert.Equal(200150, FriendManager.instance.myData.coin);
+		Assert.Empty(GameHost.exceptions);
+	}
+
+	// A team member is not sold: the code says so and sends nothing.
+	[Fact]
+	public void TeamMemberIsNotSold()
+	{
+		Manage.OpenFirstCharacter();
+		int sent = GameHost.requests.Count;
+		GameHost.Click(Sell);
+		Assert.Equal("ERROR17", GameHost.Popup);
+		Assert.Equal(sent, GameHost.requests.Count);
+		Assert.Empty(GameHost.exceptions);
+	}
+
+	// Below the top grade the break limit refuses; a character that cannot go beyond gets the code's
+	// empty message; one not yet aroused opens the enchant screen in the arousal mode.
+	[Fact]
+	public void BreakLimitAndBeyondRefuseArousalOpensItsMode()
+	{
+		CharacterData spare = OpenSpareCharacter();
+		GameHost.Click(Manage.Info + "/RunBreakLimitButton");
+		Assert.Equal("BREAKLIMITERROR02", GameHost.Popup);
+		GameHost.Click("PopupUI/rootCamera/okButton");
+		GameHost.Click(Manage.Info + "/RunBeyondButton");
+		Assert.Equal("", GameHost.Popup);
+		GameHost.Click("PopupUI/rootCamera/okButton");
+
+		GameHost.Click(Manage.Info + "/RunArousalButton");
+		GameHost.RunUntil(() => GameHost.Active("EnchantMain/enchantPanel/enchantButton"));
+		Assert.Equal(EnchantMain.EnchantMode.Arousal, EnchantMain.instance.mode);
+		Assert.Same(spare, EnchantMain.instance.targetCharacterData);
+		Assert.Empty(GameHost.exceptions);
+	}
+}
