@@ -404,6 +404,14 @@ public class BurningTimeSchedule : AbstractPopupUI<BurningTimeSchedule>
             m_curBurningTimeEff[currentIdx].SetActive(true);
     }
 
+    /// <summary>The loaded schedule of a day (0 = Sunday): open time text to the events then; null when it has none.</summary>
+    public SortedDictionary<string, List<ScheduleData>> GetDaySchedule(int a_dayOfWeek)
+    {
+        SortedDictionary<string, List<ScheduleData>> scheduleList = null;
+        m_scheduleData.TryGetValue(a_dayOfWeek, out scheduleList);
+        return scheduleList;
+    }
+
     private void ClearUI()
     {
         // Assumes exactly two empty-slot labels.

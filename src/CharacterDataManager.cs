@@ -298,17 +298,19 @@ public class CharacterDataManager
 		return (E_SUB_CATE)(baseCate + (int)type * 10);
 	}
 
-	/// <summary>Whether the item makes a costume set on the character (no set rows in this table: never).</summary>
+	/// <summary>Whether the equipment kind belongs to a set of the loaded set table (setOptionList).</summary>
 	public static bool IsActiveSetEquip(long csn, int itemId)
 	{
-		return false;
+		return EquipDataManager.GetSetData(EquipDataManager.GetSetId(itemId)) != null;
 	}
 
-	/// <summary>Whether the soul stone completes a set on the character (no set rows in this table: never).</summary>
+	/// <summary>Whether the soul stone belongs to a set of the loaded set table (setsoulstoneList, by
+	/// its land); slot: the stone's slot direction.</summary>
 	public static bool IsActiveSetSoulStone(long csn, int itemId, out int slot)
 	{
-		slot = 0;
-		return false;
+		SoulStoneData data = SoulStoneDataManager.GetData(itemId);
+		slot = data != null ? data.slot_direction : 0;
+		return data != null && SoulStoneDataManager.Instance.GetSetData(data.theme) != null;
 	}
 
 	public static List<sPartyBuffData> GetPartyBuffDataList()

@@ -1146,7 +1146,8 @@ public partial class CommonUtil
         LobbySceneBase.instance.SwitchScene(LobbyScene.GrowingHelp, keepStack);
     }
 
-    /// <summary>Opens the screen of a mission's kind (main quest, quest or mission list).</summary>
+    /// <summary>Opens the screen of a mission's kind (main quest, quest or mission list); a quest's
+    /// mission selects its quest, which the quest screen shows.</summary>
     public static void GotoMissionScene(int category, int missionId)
     {
         LobbyScene scene = LobbyScene.Mission;
@@ -1157,6 +1158,7 @@ public partial class CommonUtil
         else if (category == (int)MissionType.QUEST || category == (int)MissionType.QUEST_EVENT)
         {
             scene = LobbyScene.Quest;
+            FriendManager.instance.myData.selectQuestData = QuestListManager.instance.GetQuestDataWithMissionID(missionId);
         }
         LobbySceneBase.instance.PushToSceneStack(LobbyScene.Main);
         LobbySceneBase.instance.SwitchScene(scene, true, missionId);
@@ -1302,16 +1304,39 @@ public partial class CommonUtil
         return SharedData.BurningTime ? 1 : 0;
     }
 
-    /// <summary>The hour block of the burning time now running (the schedule itself lives in BurningTimeSchedule).</summary>
+    /// <summary>
+    /// The open and close hours of the burning time running now: today's slot of the schedule that
+    /// BurningTimeSchedule loaded (getburningmaster) holding the server time, both ends included
+    /// as the schedule's own effect counts them. With no schedule loaded or no slot running now,
+    /// start and end stay as they were.
+    /// </summary>
     public static void ComputeBurningTime(ref int start, ref int end, int burningType)
     {
-        if (burningType <= 0)
+        if (burningType <= 0 || !BurningTimeSchedule.IsCreated())
         {
             return;
         }
-        System.DateTime now = TimerManager.GetLocalDate(SharedData.ServerNow);
-        start = now.Hour;
-        end = (now.Hour + 1) % 24;
+        System.DateTime now = TimerManager.GetLocalDate(SharedData.LocalNowToServerNow());
+        SortedDictionary<string, List<ScheduleData>> schedule = BurningTimeSchedule.instance.GetDaySchedule((int)now.DayOfWeek);
+        if (schedule == null)
+        {
+            return;
+        }
+        int minute = now.Hour * 60 + now.Minute;
+        foreach (List<ScheduleData> slot in schedule.Values)
+        {
+            foreach (ScheduleData data in slot)
+            {
+                string[] open = data.startTime.Split(':');
+                string[] close = data.endTime.Split(':');
+                if (int.Parse(open[0]) * 60 + int.Parse(open[1]) <= minute && minute <= int.Parse(close[0]) * 60 + int.Parse(close[1]))
+                {
+                    start = int.Parse(open[0]);
+                    end = int.Parse(close[0]);
+                    return;
+                }
+            }
+        }
     }
     #endregion
 

@@ -126,6 +126,9 @@ public partial class FriendManager
 		JsonReader reader = new JsonReader(text);
 		ParseUserData(reader);
 		reader.Close();
+		// The login's server time is the shared one (SharedData.ServerNow) that the screens read
+		// as "now" until a later reply sets it.
+		SharedData.ServerNow = myData.now;
 	}
 
 	/// <summary>

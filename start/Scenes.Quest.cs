@@ -1,7 +1,8 @@
 // The main quest screen (LobbyScene.MainQuest, opened by the lobby's OnClickMainQuest), as its scene
 // objects and prefabs hold it: the chapter slot the chapter list copies (a touch picks the chapter),
 // the story dialog's tap area and skip button and its text box's fade, and the mission popup that
-// follows a start dialog (its character pictures, its buttons, its reward panel).
+// follows a start dialog (its character pictures, its buttons, its reward panel); and the quest
+// screen (LobbyScene.Quest) with its mission slots.
 using UnityEngine;
 
 static partial class Scenes
@@ -23,6 +24,33 @@ static partial class Scenes
 		OnClick(tap, dialog, "OnClickTextBoxCollider");
 		OnClick(dialog.m_buttonSkip.gameObject, dialog, "OnClickSkip");
 		dialog.gameObject.SetActive(false);
+
+		// The quest screen (LobbyScene.Quest), which the mission shortcut opens for a quest's mission.
+		Host.RegisterPrefab("QuestMissionSlot", QuestMissionSlotPrefab);
+		Spawn("QuestMain", typeof(QuestMain), QuestPrefab);
+	}
+
+	// The quest screen: the mission slot its list copies and the quest's clear reward (its icon,
+	// progress bar and labels, the stamp).
+	static void QuestPrefab(GameObject prefab)
+	{
+		QuestMain main = prefab.GetComponent<QuestMain>();
+		main.m_prefab = Resources.Load<GameObject>("QuestMissionSlot");
+		GameObject clear = Child(prefab, "clear");
+		main.m_clear.icon = Part<RewardIcon>(clear, "icon");
+		main.m_clear.slider = Part<UISlider>(clear, "slider");
+		main.m_clear.cntLabel = Part<UILabel>(clear, "cntLabel");
+		main.m_clear.rewardLabel = Part<UILabel>(clear, "rewardLabel");
+		main.m_clear.rewardCntLabel = Part<UILabel>(clear, "rewardCntLabel");
+		main.m_clear.stampTween = Part<TweenScale>(clear, "stamp");
+	}
+
+	// A mission of the quest screen's list: its guide and quick link buttons.
+	static void QuestMissionSlotPrefab(GameObject prefab)
+	{
+		QuestMissionSlot slot = prefab.GetComponent<QuestMissionSlot>();
+		MenuPrefabClick(slot.m_guideButton.gameObject, slot, "OnClickGuide");
+		MenuPrefabClick(slot.m_quickButton.gameObject, slot, "OnClickQuickLink");
 	}
 
 	// A chapter of the list: its picture, its name and count labels, the lock and new marks; a touch

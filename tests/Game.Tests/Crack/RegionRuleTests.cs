@@ -66,7 +66,7 @@ public class RegionRuleTests
 		Assert.Equal(StageRegion.Hard_Mineral, DungeonRegion.curRegion);
 		GameHost.Click("DungeonRegion/_rightMoveBtn");
 
-		Assert.Equal("MISSION_CONTROL_SHORTCUT_STAGE_DESPAIR_NAME", GameHost.Label("MissionControlShortcutPopupUI(Clone)/nameLabel"));
+		Assert.Equal("Lands of despair", GameHost.Label("MissionControlShortcutPopupUI(Clone)/nameLabel"));
 		Assert.Equal(StageRegion.Hard_Mineral, DungeonRegion.curRegion);
 		GameHost.Click("MissionControlShortcutPopupUI(Clone)/m_cancelButton");
 		Assert.Empty(GameHost.exceptions);

@@ -5,6 +5,7 @@ namespace Events2;
 // The Christmas and summer events, from the bottom bar's Event page: their popup shows the plays
 // left of the event's limit and a button for each of its two stages (the base stage, from the
 // version reply's settings, and the next), which opens the ready screen; the fight ends on its result.
+// The version reply runs the Christmas event (IsChrismasEvent), so both popups play its stages.
 public class EventDungeonTests
 {
 	const string Popup = "EventDungeonPopup(Clone)/";
@@ -34,8 +35,8 @@ public class EventDungeonTests
 		GameHost.RunUntil(() => GameHost.Active(Result), 30);
 
 		Assert.True(LevelScoreData.instance.isCleared);
-		Assert.Contains(GameHost.requests, r => r.StartsWith("startgame ") && r.Contains("stage=90142"));
-		Assert.Contains(GameHost.requests, r => r.StartsWith("gameovernew ") && r.Contains("gamekey=stage-90142"));
+		Assert.Contains(GameHost.requests, r => r.StartsWith("startgame ") && r.Contains("stage=90144"));
+		Assert.Contains(GameHost.requests, r => r.StartsWith("gameovernew ") && r.Contains("gamekey=stage-90144"));
 		GameHost.Click(Result);
 		GameHost.RunUntil(() => GameHost.Scene == "lobby_main");
 		Assert.Empty(GameHost.exceptions);
@@ -43,8 +44,8 @@ public class EventDungeonTests
 
 	// The first button starts the event's base stage, the second the one after it.
 	[Theory]
-	[InlineData("stageButton1", 90142)]
-	[InlineData("stageButton2", 90143)]
+	[InlineData("stageButton1", 90144)]
+	[InlineData("stageButton2", 90145)]
 	public void EachButtonStartsItsStage(string button, int stage)
 	{
 		OpenPopup("026", "Summer dungeon", 0);

@@ -4,7 +4,8 @@ using Xunit;
 namespace Items;
 
 // A random level up from the character's screen: asked first, then sent; the reply's exp is the
-// character's, and the outcome shows the levels before and after.
+// character's, and the outcome shows the levels before and after. It costs crystals (the version
+// reply's RandomLevelUpCash, 100 a level), which a new player lacks.
 public class LevelUpTests : System.IDisposable
 {
 	public void Dispose() { Manage.NewPlayer(); }
@@ -13,6 +14,7 @@ public class LevelUpTests : System.IDisposable
 	public void CharacterIsLevelledUpAtRandom()
 	{
 		CharacterData hero = Manage.OpenFirstCharacter();
+		FriendManager.instance.myData.cash = 100;
 		Assert.Equal("LV1", GameHost.Label(Manage.Info + "/setCharacterInfo/levelLabel"));
 		GameHost.Click(Manage.Info + "/setCharacterInfo/levelUpButton");
 		Assert.Equal("LOBBY7", GameHost.Popup);
@@ -27,6 +29,22 @@ public class LevelUpTests : System.IDisposable
 		Assert.Equal("LV2", GameHost.Label(Manage.Info + "/setCharacterInfo/levelLabel"));
 		GameHost.Click("MyLevelUpUI(Clone)/rootCamera/okButton");
 		Assert.False(GameHost.Active("MyLevelUpUI(Clone)"));
+		Assert.Empty(GameHost.exceptions);
+	}
+
+	// Short of the price the code offers the crystal shop (SHOP3) and asks the server nothing.
+	[Fact]
+	public void ALevelUpShortOfCrystalsIsRefused()
+	{
+		Manage.OpenFirstCharacter();
+		FriendManager.instance.myData.cash = 99;
+		GameHost.Click(Manage.Info + "/setCharacterInfo/levelUpButton");
+		int sent = GameHost.requests.Count;
+		GameHost.Click("PopupUI/rootCamera/okButton");
+
+		Assert.Equal("SHOP3", GameHost.Popup);
+		Assert.DoesNotContain(GameHost.requests.Skip(sent), r => r.StartsWith("levelupgacha "));
+		GameHost.Click("PopupUI/rootCamera/cancelButton");
 		Assert.Empty(GameHost.exceptions);
 	}
 }

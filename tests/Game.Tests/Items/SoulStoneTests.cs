@@ -4,12 +4,14 @@ using Xunit;
 namespace Items;
 
 // A soul stone put on a character from the character's soul stone view: the stone goes into the
-// socket of its slot direction.
+// socket of its slot direction; a stone of a set (setsoulstoneList.txt) sends the character's set
+// count, and the reply's quest step waits for the mission shortcut.
 public class SoulStoneTests : System.IDisposable
 {
 	const string Stones = Manage.Info + "/soulStoneUI";
 
-	public void Dispose() { Manage.NewPlayer(); }
+	// The quest step's shortcut would show at the next lobby or battle result.
+	public void Dispose() { SharedData.missionShortcut_.Clear(); Manage.NewPlayer(); }
 
 	[Fact]
 	public void StoneFromTheListGoesIntoItsSocket()
@@ -27,7 +29,9 @@ public class SoulStoneTests : System.IDisposable
 		GameHost.Click("SoulStoneDescPopupUI(Clone)/equipBtn_");
 		GameHost.RunUntil(() => !GameHost.Active("SoulStoneDescPopupUI(Clone)"));
 
-		Assert.Contains("equipsoulstone sid=" + FriendManager.instance.myData.sid + "&ssn=21&csn=" + hero.csn, GameHost.requests.Skip(sent));
+		// One stone of the three of its land's set: no whole set yet.
+		Assert.Contains("equipsoulstone sid=" + FriendManager.instance.myData.sid + "&ssn=21&csn=" + hero.csn + "&setting=0", GameHost.requests.Skip(sent));
+		Assert.Equal(new[] { 18002 }, SharedData.missionShortcut_);
 		Assert.Equal(21, hero.GetEpuipedSoulStoneItem(0).ssn);
 		Assert.True(FriendManager.instance.myData.soulStoneItemList.Single(s => s.ssn == 21).equipped);
 		Assert.True(GameHost.Active(Stones + "/socket1/iconTexture_"));

@@ -28,6 +28,8 @@ public class EventTests
 	public void ARockPaperScissorsRoundGivesItsReward()
 	{
 		OpenRockPaperScissors();
+		// A round's price, the version reply's eventRPSPrice.
+		Assert.Equal("10", GameHost.Label(Rps + "priceLabel"));
 		GameHost.Click(Rps + "rockButton");
 		GameHost.RunUntil(() => GameHost.Active("FullPopupUI(Clone)"));
 
