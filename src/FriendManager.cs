@@ -15,7 +15,7 @@ using UnityEngine;
 ///
 /// Login reply: every property whose name is a field or property of MyData (number, text or flag)
 /// sets it; "characters", "pets", "items", "soulstones", "summons", "team_deck_list", "tutorial",
-/// "president", "dungeon_list" and "weekday_dungeon_list" are read as described at their parsers; a property named after
+/// "president", "dungeon_list", "raidPlayInfo" and "weekday_dungeon_list" are read as described at their parsers; a property named after
 /// a TimerData field of TimerManager holds that timer's end time (server seconds). Partial: a part
 /// keeps its own data of the player (guild battle season, pvp bans, shop discounts) in a
 /// FriendManager file of its own and reads its login properties in ParsePartData.
@@ -184,6 +184,10 @@ public partial class FriendManager
 					break;
 				case "dungeon_list":
 					ParseDungeonTimes(reader);
+					break;
+				case "raidPlayInfo":
+					reader.Read();
+					myData.SetRaidPlayInfo((WWWBossRaidPacket.Status.RaidPlayInfo)JsonConverter.ParseJson(reader, typeof(WWWBossRaidPacket.Status.RaidPlayInfo)));
 					break;
 				case "unread_msg_cnt":
 					SetUnreadMessage(JsonUtil.GetValueInt(reader));

@@ -60,7 +60,17 @@ public class HUDManager : MonoBehaviour
 
 	public virtual void ResetMyHUD() { }
 	public virtual void ResetEnemyHUD() { }
-	public virtual void SetPlayerImages() { }
+	/// <summary>
+	/// Shows the party's controlled character on the portrait, as HUDManager_pvp shows each of its
+	/// slots (picture, level, strategy and enchant marks).
+	/// </summary>
+	public virtual void SetPlayerImages()
+	{
+		AI ai = LevelManager.instance.GetMyPlayerAI();
+		if (ai != null)
+			ShowCharacter(ai.csn);
+	}
+
 	public virtual void SetPlayerImagesForTower() { }
 	public virtual void SetCharacterSkillIcon(int characterId, long csn, CharacterData character, bool isEnemy, int index) { }
 	public virtual void UpdatePvPHP(int index, long hp, long maxhp) { }
@@ -78,7 +88,24 @@ public class HUDManager : MonoBehaviour
 	public virtual void InitEnemyBuffIcons() { }
 	public virtual void SetAwChangePlayer(int nextIndex, int dieIndex) { }
 	public virtual void SetAwPlayerReServe(int reserveIndex) { }
-	public virtual void SetChangePlayerImg(int index) { }
+	/// <summary>The portrait turns to the party's index-th character (from 0), which the control passes to.</summary>
+	public virtual void SetChangePlayerImg(int index)
+	{
+		ShowCharacter(LevelManager.instance.GetPlayerAIList()[index].csn);
+	}
+
 	public virtual void ResetGuildOccupySummonHUD(short index) { }
 	public virtual void SummonChatacterCoolTime() { }
+
+	void ShowCharacter(long csn)
+	{
+		CharacterData character = FriendManager.instance.GetMyCharacterData(csn);
+		if (player == null || character == null)
+			return;
+		player.SetPlayerImage(character.skinIdx != 0 ? character.skinIdx : character.character, csn, character.skillChange, character.enchant_lv);
+		player.SetLevel(character.level);
+		player.SetStrategy(character.strategyType);
+		player.SetEnchantLevel(character);
+		player.SetDarkEnchantThumb(character.characterClass, character.grade, character.enchant_lv);
+	}
 }

@@ -1507,6 +1507,10 @@ public class LevelRoundData : MonoBehaviour
                 {
                     ai.InitUI();
                 }
+                if (ai.IsBoss())
+                {
+                    LevelUIManager.instance.ShowBossHPBar(ai);
+                }
 
                 LinkAttachInfo(ai, regenData);
                 preloadedMobList_.Add(ai);
@@ -1665,6 +1669,10 @@ public class LevelRoundData : MonoBehaviour
 		{
 			ApplyRegenData(ref ai, ref regenData, pointArr);
 			LinkAttachInfo(ai, regenData);
+			if (ai.IsBoss())
+			{
+				LevelUIManager.instance.ShowBossHPBar(ai);
+			}
 
 			roundMobList_.Add(ai);
 			ai.isTriggerRegenMob = true;

@@ -808,6 +808,28 @@ public class MyData
     {
         get { return raidPlayInfo_; }
     }
+    /// <summary>
+    /// The login's raid play info (the shape of the raid status reply's raidPlayInfo): an entry a
+    /// raid type, which the status reply then updates, and the raids' play limits.
+    /// </summary>
+    public void SetRaidPlayInfo(WWWBossRaidPacket.Status.RaidPlayInfo info)
+    {
+        bossraid_play_limit = info.raid_play_limit;
+        awraid_play_limit = info.awaken_raid_play_limit;
+        bossraid_pause_enabled = info.pause_enabled;
+        raidPlayInfo_.Clear();
+        foreach (WWWBossRaidPacket.Status.RaidInfoList item in info.raidInfoList)
+        {
+            RaidPlayInfo data = new RaidPlayInfo();
+            data.raid_type = item.raid_type;
+            data.raid_play_count = item.raid_play_count;
+            data.raid_tot_play_count = item.raid_tot_play_count;
+            data.raid_play_count_reset_dt = item.raid_play_count_reset_dt;
+            data.raid_next_stage_dt = item.raid_next_stage_dt;
+            data.raid_base_stage = item.raid_base_stage;
+            raidPlayInfo_[item.raid_type] = data;
+        }
+    }
     public RaidPlayInfo GetRaidPlayInfo(RaidType raidType)
     {
         RaidPlayInfo rai = null;

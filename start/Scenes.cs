@@ -142,7 +142,7 @@ static partial class Scenes
 		// The level manager comes next: the battle UI looks it up when it is enabled.
 		Spawn("LevelManager", levelManager ?? LevelManagerKind(), GaugeIcons);
 		Spawn("LevelUIManager", typeof(LevelUIManager), LevelUI);
-		Spawn("HUDManager", pvp ? typeof(HUDManager_pvp) : typeof(HUDManager), GaugeIcons);
+		Spawn("HUDManager", pvp ? typeof(HUDManager_pvp) : typeof(HUDManager), HudPortraits);
 		Spawn("ControlUIManager", typeof(ControlUIManager), GaugeIcons);
 		// The auto-battle switch of the player's control (the PvE and chaos modes turn it).
 		Spawn("ChangeCtrlState", typeof(ChangeCtrlState));
@@ -257,6 +257,18 @@ static partial class Scenes
 		foreach (UIImageGauge gauge in root.GetComponentsInChildren<UIImageGauge>(true))
 			if (gauge.GetComponentsInChildren<UISprite>(true).Length == 0)
 				Child(gauge.gameObject, "icon").AddComponent<UISprite>().spriteName = string.Empty;
+	}
+
+	// The HUD's portraits: their grade gauges, and the row prefab (PVPSkillIcon) and icon size of
+	// their skill icon rows.
+	static void HudPortraits(GameObject root)
+	{
+		GaugeIcons(root);
+		foreach (PVPSkillIcons icons in root.GetComponentsInChildren<PVPSkillIcons>(true))
+		{
+			icons.prefab = Resources.Load<GameObject>("PVPSkillIcon");
+			icons.textureSize = 36;
+		}
 	}
 
 	// A child carrying a script, its fields filled as a loaded prefab's.

@@ -3,9 +3,10 @@ using Xunit;
 namespace Pvp;
 
 // The boss raid team set in the lobby's own team editor. The web server stand-in answers the
-// nickname "Raider" with three level-30 training characters (login@nick=Raider.json): the editor
+// nickname "Raider" with three level-30 training characters and its raid play info
+// (login@nick=Raider.json): the lobby shows the plays left, the editor
 // lists only the characters the raid lets in, closing saves the team (saveraiddeck) and the
-// lobby's match button takes a touch and leads into the raid.
+// lobby's match button takes a touch and leads into the raid, won on the boss's death.
 public class BossRaidTeamTests
 {
 	const string Lobby = "BossRaidLobbyMain";
@@ -13,7 +14,7 @@ public class BossRaidTeamTests
 	static readonly int stage = Monster.CommonConst.BOSSRAID_STAGEINDEX[0];
 
 	[Fact]
-	public void TeamEditorSetsAFitTeamThatCanMatch()
+	public void TeamEditorSetsAFitTeamThatWinsTheRaid()
 	{
 		try
 		{
@@ -30,6 +31,8 @@ public class BossRaidTeamTests
 			GameHost.Click("LobbyMainNew/_gnbCtrl/Challenge/bossRaidButton");
 			GameHost.RunUntil(() => GameHost.requests.Exists(r => r.StartsWith("getraidstatus ")) && GameHost.Active(Lobby));
 			Assert.False(BossRaidLobbyMain.instance.m_buttonMatch.isEnabled);
+			// The login's raid play info: plays left of the raid's limit.
+			Assert.Equal("3/3", GameHost.Label(Lobby + "/m_labelPlayCount"));
 
 			GameHost.Click(Lobby + "/teamEditButton");
 			Assert.Equal(3, TeamEditorPopup.instance.grid.GetComponentsInChildren<MyCharacterSlot>().Length);
@@ -49,6 +52,21 @@ public class BossRaidTeamTests
 			GameHost.RunUntil(() => GameHost.Scene == "sceneBase_raid", 40);
 			GameHost.RunUntil(() => LevelManager.instance.isControlEnabled());
 			Assert.Equal(21, LevelManager.instance.GetMyPlayerAI().csn);
+
+			// The stage's boss, spawned by the level, is handed to the boss bar and to the raid; the
+			// team fights it (auto battle) until it falls, and the raid ends on its death through the
+			// in-game server with the full hit rate.
+			BossRaidManager raid = Monster.TManager<BossRaidManager>.Instance;
+			GameHost.RunUntil(() => raid.bossAI != null);
+			Assert.True(raid.bossAI.IsBoss());
+			Assert.True(LevelUIManager.instance.bossHPBar.IsLink(raid.bossAI));
+			const string lobbyButton = "LevelUIManager/levelClear/RaidResultPanel2(Clone)/lobbyButton";
+			GameHost.RunUntil(() => GameHost.Active(lobbyButton), 40);
+			Assert.True(raid.IsBossDead());
+			Assert.False(raid.IsPlayerAllDead());
+			Assert.Equal(100, raid.GetBossHPHitRate());
+			GameHost.Click(lobbyButton);
+			GameHost.RunUntil(() => GameHost.Scene == "lobby_main");
 			Assert.Empty(GameHost.exceptions);
 		}
 		finally

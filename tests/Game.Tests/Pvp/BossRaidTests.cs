@@ -77,7 +77,7 @@ public class BossRaidTests
 	}
 
 	// The raid's clock running out kills the party; the last death ends the raid through the
-	// in-game server, and the result screen's button leads back to the lobby.
+	// in-game server with the boss alive, and the result screen's button leads back to the lobby.
 	[Fact]
 	public void RaidClockRunningOutEndsInAResultAndBackToTheLobby()
 	{
@@ -92,6 +92,7 @@ public class BossRaidTests
 		const string lobbyButton = "LevelUIManager/levelClear/RaidResultPanel2(Clone)/lobbyButton";
 		GameHost.RunUntil(() => GameHost.Active(lobbyButton));
 		Assert.True(Monster.TManager<BossRaidManager>.Instance.IsPlayerAllDead());
+		Assert.False(Monster.TManager<BossRaidManager>.Instance.IsBossDead());
 		GameHost.Click(lobbyButton);
 		GameHost.RunUntil(() => GameHost.Scene == "lobby_main");
 		Assert.Empty(GameHost.exceptions);
