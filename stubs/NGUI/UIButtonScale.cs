@@ -6,9 +6,7 @@ public class UIButtonScale : MonoBehaviour
 {
 	// Hidden so a built scene leaves it empty: empty means this object.
 	[HideInInspector] public Transform tweenTarget;
-	public Vector3 hover = new Vector3(1.1f, 1.1f, 1.1f);
 	public Vector3 pressed = new Vector3(1.05f, 1.05f, 1.05f);
-	public float duration = 0.2f;
 
 	Vector3 mScale;
 	bool mStarted;

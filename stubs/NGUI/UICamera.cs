@@ -11,7 +11,6 @@ public class UICamera : MonoBehaviour
 	{
 		public GameObject current;
 		public GameObject pressed;
-		public Vector2 pos;
 		public Vector2 delta;
 		public Vector2 totalDelta;
 	}

@@ -9,5 +9,4 @@ public class UIPlaySound : MonoBehaviour
 	public AudioClip audioClip;
 	public Trigger trigger = Trigger.OnClick;
 	public float volume = 1f;
-	public float pitch = 1f;
 }

@@ -115,8 +115,6 @@ public abstract class UITweener : MonoBehaviour
 
 	protected abstract void OnUpdate(float factor, bool isFinished);
 
-	public void Play() { Play(true); }
-
 	/// <summary>Plays toward the end (forward) or back toward the start, from where it is now.</summary>
 	public void Play(bool forward)
 	{

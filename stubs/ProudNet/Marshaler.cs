@@ -14,7 +14,6 @@ namespace Nettention.Proud
 		public static void Write(Message msg, long v) { msg.Write(v); }
 		public static void Write(Message msg, ulong v) { msg.Write(v); }
 		public static void Write(Message msg, float v) { msg.Write(v); }
-		public static void Write(Message msg, double v) { msg.Write(v); }
 		public static void Write(Message msg, string v) { msg.Write(v); }
 
 		public static bool Read(Message msg, out bool v) { return msg.Read(out v); }
@@ -26,7 +25,6 @@ namespace Nettention.Proud
 		public static bool Read(Message msg, out long v) { return msg.Read(out v); }
 		public static bool Read(Message msg, out ulong v) { return msg.Read(out v); }
 		public static bool Read(Message msg, out float v) { return msg.Read(out v); }
-		public static bool Read(Message msg, out double v) { return msg.Read(out v); }
 		public static bool Read(Message msg, out string v) { return msg.Read(out v); }
 	}
 }

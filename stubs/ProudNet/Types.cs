@@ -58,7 +58,6 @@ namespace Nettention.Proud
 	/// <summary>Bytes handed to the join and P2P handlers; this stand-in's are always empty.</summary>
 	public class ByteArray
 	{
-		public byte[] data = new byte[0];
 	}
 
 	public struct Vector3

@@ -18,20 +18,13 @@ namespace UnityEngine
 
 		public static string dataPath { get { return Host.dataPath; } }
 		public static string persistentDataPath { get { Directory.CreateDirectory(Host.persistentDataPath); return Host.persistentDataPath; } }
-		public static string streamingAssetsPath { get { return Path.Combine(Host.dataPath, "StreamingAssets"); } }
 		public static string temporaryCachePath { get { string p = Path.Combine(Host.persistentDataPath, "cache"); Directory.CreateDirectory(p); return p; } }
 		public static RuntimePlatform platform { get { return Host.platform; } }
-		public static bool isEditor { get { return false; } }
-		public static bool isMobilePlatform { get { return Host.platform == RuntimePlatform.Android || Host.platform == RuntimePlatform.IPhonePlayer; } }
 		public static bool isPlaying { get { return true; } }
 		public static string version { get { return Host.version; } }
 		public static string unityVersion { get { return "5.6.0f3"; } }
 		public static int targetFrameRate { get; set; } = -1;
-		public static bool runInBackground { get; set; }
-		public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
 		public static string loadedLevelName { get { return SceneLoader.current; } }
-		public static void LoadLevel(string name) { SceneLoader.Request(name); }
-		public static AsyncOperation LoadLevelAsync(string name) { return SceneLoader.Request(name); }
 		public static void Quit() { Host.quitRequested = true; }
 		public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
 	}
@@ -54,19 +47,8 @@ namespace UnityEngine
 		public static void LogError(object message) { Write(LogType.Error, message); }
 		public static void LogError(object message, Object context) { Write(LogType.Error, message); }
 		public static void LogException(Exception exception) { Write(LogType.Exception, exception); }
-		public static void LogException(Exception exception, Object context) { Write(LogType.Exception, exception); }
-		public static void LogFormat(string format, params object[] args) { Write(LogType.Log, string.Format(format, args)); }
-		public static void LogWarningFormat(string format, params object[] args) { Write(LogType.Warning, string.Format(format, args)); }
-		public static void LogErrorFormat(string format, params object[] args) { Write(LogType.Error, string.Format(format, args)); }
 		public static void Assert(bool condition) { if (!condition) Write(LogType.Assert, "Assertion failed"); }
 		public static void Assert(bool condition, object message) { if (!condition) Write(LogType.Assert, message); }
-		public static void DrawLine(Vector3 start, Vector3 end) { }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
-		public static void DrawRay(Vector3 start, Vector3 dir) { }
-		public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
-		public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration) { }
-		public static void Break() { }
 	}
 
 	public static class PlayerPrefs
@@ -98,7 +80,6 @@ namespace UnityEngine
 		public static string GetString(string key, string defaultValue = "") { return Get(key, 's') ?? defaultValue; }
 		public static bool HasKey(string key) { return Prefs.ContainsKey(key); }
 		public static void DeleteKey(string key) { if (Prefs.Remove(key)) Save(); }
-		public static void DeleteAll() { Prefs.Clear(); Save(); }
 		public static void Save() { File.WriteAllText(FilePath, JsonSerializer.Serialize(Prefs)); }
 	}
 
@@ -187,19 +168,6 @@ namespace UnityEngine
 			return prefab;
 		}
 
-		public static Object[] LoadAll(string path) { return LoadAll(path, typeof(Object)); }
-		public static T[] LoadAll<T>(string path) where T : Object { return LoadAll(path, typeof(T)).Cast<T>().ToArray(); }
-		public static Object[] LoadAll(string path, Type systemTypeInstance)
-		{
-			path = path.Replace('\\', '/').Trim('/');
-			string dir = Path.Combine(Host.resourcesPath, path);
-			if (!Directory.Exists(dir)) return new Object[0];
-			return Directory.EnumerateFiles(dir).Where(f => !f.EndsWith(".meta")).OrderBy(f => f, StringComparer.Ordinal)
-				.Select(f => Load((path.Length == 0 ? "" : path + "/") + Path.GetFileNameWithoutExtension(f), systemTypeInstance))
-				.Where(o => o != null && systemTypeInstance.IsInstanceOfType(o)).ToArray();
-		}
-
 		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { isDone = true }; }
-		public static void UnloadAsset(Object assetToUnload) { }
 	}
 }

@@ -28,11 +28,6 @@ namespace UnityEngine
 
 		static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
 
-		/// <summary>A scene whose root objects each carry one of these components (named after its type).</summary>
-		public static void RegisterScene(string name, params Type[] rootComponents)
-		{
-			scenes[name] = () => { foreach (Type t in rootComponents) Spawn(t.Name, t); };
-		}
 		/// <summary>A scene built by code (use Spawn for objects whose fields are wired as a loaded scene's).</summary>
 		public static void RegisterScene(string name, Action build) { scenes[name] = build; }
 
@@ -128,7 +123,6 @@ namespace UnityEngine
 		public static float fixedDeltaTime { get; set; } = 0.02f;
 		public static float fixedTime { get { return time; } }
 		public static float maximumDeltaTime { get; set; } = 0.3333333f;
-		public static float smoothDeltaTime { get { return deltaTime; } }
 
 		internal static void Advance()
 		{
@@ -146,21 +140,16 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement
 {
-	public enum LoadSceneMode { Single, Additive }
 
 	public struct Scene
 	{
 		public string name { get; internal set; }
-		public bool isLoaded { get { return name != null; } }
-		public bool IsValid() { return name != null; }
 	}
 
 	public static class SceneManager
 	{
 		public static Scene GetActiveScene() { return new Scene { name = SceneLoader.current }; }
 		public static void LoadScene(string sceneName) { SceneLoader.Request(sceneName); }
-		public static void LoadScene(string sceneName, LoadSceneMode mode) { SceneLoader.Request(sceneName); }
 		public static AsyncOperation LoadSceneAsync(string sceneName) { return SceneLoader.Request(sceneName); }
-		public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) { return SceneLoader.Request(sceneName); }
 	}
 }

@@ -12,8 +12,6 @@ namespace UnityEngine
 	{
 		public virtual int width { get; set; }
 		public virtual int height { get; set; }
-		public FilterMode filterMode { get; set; }
-		public TextureWrapMode wrapMode { get; set; }
 		public Vector2 texelSize { get { return new Vector2(width == 0 ? 0f : 1f / width, height == 0 ? 0f : 1f / height); } }
 	}
 	public class Texture2D : Texture
@@ -23,7 +21,6 @@ namespace UnityEngine
 		public TextureFormat format { get; private set; }
 		public bool LoadImage(byte[] data) { return data != null && data.Length > 0; }
 		public void Apply() { }
-		public void ReadPixels(Rect source, int destX, int destY) { }
 		public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps) { }
 		public byte[] EncodeToPNG() { return new byte[0]; }
 	}
@@ -37,8 +34,6 @@ namespace UnityEngine
 	public class Material : Object
 	{
 		readonly Dictionary<string, object> values = new Dictionary<string, object>();
-		public Material(Shader shader) { this.shader = shader; }
-		public Material(Material source) { shader = source.shader; values = new Dictionary<string, object>(source.values); }
 		public Shader shader { get; set; }
 		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
@@ -50,24 +45,18 @@ namespace UnityEngine
 		public void SetColor(string name, Color value) { values[name] = value; }
 		public Color GetColor(string name) { return Get<Color>(name); }
 		public void SetFloat(string name, float value) { values[name] = value; }
-		public float GetFloat(string name) { return Get<float>(name); }
-		public void SetInt(string name, int value) { values[name] = value; }
 		public void SetTexture(string name, Texture value) { values[name] = value; }
 		public Texture GetTexture(string name) { return Get<Texture>(name); }
 		public void SetVector(string name, Vector4 value) { values[name] = value; }
-		public Vector4 GetVector(string name) { return Get<Vector4>(name); }
 		public void SetFloat(int nameID, float value) { SetFloat(Shader.NameOf(nameID), value); }
 		public void SetColor(int nameID, Color value) { SetColor(Shader.NameOf(nameID), value); }
 		public void SetVector(int nameID, Vector4 value) { SetVector(Shader.NameOf(nameID), value); }
 	}
 	public class Mesh : Object
 	{
-		public Vector3[] vertices { get; set; } = new Vector3[0];
-		public Bounds bounds { get; set; }
 	}
 	public class AudioClip : Object
 	{
-		public float length { get; set; }
 	}
 	public class AnimationClip : Object
 	{
@@ -105,17 +94,12 @@ namespace UnityEngine
 				if (time <= keys[i].time) return Mathf.Lerp(keys[i - 1].value, keys[i].value, Mathf.InverseLerp(keys[i - 1].time, keys[i].time, time));
 			return keys[keys.Length - 1].value;
 		}
-		public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd) { return new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd)); }
-		public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd) { return Linear(timeStart, valueStart, timeEnd, valueEnd); }
 	}
 	public class AssetBundle : Object
 	{
 		public static AssetBundle CreateFromFile(string path) { return null; }
-		public Object mainAsset { get { return null; } }
 		public Object Load(string name, Type type) { return null; }
 		public bool Contains(string name) { return false; }
-		public T LoadAsset<T>(string name) where T : Object { return null; }
-		public Object LoadAsset(string name, Type type) { return null; }
 		public AssetBundleRequest LoadAssetAsync(string name, Type type) { return new AssetBundleRequest { isDone = true }; }
 		public AssetBundleRequest LoadAsync(string name, Type type) { return LoadAssetAsync(name, type); }
 		public void Unload(bool unloadAllLoadedObjects) { destroyed = true; }
@@ -130,12 +114,8 @@ namespace UnityEngine
 	{
 		public bool enabled { get; set; } = true;
 		public Material material { get; set; }
-		public Material sharedMaterial { get { return material; } set { material = value; } }
 		public Material[] materials { get; set; } = new Material[0];
-		public Material[] sharedMaterials { get { return materials; } set { materials = value; } }
 		public int sortingOrder { get; set; }
-		public string sortingLayerName { get; set; } = "Default";
-		public bool isVisible { get { return false; } }
 		public Bounds bounds { get; set; }
 		public bool castShadows { get; set; }
 		public bool receiveShadows { get; set; }
@@ -150,15 +130,12 @@ namespace UnityEngine
 	}
 	public class MeshFilter : Component
 	{
-		public Mesh mesh { get; set; }
-		public Mesh sharedMesh { get { return mesh; } set { mesh = value; } }
 	}
 	public class LineRenderer : Renderer { }
-	public class TrailRenderer : Renderer { public float time { get; set; } }
+	public class TrailRenderer : Renderer { }
 	public class Camera : Behaviour
 	{
 		public static Camera main { get { return allCameras.FirstOrDefault(c => c.CompareTag("MainCamera")); } }
-		public static Camera current { get { return main; } }
 		public static Camera[] allCameras { get { return FindObjectsOfType<Camera>().Where(c => c.enabled).ToArray(); } }
 		public float depth { get; set; }
 		public float fieldOfView { get; set; } = 60f;
@@ -167,12 +144,8 @@ namespace UnityEngine
 		public bool isOrthoGraphic { get { return orthographic; } set { orthographic = value; } }
 		public Matrix4x4 projectionMatrix { get; set; } = Matrix4x4.identity;
 		public Matrix4x4 worldToCameraMatrix { get; set; } = Matrix4x4.identity;
-		public float nearClipPlane { get; set; } = 0.3f;
-		public float farClipPlane { get; set; } = 1000f;
 		public int cullingMask { get; set; } = -1;
 		public Color backgroundColor { get; set; }
-		public CameraClearFlags clearFlags { get; set; }
-		public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
 		public Rect pixelRect { get { return new Rect(0f, 0f, Screen.width, Screen.height); } set { } }
 		public float aspect { get { return (float)Screen.width / Screen.height; } set { } }
 		public RenderTexture targetTexture { get; set; }
@@ -180,12 +153,8 @@ namespace UnityEngine
 		public Vector3 ScreenToWorldPoint(Vector3 p) { return p; }
 		public Vector3 WorldToViewportPoint(Vector3 p) { return p; }
 		public Vector3 ViewportToWorldPoint(Vector3 p) { return p; }
-		public Vector3 ScreenToViewportPoint(Vector3 p) { return p; }
-		public Vector3 ViewportToScreenPoint(Vector3 p) { return p; }
-		public Ray ScreenPointToRay(Vector3 p) { return new Ray(p, Vector3.forward); }
-		public void Render() { }
 	}
-	public class RenderTexture : Texture { public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; } }
+	public class RenderTexture : Texture { }
 	public class Light : Behaviour
 	{
 		public Color color { get; set; } = Color.white;
@@ -196,13 +165,10 @@ namespace UnityEngine
 	{
 		public static bool fog { get; set; }
 		public static Color ambientLight { get; set; }
-		public static Color fogColor { get; set; }
 	}
 	public static class QualitySettings
 	{
 		public static string[] names { get { return new[] { "Fastest", "Fast", "Simple", "Good", "Beautiful", "Fantastic" }; } }
-		public static int GetQualityLevel() { return level; }
-		public static void SetQualityLevel(int index) { level = index; }
 		static int level = 3;
 	}
 
@@ -212,7 +178,6 @@ namespace UnityEngine
 		public string name { get; set; }
 		public AnimationClip clip { get; set; }
 		public bool enabled { get; set; }
-		public float weight { get; set; }
 		public float time { get; set; }
 		public float normalizedTime { get; set; }
 		public float speed { get; set; } = 1f;
@@ -224,7 +189,6 @@ namespace UnityEngine
 	{
 		readonly List<AnimationState> states = new List<AnimationState>();
 		public AnimationClip clip { get; set; }
-		public bool playAutomatically { get; set; } = true;
 		public WrapMode wrapMode { get; set; }
 		public bool isPlaying { get { return states.Any(s => s.enabled); } }
 		public AnimationCullingType cullingType { get; set; }
@@ -246,7 +210,6 @@ namespace UnityEngine
 			return s;
 		}
 		public bool Play() { return clip != null && Play(clip.name); }
-		public bool Play(PlayMode mode) { return Play(); }
 		public bool Play(string animation) { return Play(animation, PlayMode.StopSameLayer); }
 		public bool Play(string animation, PlayMode mode)
 		{
@@ -257,18 +220,10 @@ namespace UnityEngine
 			s.time = 0f;
 			return true;
 		}
-		public void CrossFade(string animation) { Play(animation); }
-		public void CrossFade(string animation, float fadeLength) { Play(animation); }
-		public void CrossFade(string animation, float fadeLength, PlayMode mode) { Play(animation, mode); }
 		public AnimationState PlayQueued(string animation) { Play(animation); return this[animation]; }
-		public AnimationState PlayQueued(string animation, QueueMode queue) { return PlayQueued(animation); }
 		public AnimationState PlayQueued(string animation, QueueMode queue, PlayMode mode) { return PlayQueued(animation); }
-		public AnimationState CrossFadeQueued(string animation, float fadeLength, QueueMode queue) { return PlayQueued(animation); }
-		public void Blend(string animation, float targetWeight, float fadeLength) { }
 		public void Stop() { foreach (AnimationState s in states) s.enabled = false; }
-		public void Stop(string name) { AnimationState s = this[name]; if (s != null) s.enabled = false; }
 		public void Rewind() { foreach (AnimationState s in states) s.time = 0f; }
-		public void Rewind(string name) { AnimationState s = this[name]; if (s != null) s.time = 0f; }
 		public void Sample() { }
 		public bool IsPlaying(string name) { AnimationState s = this[name]; return s != null && s.enabled; }
 
@@ -293,31 +248,17 @@ namespace UnityEngine
 	}
 	public struct AnimatorStateInfo
 	{
-		public float normalizedTime { get; set; }
-		public float length { get; set; }
 		internal string name;
 		public bool IsName(string name) { return this.name != null && (this.name == name || name.EndsWith("." + this.name)); }
 	}
-	public class RuntimeAnimatorController : Object { }
 	public class Animator : Behaviour
 	{
 		readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
-		public RuntimeAnimatorController runtimeAnimatorController { get; set; }
-		public float speed { get; set; } = 1f;
 		// The state last played (no controller runs here: whatever drives the states plays them).
 		string state;
 		public void Play(string stateName) { state = stateName; }
-		public void Play(string stateName, int layer) { state = stateName; }
-		public void Play(string stateName, int layer, float normalizedTime) { state = stateName; }
-		public void CrossFade(string stateName, float transitionDuration) { state = stateName; }
-		public void SetTrigger(string name) { parameters[name] = true; }
-		public void ResetTrigger(string name) { parameters.Remove(name); }
 		public void SetBool(string name, bool value) { parameters[name] = value; }
 		public bool GetBool(string name) { return parameters.TryGetValue(name, out object v) && v is bool b && b; }
-		public void SetInteger(string name, int value) { parameters[name] = value; }
-		public int GetInteger(string name) { return parameters.TryGetValue(name, out object v) && v is int i ? i : 0; }
-		public void SetFloat(string name, float value) { parameters[name] = value; }
-		public float GetFloat(string name) { return parameters.TryGetValue(name, out object v) && v is float f ? f : 0f; }
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo { name = state }; }
 	}
 
@@ -326,36 +267,21 @@ namespace UnityEngine
 	{
 		bool playing;
 		public bool isPlaying { get { return playing; } }
-		public bool isStopped { get { return !playing; } }
 		public bool isPaused { get; private set; }
-		public bool loop { get; set; }
-		public bool playOnAwake { get; set; } = true;
 		public bool enableEmission { get; set; } = true;
-		public float duration { get; set; } = 5f;
-		public float startDelay { get; set; }
-		public float startLifetime { get; set; } = 5f;
 		public float startSpeed { get; set; } = 5f;
 		public float startSize { get; set; } = 1f;
 		public float gravityModifier { get; set; }
-		public Color startColor { get; set; } = Color.white;
-		public float playbackSpeed { get; set; } = 1f;
-		public float emissionRate { get; set; } = 10f;
-		public float time { get; set; }
 		public int particleCount { get { return 0; } }
 		public void Play() { Play(true); }
 		public void Play(bool withChildren) { playing = true; isPaused = false; }
 		public void Stop() { Stop(true); }
 		public void Stop(bool withChildren) { playing = false; }
-		public void Pause() { Pause(true); }
-		public void Pause(bool withChildren) { isPaused = true; }
 		public void Clear() { Clear(true); }
 		public void Clear(bool withChildren) { }
-		public void Simulate(float t) { }
-		public void Emit(int count) { }
 		public bool IsAlive() { return IsAlive(true); }
 		public bool IsAlive(bool withChildren) { return playing; }
 	}
-	public class ParticleSystemRenderer : Renderer { }
 	public class ParticleEmitter : Component
 	{
 		public bool emit { get; set; }
@@ -367,26 +293,15 @@ namespace UnityEngine
 	{
 		public AudioClip clip { get; set; }
 		public float volume { get; set; } = 1f;
-		public float pitch { get; set; } = 1f;
 		public bool loop { get; set; }
-		public bool mute { get; set; }
-		public bool playOnAwake { get; set; } = true;
 		public float minDistance { get; set; } = 1f;
-		public float time { get; set; }
 		public bool isPlaying { get; private set; }
 		public void Play() { isPlaying = clip != null; }
-		public void Play(ulong delay) { Play(); }
-		public void PlayDelayed(float delay) { Play(); }
-		public void PlayOneShot(AudioClip clip) { }
 		public void PlayOneShot(AudioClip clip, float volumeScale) { }
 		public void Stop() { isPlaying = false; }
-		public void Pause() { isPlaying = false; }
-		public void UnPause() { isPlaying = clip != null; }
 	}
 	public class AudioListener : Behaviour
 	{
-		public static float volume { get; set; } = 1f;
-		public static bool pause { get; set; }
 	}
 
 	// ---- physics ----
@@ -394,34 +309,21 @@ namespace UnityEngine
 	{
 		public Vector3 origin, direction;
 		public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
-		public Vector3 GetPoint(float distance) { return origin + direction * distance; }
 	}
 	public struct RaycastHit
 	{
 		public Collider collider { get { return null; } }
 		public Transform transform { get { return null; } }
 		public Vector3 point { get; set; }
-		public Vector3 normal { get; set; }
-		public float distance { get; set; }
 	}
 	public static class Physics
 	{
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo) { hitInfo = default(RaycastHit); return false; }
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { hitInfo = default(RaycastHit); return false; }
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask) { hitInfo = default(RaycastHit); return false; }
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance) { hitInfo = default(RaycastHit); return false; }
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask) { hitInfo = default(RaycastHit); return false; }
-		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance) { return false; }
-		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask) { return false; }
-		public static RaycastHit[] RaycastAll(Ray ray, float maxDistance, int layerMask) { return new RaycastHit[0]; }
-		public static Collider[] OverlapSphere(Vector3 position, float radius) { return new Collider[0]; }
-		public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask) { return new Collider[0]; }
-		public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
 	}
 	public class Collider : Component
 	{
 		public bool enabled { get; set; } = true;
-		public bool isTrigger { get; set; }
 		public Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
 	}
 	public class BoxCollider : Collider
@@ -431,40 +333,16 @@ namespace UnityEngine
 	}
 	public class SphereCollider : Collider
 	{
-		public Vector3 center { get; set; }
 		public float radius { get; set; } = 0.5f;
-	}
-	public class CapsuleCollider : Collider
-	{
-		public Vector3 center { get; set; }
-		public float radius { get; set; } = 0.5f;
-		public float height { get; set; } = 2f;
 	}
 	public class CharacterController : Collider
 	{
 		public Vector3 center { get; set; }
 		public float radius { get; set; } = 0.5f;
 		public float height { get; set; } = 2f;
-		public bool isGrounded { get { return true; } }
-		public Vector3 velocity { get; private set; }
-		public CollisionFlags Move(Vector3 motion) { transform.position += motion; return CollisionFlags.None; }
-		public bool SimpleMove(Vector3 speed) { transform.position += speed * Time.deltaTime; return true; }
-	}
-	public class Collision
-	{
-		public Collider collider { get; set; }
-		public GameObject gameObject { get { return collider?.gameObject; } }
-		public Transform transform { get { return collider?.transform; } }
-	}
-	public class Rigidbody : Component
-	{
-		public Vector3 velocity { get; set; }
-		public bool isKinematic { get; set; }
-		public bool useGravity { get; set; } = true;
 	}
 	public class Collider2D : Behaviour
 	{
-		public bool isTrigger { get; set; }
 		public Vector2 offset { get; set; }
 	}
 	public class BoxCollider2D : Collider2D
@@ -481,7 +359,6 @@ namespace UnityEngine
 		public static implicit operator LayerMask(int i) { return new LayerMask { mask = i }; }
 		public static int NameToLayer(string layerName) { return Array.IndexOf(names, layerName); }
 		public static string LayerToName(int layer) { return layer >= 0 && layer < names.Length ? names[layer] : ""; }
-		public static int GetMask(params string[] layerNames) { int m = 0; foreach (string n in layerNames) { int l = NameToLayer(n); if (l >= 0) m |= 1 << l; } return m; }
 	}
 
 	// ---- navigation ----
@@ -491,7 +368,6 @@ namespace UnityEngine
 		public float speed { get; set; } = 3.5f;
 		public float angularSpeed { get; set; } = 120f;
 		public float acceleration { get; set; } = 8f;
-		public float stoppingDistance { get; set; }
 		public float radius { get; set; } = 0.5f;
 		public float height { get; set; } = 2f;
 		public int avoidancePriority { get; set; } = 50;
@@ -501,7 +377,6 @@ namespace UnityEngine
 		public bool hasPath { get { return false; } }
 		public bool pathPending { get { return false; } }
 		public float remainingDistance { get { return 0f; } }
-		public Vector3 velocity { get; set; }
 		public ObstacleAvoidanceType obstacleAvoidanceType { get; set; }
 		public NavMeshPathStatus pathStatus { get { return NavMeshPathStatus.PathComplete; } }
 		public Vector3 nextPosition { get { return transform.position; } set { transform.position = value; } }
@@ -511,14 +386,11 @@ namespace UnityEngine
 		public bool Warp(Vector3 newPosition) { transform.position = newPosition; return true; }
 		public void Stop() { isStopped = true; }
 		public void Stop(bool stopUpdates) { isStopped = true; }
-		public void Resume() { isStopped = false; }
 		public void ResetPath() { }
 		public void Move(Vector3 offset) { transform.position += offset; }
 	}
 	public class NavMeshObstacle : Behaviour
 	{
-		public bool carving { get; set; }
-		public Vector3 size { get; set; } = Vector3.one;
 		public float radius { get; set; } = 0.5f;
 	}
 	public struct NavMeshHit
@@ -548,16 +420,12 @@ namespace UnityEngine
 		}
 	}
 
-	public enum FilterMode { Point, Bilinear, Trilinear }
-	public enum TextureWrapMode { Repeat, Clamp }
 	public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7 }
 	public enum WrapMode { Once = 1, Loop = 2, PingPong = 4, Default = 0, ClampForever = 8, Clamp = 1 }
 	public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
 	public enum QueueMode { CompleteOthers = 0, PlayNow = 2 }
 	public enum AnimationCullingType { AlwaysAnimate, BasedOnRenderers }
-	public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
 	public enum LightType { Spot, Directional, Point }
-	public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4 }
 	public enum NavMeshPathStatus { PathComplete, PathPartial, PathInvalid }
 	public enum ObstacleAvoidanceType { NoObstacleAvoidance, LowQualityObstacleAvoidance, MedQualityObstacleAvoidance, GoodQualityObstacleAvoidance, HighQualityObstacleAvoidance }
 }

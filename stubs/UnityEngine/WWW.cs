@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: WWW, WWWForm and UnityWebRequest as real HTTP requests (System.Net.Http).
+// Stand-in for the Unity engine: WWW and WWWForm as real HTTP requests (System.Net.Http).
 // Host.httpHostOverride sends every http(s) request to another host (e.g. "127.0.0.1:8080").
 using System;
 using System.Collections.Generic;
@@ -81,7 +81,6 @@ namespace UnityEngine
 		bool Multipart { get { return fields.Any(f => f.fileName != null); } }
 
 		public void AddField(string fieldName, string value) { fields.Add(new Field { name = fieldName, data = Encoding.UTF8.GetBytes(value ?? "") }); }
-		public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
 		public void AddBinaryData(string fieldName, byte[] contents, string fileName, string mimeType)
 		{
 			fields.Add(new Field { name = fieldName, data = contents, fileName = fileName ?? fieldName + ".dat", mime = mimeType ?? "application/octet-stream" });
@@ -117,7 +116,6 @@ namespace UnityEngine
 
 		public WWW(string url) : this(url, (byte[])null, null) { }
 		public WWW(string url, WWWForm form) : this(url, form.data, form.headers) { }
-		public WWW(string url, byte[] postData) : this(url, postData, null) { }
 		public WWW(string url, byte[] postData, Dictionary<string, string> headers)
 		{
 			this.url = url;
@@ -129,10 +127,6 @@ namespace UnityEngine
 		// As in the engine, a request finishes at a frame after the one that made it.
 		readonly int frame = Time.frameCount;
 		public bool isDone { get { return task.IsCompleted && Time.frameCount > frame; } }
-		public float progress { get { return isDone ? 1f : 0f; } }
-		public float uploadProgress { get { return progress; } }
-		public int bytesDownloaded { get { return Result?.data.Length ?? 0; } }
-		public int size { get { return bytesDownloaded; } }
 		public string error { get { return Result?.error; } }
 		public byte[] bytes { get { return Result?.data ?? new byte[0]; } }
 		public string text { get { return Encoding.UTF8.GetString(bytes); } }
@@ -172,39 +166,10 @@ namespace UnityEngine
 	}
 }
 
+// src imports UnityEngine.Networking (LevelBalanceTableComparer.cs) and uses none of its types.
 namespace UnityEngine.Networking
 {
-	public class DownloadHandler
+	internal static class NamespaceAnchor
 	{
-		internal byte[] bytes = new byte[0];
-		public byte[] data { get { return bytes; } }
-		public string text { get { return Encoding.UTF8.GetString(bytes); } }
-	}
-
-	public class UnityWebRequest : IDisposable
-	{
-		readonly byte[] body;
-		readonly Dictionary<string, string> headers = new Dictionary<string, string>();
-		Http.Result result;
-		UnityWebRequest(string url, byte[] body) { this.url = url; this.body = body; }
-
-		public static UnityWebRequest Get(string uri) { return new UnityWebRequest(uri, null); }
-		public static UnityWebRequest Post(string uri, WWWForm formData) { return new UnityWebRequest(uri, formData.data); }
-		public string url { get; set; }
-		public DownloadHandler downloadHandler { get; } = new DownloadHandler();
-		public bool isDone { get { return result != null; } }
-		public string error { get { return result?.error; } }
-		public bool isNetworkError { get { return result != null && result.status == 0; } }
-		public bool isHttpError { get { return result != null && result.status >= 400; } }
-		public long responseCode { get { return result?.status ?? 0; } }
-		public void SetRequestHeader(string name, string value) { headers[name] = value; }
-		public string GetResponseHeader(string name) { return result != null && result.headers.TryGetValue(name.ToUpperInvariant(), out string v) ? v : null; }
-		public AsyncOperation SendWebRequest()
-		{
-			var op = new AsyncOperation();
-			Http.Send(url, body, headers).ContinueWith(t => { downloadHandler.bytes = t.Result.data; result = t.Result; op.isDone = true; });
-			return op;
-		}
-		public void Dispose() { }
 	}
 }
