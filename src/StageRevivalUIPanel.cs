@@ -3,7 +3,8 @@ using UnityEngine;
 /// <summary>
 /// The panel that opens when the playing character falls: for revivalTime seconds the player may
 /// pay cash to fight on (each revival costs revivalCash more than the one before, at most
-/// maxRevival times a stage); declining or letting the time run out ends the stage as a failure.
+/// maxRevival times a stage; short of it, the game's SHOP3 message); declining or letting the time run
+/// out ends the stage as a failure.
 /// The cash spent is what the stage reports as continue cash.
 /// </summary>
 public class StageRevivalUIPanel : MonoBehaviour
@@ -86,7 +87,11 @@ public class StageRevivalUIPanel : MonoBehaviour
 		int cost = Cost();
 		MyData my = FriendManager.instance.myData;
 		if (my.cash < cost)
+		{
+			// Short of the cash: the game's message; the countdown goes on.
+			PopupUI.instance.ShowOk(Localization.Localize("SHOP3"));
 			return;
+		}
 		my.cash -= cost;
 		totalCash_ += cost;
 		++count_;

@@ -82,6 +82,10 @@ static partial class Scenes
 			ui.arenaRoundEff[i] = Child(marks, "arenaRoundEff" + (i + 1));
 			ui._pvpRoundMark[i] = Child(root, "pvpRoundMark" + (i + 1)).AddComponent<UISprite>();
 		}
+		// The revival panel, hidden until the played character falls: revive for cash, or give up.
+		OnClick(Child(ui.revivalPane.gameObject, "revivalButton"), ui.revivalPane, "OnClickRevival");
+		OnClick(Child(ui.revivalPane.gameObject, "cancelButton"), ui.revivalPane, "OnClickCancel");
+		ui.revivalPane.gameObject.SetActive(false);
 		// The level's end shows the result UI (hidden until then), which loads the mode's result panel.
 		Object.DestroyImmediate(ui.levelClear);
 		ui.levelClear = Host.Part(root, "levelClear", typeof(LevelResultUI));
