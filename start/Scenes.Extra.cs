@@ -11,7 +11,7 @@ static partial class Scenes
 		Host.RegisterPrefab("ui/TrainingEquipStepUpResultPopup", TrainingEquipStepUpResultPrefab);
 		Spawn("TrainingEquipMain", typeof(TrainingEquipMain), WireTrainingEquip);
 
-		// The exchange shop: its goods list of slots, and a background for each shop kind.
+		// The exchange shop: its goods list of slots, a background for each shop kind, the reset button.
 		Host.RegisterPrefab("ui/ExchangeShopSlot", prefab =>
 		{
 			ExchangeShopSlot slot = prefab.GetComponent<ExchangeShopSlot>();
@@ -23,6 +23,9 @@ static partial class Scenes
 			LobbyExchangeShopMain shop = root.GetComponent<LobbyExchangeShopMain>();
 			shop.m_prefab = Resources.Load<GameObject>("ui/ExchangeShopSlot");
 			shop.m_prefabBg = new[] { Child(root, "bgMiho"), Child(root, "bgRaid") };
+			// The reset button with its label of resets left (the shop shows it where it offers a reset).
+			Put(shop.m_resetLabel.gameObject, shop.m_resetButton.gameObject);
+			OnClick(shop.m_resetButton.gameObject, shop, "OnClickResetButton");
 		});
 		// The boss raid lobby's shop button.
 		if (BossRaidLobbyMain.instance != null)

@@ -1,0 +1,59 @@
+using Xunit;
+
+namespace Extra;
+
+// The exchange shop's reset: offered only in the MIHO shop, to a player whose collected characters
+// give the MIHO shop reset ability (text/data/abliltyList.txt: 1003 at ability level 1); it asks
+// to renew the unsold goods (LOBBY_EXCHANGE_SHOP33) and sends tradestatus with reset=1. The raid
+// shop offers none, ability or not. Each test's player holds the ability.
+public class ExchangeShopResetTests : System.IDisposable
+{
+	const string Shop = "LobbyExchangeShopMain";
+
+	public ExchangeShopResetTests()
+	{
+		CharacterDataManager.SetAbliltyLv(1003, 1);
+		CharacterAbliltyDataManager.Instance.SetAbliltyRefresh();
+	}
+
+	public void Dispose()
+	{
+		CharacterDataManager.SetAbliltyLv(1003, 0);
+		CharacterAbliltyDataManager.Instance.SetAbliltyRefresh();
+	}
+
+	[Fact]
+	public void MihoShopIsResetWithTheAbility()
+	{
+		GameHost.ToLobby();
+		// The MIHO shop as the lobby's exchange list opens it: the exchange_shop event's slot.
+		ExchangeSlot slot = new UnityEngine.GameObject("exchange_shop").AddComponent<ExchangeSlot>();
+		slot.steventKeyValue = "exchange_shop";
+		slot.SetData(new EventMenu.EventMenuData { eventKeyValue = EventMenu.EventMenuKeyValues.exchange_shop });
+		GameHost.Call("exchange_shop", "OnClickSlot");
+		GameHost.RunUntil(() => GameHost.Active(Shop + "/m_resetButton"));
+		Assert.Equal("LOBBY_EXCHANGE_SHOP35", GameHost.Label(Shop + "/m_resetButton/m_resetLabel"));
+
+		GameHost.Click(Shop + "/m_resetButton");
+		Assert.Equal("LOBBY_EXCHANGE_SHOP33", GameHost.Popup);
+		int sent = GameHost.requests.Count;
+		GameHost.Click("PopupUI/rootCamera/okButton");
+		GameHost.RunUntil(() => GameHost.requests.Count > sent);
+		Assert.Equal("tradestatus sid=" + FriendManager.instance.myData.sid + "&trade_type=1&reset=1", GameHost.requests[sent]);
+		Assert.Empty(GameHost.exceptions);
+	}
+
+	[Fact]
+	public void RaidShopOffersNoReset()
+	{
+		GameHost.ToLobby();
+		GameHost.Click("LobbyMainNew/_gnbCtrl/_uiWidgetContainer/ChallengeButton");
+		GameHost.RunUntil(() => GameHost.Active("LobbyMainNew/_gnbCtrl/Challenge/bossRaidButton"));
+		GameHost.Click("LobbyMainNew/_gnbCtrl/Challenge/bossRaidButton");
+		GameHost.RunUntil(() => GameHost.Active("BossRaidLobbyMain/shopButton"));
+		GameHost.Click("BossRaidLobbyMain/shopButton");
+		GameHost.RunUntil(() => GameHost.Active(Shop + "/m_grid/ExchangeShopSlot"));
+		Assert.False(GameHost.Active(Shop + "/m_resetButton"));
+		Assert.Empty(GameHost.exceptions);
+	}
+}
