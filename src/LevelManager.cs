@@ -994,6 +994,7 @@ public class LevelManager : MonoBehaviour {
 		}
 		
 		if(SharedData.IsWorldDungeonStage()){
+			LevelRoundData.instance.ResetNpcDataRound();
 			LevelRoundData.instance.StartMobRegen();
 			// Zoom waits 0.5 s on the first level and is immediate on later ones.
 			if (currentLevel <= 0) {

@@ -1,6 +1,6 @@
 // Screens the lobby scene holds besides the parts' own: the training equipment screen (a training
 // character's equip button opens it), with its step popup and result popup; the exchange shop (the
-// boss raid lobby's shop button opens the raid's).
+// boss raid lobby's shop button opens the raid's, as does the Event page's exchange list).
 using UnityEngine;
 
 static partial class Scenes
@@ -27,6 +27,14 @@ static partial class Scenes
 		// The boss raid lobby's shop button.
 		if (BossRaidLobbyMain.instance != null)
 			OnClick(Child(BossRaidLobbyMain.instance.gameObject, "shopButton"), BossRaidLobbyMain.instance, "OnClickShop");
+
+		// The Event page's exchange list (the events of recommend 100-1000): a slot for each exchange
+		// event by its key, which opens that exchange.
+		LobbyExchangeMain exchange = Part<LobbyExchangeMain>(lobby._gnbCtrl._gameObjMenu[(int)GNB.LobbyMainMenu.Event], "exchange");
+		ExchangeSlot raid = Part<ExchangeSlot>(exchange.gameObject, "exchange_raid");
+		raid.steventKeyValue = "exchange_raid";
+		OnClick(raid.gameObject, raid, "OnClickSlot");
+		exchange.exChangeSlot = new[] { raid };
 	}
 
 	// The training equipment screen: a road of 15 step slots (slot1 is step 1), the five pieces

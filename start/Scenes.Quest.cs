@@ -1,7 +1,8 @@
 // The main quest screen (LobbyScene.MainQuest, opened by the lobby's OnClickMainQuest), as its scene
 // objects and prefabs hold it: the chapter slot the chapter list copies (a touch picks the chapter),
 // the story dialog's tap area and skip button and its text box's fade, and the mission popup that
-// follows a start dialog (its character pictures, its buttons, its reward panel).
+// follows a start dialog (its character pictures, its buttons, its reward panel); the popup of a
+// mission done at a stage.
 using UnityEngine;
 
 static partial class Scenes
@@ -10,6 +11,7 @@ static partial class Scenes
 	{
 		Host.RegisterPrefab("MainQuestChapterSlot", ChapterSlotPrefab);
 		Host.RegisterPrefab("ui/MissionControlShortcutPopupUI", ShortcutPopupPrefab);
+		Host.RegisterPrefab("ui/MainQuestMissionClearPopup", ClearPopupPrefab);
 
 		MainQuestMain main = MainQuestMain.instance;
 		main.chapterPrefab = Resources.Load<GameObject>("MainQuestChapterSlot");
@@ -47,5 +49,13 @@ static partial class Scenes
 		MenuPrefabClick(popup.m_linkButton, popup, "OnClickLinkQuest");
 		MenuPrefabClick(popup.m_cancelButton, popup, "ClickClose");
 		popup.m_rewardUI.gameObject = Child(prefab, "rewardUI");
+	}
+
+	// The popup of a main quest mission done at a stage's result: its go and close buttons.
+	static void ClearPopupPrefab(GameObject prefab)
+	{
+		MainQuestMissionClearPopup popup = prefab.GetComponent<MainQuestMissionClearPopup>();
+		MenuPrefabClick(Child(prefab, "gotoButton"), popup, "OnClickGoto");
+		MenuPrefabClick(Child(prefab, "closeButton"), popup, "OnClose");
 	}
 }

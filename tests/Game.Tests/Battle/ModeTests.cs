@@ -3,7 +3,7 @@ using Xunit;
 namespace Battle;
 
 // Other battle modes the lobby starts, each fought (auto battle) to its result screen and left for
-// the lobby: the event page's defence dungeon, and a chaos stage.
+// the lobby: the event page's defence dungeon (a chaos stage: Crack/DespairChaosTests.cs).
 public class ModeTests
 {
 	const string Result = "LevelUIManager/levelClear/DungeonResultPanel(Clone)/m_rootObject/";
@@ -39,20 +39,5 @@ public class ModeTests
 		Assert.Contains(GameHost.requests, r => r.StartsWith("startgame ") && r.Contains("stage=90133&useentrancecash=0"));
 		Assert.Contains(GameHost.requests, r => r.StartsWith("gameovernew ") && r.Contains("gamekey=stage-90133"));
 		BackToLobby("CLEAR_DAILY/WorldMapButton");
-	}
-
-	// A chaos stage (1410101, the protect kind) chosen on the world map and started from the ready
-	// screen plays in the PvE scene under the chaos level manager.
-	[Fact]
-	public void ChaosStageIsFoughtToItsResult()
-	{
-		GameHost.ToLobby();
-		SharedData.stageIndex = 1410101;
-		LobbySceneBase.instance.SwitchScene(LobbyScene.Ready);
-		FightToResult("sceneBase_pve", "CLEAR_DUNGEON/WorldMapButton");
-
-		Assert.IsType<LevelManager_Chaos>(LevelManager.instance);
-		Assert.Contains(GameHost.requests, r => r.StartsWith("gameovernew ") && r.Contains("gamekey=stage-1410101"));
-		BackToLobby("CLEAR_DUNGEON/WorldMapButton");
 	}
 }

@@ -9,16 +9,23 @@ public class StageTests
 {
 	const string Result = "LevelUIManager/levelClear/DungeonResultPanel(Clone)/m_rootObject/";
 
-	[Fact]
-	public void StageChosenInTheLobbyIsFoughtToItsResult()
+	// A new player's world map (a stage cleared by another test keeps its own best time).
+	static void WorldMap()
 	{
-		// A new player: a stage cleared by another test keeps its own best time.
 		GameHost.ToTitle();
 		GameHost.ToLobby();
 		GameHost.Click("LobbyMainNew/_gnbCtrl/_uiWidgetContainer/BattleButton");
 		GameHost.RunUntil(() => GameHost.Active("LobbyMainNew/_gnbCtrl/Battle/adventureButton"));
 		GameHost.Click("LobbyMainNew/_gnbCtrl/Battle/adventureButton");
 		GameHost.RunUntil(() => GameHost.Active("DungeonRegion/stageButtonRoot/stageButton(Clone)"));
+	}
+
+	// The first stage's result reports main quest mission 30002 done (the stand-in's gameovernew for
+	// it): the mission-clear popup shows before the result's buttons, which come once it is closed.
+	[Fact]
+	public void StageChosenInTheLobbyIsFoughtToItsResult()
+	{
+		WorldMap();
 		GameHost.Click("DungeonRegion/stageButtonRoot/stageButton(Clone)");
 		GameHost.Frames(1);
 		// The stage panel shows the stage and the best clear time the server gives (getmydungeoninfo).
@@ -27,7 +34,11 @@ public class StageTests
 		GameHost.Click("DungeonRegion/infoPanel/dungeonInfo/m_buttonOk");
 		GameHost.Click("ReadyMain/startButton");
 		GameHost.RunUntil(() => GameHost.Scene == "sceneBase");
-		GameHost.RunUntil(() => GameHost.Active(Result + "CLEAR_DUNGEON/WorldMapButton"), 30);
+		GameHost.RunUntil(() => GameHost.Active("MainQuestMissionClearPopup(Clone)"), 30);
+		Assert.Equal("Clear the first stage", GameHost.Label("MainQuestMissionClearPopup(Clone)/m_labelTitle"));
+		Assert.False(GameHost.Active(Result + "CLEAR_DUNGEON"));
+		GameHost.Click("MainQuestMissionClearPopup(Clone)/closeButton");
+		GameHost.RunUntil(() => GameHost.Active(Result + "CLEAR_DUNGEON/WorldMapButton"));
 
 		Assert.Contains(GameHost.requests, r => r.StartsWith("startgame ") && r.Contains("stage=710101"));
 		Assert.Contains(GameHost.requests, r => r.StartsWith("gameovernew ") && r.Contains("gamekey=stage-710101"));
@@ -40,27 +51,26 @@ public class StageTests
 		Assert.Empty(GameHost.exceptions);
 	}
 
-	// A stage the team loses (every member left at 1 HP against the monsters) ends on the fail
-	// result: the failure is sent (gameoverfailed), the first page offers the next page, whose row
-	// leads back to the world map.
+	// The second region's stage (720101) holds a level-300 monster that beats a new team: once the
+	// revival panel's time runs out the failure is sent (gameoverfailed), the first page offers the
+	// next page, whose row leads back to the world map.
 	[Fact]
 	public void LostStageEndsOnTheFailResult()
 	{
-		GameHost.ToLobby();
-		SharedData.stageIndex = 710101;
-		LobbySceneBase.instance.SwitchScene(LobbyScene.Ready);
+		WorldMap();
+		GameHost.Click("DungeonRegion/_rightMoveBtn");
+		GameHost.Frames(2);
+		GameHost.Click("DungeonRegion/stageButtonRoot/stageButton(Clone)");
+		GameHost.Frames(1);
+		Assert.Equal("WORLD_REGION_NAME1 2-1", GameHost.Label("DungeonRegion/infoPanel/dungeonInfo/m_StageLabel"));
+		GameHost.Click("DungeonRegion/infoPanel/dungeonInfo/m_buttonOk");
 		GameHost.Click("ReadyMain/startButton");
-		GameHost.RunUntil(() => GameHost.Scene == "sceneBase" && LevelManager.instance != null && LevelManager.instance.isControlEnabled());
-		LevelManager.instance.GetMyPlayerAI().status.hp = 1;
-		foreach (AI partner in LevelManager.instance.GetDeckPlayerAIList())
-			if (partner != null)
-				partner.status.hp = 1;
-		GameHost.RunUntil(() => GameHost.Active(Result + "FAIL_STEP_1/FailNextButton"), 30);
+		GameHost.RunUntil(() => GameHost.Active(Result + "FAIL_STEP_1/FailNextButton"), 60);
 
 		Assert.False(LevelScoreData.instance.isCleared);
 		string sent = GameHost.requests.FindLast(r => r.StartsWith("gameover"));
 		Assert.StartsWith("gameoverfailed sid=", sent);
-		Assert.Contains("gamekey=stage-710101", sent);
+		Assert.Contains("gamekey=stage-720101", sent);
 
 		GameHost.Click(Result + "FAIL_STEP_1/FailNextButton");
 		GameHost.RunUntil(() => GameHost.Active(Result + "FAIL_STEP_2/WorldMapButton"));

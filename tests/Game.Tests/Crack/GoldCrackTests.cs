@@ -4,14 +4,13 @@ namespace Crack;
 
 // The Event page's gold crack: its shortcut popup's link opens the ready screen on stage 90137,
 // the fight ends on the crack result panel (gameovernew), which opens the reward box of the one
-// reward the server gives (500 coins). Its replay counts the plays left of the event's total
-// (none given, so none left): LOBBY69, and OK leaves for the lobby.
+// reward the server gives (500 coins). Its replay counts the plays left of the event's total (the
+// login's event_golden_crack_total_play_cnt, 3): with plays left it starts the next run.
 public class GoldCrackTests
 {
 	const string Result = "LevelUIManager/levelClear/CrackResultPanel(Clone)/m_rootObject/";
 
-	[Fact]
-	public void GoldCrackOfTheEventPageIsFoughtToItsResult()
+	static void FightToResult()
 	{
 		GameHost.ToLobby();
 		GameHost.RunUntil(() => EventMenu.EventMenuDataList.instance.CountLimitEvent > 0);
@@ -23,21 +22,52 @@ public class GoldCrackTests
 		GameHost.RunUntil(() => GameHost.Active("ReadyMain/startButton"));
 		GameHost.Click("ReadyMain/startButton");
 		GameHost.RunUntil(() => GameHost.Scene == "sceneBase");
-		GameHost.RunUntil(() => GameHost.Active(Result + "worldMapButton"), 30);
+		GameHost.RunUntil(() => GameHost.Active(Result + "replayButton"), 30);
+	}
 
+	static int Starts() { return GameHost.requests.FindAll(r => r.StartsWith("startgame ") && r.Contains("stage=90137")).Count; }
+
+	[Fact]
+	public void GoldCrackOfTheEventPageIsFoughtToItsResultAndReplayed()
+	{
+		FightToResult();
 		Assert.Equal(GameMode.GoldCrack, SharedData.GetGameMode());
 		Assert.True(LevelScoreData.instance.isCleared);
-		Assert.Contains(GameHost.requests, r => r.StartsWith("startgame ") && r.Contains("stage=90137"));
 		Assert.Contains(GameHost.requests, r => r.StartsWith("gameovernew ") && r.Contains("gamekey=stage-90137"));
 		Assert.True(GameHost.Active(Result + "m_objectSuccess"));
 		GameHost.RunUntil(() => GameHost.Label(Result + "reward3/item/coinLabel") == "500");
+		Assert.Equal(3, FriendManager.instance.myData.event_golden_crack_total_play_cnt);
 
-		int starts = GameHost.requests.FindAll(r => r.StartsWith("startgame ")).Count;
+		int starts = Starts();
 		GameHost.Click(Result + "replayButton");
-		GameHost.RunUntil(() => GameHost.Popup == "LOBBY69");
-		Assert.Equal(starts, GameHost.requests.FindAll(r => r.StartsWith("startgame ")).Count);
-		GameHost.Click("PopupUI/rootCamera/okButton");
-		GameHost.RunUntil(() => GameHost.Scene == "lobby_main");
+		GameHost.RunUntil(() => Starts() > starts && LevelManager.instance.isControlEnabled());
+		Assert.Null(GameHost.Popup);
+		Assert.Equal("sceneBase", GameHost.Scene);
 		Assert.Empty(GameHost.exceptions);
+		FriendManager.instance.myData.event_golden_crack_play_cnt = 0;
+	}
+
+	// With every play of the event used, the replay starts nothing: LOBBY69, and OK leaves for the
+	// lobby.
+	[Fact]
+	public void NoPlaysLeftRefuseTheReplay()
+	{
+		FightToResult();
+		MyData data = FriendManager.instance.myData;
+		data.event_golden_crack_play_cnt = data.event_golden_crack_total_play_cnt;
+		try
+		{
+			int starts = Starts();
+			GameHost.Click(Result + "replayButton");
+			GameHost.RunUntil(() => GameHost.Popup == "LOBBY69");
+			Assert.Equal(starts, Starts());
+			GameHost.Click("PopupUI/rootCamera/okButton");
+			GameHost.RunUntil(() => GameHost.Scene == "lobby_main");
+			Assert.Empty(GameHost.exceptions);
+		}
+		finally
+		{
+			data.event_golden_crack_play_cnt = 0;
+		}
 	}
 }

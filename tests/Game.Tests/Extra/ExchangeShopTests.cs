@@ -4,9 +4,9 @@ using Xunit;
 
 namespace Extra;
 
-// The raid's exchange shop: the boss raid lobby's shop button asks for the shop's state
-// (tradestatus) and opens the shop; a slot's buy button, confirmed in the buy popup, trades the
-// raid coins for the goods (trade).
+// The raid's exchange shop: the boss raid lobby's shop button (or the Event page's exchange list)
+// asks for the shop's state (tradestatus) and opens the shop; a slot's buy button, confirmed in the
+// buy popup, trades the raid coins for the goods (trade).
 public class ExchangeShopTests
 {
 	const string Shop = "LobbyExchangeShopMain";
@@ -58,6 +58,24 @@ public class ExchangeShopTests
 		Assert.Equal(sent, GameHost.requests.Count);
 		Assert.Equal(9, FriendManager.instance.myData.GetMaterialQty(RaidCoin));
 		GameHost.Click("PopupUI/rootCamera/okButton");
+		Assert.Empty(GameHost.exceptions);
+	}
+
+	// The Event page's exchange list (LobbyExchangeMain) takes the menu list's exchange events
+	// (recommend 100-1000); the raid exchange's slot opens the raid's shop.
+	[Fact]
+	public void ExchangeListOfTheEventPageOpensTheRaidShop()
+	{
+		GameHost.ToLobby();
+		GameHost.RunUntil(() => EventMenu.EventMenuDataList.instance.CountLimitEvent > 0);
+		GameHost.Click("LobbyMainNew/_gnbCtrl/_uiWidgetContainer/EventButton");
+		GameHost.RunUntil(() => GameHost.Active("LobbyMainNew/_gnbCtrl/Event/exchange/exchange_raid"));
+		int sent = GameHost.requests.Count;
+		GameHost.Click("LobbyMainNew/_gnbCtrl/Event/exchange/exchange_raid");
+		GameHost.RunUntil(() => GameHost.Active(Slot + "/m_buyButton"));
+
+		Assert.Equal("tradestatus sid=" + FriendManager.instance.myData.sid + "&trade_type=2&reset=0", GameHost.requests[sent]);
+		Assert.Equal("EXCHANGE_SHOP_RAIDE_SPEECH1", GameHost.Label(Shop + "/m_speechLabel"));
 		Assert.Empty(GameHost.exceptions);
 	}
 }
