@@ -4,29 +4,40 @@ using Xunit;
 namespace Menus;
 
 // The grow package popup of the lobby's entry from the title (ShopBuyMission): once a day, the
-// first package of Monster.CommonConst.SHOP_GROW_PACKAGE that the shop's tables hold (sn 1001, item type
-// 45) opens ShopBuyMissionPopup. The day is stamped before the tables are looked at, and only the
-// shop screen loads them, so it shows at a later day's login on a device that opened the shop.
+// first package of CommonConst.SHOP_GROW_PACKAGE in the shop's tables (sn 1001, item type 45)
+// opens ShopBuyMissionPopup. Only the shop screen loads the tables, so a new player sees it when
+// the shop is touched as the lobby comes in, before the entry's popups; its close goes on with them.
 public class GrowPackageTests
 {
 	const string Popup = "ShopBuyMissionPopup(Clone)";
 
 	[Fact]
-	public void NextDayLoginOpensTheGrowPackagePopup()
+	public void ShopTouchedAsTheLobbyComesInOpensTheGrowPackagePopup()
 	{
-		GameHost.ToLobby();
-		GameHost.Call("LobbyMainNew", "OnClickShop");
-		GameHost.RunUntil(() => ShopManager.Find(Monster.CommonConst.SHOP_GROW_PACKAGE[0, 0], out _));
-		// The next day.
-		PlayerPrefs.DeleteKey(Monster.CommonConst.SHOP_BUY_MISSION_DATE_KEY);
-		GameHost.ToTitle(false);
-		GameHost.GuestLogin();
-		GameHost.RunUntil(() => GameHost.Active(Popup), 30);
+		try
+		{
+			// A new device: no day's stamp.
+			PlayerPrefs.DeleteKey(Monster.CommonConst.SHOP_BUY_MISSION_DATE_KEY);
+			GameHost.ToTitle();
+			GameHost.GuestLogin();
+			GameHost.Type("TitleMain/nicknamePanel/nicknameInput", "Grower");
+			GameHost.Click("TitleMain/nicknamePanel/createButton");
+			GameHost.Click("PopupUI/rootCamera/okButton");
+			GameHost.RunUntil(() => GameHost.Active("LobbyMainNew"));
+			GameHost.Call("LobbyMainNew", "OnClickShop");
+			GameHost.RunUntil(() => GameHost.Active(Popup), 30);
 
-		Assert.Equal("Grow package", GameHost.Label(Popup + "/m_labelTitle"));
-		Assert.Equal(LobbyMainNew.Lobby.ShopBuyMission, LobbyMainNew.instance.GetState());
-		GameHost.Call(Popup, "OnClickClose");
-		GameHost.RunUntil(GameHost.LobbyIdle, 30);
-		Assert.Empty(GameHost.exceptions);
+			Assert.Equal("Grow package", GameHost.Label(Popup + "/m_labelTitle"));
+			Assert.Equal(LobbyMainNew.Lobby.ShopBuyMission, LobbyMainNew.instance.GetState());
+			GameHost.Click(Popup + "/closeButton");
+			GameHost.RunUntil(() => GameHost.Popup == "LOBBY105", 30);
+			Assert.False(GameHost.Active(Popup));
+			GameHost.RunUntil(GameHost.LobbyIdle, 30);
+			Assert.Empty(GameHost.exceptions);
+		}
+		finally
+		{
+			GameHost.ToTitle();
+		}
 	}
 }
