@@ -3,9 +3,10 @@ using UnityEngine;
 /// <summary>
 /// The platform layer off a device (PlatformPlugins.instance makes it when the build is neither iOS
 /// nor Android). There is no platform account and no store: sign-in answers as a guest with the
-/// device id, a channel (Kakao/Apple) sign-in fails the way the title screen handles, purchases come
-/// back unpaid, and push, analytics and device features do nothing. Answers that a device would send
-/// back later by message are sent at once.
+/// device id; a channel (Kakao/Apple) sign-in connects a local stand-in account (the device id as
+/// its player and channel id, no friends) until its logout; purchases come back unpaid, and push,
+/// analytics and device features do nothing. Answers that a device would send back later by message
+/// are sent at once.
 /// </summary>
 public class PlatformPluginsForFake : PlatformPlugins
 {
@@ -13,6 +14,7 @@ public class PlatformPluginsForFake : PlatformPlugins
 	private const string NO_CHANNEL = "-1";
 
 	private string sdkZone_ = "dev";
+	private string channel_ = NO_CHANNEL;
 	private string beforeLoginPID_ = string.Empty;
 
 	private static void SendToTitle(string method, object value)
@@ -49,24 +51,26 @@ public class PlatformPluginsForFake : PlatformPlugins
 
 	public override string GetBundleVersion() { return Application.version; }
 
-	/// <summary>No channel is ever connected.</summary>
+	/// <summary>The channel connected by the last sign-in (-1: none).</summary>
 	public override void CheckLoginChannel()
 	{
-		SendToTitle("onCheckLoginChannel", NO_CHANNEL);
+		SendToTitle("onCheckLoginChannel", channel_);
 	}
 
-	/// <summary>Channel sign-in is not available here: the failure shows the login buttons again.</summary>
+	/// <summary>Connects the stand-in account: the device id is its player and channel id.</summary>
 	public override void ConnectToChannel(int channelCode, ResultFunc successFunc, ResultFunc failedFunc)
 	{
 		_successFunc = successFunc;
 		_failedFunc = failedFunc;
-		OnConnectToChannelFail("{\"message\":\"channel sign-in is not available\"}");
+		channel_ = channelCode.ToString();
+		OnConnectToChannelSuccess("{\"channelCode\":" + channelCode + ",\"playerID\":\"" + GetPlayerID() + "\",\"channelID\":\"" + GetPlayerID() + "\"}");
 	}
 
 	public override void SelectChannelConnectOption(string PID) { }
 
 	public override void LogoutChannel(int channelCode)
 	{
+		channel_ = NO_CHANNEL;
 		onLogoutComplete("YES");
 	}
 
@@ -127,9 +131,9 @@ public class PlatformPluginsForFake : PlatformPlugins
 	public override void UpdateBadgeCount(int count) { }
 	public override float GetBatteryScale() { return 1f; }
 	public override string GetPlayerID() { return SystemInfo.deviceUniqueIdentifier; }
-	public override string GetChannelID(int channelCode) { return string.Empty; }
-	/// <summary>A guest has no platform token.</summary>
-	public override string GetGameToken() { return string.Empty; }
+	public override string GetChannelID(int channelCode) { return channel_ == channelCode.ToString() ? GetPlayerID() : string.Empty; }
+	/// <summary>A guest has no platform token; the stand-in account's is its channel and id.</summary>
+	public override string GetGameToken() { return channel_ == NO_CHANNEL ? string.Empty : channel_ + "-" + GetPlayerID(); }
 	public override string GetGameCode() { return string.Empty; }
 	public override string GetSDKZone() { return sdkZone_; }
 	public override string GetCountryCode() { return "KR"; }
@@ -154,12 +158,18 @@ public class PlatformPluginsForFake : PlatformPlugins
 		onPurchaseFailed("{\"transactionId\":\"" + (transactionId ?? string.Empty) + "\",\"error\":1}");
 	}
 
-	/// <summary>A channel friend list is not available; the title goes on with none.</summary>
+	/// <summary>The stand-in account as the channel's user, with no friends (the title, which names no
+	/// listener, gets the answers by name).</summary>
 	public override bool KakaoLocalUser(bool isLogin, GameObject eventListener = null)
 	{
 		bool result = base.KakaoLocalUser(isLogin, eventListener);
 		if (result)
 		{
+			eventListener_ = eventListener ?? GameObject.Find("TitleMain");
+			if (channel_ != NO_CHANNEL)
+			{
+				onLocalUserComplete("{\"userid\":\"" + GetPlayerID() + "\",\"playerID\":\"" + GetPlayerID() + "\"}");
+			}
 			onFriendsComplete(string.Empty);
 		}
 		return result;

@@ -119,6 +119,9 @@ static class Program
 				case "call":
 					Touch.Call(words[1], words.Length > 2 ? words[2] : "");
 					break;
+				case "drop":
+					Touch.Drop(words[1], words.Length > 2 ? words[2] : "");
+					break;
 				case "type":
 					Touch.Type(words[1], words.Length > 2 ? words[2] : "");
 					break;

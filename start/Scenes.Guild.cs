@@ -16,7 +16,7 @@ static partial class Scenes
 		GuildShop();
 		GuildMonster();
 		GuildBattleField();
-		Spawn("GuildBattleMain", typeof(GuildBattle.GuildBattleMain));
+		GuildBattlePage();
 
 		// The lobby's guild button opens the guild lobby.
 		OnClick(lobby._guildButton, () => LobbySceneBase.instance.SwitchScene(LobbyScene.Guild));
@@ -120,7 +120,22 @@ static partial class Scenes
 		GuildManageMembers tabs = members.GetComponent<GuildManageMembers>();
 		tabs.m_tabs = Tabs(members, members, "listTab", "settingTab", "joinTab");
 		GuildManageMembersJoin join = Host.Part(members, "join", typeof(GuildManageMembersJoin)).GetComponent<GuildManageMembersJoin>();
-		tabs.m_tabObjects = new[] { Host.Part(members, "list", typeof(GuildManageMembersList)), Host.Part(members, "setting", typeof(GuildManageMembersSetting)), join.gameObject };
+		GuildManageMembersList list = Host.Part(members, "list", typeof(GuildManageMembersList)).GetComponent<GuildManageMembersList>();
+		tabs.m_tabObjects = new[] { list.gameObject, Host.Part(members, "setting", typeof(GuildManageMembersSetting)), join.gameObject };
+		// The list's order (by login, by contribution; login at first) and friendship points to all.
+		list.m_checkBoxSort = Tabs(list.gameObject, list.gameObject, "loginSort", "pointSort");
+		foreach (UICustomCheckbox box in list.m_checkBoxSort)
+			box.functionName = "OnActivateSort";
+		list.m_checkBoxSort[0].startsChecked = true;
+		OnClick(list.m_buttonFriendShipAll.gameObject, list, "OnClickFriendshipAll");
+		// A member's row: a visit, friendship points, a duel.
+		list.m_prefabMemberList = Prefab("GuildMemberSlotItem", slot =>
+		{
+			GuildMemberSlotItem item = slot.GetComponent<GuildMemberSlotItem>();
+			OnClick(item._visitButton.gameObject, item, "OnClickVisit");
+			OnClick(item._sendButton.gameObject, item, "OnClickFriendShipSend");
+			OnClick(item._battleBtnObject, item, "ClickBattleMember");
+		});
 		join.m_prefab = Prefab("GuildApplicantSlotItem", slot =>
 		{
 			GuildApplicantSlotItem item = slot.GetComponent<GuildApplicantSlotItem>();
@@ -154,9 +169,12 @@ static partial class Scenes
 		OnClick(Child(shop.gameObject, "costumeTab"), shop, "OnClickTabCostume");
 	}
 
-	// The monster farm: the guild's monster and its food shop.
+	// The monster farm: the guild's monster and its food shop; the evolution popup (management's
+	// monster row) shows the monster and what it evolves into.
 	static void GuildMonster()
 	{
+		Host.RegisterPrefab("ui/GuildMonsterEvolvePopupUI", popup =>
+			popup.GetComponent<GuildMonsterEvolvePopupUI>()._charView.dataList = new[] { new CharacterViewData(), new CharacterViewData() });
 		GameObject main = Spawn("GuildMonsterMain", typeof(GuildMonsterMain));
 		GuildMonsterEat eat = Host.Part(main, "eat", typeof(GuildMonsterEat)).GetComponent<GuildMonsterEat>();
 		eat._prefab = Prefab("GuildMonsterEatSlot", slot =>
@@ -197,6 +215,34 @@ static partial class Scenes
 				main.checkboxControl_[i].eventReceiver = go;
 			}
 			OnClick(Child(go, "backButton"), main, "OnClickBack");
+			// The magic books: the orb's button picks one of the orb's books, the book button uses one held.
+			OnClick(main._orbMagicBookGroup._magicbookButton.gameObject, main, "OnClickGetSkillBook");
+			OnClick(Child(go, "magicBookButton"), main, "OnClickUseSkillBook");
+			// The field's notices and each side's book alarms: a row each, from their pools.
+			main._guildNotice._prefab = Resources.Load<GameObject>("GuildNoticeSlot");
+			main._myAlarm._prefab = main._enemyAlarm._prefab = Resources.Load<GameObject>("GuildMagicBookAlarmSlot");
+		});
+		// The book list: a row a book (a touch shows it), its buttons (pick; use; use while its
+		// effect runs) and the count held; the confirmation popup of a pick or a use.
+		Host.RegisterPrefab("ui/GuildMagicBookSelect", go =>
+		{
+			GuildMagicBookSelect select = go.GetComponent<GuildMagicBookSelect>();
+			select._prefab = Prefab("GuildMagicBookSlot", slot => OnClick(slot.GetComponent<GuildMagicBookSlot>()._button.gameObject, slot.GetComponent<GuildMagicBookSlot>(), "OnClickDetail"));
+			string[] actions = { "MagicBookSelect", "UseMagicBook", "UseMagicBook" };
+			select._button = new UIButton[actions.Length];
+			for (int i = 0; i < actions.Length; i++)
+			{
+				select._button[i] = Child(go, "button" + i).AddComponent<UIButton>();
+				OnClick(select._button[i].gameObject, select, actions[i]);
+			}
+			Panel(select._stackCountGroup, go, "stackCountGroup");
+			OnClick(Child(go, "closeButton"), select, "OnClose");
+		});
+		Host.RegisterPrefab("ui/GuildMagicBookPopup", go =>
+		{
+			GuildMagicBookPopup popup = go.GetComponent<GuildMagicBookPopup>();
+			OnClick(Child(go, "confirmButton"), popup, "Confirm");
+			OnClick(Child(go, "cancelButton"), popup, "Cancel");
 		});
 		// A tile's popup: its tabs' panels (information, battle), an action button each (join the
 		// battle, join the defence, withdraw, in that order), the defenders' slots, the magic book.
@@ -217,6 +263,31 @@ static partial class Scenes
 			Panel(popup._magicbookGroup, go, "magicbookGroup");
 			OnClick(Child(go, "closeButton"), popup, "OnClickClose");
 		});
+	}
+
+	// The guild battle: the battle's state (season, phase, both guilds, time left) and both guilds'
+	// fortresses (a card a guild with a row of icons, a button, bar and effect a fortress).
+	static void GuildBattlePage()
+	{
+		GameObject main = Spawn("GuildBattleMain", typeof(GuildBattle.GuildBattleMain));
+		GuildBattle.GuildBattleStatusInfo status = Part<GuildBattle.GuildBattleStatusInfo>(main, "status");
+		Panel(status._uiGroupMyGuildInfo, status.gameObject, "myGuild");
+		Panel(status._uiGroupEnemyGuildInfo, status.gameObject, "enemyGuild");
+		GuildBattle.GuildBattleFortressPanel fortress = Part<GuildBattle.GuildBattleFortressPanel>(main, "fortress");
+		string[] sides = { "ally", "enemy" };
+		fortress.fortressInfoItems = new GuildBattle.GuildBattleFortressInfoItem[sides.Length];
+		for (int i = 0; i < sides.Length; i++)
+		{
+			GuildBattle.GuildBattleFortressInfoItem item = fortress.fortressInfoItems[i] = new GuildBattle.GuildBattleFortressInfoItem();
+			Panel(item, fortress.gameObject, sides[i]);
+			item.fortressObjs = new GuildBattle.GuildBattleFortressObject[GuildBattle.Common.FortressCount];
+			item.fortressSimpleList = new UISprite[item.fortressObjs.Length];
+			for (int j = 0; j < item.fortressObjs.Length; j++)
+			{
+				Panel(item.fortressObjs[j] = new GuildBattle.GuildBattleFortressObject(), fortress.gameObject, sides[i] + "Fortress" + (j + 1));
+				item.fortressSimpleList[j] = Part<UISprite>(item.fortressSimpleObj, "icon" + (j + 1));
+			}
+		}
 	}
 
 	// A radio group of check boxes, children of parent, radio ids in order; each tells receiver

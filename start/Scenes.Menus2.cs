@@ -244,10 +244,12 @@ static partial class Scenes
 		// A slot that is done with (a friend removed) tells its list through the list's grid.
 		list.mainList.gameObject.AddComponent<MenuSlotRelay>().list = list;
 
-		// A player's info (from a list's visit button): add as a friend, send friendship points.
+		// A player's info (from a list's visit button): add as a friend, send friendship points,
+		// invite to the guild.
 		UserInfoMain info = Spawn("UserInfoMain", typeof(UserInfoMain)).GetComponent<UserInfoMain>();
 		OnClick(info.addButton.gameObject, info, "ClickAdd");
 		OnClick(info.sendButton.gameObject, info, "ClickSend");
+		OnClick(info.guildInviteButton.gameObject, info, "OnClickGuildInvite");
 		Part<UILabel>(info.timeObjectPoint, "label");
 		// The add button pulses (its first child's tween).
 		Part<TweenScale>(info.addButton.gameObject, "scale");

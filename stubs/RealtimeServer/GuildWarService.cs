@@ -1,7 +1,8 @@
 // Stand-in for the guild war (guild occupy) server (the GuildWarC2S and GuildWarS2C RMI groups):
 // logs a player in, joins it to its match's field of a few tiles, and answers each request with
 // plain success, through src's GuildWarC2S.Stub and GuildWarS2C.Proxy. The first guild on a field
-// plays blue, any other red; nothing is fought out here, the client's own battle decides.
+// plays blue, any other red; nothing is fought out here, the client's own battle decides. Each
+// side's orb offers one magic book to pick; a book picked is held until it is used.
 using System.Collections.Generic;
 using Nettention.Proud;
 
@@ -23,6 +24,15 @@ namespace RealtimeServer
 		{
 			public int blueGid;
 			public readonly List<GwFieldTile> tiles = new List<GwFieldTile>();
+			public readonly GwMagicBookInfo blueBooks = NewBooks(), redBooks = NewBooks();
+		}
+
+		/// <summary>A side's books at the start: one pick from the orb, none held.</summary>
+		static GwMagicBookInfo NewBooks()
+		{
+			GwMagicBookInfo books = new GwMagicBookInfo();
+			books.marble_magic_book_select_list.Add(new GwMagicBookSelect { group = 0, count = 1 });
+			return books;
 		}
 
 		static readonly GuildWarS2C.Proxy proxy = new GuildWarS2C.Proxy();
@@ -58,16 +68,8 @@ namespace RealtimeServer
 				proxy.ResponseRemindBattleTime(remote, RmiContext.ReliableSend, tileIndex, BattleTime);
 				return true;
 			};
-			stub.RequestSelectMagicBook = (remote, context, magicGroup, magicID) =>
-			{
-				proxy.ResponseSelectMagicBook(remote, RmiContext.ReliableSend, Ok, magicID);
-				return true;
-			};
-			stub.RequestUseMagicBook = (remote, context, magicID, tileIndex) =>
-			{
-				proxy.ResponseUseMagicBook(remote, RmiContext.ReliableSend, Ok, magicID);
-				return true;
-			};
+			stub.RequestSelectMagicBook = SelectMagicBook;
+			stub.RequestUseMagicBook = UseMagicBook;
 			stub.RequestTileMagicBookReward = (remote, context, tileIndex, magicID) =>
 			{
 				proxy.ResponseTileMagicBookReward(remote, RmiContext.ReliableSend, Ok, magicID);
@@ -166,6 +168,8 @@ namespace RealtimeServer
 			room.my_info = session.guildWarInfo;
 			room.remain_time = FieldTime;
 			room.tile_list.AddRange(field.tiles);
+			room.blue_magic_book_info = field.blueBooks;
+			room.red_magic_book_info = field.redBooks;
 			foreach (HostID id in OnField(remote))
 			{
 				Session member = StandInServer.Get(id);
@@ -272,6 +276,65 @@ namespace RealtimeServer
 			}
 			proxy.ResponseDamage(remote, RmiContext.ReliableSend, tileIndex, total);
 			return true;
+		}
+
+		/// <summary>A pick from the orb: the side's pick is spent and the book joins its books.</summary>
+		static bool SelectMagicBook(HostID remote, RmiContext context, byte magicGroup, ushort magicID)
+		{
+			Session session = StandInServer.Get(remote);
+			GwMagicBookInfo books = Books(remote);
+			GwMagicBookSelect pick = books == null ? null : books.marble_magic_book_select_list.Find(p => p.count > 0);
+			if (pick == null)
+			{
+				proxy.ResponseSelectMagicBook(remote, RmiContext.ReliableSend, eGwERROR.eGwERROR_NOT_ENOUGH_MARBLE_MAGIC_BOOK_SELECT, magicID);
+				return true;
+			}
+			if (--pick.count == 0)
+			{
+				books.marble_magic_book_select_list.Remove(pick);
+			}
+			GwMagicBook book = books.magic_book_list.Find(b => b.magic_id == magicID);
+			if (book == null)
+			{
+				book = new GwMagicBook { magic_id = magicID };
+				books.magic_book_list.Add(book);
+			}
+			book.count++;
+			proxy.ResponseSelectMagicBook(remote, RmiContext.ReliableSend, Ok, magicID);
+			proxy.NotifyMagicBookInfo(OnField(remote), RmiContext.ReliableSend, session.guildWarInfo.team_color, 0, 0, books, 0, magicID);
+			return true;
+		}
+
+		/// <summary>A held book is used up and its effect starts for the side (on the tile, for a tile's book).</summary>
+		static bool UseMagicBook(HostID remote, RmiContext context, ushort magicID, byte tileIndex)
+		{
+			Session session = StandInServer.Get(remote);
+			GwMagicBookInfo books = Books(remote);
+			GwMagicBook book = books == null ? null : books.magic_book_list.Find(b => b.magic_id == magicID && b.count > 0);
+			if (book == null)
+			{
+				proxy.ResponseUseMagicBook(remote, RmiContext.ReliableSend, eGwERROR.eGwERROR_NOT_ENOUGH_MAGIC_BOOK, magicID);
+				return true;
+			}
+			if (--book.count == 0)
+			{
+				books.magic_book_list.Remove(book);
+			}
+			proxy.ResponseUseMagicBook(remote, RmiContext.ReliableSend, Ok, magicID);
+			proxy.NotifyMagicBookStart(OnField(remote), RmiContext.ReliableSend, magicID, session.guildWarInfo.team_color, tileIndex, books);
+			return true;
+		}
+
+		/// <summary>The books of the sender's side, null off a field.</summary>
+		static GwMagicBookInfo Books(HostID remote)
+		{
+			Field field = FieldOf(remote);
+			Session session = StandInServer.Get(remote);
+			if (field == null || session.guildWarInfo == null)
+			{
+				return null;
+			}
+			return session.guildWarInfo.team_color == (byte)GUILD_BF_TEAM.BLUE ? field.blueBooks : field.redBooks;
 		}
 
 		static GwMember Member(Session session)

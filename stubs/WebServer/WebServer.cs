@@ -5,7 +5,8 @@
 // (data/api/PATH@KEY=VALUE.json for the calls whose parameter KEY has that value).
 // A path without a data file gets 404. "{key}" in a reply is filled from the values given to
 // Start, from the request's own parameters ({usn} and {nick}: the player of the call's sid, if the
-// call gives none), and "{now}" with the time in seconds.
+// call gives none; {guild.KEY}: the guild the player made, Guild.cs), and "{now}" with the time in
+// seconds.
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -16,7 +17,7 @@ using System.Text;
 using System.Threading.Tasks;
 using System.Web;
 
-public sealed class WebServer
+public sealed partial class WebServer
 {
 	HttpListener listener;
 	readonly string dataPath;
@@ -114,6 +115,8 @@ public sealed class WebServer
 
 		body = Fill(body, args);
 		if (path.StartsWith("/api/"))
+			body = Guild(path.Substring(5), args, body);
+		if (path.StartsWith("/api/"))
 		{
 			// Game replies travel URL-escaped, and base64 as well when the request came encoded.
 			body = Uri.EscapeDataString(body);
@@ -128,11 +131,16 @@ public sealed class WebServer
 
 	// A call with a session id (login gives player N the sid "sN") is answered for its player:
 	// {usn} and {nick} in the reply are the player's, unless the call gives them itself.
+	// A call that names a pid (currentPID) gets that player's {nick}, empty for a pid without one.
 	void Session(Dictionary<string, string> args)
 	{
 		string sid;
+		if (args.TryGetValue("currentPID", out sid))
+			lock (players)
+				args.TryAdd("nick", players.TryGetValue(sid, out var named) ? named.nick : "");
 		if (!args.TryGetValue("sid", out sid))
 			return;
+		GuildValues(sid, args);
 		lock (players)
 			foreach (var player in players.Values)
 				if ("s" + player.usn == sid)

@@ -70,7 +70,7 @@ public class GuildTests : IDisposable
 		GameHost.Click(Ok);
 		Assert.Equal("GUILD18", GameHost.Popup);
 		GameHost.Click(Ok);
-		Assert.Equal(1001, FriendManager.instance.myData.guildData.gid);
+		Assert.Equal(1005, FriendManager.instance.myData.guildData.gid);
 		Assert.Equal((int)GuildGradeType.MASTER, FriendManager.instance.myData.guildData.my_grade);
 		Assert.Empty(GameHost.exceptions);
 	}
