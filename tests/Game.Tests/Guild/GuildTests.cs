@@ -113,6 +113,36 @@ public class GuildTests : IDisposable
 	}
 
 	[Fact]
+	public void MasterRefusesAnApplicant()
+	{
+		Lobby(1001);
+		Building("MANAGEMENT");
+		GameHost.RunUntil(() => GameHost.Active("GuildManageMain/membersTab"));
+		GameHost.Click("GuildManageMain/membersTab");
+		GameHost.Frames(1);
+		GameHost.Click("GuildManageMain/members/joinTab");
+		const string slot = "GuildManageMain/members/join/m_grid/GuildApplicantSlotItem";
+		GameHost.RunUntil(() => GameHost.Active(slot));
+		int asked = GameHost.requests.Count;
+		GameHost.Click(slot + "/refuseButton");
+		GameHost.RunUntil(() => GameHost.requests.Skip(asked).Any(r => r.StartsWith("guildmanage ")));
+		Assert.Contains(GameHost.requests, r => r == "guildmemberrefuse " + Sid + "&gid=1001&musn=10002");
+		Assert.Empty(GameHost.exceptions);
+	}
+
+	// The members tab lists the guild's members (the list sorts them by login first).
+	[Fact]
+	public void MembersTabListsTheMembers()
+	{
+		Lobby(1001);
+		Building("MANAGEMENT");
+		GameHost.RunUntil(() => GameHost.Active("GuildManageMain/membersTab"));
+		GameHost.Click("GuildManageMain/membersTab");
+		GameHost.RunUntil(() => GameHost.Label("GuildManageMain/members/list/m_gridMemberList/GuildMemberSlotItem/_labelName") == "player");
+		Assert.Empty(GameHost.exceptions);
+	}
+
+	[Fact]
 	public void MemberWritesOnTheBoard()
 	{
 		Lobby(1001);
@@ -148,6 +178,78 @@ public class GuildTests : IDisposable
 		Assert.Equal(900, FriendManager.instance.myData.guildData.guild_ruby);
 		Assert.Equal("900", GameHost.Label("GuildShopMain/rubyLabel"));
 		GameHost.Click("RewardItemUI(Clone)/closeButton");
+		Assert.Empty(GameHost.exceptions);
+	}
+
+	// Short of guild ruby the buy is refused before anything is sent.
+	[Fact]
+	public void GuildShopRefusesABuyShortOfRuby()
+	{
+		Lobby(1001);
+		Building("SHOP");
+		GameHost.RunUntil(() => GameHost.Active("GuildShopMain"));
+		GameHost.Click("GuildShopMain/itemTab");
+		GameHost.Frames(2);
+		FriendManager.instance.myData.guildData.guild_ruby = 99;
+		int sent = GameHost.requests.Count(r => r.StartsWith("buyshopitem "));
+		GameHost.Click("GuildShopMain/grid/GuildShopMain+Slot/buyButton");
+		GameHost.Click("ShopBuyPopup(Clone)/m_buttonBuy");
+		Assert.Equal("SHOP1", GameHost.Popup);
+		Assert.Equal(sent, GameHost.requests.Count(r => r.StartsWith("buyshopitem ")));
+		GameHost.Click(Ok);
+		Assert.Empty(GameHost.exceptions);
+	}
+
+	// The master on a player's info (from the friend search) invites the player to the guild.
+	[Fact]
+	public void MasterInvitesAVisitedPlayer()
+	{
+		Lobby(1001);
+		GameHost.Click("LobbyMainNew/friendButton");
+		GameHost.RunUntil(() => GameHost.Active("FriendMain"));
+		GameHost.Frames(2);
+		GameHost.Click("FriendMain/tabs/REQUESTED");
+		GameHost.RunUntil(() => !GameHost.Active("ProgressUI/overlay"));
+		GameHost.Type("FriendMain/friendList/inputText", "stranger");
+		GameHost.RunUntil(() => GameHost.Active("FriendMain/friendList/randomUserList/GameFriendInviteListSlot/visitBtn"));
+		GameHost.Click("FriendMain/friendList/randomUserList/GameFriendInviteListSlot/visitBtn");
+		GameHost.RunUntil(() => GameHost.Active("UserInfoMain/guildInviteButton"));
+		GameHost.Click("UserInfoMain/guildInviteButton");
+		Assert.Equal("GUILD112", GameHost.Popup);
+		GameHost.Click(Ok);
+		GameHost.RunUntil(() => GameHost.Popup == "GUILD115");
+		Assert.Contains(GameHost.requests, r => r == "guildinviteapply " + Sid + "&invite_usn=10003");
+		GameHost.Click(Ok);
+		Assert.Empty(GameHost.exceptions);
+	}
+
+	// On the occupation war's field the master picks the orb's book, then uses it: the real-time
+	// stand-in hands the book to the side, then starts its effect.
+	[Fact]
+	public void MasterPicksAndUsesAMagicBook()
+	{
+		Lobby(1001);
+		Building("OCCUPY");
+		GameHost.RunUntil(() => GameHost.Label("GuildBattleFieldLobby/m_ready/enemyGuild/nameLabel") == "[rival]");
+		GameHost.Click("GuildBattleFieldLobby/m_ready/battlePanel/entranceButton");
+		GameHost.RunUntil(() => GameHost.Active("GuildBattleFieldMain/orbMagicBookGroup/_magicbookButton"));
+		MagicBookManager books = Monster.TManager<MagicBookManager>.Instance;
+		GameHost.RunUntil(() => books.GetMagicBookInfo_Our().marble_magic_book_select_list.Count == 1);
+		GameHost.Click("GuildBattleFieldMain/orbMagicBookGroup/_magicbookButton");
+		GameHost.Click("GuildMagicBookSelect(Clone)/button0");
+		GameHost.Click("GuildMagicBookPopup(Clone)/confirmButton");
+		GameHost.RunUntil(() => books.CountOurMagicBook() == 1);
+		Assert.Equal("GUILD_OCCUPY_25", GameHost.Label("GuildMagicBookPopup(Clone)/_title"));
+		Assert.Empty(books.GetMagicBookInfo_Our().marble_magic_book_select_list);
+
+		// The popup's OK opens the books held; the first is used on the side.
+		GameHost.Click("GuildMagicBookPopup(Clone)/confirmButton");
+		GameHost.Click("GuildMagicBookSelect(Clone)/button1");
+		GameHost.Click("GuildMagicBookPopup(Clone)/confirmButton");
+		GameHost.RunUntil(() => books.CountOurMagicBook() == 0);
+		Assert.NotNull(books.FindBookAbility(3));
+		GameHost.Click("GuildBattleFieldMain/backButton");
+		GameHost.RunUntil(() => GameHost.Active("GuildBattleFieldLobby"));
 		Assert.Empty(GameHost.exceptions);
 	}
 

@@ -1,0 +1,98 @@
+using System;
+using System.Linq;
+using Xunit;
+
+namespace Guild;
+
+// A Kakao sign-in at the title: the platform stand-in connects its local account, the title's
+// signed-in path logs in with it, and the guilds (closed to guests) open. Each test signs a new
+// device in; afterwards the channel is logged out, so the next title shows its buttons again.
+public class SignInTests : IDisposable
+{
+	const string Ok = "PopupUI/rootCamera/okButton";
+	const string Square = "GuildSquareMain/m_total", Create = Square + "/m_createPopup";
+	static int players;
+
+	public void Dispose()
+	{
+		PlatformPlugins.instance.LogoutChannel(1);
+		GameHost.Click(Ok);
+		FriendManager.instance.myData.guildData = new GuildData();
+		GameHost.ToTitle();
+	}
+
+	// A new device's Kakao sign-in and nickname, to the lobby at rest (the lobby's guild guide,
+	// shown once a day to a signed-in player outside a guild, is closed).
+	static void SignIn()
+	{
+		GameHost.ToTitle();
+		GameHost.Call("TitleMain", "ClickKakaoLogin");
+		GameHost.RunUntil(() => GameHost.Active("TitleMain/nicknamePanel") || GameHost.Active("TitleMain/uiOnceServerList/confirmButton") || GameHost.Active("TitleMain/uiServerList"));
+		if (GameHost.Active("TitleMain/uiOnceServerList/confirmButton"))
+			GameHost.Click("TitleMain/uiOnceServerList/confirmButton");
+		else if (GameHost.Active("TitleMain/uiServerList"))
+			GameHost.Click("TitleMain/touchObj");
+		GameHost.RunUntil(() => GameHost.Active("TitleMain/nicknamePanel"));
+		GameHost.Type("TitleMain/nicknamePanel/nicknameInput", "Kakao" + ++players);
+		GameHost.Click("TitleMain/nicknamePanel/createButton");
+		GameHost.Click(Ok);
+		GameHost.RunUntil(() => GameHost.LobbyIdle() || GameHost.Active("GuildJoinGuidePopup(Clone)/rootCamera_"), 30);
+		if (GameHost.Active("GuildJoinGuidePopup(Clone)/rootCamera_"))
+			GameHost.Call("GuildJoinGuidePopup(Clone)", "OnClose");
+		GameHost.RunUntil(GameHost.LobbyIdle);
+	}
+
+	// The square's creation with a good name; then the lobby is loaded again and the guild lobby opened.
+	static void MakeGuild(string name)
+	{
+		GameHost.Click("LobbyMainNew/_guildButton");
+		GameHost.RunUntil(() => GameHost.Active("GuildMain/m_objectLand"));
+		GameHost.Click("GuildMain/m_objectLand/SQUARE");
+		GameHost.RunUntil(() => GameHost.Active(Square + "/m_buttonCreate"));
+		GameHost.Click(Square + "/m_buttonCreate");
+		GameHost.Type(Create + "/m_inputName", name);
+		GameHost.Click(Create + "/createButton");
+		GameHost.RunUntil(() => GameHost.Popup == "GUILD6");
+		GameHost.Click(Ok);
+		GameHost.Click(Ok);
+		Monster.SceneManager.ChangeScene("lobby_main", true);
+		GameHost.Frames(1);
+		GameHost.RunUntil(GameHost.LobbyIdle);
+		GameHost.Click("LobbyMainNew/_guildButton");
+		GameHost.RunUntil(() => GameHost.Label("GuildMain/m_labelName") == name);
+	}
+
+	// The signed-in player logs in with the account's channel id and token, is no guest, makes a
+	// guild at the square and finds it in the guild lobby, as its master.
+	[Fact]
+	public void SignedInPlayerMakesAGuild()
+	{
+		SignIn();
+		Assert.True(Monster.TManager<GameConfig>.Instance.isKakaoLogined);
+		Assert.False(Monster.TManager<GameConfig>.Instance.isGuestLogined);
+		string device = UnityEngine.Host.deviceId;
+		Assert.Contains(GameHost.requests, r => r.StartsWith("login pid=" + device + "&kk_id=" + device + "&") && r.Contains("&token=1-" + device + "&"));
+
+		MakeGuild("Knights");
+		Assert.Equal("LV 2", GameHost.Label("GuildMain/m_objectLand/MANAGEMENT/level"));
+		GameHost.Click("GuildMain/m_objectLand/MANAGEMENT");
+		GameHost.RunUntil(() => GameHost.Label("GuildManageMain/info/m_labelGuildMasterName") == FriendManager.instance.myData.nick);
+		Assert.Equal("Knights", GameHost.Label("GuildManageMain/info/m_labelGuildName"));
+		Assert.Empty(GameHost.exceptions);
+	}
+
+	// The login opens the guild battle service: the building shows the battle's fortresses, in the
+	// entry phase, the player's guild on its side and the player not entered.
+	[Fact]
+	public void SignedInMasterOpensTheGuildBattle()
+	{
+		SignIn();
+		MakeGuild("Lancers");
+		GameHost.Click("GuildMain/m_objectLand/BATTLE");
+		GameHost.RunUntil(() => GameHost.Label("GuildBattleMain/fortress/ally/nameLabel") == "Lancers");
+		Assert.Contains(GameHost.requests, r => r.StartsWith("getguildbattleinfo "));
+		Assert.Equal("LOBBYGUILDBATTLECASTLE_02", GameHost.Label("GuildBattleMain/fortress/matchInfoLabel"));
+		Assert.Equal("LOBBYGUILDBATTLECASTLE_06", GameHost.Label("GuildBattleMain/fortress/unjoinLabel"));
+		Assert.Empty(GameHost.exceptions);
+	}
+}
