@@ -348,6 +348,8 @@ public class LevelRoundData : MonoBehaviour
         roundMeteorCount_ = 0;
         waitKeyMonsterCount_ = 0;
         bRegenMob = false;
+        // The NPC entries count rounds from the first again, as the rounds do.
+        ResetNpcDataRound();
         Reset();
     }
 

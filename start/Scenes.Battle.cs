@@ -65,11 +65,13 @@ static partial class Scenes
 	}
 
 	// The battle UI: the info labels sit each in its own box (the UI hides a box, not the whole
-	// UI); the arena's round marks, two of each.
+	// UI); the arena's round marks, two of each; the pause button and panel.
 	static void LevelUI(GameObject root)
 	{
 		GaugeIcons(root);
 		LevelUIManager ui = root.GetComponent<LevelUIManager>();
+		// Its base layer camera is the scene's UI camera (layer 10).
+		ui.baseLayerCamera.GetComponent<Camera>().cullingMask = 1 << 10;
 		foreach (UIWidget label in new UIWidget[] { ui.stageLabel, ui.scoreLabel, ui.coinLabel, ui.roundLabel, ui.bossTimeLabel, ui.batteryLevel })
 			Put(label.gameObject, Child(root, label.name + "Box"));
 		ui.arenaRoundMark = new UISprite[2];
@@ -82,10 +84,22 @@ static partial class Scenes
 			ui.arenaRoundEff[i] = Child(marks, "arenaRoundEff" + (i + 1));
 			ui._pvpRoundMark[i] = Child(root, "pvpRoundMark" + (i + 1)).AddComponent<UISprite>();
 		}
-		// The level's end shows the result UI (hidden until then), which loads the mode's result panel.
+		// The pause button opens the pause panel; its buttons go on, leave for the lobby or exit.
+		OnClick(ui.pauseButton, () => LevelUIManager.instance.PauseGame(true));
+		foreach (ClickPausePanelButton.PAUSEBUTTON_TYPE type in new[] { ClickPausePanelButton.PAUSEBUTTON_TYPE.CONTINUE,
+			ClickPausePanelButton.PAUSEBUTTON_TYPE.MAINLOBBY, ClickPausePanelButton.PAUSEBUTTON_TYPE.EXIT })
+		{
+			GameObject button = Child(ui.pausePanel.gameObject, type.ToString().ToLowerInvariant() + "Button");
+			button.AddComponent<UIButton>();
+			button.AddComponent<ClickPausePanelButton>().btnIndex = type;
+		}
+		// The level's end shows the result UI, which loads the mode's result panel. The UI is its own
+		// root: it hides itself as it wakes with the scene, and again when the stage is replayed.
 		Object.DestroyImmediate(ui.levelClear);
 		ui.levelClear = Host.Part(root, "levelClear", typeof(LevelResultUI));
-		ui.levelClear.SetActive(false);
+		LevelResultUI result = ui.levelClear.GetComponent<LevelResultUI>();
+		Object.DestroyImmediate(result.m_root);
+		result.m_root = ui.levelClear;
 	}
 
 	// The battle prefabs' wiring that a prefab file (a list of components) can't hold: every
@@ -104,6 +118,8 @@ static partial class Scenes
 		Host.RegisterPrefab("ui/levelResult/ArenaResultPanel", PlainResultPanelPrefab);
 		Host.RegisterPrefab("ui/levelResult/RaidResultPanel2", PlainResultPanelPrefab);
 		Host.RegisterPrefab("ui/levelResult/OrdealIslandResultPanel", PlainResultPanelPrefab);
+		// The event descent's replay starts the stage again, as the dungeon result's does.
+		Host.RegisterPrefab("ui/levelResult/EventDescentResultPanel", prefab => prefab.AddComponent<GameStartButton>());
 	}
 
 	// A mode whose result screen has no class of its own: the plain result panel, without a start
@@ -117,11 +133,13 @@ static partial class Scenes
 
 	// A stage's result panel: it comes up without a start effect; a button row for each
 	// RESULT_BUTTON_TYPE (clear: world map, replay, next; daily clear: replay, world map; first
-	// failure: next page; second failure: replay, world map), three character slots, five reward boxes.
+	// failure: next page; second failure: replay, world map), three character slots, five reward boxes;
+	// its replay and next stage start the stage as the ready screen's start button does.
 	static void DungeonResultPanelPrefab(GameObject prefab)
 	{
 		DungeonResultPanel panel = prefab.GetComponent<DungeonResultPanel>();
 		panel.m_isPlayStartEffect = false;
+		prefab.AddComponent<GameStartButton>();
 		GameObject root = panel.m_rootObject;
 		string[][] rows = {
 			new[] { "ClickWorldMap", "ClickReplay", "ClickNext" },

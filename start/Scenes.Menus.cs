@@ -13,7 +13,7 @@ static partial class Scenes
 	}
 
 	// The bottom bar's Event page: a button for each event the server runs (geteventmenulist), each
-	// opening its event; the lucky bag screen; the rock-paper-scissors popup's three hands.
+	// opening its event; the lucky bag screen; the rock-paper-scissors popup's three hands and its close button.
 	static void Events(LobbyMainNew lobby)
 	{
 		GameObject page = lobby._gnbCtrl._gameObjMenu[(int)GNB.LobbyMainMenu.Event];
@@ -25,6 +25,7 @@ static partial class Scenes
 			EventRPSPopup rps = popup.GetComponent<EventRPSPopup>();
 			foreach (string hand in new[] { "Rock", "Paper", "Scissors" })
 				MenuPrefabClick(Child(popup, hand.ToLowerInvariant() + "Button"), rps, "OnClick" + hand);
+			MenuPrefabClick(Child(popup, "closeButton"), rps, "OnClose");
 		});
 	}
 

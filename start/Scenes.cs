@@ -36,6 +36,8 @@ static partial class Scenes
 		Host.RegisterScene("sceneBase_GuildOccupy", () => Battle(true, typeof(LevelManager_GuildOccupation)));
 		Host.RegisterPrefab("ui/ChatUI", prefab => { ChatUIPrefab(prefab); ChatNotesPrefab(prefab); ChatTabsPrefab(prefab); });
 		Host.RegisterPrefab("ui/TutorialUI", TutorialUIPrefab);
+		// The reward popup's close button.
+		Host.RegisterPrefab("ui/RewardItemUI", prefab => OnClick(prefab.GetComponent<RewardItemUI>().closeButton.gameObject, prefab.GetComponent<RewardItemUI>(), "OnClose"));
 	}
 
 	static void Title()
@@ -74,6 +76,8 @@ static partial class Scenes
 
 	static void Lobby()
 	{
+		// The UI camera that draws the screens (layer 10), through which the back key goes.
+		Spawn("UICamera", typeof(UICamera)).GetComponent<Camera>().cullingMask = 1 << 10;
 		// The screen switcher first: each screen registers with it when it awakes.
 		Spawn("LobbySceneBase", typeof(LobbySceneBase));
 		Spawn("ShopMain", typeof(ShopMain));

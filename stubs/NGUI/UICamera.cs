@@ -1,9 +1,11 @@
 // Replaces NGUI (the Unity UI library, no registry serves it): UICamera, which turns touches into
 // messages (OnPress, OnClick, OnSelect...) sent to the touched object's components. There is no
 // touch screen here: the start program calls Click(go) or Notify(go, "OnClick", null) instead.
+// As NGUI's, it sits on a Camera (added with it).
 using System.Collections.Generic;
 using UnityEngine;
 
+[RequireComponent(typeof(Camera))]
 public class UICamera : MonoBehaviour
 {
 	/// <summary>State of one touch or mouse button.</summary>
@@ -88,7 +90,7 @@ public class UICamera : MonoBehaviour
 
 	/// <summary>
 	/// Whether a touch would reach the object: it is active, its collider (if any) and button (if
-	/// any) are enabled, and the UI camera of its layer (if any) takes touches on that layer.
+	/// any) are enabled, and the UI camera that draws it (the one it sits under, if any) takes touches on its layer.
 	/// </summary>
 	static bool IsTouchable(GameObject go)
 	{
@@ -99,7 +101,7 @@ public class UICamera : MonoBehaviour
 		if (col2D != null && !col2D.enabled) return false;
 		UIButton btn = go.GetComponent<UIButton>();
 		if (btn != null && !btn.isEnabled) return false;
-		UICamera cam = FindCameraForLayer(go.layer);
+		UICamera cam = go.GetComponentInParent<UICamera>();
 		if (cam != null && (!cam.enabled || !cam.mCollision || (cam.eventReceiverMask.value & (1 << go.layer)) == 0)) return false;
 		return true;
 	}

@@ -42,7 +42,9 @@ public class MenuRuleTests
 		Assert.Equal(asked, Since().Exists(r => r.StartsWith("notesend ")));
 		GameHost.Click(Ok);
 		Assert.True(GameHost.Active("ChatWriteMessage(Clone)"));
-		GameHost.Click("ChatUI(Clone)/rootCamera/closeButton");
+		// The popup takes the window's touches; the back key closes the window and the popup.
+		UnityEngine.Host.PressKey(UnityEngine.KeyCode.Escape);
+		GameHost.Frames(2);
 		Assert.False(GameHost.Active("ChatWriteMessage(Clone)"));
 	}
 
