@@ -1,13 +1,15 @@
 using UnityEngine;
 
-// The world map's arrows to the next and the previous region, and the result screen of the crack
+// The world map's arrows to the next and the previous region, the result screen of the crack
 // modes (the Event page's gold crack, which opens through the mission shortcut popup that
-// Scenes.Quest.cs wires).
+// Scenes.Quest.cs wires), and the crack bless shop's and choice's buttons.
 static partial class Scenes
 {
 	static partial void LobbyCrack(LobbyMainNew lobby)
 	{
 		Host.RegisterPrefab("ui/levelResult/CrackResultPanel", CrackResultPanelPrefab);
+		Host.RegisterPrefab("ui/CrackBlessShop", CrackBlessShopPrefab);
+		Host.RegisterPrefab("ui/CrackBless", CrackBlessPrefab);
 		foreach (GameObject root in Screen.sceneRoots)
 		{
 			DungeonRegion map = root.GetComponent<DungeonRegion>();
@@ -43,5 +45,23 @@ static partial class Scenes
 		OnClick(Child(root, "worldMapButton"), panel, "OnClickWorldMap");
 		OnClick(Child(root, "replayButton"), panel, "OnClickReplay");
 		GaugeIcons(prefab);
+	}
+
+	// The crack bless shop: with blesses held, the blessed targets and the button to change them;
+	// with none, the button to the shop's bless item; its close button.
+	static void CrackBlessShopPrefab(GameObject prefab)
+	{
+		CrackBlessShop shop = prefab.GetComponent<CrackBlessShop>();
+		OnClick(Child(shop.m_objectOn, "changeCharacterButton"), shop, "OnClickChangeCharacter");
+		OnClick(Child(shop.m_objectOff, "gotoShopButton"), shop, "OnClickGotoShop");
+		OnClick(Child(prefab, "closeButton"), shop, "OnClose");
+	}
+
+	// The choice of the blessed targets: its OK (sends the picks) and cancel buttons.
+	static void CrackBlessPrefab(GameObject prefab)
+	{
+		CrackBless bless = prefab.GetComponent<CrackBless>();
+		OnClick(Child(prefab, "okButton"), bless, "OnClickOk");
+		OnClick(Child(prefab, "cancelButton"), bless, "OnClickCancel");
 	}
 }

@@ -179,7 +179,7 @@ static partial class Scenes
 			OnClick(Child(list.gameObject, "infoButton"), list, "ClickGotoInfo");
 
 			foreach (ArenaMain.ArenaPage page in new[] { ArenaMain.ArenaPage.AttackPage, ArenaMain.ArenaPage.DefencePage })
-				TeamSlots(arena._modePage[(int)page].GetComponent<ArenaSettingManager>()._teamInfo);
+				TeamSettingPage(arena._modePage[(int)page].GetComponent<ArenaSettingManager>());
 
 			// The info page leads to the attack list; every page's back button goes back a page.
 			GameObject info = arena._modePage[(int)ArenaMain.ArenaPage.Info];
@@ -188,6 +188,43 @@ static partial class Scenes
 			OnClick(Child(root, "backButton"), arena, "ClickBackButton");
 			GaugeIcons(root);
 		});
+	}
+
+	// A team settings page (attack or defence): the team's nine places and three pets, the squad
+	// tabs and the view of the squad's three characters and pet, the lists of the player's characters
+	// and pets that a place opens, the tactic choice that places a character, and the save button.
+	static void TeamSettingPage(ArenaSettingManager setting)
+	{
+		GameObject page = setting.gameObject;
+		TeamSlots(setting._teamInfo);
+		setting.characterView.dataList = new CharacterViewData[4];
+		setting.checkBox = new UICustomCheckbox[3];
+		for (int i = 0; i < 4; i++)
+			setting.characterView.dataList[i] = new CharacterViewData();
+		for (int i = 0; i < setting.checkBox.Length; i++)
+		{
+			UICustomCheckbox tab = setting.checkBox[i] = Part<UICustomCheckbox>(page, "squad" + (i + 1));
+			tab.radioButtonRoot = page.transform;
+			tab.radioButtonID = i;
+			tab.startsChecked = i == 0;
+			tab.eventReceiver = page;
+		}
+		ArenaCharacterListPanel list = setting.characterListPanel;
+		list.settingManager = setting;
+		list._itemPrefab = SlotPrefab("MyCharacterSlot");
+		list.gameObject.SetActive(false);
+		ArenaPetListPanel pets = setting.petListPanel;
+		pets.settingManager = setting;
+		Put(pets._grid.gameObject, Host.Part(pets.gameObject, "scrollView", typeof(UIPanel), typeof(UIScrollView)));
+		pets._itemPrefab = SlotPrefab("PetSlot");
+		pets.gameObject.SetActive(false);
+		StrategySelectPanel tactic = setting.strategySeletPanel;
+		Object.DestroyImmediate(tactic.settingManager);
+		tactic.settingManager = page;
+		foreach (string choice in new[] { "ClickAttackMax", "ClickAttackMin", "ClickDefenseMax", "ClickDefenseMin", "ClickClose" })
+			OnClick(Child(tactic.gameObject, choice.Substring(5) + "Button"), tactic, choice);
+		tactic.gameObject.SetActive(false);
+		OnClick(Child(page, "saveButton"), setting, "ClickSaveTeam");
 	}
 
 	static void TeamSlots(ArenaTeam team)

@@ -54,6 +54,8 @@ public class UICamera : MonoBehaviour
 
 	public bool IsCollisionEnabled() { return mCollision; }
 
+	// A UI's camera draws the UI's own layer (a new Camera draws them all); a scene sets its own.
+	void Awake() { if (cachedCamera.cullingMask == -1) cachedCamera.cullingMask = 1 << gameObject.layer; }
 	void OnEnable() { if (!list.Contains(this)) list.Add(this); }
 	void OnDisable() { list.Remove(this); }
 

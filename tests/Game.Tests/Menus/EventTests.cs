@@ -4,8 +4,8 @@ namespace Menus;
 
 // The events the lobby opens: the bottom bar's Event page lists the events the server runs
 // (geteventmenulist); the rock-paper-scissors event plays a round for anniversary coins and gives
-// its reward; the lucky bag event opens a bag held for its rewards; the lobby's attendance button
-// shows the days attended.
+// its reward, and its close button closes it; the lucky bag event opens a bag held for its
+// rewards; the lobby's attendance button shows the days attended.
 public class EventTests
 {
 	const string EventButton = "LobbyMainNew/_gnbCtrl/_uiWidgetContainer/EventButton";
@@ -35,6 +35,8 @@ public class EventTests
 		Assert.Equal("EVENT_RPS_RESULT_2", GameHost.Label(Rps + "resultLabel"));
 		Assert.Equal("REWARDNAME2 x500", GameHost.Label("FullPopupUI(Clone)/rewardLabel"));
 		Assert.Equal(20, FriendManager.instance.myData.anniversary_coin);
+		GameHost.Click(Rps + "closeButton");
+		Assert.False(GameHost.Active("EventRPSPopup(Clone)"));
 		Assert.Empty(GameHost.exceptions);
 	}
 

@@ -39,6 +39,8 @@ public class ShopTests
 		Assert.Contains(GameHost.requests, r => r.StartsWith("buyshopitem ") && r.Contains("sn=1002&shophashcode=101"));
 		Assert.Equal(195000, FriendManager.instance.myData.coin);
 		Assert.Equal("SHOP8", GameHost.Label("RewardItemUI(Clone)/titleLabel"));
+		GameHost.Click("RewardItemUI(Clone)/closeButton");
+		Assert.False(GameHost.Active("RewardItemUI(Clone)"));
 		Assert.Empty(GameHost.exceptions);
 	}
 

@@ -1,0 +1,47 @@
+using Xunit;
+
+namespace Pvp;
+
+// The grand arena's attack team page (the ready page's setting button): a place opens the list of
+// the player's characters, a pick goes through the tactic choice into the place and leaves its
+// old place empty; a team with an empty place is not saved (ERROR134).
+public class ArenaTeamTests
+{
+	const string Page = "ArenaMain/AttackPage/";
+
+	[Fact]
+	public void TeamIsEditedAndNotSavedWithAnEmptyPlace()
+	{
+		GameHost.ToLobby();
+		GameHost.Click("LobbyMainNew/_gnbCtrl/_uiWidgetContainer/BattleButton");
+		GameHost.RunUntil(() => GameHost.Active("LobbyMainNew/_gnbCtrl/Battle/arenaButton"));
+		GameHost.Click("LobbyMainNew/_gnbCtrl/Battle/arenaButton");
+		GameHost.RunUntil(() => GameHost.Label("ArenaMain/Info/_rankLabel") == "12");
+		GameHost.Click("ArenaMain/Info/attackButton");
+		GameHost.RunUntil(() => GameHost.Active("ArenaMain/AttackList/scrollView/rankListGrid/ArenaAttackSlot"));
+		GameHost.Click("ArenaMain/AttackList/scrollView/rankListGrid/ArenaAttackSlot");
+		GameHost.RunUntil(() => GameHost.Label("ArenaMain/AttackList/_teamInfo/slot1/levelLabel") == "Lv.30");
+		GameHost.Click("ArenaMain/AttackList/readyButton");
+		GameHost.Click("ArenaMain/Ready/settingButton");
+		GameHost.Frames(2);
+		ArenaCharacterSlot[] places = UnityEngine.Object.FindObjectOfType<ArenaSettingManager>()._teamInfo.characterSlot;
+		// The stored team names characters 1, 2 and 4 again in the later squads: the page keeps the first of each.
+		Assert.Equal(new long[] { 1, 2, 4, 3, -1, -1, -1, -1, -1 }, System.Array.ConvertAll(places, p => p.csn));
+
+		GameHost.Click(Page + "_teamInfo/slot5");
+		GameHost.RunUntil(() => GameHost.Active(Page + "characterListPanel/_grid/MyCharacterSlot"));
+		GameHost.Click(Page + "characterListPanel/_grid/MyCharacterSlot");
+		Assert.False(GameHost.Active(Page + "characterListPanel"));
+		GameHost.Click(Page + "strategySeletPanel/AttackMaxButton");
+		Assert.Equal(4, places[4].csn);
+		Assert.Equal(StrategyType.ATTACK_MAX, places[4].data.strategyType);
+		Assert.Equal(-1, places[2].csn);
+		Assert.Equal("TEAM_PVP_TOOLTIP2", GameHost.Label("TooltipUI(Clone)/descLabel"));
+
+		GameHost.Click(Page + "saveButton");
+		Assert.Equal("ERROR134", GameHost.Popup);
+		GameHost.Click("PopupUI/rootCamera/okButton");
+		Assert.True(GameHost.Active(Page + "_teamInfo"));
+		Assert.Empty(GameHost.exceptions);
+	}
+}

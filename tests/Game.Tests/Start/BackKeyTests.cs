@@ -1,0 +1,51 @@
+using UnityEngine;
+using Xunit;
+
+namespace Start;
+
+// The lobby's UI camera takes the device's back key (CommonUtil.CheckQuit): on the main lobby it
+// asks to exit, on a screen it goes back to the one before. Its tooltips find their camera.
+public class BackKeyTests
+{
+	static void Back()
+	{
+		Host.PressKey(KeyCode.Escape);
+		GameHost.Frames(2);
+	}
+
+	[Fact]
+	public void BackKeyLeavesScreensAndAsksToExitOnTheLobby()
+	{
+		GameHost.ToLobby();
+		Back();
+		Assert.Equal("EXIT_CONFIRM", GameHost.Popup);
+		GameHost.Click("PopupUI/rootCamera/cancelButton");
+
+		GameHost.Click("LobbyMainNew/_gnbCtrl/_uiWidgetContainer/ChallengeButton");
+		GameHost.Click("LobbyMainNew/_gnbCtrl/Challenge/dailyDungeonButton");
+		GameHost.RunUntil(() => GameHost.Active("DailyDungeonMain"));
+		GameHost.Click("DailyDungeonMain/modeEasy");
+		Assert.True(GameHost.Active("ReadyMain"));
+		Back();
+		Assert.False(GameHost.Active("ReadyMain"));
+		Assert.True(GameHost.Active("DailyDungeonMain"));
+		Back();
+		Assert.False(GameHost.Active("DailyDungeonMain"));
+		Assert.True(LobbySceneBase.IsCurrentScene(LobbyScene.Main));
+		Assert.Empty(GameHost.exceptions);
+	}
+
+	// The hard mode's lock (shut for the day) tells why in a tooltip placed by the UI camera.
+	[Fact]
+	public void LockTooltipShowsWithoutFault()
+	{
+		GameHost.ToLobby();
+		GameHost.Click("LobbyMainNew/_gnbCtrl/_uiWidgetContainer/ChallengeButton");
+		GameHost.Click("LobbyMainNew/_gnbCtrl/Challenge/dailyDungeonButton");
+		GameHost.RunUntil(() => GameHost.Active("DailyDungeonMain"));
+		GameHost.Click("DailyDungeonMain/modeHard/lock");
+		GameHost.Frames(3);
+		Assert.Equal("DAILY_LOCK_TOOLTIP_HARD", GameHost.Label("TooltipUI(Clone)/descLabel"));
+		Assert.Empty(GameHost.exceptions);
+	}
+}
