@@ -1,9 +1,11 @@
 // Replaces NGUI (the Unity UI library, no registry serves it): UICamera, which turns touches into
 // messages (OnPress, OnClick, OnSelect...) sent to the touched object's components. There is no
 // touch screen here: the start program calls Click(go) or Notify(go, "OnClick", null) instead.
+// As NGUI's, it sits on a Camera (added with it).
 using System.Collections.Generic;
 using UnityEngine;
 
+[RequireComponent(typeof(Camera))]
 public class UICamera : MonoBehaviour
 {
 	/// <summary>State of one touch or mouse button.</summary>
@@ -51,6 +53,8 @@ public class UICamera : MonoBehaviour
 
 	public bool IsCollisionEnabled() { return mCollision; }
 
+	// A UI's camera draws the UI's own layer (a new Camera draws them all); a scene sets its own.
+	void Awake() { if (cachedCamera.cullingMask == -1) cachedCamera.cullingMask = 1 << gameObject.layer; }
 	void OnEnable() { if (!list.Contains(this)) list.Add(this); }
 	void OnDisable() { list.Remove(this); }
 
@@ -87,7 +91,7 @@ public class UICamera : MonoBehaviour
 
 	/// <summary>
 	/// Whether a touch would reach the object: it is active, its collider (if any) and button (if
-	/// any) are enabled, and the UI camera of its layer (if any) takes touches on that layer.
+	/// any) are enabled, and the UI camera that draws it (the one it sits under, if any) takes touches on its layer.
 	/// </summary>
 	static bool IsTouchable(GameObject go)
 	{
@@ -98,7 +102,7 @@ public class UICamera : MonoBehaviour
 		if (col2D != null && !col2D.enabled) return false;
 		UIButton btn = go.GetComponent<UIButton>();
 		if (btn != null && !btn.isEnabled) return false;
-		UICamera cam = FindCameraForLayer(go.layer);
+		UICamera cam = go.GetComponentInParent<UICamera>();
 		if (cam != null && (!cam.enabled || !cam.mCollision || (cam.eventReceiverMask.value & (1 << go.layer)) == 0)) return false;
 		return true;
 	}
