@@ -39,6 +39,8 @@ public class NoteTests
 			GameHost.Click("ChatUserPopUp(Clone)/noteButton");
 			Assert.False(GameHost.Active("ChatUserPopUp(Clone)"));
 			Assert.Equal("friend", GameHost.Label("ChatWriteMessage(Clone)/receiverInput/label"));
+			// The popup takes the window's touches until it closes.
+			ChatWriteMessage.Close();
 
 			int sent = GameHost.requests.Count;
 			GameHost.Click(Row + "menu/_blockBtn");
