@@ -233,6 +233,8 @@ static partial class Scenes
 
 		EquipmentList list = info.equipmentEquip.equipmentList;
 		Grid(list.gameObject, "EquipmentListSlot_equip", out list.prefab);
+		// The slot icon's sprite keeps its (blank) atlas, as the prefab's does.
+		list.changeItemSpr.atlas = list.changeItemSpr.gameObject.AddComponent<UIAtlas>();
 		EquipmentListSlot_equip slot = list.prefab.GetComponent<EquipmentListSlot_equip>();
 		OnClick(list.prefab, slot, "ClickDetail");
 	}

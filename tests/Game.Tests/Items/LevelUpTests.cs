@@ -3,9 +3,9 @@ using Xunit;
 
 namespace Items;
 
-// A random level up from the character's screen: asked first, then sent; the reply's exp is the
-// character's, and the outcome shows the levels before and after. It costs crystals (the version
-// reply's RandomLevelUpCash, 100 a level), which a new player lacks.
+// A random level up from the character's screen: asked first (LOBBY7 shows the price), then sent;
+// the reply's exp is the character's, and the outcome shows the levels before and after. It costs
+// crystals (the version reply's RandomLevelUpCash, 100 a level), which a new player lacks.
 public class LevelUpTests : System.IDisposable
 {
 	public void Dispose() { Manage.NewPlayer(); }
@@ -17,7 +17,7 @@ public class LevelUpTests : System.IDisposable
 		FriendManager.instance.myData.cash = 100;
 		Assert.Equal("LV1", GameHost.Label(Manage.Info + "/setCharacterInfo/levelLabel"));
 		GameHost.Click(Manage.Info + "/setCharacterInfo/levelUpButton");
-		Assert.Equal("LOBBY7", GameHost.Popup);
+		Assert.Equal("100", GameHost.Popup);
 		int sent = GameHost.requests.Count;
 		GameHost.Click("PopupUI/rootCamera/okButton");
 		GameHost.RunUntil(() => GameHost.Active("MyLevelUpUI(Clone)/afterLvLabel"));
