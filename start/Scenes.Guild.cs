@@ -276,8 +276,14 @@ static partial class Scenes
 		GuildBattle.GuildBattleFortressPanel fortress = Part<GuildBattle.GuildBattleFortressPanel>(main, "fortress");
 		string[] sides = { "ally", "enemy" };
 		fortress.fortressInfoItems = new GuildBattle.GuildBattleFortressInfoItem[sides.Length];
+		fortress.infoPopupList = new GuildBattle.GuildBattleFortressList[sides.Length];
+		fortress.infoPopupObjs = new GameObject[sides.Length];
 		for (int i = 0; i < sides.Length; i++)
 		{
+			// Each side's member list popup, shut until a fortress of that side is touched.
+			fortress.infoPopupList[i] = Part<GuildBattle.GuildBattleFortressList>(fortress.gameObject, sides[i] + "List");
+			fortress.infoPopupList[i].bAlly = i == 0;
+			(fortress.infoPopupObjs[i] = fortress.infoPopupList[i].gameObject).SetActive(false);
 			GuildBattle.GuildBattleFortressInfoItem item = fortress.fortressInfoItems[i] = new GuildBattle.GuildBattleFortressInfoItem();
 			Panel(item, fortress.gameObject, sides[i]);
 			item.fortressObjs = new GuildBattle.GuildBattleFortressObject[GuildBattle.Common.FortressCount];

@@ -93,6 +93,9 @@ public class SignInTests : IDisposable
 		Assert.Contains(GameHost.requests, r => r.StartsWith("getguildbattleinfo "));
 		Assert.Equal("LOBBYGUILDBATTLECASTLE_02", GameHost.Label("GuildBattleMain/fortress/matchInfoLabel"));
 		Assert.Equal("LOBBYGUILDBATTLECASTLE_06", GameHost.Label("GuildBattleMain/fortress/unjoinLabel"));
+		// The back key leaves it for the guild lobby, its side lists shut as it goes.
+		UnityEngine.Host.PressKey(UnityEngine.KeyCode.Escape);
+		GameHost.RunUntil(() => GameHost.Active("GuildMain/m_objectLand"));
 		Assert.Empty(GameHost.exceptions);
 	}
 }
