@@ -80,8 +80,8 @@ public class SoulStoneTests : System.IDisposable
 	}
 
 	// The stone's popup locks it (its option change is then off) and unlocks it; the option change
-	// rolls a new option for 1,000 coins (trychangesoulstoneoption) and closing keeps it
-	// (choicechangesoulstoneoption, choice 1).
+	// rolls a new option for 1,000 coins (trychangesoulstoneoption), a roll below the stone's top
+	// value (4 of 5) may be rolled again, and closing keeps it (choicechangesoulstoneoption, choice 1).
 	[Fact]
 	public void StoneIsLockedAndItsOptionChanged()
 	{
@@ -100,10 +100,15 @@ public class SoulStoneTests : System.IDisposable
 		GameHost.RunUntil(() => GameHost.Active(Change + "/beforeButton"));
 		Assert.Contains("trychangesoulstoneoption sid=" + FriendManager.instance.myData.sid + "&ssn=21", GameHost.requests);
 		Assert.Equal(199000, FriendManager.instance.myData.coin);
+		int sent = GameHost.requests.Count;
+		GameHost.Click(Change + "/m_retryButton");
+		GameHost.RunUntil(() => GameHost.Label(Change + "/m_titleLabel") == "SOULSTONE_CHANGE_OPTION1");
+		GameHost.RunUntil(() => GameHost.Label(Change + "/m_titleLabel") == "SOULSTONE_CHANGE_OPTION11");
+		Assert.Contains("trychangesoulstoneoption sid=" + FriendManager.instance.myData.sid + "&ssn=21", GameHost.requests.Skip(sent));
 		GameHost.Click(Change + "/closeButton");
 		GameHost.RunUntil(() => !GameHost.Active(Change));
 		Assert.Contains("choicechangesoulstoneoption sid=" + FriendManager.instance.myData.sid + "&ssn=21&choice=1", GameHost.requests);
-		Assert.Equal(5, stone.option_value);
+		Assert.Equal(4, stone.option_value);
 		Assert.Empty(GameHost.exceptions);
 	}
 
