@@ -14,7 +14,7 @@ using UnityEngine;
 /// and the best dungeon times; and it answers the lookups on them.
 ///
 /// Login reply: every property whose name is a field or property of MyData (number, text or flag)
-/// sets it; "characters", "pets", "items", "soulstones", "summons", "team_deck_list", "tutorial",
+/// sets it; "characters", "pets", "items", "soulstones", "summons", "materials", "team_deck_list", "tutorial",
 /// "president", "dungeon_list", "raidPlayInfo" and "weekday_dungeon_list" are read as described at their parsers; a property named after
 /// a TimerData field of TimerManager holds that timer's end time (server seconds). Partial: a part
 /// keeps its own data of the player (guild battle season, pvp bans, shop discounts) in a
@@ -175,6 +175,9 @@ public partial class FriendManager
 					break;
 				case "summons":
 					ParseSummonsList(reader);
+					break;
+				case "materials":
+					ParseMaterialList(reader);
 					break;
 				case "team_deck_list":
 					ParseTeamDeckList(reader);
@@ -495,6 +498,24 @@ public partial class FriendManager
 				}
 			},
 			() => myData.soulStoneItemList.Add(current));
+	}
+
+	/// <summary>Enchant materials held: id (item), qty.</summary>
+	private void ParseMaterialList(JsonReader reader)
+	{
+		int id = 0, qty = 0;
+		ReadObjectArray(reader,
+			() => id = qty = 0,
+			name =>
+			{
+				switch (name)
+				{
+					case "id": id = JsonUtil.GetValueInt(reader); break;
+					case "qty": qty = JsonUtil.GetValueInt(reader); break;
+					default: SkipValue(reader); break;
+				}
+			},
+			() => myData.SetMaterialList(id, qty));
 	}
 
 	/// <summary>Summon pieces: type (REWARD_TYPE number), id, cnt (held), need.</summary>

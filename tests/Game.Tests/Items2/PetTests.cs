@@ -8,12 +8,12 @@ public class PetTests
 {
 	const string Buttons = "PetInfoManage(Clone)/_bottomRightButtonRoot";
 
-	static void OpenPetInfo()
+	static void OpenPetInfo(long csn = 101)
 	{
 		GameHost.ToLobby();
 		GameHost.Click("LobbyMainNew/manageButton");
 		GameHost.RunUntil(() => GameHost.Active("ManageMain/myPetList/_grid/PetSlot"));
-		UICamera.Click(UnityEngine.GameObject.Find("ManageMain/myPetList/_grid").GetComponentsInChildren<PetSlot>().First(s => s.csn == 101).gameObject);
+		UICamera.Click(UnityEngine.GameObject.Find("ManageMain/myPetList/_grid").GetComponentsInChildren<PetSlot>().First(s => s.csn == csn).gameObject);
 		Assert.True(GameHost.Active("PetInfoManage(Clone)"));
 	}
 
@@ -91,13 +91,12 @@ public class PetTests
 		}
 	}
 
-	// With an option change ticket the info offers the option change: a skill's change button asks
-	// (PET_OPTION_CHANGE_1), then petoptionchange gives the skill its new ability.
+	// With an option change ticket (the login's materials hold one) the info offers the option
+	// change: a skill's change button asks (PET_OPTION_CHANGE_1), then petoptionchange gives the
+	// skill its new ability and uses the ticket.
 	[Fact]
 	public void PetSkillIsChangedWithATicket()
 	{
-		GameHost.ToLobby();
-		FriendManager.instance.myData.SetMaterialList(100000, 1);
 		try
 		{
 			OpenPetInfo();
@@ -117,6 +116,30 @@ public class PetTests
 		{
 			Items.Manage.NewPlayer();
 		}
+	}
+
+	// The top grade pets: the unique one (104, +10, which awakes into 50603) is refused its awakening
+	// below +15 (PET_ENCHANT_ERROR_7) and opens the enchant screen in the unique enchant mode; the
+	// rare one (103, +10) opens it in the rare grade evolve mode.
+	[Fact]
+	public void TopGradePetsOpenTheirEnchantModes()
+	{
+		const string Right = "PetInfoManage(Clone)/_rightButtonRoot";
+		OpenPetInfo(104);
+		Assert.False(GameHost.Active(Right + "/evolveRareGradeButton"));
+		GameHost.Click(Right + "/awakeButton");
+		Assert.Equal("PET_ENCHANT_ERROR_7", GameHost.Popup);
+		GameHost.Click("PopupUI/rootCamera/okButton");
+		GameHost.Click(Right + "/enchantUniqueButton");
+		Assert.True(GameHost.Active("EnchantPet"));
+		Assert.Equal((EnchantPet.EnchantMode.Enchant_Unique, 104L), (EnchantPet.instance.Mode, EnchantPet.instance.TargetData.csn));
+
+		OpenPetInfo(103);
+		Assert.False(GameHost.Active(Right + "/awakeButton"));
+		GameHost.Click(Right + "/evolveRareGradeButton");
+		Assert.True(GameHost.Active("EnchantPet"));
+		Assert.Equal((EnchantPet.EnchantMode.Evolve_RareGrade, 103L), (EnchantPet.instance.Mode, EnchantPet.instance.TargetData.csn));
+		Assert.Empty(GameHost.exceptions);
 	}
 
 	// Feeding a pet (PetEnchantExpDataManager.Calculate, tables text/data/PetEnchantExp.txt and
