@@ -25,8 +25,10 @@ public static class GameHost
 	/// in $TMPDIR/game-tests.log).</summary>
 	public static readonly List<string> exceptions = new List<string>();
 
-	/// <summary>Every API call the web server stand-in got since Boot, as "NAME key=value&amp;..." (without cookie and ckey).</summary>
+	/// <summary>Every API call the web server stand-in got since Boot, as "NAME key=value&amp;..." (without cookie and ckey),
+	/// as of the last frame the tests ran (the server's thread hands them over; the tests' thread alone adds them).</summary>
 	public static readonly List<string> requests = new List<string>();
+	static readonly System.Collections.Concurrent.ConcurrentQueue<string> arrived = new System.Collections.Concurrent.ConcurrentQueue<string>();
 
 	public static void Boot()
 	{
@@ -43,8 +45,7 @@ public static class GameHost
 		{
 			log.WriteLine(line);
 			if (line.StartsWith("web: api "))
-				lock (requests)
-					requests.Add(line.Substring(9));
+				arrived.Enqueue(line.Substring(9));
 		}, "game-tests-device-" + Environment.ProcessId);
 	}
 
@@ -137,6 +138,7 @@ public static class GameHost
 			if (clock.Elapsed.TotalSeconds > seconds)
 				throw new TimeoutException("not reached in " + seconds + " s; scene " + Scene + (Popup == null ? "" : ", message \"" + Popup + "\""));
 			Host.RunFrame();
+			TakeRequests();
 			double ahead = (Time.unscaledTime - start) / speed - clock.Elapsed.TotalSeconds;
 			Thread.Sleep(ahead > 0 ? TimeSpan.FromSeconds(ahead) : TimeSpan.Zero);
 		}
@@ -145,6 +147,14 @@ public static class GameHost
 	public static void Frames(int n)
 	{
 		Host.RunFrames(n);
+		TakeRequests();
+	}
+
+	static void TakeRequests()
+	{
+		string request;
+		while (arrived.TryDequeue(out request))
+			requests.Add(request);
 	}
 
 	// The start program's commands.
