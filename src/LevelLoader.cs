@@ -24,10 +24,18 @@ public class LevelLoader : MonoBehaviour
 
 	private GameObject map_;
 	private readonly List<GameObject> myTeam_ = new List<GameObject>();
+	// A replay in place (LevelManager.Restart) fights with a new party, as the battle's characters were discarded (SharedData.Reset).
+	private bool restarted_;
 
 	void Awake()
 	{
 		instance = this;
+		GlobalReferencingMonoBehaviour<EventManager>.Instance.addEventListener(CustomEventObj.LEVEL_OnRestart, gameObject, "OnLevelRestart");
+	}
+
+	void OnLevelRestart(CustomEventObj evt)
+	{
+		restarted_ = true;
 	}
 
 	void OnDestroy()
@@ -51,6 +59,8 @@ public class LevelLoader : MonoBehaviour
 		yield return null;
 		ShowMap(level, step);
 		bool partyMade = false;
+		// The level manager empties its tag partners as a level starts: the party's are handed on again.
+		AI[] partners = (AI[])LevelManager.instance.GetDeckPlayerAIList().Clone();
 		receiver.SendMessage("OnLoadLevelStart", SendMessageOptions.DontRequireReceiver);
 		if (SharedData.isGuildOccupy)
 		{
@@ -68,14 +78,19 @@ public class LevelLoader : MonoBehaviour
 				CreatePlayersForPvPNew(false);
 			}
 		}
-		else if (myPlayer == null)
+		else if (myPlayer == null || restarted_)
 		{
+			if (restarted_)
+				DropParty(partners);
 			CreateParty();
 			partyMade = true;
 		}
 		else
 		{
 			PlaceAtStart(myPlayer, 0);
+			for (int i = 0; i < partners.Length; ++i)
+				if (partners[i] != null)
+					LevelManager.instance.SetDeckPlayerAI(i, partners[i]);
 		}
 		yield return null;
 		// The tag partners of a new party wait hidden, once they have started (their managers made).
@@ -199,6 +214,32 @@ public class LevelLoader : MonoBehaviour
 				LevelManager.instance.AddMyPetAI(petAI);
 			}
 		}
+	}
+
+	/// <summary>
+	/// The last run's party (the playing character, its tag partners and pet), dropped for a new one
+	/// of the same members: SharedData.Reset emptied the battle's slots.
+	/// </summary>
+	void DropParty(AI[] decks)
+	{
+		restarted_ = false;
+		for (int i = 0; i < decks.Length && i < SharedData.slot.Length; ++i)
+			if (decks[i] != null)
+			{
+				SharedData.slot[i].set(decks[i].csn);
+				Destroy(decks[i].cachedRootGameObject);
+			}
+		AI pet = LevelManager.instance.GetPetAI();
+		if (pet != null)
+		{
+			SharedData.myPetCsn = pet.csn;
+			Destroy(pet.cachedRootGameObject);
+		}
+		myTeam_.Add(myPlayer);
+		foreach (GameObject go in myTeam_)
+			Destroy(go);
+		myTeam_.Clear();
+		myPlayer = null;
 	}
 
 	/// <summary>A character of the player's side (or of the enemy's in PvP) at its start place.</summary>

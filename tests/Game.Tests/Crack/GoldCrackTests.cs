@@ -5,7 +5,8 @@ namespace Crack;
 // The Event page's gold crack: its shortcut popup's link opens the ready screen on stage 90137,
 // the fight ends on the crack result panel (gameovernew), which opens the reward box of the one
 // reward the server gives (500 coins). Its replay counts the plays left of the event's total (the
-// login's event_golden_crack_total_play_cnt, 3): with plays left it starts the next run.
+// login's event_golden_crack_total_play_cnt, 3): with plays left it starts the next run, with the
+// party built anew.
 public class GoldCrackTests
 {
 	const string Result = "LevelUIManager/levelClear/CrackResultPanel(Clone)/m_rootObject/";
@@ -41,6 +42,11 @@ public class GoldCrackTests
 		int starts = Starts();
 		GameHost.Click(Result + "replayButton");
 		GameHost.RunUntil(() => Starts() > starts && LevelManager.instance.isControlEnabled());
+		// The next run fights with the whole party anew: full hp, both tag partners and their buttons.
+		AI player = LevelManager.instance.GetMyPlayerAI();
+		Assert.Equal(player.status.maxhp, player.status.hp);
+		Assert.All(LevelManager.instance.GetDeckPlayerAIList(), Assert.NotNull);
+		Assert.Equal(2, LevelUIManager.instance.tagButtonPivot.transform.childCount);
 		Assert.Null(GameHost.Popup);
 		Assert.Equal("sceneBase", GameHost.Scene);
 		Assert.Empty(GameHost.exceptions);

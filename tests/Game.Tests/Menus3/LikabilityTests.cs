@@ -87,6 +87,7 @@ public class LikabilityTests
 		GameHost.Click(Rank + "tabs/REWARD");
 		Assert.True(GameHost.Active(Rank + "REWARDPage"));
 		Assert.False(GameHost.Active(Rank + "RANKPage"));
+		Assert.Equal("EVENT_LIKABILITY_RANK_2", GameHost.Label(Rank + "REWARDPage/grid/EventLikabilityRewardItem/m_labelRank"));
 		GameHost.Click(Rank + "closeButton");
 		Assert.False(GameHost.Active(Rank));
 		Assert.Empty(GameHost.exceptions);
