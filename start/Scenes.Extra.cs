@@ -48,10 +48,14 @@ static partial class Scenes
 		// The Event page's exchange list (the events of recommend 100-1000): a slot for each exchange
 		// event by its key, which opens that exchange.
 		LobbyExchangeMain exchange = Part<LobbyExchangeMain>(lobby._gnbCtrl._gameObjMenu[(int)GNB.LobbyMainMenu.Event], "exchange");
-		ExchangeSlot raid = Part<ExchangeSlot>(exchange.gameObject, "exchange_raid");
-		raid.steventKeyValue = "exchange_raid";
-		OnClick(raid.gameObject, raid, "OnClickSlot");
-		exchange.exChangeSlot = new[] { raid };
+		exchange.exChangeSlot = new ExchangeSlot[2];
+		string[] keys = { "exchange_raid", "exchange_shop" };
+		for (int i = 0; i < keys.Length; i++)
+		{
+			ExchangeSlot slot = exchange.exChangeSlot[i] = Part<ExchangeSlot>(exchange.gameObject, keys[i]);
+			slot.steventKeyValue = keys[i];
+			OnClick(slot.gameObject, slot, "OnClickSlot");
+		}
 	}
 
 	// The training equipment screen: a road of 15 step slots (slot1 is step 1), the five pieces

@@ -26,11 +26,11 @@ public class ExchangeShopResetTests : System.IDisposable
 	public void MihoShopIsResetWithTheAbility()
 	{
 		GameHost.ToLobby();
-		// The MIHO shop as the lobby's exchange list opens it: the exchange_shop event's slot.
-		ExchangeSlot slot = new UnityEngine.GameObject("exchange_shop").AddComponent<ExchangeSlot>();
-		slot.steventKeyValue = "exchange_shop";
-		slot.SetData(new EventMenu.EventMenuData { eventKeyValue = EventMenu.EventMenuKeyValues.exchange_shop });
-		GameHost.Call("exchange_shop", "OnClickSlot");
+		// The MIHO shop from the lobby's exchange list: the exchange_shop event's slot.
+		GameHost.RunUntil(() => EventMenu.EventMenuDataList.instance.CountLimitEvent > 0);
+		GameHost.Click("LobbyMainNew/_gnbCtrl/_uiWidgetContainer/EventButton");
+		GameHost.RunUntil(() => GameHost.Active("LobbyMainNew/_gnbCtrl/Event/exchange/exchange_shop"));
+		GameHost.Click("LobbyMainNew/_gnbCtrl/Event/exchange/exchange_shop");
 		GameHost.RunUntil(() => GameHost.Active(Shop + "/m_resetButton"));
 		Assert.Equal("LOBBY_EXCHANGE_SHOP35", GameHost.Label(Shop + "/m_resetButton/m_resetLabel"));
 
