@@ -163,11 +163,12 @@ static partial class Scenes
 		MenuPrefabClick(Child(chat.rootCamera.gameObject, "closeButton"), chat, "OnClose");
 	}
 
-	// The note writing popup: the receiver and text fields and the send button.
+	// The note writing popup: the receiver and text fields, the send and close buttons.
 	static void NoteWritePrefab(GameObject prefab)
 	{
 		ChatWriteMessage write = prefab.GetComponent<ChatWriteMessage>();
 		MenuPrefabClick(Child(prefab, "sendButton"), write, "OnClickSend");
+		MenuPrefabClick(Child(prefab, "closeButton"), write, "OnClose");
 	}
 
 	// The lobby's mail button opens the mail box; the mail box has a tab for each MESSAGE_TAB, a

@@ -39,8 +39,9 @@ public class NoteTests
 			GameHost.Click("ChatUserPopUp(Clone)/noteButton");
 			Assert.False(GameHost.Active("ChatUserPopUp(Clone)"));
 			Assert.Equal("friend", GameHost.Label("ChatWriteMessage(Clone)/receiverInput/label"));
-			// The popup takes the window's touches until it closes.
-			ChatWriteMessage.Close();
+			// The popup takes the window's touches until its close button shuts it.
+			GameHost.Click("ChatWriteMessage(Clone)/closeButton");
+			Assert.False(GameHost.Active("ChatWriteMessage(Clone)"));
 
 			int sent = GameHost.requests.Count;
 			GameHost.Click(Row + "menu/_blockBtn");
