@@ -181,6 +181,9 @@ public class MenuJobTests
 		Assert.Contains(Since(sent), r => r.StartsWith("friendinfo ") && r.EndsWith("&fusn=10003"));
 		Assert.False(GameHost.Active("FriendMain"));
 		Assert.Equal("PVP_GRADE_1", GameHost.Label("UserInfoMain/leagueEmblem/gradeLabel"));
+		// The back key goes back to the friends (no tutorial of theirs holds it: the login has it done).
+		UnityEngine.Host.PressKey(UnityEngine.KeyCode.Escape);
+		GameHost.RunUntil(() => GameHost.Active("FriendMain"));
 		Assert.Empty(GameHost.exceptions);
 	}
 }
