@@ -32,7 +32,7 @@ static partial class Scenes
 		pets._prefab = SlotPrefab("PetSlot");
 		Host.RegisterPrefab("ui/PetInfoManage", PetInfoPrefab);
 
-		// The pet enchant screen: its enchant page (EnchantMode.Enchant) with the picked materials and
+		// The pet enchant screen: its enchant and unique enchant pages with the picked materials and
 		// the enchant button and popup, and the list of pets to feed it.
 		WirePetEnchant(EnchantPet.instance);
 
@@ -135,8 +135,10 @@ static partial class Scenes
 	{
 		GaugeIcons(screen.gameObject);
 		EnchantPetEnchant page = Part<EnchantPetEnchant>(screen.gameObject, "enchant");
+		EnchantPetEnchantSpirit unique = Part<EnchantPetEnchantSpirit>(screen.gameObject, "enchantUnique");
+		// The pages in EnchantMode's order: enchant, evolve (src has no page for it), unique enchant.
 		screen.m_enchantUI.Clear();
-		screen.m_enchantUI.Add(page);
+		screen.m_enchantUI.AddRange(new EnchantPetUI[] { page, null, unique });
 		page.m_prefabSelectedSlot = SlotPrefab("PetSlotSource");
 		OnClick(page.m_buttonEnchant.gameObject, page, "OnClickEnchant");
 		OnClick(Child(page.gameObject, "autoSelectButton"), page, "OnClickAutoSelect");
@@ -151,7 +153,30 @@ static partial class Scenes
 		OnClick(Child(popup.m_objectReady, "enchantButton"), popup, "OnClickEnchant");
 		// The white flash fades out.
 		popup.m_objectWhitePanel.AddComponent<TweenAlpha>();
+		WireUniqueEnchant(unique);
 		screen.m_materialList.m_prefab = SlotPrefab("PetSlot");
+	}
+
+	// The unique enchant page: a slot for each picked material, the enchant button and its popup
+	// (ready: enchant, cancel; play: skip; result: OK).
+	static void WireUniqueEnchant(EnchantPetEnchantSpirit page)
+	{
+		page.m_selectedMaterialSlots = new PetEnchantSpiritSelectedSlot[Monster.CommonConst.PET_SPIRIT_MATERIAL_COUNT];
+		for (int i = 0; i < page.m_selectedMaterialSlots.Length; i++)
+			page.m_selectedMaterialSlots[i] = new PetEnchantSpiritSelectedSlot { slot = Part<PetSlotSource>(page.gameObject, "material" + (i + 1)) };
+		OnClick(page.m_buttonEnchant.gameObject, page, "OnClickEnchant");
+		EnchantPetEnchantSpiritPopupUI popup = page.m_popupUI;
+		popup.gameObject.SetActive(false);
+		foreach (LobbyCharacterView view in page.GetComponentsInChildren<LobbyCharacterView>(true))
+			view.dataList = new[] { new CharacterViewData() };
+		foreach (PetSkillIcons icons in page.GetComponentsInChildren<PetSkillIcons>(true))
+			icons.prefab = SlotPrefab("MyCharacterSkillIcon");
+		GaugeIcons(page.gameObject);
+		OnClick(Child(popup.m_objectReady, "enchantButton"), popup, "OnClickEnchant");
+		OnClick(Child(popup.m_objectReady, "cancelButton"), popup, "OnClickCancel");
+		OnClick(Child(popup.m_objectPlay, "skipButton"), popup, "OnClickPlaySkip");
+		OnClick(Child(popup.m_objectResult, "okButton"), popup, "OnClickResultOk");
+		popup.m_objectWhitePanel.AddComponent<TweenAlpha>();
 	}
 
 	static void PetInfoPrefab(GameObject prefab)

@@ -142,6 +142,45 @@ public class PetTests
 		Assert.Empty(GameHost.exceptions);
 	}
 
+	// The unique enchant (104, +10) takes grade 4 unique pets: with none picked its button takes no
+	// touch; short of the price (the login's 100,000) it offers the coin shop (SHOP1); then the popup
+	// sends spiritenchantpet, the material leaves the player's pets and the result shows.
+	[Fact]
+	public void UniquePetIsEnchantedWithAGradeFourUnique()
+	{
+		const string Page = "EnchantPet/enchantUnique";
+		try
+		{
+			OpenPetInfo(104);
+			GameHost.Click("PetInfoManage(Clone)/_rightButtonRoot/enchantUniqueButton");
+			GameHost.RunUntil(() => GameHost.Active("EnchantPet/m_materialList/m_grid/PetSlot"));
+			Assert.False(Touch.Click(Page + "/m_buttonEnchant"));
+			GameHost.Click("EnchantPet/m_materialList/m_grid/PetSlot");
+			Assert.Equal("PET_ENCHANT", GameHost.Popup);
+			GameHost.Click("PopupUI/rootCamera/okButton");
+			Assert.Equal("1/5", GameHost.Label(Page + "/m_labelSelectedCount"));
+			FriendManager.instance.myData.coin = 99999;
+			GameHost.Click(Page + "/m_buttonEnchant");
+			Assert.Equal("SHOP1", GameHost.Popup);
+			GameHost.Click("PopupUI/rootCamera/cancelButton");
+
+			FriendManager.instance.myData.coin = 200000;
+			GameHost.Click(Page + "/m_buttonEnchant");
+			GameHost.Click(Page + "/m_popupUI/m_objectReady/enchantButton");
+			GameHost.RunUntil(() => GameHost.Active(Page + "/m_popupUI/m_objectResult"));
+			Assert.Contains("spiritenchantpet sid=" + FriendManager.instance.myData.sid + "&pet_no=104&src_pets=5000000105", GameHost.requests);
+			Assert.Null(FriendManager.instance.GetMyPetData(5000000105));
+			Assert.Equal(100000, FriendManager.instance.myData.coin);
+			GameHost.Click(Page + "/m_popupUI/m_objectResult/okButton");
+			Assert.False(GameHost.Active(Page + "/m_popupUI"));
+			Assert.Empty(GameHost.exceptions);
+		}
+		finally
+		{
+			Items.Manage.NewPlayer();
+		}
+	}
+
 	// Feeding a pet (PetEnchantExpDataManager.Calculate, tables text/data/PetEnchantExp.txt and
 	// PetEnchantMaterialExp.txt): a grade 3 level 1 pet material gives 60 points for 500 coins;
 	// levels 2, 3 and 4 need 100, 250 and 450; points past a level carry over, several levels at
