@@ -25,10 +25,8 @@ public static class GameHost
 	/// in $TMPDIR/game-tests.log).</summary>
 	public static readonly List<string> exceptions = new List<string>();
 
-	/// <summary>Every API call the web server stand-in got since Boot, as "NAME key=value&amp;..." (without cookie and ckey),
-	/// as of the last frame the tests ran (the server's thread hands them over; the tests' thread alone adds them).</summary>
-	public static readonly List<string> requests = new List<string>();
-	static readonly System.Collections.Concurrent.ConcurrentQueue<string> arrived = new System.Collections.Concurrent.ConcurrentQueue<string>();
+	/// <summary>Every API call the web server stand-in got since Boot, as "NAME key=value&amp;..." (without cookie and ckey).</summary>
+	public static readonly RequestLog requests = new RequestLog();
 
 	public static void Boot()
 	{
@@ -45,7 +43,7 @@ public static class GameHost
 		{
 			log.WriteLine(line);
 			if (line.StartsWith("web: api "))
-				arrived.Enqueue(line.Substring(9));
+				requests.Add(line.Substring(9));
 		}, "game-tests-device-" + Environment.ProcessId);
 	}
 
@@ -61,6 +59,9 @@ public static class GameHost
 		{
 			// Each test starts with the login's coins, whatever the tests before it spent or set.
 			FriendManager.instance.myData.coin = loginCoins;
+			// The lobby that the test before left for may not have reached its entry's end (where the
+			// code resets this): the new one opens on its main screen.
+			SharedData.lobbyEnterBehavior = LobbyEnterBehavior.None;
 			Monster.SceneManager.ChangeScene("lobby_main", true);
 			Frames(1);
 		}
@@ -138,7 +139,6 @@ public static class GameHost
 			if (clock.Elapsed.TotalSeconds > seconds)
 				throw new TimeoutException("not reached in " + seconds + " s; scene " + Scene + (Popup == null ? "" : ", message \"" + Popup + "\""));
 			Host.RunFrame();
-			TakeRequests();
 			double ahead = (Time.unscaledTime - start) / speed - clock.Elapsed.TotalSeconds;
 			Thread.Sleep(ahead > 0 ? TimeSpan.FromSeconds(ahead) : TimeSpan.Zero);
 		}
@@ -147,14 +147,6 @@ public static class GameHost
 	public static void Frames(int n)
 	{
 		Host.RunFrames(n);
-		TakeRequests();
-	}
-
-	static void TakeRequests()
-	{
-		string request;
-		while (arrived.TryDequeue(out request))
-			requests.Add(request);
 	}
 
 	// The start program's commands.
@@ -200,4 +192,23 @@ public static class GameHost
 					exceptions.Add(value);
 		}
 	}
+}
+
+/// <summary>The web server stand-in's thread adds to it while a test reads it: each read works on the
+/// list as it stands at that moment.</summary>
+public sealed class RequestLog : IEnumerable<string>
+{
+	readonly List<string> list = new List<string>();
+
+	public void Add(string request) { lock (list) list.Add(request); }
+	public int Count { get { lock (list) return list.Count; } }
+	public string this[int index] { get { lock (list) return list[index]; } }
+	public List<string> GetRange(int index, int count) { lock (list) return list.GetRange(index, count); }
+	List<string> Copy() { lock (list) return new List<string>(list); }
+	public bool Exists(Predicate<string> match) { return Copy().Exists(match); }
+	public List<string> FindAll(Predicate<string> match) { return Copy().FindAll(match); }
+	public int FindIndex(int start, Predicate<string> match) { return Copy().FindIndex(start, match); }
+	public string FindLast(Predicate<string> match) { return Copy().FindLast(match); }
+	public IEnumerator<string> GetEnumerator() { return Copy().GetEnumerator(); }
+	System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() { return GetEnumerator(); }
 }

@@ -17,7 +17,8 @@ public class BanVoteTests
 		BanCharacterPvPVotePopup popup = BanCharacterPvPVotePopup.instance;
 		popup.OnShow();
 		GameHost.RunUntil(() => GameHost.requests.FindIndex(sent, r => r.StartsWith("pvpvotebandeckget ")) >= 0);
-		GameHost.RunUntil(() => !GameHost.Active("ProgressUI/overlay"));
+		// The reply's dates are shown (another request's reply may hide the wait overlay first).
+		GameHost.RunUntil(() => !string.IsNullOrEmpty(popup._titleDateLabel.text));
 		return popup;
 	}
 
