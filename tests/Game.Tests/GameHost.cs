@@ -59,9 +59,12 @@ public static class GameHost
 		{
 			// Each test starts with the login's coins, whatever the tests before it spent or set.
 			FriendManager.instance.myData.coin = loginCoins;
-			// The lobby that the test before left for may not have reached its entry's end (where the
-			// code resets this): the new one opens on its main screen.
+			// Where a battle's result sends the lobby, its clear notice and the cached replies are dropped
+			// as the title drops them (the lobby that the test before left for may not have reached them):
+			// the new one opens on its main screen and asks the server anew.
 			SharedData.lobbyEnterBehavior = LobbyEnterBehavior.None;
+			SharedData.clearRewardNoticeType = ClearRewardNoticeType.None;
+			WWWUtil.ClearCache();
 			Monster.SceneManager.ChangeScene("lobby_main", true);
 			Frames(1);
 		}
@@ -77,7 +80,8 @@ public static class GameHost
 				Click("PopupUI/rootCamera/okButton");
 			}
 		}
-		RunUntil(LobbyIdle, 30);
+		// The lobby's entry requests answered too (a late reply hides the wait overlay of the test's own).
+		RunUntil(() => LobbyIdle() && !Active("ProgressUI/overlay"), 30);
 		if (!loggedIn)
 			loginCoins = FriendManager.instance.myData.coin;
 		loggedIn = true;
