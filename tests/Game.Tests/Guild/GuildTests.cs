@@ -106,7 +106,8 @@ public class GuildTests : IDisposable
 		Assert.Equal("applicant", GameHost.Label(slot + "/_labelName"));
 		int asked = GameHost.requests.Count;
 		GameHost.Click(slot + "/acceptButton");
-		GameHost.RunUntil(() => GameHost.requests.Skip(asked).Any(r => r.StartsWith("guildmanage ")));
+		// The list asked anew after the answer (the tab's own may come in late).
+		GameHost.RunUntil(() => GameHost.requests.Skip(asked).SkipWhile(r => !r.StartsWith("guildmemberaccept ")).Any(r => r.StartsWith("guildmanage ")));
 		Assert.Contains(GameHost.requests, r => r == "guildmemberaccept " + Sid + "&gid=1001&musn=10002");
 		Assert.Null(GameHost.Popup);
 		Assert.Empty(GameHost.exceptions);
@@ -125,7 +126,8 @@ public class GuildTests : IDisposable
 		GameHost.RunUntil(() => GameHost.Active(slot));
 		int asked = GameHost.requests.Count;
 		GameHost.Click(slot + "/refuseButton");
-		GameHost.RunUntil(() => GameHost.requests.Skip(asked).Any(r => r.StartsWith("guildmanage ")));
+		// The list asked anew after the answer (the tab's own may come in late).
+		GameHost.RunUntil(() => GameHost.requests.Skip(asked).SkipWhile(r => !r.StartsWith("guildmemberrefuse ")).Any(r => r.StartsWith("guildmanage ")));
 		Assert.Contains(GameHost.requests, r => r == "guildmemberrefuse " + Sid + "&gid=1001&musn=10002");
 		Assert.Empty(GameHost.exceptions);
 	}

@@ -16,6 +16,9 @@ public class BackKeyTests
 	[Fact]
 	public void BackKeyLeavesScreensAndAsksToExitOnTheLobby()
 	{
+		// A new player: what an earlier test leaves (unread mail starts the message tutorial) may start one
+		// of the lobby's tutorials, which holds the back key.
+		GameHost.ToTitle();
 		GameHost.ToLobby();
 		Back();
 		Assert.Equal("EXIT_CONFIRM", GameHost.Popup);
