@@ -119,7 +119,8 @@ public static class GameHost
 	}
 
 	/// <summary>The lobby's state machine has reached Idle, with no message box open. The lobby's
-	/// own notices on the way in (e.g. the guest warning) are declined (Cancel, or OK when alone).</summary>
+	/// own notices on the way in (e.g. the guest warning) are declined (Cancel, or OK when alone), and
+	/// the day's grow package popup (once the shop's tables are loaded) is closed.</summary>
 	public static bool LobbyIdle()
 	{
 		if (Scene != "lobby_main" || LobbyMainNew.instance == null)
@@ -127,6 +128,11 @@ public static class GameHost
 		if (Popup != null)
 		{
 			Click(Active("PopupUI/rootCamera/cancelButton") ? "PopupUI/rootCamera/cancelButton" : "PopupUI/rootCamera/okButton");
+			return false;
+		}
+		if (Active("ShopBuyMissionPopup(Clone)/closeButton"))
+		{
+			Click("ShopBuyMissionPopup(Clone)/closeButton");
 			return false;
 		}
 		// The state the state machine has entered (LobbyMainNew.GetState gives the one asked for).
