@@ -31,12 +31,19 @@ static partial class Scenes
 		Spawn("QuestMain", typeof(QuestMain), QuestPrefab);
 	}
 
-	// The quest screen: the mission slot its list copies and the quest's clear reward (its icon,
-	// progress bar and labels, the stamp).
+	// The quest screen: the mission slot its list copies, the quest's clear reward (its icon,
+	// progress bar and labels, the stamp) and the reward panel.
 	static void QuestPrefab(GameObject prefab)
 	{
 		QuestMain main = prefab.GetComponent<QuestMain>();
 		main.m_prefab = Resources.Load<GameObject>("QuestMissionSlot");
+		// The reward panel is its camera's object, hidden until a reward shows: it holds the back
+		// key only while shown, and its closing goes to the screen.
+		MissionRewardPanel reward = main.m_resultPanel;
+		Object.DestroyImmediate(reward.m_mainCamera.gameObject);
+		reward.m_mainCamera = reward.gameObject.AddComponent<Camera>();
+		reward.gameObject.SetActive(false);
+		reward.m_root = prefab;
 		GameObject clear = Child(prefab, "clear");
 		main.m_clear.icon = Part<RewardIcon>(clear, "icon");
 		main.m_clear.slider = Part<UISlider>(clear, "slider");

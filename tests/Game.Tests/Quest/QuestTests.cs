@@ -5,7 +5,8 @@ namespace Quest;
 
 // The quest screen (text/data/questList.txt: the soul stone quest, missions 18001 to 18003), from the
 // mission shortcut: a soul stone put on reports the quest's step done, the lobby's next entry shows
-// the step's shortcut, and its button opens the quest on that quest; the step's reward is claimed.
+// the step's shortcut, and its button opens the quest on that quest; the step's reward is claimed,
+// and its panel's closing goes back to the quest.
 public class QuestTests : System.IDisposable
 {
 	const string Shortcut = "MissionControlShortcutPopupUI(Clone)";
@@ -40,6 +41,11 @@ public class QuestTests : System.IDisposable
 
 		Assert.Contains("getmissionreward sid=" + FriendManager.instance.myData.sid + "&id=18002", GameHost.requests.Skip(sent));
 		Assert.True(MissionManager.GetMissionData(18002).reward_yn);
+
+		// The panel's closing goes back to the quest, which speaks of its last step done.
+		UnityEngine.Host.PressKey(UnityEngine.KeyCode.Escape);
+		GameHost.RunUntil(() => GameHost.Label(Shortcut + "/descLabel") == "You know your soul stones now.");
+		GameHost.RunUntil(() => { UnityEngine.Host.PressKey(UnityEngine.KeyCode.Escape); GameHost.Frames(2); return !GameHost.Active(Shortcut); });
 		Assert.Empty(GameHost.exceptions);
 	}
 }
