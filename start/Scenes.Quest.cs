@@ -2,7 +2,8 @@
 // objects and prefabs hold it: the chapter slot the chapter list copies (a touch picks the chapter),
 // the story dialog's tap area and skip button and its text box's fade, and the mission popup that
 // follows a start dialog (its character pictures, its buttons, its reward panel); the popup of a
-// mission done at a stage; and the quest screen (LobbyScene.Quest) with its mission slots.
+// mission done at a stage; the quest list (LobbyScene.QuestRequest) with its quest slots, and the
+// quest screen (LobbyScene.Quest) with its mission slots.
 using UnityEngine;
 
 static partial class Scenes
@@ -26,9 +27,31 @@ static partial class Scenes
 		OnClick(dialog.m_buttonSkip.gameObject, dialog, "OnClickSkip");
 		dialog.gameObject.SetActive(false);
 
+		// The quest list (LobbyScene.QuestRequest), which the lobby's quest button opens.
+		Host.RegisterPrefab("QuestRequestSlot", QuestRequestSlotPrefab);
+		Spawn("QuestRequestMain", typeof(QuestRequestMain), QuestRequestPrefab);
+
 		// The quest screen (LobbyScene.Quest), which the mission shortcut opens for a quest's mission.
 		Host.RegisterPrefab("QuestMissionSlot", QuestMissionSlotPrefab);
 		Spawn("QuestMain", typeof(QuestMain), QuestPrefab);
+	}
+
+	// The quest list: the quest slot its list copies.
+	static void QuestRequestPrefab(GameObject prefab)
+	{
+		prefab.GetComponent<QuestRequestMain>().m_prefab = Resources.Load<GameObject>("QuestRequestSlot");
+	}
+
+	// A quest of the list: the lock label on its lock mark, the time left on its time mark; a touch
+	// on it opens the quest, its tip button shows the quest's guide.
+	static void QuestRequestSlotPrefab(GameObject prefab)
+	{
+		QuestRequestSlot slot = prefab.GetComponent<QuestRequestSlot>();
+		Put(slot.m_lockLabel.gameObject, slot.m_objectLock);
+		Put(slot.m_timeLabel.gameObject, slot.m_timeObject);
+		prefab.AddComponent<BoxCollider2D>();
+		MenuPrefabClick(prefab, slot, "OnClickSlot");
+		MenuPrefabClick(Child(prefab, "tipButton"), slot, "OnClickTip");
 	}
 
 	// The quest screen: the mission slot its list copies, the quest's clear reward (its icon,
