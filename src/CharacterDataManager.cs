@@ -642,7 +642,8 @@ public class CharacterDataManager
 		status.hp = (long)(status.hp * rate);
 	}
 
-	/// <summary>Stats of one of the player's characters as the info screens show them (level, enchant, costume).</summary>
+	/// <summary>Stats of one of the player's characters as the info screens show them: level, enchant and
+	/// costume (skinIdx), the pieces it wears and what its guild adds (guildApply).</summary>
 	public static sStatusData GetPlayerStatusData(CharacterData data, int skinIdx, GuildApplyData guildApply)
 	{
 		if (data == null)
@@ -651,7 +652,86 @@ public class CharacterDataManager
 		}
 		sStatusData status = GetStatusData(data.csn, data.character, data.level, CharacterType.Player, false, skinIdx);
 		ApplyEnchantStatus(data.character, data.enchant_lv, ref status);
+		ApplyEquipStatus(data, status);
+		ApplyGuildStatus(guildApply, status);
 		return status;
+	}
+
+	/// <summary>Adds the abilities of the worn pieces, each at its enchant level (kept by type in
+	/// equipStatusData): attack, defence and hp, then their rates in percent; critical and the beyond
+	/// criticals in their equipment fields.</summary>
+	private static void ApplyEquipStatus(CharacterData data, sStatusData status)
+	{
+		int[] ids = { data.weapon_item_id, data.armor_item_id, data.necklace_item_id, data.ring_item_id, data.orb_item_id };
+		int[] levels = { data.weapon_enchant_lv, data.armor_enchant_lv, data.necklace_enchant_lv, data.ring_enchant_lv, data.orb_enchant_lv };
+		EquipStatusData sum = status.equipStatusData;
+		for (int i = 0; i < ids.Length; ++i)
+		{
+			EquipData equip = ids[i] > 0 ? EquipDataManager.GetEquipData(ids[i]) : null;
+			if (equip == null)
+			{
+				continue;
+			}
+			EquipAbilityType[] types = { equip.type_1st, equip.type_2nd, equip.type_3rd };
+			int[] values = { equip.value_1st, equip.value_2nd, equip.value_3rd };
+			for (int j = 0; j < types.Length; ++j)
+			{
+				if (types[j] != EquipAbilityType.NONE && types[j] != EquipAbilityType.PASSIVE)
+				{
+					sum[types[j]] += EquipmentEnchantFunc.GetValue(equip.enchant_id, types[j], values[j], levels[i], equip.id, equip.ncCategory);
+				}
+			}
+		}
+		status.atk = Mathf.RoundToInt((status.atk + sum[EquipAbilityType.ATK]) * (1f + sum[EquipAbilityType.ATK_RATE] / 100f));
+		status.def = Mathf.RoundToInt((status.def + sum[EquipAbilityType.DEF]) * (1f + sum[EquipAbilityType.DEF_RATE] / 100f));
+		status.hp = (long)((status.hp + sum[EquipAbilityType.HP]) * (1f + sum[EquipAbilityType.HP_RATE] / 100f));
+		status.equipCri = sum[EquipAbilityType.CRI];
+		status.equipBeyondCri_special = sum[EquipAbilityType.BEYOND_CRI_SPECIAL];
+		status.equipBeyondCriDamage_special = sum[EquipAbilityType.BEYOND_CRIDAMAGE_SPECIAL];
+	}
+
+	/// <summary>What the guild adds: its monster's grade raises attack and defence by the grade's rates;
+	/// each laboratory skill at its level active for the laboratory's level raises attack, defence or
+	/// hp (ALL: the three) by its value, in percent when its value_type is 2.</summary>
+	private static void ApplyGuildStatus(GuildApplyData guildApply, sStatusData status)
+	{
+		if (guildApply == null)
+		{
+			return;
+		}
+		GuildMonsterGradeData grade = guildApply.monster_grade > 0 ? GuildDataManager.Instance.GetMonsterGradeData(guildApply.monster_grade) : null;
+		if (grade != null)
+		{
+			status.atk = Mathf.RoundToInt(status.atk * (1f + grade.addRateATK));
+			status.def = Mathf.RoundToInt(status.def * (1f + grade.addRateDEF));
+		}
+		foreach (KeyValuePair<int, int> skill in guildApply.laboratory_skills)
+		{
+			GuildLabData.LevelData lab = GuildDataManager.Instance.GetLabLevelDataActive(skill.Key, skill.Value, guildApply.laboratory_level);
+			if (lab == null || lab.level <= 0)
+			{
+				continue;
+			}
+			GUILD_LAB_SKILL ability = (GUILD_LAB_SKILL)lab.ability;
+			bool all = ability == GUILD_LAB_SKILL.ALL;
+			if (all || ability == GUILD_LAB_SKILL.ATK)
+			{
+				status.atk = (int)LabRaise(status.atk, lab);
+			}
+			if (all || ability == GUILD_LAB_SKILL.DEF)
+			{
+				status.def = (int)LabRaise(status.def, lab);
+			}
+			if (all || ability == GUILD_LAB_SKILL.HP)
+			{
+				status.hp = LabRaise(status.hp, lab);
+			}
+		}
+	}
+
+	private static long LabRaise(long stat, GuildLabData.LevelData lab)
+	{
+		return lab.value_type == 2 ? (long)Mathf.Round(stat * (1f + lab.value / 100f)) : stat + lab.value;
 	}
 
 	private static LevelBalanceTable balance

@@ -61,6 +61,7 @@ public class EquipmentDataTable : IObjectToBinaryExport
                 // 3125. Codes stay distinct only while subCate is below 100 and subEventCate is
                 // below 10.
                 equip.ncCategory = (int)equip.mainCate * 1000 + (int)equip.subCate * 10 + (int)equip.subEventCate;
+                equip.SetupNmssVar();
                 m_list.Add(equip);
                 equip = null;
             }

@@ -44,6 +44,27 @@ public class CharacterInfoTests : System.IDisposable
 		Assert.Empty(GameHost.exceptions);
 	}
 
+	// The stats count the pieces worn, each as the equipment table gives it: the first character (CHAR_1001,
+	// attack 120) wears the sword 5001 (attack +30).
+	[Fact]
+	public void StatsCountTheWornPieces()
+	{
+		Manage.OpenFirstCharacter();
+		Assert.Equal("150", GameHost.Label(Manage.Info + "/setCharacterInfo/atkLabel"));
+		Assert.Equal("60", GameHost.Label(Manage.Info + "/setCharacterInfo/defLabel"));
+		Assert.Empty(GameHost.exceptions);
+	}
+
+	// A guild's monster grade raises attack and defence by the grade's rates (grade 2: 1, doubling them).
+	[Fact]
+	public void GuildMonsterGradeRaisesTheStats()
+	{
+		CharacterData hero = Manage.OpenFirstCharacter();
+		sStatusData status = CharacterDataManager.GetPlayerStatusData(hero, hero.skinIdx, new GuildApplyData { monster_grade = 2 });
+		Assert.Equal(300, status.atk);
+		Assert.Equal(120, status.def);
+	}
+
 	// A team member is not sold: the code says so and sends nothing.
 	[Fact]
 	public void TeamMemberIsNotSold()
