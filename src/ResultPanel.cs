@@ -129,11 +129,14 @@ public class ResultPanel : MonoBehaviour
 		return !ConstTutorialStep.TS_DUNGEON_EXTRA_END;
 	}
 
-	/// <summary>Leaves for the lobby's mission screen, or for a quest's mission the quest screen on its quest.</summary>
+	/// <summary>Leaves for the lobby's mission screen; for a main quest's mission the main quest screen,
+	/// for a quest's mission the quest screen on its quest.</summary>
 	protected void GotoMission(int category, int mission_id)
 	{
 		SharedData.lobbyEnterBehavior = LobbyEnterBehavior.Misssion;
-		if (category == (int)MissionType.QUEST || category == (int)MissionType.QUEST_EVENT)
+		if (category == (int)MissionType.MAIN_QUEST)
+			SharedData.lobbyEnterBehavior = LobbyEnterBehavior.MainQuest;
+		else if (category == (int)MissionType.QUEST || category == (int)MissionType.QUEST_EVENT)
 		{
 			FriendManager.instance.myData.selectQuestData = QuestListManager.instance.GetQuestDataWithMissionID(mission_id);
 			SharedData.lobbyEnterBehavior = LobbyEnterBehavior.Quest;

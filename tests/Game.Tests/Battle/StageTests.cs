@@ -51,6 +51,21 @@ public class StageTests
 		Assert.Empty(GameHost.exceptions);
 	}
 
+	// The main quest mission's clear popup leads to the main quest screen.
+	[Fact]
+	public void MissionClearPopupGoesToTheMainQuestScreen()
+	{
+		WorldMap();
+		GameHost.Click("DungeonRegion/stageButtonRoot/stageButton(Clone)");
+		GameHost.Frames(1);
+		GameHost.Click("DungeonRegion/infoPanel/dungeonInfo/m_buttonOk");
+		GameHost.Click("ReadyMain/startButton");
+		GameHost.RunUntil(() => GameHost.Active("MainQuestMissionClearPopup(Clone)/gotoButton"), 60);
+		GameHost.Click("MainQuestMissionClearPopup(Clone)/gotoButton");
+		GameHost.RunUntil(() => GameHost.Scene == "lobby_main" && LobbySceneBase.IsCurrentScene(LobbyScene.MainQuest));
+		Assert.Empty(GameHost.exceptions);
+	}
+
 	// The second region's stage (720101) holds a level-300 monster that beats a new team: once the
 	// revival panel's time runs out the failure is sent (gameoverfailed), the first page offers the
 	// next page, whose row leads back to the world map.
