@@ -27,7 +27,7 @@ static partial class Scenes
 
 	// The world map (LobbyScene.Dungeon_Region): a region's stage buttons (built from a button
 	// prefab under stageButtonRoot), and the stage's info panel, whose enter button opens the ready
-	// screen.
+	// screen; the panel's root is what its cancel (the back key) and enter hide.
 	static void WorldMap()
 	{
 		Spawn("DungeonRegion", typeof(DungeonRegion), root =>
@@ -39,6 +39,8 @@ static partial class Scenes
 			map.stageButtonPrefab = Host.Part(prefabs, "stageButton", typeof(RegionStageBtn));
 			map.stageButtonPrefab.GetComponent<RegionStageBtn>().missionBubble.gameObject.SetActive(false);
 			Put(map.dungeonInfo.gameObject, map.infoPanel);
+			Object.DestroyImmediate(map.dungeonInfo.m_rootCamera);
+			map.dungeonInfo.m_rootCamera = map.infoPanel;
 			OnClick(map.dungeonInfo.m_buttonOk, map.dungeonInfo, "OnClickEnter");
 			map.infoPanel.SetActive(false);
 			map.characterView.dataList = new[] { new CharacterViewData(), new CharacterViewData() };
