@@ -59,7 +59,7 @@ static partial class Scenes
 
 	// The daily dungeon: seven week-day buttons (each with its check mark) that pick the day the
 	// slots show, and the four difficulty slots: a touch on a slot starts its stage, a touch on its
-	// lock (shown while that difficulty is shut) tells why.
+	// lock (shown over the slot while that difficulty is shut) tells why.
 	static void DailyDungeon()
 	{
 		Spawn("DailyDungeonMain", typeof(DailyDungeonMain), root =>
@@ -77,8 +77,10 @@ static partial class Scenes
 			for (int i = 0; i < dailyDifficulties.Length; i++)
 			{
 				GameObject slot = Child(root, "mode" + dailyDifficulties[i]);
+				slot.AddComponent<BoxCollider>();
 				OnClick(slot, daily, "Click" + dailyDifficulties[i]);
 				GameObject lockObj = Child(slot, "lock");
+				lockObj.AddComponent<SlotCover>();
 				if (i > 0)
 					OnClick(lockObj, daily, "Lock" + dailyDifficulties[i]);
 				daily.modeType_[i] = new DailyDungeonMain.ModeSlot
@@ -90,5 +92,12 @@ static partial class Scenes
 				};
 			}
 		});
+	}
+
+	// A lock drawn over its slot: while it shows, a touch meets the lock, not the slot's collider.
+	internal sealed class SlotCover : MonoBehaviour
+	{
+		void OnEnable() { transform.parent.GetComponent<Collider>().enabled = false; }
+		void OnDisable() { transform.parent.GetComponent<Collider>().enabled = true; }
 	}
 }

@@ -41,6 +41,16 @@ public class DailyDungeonRuleTests
 		Assert.Empty(GameHost.exceptions);
 	}
 
+	// A shut difficulty's lock covers its slot: a touch there starts nothing.
+	[Fact]
+	public void ALockedSlotTakesNoTouch()
+	{
+		OpenDaily();
+		Assert.False(Touch.Click("DailyDungeonMain/modeHard"));
+		Assert.False(GameHost.Active("ReadyMain"));
+		Assert.Empty(GameHost.exceptions);
+	}
+
 	[Fact]
 	public void AStartTheServerRefusesShowsItsReason()
 	{
