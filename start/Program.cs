@@ -60,8 +60,9 @@ static class Program
 			Host.RunFrame();
 			Screen.Report();
 			double now = clock.Elapsed.TotalSeconds;
-			// A "wait PATH" also ends when that object is active (it may show with its parent, unprinted).
-			if (waitText != null && GameObject.Find(waitText) != null)
+			// A "wait TEXT" also ends when TEXT is shown but not printed now: the object TEXT is active (it
+			// may show with its parent), or a shown label holds TEXT (as it did before it was hidden).
+			if (waitText != null && Shows(waitText))
 			{
 				waitText = null;
 				waitUntil = 0;
@@ -81,6 +82,11 @@ static class Program
 			else
 				next = clock.Elapsed.TotalSeconds;
 		}
+	}
+
+	internal static bool Shows(string text)
+	{
+		return GameObject.Find(text) != null || UnityEngine.Object.FindObjectsOfType<UILabel>().Any(l => l.text != null && l.text.Contains(text));
 	}
 
 	// A line printed to the screen ends a "wait TEXT" that it contains. The typed lines and the

@@ -38,6 +38,43 @@ public class BackKeyTests
 		Assert.Empty(GameHost.exceptions);
 	}
 
+	// A stage's panel on the world map, once opened (here left for the ready screen and back), hides
+	// with its root; the back key then leaves the map.
+	[Fact]
+	public void BackKeyLeavesTheWorldMapAfterAStagePanel()
+	{
+		GameHost.ToTitle();
+		GameHost.ToLobby();
+		GameHost.Click("LobbyMainNew/_gnbCtrl/_uiWidgetContainer/BattleButton");
+		GameHost.RunUntil(() => GameHost.Active("LobbyMainNew/_gnbCtrl/Battle/adventureButton"));
+		GameHost.Click("LobbyMainNew/_gnbCtrl/Battle/adventureButton");
+		GameHost.RunUntil(() => GameHost.Active("DungeonRegion/stageButtonRoot/stageButton(Clone)"));
+		GameHost.Click("DungeonRegion/stageButtonRoot/stageButton(Clone)");
+		GameHost.Frames(1);
+		GameHost.Click("DungeonRegion/infoPanel/dungeonInfo/m_buttonOk");
+		Assert.True(GameHost.Active("ReadyMain"));
+		Back();
+		GameHost.RunUntil(() => GameHost.Active("DungeonRegion"));
+		Assert.False(GameHost.Active("DungeonRegion/infoPanel"));
+		Back();
+		Assert.False(GameHost.Active("DungeonRegion"));
+		Assert.True(LobbySceneBase.IsCurrentScene(LobbyScene.Main));
+		Assert.Empty(GameHost.exceptions);
+	}
+
+	// The start program's "wait TEXT" ends on a shown label that holds TEXT, printed or not (a popup
+	// shown again with the same text prints no label line).
+	[Fact]
+	public void WaitEndsOnAShownLabelThatHoldsTheText()
+	{
+		GameHost.ToTitle();
+		GameHost.ToLobby();
+		Back();
+		Assert.True(Program.Shows("EXIT_CONFIRM"));
+		GameHost.Click("PopupUI/rootCamera/cancelButton");
+		Assert.False(Program.Shows("EXIT_CONFIRM"));
+	}
+
 	// The hard mode's lock (shut for the day) tells why in a tooltip placed by the UI camera.
 	[Fact]
 	public void LockTooltipShowsWithoutFault()
