@@ -6,7 +6,7 @@
 // A path without a data file gets 404. "{key}" in a reply is filled from the values given to
 // Start, from the request's own parameters ({usn} and {nick}: the player of the call's sid, if the
 // call gives none; {guild.KEY}: the guild the player made, Guild.cs), and "{now}" with the time in
-// seconds.
+// seconds. The replies about the player's items follow the items kept for the session (Items.cs).
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -116,6 +116,8 @@ public sealed partial class WebServer
 		body = Fill(body, args);
 		if (path.StartsWith("/api/"))
 			body = Guild(path.Substring(5), args, body);
+		if (path.StartsWith("/api/"))
+			body = Items(path.Substring(5), args, body);
 		if (path.StartsWith("/api/"))
 		{
 			// Game replies travel URL-escaped, and base64 as well when the request came encoded.

@@ -37,6 +37,33 @@ public class EquipTests : System.IDisposable
 		Assert.Empty(GameHost.exceptions);
 	}
 
+	// Each piece put on stays with the others the character wears: the armour, then a second sword
+	// for the worn one (LOBBY9 asks first, OK replaces it), leaves the armour on.
+	[Fact]
+	public void PiecesPutOnStayWornTogether()
+	{
+		CharacterData hero = Manage.OpenFirstCharacter();
+		GameHost.Click(Info + "/RunEquipButton");
+		GameHost.RunUntil(() => GameHost.Active(Info + "/equipmentEquip/equipmentList/EquipmentListSlot_equip"));
+		foreach (long isn in new long[] { 12, 14 })
+		{
+			EquipmentListSlot_equip piece = CharacterInfoManage.instance.equipmentEquip.equipmentList.GetComponentsInChildren<EquipmentListSlot_equip>().Single(s => s.isn == isn);
+			Assert.True(UICamera.Click(piece.gameObject));
+			GameHost.RunUntil(() => GameHost.Active("EquipmentDetailPopup(Clone)/selectedEquip/button1"));
+			GameHost.Click("EquipmentDetailPopup(Clone)/selectedEquip/button1");
+			if (isn == 14)
+			{
+				Assert.Equal("LOBBY9", GameHost.Popup);
+				GameHost.Click("PopupUI/rootCamera/okButton");
+			}
+			GameHost.RunUntil(() => FriendManager.instance.FindInventoryItem(isn).equipped);
+		}
+		Assert.Equal((14, 12, 0), (hero.weapon_isn, hero.armor_isn, hero.ring_isn));
+		Assert.False(FriendManager.instance.FindInventoryItem(11).equipped);
+		Assert.True(FriendManager.instance.FindInventoryItem(12).equipped);
+		Assert.Empty(GameHost.exceptions);
+	}
+
 	// A locked weapon is not taken off for another: once the worn one is locked from the popup, the
 	// second sword of the list is refused and nothing is sent.
 	[Fact]
