@@ -5,10 +5,18 @@ using Xunit;
 namespace Items2;
 
 // The management screen's inventory: equipment no one wears is sold or decomposed several at once.
-public class InventoryTests
+public class InventoryTests : System.IDisposable
 {
 	const string Ok = "PopupUI/rootCamera/okButton";
 	const string Sell = "EquipmentPackageSellPopup(Clone)/rootCamera_", Decompose = "EquipmentDecomposePopup(Clone)/rootCamera_";
+	// The decompose test leaves a new player, with all the pieces, for the tests after it.
+	bool decomposed;
+
+	public void Dispose()
+	{
+		if (decomposed)
+			Items.Manage.NewPlayer();
+	}
 
 	static void OpenInventory(string button)
 	{
@@ -35,19 +43,25 @@ public class InventoryTests
 		Assert.Empty(GameHost.exceptions);
 	}
 
+	// The pieces picked leave the bag, the others stay; each gives the stand-in's 3 of material 90001.
 	[Fact]
 	public void PickedEquipmentIsDecomposedIntoMaterials()
 	{
+		decomposed = true;
 		OpenInventory("packageDecomposeButton");
-		EquipmentDecomposeSlot slot = GameObject.Find(Decompose + "/grid_").GetComponentsInChildren<EquipmentDecomposeSlot>().First(s => s.Data.isn == 14);
-		UICamera.Click(slot.CheckBox.gameObject);
-		Assert.Equal("1", GameHost.Label("EquipmentDecomposePopup(Clone)/equipCount_"));
+		int had = FriendManager.instance.myData.GetMaterialQty(90001);
+		foreach (EquipmentDecomposeSlot slot in GameObject.Find(Decompose + "/grid_").GetComponentsInChildren<EquipmentDecomposeSlot>())
+			if (slot.Data.isn == 12 || slot.Data.isn == 14)
+				UICamera.Click(slot.CheckBox.gameObject);
+		Assert.Equal("2", GameHost.Label("EquipmentDecomposePopup(Clone)/equipCount_"));
 		GameHost.Click(Decompose + "/okButton_");
 		Assert.Equal("LOBBY91", GameHost.Popup);
 		GameHost.Click(Ok);
 		GameHost.RunUntil(() => FriendManager.instance.FindInventoryItem(14) == null);
-		Assert.Contains(GameHost.requests, r => r.StartsWith("decompositionitem ") && r.Contains("isns=14&"));
-		Assert.Equal(3, FriendManager.instance.myData.MaterialList.Find(m => m.ItemID == 90001).StackCnt);
+		Assert.Contains(GameHost.requests, r => r.StartsWith("decompositionitem ") && r.Contains("isns=14,12&"));
+		Assert.Null(FriendManager.instance.FindInventoryItem(12));
+		Assert.NotNull(FriendManager.instance.FindInventoryItem(13));
+		Assert.Equal(had + 6, FriendManager.instance.myData.GetMaterialQty(90001));
 		Assert.Empty(GameHost.exceptions);
 	}
 
