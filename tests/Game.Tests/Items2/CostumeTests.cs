@@ -5,9 +5,17 @@ using Xunit;
 namespace Items2;
 
 // The character screen's costume tab (from the lobby's manage list): an owned costume is worn.
-public class CostumeTests
+public class CostumeTests : System.IDisposable
 {
 	const string Info = "CharacterInfoManage(Clone)", List = Info + "/CostumeList";
+	// A test that buys or evolves a costume leaves a new player for the tests after it.
+	bool changed;
+
+	public void Dispose()
+	{
+		if (changed)
+			Items.Manage.NewPlayer();
+	}
 
 	static CostumeChangeSlot[] OpenCostumes()
 	{
@@ -35,12 +43,35 @@ public class CostumeTests
 		GameHost.Click(List + "/wearButton");
 		GameHost.RunUntil(() => hero.skinIdx == 1101);
 		Assert.Contains(GameHost.requests, r => r.StartsWith("wearcharactercostume ") && r.Contains("csn=" + hero.csn + "&costumeid=1101"));
-		Assert.Equal(5, hero.skin_grade);
+		Assert.Equal(costume.data.owned_grade, hero.skin_grade);
+		Assert.Empty(GameHost.exceptions);
+	}
+
+	// A costume bought for coins (1102, 5,000) joins the list as owned, and is worn.
+	[Fact]
+	public void BoughtCostumeJoinsTheList()
+	{
+		changed = true;
+		CostumeChangeSlot costume = OpenCostumes().Single(s => s.data.costume_id == 1102);
+		CharacterData hero = FriendManager.instance.GetMyCharacterData(CharacterInfoManage.instance.csn);
+		UICamera.Click(costume.gameObject);
+		GameHost.RunUntil(() => GameHost.Active(List + "/purchaseButton"));
+		GameHost.Click(List + "/purchaseButton");
+		Assert.Equal("COSTUME02", GameHost.Popup);
+		GameHost.Click("PopupUI/rootCamera/okButton");
+		GameHost.RunUntil(() => GameHost.Active("RewardItemUI(Clone)"));
+		Assert.Contains(GameHost.requests, r => r == "buycharactercostume sid=" + FriendManager.instance.myData.sid + "&csn=" + hero.csn + "&costumeid=1102&ctype=" + hero.character);
+		GameHost.Frames(1);
+		CostumeChangeSlot bought = GameObject.Find(List + "/view/grid").GetComponentsInChildren<CostumeChangeSlot>().Single(s => s.data.costume_id == 1102);
+		Assert.True(bought.data.owned_yn);
+		Assert.Equal((1102, 5), (hero.skinIdx, hero.skin_grade));
+		Assert.Equal(195000, FriendManager.instance.myData.coin);
+		GameHost.Click("RewardItemUI(Clone)/closeButton");
 		Assert.Empty(GameHost.exceptions);
 	}
 
 	// An owned costume's evolve button opens the evolve popup (its grade now and next), whose button
-	// sends evolvecharactercostume; the list is read again.
+	// sends evolvecharactercostume; the list is read again, with the costume's new grade.
 	[Fact]
 	public void OwnedCostumeEvolves()
 	{
@@ -52,9 +83,12 @@ public class CostumeTests
 		const string Popup = "CostumeEvolvePopupUI(Clone)";
 		Assert.Equal(("COSTUME_GRADE5", "COSTUME_GRADE6"), (GameHost.Label(Popup + "/gradeBefore/_gradeLabel"), GameHost.Label(Popup + "/gradeAfter/_gradeLabel")));
 		int sent = GameHost.requests.Count;
+		changed = true;
 		GameHost.Click(Popup + "/rootCamera_/evolveButton");
 		GameHost.RunUntil(() => !GameHost.Active(Popup) && GameHost.requests.Skip(sent).Count(r => r.StartsWith("getcharactercostume ")) == 1);
 		Assert.Contains(GameHost.requests, r => r == "evolvecharactercostume sid=" + FriendManager.instance.myData.sid + "&csn=" + hero.csn + "&costumeid=1101&ctype=" + hero.character);
+		// The list read again holds the new grade.
+		GameHost.RunUntil(() => GameObject.Find(List + "/view/grid").GetComponentsInChildren<CostumeChangeSlot>().Any(s => s.data.costume_id == 1101 && s.data.owned_grade == 6));
 		Assert.Empty(GameHost.exceptions);
 	}
 
