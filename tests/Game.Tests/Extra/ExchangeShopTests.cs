@@ -7,11 +7,30 @@ namespace Extra;
 // The raid's exchange shop: the boss raid lobby's shop button (or the Event page's exchange list)
 // asks for the shop's state (tradestatus) and opens the shop; a slot's buy button, confirmed in the
 // buy popup, trades the raid coins for the goods (trade).
-public class ExchangeShopTests
+public class ExchangeShopTests : System.IDisposable
 {
 	const string Shop = "LobbyExchangeShopMain";
 	const string Slot = Shop + "/m_grid/ExchangeShopSlot";
 	const int RaidCoin = 90120;
+	// A test that sells out the MIHO shop leaves a new player for the tests after it.
+	bool soldOut;
+
+	public void Dispose()
+	{
+		if (soldOut)
+			Items.Manage.NewPlayer();
+	}
+
+	// The MIHO shop from the Event page's exchange list.
+	static void OpenMihoShop()
+	{
+		GameHost.ToLobby();
+		GameHost.RunUntil(() => EventMenu.EventMenuDataList.instance.CountLimitEvent > 0);
+		GameHost.Click("LobbyMainNew/_gnbCtrl/_uiWidgetContainer/EventButton");
+		GameHost.RunUntil(() => GameHost.Active("LobbyMainNew/_gnbCtrl/Event/exchange/exchange_shop"));
+		GameHost.Click("LobbyMainNew/_gnbCtrl/Event/exchange/exchange_shop");
+		GameHost.RunUntil(() => GameHost.Active(Slot + "/m_buyButton"));
+	}
 
 	static void OpenRaidShop(int coins)
 	{
@@ -42,6 +61,33 @@ public class ExchangeShopTests
 		// A raid slot has no buy limit: after the trade it still sells.
 		Assert.True(GameObject.Find(Slot).GetComponent<ExchangeShopSlot>().m_buyButton.isEnabled);
 		Assert.Equal("LOBBY_EXCHANGE_SHOP11", GameHost.Label(Slot + "/m_buyCntLabel"));
+		Assert.Empty(GameHost.exceptions);
+	}
+
+	// The MIHO shop's goods sell once (limit_buy_count 1): the trade counts (1/1 to 0/1) and takes
+	// the 100 coins; then the slot takes no buy, also when the shop is opened again.
+	[Fact]
+	public void MihoGoodsSellUpToTheirLimit()
+	{
+		soldOut = true;
+		OpenMihoShop();
+		Assert.Equal("(1/1)", GameHost.Label(Slot + "/m_buyCntLabel"));
+		GameHost.Click(Slot + "/m_buyButton");
+		GameHost.RunUntil(() => GameHost.Active("ShopBuyPopup(Clone)/m_buttonBuy"));
+		int sent = GameHost.requests.Count;
+		GameHost.Click("ShopBuyPopup(Clone)/m_buttonBuy");
+		GameHost.RunUntil(() => GameHost.requests.Count > sent && GameHost.Active("RewardItemUI(Clone)"));
+		Assert.Equal("trade sid=" + FriendManager.instance.myData.sid + "&hash_code=1&slot=1&index=1&trade_type=1", GameHost.requests[sent]);
+		Assert.Equal("(0/1)", GameHost.Label(Slot + "/m_buyCntLabel"));
+		Assert.Equal(199900, FriendManager.instance.myData.coin);
+		Assert.False(GameObject.Find(Slot).GetComponent<ExchangeShopSlot>().m_buyButton.isEnabled);
+		// Its reward closed, the shop tells that all is sold.
+		GameHost.Click("RewardItemUI(Clone)/closeButton");
+		GameHost.Click("MissionControlShortcutPopupUI(Clone)/m_cancelButton");
+
+		OpenMihoShop();
+		Assert.Equal("(0/1)", GameHost.Label(Slot + "/m_buyCntLabel"));
+		Assert.False(GameObject.Find(Slot).GetComponent<ExchangeShopSlot>().m_buyButton.isEnabled);
 		Assert.Empty(GameHost.exceptions);
 	}
 
