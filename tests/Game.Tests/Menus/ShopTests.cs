@@ -25,19 +25,24 @@ public class ShopTests
 		Assert.Equal(item, GameHost.Label(Slot + "nameLabel"));
 	}
 
-	[Fact]
-	public void KeysAreBoughtWithCoins()
+	// The key bundle, and the ETC tab's sale key bundle (at its sale price, 4,000): each reply takes the
+	// coins and gives the 5 keys.
+	[Theory]
+	[InlineData(null, "Key bundle", 1002, 195000)]
+	[InlineData("ETC", "Sale key bundle", 1003, 196000)]
+	public void KeysAreBoughtWithCoins(string tab, string item, int sn, int coinsLeft)
 	{
-		OpenShop(null, "Key bundle");
+		OpenShop(tab, item);
 		Assert.Equal("5,000", GameHost.Label(Slot + "priceLabel"));
+		FriendManager.instance.myData.life = 0;
 
 		GameHost.Click(Slot + "buttonBuy");
-		Assert.Equal("Key bundle", GameHost.Label("ShopBuyPopup(Clone)/m_labelTitle"));
+		Assert.Equal(item, GameHost.Label("ShopBuyPopup(Clone)/m_labelTitle"));
 		GameHost.Click(ConfirmBuy);
 		GameHost.RunUntil(() => GameHost.Active("RewardItemUI(Clone)"));
 
-		Assert.Contains(GameHost.requests, r => r.StartsWith("buyshopitem ") && r.Contains("sn=1002&shophashcode=101"));
-		Assert.Equal(195000, FriendManager.instance.myData.coin);
+		Assert.Contains(GameHost.requests, r => r.StartsWith("buyshopitem ") && r.Contains("sn=" + sn + "&shophashcode=101"));
+		Assert.Equal((coinsLeft, 5), (FriendManager.instance.myData.coin, FriendManager.instance.myData.life));
 		Assert.Equal("SHOP8", GameHost.Label("RewardItemUI(Clone)/titleLabel"));
 		GameHost.Click("RewardItemUI(Clone)/closeButton");
 		Assert.False(GameHost.Active("RewardItemUI(Clone)"));
