@@ -121,7 +121,11 @@ static partial class Scenes
 		tabs.m_tabs = Tabs(members, members, "listTab", "settingTab", "joinTab");
 		GuildManageMembersJoin join = Host.Part(members, "join", typeof(GuildManageMembersJoin)).GetComponent<GuildManageMembersJoin>();
 		GuildManageMembersList list = Host.Part(members, "list", typeof(GuildManageMembersList)).GetComponent<GuildManageMembersList>();
-		tabs.m_tabObjects = new[] { list.gameObject, Host.Part(members, "setting", typeof(GuildManageMembersSetting)), join.gameObject };
+		GuildManageMembersSetting setting = Host.Part(members, "setting", typeof(GuildManageMembersSetting)).GetComponent<GuildManageMembersSetting>();
+		tabs.m_tabObjects = new[] { list.gameObject, setting.gameObject, join.gameObject };
+		// The setting tab's rows (the master, the sub-masters, all members): the master banishes a member.
+		setting.m_prefabMaster = setting.m_prefabSubMaster = setting.m_prefabMembers = Prefab("GuildMemberManagingSlotItem", slot =>
+			OnClick(slot.GetComponent<GuildMemberManagingSlotItem>()._buttonBanish.gameObject, slot.GetComponent<GuildMemberManagingSlotItem>(), "OnClickBanish"));
 		// The list's order (by login, by contribution; login at first) and friendship points to all.
 		list.m_checkBoxSort = Tabs(list.gameObject, list.gameObject, "loginSort", "pointSort");
 		foreach (UICustomCheckbox box in list.m_checkBoxSort)

@@ -2,9 +2,10 @@
 // starts as data/guild.json filled for the player (the name given, the player its master, the
 // stand-in world's applicants). A guild call that names its gid (or the state refresh, which names
 // none) is answered with the kept values in place of the data file's; the master's acceptance or
-// refusal of an applicant moves the applicant to the members or out of the list; and the values
-// that the player's other guild calls report (a level-up, a buy in the guild shop) are kept.
-// Any reply to the player may name the kept values as {guild.KEY}.
+// refusal of an applicant moves the applicant to the members or out of the list, a banished
+// member leaves the members; the values that the player's other guild calls report (a level-up,
+// a buy in the guild shop) are kept. Any reply to the player may name the kept values as
+// {guild.KEY}.
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.Encodings.Web;
@@ -50,18 +51,23 @@ public sealed partial class WebServer
 			args.TryGetValue("gid", out gid);
 			if (gid == guild["gid"].ToString() || name == "guildstatusrefresh")
 			{
-				JsonArray applicants = guild["appli_members"].AsArray();
-				JsonNode applicant = applicants.FirstOrDefault(a => args.TryGetValue("musn", out musn) && a["usn"].ToString() == musn);
+				args.TryGetValue("musn", out musn);
+				JsonArray applicants = guild["appli_members"].AsArray(), members = guild["members"].AsArray();
+				JsonNode applicant = applicants.FirstOrDefault(a => a["usn"].ToString() == musn);
 				if (applicant != null && (name == "guildmemberaccept" || name == "guildmemberrefuse"))
 				{
 					applicants.Remove(applicant);
 					applicant["member_grade"] = 1;	// GuildGradeType.NORMAL
 					if (name == "guildmemberaccept")
-						guild["members"].AsArray().Add(applicant);
+						members.Add(applicant);
 				}
+				if (name == "guildleavememberforced")
+					members.Remove(members.FirstOrDefault(m => m["usn"].ToString() == musn));
 				foreach (var pair in guild)
 					if (detail.ContainsKey(pair.Key))
 						detail[pair.Key] = pair.Value.DeepClone();
+				if (detail.ContainsKey("cnt"))
+					detail["cnt"] = members.Count;
 			}
 			else if (gid == null)
 			{

@@ -45,6 +45,22 @@ public class GuildTests : IDisposable
 		GameHost.Click("GuildMain/m_objectLand/" + name);
 	}
 
+	// The square's creation (the stand-in keeps the guild: the player its master, two applicants),
+	// then back to the guild lobby.
+	static void CreateGuild()
+	{
+		Building("SQUARE");
+		GameHost.RunUntil(() => GameHost.Active(Square + "/m_buttonCreate"));
+		GameHost.Click(Square + "/m_buttonCreate");
+		GameHost.Type(Create + "/m_inputName", "Knights");
+		GameHost.Click(Create + "/createButton");
+		GameHost.RunUntil(() => GameHost.Popup == "GUILD6");
+		GameHost.Click(Ok);
+		GameHost.Click(Ok);
+		UnityEngine.Host.PressKey(UnityEngine.KeyCode.Escape);
+		GameHost.RunUntil(() => GameHost.Active("GuildMain/m_objectLand"));
+	}
+
 	[Fact]
 	public void GuestIsTurnedAwayAtTheSquare()
 	{
@@ -129,6 +145,34 @@ public class GuildTests : IDisposable
 		// The list asked anew after the answer (the tab's own may come in late).
 		GameHost.RunUntil(() => GameHost.requests.Skip(asked).SkipWhile(r => !r.StartsWith("guildmemberrefuse ")).Any(r => r.StartsWith("guildmanage ")));
 		Assert.Contains(GameHost.requests, r => r == "guildmemberrefuse " + Sid + "&gid=1001&musn=10002");
+		Assert.Empty(GameHost.exceptions);
+	}
+
+	// The master takes the applicant in, then banishes the member from the setting tab's row: the row
+	// leaves, and the count (of the most that the guild's level takes) drops.
+	[Fact]
+	public void MasterBanishesAMember()
+	{
+		Lobby(0);
+		CreateGuild();
+		GameHost.Click("GuildMain/m_objectLand/MANAGEMENT");
+		GameHost.RunUntil(() => GameHost.Label("GuildManageMain/info/m_labelNumOfMember") == "1/25");
+		GameHost.Click("GuildManageMain/membersTab");
+		GameHost.Frames(1);
+		GameHost.Click("GuildManageMain/members/joinTab");
+		GameHost.RunUntil(() => GameHost.Active("GuildManageMain/members/join/m_grid/GuildApplicantSlotItem"));
+		GameHost.Click("GuildManageMain/members/join/m_grid/GuildApplicantSlotItem/acceptButton");
+		GameHost.RunUntil(() => FriendManager.instance.myData.guildData.numOfMember == 2);
+		GameHost.Click("GuildManageMain/members/settingTab");
+		static int Rows() => UnityEngine.Object.FindObjectsOfType<GuildMemberManagingSlotItem>().Count(r => r.transform.parent.name == "m_gridMembers");
+		GameHost.RunUntil(() => Rows() == 2);
+		GameHost.Click("GuildManageMain/members/setting/m_gridMembers/_buttonBanish#1");
+		Assert.Equal("GUILD10", GameHost.Popup);
+		GameHost.Click(Ok);
+		GameHost.RunUntil(() => Rows() == 1);
+		Assert.Contains(GameHost.requests, r => r == "guildleavememberforced " + Sid + "&gid=1005&musn=10002");
+		GameHost.Click("GuildManageMain/infoTab");
+		GameHost.RunUntil(() => GameHost.Label("GuildManageMain/info/m_labelNumOfMember") == "1/25");
 		Assert.Empty(GameHost.exceptions);
 	}
 
