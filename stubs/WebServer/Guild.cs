@@ -5,7 +5,7 @@
 // refusal of an applicant moves the applicant to the members or out of the list, a banished
 // member leaves the members; the values that the player's other guild calls report (a level-up,
 // a buy in the guild shop) are kept. Any reply to the player may name the kept values as
-// {guild.KEY}.
+// {guild.KEY}. The board's posts of the run are kept too, each with its own key.
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.Encodings.Web;
@@ -16,6 +16,9 @@ public sealed partial class WebServer
 {
 	// The kept guild of each player, by session id.
 	readonly Dictionary<string, JsonObject> guilds = new Dictionary<string, JsonObject>();
+	// The board's posts written in the run (keys b1, b2 ...), answered as the board's list.
+	readonly JsonArray board = new JsonArray();
+	static readonly JsonSerializerOptions relaxed = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
 
 	// The kept guild's values for a reply of its player: {guild.KEY} (e.g. {guild.nm}, its name).
 	void GuildValues(string sid, Dictionary<string, string> args)
@@ -45,6 +48,18 @@ public sealed partial class WebServer
 				args["gid"] = detail["guild_no"].ToString();
 				guilds[sid] = JsonNode.Parse(Fill(Read("guild.json"), args)).AsObject();
 				return body;
+			}
+			if (detail["board_list"] is JsonArray posts)
+			{
+				if (name == "writeguildboard")
+					foreach (JsonNode post in posts.ToArray())
+					{
+						posts.Remove(post);
+						post["key"] = "b" + (board.Count + 1);
+						board.Add(post);
+					}
+				detail["board_list"] = board.DeepClone();
+				return reply.ToJsonString(relaxed);
 			}
 			if (!guilds.TryGetValue(sid, out guild))
 				return body;
@@ -76,6 +91,6 @@ public sealed partial class WebServer
 						guild[pair.Key] = detail[pair.Key].DeepClone();
 			}
 		}
-		return reply.ToJsonString(new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping });
+		return reply.ToJsonString(relaxed);
 	}
 }

@@ -205,6 +205,14 @@ public class GuildTests : IDisposable
 		Assert.Contains(GameHost.requests, r => r == "writeguildboard " + Sid + "&text=Meet at nine&title=Raid tonight&notice=0&boast=0");
 		Assert.False(GameHost.Active(popup));
 		Assert.Equal("Raid tonight", GuildManageMain.instance.board.GetGuildManageBoardData("b1").title);
+		// A second post stands beside the first, with its own key.
+		GameHost.Click("GuildManageMain/m_board/writeButton");
+		GameHost.Type(popup + "/m_inputBoardTitle", "Sale at dawn");
+		GameHost.Type(popup + "/m_inputBoardContant", "Bring coins");
+		GameHost.Click(popup + "/m_buttonSubmit");
+		GameHost.RunUntil(() => GuildManageMain.instance.board.GetGuildManageBoardData("b2") != null);
+		Assert.Equal("Sale at dawn", GuildManageMain.instance.board.GetGuildManageBoardData("b2").title);
+		Assert.Equal("Raid tonight", GuildManageMain.instance.board.GetGuildManageBoardData("b1").title);
 		Assert.Empty(GameHost.exceptions);
 	}
 
