@@ -6,8 +6,9 @@ using UnityEngine;
 /// Buys a shop item. An item paid in the game's own money (coins, crystals, keys, mileage ...)
 /// is confirmed in ShopBuyPopup, checked against the player's purse and bought with
 /// "buyshopitem" (reply: the new amounts cash, coin, mileage, life, friendship, ruby, raid_point,
-/// and buy_list). An item paid with real money starts with "billingstart" and goes to the store
-/// (PlatformPlugins.Purchase), which settles it. status is WAIT (NONE) while no buy is under way.
+/// a guild monster food's stock, monster_feeds, and buy_list). An item paid with real money starts
+/// with "billingstart" and goes to the store (PlatformPlugins.Purchase), which settles it. status is
+/// WAIT (NONE) while no buy is under way.
 /// An equipment draw (Equipment_Gacha_Special) answers with the drawn piece (item_id, isn), which
 /// joins the inventory and is shown with the shop's card presentation.
 /// </summary>
@@ -148,6 +149,9 @@ public class ShopBuyClient : Monster.TManager<ShopBuyClient>
 				my.guildData.guild_ruby = JsonUtil.GetValueInt(reader);
 			else if (JsonUtil.IsPropertyName(reader, "mission_list"))
 				MissionManager.UpdateMissionList(reader, true, true);
+			// A guild monster's food: the stock held of each food type (monster_feeds, as the feeding's reply).
+			else if (((string)reader.Value).StartsWith("satiety_feed_"))
+				my.guildData.monster.SetEatHaveCountFromType(int.Parse(((string)reader.Value).Substring(13)), JsonUtil.GetValueInt(reader));
 		}
 		reader.Close();
 

@@ -4,8 +4,9 @@
 // none) is answered with the kept values in place of the data file's; the master's acceptance or
 // refusal of an applicant moves the applicant to the members or out of the list, a banished
 // member leaves the members; the values that the player's other guild calls report (a level-up,
-// a buy in the guild shop) are kept. Any reply to the player may name the kept values as
-// {guild.KEY}. The board's posts of the run are kept too, each with its own key.
+// a buy in the guild shop) are kept, and the monster's foods that the player buys are added to
+// the kept stock (monster_feeds), which a feeding takes from. Any reply to the player may name the
+// kept values as {guild.KEY}. The board's posts of the run are kept too, each with its own key.
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.Encodings.Web;
@@ -78,6 +79,11 @@ public sealed partial class WebServer
 				}
 				if (name == "guildleavememberforced")
 					members.Remove(members.FirstOrDefault(m => m["usn"].ToString() == musn));
+				if (name == "guildmonstereat")
+				{
+					string food = "satiety_feed_" + args["satiety_feed_type"];
+					guild["monster_feeds"][food] = (int)guild["monster_feeds"][food] - int.Parse(args["howMany"]);
+				}
 				foreach (var pair in guild)
 					if (detail.ContainsKey(pair.Key))
 						detail[pair.Key] = pair.Value.DeepClone();
@@ -89,6 +95,12 @@ public sealed partial class WebServer
 				foreach (var pair in guild)
 					if (pair.Key != "gid" && pair.Value is JsonValue && detail[pair.Key] is JsonValue)
 						guild[pair.Key] = detail[pair.Key].DeepClone();
+				if (detail["monster_feeds"] is JsonObject bought)
+				{
+					foreach (var pair in bought)
+						guild["monster_feeds"][pair.Key] = (int)guild["monster_feeds"][pair.Key] + (int)pair.Value;
+					detail["monster_feeds"] = guild["monster_feeds"].DeepClone();
+				}
 			}
 		}
 		return reply.ToJsonString(relaxed);

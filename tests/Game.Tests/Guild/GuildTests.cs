@@ -235,6 +235,30 @@ public class GuildTests : IDisposable
 		Assert.Empty(GameHost.exceptions);
 	}
 
+	// A food bought at the monster's food shop (with coins) comes into the member's stock, and the
+	// monster is fed it.
+	[Fact]
+	public void MemberBuysAFoodAndFeedsTheMonster()
+	{
+		Lobby(1001);
+		FriendManager.instance.SetTutorialCleared(TUTORIAL_STEP.GUILD_MONSTER_EAT);
+		ShopManager.CheckValidData(null);
+		GameHost.RunUntil(() => ShopManager.GetTable(SHOP_TAB.GUILD_MONSTER).Count > 0);
+		Building("MONSTER");
+		GameHost.RunUntil(() => GameHost.Active("GuildMonsterMain/eat/_grid/GuildMonsterEatSlot"));
+		GameHost.Click("GuildMonsterMain/eat/_grid/buyButton#1");
+		GameHost.Click("ShopBuyPopup(Clone)/m_buttonBuy");
+		GameHost.RunUntil(() => GameHost.Active("RewardItemUI(Clone)"));
+		Assert.Contains(GameHost.requests, r => r.StartsWith("buyshopitem " + Sid + "&sn=1&"));
+		Assert.Equal(1, FriendManager.instance.myData.guildData.monster.GetEatHaveCountFromType(1));
+		GameHost.Click("RewardItemUI(Clone)/closeButton");
+		GuildMonsterDragDropItem dew = UnityEngine.Object.FindObjectsOfType<GuildMonsterDragDropItem>().First(f => f.type == GUILDMONSTER_EAT_TYPE.Eat_Dew);
+		UICamera.Notify(UnityEngine.GameObject.Find("GuildMonsterMain/eat"), "OnDrop", dew.gameObject);
+		GameHost.RunUntil(() => GameHost.Label("GuildMonsterMain/labelSatiety_") == "10/100000");
+		Assert.Contains(GameHost.requests, r => r == "guildmonstereat " + Sid + "&gid=1001&satiety_feed_type=1&howMany=1");
+		Assert.Empty(GameHost.exceptions);
+	}
+
 	// Short of guild ruby the buy is refused before anything is sent.
 	[Fact]
 	public void GuildShopRefusesABuyShortOfRuby()
