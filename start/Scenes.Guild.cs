@@ -177,8 +177,18 @@ static partial class Scenes
 	// monster row) shows the monster and what it evolves into.
 	static void GuildMonster()
 	{
-		Host.RegisterPrefab("ui/GuildMonsterEvolvePopupUI", popup =>
-			popup.GetComponent<GuildMonsterEvolvePopupUI>()._charView.dataList = new[] { new CharacterViewData(), new CharacterViewData() });
+		// Its ready view's buttons (evolve, close) and the result's OK; the move to the centre, played
+		// by the evolve button, starts the effect at its end.
+		Host.RegisterPrefab("ui/GuildMonsterEvolvePopupUI", go =>
+		{
+			GuildMonsterEvolvePopupUI popup = go.GetComponent<GuildMonsterEvolvePopupUI>();
+			popup._charView.dataList = new[] { new CharacterViewData(), new CharacterViewData() };
+			OnClick(Child(popup._readyObj, "evolveButton"), popup, "OnClickEvolve");
+			OnClick(Child(popup._readyObj, "closeButton"), popup, "OnClose");
+			OnClick(Child(popup._resultObj, "okButton"), popup, "OnClose");
+			popup._moveCenterTween.enabled = false;
+			popup._moveCenterTween.onFinished.Add(new EventDelegate(popup, "OnPlayEffect"));
+		});
 		GameObject main = Spawn("GuildMonsterMain", typeof(GuildMonsterMain));
 		GuildMonsterEat eat = Host.Part(main, "eat", typeof(GuildMonsterEat)).GetComponent<GuildMonsterEat>();
 		eat._prefab = Prefab("GuildMonsterEatSlot", slot =>

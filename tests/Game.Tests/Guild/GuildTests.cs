@@ -176,6 +176,29 @@ public class GuildTests : IDisposable
 		Assert.Empty(GameHost.exceptions);
 	}
 
+	// The master evolves the guild monster (the kept guild's is at level 3, with 1,000 guild points of
+	// the 500 asked) from management's monster row: the popup's evolve button moves the monster to the
+	// centre, the effect plays, the request goes and the result shows; its OK closes the popup.
+	[Fact]
+	public void MasterEvolvesTheGuildMonster()
+	{
+		Lobby(0);
+		CreateGuild();
+		GameHost.Click("GuildMain/m_objectLand/MANAGEMENT");
+		GameHost.RunUntil(() => GameHost.Active("GuildManageMain/info/m_grid/GuildManageBuildingSlot"));
+		GameHost.Click("GuildManageMain/info/m_grid/m_buttonLevelUp#1");
+		const string popup = "GuildMonsterEvolvePopupUI(Clone)";
+		Assert.Equal("500", GameHost.Label(popup + "/_costLabel"));
+		GameHost.Click(popup + "/_readyObj/evolveButton");
+		GameHost.RunUntil(() => GameHost.Active(popup + "/_resultObj"));
+		Assert.Contains(GameHost.requests, r => r == "guildmonsterevolve " + Sid);
+		Assert.Equal(2, FriendManager.instance.myData.guildData.monster.grade);
+		Assert.Equal(500, FriendManager.instance.myData.guildData.guild_ruby);
+		GameHost.Click(popup + "/_resultObj/okButton");
+		Assert.False(GameHost.Active(popup));
+		Assert.Empty(GameHost.exceptions);
+	}
+
 	// The members tab lists the guild's members (the list sorts them by login first).
 	[Fact]
 	public void MembersTabListsTheMembers()
