@@ -232,9 +232,11 @@ static partial class Scenes
 			// The magic books: the orb's button picks one of the orb's books, the book button uses one held.
 			OnClick(main._orbMagicBookGroup._magicbookButton.gameObject, main, "OnClickGetSkillBook");
 			OnClick(Child(go, "magicBookButton"), main, "OnClickUseSkillBook");
-			// The field's notices and each side's book alarms: a row each, from their pools.
+			// The field's notices and each side's book alarms: a row each, from their pools (a pool is
+			// named after its prefab, so each side has its own).
 			main._guildNotice._prefab = Resources.Load<GameObject>("GuildNoticeSlot");
-			main._myAlarm._prefab = main._enemyAlarm._prefab = Resources.Load<GameObject>("GuildMagicBookAlarmSlot");
+			main._myAlarm._prefab = Resources.Load<GameObject>("GuildMagicBookAlarmSlot");
+			main._enemyAlarm._prefab = Resources.Load<GameObject>("GuildMagicBookEnemyAlarmSlot");
 		});
 		// The book list: a row a book (a touch shows it), its buttons (pick; use; use while its
 		// effect runs) and the count held; the confirmation popup of a pick or a use.

@@ -349,6 +349,9 @@ public class GuildTests : IDisposable
 		GameHost.Click("GuildMagicBookPopup(Clone)/confirmButton");
 		GameHost.RunUntil(() => books.CountOurMagicBook() == 0);
 		Assert.NotNull(books.FindBookAbility(3));
+		// The book's alarm shows on the player's side.
+		GameHost.RunUntil(() => GameHost.Active("GuildBattleFieldMain/_myAlarm/GuildMagicBookAlarmSlot(Clone)"));
+		Assert.False(GameHost.Active("GuildBattleFieldMain/_enemyAlarm/GuildMagicBookAlarmSlot(Clone)"));
 		GameHost.Click("GuildBattleFieldMain/backButton");
 		GameHost.RunUntil(() => GameHost.Active("GuildBattleFieldLobby"));
 		Assert.Empty(GameHost.exceptions);
