@@ -121,7 +121,11 @@ static partial class Scenes
 		tabs.m_tabs = Tabs(members, members, "listTab", "settingTab", "joinTab");
 		GuildManageMembersJoin join = Host.Part(members, "join", typeof(GuildManageMembersJoin)).GetComponent<GuildManageMembersJoin>();
 		GuildManageMembersList list = Host.Part(members, "list", typeof(GuildManageMembersList)).GetComponent<GuildManageMembersList>();
-		tabs.m_tabObjects = new[] { list.gameObject, Host.Part(members, "setting", typeof(GuildManageMembersSetting)), join.gameObject };
+		GuildManageMembersSetting setting = Host.Part(members, "setting", typeof(GuildManageMembersSetting)).GetComponent<GuildManageMembersSetting>();
+		tabs.m_tabObjects = new[] { list.gameObject, setting.gameObject, join.gameObject };
+		// The setting tab's rows (the master, the sub-masters, all members): the master banishes a member.
+		setting.m_prefabMaster = setting.m_prefabSubMaster = setting.m_prefabMembers = Prefab("GuildMemberManagingSlotItem", slot =>
+			OnClick(slot.GetComponent<GuildMemberManagingSlotItem>()._buttonBanish.gameObject, slot.GetComponent<GuildMemberManagingSlotItem>(), "OnClickBanish"));
 		// The list's order (by login, by contribution; login at first) and friendship points to all.
 		list.m_checkBoxSort = Tabs(list.gameObject, list.gameObject, "loginSort", "pointSort");
 		foreach (UICustomCheckbox box in list.m_checkBoxSort)
@@ -173,8 +177,18 @@ static partial class Scenes
 	// monster row) shows the monster and what it evolves into.
 	static void GuildMonster()
 	{
-		Host.RegisterPrefab("ui/GuildMonsterEvolvePopupUI", popup =>
-			popup.GetComponent<GuildMonsterEvolvePopupUI>()._charView.dataList = new[] { new CharacterViewData(), new CharacterViewData() });
+		// Its ready view's buttons (evolve, close) and the result's OK; the move to the centre, played
+		// by the evolve button, starts the effect at its end.
+		Host.RegisterPrefab("ui/GuildMonsterEvolvePopupUI", go =>
+		{
+			GuildMonsterEvolvePopupUI popup = go.GetComponent<GuildMonsterEvolvePopupUI>();
+			popup._charView.dataList = new[] { new CharacterViewData(), new CharacterViewData() };
+			OnClick(Child(popup._readyObj, "evolveButton"), popup, "OnClickEvolve");
+			OnClick(Child(popup._readyObj, "closeButton"), popup, "OnClose");
+			OnClick(Child(popup._resultObj, "okButton"), popup, "OnClose");
+			popup._moveCenterTween.enabled = false;
+			popup._moveCenterTween.onFinished.Add(new EventDelegate(popup, "OnPlayEffect"));
+		});
 		GameObject main = Spawn("GuildMonsterMain", typeof(GuildMonsterMain));
 		GuildMonsterEat eat = Host.Part(main, "eat", typeof(GuildMonsterEat)).GetComponent<GuildMonsterEat>();
 		eat._prefab = Prefab("GuildMonsterEatSlot", slot =>
@@ -218,9 +232,11 @@ static partial class Scenes
 			// The magic books: the orb's button picks one of the orb's books, the book button uses one held.
 			OnClick(main._orbMagicBookGroup._magicbookButton.gameObject, main, "OnClickGetSkillBook");
 			OnClick(Child(go, "magicBookButton"), main, "OnClickUseSkillBook");
-			// The field's notices and each side's book alarms: a row each, from their pools.
+			// The field's notices and each side's book alarms: a row each, from their pools (a pool is
+			// named after its prefab, so each side has its own).
 			main._guildNotice._prefab = Resources.Load<GameObject>("GuildNoticeSlot");
-			main._myAlarm._prefab = main._enemyAlarm._prefab = Resources.Load<GameObject>("GuildMagicBookAlarmSlot");
+			main._myAlarm._prefab = Resources.Load<GameObject>("GuildMagicBookAlarmSlot");
+			main._enemyAlarm._prefab = Resources.Load<GameObject>("GuildMagicBookEnemyAlarmSlot");
 		});
 		// The book list: a row a book (a touch shows it), its buttons (pick; use; use while its
 		// effect runs) and the count held; the confirmation popup of a pick or a use.

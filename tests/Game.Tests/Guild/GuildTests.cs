@@ -45,6 +45,22 @@ public class GuildTests : IDisposable
 		GameHost.Click("GuildMain/m_objectLand/" + name);
 	}
 
+	// The square's creation (the stand-in keeps the guild: the player its master, two applicants),
+	// then back to the guild lobby.
+	static void CreateGuild()
+	{
+		Building("SQUARE");
+		GameHost.RunUntil(() => GameHost.Active(Square + "/m_buttonCreate"));
+		GameHost.Click(Square + "/m_buttonCreate");
+		GameHost.Type(Create + "/m_inputName", "Knights");
+		GameHost.Click(Create + "/createButton");
+		GameHost.RunUntil(() => GameHost.Popup == "GUILD6");
+		GameHost.Click(Ok);
+		GameHost.Click(Ok);
+		UnityEngine.Host.PressKey(UnityEngine.KeyCode.Escape);
+		GameHost.RunUntil(() => GameHost.Active("GuildMain/m_objectLand"));
+	}
+
 	[Fact]
 	public void GuestIsTurnedAwayAtTheSquare()
 	{
@@ -132,6 +148,57 @@ public class GuildTests : IDisposable
 		Assert.Empty(GameHost.exceptions);
 	}
 
+	// The master takes the applicant in, then banishes the member from the setting tab's row: the row
+	// leaves, and the count (of the most that the guild's level takes) drops.
+	[Fact]
+	public void MasterBanishesAMember()
+	{
+		Lobby(0);
+		CreateGuild();
+		GameHost.Click("GuildMain/m_objectLand/MANAGEMENT");
+		GameHost.RunUntil(() => GameHost.Label("GuildManageMain/info/m_labelNumOfMember") == "1/25");
+		GameHost.Click("GuildManageMain/membersTab");
+		GameHost.Frames(1);
+		GameHost.Click("GuildManageMain/members/joinTab");
+		GameHost.RunUntil(() => GameHost.Active("GuildManageMain/members/join/m_grid/GuildApplicantSlotItem"));
+		GameHost.Click("GuildManageMain/members/join/m_grid/GuildApplicantSlotItem/acceptButton");
+		GameHost.RunUntil(() => FriendManager.instance.myData.guildData.numOfMember == 2);
+		GameHost.Click("GuildManageMain/members/settingTab");
+		static int Rows() => UnityEngine.Object.FindObjectsOfType<GuildMemberManagingSlotItem>().Count(r => r.transform.parent.name == "m_gridMembers");
+		GameHost.RunUntil(() => Rows() == 2);
+		GameHost.Click("GuildManageMain/members/setting/m_gridMembers/_buttonBanish#1");
+		Assert.Equal("GUILD10", GameHost.Popup);
+		GameHost.Click(Ok);
+		GameHost.RunUntil(() => Rows() == 1);
+		Assert.Contains(GameHost.requests, r => r == "guildleavememberforced " + Sid + "&gid=1005&musn=10002");
+		GameHost.Click("GuildManageMain/infoTab");
+		GameHost.RunUntil(() => GameHost.Label("GuildManageMain/info/m_labelNumOfMember") == "1/25");
+		Assert.Empty(GameHost.exceptions);
+	}
+
+	// The master evolves the guild monster (the kept guild's is at level 3, with 1,000 guild points of
+	// the 500 asked) from management's monster row: the popup's evolve button moves the monster to the
+	// centre, the effect plays, the request goes and the result shows; its OK closes the popup.
+	[Fact]
+	public void MasterEvolvesTheGuildMonster()
+	{
+		Lobby(0);
+		CreateGuild();
+		GameHost.Click("GuildMain/m_objectLand/MANAGEMENT");
+		GameHost.RunUntil(() => GameHost.Active("GuildManageMain/info/m_grid/GuildManageBuildingSlot"));
+		GameHost.Click("GuildManageMain/info/m_grid/m_buttonLevelUp#1");
+		const string popup = "GuildMonsterEvolvePopupUI(Clone)";
+		Assert.Equal("500", GameHost.Label(popup + "/_costLabel"));
+		GameHost.Click(popup + "/_readyObj/evolveButton");
+		GameHost.RunUntil(() => GameHost.Active(popup + "/_resultObj"));
+		Assert.Contains(GameHost.requests, r => r == "guildmonsterevolve " + Sid);
+		Assert.Equal(2, FriendManager.instance.myData.guildData.monster.grade);
+		Assert.Equal(500, FriendManager.instance.myData.guildData.guild_ruby);
+		GameHost.Click(popup + "/_resultObj/okButton");
+		Assert.False(GameHost.Active(popup));
+		Assert.Empty(GameHost.exceptions);
+	}
+
 	// The members tab lists the guild's members (the list sorts them by login first).
 	[Fact]
 	public void MembersTabListsTheMembers()
@@ -161,6 +228,14 @@ public class GuildTests : IDisposable
 		Assert.Contains(GameHost.requests, r => r == "writeguildboard " + Sid + "&text=Meet at nine&title=Raid tonight&notice=0&boast=0");
 		Assert.False(GameHost.Active(popup));
 		Assert.Equal("Raid tonight", GuildManageMain.instance.board.GetGuildManageBoardData("b1").title);
+		// A second post stands beside the first, with its own key.
+		GameHost.Click("GuildManageMain/m_board/writeButton");
+		GameHost.Type(popup + "/m_inputBoardTitle", "Sale at dawn");
+		GameHost.Type(popup + "/m_inputBoardContant", "Bring coins");
+		GameHost.Click(popup + "/m_buttonSubmit");
+		GameHost.RunUntil(() => GuildManageMain.instance.board.GetGuildManageBoardData("b2") != null);
+		Assert.Equal("Sale at dawn", GuildManageMain.instance.board.GetGuildManageBoardData("b2").title);
+		Assert.Equal("Raid tonight", GuildManageMain.instance.board.GetGuildManageBoardData("b1").title);
 		Assert.Empty(GameHost.exceptions);
 	}
 
@@ -180,6 +255,30 @@ public class GuildTests : IDisposable
 		Assert.Equal(900, FriendManager.instance.myData.guildData.guild_ruby);
 		Assert.Equal("900", GameHost.Label("GuildShopMain/rubyLabel"));
 		GameHost.Click("RewardItemUI(Clone)/closeButton");
+		Assert.Empty(GameHost.exceptions);
+	}
+
+	// A food bought at the monster's food shop (with coins) comes into the member's stock, and the
+	// monster is fed it.
+	[Fact]
+	public void MemberBuysAFoodAndFeedsTheMonster()
+	{
+		Lobby(1001);
+		FriendManager.instance.SetTutorialCleared(TUTORIAL_STEP.GUILD_MONSTER_EAT);
+		ShopManager.CheckValidData(null);
+		GameHost.RunUntil(() => ShopManager.GetTable(SHOP_TAB.GUILD_MONSTER).Count > 0);
+		Building("MONSTER");
+		GameHost.RunUntil(() => GameHost.Active("GuildMonsterMain/eat/_grid/GuildMonsterEatSlot"));
+		GameHost.Click("GuildMonsterMain/eat/_grid/buyButton#1");
+		GameHost.Click("ShopBuyPopup(Clone)/m_buttonBuy");
+		GameHost.RunUntil(() => GameHost.Active("RewardItemUI(Clone)"));
+		Assert.Contains(GameHost.requests, r => r.StartsWith("buyshopitem " + Sid + "&sn=1&"));
+		Assert.Equal(1, FriendManager.instance.myData.guildData.monster.GetEatHaveCountFromType(1));
+		GameHost.Click("RewardItemUI(Clone)/closeButton");
+		GuildMonsterDragDropItem dew = UnityEngine.Object.FindObjectsOfType<GuildMonsterDragDropItem>().First(f => f.type == GUILDMONSTER_EAT_TYPE.Eat_Dew);
+		UICamera.Notify(UnityEngine.GameObject.Find("GuildMonsterMain/eat"), "OnDrop", dew.gameObject);
+		GameHost.RunUntil(() => GameHost.Label("GuildMonsterMain/labelSatiety_") == "10/100000");
+		Assert.Contains(GameHost.requests, r => r == "guildmonstereat " + Sid + "&gid=1001&satiety_feed_type=1&howMany=1");
 		Assert.Empty(GameHost.exceptions);
 	}
 
@@ -250,6 +349,9 @@ public class GuildTests : IDisposable
 		GameHost.Click("GuildMagicBookPopup(Clone)/confirmButton");
 		GameHost.RunUntil(() => books.CountOurMagicBook() == 0);
 		Assert.NotNull(books.FindBookAbility(3));
+		// The book's alarm shows on the player's side.
+		GameHost.RunUntil(() => GameHost.Active("GuildBattleFieldMain/_myAlarm/GuildMagicBookAlarmSlot(Clone)"));
+		Assert.False(GameHost.Active("GuildBattleFieldMain/_enemyAlarm/GuildMagicBookAlarmSlot(Clone)"));
 		GameHost.Click("GuildBattleFieldMain/backButton");
 		GameHost.RunUntil(() => GameHost.Active("GuildBattleFieldLobby"));
 		Assert.Empty(GameHost.exceptions);
