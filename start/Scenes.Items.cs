@@ -56,7 +56,7 @@ static partial class Scenes
 		result.characterView.dataList = new[] { new CharacterViewData() };
 		result._labelContinuous = new UILabel[10];
 		for (int i = 0; i < result._labelContinuous.Length; i++)
-			result._labelContinuous[i] = Part<UILabel>(result.gameObject, "continuous" + (i + 1));
+			result._labelContinuous[i] = Part<UILabel>(result.continuousEquipmentUI, "continuous" + (i + 1));
 		result._continuousEffect = new[] { Child(result.gameObject, "centerEffect"), Child(result.gameObject, "labelEffect"), Child(result.gameObject, "successCenterEffect") };
 		result._whitePanel.AddComponent<TweenAlpha>();
 		result._continuousEffect[1].AddComponent<TweenAlpha>();
@@ -67,10 +67,10 @@ static partial class Scenes
 			GameObject cost = Child(result._objContinuousConsumeMaterial, "cost" + (i + 1));
 			result.consumeMaterial[i] = new EquipmentEnchantUIGroup.MaterialGroup { baseObj = cost, labelCount = Part<UILabel>(cost, "count"), sprIcon = Part<UISprite>(cost, "icon") };
 		}
-		// The rows of levels and stats before and after, for a success and for a failure.
+		// The rows of levels and stats before and after, for a success (shown with it) and for a failure.
 		foreach (EnchantResultPanel.EnchantLevelCompareUI rows in new[] { result.m_succCompareUI, result.m_failCompareUI })
 		{
-			rows.gameObject = rows.gameObject ?? Child(result.gameObject, rows == result.m_succCompareUI ? "succCompare" : "failCompare");
+			rows.gameObject = rows.gameObject ?? (rows == result.m_succCompareUI ? Child(result.enchantSuccess, "succCompare") : Child(result.gameObject, "failCompare"));
 			GameObject go = rows.gameObject;
 			rows.prevLevel = Part<UILabel>(go, "prevLevel");
 			rows.prevHp = Part<UILabel>(go, "prevHp");
@@ -81,7 +81,19 @@ static partial class Scenes
 			rows.nextAtk = Part<UILabel>(go, "nextAtk");
 			rows.nextDef = Part<UILabel>(go, "nextDef");
 		}
+		// A soul stone's levels before and after show with its success.
+		Put(result._soulStoneBefore.gameObject, result.soulStoneSuccess);
+		Put(result._soulStoneAfter.gameObject, result.soulStoneSuccess);
 		GaugeIcons(result.gameObject);
+		// Its close button (the enchant tutorial points at it) confirms the outcome; the panel then
+		// runs its ClickToOpenPanel, which puts away what an outcome shows.
+		OnClick(result.closeButton, result, "OnClickResultOk");
+		ClickToOpenPanel close = result.gameObject.AddComponent<ClickToOpenPanel>();
+		close.openObjectList = new GameObject[0];
+		close.closeObjectList = new[] { result.enchantSuccess, result.enchantFail, result.m_failCompareUI.gameObject, result.arousalSuccess, result.mixSuccess,
+			result.equipmentSuccess, result.soulStoneSuccess, result.breakLimitSucceess, result.fusionSucceess, result.beyondSuccess, result.characterEvolveSuccess,
+			result.equipmentBeyondSuccess, result.equipmentEvolveSuccess, result.equipmentGrowthSuccess, result.continuousEquipmentUI,
+			result._objContinuousConsumeMaterial, result._whitePanel, result.characterView.gameObject, result.closeButton, result.retryMixButton };
 	}
 
 	static void WireManage(GameObject root)

@@ -36,9 +36,12 @@ public class EnchantTests : System.IDisposable
 
 		Assert.Contains("enchantcharacter sid=" + FriendManager.instance.myData.sid + "&csn=" + hero.csn + "&src_list=3", GameHost.requests.Skip(sent));
 		Assert.Equal("+1", GameHost.Label(Enchant + "/enchantCharInfo/targetSlot_/enchantLabel"));
-		// The outcome panel compares the levels before and after.
-		Assert.Equal("0", GameHost.Label(Enchant + "/resultPanel/succCompare/prevLevel"));
-		Assert.Equal("1", GameHost.Label(Enchant + "/resultPanel/succCompare/nextLevel"));
+		// The outcome panel compares the levels before and after; its close button puts it away.
+		Assert.Equal("0", GameHost.Label(Enchant + "/resultPanel/enchantSuccess/succCompare/prevLevel"));
+		Assert.Equal("1", GameHost.Label(Enchant + "/resultPanel/enchantSuccess/succCompare/nextLevel"));
+		GameHost.Click(Enchant + "/resultPanel/closeButton");
+		Assert.False(GameHost.Active(Enchant + "/resultPanel/enchantSuccess"));
+		Assert.False(GameHost.Active(Enchant + "/resultPanel/closeButton"));
 		Assert.Equal(199000, FriendManager.instance.myData.coin);
 		Assert.Null(FriendManager.instance.GetMyCharacterData(3));
 		Assert.False(GameHost.Active(Enchant + "/characterList/MyCharacterSlot"));

@@ -56,10 +56,10 @@ public class SoulStoneTests : System.IDisposable
 
 		int sent = GameHost.requests.Count;
 		GameHost.Click("EnchantMain/enchantPanel/enchantButton");
-		GameHost.RunUntil(() => GameHost.Label("EnchantMain/resultPanel/continuous3") == "ENCHANT20");
+		GameHost.RunUntil(() => GameHost.Label("EnchantMain/resultPanel/continuousEquipmentUI/continuous3") == "ENCHANT20");
 
 		Assert.Contains("enchantsoulstone sid=" + FriendManager.instance.myData.sid + "&ssn=21", GameHost.requests.Skip(sent));
-		Assert.Equal(new[] { "ENCHANT28", "ENCHANT27" }, new[] { GameHost.Label("EnchantMain/resultPanel/continuous1"), GameHost.Label("EnchantMain/resultPanel/continuous2") });
+		Assert.Equal(new[] { "ENCHANT28", "ENCHANT27" }, new[] { GameHost.Label("EnchantMain/resultPanel/continuousEquipmentUI/continuous1"), GameHost.Label("EnchantMain/resultPanel/continuousEquipmentUI/continuous2") });
 		Assert.Equal(1, stone.enchant_lv);
 		Assert.Equal(199000, FriendManager.instance.myData.coin);
 		Assert.Equal("[-]1,000", GameHost.Label("EnchantMain/resultPanel/_objContinuousConsumeMaterial/cost1/count"));
