@@ -40,7 +40,8 @@ public class SoulStoneTests : System.IDisposable
 	}
 
 	// The stone's popup takes it to the enchant screen; one run of tries (failed, succeeded, stopped)
-	// raises it a level, as the outcome panel plays the run out.
+	// raises it a level, as the outcome panel plays the run out; back from there, the character's
+	// screen shows its stones again.
 	[Fact]
 	public void StoneIsEnchantedInARunOfTries()
 	{
@@ -63,6 +64,12 @@ public class SoulStoneTests : System.IDisposable
 		Assert.Equal(1, stone.enchant_lv);
 		Assert.Equal(199000, FriendManager.instance.myData.coin);
 		Assert.Equal("[-]1,000", GameHost.Label("EnchantMain/resultPanel/_objContinuousConsumeMaterial/cost1/count"));
+		// The outcome closes; the back key brings the character's soul stones back.
+		GameHost.Click("EnchantMain/resultPanel/closeButton");
+		Assert.False(GameHost.Active("EnchantMain/resultPanel/continuousEquipmentUI"));
+		UnityEngine.Host.PressKey(UnityEngine.KeyCode.Escape);
+		GameHost.RunUntil(() => GameHost.Active(Stones + "/itemGrid_/SoulStoneSlot"));
+		Assert.True(CharacterInfoManage.isShow());
 		Assert.Empty(GameHost.exceptions);
 	}
 
