@@ -201,11 +201,12 @@ static partial class Scenes
 		foreach (LobbyCharacterView view in root.GetComponentsInChildren<LobbyCharacterView>(true))
 			view.dataList = new[] { new CharacterViewData() };
 		info.setCharacterInfo.characterView = info.CostumeList.characterView = info._characterView;
-		info.charInfoGroup.Add(info.setCharacterInfo.gameObject);
 		// Its UI camera is the screen's root: Hide(false), which turns the camera off, puts the whole
 		// screen away (and off the back-key list) until ShowCharacterInfo turns it on again.
 		Object.DestroyImmediate(info.rootCamera.gameObject);
 		info.rootCamera = root.AddComponent<UICamera>();
+		// The info view's buttons show with that view; its character panel (setCharacterInfo) stays on in
+		// every view, which send it UpdateUI and UpdateStatus.
 		foreach (string button in new[] { "RunEnchant", "RunEquip", "OpenSoulStone", "GotoInfoView", "OnClickClose", "RunBreakLimit", "RunBeyond", "RunArousal" })
 		{
 			GameObject go = Child(root, button + "Button");

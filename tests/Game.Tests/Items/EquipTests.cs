@@ -34,6 +34,8 @@ public class EquipTests : System.IDisposable
 		Assert.Equal(11, hero.weapon_isn);
 		Assert.True(FriendManager.instance.FindInventoryItem(13).equipped);
 		Assert.False(GameHost.Active("EquipmentDetailPopup(Clone)"));
+		// The character's info (UpdateUI) shows it among the pieces worn.
+		Assert.True(GameHost.Active(Info + "/setCharacterInfo/ringSlot/iconTexture"));
 		Assert.Empty(GameHost.exceptions);
 	}
 
