@@ -1868,6 +1868,11 @@ public class CharacterInfoManage : MonoBehaviour, Monster.IEventListener, IEscap
 		MoveToShopByCharacterInfo(SHOP_TAB.COIN_KEY);
 	}
 
+	void MoveToCashShop_Hide()
+	{
+		MoveToShopByCharacterInfo(SHOP_TAB.CASH);
+	}
+
 	public void MoveToShopByCharacterInfo(SHOP_TAB tab)
 	{
 		// Remembers the skill change tab so it can be restored after the shop.

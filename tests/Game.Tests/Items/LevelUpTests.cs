@@ -32,7 +32,8 @@ public class LevelUpTests : System.IDisposable
 		Assert.Empty(GameHost.exceptions);
 	}
 
-	// Short of the price the code offers the crystal shop (SHOP3) and asks the server nothing.
+	// Short of the price the code offers the crystal shop (SHOP3) and asks the server nothing; OK
+	// opens the shop.
 	[Fact]
 	public void ALevelUpShortOfCrystalsIsRefused()
 	{
@@ -44,7 +45,9 @@ public class LevelUpTests : System.IDisposable
 
 		Assert.Equal("SHOP3", GameHost.Popup);
 		Assert.DoesNotContain(GameHost.requests.Skip(sent), r => r.StartsWith("levelupgacha "));
-		GameHost.Click("PopupUI/rootCamera/cancelButton");
+		GameHost.Click("PopupUI/rootCamera/okButton");
+		Assert.True(LobbySceneBase.IsCurrentScene(LobbyScene.Shop));
+		Assert.False(CharacterInfoManage.isShow());
 		Assert.Empty(GameHost.exceptions);
 	}
 }
