@@ -151,6 +151,9 @@ static partial class Scenes
 			icons.prefab = SlotPrefab("MyCharacterSkillIcon");
 		GaugeIcons(page.gameObject);
 		OnClick(Child(popup.m_objectReady, "enchantButton"), popup, "OnClickEnchant");
+		OnClick(Child(popup.m_objectReady, "cancelButton"), popup, "OnClickCancel");
+		OnClick(Child(popup.m_objectPlay, "skipButton"), popup, "OnClickPlaySkip");
+		OnClick(Child(popup.m_objectResult, "okButton"), popup, "OnClickResultOk");
 		// The white flash fades out.
 		popup.m_objectWhitePanel.AddComponent<TweenAlpha>();
 		WireUniqueEnchant(unique);

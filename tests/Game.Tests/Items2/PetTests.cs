@@ -34,7 +34,8 @@ public class PetTests
 	}
 
 	// The pet's info opens the enchant screen: another pet is fed to it (the code asks first for a
-	// pet of grade 3 and up), the enchant popup sends it, and the fed pet leaves the player's pets.
+	// pet of grade 3 and up), the enchant popup sends it, and the fed pet leaves the player's pets;
+	// the popup's skip and OK close it, and the back key leaves the screen.
 	[Fact]
 	public void PetIsFedAnotherPet()
 	{
@@ -54,6 +55,11 @@ public class PetTests
 		Assert.Contains(GameHost.requests, r => r == "enchantpet sid=" + FriendManager.instance.myData.sid + "&pet_no=101&src_pets=5000000102");
 		Assert.Equal(60, FriendManager.instance.GetMyPetData(101).enchant_pnt);
 		Assert.Equal(199500, FriendManager.instance.myData.GetCoin());
+		GameHost.Click(Screen + "/m_popupUI/m_objectPlay/skipButton");
+		GameHost.Click(Screen + "/m_popupUI/m_objectResult/okButton");
+		Assert.False(GameHost.Active(Screen + "/m_popupUI"));
+		UnityEngine.Host.PressKey(UnityEngine.KeyCode.Escape);
+		GameHost.RunUntil(() => !GameHost.Active("EnchantPet"));
 		Assert.Empty(GameHost.exceptions);
 	}
 
