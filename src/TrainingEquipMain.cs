@@ -519,12 +519,12 @@ public class TrainingEquipMain : MonoBehaviour, Monster.IEventListener, IEscapeL
 			StartCoroutine("Routin_AllUpdate");
 		}
 
-		// Set before any transformation starts, so Escape is blocked until ShowResultPopupSkill
-		// clears it.
-		isShowingResultEff_ = true;
         //특별한 처리
         if (0 != CommonUtil.GetTrainingEquipAll(selectedCharData_, lv))
         {
+			// Set as the transformation starts, so Escape is blocked until ShowResultPopupSkill
+			// clears it.
+			isShowingResultEff_ = true;
             Show_Add_MU_Skill(lv);
         }
 
