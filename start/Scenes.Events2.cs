@@ -1,7 +1,8 @@
 // The Event page's further events, as their popup prefabs hold them: the dice board (its sixteen
 // squares, the character that walks them one square per tween, the lap markers, the roll and
 // close buttons, the reward panel), the O/X quiz (its O and X buttons), the event dungeon popup
-// of the Christmas and summer events (its two stage buttons) and the attendance event's popup.
+// of the Christmas and summer events (its two stage buttons), the attendance event's popup and the
+// attendance reward popup.
 using UnityEngine;
 
 static partial class Scenes
@@ -19,6 +20,9 @@ static partial class Scenes
 		Host.RegisterPrefab("ui/EventDungeonPopup", EventStagePopup);
 		Host.RegisterPrefab("ui/EventAttendancePopupUI", popup =>
 			MenuPrefabClick(Child(popup, "closeButton"), popup.GetComponent<EventAttendancePopupUI>(), "OnClose"));
+		// The attendance reward popup (the lobby's attendance button, or its entry) closes the same way.
+		Host.RegisterPrefab("ui/CombackAttendancePopupUI_New", popup =>
+			MenuPrefabClick(Child(popup, "closeButton"), popup.GetComponent<CombackAttendancePopupUI_New>(), "OnClose"));
 	}
 
 	// The dice board: a square a step apart along the board, the character standing on one (its

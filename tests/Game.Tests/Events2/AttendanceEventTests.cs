@@ -26,4 +26,15 @@ public class AttendanceEventTests
 		Assert.True(LobbyMainNew.instance.gameObject.activeInHierarchy);
 		Assert.Empty(GameHost.exceptions);
 	}
+
+	// The lobby's attendance reward popup closes with its close button.
+	[Fact]
+	public void TheAttendanceRewardPopupCloses()
+	{
+		GameHost.ToLobby();
+		GameHost.Call("LobbyMainNew", "OnClickAttendanceReward");
+		GameHost.Click("CombackAttendancePopupUI_New(Clone)/closeButton");
+		Assert.False(GameHost.Active("CombackAttendancePopupUI_New(Clone)"));
+		Assert.Empty(GameHost.exceptions);
+	}
 }
