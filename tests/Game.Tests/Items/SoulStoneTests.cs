@@ -40,7 +40,8 @@ public class SoulStoneTests : System.IDisposable
 	}
 
 	// The stone's popup takes it to the enchant screen; one run of tries (failed, succeeded, stopped)
-	// raises it a level, as the outcome panel plays the run out.
+	// raises it a level, as the outcome panel plays the run out; back from there, the character's
+	// screen shows its stones again.
 	[Fact]
 	public void StoneIsEnchantedInARunOfTries()
 	{
@@ -56,13 +57,19 @@ public class SoulStoneTests : System.IDisposable
 
 		int sent = GameHost.requests.Count;
 		GameHost.Click("EnchantMain/enchantPanel/enchantButton");
-		GameHost.RunUntil(() => GameHost.Label("EnchantMain/resultPanel/continuous3") == "ENCHANT20");
+		GameHost.RunUntil(() => GameHost.Label("EnchantMain/resultPanel/continuousEquipmentUI/continuous3") == "ENCHANT20");
 
 		Assert.Contains("enchantsoulstone sid=" + FriendManager.instance.myData.sid + "&ssn=21", GameHost.requests.Skip(sent));
-		Assert.Equal(new[] { "ENCHANT28", "ENCHANT27" }, new[] { GameHost.Label("EnchantMain/resultPanel/continuous1"), GameHost.Label("EnchantMain/resultPanel/continuous2") });
+		Assert.Equal(new[] { "ENCHANT28", "ENCHANT27" }, new[] { GameHost.Label("EnchantMain/resultPanel/continuousEquipmentUI/continuous1"), GameHost.Label("EnchantMain/resultPanel/continuousEquipmentUI/continuous2") });
 		Assert.Equal(1, stone.enchant_lv);
 		Assert.Equal(199000, FriendManager.instance.myData.coin);
 		Assert.Equal("[-]1,000", GameHost.Label("EnchantMain/resultPanel/_objContinuousConsumeMaterial/cost1/count"));
+		// The outcome closes; the back key brings the character's soul stones back.
+		GameHost.Click("EnchantMain/resultPanel/closeButton");
+		Assert.False(GameHost.Active("EnchantMain/resultPanel/continuousEquipmentUI"));
+		UnityEngine.Host.PressKey(UnityEngine.KeyCode.Escape);
+		GameHost.RunUntil(() => GameHost.Active(Stones + "/itemGrid_/SoulStoneSlot"));
+		Assert.True(CharacterInfoManage.isShow());
 		Assert.Empty(GameHost.exceptions);
 	}
 
