@@ -6,7 +6,7 @@ namespace Extra;
 
 // Training equipment: a training-class character's equip button opens the training equipment
 // screen; the next step of a piece opens its popup, whose training button pays through
-// enchantorientalitem.
+// enchantorientalitem; after the result's OK the back key leaves the screen.
 public class TrainingEquipTests : System.IDisposable
 {
 	// A step's material leaves the bag: the tests after start from a new player.
@@ -48,6 +48,10 @@ public class TrainingEquipTests : System.IDisposable
 		Assert.Equal(199000, FriendManager.instance.myData.coin);
 		GameHost.Click("TrainingEquipStepUpResultPopup(Clone)/okButton");
 		Assert.Equal(TRAININGSLOT_STATE.PREPARED, GameObject.Find("TrainingEquipMain/rootSlotList_/slot2").GetComponent<TrainingSlot>().State);
+		// A step that changes no model plays no effect that holds the back key.
+		Host.PressKey(KeyCode.Escape);
+		GameHost.RunUntil(() => !GameHost.Active("TrainingEquipMain"));
+		Assert.True(GameHost.Active("ManageMain"));
 		Assert.Empty(GameHost.exceptions);
 	}
 
