@@ -1,6 +1,6 @@
 // The duel with a friend: the battle button of a friend list slot (ClickDuelWithFriend) opens the
-// ready screen for the friend duel, whose start sends friendbattlestart. (No reply ships: src puts
-// neither side's team into the PvP slot lists, so the fight the reply would load can't be built.)
+// ready screen for the friend duel, whose start sends friendbattlestart; its answer loads the PvP
+// scene (GameStartButton), and the result is the friend duel's panel (Scenes.Battle.cs).
 using UnityEngine;
 
 static partial class Scenes

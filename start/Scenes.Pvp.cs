@@ -15,14 +15,13 @@ static partial class Scenes
 		Host.RegisterPrefab("ui/TeamEditorPopup", RaidTeamEditorPrefab);
 
 		// The PvP scene's level manager: the grand arena's three rounds against a stored team have
-		// their own; the real-time and guild modes take the battle part's choice.
+		// their own; the real-time, duel and guild modes take the battle part's choice.
 		// (Its camera follows the fighters, switching to the next when one falls.)
 		Host.RegisterScene("sceneBase_pvp", () =>
 		{
 			bool arena = SharedData.pvpMode == PVP_Mode.GrandArena;
 			Battle(true, arena ? typeof(LevelManager_Arena) : null);
-			if (arena)
-				Spawn("CameraZoom", typeof(TargetSwitchCamera));
+			Spawn("CameraZoom", typeof(TargetSwitchCamera));
 		});
 
 		// The arena opens as the code's own link to it does.
