@@ -120,6 +120,7 @@ static partial class Scenes
 		// A stage's result panel comes up without a start effect.
 		Host.RegisterPrefab("ui/levelResult/DungeonResultPanel", DungeonResultPanelPrefab);
 		Host.RegisterPrefab("ui/levelResult/ArenaResultPanel", PlainResultPanelPrefab);
+		Host.RegisterPrefab("ui/levelResult/PVPFriendResultPanel", PlainResultPanelPrefab);
 		Host.RegisterPrefab("ui/levelResult/RaidResultPanel2", PlainResultPanelPrefab);
 		Host.RegisterPrefab("ui/levelResult/OrdealIslandResultPanel", PlainResultPanelPrefab);
 		// The event descent's replay starts the stage again, as the dungeon result's does.
