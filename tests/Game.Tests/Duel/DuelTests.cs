@@ -3,15 +3,16 @@ using Xunit;
 namespace Duel;
 
 // The duel with a friend: a friend list slot's battle button opens the ready screen for the duel,
-// whose start sends the duel's start request (the fight itself has no team to load: src fills no
-// PvP team for this mode).
+// whose start sends the duel's start request; its answer (the friend's team) loads the PvP scene
+// with both teams, the fight runs out its three-minute clock (a draw: no death is counted), and the
+// result screen's button leads back to the lobby.
 public class DuelTests
 {
-	const string Ok = "PopupUI/rootCamera/okButton", Cancel = "PopupUI/rootCamera/cancelButton";
+	const string Ok = "PopupUI/rootCamera/okButton";
 	const string Slot = "FriendMain/friendList/mainList/MyFriendListSlot";
 
 	[Fact]
-	public void DuelWithAFriendIsStartedFromTheFriendList()
+	public void DuelWithAFriendIsFoughtToItsResultAndBackToTheLobby()
 	{
 		GameHost.ToLobby();
 		// The player to befriend is not known yet (another test may have met it).
@@ -34,23 +35,28 @@ public class DuelTests
 			GameHost.Click("FriendMain/tabs/FRIEND");
 			GameHost.Click(Slot + "/battleBtn");
 			Assert.True(GameHost.Active("ReadyMain"));
-			Assert.False(GameHost.Active("FriendMain"));
-			Assert.Equal(GameMode.PvP, SharedData.GetGameMode());
 			Assert.Equal(PVP_Mode.Friend, SharedData.pvpMode);
-			Assert.Equal("friend", FriendManager.instance.enemyData.nick);
 
 			int sent = GameHost.requests.Count;
 			GameHost.Click("ReadyMain/startButton");
-			GameHost.RunUntil(() => GameHost.requests.Count > sent);
+			GameHost.RunUntil(() => GameHost.Scene == "sceneBase_pvp");
 			string start = GameHost.requests[sent];
 			Assert.StartsWith("friendbattlestart sid=", start);
 			Assert.Contains("&fusn=10002&battle_type=1&s1btype=", start);
-			Assert.Contains("&s1ctype=1001&", start);
+
+			// The PvP level manager fights the player's team against the friend's, both named in the HUD.
+			GameHost.RunUntil(() => GameHost.Label("HUDManager/enemyName") == "friend");
+			Assert.IsType<LevelManager_NewPvP>(LevelManager.instance);
+			Assert.Equal(FriendManager.instance.myData.nick, GameHost.Label("HUDManager/myName"));
+			Assert.Equal(new long[] { 10201, 10202, 10203 }, LevelManager.instance.GetEnemyAIList().ConvertAll(ai => ai.csn));
+			Assert.Equal(3, LevelManager.instance.GetPvPAIList().Count);
+
+			const string lobbyButton = "LevelUIManager/levelClear/PVPFriendResultPanel(Clone)/lobbyButton";
+			GameHost.RunUntil(() => GameHost.Active(lobbyButton), 60);
+			Assert.True(LevelScoreData.instance.isDrawed);
+			GameHost.Click(lobbyButton);
+			GameHost.RunUntil(() => GameHost.Scene == "lobby_main");
 			Assert.Empty(GameHost.exceptions);
-			// The stand-in ships no reply (src builds no team for the fight): the code's connection
-			// message, closed.
-			GameHost.RunUntil(() => GameHost.Popup != null);
-			GameHost.Click(Cancel);
 		}
 		finally
 		{
