@@ -31,6 +31,8 @@ public class MenuJobTests
 		GameHost.Click("FullPopupUI(Clone)/rootCamera/okButton");
 		Assert.False(GameHost.Active("FullPopupUI(Clone)/rootCamera"));
 		Assert.Empty(GameHost.exceptions);
+		// The server's later lists hold the reward taken: the tests after start from a new player.
+		Items.Manage.NewPlayer();
 	}
 
 	[Fact]
@@ -78,7 +80,11 @@ public class MenuJobTests
 		Assert.Contains(Since(sent), r => r.StartsWith("readmessage ") && r.EndsWith("&sn=7"));
 		Assert.Equal("REWARDNAME2 x1,000", GameHost.Label("RewardItemUI(Clone)/countLabel"));
 		Assert.False(GameHost.Active("MessageUI(Clone)/selectPopup"));
+		// The tab's list, asked again, no longer holds the mail read (the tests after start from a new player).
+		GameHost.RunUntil(() => Since(sent).FindLastIndex(r => r.EndsWith("&tab=3")) > Since(sent).FindIndex(r => r.StartsWith("readmessage ")) && !GameHost.Active("ProgressUI/overlay"));
+		Assert.False(GameHost.Active("MessageUI(Clone)/grid/MessageListSelectMessageSlot"));
 		Assert.Empty(GameHost.exceptions);
+		Items.Manage.NewPlayer();
 	}
 
 	[Fact]

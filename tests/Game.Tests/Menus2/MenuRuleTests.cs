@@ -69,6 +69,9 @@ public class MenuRuleTests
 			GameHost.Frames(5);
 		Assert.Equal(claims, Since().Exists(r => r.StartsWith("getmissionreward ")));
 		Assert.Equal(claims, MissionManager.GetMissionData(box).reward_yn);
+		// The server's later lists hold a reward taken: the tests after start from a new player.
+		if (claims)
+			Items.Manage.NewPlayer();
 	}
 
 	// A guest may not ask a player from the player's info (ERROR19, nothing sent).

@@ -48,8 +48,15 @@ public class MainQuestTests
 			GameHost.Click(MissionPopup + "/m_cancelButton");
 	}
 
+	// A claimed reward stays claimed in the server's later lists: the tests after start from a new player.
 	[Fact]
 	public void FirstMissionIsPlayedAndItsRewardClaimedFromTheLobby()
+	{
+		try { FirstMissionIsPlayedAndItsRewardClaimed(); }
+		finally { Items.Manage.NewPlayer(); }
+	}
+
+	static void FirstMissionIsPlayedAndItsRewardClaimed()
 	{
 		GameHost.ToLobby();
 		Progress(0, false, false);
@@ -80,6 +87,37 @@ public class MainQuestTests
 		Assert.Equal("1/3", GameHost.Label("MainQuestMain/progressLabel"));
 		Assert.True(MissionManager.GetMissionData(30001).reward_yn);
 		Assert.Empty(GameHost.exceptions);
+	}
+
+	// The first stage's result reports chapter 1's last mission done, and the server's later list
+	// says so: the chapter claims its reward, and chapter 2 opens.
+	[Fact]
+	public void StageReportsTheLastMissionDoneAndItsRewardOpensChapterTwo()
+	{
+		try
+		{
+			GameHost.ToLobby();
+			Progress(30002, true, false);
+			SharedData.stageIndex = 710101;
+			LobbySceneBase.instance.SwitchScene(LobbyScene.Ready);
+			GameHost.Click("ReadyMain/startButton");
+			GameHost.RunUntil(() => GameHost.Active("MainQuestMissionClearPopup(Clone)"), 60);
+			GameHost.ToLobby();
+			OpenMainQuest();
+			int sent = GameHost.requests.Count;
+			PickFirstChapter();
+			GameHost.RunUntil(() => GameHost.Active("FullPopupUI(Clone)/rootCamera"));
+			Assert.Contains(GameHost.requests.GetRange(sent, GameHost.requests.Count - sent), r => r.StartsWith("getmissionreward ") && r.EndsWith("&id=30002"));
+			GameHost.Click("FullPopupUI(Clone)/rootCamera/okButton");
+			Assert.Equal("2/3", GameHost.Label("MainQuestMain/progressLabel"));
+			// Chapter 2 plays its opening, then shows unlocked.
+			GameHost.Frames(2);
+			MainQuestChapterSlot second = MainQuestMain.instance.chapterGrid.GetItem(1).GetComponent<MainQuestChapterSlot>();
+			GameHost.RunUntil(() => !second.m_objectLock.activeSelf && !second.m_spriteEffectBG.gameObject.activeSelf);
+			Assert.Equal(2, second.data.id);
+			Assert.Empty(GameHost.exceptions);
+		}
+		finally { Items.Manage.NewPlayer(); }
 	}
 
 	// A mission opens after the one it requires has its reward claimed; past a chapter's last
