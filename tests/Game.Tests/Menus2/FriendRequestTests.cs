@@ -1,0 +1,64 @@
+using Xunit;
+
+namespace Menus2;
+
+// Friends made on the friends screen: a player found by nickname and added ("loner"), and the
+// request of the player who asked ("asker", in the server's friend list), accepted or refused. The
+// server's later lists keep what was answered: the tests after start from a new player.
+public class FriendRequestTests : System.IDisposable
+{
+	const string Ok = "PopupUI/rootCamera/okButton";
+	const string Asker = "FriendMain/friendList/mainList/MyFriendListSlot";
+
+	public void Dispose() { Items.Manage.NewPlayer(); }
+
+	static void OpenRequests()
+	{
+		GameHost.ToLobby();
+		GameHost.Click("LobbyMainNew/friendButton");
+		GameHost.RunUntil(() => GameHost.Active("FriendMain"));
+		GameHost.Frames(2);
+		GameHost.Click("FriendMain/tabs/REQUESTED");
+		GameHost.RunUntil(() => GameHost.Label(Asker + "/nameLabel") == "asker" && !GameHost.Active("ProgressUI/overlay"));
+	}
+
+	[Fact]
+	public void FoundPlayerIsAdded()
+	{
+		OpenRequests();
+		GameHost.Type("FriendMain/friendList/inputText", "loner");
+		GameHost.RunUntil(() => GameHost.Label("FriendMain/friendList/randomUserList/GameFriendInviteListSlot/nameLabel") == "loner");
+		GameHost.Click("FriendMain/friendList/randomUserList/GameFriendInviteListSlot/addBtn");
+		GameHost.Click(Ok);
+		GameHost.RunUntil(() => GameHost.Popup == "FRIEND9");
+		GameHost.Click(Ok);
+		Assert.Equal(FRIEND_STATE.ISFRIEND, FriendManager.instance.FindUserData(10004).buddystate);
+		Assert.Empty(GameHost.exceptions);
+	}
+
+	[Fact]
+	public void RequestIsAccepted()
+	{
+		OpenRequests();
+		GameHost.Click(Asker + "/acceptBtn");
+		Assert.Equal("FRIEND1", GameHost.Popup);
+		GameHost.Click(Ok);
+		GameHost.RunUntil(() => !GameHost.Active(Asker));
+		Assert.Contains(GameHost.requests, r => r == "acceptfriend sid=" + FriendManager.instance.myData.sid + "&fusn=10005");
+		GameHost.Click("FriendMain/tabs/FRIEND");
+		Assert.Equal("asker", GameHost.Label(Asker + "/nameLabel"));
+		Assert.Empty(GameHost.exceptions);
+	}
+
+	[Fact]
+	public void RequestIsRefused()
+	{
+		OpenRequests();
+		GameHost.Click(Asker + "/deleteBtn");
+		Assert.Equal("FRIEND14", GameHost.Popup);
+		GameHost.Click(Ok);
+		GameHost.RunUntil(() => !GameHost.Active(Asker));
+		Assert.Contains(GameHost.requests, r => r == "refusefriend sid=" + FriendManager.instance.myData.sid + "&fusn=10005");
+		Assert.Empty(GameHost.exceptions);
+	}
+}
