@@ -79,6 +79,33 @@ public class TrainingEquipTests : System.IDisposable
 		Assert.Empty(GameHost.exceptions);
 	}
 
+	// The server records each step paid for: after step 1 and its material, the weapon is at step 2.
+	[Fact]
+	public void SecondStepIsRecorded()
+	{
+		CharacterData hero = OpenTrainingEquip();
+		foreach (string slot in new[] { "slot1", "slot2" })
+		{
+			GameHost.Call("TrainingEquipMain/rootSlotList_/" + slot, "OnSlotClick");
+			GameHost.RunUntil(() => GameHost.Active(Popup + "/btnTraining_"));
+			if (slot == "slot2")
+			{
+				GameHost.Click(Popup + "/material1/btnSelect_");
+				GameHost.RunUntil(() => GameHost.Active("TrainingEquipStepUpMatEquipSelectPopup(Clone)/m_panel/m_grid/EquipmentDecomposeSlot"));
+				GameHost.Frames(1);
+				GameHost.Click("TrainingEquipStepUpMatEquipSelectPopup(Clone)/m_panel/m_grid/EquipmentDecomposeSlot/checkBox_");
+				GameHost.Click("TrainingEquipStepUpMatEquipSelectPopup(Clone)/m_button");
+				GameHost.Click("PopupUI/rootCamera/okButton");
+			}
+			GameHost.RunUntil(() => AbstractPopupUI<TrainingEquipStepUpPopup>.instance.btnTraining_.isEnabled);
+			GameHost.Click(Popup + "/btnTraining_");
+			GameHost.RunUntil(() => GameHost.Active("TrainingEquipStepUpResultPopup(Clone)/okButton"));
+			GameHost.Click("TrainingEquipStepUpResultPopup(Clone)/okButton");
+		}
+		Assert.Equal(2, hero.weapon_item_id);
+		Assert.Empty(GameHost.exceptions);
+	}
+
 	// The step's buttons wake a moment after the popup counts the prices: the training button when
 	// the coins cover the step, the ticket button when the character group's jade covers its tickets.
 	[Theory]
