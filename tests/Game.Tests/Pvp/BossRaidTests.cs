@@ -97,4 +97,39 @@ public class BossRaidTests
 		GameHost.RunUntil(() => GameHost.Scene == "lobby_main");
 		Assert.Empty(GameHost.exceptions);
 	}
+
+	// The lobby's plays left (a new guest's login holds the raid play info: 3 of 3) follow the raids
+	// started: back from one, the raid status says one play is gone.
+	[Fact]
+	public void PlayedRaidIsCountedInTheLobby()
+	{
+		try
+		{
+			GameHost.ToTitle();
+			SharedData.AllClearBossRaidDeckCSN(stage);
+			OpenRaidLobby();
+			Assert.Equal("3/3", GameHost.Label(Lobby + "/m_labelPlayCount"));
+			SharedData.SetBossRaidDeck(stage, 4, 2, 1, 0);
+			BossRaidLobbyMain.instance.matchPopup.StartMatching();
+			GameHost.RunUntil(() => GameHost.Scene == "sceneBase_raid", 40);
+			GameHost.RunUntil(() => LevelManager.instance.isControlEnabled());
+			LevelManager.instance.SetBattleTimer(1f);
+			GameHost.RunUntil(() => GameHost.Active("LevelUIManager/levelClear/RaidResultPanel2(Clone)/lobbyButton"));
+			GameHost.Click("LevelUIManager/levelClear/RaidResultPanel2(Clone)/lobbyButton");
+			GameHost.RunUntil(() => GameHost.Scene == "lobby_main");
+
+			int sent = GameHost.requests.Count;
+			OpenRaidLobby();
+			GameHost.RunUntil(() => GameHost.requests.FindIndex(sent, r => r.StartsWith("getraidstatus ")) >= 0 && !GameHost.Active("ProgressUI/overlay"));
+			GameHost.Frames(5);
+			Assert.Equal("2/3", GameHost.Label(Lobby + "/m_labelPlayCount"));
+			Assert.Empty(GameHost.exceptions);
+		}
+		finally
+		{
+			Monster.TManager<BossRaidClient>.Instance.DisConnect(true);
+			SharedData.AllClearBossRaidDeckCSN(stage);
+			GameHost.ToTitle();
+		}
+	}
 }
