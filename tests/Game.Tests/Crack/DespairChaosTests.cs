@@ -21,6 +21,8 @@ public class DespairChaosTests
 	static void FightRegionStage(int stage, string scene)
 	{
 		GameHost.Click("DungeonRegion/stageButtonRoot/stageButton(Clone)");
+		// The stage panel finds the stage's row of the stage table (its monsters and advice).
+		Assert.NotNull(StageDataManager.Instance.GetStageMobListData(stage));
 		GameHost.Click("DungeonRegion/infoPanel/dungeonInfo/m_buttonOk");
 		GameHost.Click("ReadyMain/startButton");
 		GameHost.RunUntil(() => GameHost.Scene == scene);

@@ -2,8 +2,8 @@ using Xunit;
 
 namespace Extra;
 
-// A lost stage's result: the failure guide page's recommended team button opens the stage's advice,
-// whose close button shuts it.
+// A lost stage's result: the failure guide page's recommended team button opens the stage's advice
+// (720101's lines of stageMobList.txt), whose close button shuts it.
 public class RecommendTeamTests
 {
 	const string Panel = "LevelUIManager/levelClear/DungeonResultPanel(Clone)", Result = Panel + "/m_rootObject/";
@@ -12,7 +12,7 @@ public class RecommendTeamTests
 	public void FailGuideShowsTheRecommendedTeam()
 	{
 		GameHost.ToLobby();
-		SharedData.stageIndex = 710101;
+		SharedData.stageIndex = 720101;
 		LobbySceneBase.instance.SwitchScene(LobbyScene.Ready);
 		GameHost.Click("ReadyMain/startButton");
 		GameHost.RunUntil(() => GameHost.Scene == "sceneBase" && LevelManager.instance != null && LevelManager.instance.isControlEnabled());
@@ -25,7 +25,8 @@ public class RecommendTeamTests
 		GameHost.RunUntil(() => GameHost.Active(Result + "m_guideRoot/recommendTeamButton"));
 
 		GameHost.Click(Result + "m_guideRoot/recommendTeamButton");
-		Assert.True(GameHost.Active(Panel + "/m_failRecommend/guide1"));
+		Assert.Equal("Characters near level 300", GameHost.Label(Panel + "/m_failRecommend/guide1"));
+		Assert.Equal("A pet in the team", GameHost.Label(Panel + "/m_failRecommend/guide4"));
 		GameHost.Click(Panel + "/m_failRecommend/closeButton");
 		Assert.False(GameHost.Active(Panel + "/m_failRecommend"));
 		GameHost.Click(Result + "FAIL_STEP_2/WorldMapButton");
