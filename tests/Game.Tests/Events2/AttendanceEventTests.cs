@@ -19,7 +19,7 @@ public class AttendanceEventTests
 		GameHost.Click("LobbyMainNew/_gnbCtrl/Event/024");
 
 		Assert.Equal("ATTENDANCE_EVENT_TITLE_1", GameHost.Label(Popup + "titleLabel"));
-		Assert.Equal(2, FriendManager.instance.myData.attendance_event_cnt);
+		Assert.Equal("2", GameHost.Label(Popup + "countLabel"));
 		Assert.Equal(0, FriendManager.instance.myData.attendance_event_new);
 		GameHost.Click(Popup + "closeButton");
 		Assert.False(GameHost.Active("EventAttendancePopupUI(Clone)"));

@@ -57,17 +57,18 @@ public class EventDungeonTests
 		Assert.Empty(GameHost.exceptions);
 	}
 
-	// The event allows five plays (the login's event_play_limit): with none left the stage buttons
-	// take no touch.
+	// The event allows five plays (the login's event_play_limit): the popup shows those left (none
+	// below 0), and with none left the stage buttons take no touch.
 	[Theory]
-	[InlineData(4, true)]
-	[InlineData(5, false)]
-	[InlineData(6, false)]
-	public void TheStagesOpenOnlyWhilePlaysAreLeft(int played, bool open)
+	[InlineData(4, "1/5", true)]
+	[InlineData(5, "0/5", false)]
+	[InlineData(6, "0/5", false)]
+	public void TheStagesOpenOnlyWhilePlaysAreLeft(int played, string left, bool open)
 	{
 		OpenPopup("025", "Christmas dungeon", played);
 		GameHost.Frames(1);
 
+		Assert.Equal(left, GameHost.Label(Popup + "m_countLabel"));
 		foreach (string button in new[] { "stageButton1", "stageButton2" })
 			Assert.Equal(open, UnityEngine.GameObject.Find(Popup + button).GetComponent<UIButton>().isEnabled);
 		Assert.Empty(GameHost.exceptions);
