@@ -48,7 +48,7 @@ public static class GameHost
 	}
 
 	/// <summary>The lobby at rest (its entry done, its notices closed): a guest login through the
-	/// title's buttons the first time (as a new player: nickname "Tester" and a number), after that
+	/// title's buttons the first time (as a new player: nickname "Test" and a number, within the 8 characters that a fight's HUD shows whole), after that
 	/// the lobby scene loaded anew.</summary>
 	public static void ToLobby()
 	{
@@ -75,7 +75,7 @@ public static class GameHost
 			GuestLogin();
 			if (Active("TitleMain/nicknamePanel"))
 			{
-				Type("TitleMain/nicknamePanel/nicknameInput", "Tester" + devices);
+				Type("TitleMain/nicknamePanel/nicknameInput", "Test" + devices);
 				Click("TitleMain/nicknamePanel/createButton");
 				Click("PopupUI/rootCamera/okButton");
 			}
