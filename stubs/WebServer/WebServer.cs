@@ -5,8 +5,8 @@
 // (data/api/PATH@KEY=VALUE.json for the calls whose parameter KEY has that value).
 // A path without a data file gets 404. "{key}" in a reply is filled from the values given to
 // Start, from the request's own parameters ({usn} and {nick}: the player of the call's sid, if the
-// call gives none; {guild.KEY}: the guild the player made, Guild.cs), and "{now}" with the time in
-// seconds.
+// call gives none; {guild.KEY}: the guild the player made, Guild.cs, else the stand-in world's
+// guild 1001), and "{now}" with the time in seconds.
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -141,6 +141,11 @@ public sealed partial class WebServer
 		if (!args.TryGetValue("sid", out sid))
 			return;
 		GuildValues(sid, args);
+		// A player who made no guild is in the stand-in world's guild (myguild.json's).
+		args.TryAdd("guild.gid", "1001");
+		args.TryAdd("guild.nm", "guild");
+		args.TryAdd("guild.lv", "1");
+		args.TryAdd("guild.member_grade", "0");
 		lock (players)
 			foreach (var player in players.Values)
 				if ("s" + player.usn == sid)
