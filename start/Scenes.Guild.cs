@@ -292,8 +292,15 @@ static partial class Scenes
 			{
 				Panel(item.fortressObjs[j] = new GuildBattle.GuildBattleFortressObject(), fortress.gameObject, sides[i] + "Fortress" + (j + 1));
 				item.fortressSimpleList[j] = Part<UISprite>(item.fortressSimpleObj, "icon" + (j + 1));
+				// A fortress's button opens its side's list at that fortress (numbered from 1).
+				string touch = i == 0 ? "OnClickAllyFortress" : "OnClickEnemyFortress";
+				int number = j + 1;
+				OnClick(item.fortressObjs[j].button.gameObject, () => fortress.SendMessage(touch, number));
 			}
+			OnClick(Child(fortress.infoPopupObjs[i], "closeButton"), fortress, i == 0 ? "OnClickAllyListClose" : "OnClickEnemyListClose");
 		}
+		// The lists' backdrop, shut with them.
+		fortress.popupObj.SetActive(false);
 	}
 
 	// A radio group of check boxes, children of parent, radio ids in order; each tells receiver
