@@ -195,6 +195,17 @@ static partial class Scenes
 		Panel(ready.m_enemyGuildObj, ready.gameObject, "enemyGuild");
 		OnClick(ready.m_battleUIObj.entranceButton, ready, "OnEntrance");
 		OnClick(Child(ready.gameObject, "voiceTalkRoleButton"), ready, "OnClickVoicetalkRoleSetup");
+		// The voice talk role popup: a row a member (its check box), the moves between speakers and
+		// listeners, the submit and the close.
+		Host.RegisterPrefab("ui/VoiceTalk.GuildOccupy.UI.GuildOccupyVoiceTalkRoleSettingPopup", go =>
+		{
+			VoiceTalk.GuildOccupy.UI.GuildOccupyVoiceTalkRoleSettingPopup popup = go.GetComponent<VoiceTalk.GuildOccupy.UI.GuildOccupyVoiceTalkRoleSettingPopup>();
+			popup._prefabVoiceTalkMemberRoleSlot = Resources.Load<GameObject>("GuildOccupyVoiceTalkMemberRoleSlot");
+			OnClick(popup._buttonMoveLeft.gameObject, popup, "OnClickMoveToLeft");
+			OnClick(popup._buttonMoveRight.gameObject, popup, "OnClickMoveToRight");
+			OnClick(popup._buttonSubmit.gameObject, popup, "OnClickSubmit");
+			OnClick(Child(go, "closeButton"), popup, "OnClickClose");
+		});
 		// The field: a card a team, the war's timer, the orb's magic book and the view's switches.
 		Spawn("GuildBattleFieldMain", typeof(GuildBattleFieldMain), go =>
 		{
