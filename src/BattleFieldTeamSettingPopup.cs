@@ -1,9 +1,11 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
 /// The guild war team popup: the five characters (slots 1 to 5, the last two strikers) and the pet
-/// of the player's war team (SharedData.m_BattleFieldTeamDeck and m_BattleFieldMyPet). A slot's
-/// character info window picks a character or a pet for the team or takes it out.
+/// of the player's war team (SharedData.m_BattleFieldTeamDeck and m_BattleFieldMyPet), and the
+/// player's characters, a touch on one putting it in the team or taking it out. A slot's character
+/// info window picks a character or a pet for the team or takes it out.
 /// </summary>
 [AddComponentMenu("Script/UI/newLobby/GuildBattleLobby/BattleFieldTeamSettingPopup")]
 public class BattleFieldTeamSettingPopup : AbstractPopupUI<BattleFieldTeamSettingPopup>, IEscapeListener
@@ -13,6 +15,8 @@ public class BattleFieldTeamSettingPopup : AbstractPopupUI<BattleFieldTeamSettin
 
 	public BattleFieldTeamSettingSlot[] m_teamSlots;
 	public BattleFieldTeamSettingSlot m_petSlot;
+	public UICustomGrid m_grid;
+	public GameObject m_characterPrefab;
 
 	public override void OnShow(GameObject eventListener = null, string methodName = "")
 	{
@@ -46,6 +50,32 @@ public class BattleFieldTeamSettingPopup : AbstractPopupUI<BattleFieldTeamSettin
 		if (m_petSlot != null)
 		{
 			m_petSlot.SetData(SharedData.m_BattleFieldMyPet);
+		}
+		if (m_grid != null)
+		{
+			List<object> list = new List<object>();
+			foreach (CharacterData data in FriendManager.instance.myData.character_list)
+			{
+				list.Add(new CharacterSlotData(data, GuildBattleFieldDataManager.instance.isInTeamDeck(data.csn), false, OnClickListCharacter));
+			}
+			m_grid.SetDataList(m_characterPrefab, list);
+		}
+	}
+
+	/// <summary>A character of the list: into the team, or out of it when it is there.</summary>
+	void OnClickListCharacter(CharacterData data)
+	{
+		if (!GuildBattleFieldDataManager.instance.IsActiveTeamSetting())
+		{
+			return;
+		}
+		if (GuildBattleFieldDataManager.instance.isInTeamDeck(data.csn))
+		{
+			OnClickUnselectCharacter(data);
+		}
+		else
+		{
+			OnClickCharacterSlot(data);
 		}
 	}
 

@@ -194,6 +194,20 @@ static partial class Scenes
 		Panel(ready.m_myGuildObj, ready.gameObject, "myGuild");
 		Panel(ready.m_enemyGuildObj, ready.gameObject, "enemyGuild");
 		OnClick(ready.m_battleUIObj.entranceButton, ready, "OnEntrance");
+		OnClick(ready.m_battleUIObj.teamSettingButton.gameObject, ready, "OnClickTeamSetting");
+		// The war team popup: a slot a character of the team and the pet's (a touch shows it), the
+		// player's characters (a touch puts one in or takes it out) and the close.
+		Host.RegisterPrefab("ui/BattleFieldTeamSettingPopup", go =>
+		{
+			BattleFieldTeamSettingPopup popup = go.GetComponent<BattleFieldTeamSettingPopup>();
+			popup.m_teamSlots = new BattleFieldTeamSettingSlot[BattleFieldTeamSettingPopup.SlotCount];
+			for (int i = 0; i < popup.m_teamSlots.Length; i++)
+				OnClick((popup.m_teamSlots[i] = Part<BattleFieldTeamSettingSlot>(go, "slot" + (i + 1))).gameObject, popup.m_teamSlots[i], "OnClickThumb");
+			OnClick(popup.m_petSlot.gameObject, popup.m_petSlot, "OnClickThumbPet");
+			GaugeIcons(go);
+			popup.m_characterPrefab = SlotPrefab("MyCharacterSlot");
+			OnClick(Child(go, "closeButton"), popup, "OnClose");
+		});
 		OnClick(Child(ready.gameObject, "voiceTalkRoleButton"), ready, "OnClickVoicetalkRoleSetup");
 		// The voice talk role popup: a row a member (its check box), the moves between speakers and
 		// listeners, the submit and the close.
