@@ -290,6 +290,21 @@ static partial class Scenes
 		});
 	}
 
+	// The occupation war's fight on a tile (sceneBase_GuildOccupy, beside the battle scene's base):
+	// the gauge of the tile's defenders' HP and each side's attack info.
+	static void GuildOccupyBattle()
+	{
+		Spawn("IntegratedGauge", typeof(IntegratedGauge));
+		GuildOccupyAttackInfo info = Spawn("GuildOccupyAttackInfo", typeof(GuildOccupyAttackInfo)).GetComponent<GuildOccupyAttackInfo>();
+		Panel(info._myTeamInfo, info.gameObject, "myTeamInfo");
+		Panel(info._enemyTeamInfo, info.gameObject, "enemyTeamInfo");
+		// The battle UI's row of the tile's defender rounds (three marks).
+		GuildOccupyRound rounds = LevelUIManager.instance._guildRoundMark;
+		rounds._round = new UISprite[3];
+		for (int i = 0; i < rounds._round.Length; i++)
+			rounds._round[i] = Part<UISprite>(rounds.gameObject, "round" + (i + 1));
+	}
+
 	// The guild battle: the battle's state (season, phase, both guilds, time left) and both guilds'
 	// fortresses (a card a guild with a row of icons, a button, bar and effect a fortress).
 	static void GuildBattlePage()

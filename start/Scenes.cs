@@ -33,7 +33,7 @@ static partial class Scenes
 		Host.RegisterScene("sceneBase_pve", () => Battle(false));
 		Host.RegisterScene("sceneBase_raid", () => Battle(false));
 		Host.RegisterScene("sceneBase_pvp", () => Battle(true));
-		Host.RegisterScene("sceneBase_GuildOccupy", () => Battle(true, typeof(LevelManager_GuildOccupation)));
+		Host.RegisterScene("sceneBase_GuildOccupy", () => { Battle(true, typeof(LevelManager_GuildOccupation)); GuildOccupyBattle(); });
 		Host.RegisterPrefab("ui/ChatUI", prefab => { ChatUIPrefab(prefab); ChatNotesPrefab(prefab); ChatTabsPrefab(prefab); });
 		Host.RegisterPrefab("ui/TutorialUI", TutorialUIPrefab);
 		// The reward popup's close button.

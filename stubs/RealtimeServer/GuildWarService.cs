@@ -137,15 +137,13 @@ namespace RealtimeServer
 				tile.owner_team_color = (byte)(i == 1 ? GUILD_BF_TEAM.BLUE : i == TileCount ? GUILD_BF_TEAM.RED : GUILD_BF_TEAM.NEUTRAL);
 				// A camp is held from the start (its side may place defenders there); the rest wait.
 				tile.state = (byte)(tile.owner_team_color == (byte)GUILD_BF_TEAM.NEUTRAL ? GUILD_BF_TILE_STATE.WAIT : GUILD_BF_TILE_STATE.OCCUPIED);
-				if (tile.owner_team_color != (byte)GUILD_BF_TEAM.NEUTRAL)
-				{
-					// A camp's guard: a computer deck (a number below 1000, CommonUtil.IsUserUsn), whom players may join.
-					GwFieldTileDeckInfo guard = new GwFieldTileDeckInfo();
-					guard.usn = (ulong)(900 + i);
-					guard.nick = "guard";
-					guard.hp = guard.max_hp = GuardHP;
-					tile.deck_info.Add(guard);
-				}
+				// Each tile's guard: a computer deck (a number below 1000, CommonUtil.IsUserUsn), whom a
+				// camp's players may join and whom a tile's attackers fight (its decks: getcapturememberlist).
+				GwFieldTileDeckInfo guard = new GwFieldTileDeckInfo();
+				guard.usn = (ulong)(900 + i);
+				guard.nick = "guard";
+				guard.hp = guard.max_hp = GuardHP;
+				tile.deck_info.Add(guard);
 				field.tiles.Add(tile);
 			}
 			return field;
