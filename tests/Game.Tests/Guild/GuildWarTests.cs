@@ -1,0 +1,134 @@
+using System;
+using System.Linq;
+using Xunit;
+
+namespace Guild;
+
+// The guild battle's fortresses and the occupation war: its lobby, team, defence and a tile's attack.
+public class GuildWarTests : IDisposable
+{
+	const string Ok = "PopupUI/rootCamera/okButton";
+	const string Ready = "GuildBattleFieldLobby/m_ready", Team = "BattleFieldTeamSettingPopup(Clone)";
+	const string Tile = "GuildBattleFieldTilePopup(Clone)";
+
+	// The player comes back as the guest outside a guild, with no war team, off the war's server.
+	public void Dispose()
+	{
+		Monster.TManager<GameConfig>.Instance.isGuestLogined = true;
+		FriendManager.instance.myData.guildData = new GuildData();
+		SharedData.m_BattleFieldTeamDeck.Clear();
+		// As the field's back button leaves it.
+		UnityEngine.GameObject client = UnityEngine.GameObject.Find("GuildOccupyClient");
+		if (client != null)
+		{
+			client.SendMessage("DisConnect");
+			UnityEngine.Object.Destroy(client);
+		}
+	}
+
+	// A building of the guild lobby, the player (not as a guest) in guild gid.
+	static void Building(int gid, string name)
+	{
+		GameHost.ToLobby();
+		if (FriendManager.instance.myData.guildData.gid != gid)
+		{
+			FriendManager.instance.myData.guildData.gid = gid;
+			GameHost.ToLobby();
+		}
+		Monster.TManager<GameConfig>.Instance.isGuestLogined = false;
+		GameHost.Click("LobbyMainNew/_guildButton");
+		GameHost.RunUntil(() => GameHost.Active("GuildMain/m_objectLand"));
+		GameHost.Click("GuildMain/m_objectLand/" + name);
+	}
+
+	// The war's lobby: the team of the player's first three characters, set in the team popup.
+	static void SetTeam()
+	{
+		Building(1001, "OCCUPY");
+		GameHost.RunUntil(() => GameHost.Label(Ready + "/enemyGuild/nameLabel") == "[rival]");
+		GameHost.Click(Ready + "/battlePanel/teamSettingButton");
+		for (int i = 1; i <= 3; i++)
+			GameHost.Click(Team + "/m_grid/MyCharacterSlot#" + i);
+		GameHost.Click(Team + "/closeButton");
+		Assert.Equal(3, SharedData.m_BattleFieldTeamDeck.Count);
+		GameHost.Click(Ready + "/battlePanel/entranceButton");
+		GameHost.RunUntil(() => GameHost.Active("GuildBattleFieldMain/fieldRoot_/tile2"));
+	}
+
+	// A touch on a fortress opens its side's list at that fortress; the list's close shuts it.
+	[Fact]
+	public void FortressTouchOpensItsList()
+	{
+		Building(1001, "BATTLE");
+		GameHost.RunUntil(() => GameHost.Label("GuildBattleMain/fortress/matchInfoLabel") == "LOBBYGUILDBATTLECASTLE_02");
+		GameHost.Click("GuildBattleMain/fortress/enemyFortress2/button");
+		Assert.Equal("LOBBYGUILDBATTLECASTLE_09", GameHost.Label("GuildBattleMain/fortress/enemyList/titleLabel"));
+		Assert.True(GameHost.Active("GuildBattleMain/fortress/popupObj"));
+		GameHost.Click("GuildBattleMain/fortress/enemyList/closeButton");
+		Assert.False(GameHost.Active("GuildBattleMain/fortress/enemyList"));
+		Assert.False(GameHost.Active("GuildBattleMain/fortress/popupObj"));
+		Assert.Empty(GameHost.exceptions);
+	}
+
+	// The guild a player makes is the one the war's lobby shows; its voice role popup lists the
+	// player as a speaker and closes.
+	[Fact]
+	public void WarLobbyShowsThePlayersGuild()
+	{
+		Building(0, "SQUARE");
+		GameHost.RunUntil(() => GameHost.Active("GuildSquareMain/m_total/m_buttonCreate"));
+		GameHost.Click("GuildSquareMain/m_total/m_buttonCreate");
+		GameHost.Type("GuildSquareMain/m_total/m_createPopup/m_inputName", "Wardens");
+		GameHost.Click("GuildSquareMain/m_total/m_createPopup/createButton");
+		GameHost.RunUntil(() => GameHost.Popup == "GUILD6");
+		GameHost.Click(Ok);
+		GameHost.Click(Ok);
+		UnityEngine.Host.PressKey(UnityEngine.KeyCode.Escape);
+		GameHost.RunUntil(() => GameHost.Label("GuildMain/m_labelName") == "Wardens");
+		GameHost.Click("GuildMain/m_objectLand/OCCUPY");
+		GameHost.RunUntil(() => GameHost.Label(Ready + "/myGuild/nameLabel") == "[Wardens]");
+
+		const string roles = "VoiceTalk.GuildOccupy.UI.GuildOccupyVoiceTalkRoleSettingPopup(Clone)";
+		GameHost.Click(Ready + "/voiceTalkRoleButton");
+		GameHost.RunUntil(() => GameHost.Active(roles + "/_gridRoleAnchor/" + FriendManager.instance.myData.nick));
+		Assert.Equal("1/5", GameHost.Label(roles + "/_labelAnchorCount"));
+		GameHost.Click(roles + "/closeButton");
+		GameHost.Frames(1);
+		Assert.False(GameHost.Active(roles));
+		Assert.True(GameHost.Active(Ready));
+		Assert.Empty(GameHost.exceptions);
+	}
+
+	// The team set, the player's defence on the camp holds its characters' HP.
+	[Fact]
+	public void DefenceIsPlacedWithTheTeamsHP()
+	{
+		SetTeam();
+		GameHost.Click("GuildBattleFieldMain/fieldRoot_/tile1");
+		GameHost.Click(Tile + "/JoinDefenseButton");
+		GameHost.Click(Ok);
+		GuildBattleFieldManager war = Monster.TManager<GuildBattleFieldManager>.Instance;
+		GameHost.RunUntil(() => war.MyInfo.placement_id == 1);
+		GwFieldTileDeckInfo mine = war.GetTileByIndex(1).MetaData.deck_info.Find(d => (long)d.usn == FriendManager.instance.myData.usn);
+		Assert.True(mine.hp > 0);
+		Assert.Equal(mine.hp, war.MyInfo.hp);
+		GameHost.Click(Tile + "/closeButton");
+		Assert.Empty(GameHost.exceptions);
+	}
+
+	// A neutral tile beside the camp is held by a computer deck: the tile offers the attack, and
+	// joining it asks for the deck and starts the fight on the tile's stage.
+	[Fact]
+	public void NeighbouringTileIsAttacked()
+	{
+		SetTeam();
+		GameHost.Click("GuildBattleFieldMain/fieldRoot_/tile2");
+		Assert.True(GameHost.Active(Tile + "/JoinBattleButton"));
+		GameHost.Click(Tile + "/JoinBattleButton");
+		GameHost.Click(Ok);
+		GameHost.RunUntil(() => GameHost.Label("IntegratedGauge/_areaLabel") == "tile2");
+		Assert.Contains(GameHost.requests, r => r.StartsWith("getcapturememberlist ") && r.EndsWith("&gid=1002&usn=902"));
+		GameHost.RunUntil(() => GameHost.Label("LevelUIManager/timerLabel") == "2:59");
+		Assert.Empty(GameHost.exceptions);
+	}
+}
