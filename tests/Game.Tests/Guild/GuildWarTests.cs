@@ -112,6 +112,10 @@ public class GuildWarTests : IDisposable
 		GwFieldTileDeckInfo mine = war.GetTileByIndex(1).MetaData.deck_info.Find(d => (long)d.usn == FriendManager.instance.myData.usn);
 		Assert.True(mine.hp > 0);
 		Assert.Equal(mine.hp, war.MyInfo.hp);
+		// Withdrawn again: the field's camp is left as the test found it.
+		GameHost.Click(Tile + "/WithdrawButton");
+		GameHost.Click(Ok);
+		GameHost.RunUntil(() => war.MyInfo.placement_id == Monster.CommonConst.InvalidTileIndex);
 		GameHost.Click(Tile + "/closeButton");
 		Assert.Empty(GameHost.exceptions);
 	}
