@@ -208,7 +208,32 @@ static partial class Scenes
 		Panel(ready.m_myGuildObj, ready.gameObject, "myGuild");
 		Panel(ready.m_enemyGuildObj, ready.gameObject, "enemyGuild");
 		OnClick(ready.m_battleUIObj.entranceButton, ready, "OnEntrance");
+		OnClick(ready.m_battleUIObj.teamSettingButton.gameObject, ready, "OnClickTeamSetting");
+		// The war team popup: a slot a character of the team and the pet's (a touch shows it), the
+		// player's characters (a touch puts one in or takes it out) and the close.
+		Host.RegisterPrefab("ui/BattleFieldTeamSettingPopup", go =>
+		{
+			BattleFieldTeamSettingPopup popup = go.GetComponent<BattleFieldTeamSettingPopup>();
+			popup.m_teamSlots = new BattleFieldTeamSettingSlot[BattleFieldTeamSettingPopup.SlotCount];
+			for (int i = 0; i < popup.m_teamSlots.Length; i++)
+				OnClick((popup.m_teamSlots[i] = Part<BattleFieldTeamSettingSlot>(go, "slot" + (i + 1))).gameObject, popup.m_teamSlots[i], "OnClickThumb");
+			OnClick(popup.m_petSlot.gameObject, popup.m_petSlot, "OnClickThumbPet");
+			GaugeIcons(go);
+			popup.m_characterPrefab = SlotPrefab("MyCharacterSlot");
+			OnClick(Child(go, "closeButton"), popup, "OnClose");
+		});
 		OnClick(Child(ready.gameObject, "voiceTalkRoleButton"), ready, "OnClickVoicetalkRoleSetup");
+		// The voice talk role popup: a row a member (its check box), the moves between speakers and
+		// listeners, the submit and the close.
+		Host.RegisterPrefab("ui/VoiceTalk.GuildOccupy.UI.GuildOccupyVoiceTalkRoleSettingPopup", go =>
+		{
+			VoiceTalk.GuildOccupy.UI.GuildOccupyVoiceTalkRoleSettingPopup popup = go.GetComponent<VoiceTalk.GuildOccupy.UI.GuildOccupyVoiceTalkRoleSettingPopup>();
+			popup._prefabVoiceTalkMemberRoleSlot = Resources.Load<GameObject>("GuildOccupyVoiceTalkMemberRoleSlot");
+			OnClick(popup._buttonMoveLeft.gameObject, popup, "OnClickMoveToLeft");
+			OnClick(popup._buttonMoveRight.gameObject, popup, "OnClickMoveToRight");
+			OnClick(popup._buttonSubmit.gameObject, popup, "OnClickSubmit");
+			OnClick(Child(go, "closeButton"), popup, "OnClickClose");
+		});
 		// The field: a card a team, the war's timer, the orb's magic book and the view's switches.
 		Spawn("GuildBattleFieldMain", typeof(GuildBattleFieldMain), go =>
 		{
@@ -281,6 +306,21 @@ static partial class Scenes
 		});
 	}
 
+	// The occupation war's fight on a tile (sceneBase_GuildOccupy, beside the battle scene's base):
+	// the gauge of the tile's defenders' HP and each side's attack info.
+	static void GuildOccupyBattle()
+	{
+		Spawn("IntegratedGauge", typeof(IntegratedGauge));
+		GuildOccupyAttackInfo info = Spawn("GuildOccupyAttackInfo", typeof(GuildOccupyAttackInfo)).GetComponent<GuildOccupyAttackInfo>();
+		Panel(info._myTeamInfo, info.gameObject, "myTeamInfo");
+		Panel(info._enemyTeamInfo, info.gameObject, "enemyTeamInfo");
+		// The battle UI's row of the tile's defender rounds (three marks).
+		GuildOccupyRound rounds = LevelUIManager.instance._guildRoundMark;
+		rounds._round = new UISprite[3];
+		for (int i = 0; i < rounds._round.Length; i++)
+			rounds._round[i] = Part<UISprite>(rounds.gameObject, "round" + (i + 1));
+	}
+
 	// The guild battle: the battle's state (season, phase, both guilds, time left) and both guilds'
 	// fortresses (a card a guild with a row of icons, a button, bar and effect a fortress).
 	static void GuildBattlePage()
@@ -308,8 +348,15 @@ static partial class Scenes
 			{
 				Panel(item.fortressObjs[j] = new GuildBattle.GuildBattleFortressObject(), fortress.gameObject, sides[i] + "Fortress" + (j + 1));
 				item.fortressSimpleList[j] = Part<UISprite>(item.fortressSimpleObj, "icon" + (j + 1));
+				// A fortress's button opens its side's list at that fortress (numbered from 1).
+				string touch = i == 0 ? "OnClickAllyFortress" : "OnClickEnemyFortress";
+				int number = j + 1;
+				OnClick(item.fortressObjs[j].button.gameObject, () => fortress.SendMessage(touch, number));
 			}
+			OnClick(Child(fortress.infoPopupObjs[i], "closeButton"), fortress, i == 0 ? "OnClickAllyListClose" : "OnClickEnemyListClose");
 		}
+		// The lists' backdrop, shut with them.
+		fortress.popupObj.SetActive(false);
 	}
 
 	// A radio group of check boxes, children of parent, radio ids in order; each tells receiver
