@@ -2,7 +2,9 @@ using UnityEngine;
 
 /// <summary>
 /// The die state (AIData.dieScript), entered through AI.GotoDie once the death and kill triggers
-/// have run. The character stops, lets go of its buffs and collision, and plays "die". A monster
+/// have run. The character stops, lets go of its buffs and collision, and plays "die". A PvP
+/// fighter (tagged Player or Enemy) raises its side's death count (LevelManager.AddPvPDeadCount,
+/// AddEnemyDeadCount), which the PvP level managers end the fight on. A monster
 /// or box then pays its score and coin (AI.AddScore) and, when the animation is over, leaves the
 /// round (AI.DestroyCharacter), which LevelRoundData.IsAllMonsterDead counts. A player stays down
 /// until AI.SetRevival or the level brings it back.
@@ -27,6 +29,12 @@ public class Die : State
 		if (null != _ai._buffManager)
 			_ai._buffManager.ClearAllBuff();
 		_ai.EnableCollision(false);
+
+		// A PvP fighter's death counts for its side: the level manager's end test and result read it.
+		if (_ai.IsPvPPlayer())
+			LevelManager.instance.AddPvPDeadCount();
+		else if (_ai.IsEnemy())
+			LevelManager.instance.AddEnemyDeadCount();
 
 		float length = REMOVE_DELAY;
 		if (null != _aniCtrl)
