@@ -4,8 +4,8 @@ namespace Duel;
 
 // The duel with a friend: a friend list slot's battle button opens the ready screen for the duel,
 // whose start sends the duel's start request; its answer (the friend's team) loads the PvP scene
-// with both teams, the fight runs out its three-minute clock (a draw: no death is counted), and the
-// result screen's button leads back to the lobby.
+// with both teams, the fight ends when the friend's level 1 team is down (a win, well before the
+// three-minute clock), and the result screen's button leads back to the lobby.
 public class DuelTests
 {
 	const string Ok = "PopupUI/rootCamera/okButton";
@@ -53,7 +53,8 @@ public class DuelTests
 
 			const string lobbyButton = "LevelUIManager/levelClear/PVPFriendResultPanel(Clone)/lobbyButton";
 			GameHost.RunUntil(() => GameHost.Active(lobbyButton), 60);
-			Assert.True(LevelScoreData.instance.isDrawed);
+			Assert.True(LevelScoreData.instance.isCleared);
+			Assert.All(LevelManager.instance.GetEnemyAIList(), ai => Assert.True(ai.IsDead()));
 			GameHost.Click(lobbyButton);
 			GameHost.RunUntil(() => GameHost.Scene == "lobby_main");
 			Assert.Empty(GameHost.exceptions);

@@ -3,8 +3,9 @@ using Xunit;
 namespace Pvp;
 
 // The grand arena: opened from the Battle menu, an opponent picked from the ranking list, and a
-// fight started against that player's stored team; the two-minute clock ends it in a draw (no
-// death is counted), and the result screen's button leads back to the lobby.
+// fight started against that player's stored team; it ends when the player's level 1 squad is down
+// (a loss to the level 30 one, before the two-minute clock), and the result screen's button leads
+// back to the lobby.
 public class ArenaTests
 {
 	[Fact]
@@ -34,7 +35,8 @@ public class ArenaTests
 
 		const string lobbyButton = "LevelUIManager/levelClear/ArenaResultPanel(Clone)/lobbyButton";
 		GameHost.RunUntil(() => GameHost.Active(lobbyButton), 40);
-		Assert.True(LevelScoreData.instance.isDrawed);
+		Assert.False(LevelScoreData.instance.isDrawed || LevelScoreData.instance.isCleared);
+		Assert.All(LevelManager.instance.GetPvPAIList(), ai => Assert.True(ai.IsDead()));
 		GameHost.Click(lobbyButton);
 		GameHost.RunUntil(() => GameHost.Scene == "lobby_main");
 		Assert.Empty(GameHost.exceptions);
