@@ -7,7 +7,7 @@
 // Start, from the request's own parameters ({usn} and {nick}: the player of the call's sid, if the
 // call gives none; {guild.KEY}: the guild the player made, Guild.cs, else the stand-in world's
 // guild 1001), and "{now}" with the time in seconds. The replies about the player's items follow the
-// items kept for the session (Items.cs).
+// items kept for the session (Items.cs), the balances the purse kept for the session (Purse.cs).
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -115,6 +115,8 @@ public sealed partial class WebServer
 		}
 
 		body = Fill(body, args);
+		if (path == "/api/login")
+			Purse(body);
 		if (path.StartsWith("/api/"))
 			body = Guild(path.Substring(5), args, body);
 		if (path.StartsWith("/api/"))
