@@ -189,6 +189,12 @@ static partial class Scenes
 			popup._moveCenterTween.enabled = false;
 			popup._moveCenterTween.onFinished.Add(new EventDelegate(popup, "OnPlayEffect"));
 		});
+		// The food count popup (a drop with two or more of a food held): its eat button feeds the count shown.
+		Host.RegisterPrefab("ui/FeedlipinPopup", go =>
+		{
+			FeedlipinPopup popup = go.GetComponent<FeedlipinPopup>();
+			OnClick(Child(popup.rootCamera_.gameObject, "eatButton"), popup, "OnClickEat");
+		});
 		GameObject main = Spawn("GuildMonsterMain", typeof(GuildMonsterMain));
 		GuildMonsterEat eat = Host.Part(main, "eat", typeof(GuildMonsterEat)).GetComponent<GuildMonsterEat>();
 		eat._prefab = Prefab("GuildMonsterEatSlot", slot =>

@@ -53,7 +53,8 @@ public class GuildMonsterTests : IDisposable
 	static GuildMonsterData Pet => FriendManager.instance.myData.guildData.monster;
 
 	// A new member's first feeding is the feeding tutorial (with the rose, the one food it lets go:
-	// tutorialend); then a food in stock goes to the monster (guildmonstereat) and its satiety shows.
+	// tutorialend); then a food in stock goes to the monster (guildmonstereat) and its satiety shows:
+	// with two or more held through the count popup's eat button, with one at once.
 	[Fact]
 	public void MemberFeedsTheMonster()
 	{
@@ -65,10 +66,21 @@ public class GuildMonsterTests : IDisposable
 		GameHost.RunUntil(() => FriendManager.instance.CheckTutorialCleared(TUTORIAL_STEP.GUILD_MONSTER_EAT));
 		Assert.Contains("tutorialend sid=" + FriendManager.instance.myData.sid + "&step=45", GameHost.requests);
 
-		Pet.SetEatHaveCountFromType(Dew, 1);
+		string eat = "guildmonstereat sid=" + FriendManager.instance.myData.sid + "&gid=1001&satiety_feed_type=1&howMany=1";
+		Pet.SetEatHaveCountFromType(Dew, 2);
+		int sent = GameHost.requests.Count;
 		Drop(GUILDMONSTER_EAT_TYPE.Eat_Dew);
+		Assert.Equal(sent, GameHost.requests.Count);
+		GameHost.Click("FeedlipinPopup(Clone)/rootCamera_/eatButton");
 		GameHost.RunUntil(() => GameHost.Label(Main + "/labelSatiety_") == "10/100000");
-		Assert.Contains("guildmonstereat sid=" + FriendManager.instance.myData.sid + "&gid=1001&satiety_feed_type=1&howMany=1", GameHost.requests);
+		Assert.Contains(eat, GameHost.requests.GetRange(sent, GameHost.requests.Count - sent));
+		Assert.False(GameHost.Active("FeedlipinPopup(Clone)"));
+
+		Pet.SetEatHaveCountFromType(Dew, 1);
+		sent = GameHost.requests.Count;
+		Drop(GUILDMONSTER_EAT_TYPE.Eat_Dew);
+		GameHost.RunUntil(() => GameHost.requests.Count > sent && !GameHost.Active("ProgressUI/overlay"));
+		Assert.Contains(eat, GameHost.requests.GetRange(sent, GameHost.requests.Count - sent));
 		Assert.Equal(0, Pet.GetEatHaveCountFromType(Dew));
 		Assert.Empty(GameHost.exceptions);
 	}
