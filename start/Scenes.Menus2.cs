@@ -135,11 +135,14 @@ static partial class Scenes
 		};
 	}
 
-	// The full-screen reward popup: a panel for each of its kinds, and its OK button.
+	// The full-screen reward popup: a panel for each of its kinds, its texts (shown and hidden with
+	// the window) and its OK button.
 	static void FullPopupPrefab(GameObject prefab)
 	{
 		FullPopupUI popup = prefab.GetComponent<FullPopupUI>();
 		GameObject window = popup.rootCamera.gameObject;
+		foreach (UILabel text in new[] { popup.rewardLabel, popup.rewardTip, popup.title, popup.desc, popup.btnLabel, popup.rewardCount, popup.muchRewardMsg })
+			Put(text.gameObject, window);
 		for (int i = 0; i < popup.panelList.Length; i++)
 			popup.panelList[i] = Part<UIPanel>(window, "panel" + i);
 		MenuPrefabClick(Child(window, "okButton"), popup, "onPressOk");

@@ -29,8 +29,10 @@ public class RegionRuleTests
 			Assert.Equal(expected, DungeonRegion.curRegion);
 			if (expected == StageRegion.Easy_Frontier)
 			{
-				Assert.Equal("WORLD_REGION_NOT_ENTER_STAGE", GameHost.Label("FullPopupUI(Clone)/desc"));
+				Assert.Equal("WORLD_REGION_NOT_ENTER_STAGE", GameHost.Label("FullPopupUI(Clone)/rootCamera/desc"));
 				GameHost.Click("FullPopupUI(Clone)/rootCamera/okButton");
+				// The popup's texts go with its window.
+				Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<UILabel>(), l => l.text == "WORLD_REGION_NOT_ENTER_STAGE");
 			}
 			else
 			{

@@ -35,7 +35,7 @@ public class EventTests
 
 		Assert.Contains(GameHost.requests, r => r == "eventrpsplay sid=" + FriendManager.instance.myData.sid + "&select=1");
 		Assert.Equal("EVENT_RPS_RESULT_2", GameHost.Label(Rps + "resultLabel"));
-		Assert.Equal("REWARDNAME2 x500", GameHost.Label("FullPopupUI(Clone)/rewardLabel"));
+		Assert.Equal("REWARDNAME2 x500", GameHost.Label("FullPopupUI(Clone)/rootCamera/rewardLabel"));
 		Assert.Equal(20, FriendManager.instance.myData.anniversary_coin);
 		GameHost.Click(Rps + "closeButton");
 		Assert.False(GameHost.Active("EventRPSPopup(Clone)"));

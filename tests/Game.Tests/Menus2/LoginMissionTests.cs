@@ -21,9 +21,9 @@ public class LoginMissionTests
 		GameHost.Click("MissionSpecialMain/tabs/Login");
 		GameHost.RunUntil(() => GameHost.Active("FullPopupUI(Clone)/rootCamera"));
 		Assert.Contains(GameHost.requests.GetRange(sent, GameHost.requests.Count - sent), r => r.StartsWith("getaccloginreward "));
-		Assert.Equal("REWARDNAME2 x5,000", GameHost.Label("FullPopupUI(Clone)/rewardLabel"));
+		Assert.Equal("REWARDNAME2 x5,000", GameHost.Label("FullPopupUI(Clone)/rootCamera/rewardLabel"));
 		GameHost.Click("FullPopupUI(Clone)/rootCamera/okButton");
-		GameHost.RunUntil(() => GameHost.Label("FullPopupUI(Clone)/rewardLabel") == "REWARDNAME4 x200");
+		GameHost.RunUntil(() => GameHost.Label("FullPopupUI(Clone)/rootCamera/rewardLabel") == "REWARDNAME4 x200");
 		GameHost.Click("FullPopupUI(Clone)/rootCamera/okButton");
 		GameHost.Frames(2);
 

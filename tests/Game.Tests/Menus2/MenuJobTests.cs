@@ -25,11 +25,13 @@ public class MenuJobTests
 		GameHost.RunUntil(() => GameHost.Active("FullPopupUI(Clone)/rootCamera"));
 
 		Assert.Contains(Since(sent), r => r.StartsWith("getmissionreward ") && r.EndsWith("&id=1"));
-		Assert.Equal("REWARDNAME4 x500", GameHost.Label("FullPopupUI(Clone)/rewardLabel"));
+		Assert.Equal("REWARDNAME4 x500", GameHost.Label("FullPopupUI(Clone)/rootCamera/rewardLabel"));
 		Assert.True(MissionManager.GetMissionData(1).reward_yn);
 		Assert.Equal(500, FriendManager.instance.myData.cash);
 		GameHost.Click("FullPopupUI(Clone)/rootCamera/okButton");
 		Assert.False(GameHost.Active("FullPopupUI(Clone)/rootCamera"));
+		// The popup's text goes with its window.
+		Assert.DoesNotContain(Object.FindObjectsOfType<UILabel>(), l => l.text == "REWARDNAME4 x500");
 		Assert.Empty(GameHost.exceptions);
 		// The server's later lists hold the reward taken: the tests after start from a new player.
 		Items.Manage.NewPlayer();

@@ -82,7 +82,7 @@ public class MainQuestTests
 		GameHost.Click(Tap);
 		GameHost.RunUntil(() => GameHost.Active("FullPopupUI(Clone)/rootCamera"));
 		Assert.Contains(GameHost.requests.GetRange(sent, GameHost.requests.Count - sent), r => r.StartsWith("getmissionreward ") && r.EndsWith("&id=30001"));
-		Assert.Equal("REWARDNAME4 x100", GameHost.Label("FullPopupUI(Clone)/rewardLabel"));
+		Assert.Equal("REWARDNAME4 x100", GameHost.Label("FullPopupUI(Clone)/rootCamera/rewardLabel"));
 		GameHost.Click("FullPopupUI(Clone)/rootCamera/okButton");
 		Assert.Equal("1/3", GameHost.Label("MainQuestMain/progressLabel"));
 		Assert.True(MissionManager.GetMissionData(30001).reward_yn);
