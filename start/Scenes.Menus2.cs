@@ -175,8 +175,9 @@ static partial class Scenes
 	}
 
 	// The lobby's mail button opens the mail box; the mail box has a tab for each MESSAGE_TAB, a
-	// "read all" button that opens the pick list, and a close button; the pick list's slots check
-	// a message and its get button takes the checked ones.
+	// list whose slots' read button reads their message, a "read all" button that opens the pick
+	// list, and a close button; the pick list's slots check a message, its auto-select button checks
+	// the tab's messages and its get button takes the checked ones.
 	static void Mail(LobbyMainNew lobby)
 	{
 		lobby._buttonMessage.AddComponent<BoxCollider2D>();
@@ -189,7 +190,13 @@ static partial class Scenes
 		MessageUI mail = prefab.GetComponent<MessageUI>();
 		GameObject slot = Resources.Load<GameObject>("MessageListSelectMessageSlot");
 		MenuPrefabClick(slot, slot.GetComponent<MessageListSelectMessageSlot>(), "onClickCheckbox");
-		mail.slotPrefab = slot;
+		mail.slotPrefab = Resources.Load<GameObject>("MessageSlot");
+		GameObject read = Child(mail.slotPrefab, "readButton");
+		if (read.GetComponent<MailReadCalls>() == null)
+		{
+			read.AddComponent<UIButton>();
+			read.AddComponent<MailReadCalls>().slot = mail.slotPrefab.GetComponent<MessageListSelectMessageSlot>();
+		}
 		string[] tabs = System.Enum.GetNames(typeof(MESSAGE_TAB));
 		GameObject tabRoot = Child(prefab, "tabs");
 		mail.tabs = new UICustomCheckbox[tabs.Length - 1];
@@ -203,11 +210,23 @@ static partial class Scenes
 		pick.m_prefabMainCategory = Resources.Load<GameObject>("MessageListSelectCategorySlot");
 		pick.m_prefabSubCategory = pick.m_prefabMainCategory;
 		MenuPrefabClick(pick.m_buttonGet.gameObject, pick, "onClickGet");
+		MenuPrefabClick(pick.m_buttonAutoSelect.gameObject, pick, "onClickAutoSelectMessage");
 		Object.DestroyImmediate(pick.m_objectSelectCategory);
 		Object.DestroyImmediate(pick.m_objectListEmptyMsg);
 		pick.m_objectSelectCategory = Part<UILabel>(pick.gameObject, "selectCategoryMsg").gameObject;
 		pick.m_objectListEmptyMsg = Part<UILabel>(pick.gameObject, "listEmptyMsg").gameObject;
 		pick.gameObject.SetActive(false);
+	}
+
+	// The onClick entry of the mail list slot's read button: the slot's message to MessageUI.ReadMessage.
+	internal sealed class MailReadCalls : MonoBehaviour
+	{
+		public MessageListSelectMessageSlot slot;
+
+		void OnClick()
+		{
+			MessageUI.instance.ReadMessage(slot.data);
+		}
 	}
 
 	// The lobby's friend button opens the friends screen: a tab box for each FRIEND_TAB, the search

@@ -70,9 +70,15 @@ public class MenuJobTests
 		GameHost.RunUntil(() => Since(sent).Exists(r => r.StartsWith("getmessagelist ")) && !GameHost.Active("ProgressUI/overlay"));
 		GameHost.Click("MessageUI(Clone)/tabs/OTHER");
 		GameHost.RunUntil(() => Since(sent).Exists(r => r.EndsWith("&tab=3")) && !GameHost.Active("ProgressUI/overlay")
-			&& GameHost.Label("MessageUI(Clone)/grid/MessageListSelectMessageSlot/m_labelName") == "REWARDNAME2 x1,000");
+			&& GameHost.Label("MessageUI(Clone)/grid/MessageSlot/m_labelName") == "REWARDNAME2 x1,000");
 		GameHost.Click("MessageUI(Clone)/readAllButton");
 		GameHost.RunUntil(() => GameHost.Active("MessageUI(Clone)/selectPopup/m_gridList/MessageListSelectMessageSlot"));
+		// The auto-select checks the tab's mails; touched again, it drops the checks.
+		GameHost.Click("MessageUI(Clone)/selectPopup/m_buttonAutoSelect");
+		GameHost.RunUntil(() => GameHost.Label("MessageUI(Clone)/selectPopup/m_labelSelectCount") == "1/30");
+		Assert.True(GameHost.Active("MessageUI(Clone)/selectPopup/m_spriteAutoSelect"));
+		GameHost.Click("MessageUI(Clone)/selectPopup/m_buttonAutoSelect");
+		GameHost.RunUntil(() => GameHost.Label("MessageUI(Clone)/selectPopup/m_labelSelectCount") == "0/30");
 		GameHost.Click("MessageUI(Clone)/selectPopup/m_gridList/MessageListSelectMessageSlot");
 		GameHost.RunUntil(() => GameHost.Label("MessageUI(Clone)/selectPopup/m_labelSelectCount") == "1/30");
 
@@ -84,7 +90,26 @@ public class MenuJobTests
 		Assert.False(GameHost.Active("MessageUI(Clone)/selectPopup"));
 		// The tab's list, asked again, no longer holds the mail read (the tests after start from a new player).
 		GameHost.RunUntil(() => Since(sent).FindLastIndex(r => r.EndsWith("&tab=3")) > Since(sent).FindIndex(r => r.StartsWith("readmessage ")) && !GameHost.Active("ProgressUI/overlay"));
-		Assert.False(GameHost.Active("MessageUI(Clone)/grid/MessageListSelectMessageSlot"));
+		Assert.False(GameHost.Active("MessageUI(Clone)/grid/MessageSlot"));
+		Assert.Empty(GameHost.exceptions);
+		Items.Manage.NewPlayer();
+	}
+
+	// The mail box opens on the KEY tab; a mail of its list is read by its slot's read button.
+	[Fact]
+	public void MailIsReadFromTheList()
+	{
+		GameHost.ToLobby();
+		GameHost.Click("LobbyMainNew/_buttonMessage");
+		GameHost.RunUntil(() => GameHost.Label("MessageUI(Clone)/grid/MessageSlot/m_labelName") == "REWARDNAME2 x1,000" && !GameHost.Active("ProgressUI/overlay"));
+
+		int sent = GameHost.requests.Count;
+		GameHost.Click("MessageUI(Clone)/grid/MessageSlot/readButton");
+		GameHost.RunUntil(() => GameHost.Active("RewardItemUI(Clone)"));
+		Assert.Contains(Since(sent), r => r.StartsWith("readmessage ") && r.EndsWith("&sn=1"));
+		// The tab's list, asked again, no longer holds the mail read (the tests after start from a new player).
+		GameHost.RunUntil(() => Since(sent).FindLastIndex(r => r.StartsWith("getmessagelist ") && r.EndsWith("&tab=0")) > Since(sent).FindIndex(r => r.StartsWith("readmessage ")) && !GameHost.Active("ProgressUI/overlay"));
+		Assert.True(GameHost.Active("MessageUI(Clone)/emptyObject"));
 		Assert.Empty(GameHost.exceptions);
 		Items.Manage.NewPlayer();
 	}
