@@ -1223,6 +1223,13 @@ public class GuildBattleFieldTilePopup : AbstractPopupUI<GuildBattleFieldTilePop
                     FriendManager.instance.AddEnemyCharacter(_data._deck1);
                     FriendManager.instance.AddEnemyCharacter(_data._deck2);
                     FriendManager.instance.AddEnemyCharacter(_data._deck3);
+                    // The level loads the defenders as the enemy squads from the enemy PvP slots, three
+                    // a defender, as the duel fills them (LevelLoader.CreatePlayersForPvPNew).
+                    foreach (CharacterData deck in new[] { _data._deck1, _data._deck2, _data._deck3 })
+                    {
+                        SharedData.SetEnemyPvPSlot(deck != null ? deck.csn : 0);
+                        SharedData.AddEnemy(deck);
+                    }
 
                     FriendManager.instance.AddEnemyPet(_data._petData, i);
 
