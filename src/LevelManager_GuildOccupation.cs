@@ -1730,6 +1730,11 @@ public sealed class LevelManager_GuildOccupation : LevelManager, ICameraObserver
     #region 공성전용 결과 처리 (21.01.06_수정)
     public override void GuildOccupyPvPResult(ResultPvP a_result)
     {
+        // A battle's end from the server (NotifyBattleEnd: the tile taken or kept) is the fight's win or loss.
+        if (a_result == ResultPvP.CaptureWin || a_result == ResultPvP.CaptureLose)
+        {
+            a_result = a_result == ResultPvP.CaptureWin ? ResultPvP.Win : ResultPvP.Lose;
+        }
         // Only the first result counts. Later calls, from the timer, the death check or the
         // server, are ignored once isGameOver_ is set.
         if( false == isGameOver_ )
