@@ -1,8 +1,11 @@
 // Stand-in for the guild war (guild occupy) server (the GuildWarC2S and GuildWarS2C RMI groups):
 // logs a player in, joins it to its match's field of a few tiles, and answers each request with
 // plain success, through src's GuildWarC2S.Stub and GuildWarS2C.Proxy. The first guild on a field
-// plays blue, any other red; nothing is fought out here, the client's own battle decides. Each
-// side's orb offers one magic book to pick; a book picked is held until it is used.
+// plays blue, any other red. A battle on a tile costs its attacker action points; the client fights
+// it and reports its damage (which lowers the defender's HP) and its fallen team: the battle ends
+// when the last defender falls (the attackers take the tile) or the attacker's team falls or its
+// time runs out (the defenders keep it). Each side's orb offers one magic book to pick; a book picked is held until it
+// is used.
 using System.Collections.Generic;
 using Nettention.Proud;
 
@@ -18,7 +21,13 @@ namespace RealtimeServer
 		/// <summary>Seconds left in a new field, and in a new battle on a tile.</summary>
 		const ulong FieldTime = 3600;
 		const uint BattleTime = 180;
-		const ulong GuardHP = 10000;
+		/// <summary>A guard's HP: the damage its attackers must deal (its deck's characters, held at 1
+		/// HP in the client's fight, fall when it is gone).</summary>
+		const ulong GuardHP = 1000;
+
+		/// <summary>Action points a battle costs, against a computer deck or a player's (common_data's
+		/// BattleFieldBehaviorAI and BattleFieldBehaviorUser).</summary>
+		const byte CostAI = 2, CostUser = 4;
 
 		class Field
 		{
@@ -58,8 +67,11 @@ namespace RealtimeServer
 			};
 			stub.RequestBattleStart = BattleStart;
 			stub.RequestDamage = Damage;
+			stub.RequestDead = Dead;
 			stub.RequestValidateBattle = (remote, context, tileIndex, unitIndex) =>
 			{
+				// The attack's first start takes its cost.
+				StandInServer.Get(remote).guildWarCostDue = true;
 				proxy.ResponseValidateBattle(remote, RmiContext.ReliableSend, Ok);
 				return true;
 			};
@@ -227,14 +239,41 @@ namespace RealtimeServer
 			return true;
 		}
 
-		/// <summary>The defender is the deck placed at unitIndex on the tile, if there is one.</summary>
+		/// <summary>The defender is the deck placed at unitIndex on the tile, if there is one. An
+		/// attack's first start takes its cost from the attacker's action points, which the attacker
+		/// is told of (NotifyMyInfo, type 0).</summary>
 		static bool BattleStart(HostID remote, RmiContext context, byte tileIndex, byte unitIndex)
 		{
 			Session session = StandInServer.Get(remote);
 			GwFieldTile tile = Tile(remote, tileIndex);
+			GwDefenseUnit unit = Unit(tile, tileIndex, unitIndex);
+			if (tile != null)
+			{
+				tile.battle_remain_time = BattleTime;
+			}
+			if (session.guildWarInfo == null)
+			{
+				proxy.ResponseBattleStart(remote, RmiContext.ReliableSend, Ok, unit, 0, 0);
+				return true;
+			}
+			byte before = session.guildWarInfo.behavior;
+			if (session.guildWarCostDue)
+			{
+				session.guildWarCostDue = false;
+				byte cost = CommonUtil.IsUserUsn((long)unit.usn) ? CostUser : CostAI;
+				session.guildWarInfo.behavior -= System.Math.Min(cost, before);
+			}
+			proxy.ResponseBattleStart(remote, RmiContext.ReliableSend, Ok, unit, session.guildWarInfo.behavior, before);
+			proxy.NotifyMyInfo(remote, RmiContext.ReliableSend, session.guildWarInfo, 0);
+			return true;
+		}
+
+		/// <summary>The deck at unitIndex on the tile as a defence unit (an empty one past the decks).</summary>
+		static GwDefenseUnit Unit(GwFieldTile tile, byte tileIndex, int unitIndex)
+		{
 			GwDefenseUnit unit = new GwDefenseUnit();
 			unit.tile_index = tileIndex;
-			unit.unit_index = unitIndex;
+			unit.unit_index = (byte)unitIndex;
 			if (tile != null && unitIndex < tile.deck_info.Count)
 			{
 				GwFieldTileDeckInfo deck = tile.deck_info[unitIndex];
@@ -242,38 +281,97 @@ namespace RealtimeServer
 				unit.current_hp = deck.hp;
 				unit.max_hp = deck.max_hp;
 			}
-			if (tile != null)
-			{
-				tile.battle_remain_time = BattleTime;
-			}
-			byte behavior = session.guildWarInfo == null ? (byte)0 : session.guildWarInfo.behavior;
-			proxy.ResponseBattleStart(remote, RmiContext.ReliableSend, Ok, unit, behavior, behavior);
-			return true;
+			return unit;
 		}
 
-		/// <summary>Adds the damage to the sender's team's total on the tile and answers that total.</summary>
+		/// <summary>
+		/// Adds the damage to the sender's team's total on the tile and answers that total; the
+		/// defender at unitIndex loses it as HP (a heal, sent as negative damage, gives it back), which
+		/// the field is told (NotifyDamage). The damage that fells the defender hands the tile's battle
+		/// to the next standing defender (NotifyChangeUnit) or, when none stands, ends it: the
+		/// sender's side takes the tile.
+		/// </summary>
 		static bool Damage(HostID remote, RmiContext context, byte tileIndex, byte unitIndex, int damage, string log)
 		{
 			Session session = StandInServer.Get(remote);
 			GwFieldTile tile = Tile(remote, tileIndex);
 			ulong total = 0;
-			if (tile != null && session.guildWarInfo != null)
+			if (tile == null || session.guildWarInfo == null)
 			{
-				bool blue = session.guildWarInfo.team_color == (byte)GUILD_BF_TEAM.BLUE;
-				ulong added = damage > 0 ? (ulong)damage : 0;
-				if (blue)
-				{
-					tile.blue_damage += added;
-					total = tile.blue_damage;
-				}
-				else
-				{
-					tile.red_damage += added;
-					total = tile.red_damage;
-				}
+				proxy.ResponseDamage(remote, RmiContext.ReliableSend, tileIndex, total);
+				return true;
+			}
+			bool blue = session.guildWarInfo.team_color == (byte)GUILD_BF_TEAM.BLUE;
+			ulong added = damage > 0 ? (ulong)damage : 0;
+			if (blue)
+			{
+				tile.blue_damage += added;
+				total = tile.blue_damage;
+			}
+			else
+			{
+				tile.red_damage += added;
+				total = tile.red_damage;
 			}
 			proxy.ResponseDamage(remote, RmiContext.ReliableSend, tileIndex, total);
+
+			if (unitIndex >= tile.deck_info.Count || tile.deck_info[unitIndex].hp == 0)
+			{
+				return true;
+			}
+			GwFieldTileDeckInfo deck = tile.deck_info[unitIndex];
+			deck.hp = damage >= 0 ? deck.hp - System.Math.Min(deck.hp, (ulong)damage) : System.Math.Min(deck.max_hp, deck.hp + (ulong)-(long)damage);
+			GwBattleUserInfo hitter = new GwBattleUserInfo { usn = (ulong)session.usn, nick = session.nick, damage = total };
+			proxy.NotifyDamage(OnField(remote), RmiContext.ReliableSend, tileIndex, Unit(tile, tileIndex, unitIndex), tile.blue_damage, tile.red_damage, hitter, session.guildWarInfo.team_color);
+			if (deck.hp > 0)
+			{
+				return true;
+			}
+			int next = tile.deck_info.FindIndex(d => d.hp > 0);
+			if (next >= 0)
+			{
+				proxy.NotifyChangeUnit(OnField(remote), RmiContext.ReliableSend, tileIndex, Unit(tile, tileIndex, next));
+				return true;
+			}
+			tile.owner_team_color = session.guildWarInfo.team_color;
+			tile.state = (byte)GUILD_BF_TILE_STATE.OCCUPIED;
+			BattleEnd(OnField(remote), remote, tile);
 			return true;
+		}
+
+		/// <summary>The sender's team has fallen (or its time ran out): its battle on the tile ends,
+		/// the tile's holder the winner.</summary>
+		static bool Dead(HostID remote, RmiContext context, byte tileIndex)
+		{
+			GwFieldTile tile = Tile(remote, tileIndex);
+			if (tile != null)
+			{
+				BattleEnd(new HostID[] { remote }, remote, tile);
+			}
+			return true;
+		}
+
+		/// <summary>Tells the players the tile's battle is over: capture_state is the winner's team
+		/// colour plus one (the tile's holder, after the battle), with the field's resources and books.</summary>
+		static void BattleEnd(HostID[] players, HostID remote, GwFieldTile tile)
+		{
+			Field field = FieldOf(remote);
+			proxy.NotifyBattleEnd(players, RmiContext.ReliableSend, tile.tile_index, (byte)(tile.owner_team_color + 1), tile,
+				Resource(remote, true), Resource(remote, false), field.blueBooks, field.redBooks, 0);
+		}
+
+		/// <summary>A side's resources on the sender's field: its players online.</summary>
+		static GwGuildResourceInfo Resource(HostID remote, bool blue)
+		{
+			GwGuildResourceInfo info = new GwGuildResourceInfo();
+			foreach (HostID id in OnField(remote))
+			{
+				if ((StandInServer.Get(id).gid == FieldOf(remote).blueGid) == blue)
+				{
+					info.online_user_count++;
+				}
+			}
+			return info;
 		}
 
 		/// <summary>A pick from the orb: the side's pick is spent and the book joins its books.</summary>

@@ -106,6 +106,8 @@ namespace RealtimeServer
 		public GwMyInfo guildWarInfo;
 		public List<GwDeckChar> guildWarDeck = new List<GwDeckChar>();
 		public GwPet guildWarPet = new GwPet();
+		/// <summary>Set by a battle's validation: the battle's first start takes its cost.</summary>
+		public bool guildWarCostDue;
 		public byte guildMemberGrade;
 		public int voiceTalkID;
 
