@@ -129,6 +129,9 @@ public class GuildOccupyResultPanel : ResultPanel {
 		{
 			AudioManager.PlaySFX("guild_lose2", 0f, false);
 		}
+
+		// The panel is filled: its buttons, off since Restart, take touches.
+		AllButtonDisable(false);
 	}
 
 	protected override void OnSuccess(IJsonPacket packet, string text, bool isFailed)

@@ -125,6 +125,7 @@ static partial class Scenes
 		Host.RegisterPrefab("ui/levelResult/PVPFriendResultPanel", PlainResultPanelPrefab);
 		Host.RegisterPrefab("ui/levelResult/RaidResultPanel2", PlainResultPanelPrefab);
 		Host.RegisterPrefab("ui/levelResult/OrdealIslandResultPanel", PlainResultPanelPrefab);
+		Host.RegisterPrefab("ui/levelResult/GuildOccupyResultPanel", GuildOccupyResultPanelPrefab);
 		// The event descent's replay starts the stage again, as the dungeon result's does.
 		Host.RegisterPrefab("ui/levelResult/EventDescentResultPanel", prefab => prefab.AddComponent<GameStartButton>());
 	}
@@ -136,6 +137,22 @@ static partial class Scenes
 		ResultPanel panel = prefab.GetComponent<ResultPanel>();
 		panel.m_isPlayStartEffect = false;
 		OnClick(Child(prefab, "lobbyButton"), panel, "ExitToLobby");
+	}
+
+	// The occupation war's result panel: without a start effect; what its class fills (four
+	// statistics slots, the title's two labels, the characters' view of three and the pet), and its
+	// button back to the war's field (ExitGame).
+	static void GuildOccupyResultPanelPrefab(GameObject prefab)
+	{
+		GuildOccupyResultPanel panel = prefab.GetComponent<GuildOccupyResultPanel>();
+		panel.m_isPlayStartEffect = false;
+		GameObject root = panel.m_rootObject;
+		panel._PVPStatisticsSlot = new PVPStatisticsSlot[4];
+		for (int i = 0; i < 4; i++)
+			panel._PVPStatisticsSlot[i] = Part<PVPStatisticsSlot>(root, "statisticsSlot" + (i + 1));
+		panel._title = new[] { Part<UILabel>(root, "titleShadow"), Part<UILabel>(root, "title") };
+		panel._characterView.dataList = new[] { new CharacterViewData(), new CharacterViewData(), new CharacterViewData(), new CharacterViewData() };
+		OnClick(Child(root, "fieldButton"), panel, "ExitGame");
 	}
 
 	// A stage's result panel: it comes up without a start effect; a button row for each
