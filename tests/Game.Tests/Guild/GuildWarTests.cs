@@ -121,18 +121,32 @@ public class GuildWarTests : IDisposable
 	}
 
 	// A neutral tile beside the camp is held by a computer deck: the tile offers the attack, and
-	// joining it asks for the deck and starts the fight on the tile's stage.
+	// joining it asks for the deck and starts the fight on the tile's stage against the deck's three
+	// characters. They fall: the real-time server ends the battle, a win (the tile is the player's
+	// side's now), and the result panel's button leads back to the war's field, the attack's two
+	// action points spent.
 	[Fact]
-	public void NeighbouringTileIsAttacked()
+	public void NeighbouringTileIsAttackedAndTaken()
 	{
 		SetTeam();
+		const string points = "GuildBattleFieldMain/myInfo_/labelBehavior_";
+		Assert.Equal("10/10", GameHost.Label(points));
 		GameHost.Click("GuildBattleFieldMain/fieldRoot_/tile2");
-		Assert.True(GameHost.Active(Tile + "/JoinBattleButton"));
 		GameHost.Click(Tile + "/JoinBattleButton");
 		GameHost.Click(Ok);
 		GameHost.RunUntil(() => GameHost.Label("IntegratedGauge/_areaLabel") == "tile2");
 		Assert.Contains(GameHost.requests, r => r.StartsWith("getcapturememberlist ") && r.EndsWith("&gid=1002&usn=902"));
-		GameHost.RunUntil(() => GameHost.Label("LevelUIManager/timerLabel") == "2:59");
+		Assert.Equal(new[] { 1001, 1002, 1003 }, LevelManager.instance.GetEnemyAIList().ConvertAll(ai => ai.characterId));
+
+		const string field = "LevelUIManager/levelClear/GuildOccupyResultPanel(Clone)/m_rootObject/fieldButton";
+		GameHost.RunUntil(() => GameHost.Active(field), 60);
+		Assert.True(LevelScoreData.instance.isCleared);
+		Assert.All(LevelManager.instance.GetEnemyAIList(), ai => Assert.True(ai.IsDead()));
+		GameHost.Click(field);
+		GameHost.RunUntil(() => GameHost.Active("GuildBattleFieldMain/fieldRoot_/tile2"));
+		Assert.Equal("8/10", GameHost.Label(points));
+		GuildBattleFieldManager war = Monster.TManager<GuildBattleFieldManager>.Instance;
+		Assert.Equal((byte)GUILD_BF_TEAM.BLUE, war.GetTileByIndex(2).MetaData.owner_team_color);
 		Assert.Empty(GameHost.exceptions);
 	}
 }
