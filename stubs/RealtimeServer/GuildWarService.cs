@@ -21,9 +21,10 @@ namespace RealtimeServer
 		/// <summary>Seconds left in a new field, and in a new battle on a tile.</summary>
 		const ulong FieldTime = 3600;
 		const uint BattleTime = 180;
-		/// <summary>A guard's HP: the damage its attackers must deal (its deck's characters, held at 1
-		/// HP in the client's fight, fall when it is gone).</summary>
-		const ulong GuardHP = 1000;
+		/// <summary>A guard's HP, the damage its attackers must deal (the client's fight holds its
+		/// characters at 1 HP until it is gone): its deck's three level 1 characters'
+		/// (getcapturememberlist), as a player's defence of three level 1 characters is placed.</summary>
+		const ulong GuardHP = 2700;
 
 		/// <summary>Action points a battle costs, against a computer deck or a player's (common_data's
 		/// BattleFieldBehaviorAI and BattleFieldBehaviorUser).</summary>
