@@ -17,7 +17,12 @@ public class GuildWarTests : IDisposable
 		Monster.TManager<GameConfig>.Instance.isGuestLogined = true;
 		FriendManager.instance.myData.guildData = new GuildData();
 		SharedData.m_BattleFieldTeamDeck.Clear();
-		// As the field's back button leaves it.
+		// As the field's back button leaves it: the field's tiles dropped, off the war's server.
+		if (Monster.TManager<GuildBattleFieldManager>.IsCreate())
+		{
+			Monster.TManager<GuildBattleFieldManager>.Instance.Clear();
+			UnityEngine.Object.Destroy(Monster.TManager<GuildBattleFieldManager>.Instance.gameObject);
+		}
 		UnityEngine.GameObject client = UnityEngine.GameObject.Find("GuildOccupyClient");
 		if (client != null)
 		{
@@ -120,33 +125,40 @@ public class GuildWarTests : IDisposable
 		Assert.Empty(GameHost.exceptions);
 	}
 
-	// A neutral tile beside the camp is held by a computer deck: the tile offers the attack, and
-	// joining it asks for the deck and starts the fight on the tile's stage against the deck's three
-	// characters. They fall: the real-time server ends the battle, a win (the tile is the player's
-	// side's now), and the result panel's button leads back to the war's field, the attack's two
-	// action points spent.
+	// A neutral tile beside the camp is held by a computer deck (its guard, 2,700 HP): the tile offers
+	// the attack, and joining it asks for the deck and starts the fight on the tile's stage against
+	// the deck's three characters. A new player's three fall first: a loss, the guard keeps the tile
+	// with the damage dealt; the result panel's button leads back to the war's field, the attack's two
+	// action points spent. The second attack fells the guard: a win, the tile is taken.
 	[Fact]
-	public void NeighbouringTileIsAttackedAndTaken()
+	public void NeighbouringTileIsTakenOnTheSecondAttack()
 	{
 		SetTeam();
 		const string points = "GuildBattleFieldMain/myInfo_/labelBehavior_";
-		Assert.Equal("10/10", GameHost.Label(points));
-		GameHost.Click("GuildBattleFieldMain/fieldRoot_/tile2");
-		GameHost.Click(Tile + "/JoinBattleButton");
-		GameHost.Click(Ok);
-		GameHost.RunUntil(() => GameHost.Label("IntegratedGauge/_areaLabel") == "tile2");
-		Assert.Contains(GameHost.requests, r => r.StartsWith("getcapturememberlist ") && r.EndsWith("&gid=1002&usn=902"));
-		Assert.Equal(new[] { 1001, 1002, 1003 }, LevelManager.instance.GetEnemyAIList().ConvertAll(ai => ai.characterId));
-
-		const string field = "LevelUIManager/levelClear/GuildOccupyResultPanel(Clone)/m_rootObject/fieldButton";
-		GameHost.RunUntil(() => GameHost.Active(field), 60);
-		Assert.True(LevelScoreData.instance.isCleared);
-		Assert.All(LevelManager.instance.GetEnemyAIList(), ai => Assert.True(ai.IsDead()));
-		GameHost.Click(field);
-		GameHost.RunUntil(() => GameHost.Active("GuildBattleFieldMain/fieldRoot_/tile2"));
-		Assert.Equal("8/10", GameHost.Label(points));
+		const string result = "LevelUIManager/levelClear/GuildOccupyResultPanel(Clone)/m_rootObject/";
 		GuildBattleFieldManager war = Monster.TManager<GuildBattleFieldManager>.Instance;
-		Assert.Equal((byte)GUILD_BF_TEAM.BLUE, war.GetTileByIndex(2).MetaData.owner_team_color);
+		Assert.Equal("10/10", GameHost.Label(points));
+		for (int attack = 1; attack <= 2; attack++)
+		{
+			int sent = GameHost.requests.Count;
+			GameHost.Click("GuildBattleFieldMain/fieldRoot_/tile2");
+			GameHost.Click(Tile + "/JoinBattleButton");
+			GameHost.Click(Ok);
+			GameHost.RunUntil(() => GameHost.Label("IntegratedGauge/_areaLabel") == "tile2");
+			Assert.Contains(GameHost.requests.GetRange(sent, GameHost.requests.Count - sent), r => r.StartsWith("getcapturememberlist ") && r.EndsWith("&gid=1002&usn=902"));
+			Assert.Equal(new[] { 1001, 1002, 1003 }, LevelManager.instance.GetEnemyAIList().ConvertAll(ai => ai.characterId));
+			GameHost.RunUntil(() => GameHost.Active(result + "fieldButton"), 60);
+			bool won = attack == 2;
+			Assert.Equal(won, LevelScoreData.instance.isCleared);
+			Assert.Equal(won ? "GUILD_OCCUPY_56" : "GUILD_OCCUPY_57", GameHost.Label(result + "title"));
+			Assert.All(won ? LevelManager.instance.GetEnemyAIList() : LevelManager.instance.GetPvPAIList(), ai => Assert.True(ai.IsDead()));
+			GameHost.Click(result + "fieldButton");
+			GameHost.RunUntil(() => GameHost.Active("GuildBattleFieldMain/fieldRoot_/tile2"));
+			Assert.Equal(won ? "6/10" : "8/10", GameHost.Label(points));
+			GwFieldTile tile = war.GetTileByIndex(2).MetaData;
+			Assert.Equal((byte)(won ? GUILD_BF_TEAM.BLUE : GUILD_BF_TEAM.NEUTRAL), tile.owner_team_color);
+			Assert.InRange(tile.deck_info[0].hp, 0UL, won ? 0UL : 2699UL);
+		}
 		Assert.Empty(GameHost.exceptions);
 	}
 }
