@@ -1,6 +1,7 @@
 // Replaces NGUI (the Unity UI library, no registry serves it): UICamera, which turns touches into
 // messages (OnPress, OnClick, OnSelect...) sent to the touched object's components. There is no
-// touch screen here: the start program calls Click(go) or Notify(go, "OnClick", null) instead.
+// touch screen here: the start program calls Click(go) (a press for a frame, then the click) or
+// Notify(go, "OnClick", null) instead.
 // As NGUI's, it sits on a Camera (added with it).
 using System.Collections.Generic;
 using UnityEngine;
@@ -91,7 +92,8 @@ public class UICamera : MonoBehaviour
 
 	/// <summary>
 	/// Whether a touch would reach the object: it is active, its collider (if any) and button (if
-	/// any) are enabled, and the UI camera that draws it (the one it sits under, if any) takes touches on its layer.
+	/// any) are enabled, the UI camera that draws it (the one it sits under, if any) takes touches on its layer,
+	/// and no widget drawn over it takes the touch first.
 	/// </summary>
 	static bool IsTouchable(GameObject go)
 	{
@@ -104,11 +106,48 @@ public class UICamera : MonoBehaviour
 		if (btn != null && !btn.isEnabled) return false;
 		UICamera cam = go.GetComponentInParent<UICamera>();
 		if (cam != null && (!cam.enabled || !cam.mCollision || (cam.eventReceiverMask.value & (1 << go.layer)) == 0)) return false;
-		return true;
+		return !IsCovered(go);
 	}
 
 	/// <summary>
-	/// Taps the object as a finger would: OnPress(true), selection, OnPress(false), then OnClick.
+	/// Whether a widget laid beside the object (under the same parent) is over it where a finger would
+	/// touch it (its place), as NGUI hands a touch to the highest collider under the finger: an active
+	/// widget of a greater depth whose enabled box collider holds that place.
+	/// </summary>
+	static bool IsCovered(GameObject go)
+	{
+		Transform parent = go.transform.parent;
+		if (parent == null) return false;
+		int depth = RaycastDepth(go);
+		Vector3 place = go.transform.position;
+		for (int i = 0; i < parent.childCount; i++)
+		{
+			Transform t = parent.GetChild(i);
+			UIWidget w = t.GetComponent<UIWidget>();
+			if (t == go.transform || !t.gameObject.activeSelf || w == null || w.depth <= depth) continue;
+			Vector3 p = t.InverseTransformPoint(place);
+			BoxCollider box = t.GetComponent<BoxCollider>();
+			if (box != null && box.enabled && Mathf.Abs(p.x - box.center.x) <= box.size.x / 2f && Mathf.Abs(p.y - box.center.y) <= box.size.y / 2f) return true;
+			BoxCollider2D box2D = t.GetComponent<BoxCollider2D>();
+			if (box2D != null && box2D.enabled && Mathf.Abs(p.x - box2D.offset.x) <= box2D.size.x / 2f && Mathf.Abs(p.y - box2D.offset.y) <= box2D.size.y / 2f) return true;
+		}
+		return false;
+	}
+
+	/// <summary>The depth NGUI ranks a touched object by: its widget's, else its lowest child widget's, else 0.</summary>
+	static int RaycastDepth(GameObject go)
+	{
+		UIWidget own = go.GetComponent<UIWidget>();
+		if (own != null) return own.depth;
+		UIWidget[] parts = go.GetComponentsInChildren<UIWidget>();
+		int depth = int.MaxValue;
+		foreach (UIWidget w in parts) depth = Mathf.Min(depth, w.depth);
+		return parts.Length > 0 ? depth : 0;
+	}
+
+	/// <summary>
+	/// Taps the object as a finger would: OnPress(true) and selection; a frame that sees the press
+	/// (Input.GetMouseButtonDown(0)); then OnPress(false) and OnClick as the finger lifts.
 	/// Returns false (and sends nothing) when a touch could not reach it.
 	/// </summary>
 	public static bool Click(GameObject go)
@@ -125,6 +164,10 @@ public class UICamera : MonoBehaviour
 		{
 			Notify(go, "OnPress", true);
 			selectedObject = go;
+			currentTouch = prev;
+			Host.PressMouseButton(0);
+			Host.RunFrame();
+			currentTouch = touch;
 			Notify(go, "OnPress", false);
 			Notify(go, "OnClick", null);
 		}

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine: screen, input, device and platform services of a desktop host
-// (no touches, no keys held but those the host presses, no Java bridge).
+// (no touches but the host's presses of a frame, no keys held but those the host presses, no Java bridge).
 using System;
 
 namespace UnityEngine
@@ -24,7 +24,9 @@ namespace UnityEngine
 		public static Vector3 mousePosition { get { return Vector3.zero; } }
 		public static Vector3 acceleration { get { return Vector3.zero; } }
 		public static bool GetMouseButton(int button) { return false; }
-		public static bool GetMouseButtonDown(int button) { return false; }
+		/// <summary>True during the frame after the host pressed the button (Host.PressMouseButton: a touch).</summary>
+		public static bool GetMouseButtonDown(int button) { return button == pressedButton && Time.frameCount == pressedButtonFrame; }
+		internal static int pressedButton = -1, pressedButtonFrame = -1;
 		public static bool GetMouseButtonUp(int button) { return false; }
 		/// <summary>True during the frame after the host pressed the key (Host.PressKey).</summary>
 		public static bool GetKeyDown(KeyCode key) { return key == pressed && Time.frameCount == pressedFrame; }

@@ -75,6 +75,8 @@ namespace UnityEngine
 
 		/// <summary>A key press (a device's back button is Escape): Input.GetKeyDown reports it during the next frame.</summary>
 		public static void PressKey(KeyCode key) { Input.pressed = key; Input.pressedFrame = Time.frameCount + 1; }
+		/// <summary>A touch or mouse button press: Input.GetMouseButtonDown reports it during the next frame.</summary>
+		public static void PressMouseButton(int button) { Input.pressedButton = button; Input.pressedButtonFrame = Time.frameCount + 1; }
 
 		public static void RunFrame() { Engine.RunFrame(); }
 		public static void RunFrames(int count) { for (int i = 0; i < count; i++) Engine.RunFrame(); }

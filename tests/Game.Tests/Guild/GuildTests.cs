@@ -148,8 +148,9 @@ public class GuildTests : IDisposable
 		Assert.Empty(GameHost.exceptions);
 	}
 
-	// The master takes the applicant in, then banishes the member from the setting tab's row: the row
-	// leaves, and the count (of the most that the guild's level takes) drops.
+	// The master takes the applicant in (the list's own row offers no duel: its blind over the battle
+	// button takes the touch), then banishes the member from the setting tab's row: the row leaves,
+	// and the count (of the most that the guild's level takes) drops.
 	[Fact]
 	public void MasterBanishesAMember()
 	{
@@ -163,6 +164,13 @@ public class GuildTests : IDisposable
 		GameHost.RunUntil(() => GameHost.Active("GuildManageMain/members/join/m_grid/GuildApplicantSlotItem"));
 		GameHost.Click("GuildManageMain/members/join/m_grid/GuildApplicantSlotItem/acceptButton");
 		GameHost.RunUntil(() => FriendManager.instance.myData.guildData.numOfMember == 2);
+		const string list = "GuildManageMain/members/list/m_gridMemberList";
+		GameHost.Click("GuildManageMain/members/listTab");
+		GameHost.RunUntil(() => UnityEngine.Object.FindObjectsOfType<GuildMemberSlotItem>().Length == 2);
+		GameHost.Frames(1);
+		Assert.Equal(FriendManager.instance.myData.nick, Touch.Find(list + "/_labelName#1").GetComponent<UILabel>().text);
+		Assert.False(Touch.Click(list + "/_battleBtnObject#1"));
+		Assert.False(GameHost.Active("ReadyMain"));
 		GameHost.Click("GuildManageMain/members/settingTab");
 		static int Rows() => UnityEngine.Object.FindObjectsOfType<GuildMemberManagingSlotItem>().Count(r => r.transform.parent.name == "m_gridMembers");
 		GameHost.RunUntil(() => Rows() == 2);

@@ -8,10 +8,12 @@ public class TeamTests
 {
 	const string Team = "ManageMain/teamAdd";
 
+	// The screen's first frame (its request of the enchant history, the first time after the title).
 	static void OpenManage()
 	{
 		GameHost.ToLobby();
 		GameHost.Click("LobbyMainNew/manageButton");
+		GameHost.Frames(1);
 	}
 
 	[Fact]

@@ -75,9 +75,10 @@ public class BackKeyTests
 		Assert.False(Program.Shows("EXIT_CONFIRM"));
 	}
 
-	// The hard mode's lock (shut for the day) tells why in a tooltip placed by the UI camera.
+	// The hard mode's lock (shut for the day) tells why in a tooltip placed by the UI camera; the next
+	// touch (here the menu bar's home button) closes it.
 	[Fact]
-	public void LockTooltipShowsWithoutFault()
+	public void LockTooltipShowsUntilTheNextTouch()
 	{
 		GameHost.ToLobby();
 		GameHost.Click("LobbyMainNew/_gnbCtrl/_uiWidgetContainer/ChallengeButton");
@@ -86,6 +87,9 @@ public class BackKeyTests
 		GameHost.Click("DailyDungeonMain/modeHard/lock");
 		GameHost.Frames(3);
 		Assert.Equal("DAILY_LOCK_TOOLTIP_HARD", GameHost.Label("TooltipUI(Clone)/descLabel"));
+
+		GameHost.Click("LobbyMainNew/_gnbCtrl/_uiWidgetContainer/HomeButton");
+		Assert.False(GameHost.Active("TooltipUI(Clone)"));
 		Assert.Empty(GameHost.exceptions);
 	}
 }
