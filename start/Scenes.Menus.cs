@@ -144,6 +144,8 @@ static partial class Scenes
 			open.eventMethodName = "OnActivate";
 		}
 		list.shopTabUi.ShopItemList = list;
+		// The gift's friend list shows only when an item is given (ShowGiftFriendList).
+		list.giftFriendListCamera.gameObject.SetActive(false);
 
 		// The prefabs are wired once, as they are first built (each lobby load runs this again).
 		Host.RegisterPrefab("shop/ShopItemSlot", slot =>
@@ -152,6 +154,10 @@ static partial class Scenes
 			MenuPrefabClick(item.buttonBuy.gameObject, item, "Buy");
 			// The price grade sits in its own box, which a slot hides.
 			Put(item.priceGrade.gameObject, Child(slot, "gradeBox"));
+			// A sale shows its mark, the sale price and a line through the price (the discount objects).
+			item.discount = new[] { Child(slot, "saleMark"), Child(slot, "salePrice"), Child(slot, "priceLine") };
+			Part<UILabel>(item.discount[1], "label");
+			Part<UISprite>(item.discount[2], "line");
 		});
 		Host.RegisterPrefab("ui/ShopBuyPopup", popup =>
 		{

@@ -25,15 +25,16 @@ public class ShopTests
 		Assert.Equal(item, GameHost.Label(Slot + "nameLabel"));
 	}
 
-	// The key bundle, and the ETC tab's sale key bundle (at its sale price, 4,000): each reply takes the
-	// coins and gives the 5 keys.
+	// The key bundle, and the ETC tab's sale key bundle (at its sale price, 4,000, which its slot shows
+	// beside the price): each reply takes the coins and gives the 5 keys.
 	[Theory]
-	[InlineData(null, "Key bundle", 1002, 195000)]
-	[InlineData("ETC", "Sale key bundle", 1003, 196000)]
-	public void KeysAreBoughtWithCoins(string tab, string item, int sn, int coinsLeft)
+	[InlineData(null, "Key bundle", 1002, null, 195000)]
+	[InlineData("ETC", "Sale key bundle", 1003, "4,000", 196000)]
+	public void KeysAreBoughtWithCoins(string tab, string item, int sn, string salePrice, int coinsLeft)
 	{
 		OpenShop(tab, item);
 		Assert.Equal("5,000", GameHost.Label(Slot + "priceLabel"));
+		Assert.Equal(salePrice, GameHost.Label(Slot + "salePrice/label"));
 		FriendManager.instance.myData.life = 0;
 
 		GameHost.Click(Slot + "buttonBuy");

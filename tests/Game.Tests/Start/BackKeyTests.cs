@@ -35,6 +35,12 @@ public class BackKeyTests
 		Back();
 		Assert.False(GameHost.Active("DailyDungeonMain"));
 		Assert.True(LobbySceneBase.IsCurrentScene(LobbyScene.Main));
+
+		// The shop's gift list is hidden until an item is given: one press leaves the shop.
+		GameHost.Call("LobbyMainNew", "OnClickShop");
+		GameHost.RunUntil(() => GameHost.Active("ShopMain/ShopItemList/itemTable/ShopItemSlot(Clone)"));
+		Back();
+		Assert.True(LobbySceneBase.IsCurrentScene(LobbyScene.Main));
 		Assert.Empty(GameHost.exceptions);
 	}
 
