@@ -99,6 +99,11 @@ public class LevelLoader : MonoBehaviour
 				if (deck != null)
 					deck.cachedRootGameObject.SetActive(false);
 		receiver.SendMessage("OnLoadLevelComplete", SendMessageOptions.DontRequireReceiver);
+		// The played character of a new party shows its skill buttons: AI.Start shows them only for
+		// one that is no summon, and a stage's party is summoned (PvE modes show none).
+		AI played = LevelManager.instance.GetMyPlayerAI();
+		if (partyMade && played != null && played.summonType != SummonType.None && !SharedData.IsPvEMode())
+			played.ChangeSkillIcon();
 	}
 
 	/// <summary>
@@ -176,6 +181,8 @@ public class LevelLoader : MonoBehaviour
 		{
 			CharacterData shown = FriendManager.instance.CostumeCharacterData;
 			GameObject go = CreateCharacter(shown.character, CommonConst.CostumePreviewCsn, shown.level, shown.skinIdx, "Player", 0, CharacterType.Player);
+			// No summon of a party: it casts only as its skill buttons are touched (no auto battle).
+			go.GetComponent<Unit>().AI.summonType = SummonType.None;
 			PlaceAtStart(go, 0);
 			AttachNavMeshAgent(go, go.GetComponent<Unit>().AI.AutoObstacleAvoidanceType);
 			myPlayer = go;

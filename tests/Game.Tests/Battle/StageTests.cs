@@ -14,6 +14,11 @@ public class StageTests
 	{
 		GameHost.ToTitle();
 		GameHost.ToLobby();
+		Map();
+	}
+
+	static void Map()
+	{
 		GameHost.Click("LobbyMainNew/_gnbCtrl/_uiWidgetContainer/BattleButton");
 		GameHost.RunUntil(() => GameHost.Active("LobbyMainNew/_gnbCtrl/Battle/adventureButton"));
 		GameHost.Click("LobbyMainNew/_gnbCtrl/Battle/adventureButton");
@@ -64,6 +69,47 @@ public class StageTests
 		GameHost.Click("MainQuestMissionClearPopup(Clone)/gotoButton");
 		GameHost.RunUntil(() => GameHost.Scene == "lobby_main" && LobbySceneBase.IsCurrentScene(LobbyScene.MainQuest));
 		Assert.Empty(GameHost.exceptions);
+	}
+
+	// The played character's skill (4001's, whose team the nickname Trainer leads) is a button of the
+	// fight: with auto battle off (which would cast it too) nothing is cast until the button is
+	// touched; the touch casts it, and the button shows its cool time.
+	[Fact]
+	public void ATouchOnTheSkillButtonCastsTheSkill()
+	{
+		const string Button = "LevelUIManager/skillButtonPivot/SkillButton(Clone)";
+		GameHost.ToTitle();
+		GameHost.GuestLogin();
+		GameHost.Type("TitleMain/nicknamePanel/nicknameInput", "Trainer");
+		GameHost.Click("TitleMain/nicknamePanel/createButton");
+		GameHost.Click("PopupUI/rootCamera/okButton");
+		GameHost.RunUntil(GameHost.LobbyIdle, 30);
+		try
+		{
+			SharedData.autoPlay = false;
+			Map();
+			GameHost.Click("DungeonRegion/stageButtonRoot/stageButton(Clone)");
+			GameHost.Frames(1);
+			GameHost.Click("DungeonRegion/infoPanel/dungeonInfo/m_buttonOk");
+			GameHost.Click("ReadyMain/startButton");
+			GameHost.RunUntil(() => GameHost.Scene == "sceneBase" && LevelManager.instance != null && LevelManager.instance.isSkillClickEnabled());
+			AI player = LevelManager.instance.GetMyPlayerAI();
+			Assert.Equal(4001, player.characterId);
+			GameHost.Frames(30);
+			Assert.Equal(-1, player._skillManager.GetUsingSkillIndex());
+			Assert.False(GameHost.Active(Button + "/slider"));
+
+			GameHost.Click(Button);
+			GameHost.RunUntil(() => player._skillManager.GetUsingSkillIndex() == 1);
+			GameHost.Frames(1);
+			Assert.Equal("10000", GameHost.Label(Button + "/label"));
+			Assert.Empty(GameHost.exceptions);
+		}
+		finally
+		{
+			SharedData.autoPlay = true;
+			GameHost.ToTitle();
+		}
 	}
 
 	// The second region's stage (720101) holds a level-300 monster that beats a new team: once the

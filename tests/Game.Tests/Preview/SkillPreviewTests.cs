@@ -46,9 +46,9 @@ public class SkillPreviewTests
 		Assert.Empty(GameHost.exceptions);
 	}
 
-	// A skill used in the preview (what a skill button does: the character walks up to the closest
-	// monster and casts it) locks the character's attacks; the preview's cool time (3 s) after the
-	// cast it resets: the lock is lifted and the monsters are back at their regen points.
+	// A touch on the skill's button (the character walks up to the closest monster and casts it)
+	// locks the character's attacks; the preview's cool time (3 s) after the cast it resets: the lock
+	// is lifted and the monsters are back at their regen points.
 	[Fact]
 	public void PreviewResetsAfterEachSkillUse()
 	{
@@ -57,8 +57,7 @@ public class SkillPreviewTests
 		Vector3 home = LevelRoundData.instance.GetRegenPoint(1).transform.position;
 		mob.cachedRootTransform.position = home + new Vector3(3f, 0f, 0f);
 
-		player.UseSkill(1);
-		LevelManager.instance.OnUseSkill();
+		GameHost.Click("LevelUIManager/skillButtonPivot/SkillButton(Clone)");
 		GameHost.RunUntil(() => player._skillManager.IsUsingSkill());
 		float cast = Time.time;
 		Assert.True(player.CheckMask((int)AI.Mask.SysAttackLock));
