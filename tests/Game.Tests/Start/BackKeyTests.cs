@@ -35,6 +35,12 @@ public class BackKeyTests
 		Back();
 		Assert.False(GameHost.Active("DailyDungeonMain"));
 		Assert.True(LobbySceneBase.IsCurrentScene(LobbyScene.Main));
+
+		// The shop's gift list is hidden until an item is given: one press leaves the shop.
+		GameHost.Call("LobbyMainNew", "OnClickShop");
+		GameHost.RunUntil(() => GameHost.Active("ShopMain/ShopItemList/itemTable/ShopItemSlot(Clone)"));
+		Back();
+		Assert.True(LobbySceneBase.IsCurrentScene(LobbyScene.Main));
 		Assert.Empty(GameHost.exceptions);
 	}
 
@@ -75,9 +81,10 @@ public class BackKeyTests
 		Assert.False(Program.Shows("EXIT_CONFIRM"));
 	}
 
-	// The hard mode's lock (shut for the day) tells why in a tooltip placed by the UI camera.
+	// The hard mode's lock (shut for the day) tells why in a tooltip placed by the UI camera; the next
+	// touch (here the menu bar's home button) closes it.
 	[Fact]
-	public void LockTooltipShowsWithoutFault()
+	public void LockTooltipShowsUntilTheNextTouch()
 	{
 		GameHost.ToLobby();
 		GameHost.Click("LobbyMainNew/_gnbCtrl/_uiWidgetContainer/ChallengeButton");
@@ -86,6 +93,9 @@ public class BackKeyTests
 		GameHost.Click("DailyDungeonMain/modeHard/lock");
 		GameHost.Frames(3);
 		Assert.Equal("DAILY_LOCK_TOOLTIP_HARD", GameHost.Label("TooltipUI(Clone)/descLabel"));
+
+		GameHost.Click("LobbyMainNew/_gnbCtrl/_uiWidgetContainer/HomeButton");
+		Assert.False(GameHost.Active("TooltipUI(Clone)"));
 		Assert.Empty(GameHost.exceptions);
 	}
 }
