@@ -24,6 +24,7 @@ public sealed partial class WebServer
 
 	string Progress(string name, Dictionary<string, string> args, string body)
 	{
+		body = Tally(name, args, body);
 		string sid, value;
 		JsonObject reply;
 		if (!args.TryGetValue("sid", out sid) || !(progressShown.Contains(name) || progressKept.Contains(name) || body.Contains("\"mission_list\"")))
@@ -108,4 +109,164 @@ public sealed partial class WebServer
 		}
 		return reply.ToJsonString(new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping });
 	}
+
+	// The events played, the arena's attacks and the friends of the run, kept with the rest ("rps":
+	// rounds, "bingo": cells opened, "oxquiz" and "oxquiz.points": answers and points won,
+	// "likability" and "speech": likability given and questions answered, "arena": fights started,
+	// "friend.USN": 1 for a player added). Each reply answers from its status file (the event's or
+	// the arena's state before the run) moved on by what the run did:
+	// - eventrpsplay: the server plays its data file's hand, the result follows the two hands, and each
+	//   round takes the version reply's eventRPSPrice from eventrpsstatus's anniversary coins;
+	// - bingoopen: the first cell not yet open, a key less, a drop for each line the cell fills (the data
+	//   file's drop); with no key left the code's refusal, not-enough-key; bingostatus: cells, keys, drops;
+	// - eventoxquizanswer: the next question, the points won added, the day's count up by one;
+	// - getlikabilityeventspeech: the answer's likability added, the next speech, the count up by one;
+	//   getlikabilityeventgift: the gift's likability added;
+	// - arenabattlestart: an attack of the day used (atk_cnt), as getarenasummary then reports;
+	// - searchuser: a nickname that no data file names is a player of the run, else no user (the
+	//   default data file's refusal); addfriend: the player found is a friend; sendfriendshippoint:
+	//   the player named (target_usn), or for all (send_type 1) the friends added or accepted.
+	static readonly string[] tallied = { "eventrpsstatus", "eventrpsplay", "bingostatus", "bingoopen", "eventoxquizstatus", "eventoxquizanswer", "getlikabilityeventstatus", "getlikabilityeventspeech", "getlikabilityeventgift", "getarenasummary", "arenabattlestart", "searchuser", "addfriend", "sendfriendshippoint" };
+
+	string Tally(string name, Dictionary<string, string> args, string body)
+	{
+		string sid, value;
+		JsonObject reply;
+		if (!args.TryGetValue("sid", out sid) || !tallied.Contains(name) || (reply = JsonNode.Parse(body) as JsonObject) == null)
+			return body;
+		if (name == "searchuser")
+			return (SearchUser(args["nick"], reply) ?? reply).ToJsonString(relaxed);
+		if ((int?)reply["err"] != 0)
+			return body;
+		JsonObject detail = reply["detail"] as JsonObject ?? reply;
+		lock (progress)
+		{
+			Dictionary<string, int> kept;
+			if (!progress.TryGetValue(sid, out kept))
+				progress[sid] = kept = new Dictionary<string, int>();
+			switch (name)
+			{
+			case "eventrpsplay":
+				int mine = int.Parse(args["select"]), theirs = (int)detail["enemy_select"];
+				detail["result"] = new[] { 1, 2, 0 }[(mine - theirs + 3) % 3];	// a draw, a win, a loss
+				kept["rps"] = kept.GetValueOrDefault("rps") + 1;
+				goto case "eventrpsstatus";
+			case "eventrpsstatus":
+				int price = (int)JsonNode.Parse(Read(System.IO.Path.Combine("files", "versionlist.txt")))["common_data"]["eventRPSPrice"];
+				detail["anniversary_coin"] = (int)Status("eventrpsstatus", args)["anniversary_coin"] - price * kept.GetValueOrDefault("rps");
+				break;
+			case "bingostatus":
+			case "bingoopen":
+				JsonObject board = Status("bingostatus", args);
+				List<int> open = board["open_num"].ToString().Split(',', System.StringSplitOptions.RemoveEmptyEntries).Select(int.Parse).ToList();
+				List<int> closed = Enumerable.Range(1, 25).Except(open).ToList();
+				int opened = kept.GetValueOrDefault("bingo"), keys = (int)board["bingo_Key"] - opened;
+				open.AddRange(closed.Take(opened));
+				if (name == "bingostatus")
+				{
+					detail["open_num"] = string.Join(",", open);
+					detail["get_drop"] = string.Join(",", BingoDrops(open));
+				}
+				else if (keys <= 0 || opened == closed.Count)
+					return JsonSerializer.Serialize(new { err = 1, reason = keys <= 0 ? "not-enough-key" : "already-all-open" });
+				else
+				{
+					List<int> before = BingoDrops(open).ToList();
+					open.Add(closed[opened]);
+					detail["open_num"] = closed[opened];
+					kept["bingo"] = opened + 1;
+					keys--;
+					JsonNode drop = detail["reward_data"][0];
+					detail["reward_data"] = new JsonArray(BingoDrops(open).Except(before).Select(index => { JsonNode line = drop.DeepClone(); line["index"] = index; return line; }).ToArray());
+				}
+				detail["bingo_Key"] = keys;
+				break;
+			case "eventoxquizanswer":
+				kept["oxquiz"] = kept.GetValueOrDefault("oxquiz") + 1;
+				kept["oxquiz.points"] = kept.GetValueOrDefault("oxquiz.points") + (int)detail["get_point"];
+				goto case "eventoxquizstatus";
+			case "eventoxquizstatus":
+				JsonObject quiz = Status("eventoxquizstatus", args);
+				detail["quiz_id"] = (int)quiz["quiz_id"] + kept.GetValueOrDefault("oxquiz");
+				detail["total_point"] = (int)quiz["total_point"] + kept.GetValueOrDefault("oxquiz.points");
+				detail["today_count"] = (int)quiz["today_count"] + kept.GetValueOrDefault("oxquiz");
+				break;
+			case "getlikabilityeventgift":
+				kept["likability"] = kept.GetValueOrDefault("likability") + (int)detail["likability_value"];
+				goto case "getlikabilityeventstatus";
+			case "getlikabilityeventspeech":
+				kept["likability"] = kept.GetValueOrDefault("likability") + int.Parse(args["reward_likability_value"]);
+				kept["speech"] = kept.GetValueOrDefault("speech") + 1;
+				goto case "getlikabilityeventstatus";
+			case "getlikabilityeventstatus":
+				JsonObject likability = Status("getlikabilityeventstatus", args);
+				detail["likability_value"] = (int)likability["likability_value"] + kept.GetValueOrDefault("likability");
+				if (name == "getlikabilityeventgift")
+					break;
+				detail["speech_id"] = (int)likability["speech_id"] + kept.GetValueOrDefault("speech");
+				detail["speech_today_cnt"] = (int)likability["speech_today_cnt"] + kept.GetValueOrDefault("speech");
+				break;
+			case "arenabattlestart":
+				kept["arena"] = kept.GetValueOrDefault("arena") + 1;
+				goto case "getarenasummary";
+			case "getarenasummary":
+				detail["atk_cnt"] = (int)Status("getarenasummary", args)["atk_cnt"] + kept.GetValueOrDefault("arena");
+				break;
+			case "addfriend":
+				JsonObject found = SearchUser(args["nick"], null);
+				if (found != null)
+					kept["friend." + found["usn"]] = 1;
+				return body;
+			case "sendfriendshippoint":
+				IEnumerable<string> sent = args.TryGetValue("target_usn", out value) ? new[] { value }
+					: args.GetValueOrDefault("send_type") == "1" ? kept.Where(k => k.Key.StartsWith("friend.") && k.Value == 1).Select(k => k.Key.Substring(7)) : new string[0];
+				detail["send_result"] = new JsonArray(sent.Select(usn => (JsonNode)new JsonObject { ["usn"] = long.Parse(usn), ["block_message"] = false, ["is_send"] = 1 }).ToArray());
+				break;
+			}
+		}
+		return reply.ToJsonString(relaxed);
+	}
+
+	// A status file's values (its detail) as they stand before the run.
+	JsonObject Status(string name, Dictionary<string, string> args)
+	{
+		JsonObject status = JsonNode.Parse(Fill(ReadApi(name, args), args)).AsObject();
+		return status["detail"] as JsonObject ?? status;
+	}
+
+	// The bingo lines full of open cells, by their drop's number (the code's stamps, 1-based): row
+	// R (0-4) R + 2, column C 12 - C, the diagonal from cell 1 7, the one from cell 5 1.
+	static IEnumerable<int> BingoDrops(List<int> open)
+	{
+		for (int i = 0; i < 5; i++)
+		{
+			if (Enumerable.Range(0, 5).All(j => open.Contains(i * 5 + j + 1)))
+				yield return i + 2;
+			if (Enumerable.Range(0, 5).All(j => open.Contains(j * 5 + i + 1)))
+				yield return 12 - i;
+		}
+		if (Enumerable.Range(0, 5).All(j => open.Contains(j * 6 + 1)))
+			yield return 7;
+		if (Enumerable.Range(1, 5).All(j => open.Contains(j * 4 + 1)))
+			yield return 1;
+	}
+
+	// The player that searchuser finds by nickname: the data file's (reply, or read here when null),
+	// else a player of the run (its login's first character), else null.
+	JsonObject SearchUser(string nick, JsonObject reply)
+	{
+		var search = new Dictionary<string, string> { ["nick"] = nick };
+		reply = reply ?? JsonNode.Parse(Fill(ReadApi("searchuser", search), search)).AsObject();
+		if ((int?)reply["err"] == 0)
+			return reply;
+		lock (players)
+			foreach (var player in players.Values.Where(p => p.nick == nick))
+			{
+				search["usn"] = player.usn.ToString();
+				JsonNode login = JsonNode.Parse(Fill(ReadApi("login", search), search));
+				return new JsonObject { ["err"] = 0, ["now"] = login["now"]?.DeepClone(), ["nick"] = nick, ["ctype"] = login["characters"][0]["ctype"].DeepClone(), ["usn"] = player.usn, ["costume_id"] = 0, ["enchant_lv"] = 0 };
+			}
+		return null;
+	}
 }
+

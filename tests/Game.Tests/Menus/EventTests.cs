@@ -3,19 +3,21 @@ using Xunit;
 namespace Menus;
 
 // The events the lobby opens: the bottom bar's Event page lists the events the server runs
-// (geteventmenulist); the rock-paper-scissors event plays a round for anniversary coins and gives
-// its reward, and its close button closes it; the lucky bag event opens a bag held for its
-// rewards; the lobby's attendance button shows the days attended.
+// (geteventmenulist); the rock-paper-scissors event plays a round for anniversary coins against the
+// server's hand, the result following the two hands, and gives its reward; its close button closes
+// it; the lucky bag event opens a bag held for its rewards; the lobby's attendance button shows the
+// days attended.
 public class EventTests
 {
 	const string EventButton = "LobbyMainNew/_gnbCtrl/_uiWidgetContainer/EventButton";
 	const string RpsEntry = "LobbyMainNew/_gnbCtrl/Event/000";
 	const string Rps = "EventRPSPopup(Clone)/";
 
-	// The Event page, then the rock-paper-scissors event, its coins shown from eventrpsstatus.
+	// The Event page, then the rock-paper-scissors event, its coins shown from eventrpsstatus (the
+	// server keeps the coins that rounds take: a new player).
 	static void OpenRockPaperScissors()
 	{
-		GameHost.ToLobby();
+		Items.Manage.NewPlayer();
 		GameHost.RunUntil(() => EventMenu.EventMenuDataList.instance.CountLimitEvent > 0);
 		GameHost.Click(EventButton);
 		// The page's buttons come with this lobby's list.
@@ -37,6 +39,14 @@ public class EventTests
 		Assert.Equal("EVENT_RPS_RESULT_2", GameHost.Label(Rps + "resultLabel"));
 		Assert.Equal("REWARDNAME2 x500", GameHost.Label("FullPopupUI(Clone)/rewardLabel"));
 		Assert.Equal(20, FriendManager.instance.myData.anniversary_coin);
+		GameHost.Click("FullPopupUI(Clone)/rootCamera/okButton");
+
+		// Paper against the server's scissors loses; the round takes its price too.
+		GameHost.Click(Rps + "paperButton");
+		GameHost.RunUntil(() => GameHost.Label(Rps + "resultLabel") == "EVENT_RPS_RESULT_0");
+		Assert.Equal("rps_3", UnityEngine.GameObject.Find(Rps + "enemyHandSprite").GetComponent<UISprite>().spriteName);
+		Assert.Equal("10", GameHost.Label(Rps + "coinLabel"));
+		GameHost.Click("FullPopupUI(Clone)/rootCamera/okButton");
 		GameHost.Click(Rps + "closeButton");
 		Assert.False(GameHost.Active("EventRPSPopup(Clone)"));
 		Assert.Empty(GameHost.exceptions);
@@ -105,11 +115,11 @@ public class EventTests
 	[InlineData(31, false)]
 	public void ARoundNeedsThePriceInCoins(int price, bool plays)
 	{
+		OpenRockPaperScissors();
 		int before = CommonData.eventRPSPrice;
 		CommonData.eventRPSPrice = price;
 		try
 		{
-			OpenRockPaperScissors();
 			int rounds = GameHost.requests.FindAll(r => r.StartsWith("eventrpsplay ")).Count;
 			GameHost.Click(Rps + "paperButton");
 			if (plays)

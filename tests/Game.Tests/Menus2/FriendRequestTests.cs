@@ -2,9 +2,10 @@ using Xunit;
 
 namespace Menus2;
 
-// Friends made on the friends screen: a player found by nickname and added ("loner"), and the
-// request of the player who asked ("asker", in the server's friend list), accepted or refused. The
-// server's later lists keep what was answered: the tests after start from a new player.
+// Friends made on the friends screen: a player found by nickname and added ("loner", then sent
+// friendship points), and the request of the player who asked ("asker", in the server's friend
+// list), accepted or refused. The server's later lists keep what was answered: the tests after
+// start from a new player.
 public class FriendRequestTests : System.IDisposable
 {
 	const string Ok = "PopupUI/rootCamera/okButton";
@@ -32,7 +33,15 @@ public class FriendRequestTests : System.IDisposable
 		GameHost.Click(Ok);
 		GameHost.RunUntil(() => GameHost.Popup == "FRIEND9");
 		GameHost.Click(Ok);
-		Assert.Equal(FRIEND_STATE.ISFRIEND, FriendManager.instance.FindUserData(10004).buddystate);
+		UserData loner = FriendManager.instance.FindUserData(10004);
+		Assert.Equal(FRIEND_STATE.ISFRIEND, loner.buddystate);
+
+		// Friendship points to all reach the friend added: the server names it as sent.
+		GameHost.Click("FriendMain/tabs/FRIEND");
+		GameHost.Click("FriendMain/friendList/sendallObj");
+		Assert.Equal("FRIEND45", GameHost.Popup);
+		GameHost.Click(Ok);
+		GameHost.RunUntil(() => !loner.friendship_sender.IsSendable());
 		Assert.Empty(GameHost.exceptions);
 	}
 

@@ -3,7 +3,7 @@ using Xunit;
 namespace Menus2;
 
 // The rules the menu jobs rest on: which notes are refused before or after sending, which daily
-// reward boxes claim anything, and who may ask a player to be a friend.
+// reward boxes claim anything, whom the friend search finds and who may ask a player to be a friend.
 public class MenuRuleTests
 {
 	const string Ok = "PopupUI/rootCamera/okButton";
@@ -72,6 +72,30 @@ public class MenuRuleTests
 		// The server's later lists hold a reward taken: the tests after start from a new player.
 		if (claims)
 			Items.Manage.NewPlayer();
+	}
+
+	// The friend search finds the players the server holds (the stand-in world's, and the run's own:
+	// the player's nickname); any other nickname gets the server's no-user, the code's ERROR90.
+	[Theory]
+	[InlineData("stranger", null)]
+	[InlineData("", null)]
+	[InlineData("nobody", "ERROR90")]
+	public void FriendSearchFindsOnlyPlayersTheServerHolds(string nick, string message)
+	{
+		GameHost.ToLobby();
+		nick = nick == "" ? FriendManager.instance.myData.nick : nick;
+		GameHost.Click("LobbyMainNew/friendButton");
+		GameHost.RunUntil(() => GameHost.Active("FriendMain"));
+		GameHost.Frames(2);
+		GameHost.Click("FriendMain/tabs/REQUESTED");
+		GameHost.RunUntil(() => !GameHost.Active("ProgressUI/overlay"));
+		GameHost.Type("FriendMain/friendList/inputText", nick);
+		const string found = "FriendMain/friendList/randomUserList/GameFriendInviteListSlot/nameLabel";
+		GameHost.RunUntil(() => GameHost.Popup != null || GameHost.Label(found) == nick);
+		Assert.Equal(message, GameHost.Popup);
+		if (message != null)
+			GameHost.Click(Ok);
+		Assert.Empty(GameHost.exceptions);
 	}
 
 	// A guest may not ask a player from the player's info (ERROR19, nothing sent).

@@ -3,15 +3,27 @@ using Xunit;
 namespace Menus3;
 
 // The bingo event, from the bottom bar's Event page: its board shows the keys held and the lines
-// full (bingostatus); a key opens a cell (bingoopen), which fills a line and gives its drop.
-public class BingoTests
+// full (bingostatus); a key opens the next cell (bingoopen), a cell that fills a line gives its drop,
+// and with no key left the server refuses. The server keeps the cells opened: the test starts from
+// a new player and leaves one.
+public class BingoTests : System.IDisposable
 {
 	const string Bingo = "EventBingoPopup(Clone)/";
+
+	public void Dispose() { Items.Manage.NewPlayer(); }
+
+	// The open button, once the last open's effect is over; then until the reply's keys show.
+	static void Open(string keys)
+	{
+		GameHost.RunUntil(() => !GameHost.Active(Bingo + "m_bingoOpenBubble"));
+		GameHost.Click(Bingo + "BINGOPage/openButton");
+		GameHost.RunUntil(() => GameHost.Label(Bingo + "m_remainKey") == keys);
+	}
 
 	[Fact]
 	public void AKeyOpensACellThatFillsALineForItsDrop()
 	{
-		GameHost.ToLobby();
+		Items.Manage.NewPlayer();
 		GameHost.RunUntil(() => EventMenu.EventMenuDataList.instance.CountLimitEvent > 0);
 		GameHost.Click("LobbyMainNew/_gnbCtrl/_uiWidgetContainer/EventButton");
 		GameHost.RunUntil(() => GameHost.Label("LobbyMainNew/_gnbCtrl/Event/003/_labelTitle") == "Bingo");
@@ -30,6 +42,22 @@ public class BingoTests
 		Assert.Equal("REWARDNAME2 x300", GameHost.Label(Bingo + "m_rewardItemLabel"));
 		GameHost.Click(Bingo + "m_rewardWindow/okButton");
 		Assert.False(GameHost.Active(Bingo + "m_rewardWindow"));
+
+		// The next cell not yet open (6), which fills no line: no drop.
+		Open("1");
+		Assert.True(GameHost.Active(Bingo + "BINGOPage/cell6"));
+		Assert.Equal("1/4", GameHost.Label(Bingo + "BINGOPage/lineCount1"));
+		GameHost.RunUntil(() => !GameHost.Active(Bingo + "m_bingoOpenBubble"));
+		Assert.False(GameHost.Active(Bingo + "m_rewardWindow"));
+		Open("0");
+		Assert.True(GameHost.Active(Bingo + "BINGOPage/cell8"));
+		// No key left: the server's refusal, the code's message.
+		GameHost.RunUntil(() => !GameHost.Active(Bingo + "m_bingoOpenBubble"));
+		GameHost.Click(Bingo + "BINGOPage/openButton");
+		GameHost.RunUntil(() => GameHost.Popup != null);
+		Assert.Equal("EVENT_BINGO_ERROR1", GameHost.Popup);
+		GameHost.Click("PopupUI/rootCamera/okButton");
+		Assert.Equal(4, GameHost.requests.FindAll(r => r == "bingoopen sid=" + FriendManager.instance.myData.sid).Count);
 		Assert.Empty(GameHost.exceptions);
 	}
 }

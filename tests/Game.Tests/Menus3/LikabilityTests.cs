@@ -6,10 +6,13 @@ namespace Menus3;
 // (getlikabilityeventstatus); on the gift panel a gift dropped on the character is given
 // (getlikabilityeventgift) for likability; the lobby panel's total rank shows the ranks
 // (getlikabilityeventrank); the speech panel asks the day's questions (getlikabilityeventspeech).
-public class LikabilityTests
+// The server keeps the likability given and the questions answered: each test leaves a new player.
+public class LikabilityTests : System.IDisposable
 {
 	const string Main = "EventLikabilityMain/";
 	const string Normal = Main + "GIFTPanel/m_colliderNormal";
+
+	public void Dispose() { Items.Manage.NewPlayer(); }
 
 	// The Event page, the likability event on its lobby panel.
 	static void OpenEvent()
@@ -94,7 +97,8 @@ public class LikabilityTests
 	}
 
 	// The day's first question (1001: level 1, speech 1 of text/data/eventLikability.txt): an answer
-	// sends its likability, the reaction shows, and the next question (1002) follows.
+	// sends its likability, the reaction shows, and the next question (1002) follows, whose answer
+	// adds to the likability.
 	[Fact]
 	public void AnsweredQuestionGivesItsLikability()
 	{
@@ -112,6 +116,13 @@ public class LikabilityTests
 		GameHost.Click(Speech + "m_objectAnswerReaction/nextButton");
 		Assert.Equal("Shall we walk?", GameHost.Label(Speech + "m_labelSpeech"));
 		Assert.Equal("(2/3)", GameHost.Label(Speech + "m_labelQuestionNumber"));
+		GameHost.Click(Speech + "m_objectQuestion/answer1");
+		GameHost.RunUntil(() => GameHost.Active(Speech + "m_objectAnswerReaction"));
+		Assert.Contains(GameHost.requests, r => r == "getlikabilityeventspeech sid=" + FriendManager.instance.myData.sid + "&speech_id=2&reward_likability_value=10");
+		Assert.Equal("Let's go!", GameHost.Label(Speech + "m_labelSpeech"));
+		Assert.Equal(15, EventLikabilityMain.instance.status.likability_value);
+		Assert.Equal(3, EventLikabilityMain.instance.status.speech_id);
+		Assert.Equal(2, EventLikabilityMain.instance.status.speech_today_cnt);
 		Assert.Empty(GameHost.exceptions);
 	}
 }

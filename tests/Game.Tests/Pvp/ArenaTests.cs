@@ -5,17 +5,26 @@ namespace Pvp;
 // The grand arena: opened from the Battle menu, an opponent picked from the ranking list, and a
 // fight started against that player's stored team; it ends when the player's level 1 squad is down
 // (a loss to the level 30 one, before the two-minute clock), and the result screen's button leads
-// back to the lobby.
-public class ArenaTests
+// back to the lobby, where the arena then counts an attack less for the day. The server keeps the
+// attacks: the test starts from a new player and leaves one.
+public class ArenaTests : System.IDisposable
 {
-	[Fact]
-	public void ArenaFightAgainstTheChosenOpponentEndsInAResultAndBackToTheLobby()
+	public void Dispose() { Items.Manage.NewPlayer(); }
+
+	// The Battle menu's arena, on its info page.
+	static void OpenArena()
 	{
-		GameHost.ToLobby();
 		GameHost.Click("LobbyMainNew/_gnbCtrl/_uiWidgetContainer/BattleButton");
 		GameHost.RunUntil(() => GameHost.Active("LobbyMainNew/_gnbCtrl/Battle/arenaButton"));
 		GameHost.Click("LobbyMainNew/_gnbCtrl/Battle/arenaButton");
 		GameHost.RunUntil(() => GameHost.Label("ArenaMain/Info/_rankLabel") == "12");
+	}
+
+	[Fact]
+	public void ArenaFightAgainstTheChosenOpponentEndsInAResultAndBackToTheLobby()
+	{
+		Items.Manage.NewPlayer();
+		OpenArena();
 		Assert.Equal("4/5", GameHost.Label("ArenaMain/Info/_countLabel"));
 
 		GameHost.Click("ArenaMain/Info/attackButton");
@@ -39,6 +48,9 @@ public class ArenaTests
 		Assert.All(LevelManager.instance.GetPvPAIList(), ai => Assert.True(ai.IsDead()));
 		GameHost.Click(lobbyButton);
 		GameHost.RunUntil(() => GameHost.Scene == "lobby_main");
+		GameHost.RunUntil(GameHost.LobbyIdle, 30);
+		OpenArena();
+		GameHost.RunUntil(() => GameHost.Label("ArenaMain/Info/_countLabel") == "3/5");
 		Assert.Empty(GameHost.exceptions);
 	}
 }
