@@ -3,10 +3,15 @@
 // stand-in world's applicants). A guild call that names its gid (or the state refresh, which names
 // none) is answered with the kept values in place of the data file's; the master's acceptance or
 // refusal of an applicant moves the applicant to the members or out of the list, a banished
-// member leaves the members; the values that the player's other guild calls report (a level-up,
-// a buy in the guild shop) are kept, and the monster's foods that the player buys are added to
-// the kept stock (monster_feeds), which a feeding takes from. Any reply to the player may name the
-// kept values as {guild.KEY}. The board's posts of the run are kept too, each with its own key.
+// member leaves the members; the values that the player's other guild calls report (a level-up)
+// are kept. A buy in the guild shop takes its price (the shop data's) from the kept points and adds
+// its coins to the player's purse; the monster's foods are paid from the purse (short: the code's
+// not-enough-coin) and added to the kept stock (monster_feeds), which a feeding takes from, adding
+// the food's satiety (the data file's, for one) to the kept monster_satiety. Any reply to the
+// player may name the kept values as {guild.KEY}. The board's posts of the run are kept too, each
+// with its own key (their replies: none). The guild search lists the stand-in world's guilds
+// (data/api/guildsearch.json) whose name holds the name typed; a player applies to a guild once
+// (again: the code's already-invited-user).
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.Encodings.Web;
@@ -19,6 +24,8 @@ public sealed partial class WebServer
 	readonly Dictionary<string, JsonObject> guilds = new Dictionary<string, JsonObject>();
 	// The board's posts written in the run (keys b1, b2 ...), answered as the board's list.
 	readonly JsonArray board = new JsonArray();
+	// The applications made in the run, as "SID/GID".
+	readonly HashSet<string> applications = new HashSet<string>();
 	static readonly JsonSerializerOptions relaxed = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
 
 	// The kept guild's values for a reply of its player: {guild.KEY} (e.g. {guild.nm}, its name).
@@ -42,8 +49,51 @@ public sealed partial class WebServer
 		if (detail == null || (int?)reply["err"] != 0)
 			return body;
 		JsonObject guild;
+		if (name == "guildsearch" && args.TryGetValue("name", out string typed))
+		{
+			JsonArray found = detail["guild_list"].AsArray();
+			foreach (JsonNode other in found.Where(g => !g["guild_name"].ToString().Contains(typed, System.StringComparison.OrdinalIgnoreCase)).ToList())
+				found.Remove(other);
+			return reply.ToJsonString(relaxed);
+		}
+		if (name == "guildmemberapply")
+		{
+			lock (applications)
+				if (!applications.Add(sid + "/" + args["gid"]))
+					return JsonSerializer.Serialize(new { err = 1, reason = "already-invited-user" });
+			JsonNode applied = JsonNode.Parse(Fill(Read(System.IO.Path.Combine("api", "guildsearch.json")), args))["detail"]["guild_list"].AsArray()
+				.FirstOrDefault(g => g["guild_no"].ToString() == args["gid"]);
+			if (applied != null)
+			{
+				detail["nm"] = applied["guild_name"].DeepClone();
+				detail["lv"] = applied["guild_level"].DeepClone();
+			}
+			return reply.ToJsonString(relaxed);
+		}
 		lock (guilds)
 		{
+			if (name == "buyshopitem")
+			{
+				// The item's row of the shop data: the guild shop's (paid in guild points) and the
+				// monster's foods (in coins) are answered here.
+				JsonNode item = JsonNode.Parse(Read(System.IO.Path.Combine("api", "getshopdata.json")))["shop_list"].AsArray()
+					.FirstOrDefault(i => i["sn"].ToString() == args["sn"]);
+				int price = item == null ? 0 : (int?)item["discount_price"] > 0 ? (int)item["discount_price"] : (int)item["price"];
+				if (item != null && (int)item["price_type"] == 1 && (int)item["item_type"] == 54)	// coins, a monster's food
+				{
+					long left = Pay(sid, "coin", price);
+					if (left < 0)
+						return JsonSerializer.Serialize(new { err = 1, reason = "not-enough-coin" });
+					detail["coin"] = left;
+				}
+				else if (item != null && (int)item["price_type"] == 90)	// guild points
+				{
+					if (guilds.TryGetValue(sid, out guild))
+						detail["guild_ruby"] = (int)guild["guild_ruby"] - price;
+					if ((int)item["goods1_type"] == 1)	// coins
+						detail["coin"] = Pay(sid, "coin", -(int)item["goods1_qty"]);
+				}
+			}
 			if (name == "createguild")
 			{
 				args["gid"] = detail["guild_no"].ToString();
@@ -63,7 +113,7 @@ public sealed partial class WebServer
 				return reply.ToJsonString(relaxed);
 			}
 			if (!guilds.TryGetValue(sid, out guild))
-				return body;
+				return reply.ToJsonString(relaxed);
 			args.TryGetValue("gid", out gid);
 			if (gid == guild["gid"].ToString() || name == "guildstatusrefresh")
 			{
@@ -83,6 +133,8 @@ public sealed partial class WebServer
 				{
 					string food = "satiety_feed_" + args["satiety_feed_type"];
 					guild["monster_feeds"][food] = (int)guild["monster_feeds"][food] - int.Parse(args["howMany"]);
+					// The data file's satiety is what one of the food gives.
+					guild["monster_satiety"] = ((int?)guild["monster_satiety"] ?? 0) + (int)detail["monster_satiety"] * int.Parse(args["howMany"]);
 				}
 				foreach (var pair in guild)
 					if (detail.ContainsKey(pair.Key))

@@ -91,19 +91,33 @@ public class GuildTests : IDisposable
 		Assert.Empty(GameHost.exceptions);
 	}
 
+	// The square's recommended guild is applied to; a second application to it is refused (the code's
+	// GUILD33), and a second guild found by its name takes one. The server keeps the applications: a
+	// new player.
 	[Fact]
 	public void PlayerAppliesToAGuildOfTheSquare()
 	{
+		Items.Manage.NewPlayer();
 		Lobby(0);
 		Building("SQUARE");
-		const string slot = Square + "/m_search/m_grid/GuildSearchSlotItem";
+		const string search = Square + "/m_search", slot = search + "/m_grid/GuildSearchSlotItem";
+		void Apply(string message)
+		{
+			GameHost.Click(slot + "/requestButton");
+			Assert.Equal("GUILD28", GameHost.Popup);
+			GameHost.Click(Ok);
+			GameHost.RunUntil(() => GameHost.Popup == message);
+			GameHost.Click(Ok);
+		}
 		GameHost.RunUntil(() => GameHost.Active(slot + "/requestButton"));
-		GameHost.Click(slot + "/requestButton");
-		Assert.Equal("GUILD28", GameHost.Popup);
-		GameHost.Click(Ok);
-		GameHost.RunUntil(() => GameHost.Popup == "GUILD36");
+		Apply("GUILD36");
 		Assert.Contains(GameHost.requests, r => r.StartsWith("guildmemberapply ") && r.EndsWith("gid=1001"));
-		GameHost.Click(Ok);
+		Apply("GUILD33");
+		GameHost.Type(search + "/m_inputSearchName", "lance");
+		GameHost.Click(search + "/nameSearchButton");
+		GameHost.RunUntil(() => GameHost.Label(slot + "/_guildName") == "Lancers");
+		Apply("GUILD36");
+		Assert.Contains(GameHost.requests, r => r == "guildmemberapply " + Sid + "&gid=2004");
 		Assert.False(FriendManager.instance.myData.guildData.hasJoined());
 		Assert.Empty(GameHost.exceptions);
 	}
@@ -236,49 +250,78 @@ public class GuildTests : IDisposable
 		GameHost.RunUntil(() => GuildManageMain.instance.board.GetGuildManageBoardData("b2") != null);
 		Assert.Equal("Sale at dawn", GuildManageMain.instance.board.GetGuildManageBoardData("b2").title);
 		Assert.Equal("Raid tonight", GuildManageMain.instance.board.GetGuildManageBoardData("b1").title);
+
+		// A post opens with its replies (none yet), and closes.
+		GameHost.Click("GuildManageMain/m_board/m_grid/GuildManageBoardSlot");
+		GameHost.RunUntil(() => GameHost.requests.Any(r => r.StartsWith("getguildboardreply " + Sid + "&articlekey=b")) && !GameHost.Active("ProgressUI/overlay"));
+		Assert.True(GameHost.Active("GuildManageMain/m_popupBoardDetail"));
+		Assert.Null(GameHost.Popup);
+		UnityEngine.Host.PressKey(UnityEngine.KeyCode.Escape);
+		GameHost.Frames(1);
+		Assert.False(GameHost.Active("GuildManageMain/m_popupBoardDetail"));
 		Assert.Empty(GameHost.exceptions);
 	}
 
+	// The master of a new guild (1,000 guild points) buys the coin pouch twice: each buy takes its
+	// price from what the last left and gives the pouch's 5,000 coins.
 	[Fact]
 	public void MemberBuysInTheGuildShop()
 	{
-		Lobby(1001);
-		Building("SHOP");
+		Lobby(0);
+		CreateGuild();
+		GameHost.Click("GuildMain/m_objectLand/SHOP");
 		GameHost.RunUntil(() => GameHost.Active("GuildShopMain"));
 		GameHost.Click("GuildShopMain/itemTab");
 		GameHost.Frames(2);
 		Assert.Equal("Guild coin pouch", GameHost.Label("GuildShopMain/grid/GuildShopMain+Slot/nameLabel"));
-		GameHost.Click("GuildShopMain/grid/GuildShopMain+Slot/buyButton");
-		GameHost.Click("ShopBuyPopup(Clone)/m_buttonBuy");
-		GameHost.RunUntil(() => GameHost.Active("RewardItemUI(Clone)"));
+		int coins = 0;
+		foreach (int left in new[] { 900, 800 })
+		{
+			GameHost.Click("GuildShopMain/grid/GuildShopMain+Slot/buyButton");
+			GameHost.Click("ShopBuyPopup(Clone)/m_buttonBuy");
+			GameHost.RunUntil(() => GameHost.Active("RewardItemUI(Clone)"));
+			Assert.Equal(left, FriendManager.instance.myData.guildData.guild_ruby);
+			Assert.Equal(left.ToString(), GameHost.Label("GuildShopMain/rubyLabel"));
+			if (left == 800)
+				Assert.Equal(coins + 5000, FriendManager.instance.myData.coin);
+			coins = FriendManager.instance.myData.coin;
+			GameHost.Click("RewardItemUI(Clone)/closeButton");
+		}
 		Assert.Contains(GameHost.requests, r => r.StartsWith("buyshopitem " + Sid + "&sn=5001&"));
-		Assert.Equal(900, FriendManager.instance.myData.guildData.guild_ruby);
-		Assert.Equal("900", GameHost.Label("GuildShopMain/rubyLabel"));
-		GameHost.Click("RewardItemUI(Clone)/closeButton");
 		Assert.Empty(GameHost.exceptions);
 	}
 
 	// A food bought at the monster's food shop (with coins) comes into the member's stock, and the
-	// monster is fed it.
+	// monster is fed it; a second food costs its price again and adds its satiety to the first's.
+	// The master of a new guild, whose monster the server keeps.
 	[Fact]
 	public void MemberBuysAFoodAndFeedsTheMonster()
 	{
-		Lobby(1001);
+		Lobby(0);
 		FriendManager.instance.SetTutorialCleared(TUTORIAL_STEP.GUILD_MONSTER_EAT);
 		ShopManager.CheckValidData(null);
 		GameHost.RunUntil(() => ShopManager.GetTable(SHOP_TAB.GUILD_MONSTER).Count > 0);
-		Building("MONSTER");
+		CreateGuild();
+		GameHost.Click("GuildMain/m_objectLand/MONSTER");
 		GameHost.RunUntil(() => GameHost.Active("GuildMonsterMain/eat/_grid/GuildMonsterEatSlot"));
-		GameHost.Click("GuildMonsterMain/eat/_grid/buyButton#1");
-		GameHost.Click("ShopBuyPopup(Clone)/m_buttonBuy");
-		GameHost.RunUntil(() => GameHost.Active("RewardItemUI(Clone)"));
+		int coins = 0;
+		foreach (string satiety in new[] { "10/100000", "20/100000" })
+		{
+			GameHost.Click("GuildMonsterMain/eat/_grid/buyButton#1");
+			GameHost.Click("ShopBuyPopup(Clone)/m_buttonBuy");
+			GameHost.RunUntil(() => GameHost.Active("RewardItemUI(Clone)"));
+			Assert.Equal(1, FriendManager.instance.myData.guildData.monster.GetEatHaveCountFromType(1));
+			// A Dew costs 1,000 of the coins the server keeps.
+			if (coins > 0)
+				Assert.Equal(coins - 1000, FriendManager.instance.myData.coin);
+			coins = FriendManager.instance.myData.coin;
+			GameHost.Click("RewardItemUI(Clone)/closeButton");
+			GuildMonsterDragDropItem dew = UnityEngine.Object.FindObjectsOfType<GuildMonsterDragDropItem>().First(f => f.type == GUILDMONSTER_EAT_TYPE.Eat_Dew);
+			UICamera.Notify(UnityEngine.GameObject.Find("GuildMonsterMain/eat"), "OnDrop", dew.gameObject);
+			GameHost.RunUntil(() => GameHost.Label("GuildMonsterMain/labelSatiety_") == satiety);
+		}
 		Assert.Contains(GameHost.requests, r => r.StartsWith("buyshopitem " + Sid + "&sn=1&"));
-		Assert.Equal(1, FriendManager.instance.myData.guildData.monster.GetEatHaveCountFromType(1));
-		GameHost.Click("RewardItemUI(Clone)/closeButton");
-		GuildMonsterDragDropItem dew = UnityEngine.Object.FindObjectsOfType<GuildMonsterDragDropItem>().First(f => f.type == GUILDMONSTER_EAT_TYPE.Eat_Dew);
-		UICamera.Notify(UnityEngine.GameObject.Find("GuildMonsterMain/eat"), "OnDrop", dew.gameObject);
-		GameHost.RunUntil(() => GameHost.Label("GuildMonsterMain/labelSatiety_") == "10/100000");
-		Assert.Contains(GameHost.requests, r => r == "guildmonstereat " + Sid + "&gid=1001&satiety_feed_type=1&howMany=1");
+		Assert.Contains(GameHost.requests, r => r == "guildmonstereat " + Sid + "&gid=1005&satiety_feed_type=1&howMany=1");
 		Assert.Empty(GameHost.exceptions);
 	}
 
