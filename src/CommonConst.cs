@@ -201,7 +201,7 @@ namespace Monster
 		/// <summary>Price of each one-shot item, indexed by its ONESHOT_ITEM_TYPE value.</summary>
 		public static readonly int[] OneshotItemPrices = { 0, 10, 10, 10, 10, 10, 10, 10, 10, 10, 10, 10 };
 		public static readonly int[] StepUpRewardCount = { 3, 6, 10 };
-		/// <summary>Grow packages: {shop sn, required level}, with one banner each.</summary>
+		/// <summary>Grow packages: {shop sn, quest id (questList.txt)}, with one banner each.</summary>
 		public static readonly int[,] SHOP_GROW_PACKAGE = { { 1001, 20 }, { 1002, 40 } };
 		public static readonly string[] SHOP_GROW_PACKAGE_BG = { "", "" };
 		public static readonly int[] dailyRewardIdArr = { 1, 2, 3, 4 };

@@ -159,12 +159,13 @@ static partial class Scenes
 			MenuPrefabClick(buy.m_buttonBuy.gameObject, buy, "OnClickBuy");
 		});
 		Host.RegisterPrefab("ui/ShopGacha/ShopGacha_1Item", GachaCard);
-		// The grow package popup of the lobby's entry: its buy and close buttons.
+		// The grow package popup of the lobby's entry: its buy and close buttons, a row of its missions.
 		Host.RegisterPrefab("ui/ShopBuyMissionPopup", popup =>
 		{
 			ShopBuyMissionPopup grow = popup.GetComponent<ShopBuyMissionPopup>();
 			MenuPrefabClick(Child(popup, "buyButton"), grow, "OnClickBuy");
 			MenuPrefabClick(Child(popup, "closeButton"), grow, "OnClickClose");
+			grow.m_prefabMission = Resources.Load<GameObject>("ShopBuyMissionSlot");
 		});
 		list.prefab = Resources.Load<GameObject>("shop/ShopItemSlot");
 	}

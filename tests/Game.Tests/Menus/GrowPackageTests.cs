@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -28,6 +29,9 @@ public class GrowPackageTests
 			GameHost.RunUntil(() => GameHost.Active(Popup), 30);
 
 			Assert.Equal("Grow package", GameHost.Label(Popup + "/m_labelTitle"));
+			// The package's missions (CommonConst.SHOP_GROW_PACKAGE's quest 20, its steps after the
+			// start mission): a row each.
+			Assert.Equal(new[] { "Reach level 10", "Reach level 20" }, Object.FindObjectsOfType<ShopBuyMissionSlot>().Select(row => row.m_labelTitle.text).OrderBy(title => title));
 			Assert.Equal(LobbyMainNew.Lobby.ShopBuyMission, LobbyMainNew.instance.GetState());
 			GameHost.Click(Popup + "/closeButton");
 			GameHost.RunUntil(() => GameHost.Popup == "LOBBY105", 30);
