@@ -286,6 +286,8 @@ public class GuildTests : IDisposable
 				Assert.Equal(coins + 5000, FriendManager.instance.myData.coin);
 			coins = FriendManager.instance.myData.coin;
 			GameHost.Click("RewardItemUI(Clone)/closeButton");
+			// The closed popup goes at the frame's end (a buy's reply before then would show on it).
+			GameHost.Frames(1);
 		}
 		Assert.Contains(GameHost.requests, r => r.StartsWith("buyshopitem " + Sid + "&sn=5001&"));
 		Assert.Empty(GameHost.exceptions);
@@ -316,6 +318,8 @@ public class GuildTests : IDisposable
 				Assert.Equal(coins - 1000, FriendManager.instance.myData.coin);
 			coins = FriendManager.instance.myData.coin;
 			GameHost.Click("RewardItemUI(Clone)/closeButton");
+			// The closed popup goes at the frame's end (a buy's reply before then would show on it).
+			GameHost.Frames(1);
 			GuildMonsterDragDropItem dew = UnityEngine.Object.FindObjectsOfType<GuildMonsterDragDropItem>().First(f => f.type == GUILDMONSTER_EAT_TYPE.Eat_Dew);
 			UICamera.Notify(UnityEngine.GameObject.Find("GuildMonsterMain/eat"), "OnDrop", dew.gameObject);
 			GameHost.RunUntil(() => GameHost.Label("GuildMonsterMain/labelSatiety_") == satiety);
