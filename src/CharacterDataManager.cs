@@ -563,7 +563,9 @@ public class CharacterDataManager
 		return GetLevel(exp) > level;
 	}
 
-	/// <summary>Stats of the character at a level (table values plus growth), with the costume's factors when skinIdx names one.</summary>
+	/// <summary>Stats of the character at a level (table values plus growth), with the costume's factors when skinIdx names one
+	/// and, for one of the player's characters (csn), its enchant level as it stands (callers set enchant_lv before the
+	/// lookup to see another level's stats); the last flag, which callers pass, changes nothing.</summary>
 	public static sStatusData GetStatusData(long csn, int characterId, int level, CharacterType type = CharacterType.Player, bool isPvp = false, int skinIdx = 0, bool applySkin = false)
 	{
 		sStatusData status = new sStatusData();
@@ -591,7 +593,7 @@ public class CharacterDataManager
 			status.def = Mathf.RoundToInt(status.def * GetCharacterSkinDef(skinGrade, type));
 			status.hp = (long)(status.hp * GetCharacterSkinHP(skinGrade, type));
 		}
-		if (applySkin && csn > 0)
+		if (csn > 0)
 		{
 			CharacterData mine = FriendManager.instance.GetMyCharacterData(csn);
 			if (mine != null)
@@ -611,10 +613,6 @@ public class CharacterDataManager
 		}
 		CharacterData mine = csn > 0 ? FriendManager.instance.GetMyCharacterData(csn) : null;
 		sStatusData data = GetStatusData(csn, characterId, level, type, false, mine != null ? mine.skinIdx : 0);
-		if (mine != null)
-		{
-			ApplyEnchantStatus(characterId, mine.enchant_lv, ref data);
-		}
 		status.level = level;
 		status.atk = data.atk;
 		status.def = data.def;
@@ -651,7 +649,6 @@ public class CharacterDataManager
 			return new sStatusData();
 		}
 		sStatusData status = GetStatusData(data.csn, data.character, data.level, CharacterType.Player, false, skinIdx);
-		ApplyEnchantStatus(data.character, data.enchant_lv, ref status);
 		ApplyEquipStatus(data, status);
 		ApplyGuildStatus(guildApply, status);
 		return status;
