@@ -3,7 +3,7 @@
 // reported done and the mission rewards taken (getmissionlist), the mails read (getmessagelist),
 // the friend requests accepted or refused and the friends deleted (friendlist), the training steps
 // of a character and of its equipment (enchantoriental, enchantorientalitem: each step the one
-// after the last) and the raids started of each raid type (startraid, raidover, raidoverfailed,
+// after the last, for the step's coins) and the raids started of each raid type (startraid, raidover, raidoverfailed,
 // getraidstatus).
 using System.Collections.Generic;
 using System.Linq;
@@ -50,6 +50,11 @@ public sealed partial class WebServer
 			else if (name == "enchantoriental" || name == "enchantorientalitem")
 			{
 				string key = "training." + args["csn"] + (name == "enchantorientalitem" ? "." + args["subcategory"] : "");
+				// The step's coins (Items.cs), taken from the purse.
+				long coin = PayTraining(name, args, kept.GetValueOrDefault(key) + 1);
+				if (coin < 0)
+					return "{\"err\":1,\"reason\":\"not-enough-coin\"}";
+				detail["coin"] = coin;
 				detail["enchant_lv"] = kept[key] = kept.GetValueOrDefault(key) + 1;
 			}
 			else if (name == "startraid" || name == "raidover" || name == "raidoverfailed")

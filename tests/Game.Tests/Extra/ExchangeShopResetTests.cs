@@ -10,7 +10,8 @@ public class ExchangeShopResetTests : System.IDisposable
 {
 	const string Shop = "LobbyExchangeShopMain";
 
-	public ExchangeShopResetTests()
+	// Given once the lobby is in (a login's character history sets the ability levels anew).
+	static void GiveTheAbility()
 	{
 		CharacterDataManager.SetAbliltyLv(1003, 1);
 		CharacterAbliltyDataManager.Instance.SetAbliltyRefresh();
@@ -26,6 +27,7 @@ public class ExchangeShopResetTests : System.IDisposable
 	public void MihoShopIsResetWithTheAbility()
 	{
 		GameHost.ToLobby();
+		GiveTheAbility();
 		// The MIHO shop from the lobby's exchange list: the exchange_shop event's slot.
 		GameHost.RunUntil(() => EventMenu.EventMenuDataList.instance.CountLimitEvent > 0);
 		GameHost.Click("LobbyMainNew/_gnbCtrl/_uiWidgetContainer/EventButton");
@@ -47,6 +49,7 @@ public class ExchangeShopResetTests : System.IDisposable
 	public void RaidShopOffersNoReset()
 	{
 		GameHost.ToLobby();
+		GiveTheAbility();
 		GameHost.Click("LobbyMainNew/_gnbCtrl/_uiWidgetContainer/ChallengeButton");
 		GameHost.RunUntil(() => GameHost.Active("LobbyMainNew/_gnbCtrl/Challenge/bossRaidButton"));
 		GameHost.Click("LobbyMainNew/_gnbCtrl/Challenge/bossRaidButton");

@@ -12,7 +12,7 @@ public class ExchangeShopTests : System.IDisposable
 	const string Shop = "LobbyExchangeShopMain";
 	const string Slot = Shop + "/m_grid/ExchangeShopSlot";
 	const int RaidCoin = 90120;
-	// A test that sells out the MIHO shop leaves a new player for the tests after it.
+	// A test that trades leaves a new player for the tests after it.
 	bool soldOut;
 
 	public void Dispose()
@@ -32,10 +32,12 @@ public class ExchangeShopTests : System.IDisposable
 		GameHost.RunUntil(() => GameHost.Active(Slot + "/m_buyButton"));
 	}
 
-	static void OpenRaidShop(int coins)
+	// The raid shop from the boss raid lobby, with the given raid coins held (none: the login's).
+	static void OpenRaidShop(int coins = -1)
 	{
 		GameHost.ToLobby();
-		FriendManager.instance.myData.SetMaterialList(RaidCoin, coins);
+		if (coins >= 0)
+			FriendManager.instance.myData.SetMaterialList(RaidCoin, coins);
 		GameHost.Click("LobbyMainNew/_gnbCtrl/_uiWidgetContainer/ChallengeButton");
 		GameHost.RunUntil(() => GameHost.Active("LobbyMainNew/_gnbCtrl/Challenge/bossRaidButton"));
 		GameHost.Click("LobbyMainNew/_gnbCtrl/Challenge/bossRaidButton");
@@ -44,23 +46,33 @@ public class ExchangeShopTests : System.IDisposable
 		GameHost.RunUntil(() => GameHost.Active(Slot + "/m_buyButton"));
 	}
 
+	// A new player's raid coins (the login's 20) buy the goods twice, 10 each: a raid slot has no buy
+	// limit, so after a trade it still sells.
 	[Fact]
 	public void RaidCoinsBuyTheGoods()
 	{
-		OpenRaidShop(20);
+		soldOut = true;
+		Items.Manage.NewPlayer();
+		OpenRaidShop();
 		Assert.Contains(GameHost.requests, r => r == "tradestatus sid=" + FriendManager.instance.myData.sid + "&trade_type=2&reset=0");
 		Assert.Equal("10", GameHost.Label(Slot + "/m_priceLabel"));
-		GameHost.Click(Slot + "/m_buyButton");
-		GameHost.RunUntil(() => GameHost.Active("ShopBuyPopup(Clone)/m_buttonBuy"));
-		int sent = GameHost.requests.Count;
-		GameHost.Click("ShopBuyPopup(Clone)/m_buttonBuy");
-		GameHost.RunUntil(() => GameHost.requests.Count > sent && GameHost.Active("RewardItemUI(Clone)"));
+		int had = FriendManager.instance.myData.GetMaterialQty(RaidCoin);
+		for (int trades = 1; trades <= 2; trades++)
+		{
+			GameHost.Click(Slot + "/m_buyButton");
+			GameHost.RunUntil(() => GameHost.Active("ShopBuyPopup(Clone)/m_buttonBuy"));
+			int sent = GameHost.requests.Count;
+			GameHost.Click("ShopBuyPopup(Clone)/m_buttonBuy");
+			GameHost.RunUntil(() => GameHost.requests.Count > sent && GameHost.Active("RewardItemUI(Clone)"));
 
-		Assert.Equal("trade sid=" + FriendManager.instance.myData.sid + "&hash_code=7&slot=1&index=1&trade_type=2", GameHost.requests[sent]);
-		Assert.Equal(10, FriendManager.instance.myData.GetMaterialQty(RaidCoin));
-		// A raid slot has no buy limit: after the trade it still sells.
-		Assert.True(GameObject.Find(Slot).GetComponent<ExchangeShopSlot>().m_buyButton.isEnabled);
-		Assert.Equal("LOBBY_EXCHANGE_SHOP11", GameHost.Label(Slot + "/m_buyCntLabel"));
+			Assert.Equal("trade sid=" + FriendManager.instance.myData.sid + "&hash_code=7&slot=1&index=1&trade_type=2", GameHost.requests[sent]);
+			Assert.Equal(had - 10 * trades, FriendManager.instance.myData.GetMaterialQty(RaidCoin));
+			Assert.True(GameObject.Find(Slot).GetComponent<ExchangeShopSlot>().m_buyButton.isEnabled);
+			Assert.Equal("LOBBY_EXCHANGE_SHOP11", GameHost.Label(Slot + "/m_buyCntLabel"));
+			// The closed reward popup goes at the frame's end.
+			GameHost.Click("RewardItemUI(Clone)/closeButton");
+			GameHost.Frames(1);
+		}
 		Assert.Empty(GameHost.exceptions);
 	}
 
@@ -70,7 +82,9 @@ public class ExchangeShopTests : System.IDisposable
 	public void MihoGoodsSellUpToTheirLimit()
 	{
 		soldOut = true;
+		Items.Manage.NewPlayer();
 		OpenMihoShop();
+		int had = FriendManager.instance.myData.coin;
 		Assert.Equal("(1/1)", GameHost.Label(Slot + "/m_buyCntLabel"));
 		GameHost.Click(Slot + "/m_buyButton");
 		GameHost.RunUntil(() => GameHost.Active("ShopBuyPopup(Clone)/m_buttonBuy"));
@@ -79,7 +93,7 @@ public class ExchangeShopTests : System.IDisposable
 		GameHost.RunUntil(() => GameHost.requests.Count > sent && GameHost.Active("RewardItemUI(Clone)"));
 		Assert.Equal("trade sid=" + FriendManager.instance.myData.sid + "&hash_code=1&slot=1&index=1&trade_type=1", GameHost.requests[sent]);
 		Assert.Equal("(0/1)", GameHost.Label(Slot + "/m_buyCntLabel"));
-		Assert.Equal(199900, FriendManager.instance.myData.coin);
+		Assert.Equal(had - 100, FriendManager.instance.myData.coin);
 		Assert.False(GameObject.Find(Slot).GetComponent<ExchangeShopSlot>().m_buyButton.isEnabled);
 		// Its reward closed, the shop tells that all is sold.
 		GameHost.Click("RewardItemUI(Clone)/closeButton");

@@ -39,13 +39,13 @@ public class TrainingEquipTests : System.IDisposable
 		GameHost.RunUntil(() => GameHost.Active(Popup + "/btnTraining_"));
 		Assert.Equal("1,000", GameHost.Label(Popup + "/price1/label"));
 		GameHost.RunUntil(() => AbstractPopupUI<TrainingEquipStepUpPopup>.instance.btnTraining_.isEnabled);
-		int sent = GameHost.requests.Count;
+		int sent = GameHost.requests.Count, had = FriendManager.instance.myData.coin;
 		GameHost.Click(Popup + "/btnTraining_");
 		GameHost.RunUntil(() => GameHost.Active("TrainingEquipStepUpResultPopup(Clone)/okButton"));
 
 		Assert.Contains("enchantorientalitem sid=" + FriendManager.instance.myData.sid + "&csn=21&subcategory=210&ticket_use=0", GameHost.requests.Skip(sent));
 		Assert.Equal(1, hero.weapon_item_id);
-		Assert.Equal(199000, FriendManager.instance.myData.coin);
+		Assert.Equal(had - 1000, FriendManager.instance.myData.coin);
 		GameHost.Click("TrainingEquipStepUpResultPopup(Clone)/okButton");
 		Assert.Equal(TRAININGSLOT_STATE.PREPARED, GameObject.Find("TrainingEquipMain/rootSlotList_/slot2").GetComponent<TrainingSlot>().State);
 		// A step that changes no model plays no effect that holds the back key.
@@ -83,11 +83,13 @@ public class TrainingEquipTests : System.IDisposable
 		Assert.Empty(GameHost.exceptions);
 	}
 
-	// The server records each step paid for: after step 1 and its material, the weapon is at step 2.
+	// The server records each step paid for: after step 1 and its material, the weapon is at step 2,
+	// each step for its coins (trainingEquipStepUpList.txt: 1,000, then 2,000).
 	[Fact]
 	public void SecondStepIsRecorded()
 	{
 		CharacterData hero = OpenTrainingEquip();
+		int had = FriendManager.instance.myData.coin;
 		foreach (string slot in new[] { "slot1", "slot2" })
 		{
 			GameHost.Call("TrainingEquipMain/rootSlotList_/" + slot, "OnSlotClick");
@@ -107,6 +109,7 @@ public class TrainingEquipTests : System.IDisposable
 			GameHost.Click("TrainingEquipStepUpResultPopup(Clone)/okButton");
 		}
 		Assert.Equal(2, hero.weapon_item_id);
+		Assert.Equal(had - 3000, FriendManager.instance.myData.coin);
 		Assert.Empty(GameHost.exceptions);
 	}
 

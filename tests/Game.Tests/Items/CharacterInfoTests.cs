@@ -35,12 +35,14 @@ public class CharacterInfoTests : System.IDisposable
 
 		GameHost.Click(Manage.Info + "/lockBtn");
 		GameHost.RunUntil(() => !spare.locked);
+		int had = FriendManager.instance.myData.coin;
 		GameHost.Click(Sell);
 		Assert.Equal("LOBBY10", GameHost.Popup);
 		GameHost.Click("PopupUI/rootCamera/okButton");
 		GameHost.RunUntil(() => FriendManager.instance.GetMyCharacterData(3) == null);
 		Assert.Contains("sellcharacter sid=" + FriendManager.instance.myData.sid + "&csn=3", GameHost.requests);
-		Assert.Equal(200150, FriendManager.instance.myData.coin);
+		// Its price (characterList.txt: CHAR_1003's 150) is added to the coins.
+		Assert.Equal(had + 150, FriendManager.instance.myData.coin);
 		Assert.Empty(GameHost.exceptions);
 	}
 

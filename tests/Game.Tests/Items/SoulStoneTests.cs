@@ -4,8 +4,9 @@ using Xunit;
 namespace Items;
 
 // A soul stone put on a character from the character's soul stone view: the stone goes into the
-// socket of its slot direction; a stone of a set (setsoulstoneList.txt) sends the character's set
-// count, and the reply's quest step waits for the mission shortcut.
+// socket of its slot direction, beside the stones worn in the others; a stone of a set
+// (setsoulstoneList.txt) sends the character's set count, and the reply's quest step waits for the
+// mission shortcut.
 public class SoulStoneTests : System.IDisposable
 {
 	const string Stones = Manage.Info + "/soulStoneUI";
@@ -36,12 +37,21 @@ public class SoulStoneTests : System.IDisposable
 		Assert.True(FriendManager.instance.myData.soulStoneItemList.Single(s => s.ssn == 21).equipped);
 		Assert.True(GameHost.Active(Stones + "/socket1/iconTexture_"));
 		Assert.False(GameHost.Active(Stones + "/socket1/emptyObj_"));
+
+		// The second stone (6002, direction 2) goes into socket 2; the first stays in socket 1.
+		UICamera.Click(UnityEngine.Object.FindObjectsOfType<SoulStoneSlot>().First(s => s.isn == 22).gameObject);
+		GameHost.RunUntil(() => GameHost.Active("SoulStoneDescPopupUI(Clone)/equipBtn_"));
+		GameHost.Click("SoulStoneDescPopupUI(Clone)/equipBtn_");
+		GameHost.RunUntil(() => !GameHost.Active("SoulStoneDescPopupUI(Clone)"));
+		Assert.Equal((21L, 22L), (hero.GetEpuipedSoulStoneItem(0).ssn, hero.GetEpuipedSoulStoneItem(1).ssn));
+		Assert.True(FriendManager.instance.myData.soulStoneItemList.All(s => s.equipped));
+		Assert.True(GameHost.Active(Stones + "/socket1/iconTexture_") && GameHost.Active(Stones + "/socket2/iconTexture_"));
 		Assert.Empty(GameHost.exceptions);
 	}
 
 	// The stone's popup takes it to the enchant screen; one run of tries (failed, succeeded, stopped)
-	// raises it a level, as the outcome panel plays the run out; back from there, the character's
-	// screen shows its stones again.
+	// raises it a level, as the outcome panel plays the run out, and the next run a level more, each
+	// for 1,000 coins; back from there, the character's screen shows its stones again.
 	[Fact]
 	public void StoneIsEnchantedInARunOfTries()
 	{
@@ -55,18 +65,23 @@ public class SoulStoneTests : System.IDisposable
 		SoulStoneItem stone = FriendManager.instance.myData.soulStoneItemList.Single(s => s.ssn == 21);
 		Assert.Same(stone, EnchantMain.instance.targetSoulStoneItem);
 
-		int sent = GameHost.requests.Count;
-		GameHost.Click("EnchantMain/enchantPanel/enchantButton");
-		GameHost.RunUntil(() => GameHost.Label("EnchantMain/resultPanel/continuousEquipmentUI/continuous3") == "ENCHANT20");
+		int had = FriendManager.instance.myData.coin;
+		for (int level = 1; level <= 2; level++)
+		{
+			int sent = GameHost.requests.Count;
+			GameHost.Click("EnchantMain/enchantPanel/enchantButton");
+			GameHost.RunUntil(() => GameHost.Label("EnchantMain/resultPanel/continuousEquipmentUI/continuous3") == "ENCHANT20");
 
-		Assert.Contains("enchantsoulstone sid=" + FriendManager.instance.myData.sid + "&ssn=21", GameHost.requests.Skip(sent));
-		Assert.Equal(new[] { "ENCHANT28", "ENCHANT27" }, new[] { GameHost.Label("EnchantMain/resultPanel/continuousEquipmentUI/continuous1"), GameHost.Label("EnchantMain/resultPanel/continuousEquipmentUI/continuous2") });
-		Assert.Equal(1, stone.enchant_lv);
-		Assert.Equal(199000, FriendManager.instance.myData.coin);
-		Assert.Equal("[-]1,000", GameHost.Label("EnchantMain/resultPanel/_objContinuousConsumeMaterial/cost1/count"));
-		// The outcome closes; the back key brings the character's soul stones back.
-		GameHost.Click("EnchantMain/resultPanel/closeButton");
-		Assert.False(GameHost.Active("EnchantMain/resultPanel/continuousEquipmentUI"));
+			Assert.Contains("enchantsoulstone sid=" + FriendManager.instance.myData.sid + "&ssn=21", GameHost.requests.Skip(sent));
+			Assert.Equal(new[] { "ENCHANT28", "ENCHANT27" }, new[] { GameHost.Label("EnchantMain/resultPanel/continuousEquipmentUI/continuous1"), GameHost.Label("EnchantMain/resultPanel/continuousEquipmentUI/continuous2") });
+			Assert.Equal(level, stone.enchant_lv);
+			Assert.Equal(had - 1000 * level, FriendManager.instance.myData.coin);
+			Assert.Equal("[-]1,000", GameHost.Label("EnchantMain/resultPanel/_objContinuousConsumeMaterial/cost1/count"));
+			// The outcome closes.
+			GameHost.Click("EnchantMain/resultPanel/closeButton");
+			Assert.False(GameHost.Active("EnchantMain/resultPanel/continuousEquipmentUI"));
+		}
+		// The back key brings the character's soul stones back.
 		UnityEngine.Host.PressKey(UnityEngine.KeyCode.Escape);
 		GameHost.RunUntil(() => GameHost.Active(Stones + "/itemGrid_/SoulStoneSlot"));
 		Assert.True(CharacterInfoManage.isShow());
@@ -88,7 +103,8 @@ public class SoulStoneTests : System.IDisposable
 
 	// The stone's popup locks it (its option change is then off) and unlocks it; the option change
 	// rolls a new option for 1,000 coins (trychangesoulstoneoption), a roll below the stone's top
-	// value (4 of 5) may be rolled again, and closing keeps it (choicechangesoulstoneoption, choice 1).
+	// value (4 of 5) may be rolled again for 1,000 more, and closing keeps it (choicechangesoulstoneoption,
+	// choice 1).
 	[Fact]
 	public void StoneIsLockedAndItsOptionChanged()
 	{
@@ -103,15 +119,17 @@ public class SoulStoneTests : System.IDisposable
 
 		GameHost.Click(Desc + "/changeOptionBtn_");
 		GameHost.RunUntil(() => GameHost.Label(Change + "/m_priceLabel") == "[-]1,000");
+		int had = FriendManager.instance.myData.coin;
 		GameHost.Click(Change + "/changeButton");
 		GameHost.RunUntil(() => GameHost.Active(Change + "/beforeButton"));
 		Assert.Contains("trychangesoulstoneoption sid=" + FriendManager.instance.myData.sid + "&ssn=21", GameHost.requests);
-		Assert.Equal(199000, FriendManager.instance.myData.coin);
+		Assert.Equal(had - 1000, FriendManager.instance.myData.coin);
 		int sent = GameHost.requests.Count;
 		GameHost.Click(Change + "/m_retryButton");
 		GameHost.RunUntil(() => GameHost.Label(Change + "/m_titleLabel") == "SOULSTONE_CHANGE_OPTION1");
 		GameHost.RunUntil(() => GameHost.Label(Change + "/m_titleLabel") == "SOULSTONE_CHANGE_OPTION11");
 		Assert.Contains("trychangesoulstoneoption sid=" + FriendManager.instance.myData.sid + "&ssn=21", GameHost.requests.Skip(sent));
+		Assert.Equal(had - 2000, FriendManager.instance.myData.coin);
 		GameHost.Click(Change + "/closeButton");
 		GameHost.RunUntil(() => !GameHost.Active(Change));
 		Assert.Contains("choicechangesoulstoneoption sid=" + FriendManager.instance.myData.sid + "&ssn=21&choice=1", GameHost.requests);

@@ -38,13 +38,13 @@ public class TrainingTests : System.IDisposable
 
 		// The button wakes a second after the popup has counted the step's materials (none) and prices.
 		GameHost.RunUntil(() => AbstractPopupUI<TrainingStepUpPopup>.instance.btnTraining_.isEnabled);
-		int sent = GameHost.requests.Count;
+		int sent = GameHost.requests.Count, had = FriendManager.instance.myData.coin;
 		GameHost.Click(Popup + "/btnTraining_");
 		GameHost.RunUntil(() => GameHost.Active("TrainingStepUpResultPopup(Clone)/nameLabel_"));
 
 		Assert.Contains("enchantoriental sid=" + FriendManager.instance.myData.sid + "&csn=21&ticket_use=0", GameHost.requests.Skip(sent));
 		Assert.Equal(1, hero.enchant_lv);
-		Assert.Equal(199000, FriendManager.instance.myData.coin);
+		Assert.Equal(had - 1000, FriendManager.instance.myData.coin);
 		Assert.Equal("CHAR_4001", GameHost.Label("TrainingStepUpResultPopup(Clone)/nameLabel_"));
 		Assert.Empty(GameHost.exceptions);
 	}

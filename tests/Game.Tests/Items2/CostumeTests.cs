@@ -52,7 +52,9 @@ public class CostumeTests : System.IDisposable
 	public void BoughtCostumeJoinsTheList()
 	{
 		changed = true;
+		Items.Manage.NewPlayer();
 		CostumeChangeSlot costume = OpenCostumes().Single(s => s.data.costume_id == 1102);
+		int had = FriendManager.instance.myData.coin;
 		CharacterData hero = FriendManager.instance.GetMyCharacterData(CharacterInfoManage.instance.csn);
 		UICamera.Click(costume.gameObject);
 		GameHost.RunUntil(() => GameHost.Active(List + "/purchaseButton"));
@@ -65,7 +67,7 @@ public class CostumeTests : System.IDisposable
 		CostumeChangeSlot bought = GameObject.Find(List + "/view/grid").GetComponentsInChildren<CostumeChangeSlot>().Single(s => s.data.costume_id == 1102);
 		Assert.True(bought.data.owned_yn);
 		Assert.Equal((1102, 5), (hero.skinIdx, hero.skin_grade));
-		Assert.Equal(195000, FriendManager.instance.myData.coin);
+		Assert.Equal(had - 5000, FriendManager.instance.myData.coin);
 		GameHost.Click("RewardItemUI(Clone)/closeButton");
 		Assert.Empty(GameHost.exceptions);
 	}

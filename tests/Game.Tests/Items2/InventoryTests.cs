@@ -9,12 +9,12 @@ public class InventoryTests : System.IDisposable
 {
 	const string Ok = "PopupUI/rootCamera/okButton";
 	const string Sell = "EquipmentPackageSellPopup(Clone)/rootCamera_", Decompose = "EquipmentDecomposePopup(Clone)/rootCamera_";
-	// The decompose test leaves a new player, with all the pieces, for the tests after it.
-	bool decomposed;
+	// The sale and decompose tests leave a new player, with all the pieces, for the tests after them.
+	bool changed;
 
 	public void Dispose()
 	{
-		if (decomposed)
+		if (changed)
 			Items.Manage.NewPlayer();
 	}
 
@@ -27,19 +27,24 @@ public class InventoryTests : System.IDisposable
 		GameHost.Frames(1);
 	}
 
+	// The pieces picked leave the bag for their prices (equipmentList.txt: EQUIP_5002 200, EQUIP_5003 400).
 	[Fact]
 	public void PickedEquipmentIsSold()
 	{
+		changed = true;
+		Items.Manage.NewPlayer();
 		OpenInventory("packageSellButton");
-		EquipmentPackageSellCell cell = GameObject.Find(Sell + "/grid_").GetComponentsInChildren<EquipmentPackageSellCell>().First(c => c.Data.isn == 15);
-		UICamera.Click(cell.checkBox.gameObject);
-		Assert.Equal("1", GameHost.Label("EquipmentPackageSellPopup(Clone)/labelCount_"));
+		int had = FriendManager.instance.myData.GetCoin();
+		foreach (EquipmentPackageSellCell cell in GameObject.Find(Sell + "/grid_").GetComponentsInChildren<EquipmentPackageSellCell>())
+			if (cell.Data.isn == 15 || cell.Data.isn == 13)
+				UICamera.Click(cell.checkBox.gameObject);
+		Assert.Equal("2", GameHost.Label("EquipmentPackageSellPopup(Clone)/labelCount_"));
 		GameHost.Click(Sell + "/sellbutton_");
 		Assert.Equal("LOBBY85", GameHost.Popup);
 		GameHost.Click(Ok);
-		GameHost.RunUntil(() => FriendManager.instance.FindInventoryItem(15) == null);
-		Assert.Contains(GameHost.requests, r => r.StartsWith("sellitemmultiple ") && r.EndsWith("isns=15"));
-		Assert.Equal(200200, FriendManager.instance.myData.GetCoin());
+		GameHost.RunUntil(() => FriendManager.instance.FindInventoryItem(15) == null && FriendManager.instance.FindInventoryItem(13) == null);
+		Assert.Contains(GameHost.requests, r => r.StartsWith("sellitemmultiple ") && (r.EndsWith("isns=15,13") || r.EndsWith("isns=13,15")));
+		Assert.Equal(had + 600, FriendManager.instance.myData.GetCoin());
 		Assert.Empty(GameHost.exceptions);
 	}
 
@@ -47,7 +52,7 @@ public class InventoryTests : System.IDisposable
 	[Fact]
 	public void PickedEquipmentIsDecomposedIntoMaterials()
 	{
-		decomposed = true;
+		changed = true;
 		OpenInventory("packageDecomposeButton");
 		int had = FriendManager.instance.myData.GetMaterialQty(90001);
 		foreach (EquipmentDecomposeSlot slot in GameObject.Find(Decompose + "/grid_").GetComponentsInChildren<EquipmentDecomposeSlot>())

@@ -33,28 +33,36 @@ public class PetTests
 		Assert.Empty(GameHost.exceptions);
 	}
 
-	// The pet's info opens the enchant screen: another pet is fed to it (the code asks first for a
-	// pet of grade 3 and up), the enchant popup sends it, and the fed pet leaves the player's pets;
-	// the popup's skip and OK close it, and the back key leaves the screen.
+	// The pet's info opens the enchant screen: two other pets are fed to it (the code asks first for a
+	// pet of grade 3 and up; PetEnchantMaterialExp.txt: a grade 3 pet gives 60 points for 500 coins, a
+	// grade 4 unique one 200 for 1,000), the enchant popup sends them, the fed pets leave the player's
+	// pets and their points raise the pet a level (100 points) with 160 over; the popup's skip and OK
+	// close it, and the back key leaves the screen.
 	[Fact]
-	public void PetIsFedAnotherPet()
+	public void PetIsFedOtherPets()
 	{
+		Items.Manage.NewPlayer();
 		OpenPetInfo();
 		const string Screen = "EnchantPet/enchant";
 		GameHost.Click("PetInfoManage(Clone)/_rightButtonRoot/enchantButton");
 		GameHost.RunUntil(() => GameHost.Active("EnchantPet/m_materialList/m_grid/PetSlot"));
 		GameHost.Frames(1);
-		GameHost.Click("EnchantPet/m_materialList/m_grid/PetSlot");
-		Assert.Equal("PET_ENCHANT", GameHost.Popup);
-		GameHost.Click("PopupUI/rootCamera/okButton");
-		Assert.Equal("1/5", GameHost.Label(Screen + "/m_labelSelectedCount"));
-		Assert.Equal("500", GameHost.Label(Screen + "/m_labelEnchantPrice"));
+		foreach (long material in new[] { 5000000102, 5000000105 })
+		{
+			UICamera.Click(UnityEngine.GameObject.Find("EnchantPet/m_materialList/m_grid").GetComponentsInChildren<PetSlot>().First(s => s.csn == material).gameObject);
+			Assert.Equal("PET_ENCHANT", GameHost.Popup);
+			GameHost.Click("PopupUI/rootCamera/okButton");
+		}
+		Assert.Equal("2/5", GameHost.Label(Screen + "/m_labelSelectedCount"));
+		Assert.Equal("1,500", GameHost.Label(Screen + "/m_labelEnchantPrice"));
+		int had = FriendManager.instance.myData.GetCoin();
 		GameHost.Click(Screen + "/m_buttonEnchant");
 		GameHost.Click(Screen + "/m_popupUI/m_objectReady/enchantButton");
 		GameHost.RunUntil(() => FriendManager.instance.GetMyPetData(5000000102) == null);
-		Assert.Contains(GameHost.requests, r => r == "enchantpet sid=" + FriendManager.instance.myData.sid + "&pet_no=101&src_pets=5000000102");
-		Assert.Equal(60, FriendManager.instance.GetMyPetData(101).enchant_pnt);
-		Assert.Equal(199500, FriendManager.instance.myData.GetCoin());
+		Assert.Contains(GameHost.requests, r => r == "enchantpet sid=" + FriendManager.instance.myData.sid + "&pet_no=101&src_pets=5000000102,5000000105");
+		Assert.Null(FriendManager.instance.GetMyPetData(5000000105));
+		Assert.Equal((2, 160), (FriendManager.instance.GetMyPetData(101).enchant_lv, FriendManager.instance.GetMyPetData(101).enchant_pnt));
+		Assert.Equal(had - 1500, FriendManager.instance.myData.GetCoin());
 		GameHost.Click(Screen + "/m_popupUI/m_objectPlay/skipButton");
 		GameHost.Click(Screen + "/m_popupUI/m_objectResult/okButton");
 		Assert.False(GameHost.Active(Screen + "/m_popupUI"));
@@ -64,12 +72,14 @@ public class PetTests
 	}
 
 	// The pet's lock turns its sell and evolve buttons off; unlocked, it is sold (LOBBY10, then
-	// sellpetmultiple) and leaves the player's pets.
+	// sellpetmultiple) for its price (petList.txt: 100) and leaves the player's pets.
 	[Fact]
 	public void LockedPetIsSoldOnlyOnceUnlocked()
 	{
 		const string Info = "PetInfoManage(Clone)/_petInfo";
+		Items.Manage.NewPlayer();
 		OpenPetInfo();
+		int had = FriendManager.instance.myData.coin;
 		PetData pet = FriendManager.instance.GetMyPetData(101);
 		try
 		{
@@ -87,7 +97,7 @@ public class PetTests
 			GameHost.Click("PopupUI/rootCamera/okButton");
 			GameHost.RunUntil(() => FriendManager.instance.GetMyPetData(101) == null);
 			Assert.Contains("sellpetmultiple sid=" + FriendManager.instance.myData.sid + "&src_pet_nos=101", GameHost.requests);
-			Assert.Equal(200100, FriendManager.instance.myData.coin);
+			Assert.Equal(had + 100, FriendManager.instance.myData.coin);
 			Assert.False(GameHost.Active("PetInfoManage(Clone)"));
 			Assert.Empty(GameHost.exceptions);
 		}
@@ -157,6 +167,7 @@ public class PetTests
 		const string Page = "EnchantPet/enchantUnique";
 		try
 		{
+			Items.Manage.NewPlayer();
 			OpenPetInfo(104);
 			GameHost.Click("PetInfoManage(Clone)/_rightButtonRoot/enchantUniqueButton");
 			GameHost.RunUntil(() => GameHost.Active("EnchantPet/m_materialList/m_grid/PetSlot"));
@@ -171,12 +182,13 @@ public class PetTests
 			GameHost.Click("PopupUI/rootCamera/cancelButton");
 
 			FriendManager.instance.myData.coin = 200000;
+			int had = FriendManager.instance.myData.coin;
 			GameHost.Click(Page + "/m_buttonEnchant");
 			GameHost.Click(Page + "/m_popupUI/m_objectReady/enchantButton");
 			GameHost.RunUntil(() => GameHost.Active(Page + "/m_popupUI/m_objectResult"));
 			Assert.Contains("spiritenchantpet sid=" + FriendManager.instance.myData.sid + "&pet_no=104&src_pets=5000000105", GameHost.requests);
 			Assert.Null(FriendManager.instance.GetMyPetData(5000000105));
-			Assert.Equal(100000, FriendManager.instance.myData.coin);
+			Assert.Equal(had - 100000, FriendManager.instance.myData.coin);
 			GameHost.Click(Page + "/m_popupUI/m_objectResult/okButton");
 			Assert.False(GameHost.Active(Page + "/m_popupUI"));
 			Assert.Empty(GameHost.exceptions);

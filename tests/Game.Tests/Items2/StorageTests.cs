@@ -3,8 +3,8 @@ using Xunit;
 
 namespace Items2;
 
-// The storage (from the management screen): a character the team does not use goes into the
-// storage and comes back out for needStoreCoinChar coins.
+// The storage (from the management screen): characters the team does not use go into the
+// storage and come back out for needStoreCoinChar coins each.
 public class StorageTests
 {
 	const string MyList = "StorageMain/m_characterTab/myList", StoredList = "StorageMain/m_characterTab/storageList";
@@ -24,28 +24,35 @@ public class StorageTests
 	}
 
 	[Fact]
-	public void CharacterGoesIntoTheStorageAndComesBack()
+	public void CharactersGoIntoTheStorageAndComeBack()
 	{
+		Items.Manage.NewPlayer();
 		OpenStorage();
-		// Only characters outside the team are offered (csn 3; the team holds 1, 2 and 4).
+		// Only characters outside the team are offered (csns 3 and 5; the team holds 1, 2 and 4).
 		long[] offered = UnityEngine.GameObject.Find(MyList + "/m_grid").GetComponentsInChildren<MyCharacterSlot>().Select(s => s.data.csn).ToArray();
 		Assert.Contains(3L, offered);
+		Assert.Contains(5L, offered);
 		Assert.Empty(offered.Intersect(new long[] { 1, 2, 4 }));
 		UICamera.Click(Slot(MyList, 3).gameObject);
-		Assert.Equal("(1)", GameHost.Label(MyList + "/m_selectCancelCount"));
+		UICamera.Click(Slot(MyList, 5).gameObject);
+		Assert.Equal("(2)", GameHost.Label(MyList + "/m_selectCancelCount"));
 		GameHost.Click(MyList + "/m_storeMyChar");
-		GameHost.RunUntil(() => FriendManager.instance.GetStorageCharacterData(3) != null);
-		Assert.Contains(GameHost.requests, r => r.StartsWith("pushstorehouse ") && r.Contains("store_type=1") && r.Contains("source_list=3"));
+		GameHost.RunUntil(() => FriendManager.instance.GetStorageCharacterData(3) != null && FriendManager.instance.GetStorageCharacterData(5) != null);
+		Assert.Contains(GameHost.requests, r => r.StartsWith("pushstorehouse ") && r.Contains("store_type=1") && r.Contains("source_list=3,5"));
 		Assert.Null(FriendManager.instance.GetMyCharacterData(3));
 
+		// Both back out for 1,000 coins each.
+		int had = FriendManager.instance.myData.coin;
 		UICamera.Click(Slot(StoredList, 3).gameObject);
-		Assert.Equal("1,000", GameHost.Label("StorageMain/m_needCoin"));
+		UICamera.Click(Slot(StoredList, 5).gameObject);
+		Assert.Equal("2,000", GameHost.Label("StorageMain/m_needCoin"));
 		GameHost.Click(StoredList + "/m_findMyChar");
 		Assert.Equal("STORAGE_CHARFIND_POPUP", GameHost.Popup);
 		GameHost.Click(Ok);
-		GameHost.RunUntil(() => FriendManager.instance.GetMyCharacterData(3) != null);
-		Assert.Contains(GameHost.requests, r => r.StartsWith("popstorehouse ") && r.Contains("source_list=3"));
-		Assert.Equal("199,000", GameHost.Label("StorageMain/m_haveCoin"));
+		GameHost.RunUntil(() => FriendManager.instance.GetMyCharacterData(3) != null && FriendManager.instance.GetMyCharacterData(5) != null);
+		Assert.Contains(GameHost.requests, r => r.StartsWith("popstorehouse ") && r.Contains("source_list=3,5"));
+		Assert.Equal(string.Format("{0:#,##0}", had - 2000), GameHost.Label("StorageMain/m_haveCoin"));
+		Assert.Equal(had - 2000, FriendManager.instance.myData.coin);
 		Assert.Empty(GameHost.exceptions);
 	}
 

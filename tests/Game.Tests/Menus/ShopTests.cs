@@ -1,3 +1,4 @@
+using System.Linq;
 using Xunit;
 
 namespace Menus;
@@ -26,26 +27,33 @@ public class ShopTests
 	}
 
 	// The key bundle, and the ETC tab's sale key bundle (at its sale price, 4,000): each reply takes the
-	// coins and gives the 5 keys.
+	// coins and gives the 5 keys, the second buy from what the first left (a new player's purse: the
+	// login's coins, no keys).
 	[Theory]
-	[InlineData(null, "Key bundle", 1002, 195000)]
-	[InlineData("ETC", "Sale key bundle", 1003, 196000)]
-	public void KeysAreBoughtWithCoins(string tab, string item, int sn, int coinsLeft)
+	[InlineData(null, "Key bundle", 1002, 5000)]
+	[InlineData("ETC", "Sale key bundle", 1003, 4000)]
+	public void KeysAreBoughtWithCoins(string tab, string item, int sn, int price)
 	{
+		Items.Manage.NewPlayer();
 		OpenShop(tab, item);
 		Assert.Equal("5,000", GameHost.Label(Slot + "priceLabel"));
+		int had = FriendManager.instance.myData.coin;
 		FriendManager.instance.myData.life = 0;
 
-		GameHost.Click(Slot + "buttonBuy");
-		Assert.Equal(item, GameHost.Label("ShopBuyPopup(Clone)/m_labelTitle"));
-		GameHost.Click(ConfirmBuy);
-		GameHost.RunUntil(() => GameHost.Active("RewardItemUI(Clone)"));
+		for (int buys = 1; buys <= 2; buys++)
+		{
+			int sent = GameHost.requests.Count;
+			GameHost.Click(Slot + "buttonBuy");
+			Assert.Equal(item, GameHost.Label("ShopBuyPopup(Clone)/m_labelTitle"));
+			GameHost.Click(ConfirmBuy);
+			GameHost.RunUntil(() => GameHost.Active("RewardItemUI(Clone)"));
 
-		Assert.Contains(GameHost.requests, r => r.StartsWith("buyshopitem ") && r.Contains("sn=" + sn + "&shophashcode=101"));
-		Assert.Equal((coinsLeft, 5), (FriendManager.instance.myData.coin, FriendManager.instance.myData.life));
-		Assert.Equal("SHOP8", GameHost.Label("RewardItemUI(Clone)/titleLabel"));
-		GameHost.Click("RewardItemUI(Clone)/closeButton");
-		Assert.False(GameHost.Active("RewardItemUI(Clone)"));
+			Assert.Contains(GameHost.requests.Skip(sent), r => r.StartsWith("buyshopitem ") && r.Contains("sn=" + sn + "&shophashcode=101"));
+			Assert.Equal((had - price * buys, 5 * buys), (FriendManager.instance.myData.coin, FriendManager.instance.myData.life));
+			Assert.Equal("SHOP8", GameHost.Label("RewardItemUI(Clone)/titleLabel"));
+			GameHost.Click("RewardItemUI(Clone)/closeButton");
+			Assert.False(GameHost.Active("RewardItemUI(Clone)"));
+		}
 		Assert.Empty(GameHost.exceptions);
 	}
 
@@ -67,22 +75,30 @@ public class ShopTests
 		Assert.Empty(GameHost.exceptions);
 	}
 
+	// Each draw (3,000 coins) gives a piece of its own: two draws, two new pieces in the bag.
 	[Fact]
 	public void AnEquipmentDrawShowsTheDrawnPieceOnItsCard()
 	{
+		Items.Manage.NewPlayer();
 		OpenShop("GACHA", "Equipment draw");
+		int had = FriendManager.instance.myData.coin, pieces = FriendManager.instance.myData.inventory_list.Count;
 
-		GameHost.Click(Slot + "buttonBuy");
-		GameHost.Click(ConfirmBuy);
-		GameHost.RunUntil(() => GameHost.Active("ShopGacha_1Item(Clone)/_shopGachaCard"));
-		GameHost.Click("ShopGacha_1Item(Clone)/_shopGachaCard");
-		GameHost.RunUntil(() => GameHost.Active("RewardItemUI(Clone)"));
+		for (int draws = 1; draws <= 2; draws++)
+		{
+			int sent = GameHost.requests.Count;
+			GameHost.Click(Slot + "buttonBuy");
+			GameHost.Click(ConfirmBuy);
+			GameHost.RunUntil(() => GameHost.Active("ShopGacha_1Item(Clone)/_shopGachaCard"));
+			GameHost.Click("ShopGacha_1Item(Clone)/_shopGachaCard");
+			GameHost.RunUntil(() => GameHost.Active("RewardItemUI(Clone)"));
 
-		Assert.Contains(GameHost.requests, r => r.StartsWith("buyshopitem ") && r.Contains("sn=3001&"));
-		Assert.Equal("EQUIP_5003", GameHost.Label("RewardItemUI(Clone)/rewardEquipmentResultUI/nameLabel"));
-		Assert.Equal(5003, FriendManager.instance.FindInventoryItemId(900301));
-		Assert.Equal(197000, FriendManager.instance.myData.coin);
-		Assert.False(GameHost.Active("ShopGacha_1Item(Clone)"));
+			Assert.Contains(GameHost.requests.Skip(sent), r => r.StartsWith("buyshopitem ") && r.Contains("sn=3001&"));
+			Assert.Equal("EQUIP_5003", GameHost.Label("RewardItemUI(Clone)/rewardEquipmentResultUI/nameLabel"));
+			Assert.Equal((pieces + draws, had - 3000 * draws), (FriendManager.instance.myData.inventory_list.Count, FriendManager.instance.myData.coin));
+			Assert.False(GameHost.Active("ShopGacha_1Item(Clone)"));
+			GameHost.Click("RewardItemUI(Clone)/closeButton");
+		}
+		Assert.Equal(new[] { 5003, 5003 }, new long[] { 900301, 900302 }.Select(FriendManager.instance.FindInventoryItemId));
 		Assert.Empty(GameHost.exceptions);
 	}
 

@@ -12,7 +12,8 @@ public class MenuJobTests
 	[Fact]
 	public void DailyRewardIsClaimedFromTheMissionsScreen()
 	{
-		GameHost.ToLobby();
+		// A new player holds no crystals: the reward's 500 (missionList.txt) are all it holds.
+		Items.Manage.NewPlayer();
 		int sent = GameHost.requests.Count;
 		GameHost.Click("LobbyMainNew/missionSubButton");
 		GameHost.RunUntil(() => Since(sent).Exists(r => r.StartsWith("getmissionlist ")) && !GameHost.Active("ProgressUI/overlay"));

@@ -37,7 +37,8 @@ public class QuestTests : System.IDisposable
 		Assert.Equal("Equip a soul stone", GameHost.Label("QuestMain/m_grid/QuestMissionSlot/m_titleLabe"));
 		Assert.Equal("Soul stones", FriendManager.instance.myData.selectQuestData.QuestName);
 		GameHost.Click(Shortcut + "/m_cancelButton");
-		GameHost.RunUntil(() => GameHost.Label("QuestMain/m_resultPanel/m_itemName") == "REWARDNAME4 x500");
+		// The step's reward: missionList.txt's 100 crystals.
+		GameHost.RunUntil(() => GameHost.Label("QuestMain/m_resultPanel/m_itemName") == "REWARDNAME4 x100");
 
 		Assert.Contains("getmissionreward sid=" + FriendManager.instance.myData.sid + "&id=18002", GameHost.requests.Skip(sent));
 		Assert.True(MissionManager.GetMissionData(18002).reward_yn);
