@@ -53,6 +53,8 @@ public class ShopTests
 			Assert.Equal("SHOP8", GameHost.Label("RewardItemUI(Clone)/titleLabel"));
 			GameHost.Click("RewardItemUI(Clone)/closeButton");
 			Assert.False(GameHost.Active("RewardItemUI(Clone)"));
+			// The closed reward popup goes at the frame's end.
+			GameHost.Frames(1);
 		}
 		Assert.Empty(GameHost.exceptions);
 	}
@@ -97,6 +99,7 @@ public class ShopTests
 			Assert.Equal((pieces + draws, had - 3000 * draws), (FriendManager.instance.myData.inventory_list.Count, FriendManager.instance.myData.coin));
 			Assert.False(GameHost.Active("ShopGacha_1Item(Clone)"));
 			GameHost.Click("RewardItemUI(Clone)/closeButton");
+			GameHost.Frames(1);
 		}
 		Assert.Equal(new[] { 5003, 5003 }, new long[] { 900301, 900302 }.Select(FriendManager.instance.FindInventoryItemId));
 		Assert.Empty(GameHost.exceptions);
