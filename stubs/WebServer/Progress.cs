@@ -3,8 +3,8 @@
 // reported done and the mission rewards taken (getmissionlist), the mails read (getmessagelist),
 // the friend requests accepted or refused and the friends deleted (friendlist), the training steps
 // of a character and of its equipment (enchantoriental, enchantorientalitem: each step the one
-// after the last, for the step's coins) and the raids started of each raid type (startraid, raidover, raidoverfailed,
-// getraidstatus).
+// after the last, for the step's coins) and the raids started of each raid type (startraid,
+// raidover, raidoverfailed, getraidstatus).
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.Encodings.Web;

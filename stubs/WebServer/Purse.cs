@@ -1,7 +1,7 @@
 // The player's purse as the web server stand-in keeps it for the session: the coins ("coin"),
-// crystals ("cash") and keys ("life") that the login reply gives (0 where it gives none). The replies that spend or
-// gain them answer the kept balance: Pay takes a price (a gain is a negative price) and gives the
-// balance left, or -1 where the purse holds too little, and then takes nothing.
+// crystals ("cash") and keys ("life") that the login reply gives (0 where it gives none). The
+// replies that spend or gain them answer the kept balance: Pay takes a price (a gain is a negative
+// price) and gives the balance left, or -1 where the purse holds too little, and then takes nothing.
 using System.Collections.Generic;
 using System.Text.Json.Nodes;
 
