@@ -259,7 +259,8 @@ public class GuildTests : IDisposable
 		Assert.Equal("Sale at dawn", GuildManageMain.instance.board.GetGuildManageBoardData("b2").title);
 		Assert.Equal("Raid tonight", GuildManageMain.instance.board.GetGuildManageBoardData("b1").title);
 
-		// A post opens with its replies (none yet), and closes.
+		// A post opens with its replies (none yet), and closes (once the board's rows are made anew).
+		GameHost.Frames(1);
 		GameHost.Click("GuildManageMain/m_board/m_grid/GuildManageBoardSlot");
 		GameHost.RunUntil(() => GameHost.requests.Any(r => r.StartsWith("getguildboardreply " + Sid + "&articlekey=b")) && !GameHost.Active("ProgressUI/overlay"));
 		Assert.True(GameHost.Active("GuildManageMain/m_popupBoardDetail"));
