@@ -436,6 +436,10 @@ public class GuildTests : IDisposable
 		// The placed deck is the player's own: the popup now offers the withdrawal.
 		GameHost.RunUntil(() => GameHost.Active("GuildBattleFieldTilePopup(Clone)/WithdrawButton"));
 		Assert.False(GameHost.Active("GuildBattleFieldTilePopup(Clone)/JoinDefenseButton"));
+		// Withdrawn again: the camp is left as found (the war tests' player may be this one).
+		GameHost.Click("GuildBattleFieldTilePopup(Clone)/WithdrawButton");
+		GameHost.Click(Ok);
+		GameHost.RunUntil(() => war.MyInfo.placement_id == Monster.CommonConst.InvalidTileIndex);
 		GameHost.Click("GuildBattleFieldTilePopup(Clone)/closeButton");
 
 		// Leaving the field ends the connection and shows the war's lobby again.
