@@ -60,7 +60,7 @@ public sealed partial class WebServer
 		{
 			lock (applications)
 				if (!applications.Add(sid + "/" + args["gid"]))
-					return JsonSerializer.Serialize(new { err = 1, reason = "already-invited-user" });
+					return Refusal("already-invited-user");
 			JsonNode applied = JsonNode.Parse(Fill(Read(System.IO.Path.Combine("api", "guildsearch.json")), args))["detail"]["guild_list"].AsArray()
 				.FirstOrDefault(g => g["guild_no"].ToString() == args["gid"]);
 			if (applied != null)
@@ -76,14 +76,13 @@ public sealed partial class WebServer
 			{
 				// The item's row of the shop data: the guild shop's (paid in guild points) and the
 				// monster's foods (in coins) are answered here.
-				JsonNode item = JsonNode.Parse(Read(System.IO.Path.Combine("api", "getshopdata.json")))["shop_list"].AsArray()
-					.FirstOrDefault(i => i["sn"].ToString() == args["sn"]);
-				int price = item == null ? 0 : (int?)item["discount_price"] > 0 ? (int)item["discount_price"] : (int)item["price"];
+				JsonNode item = ShopItem(args);
+				int price = item == null ? 0 : ShopPrice(item);
 				if (item != null && (int)item["price_type"] == 1 && (int)item["item_type"] == 54)	// coins, a monster's food
 				{
 					long left = Pay(sid, "coin", price);
 					if (left < 0)
-						return JsonSerializer.Serialize(new { err = 1, reason = "not-enough-coin" });
+						return Refusal("not-enough-coin");
 					detail["coin"] = left;
 				}
 				else if (item != null && (int)item["price_type"] == 90)	// guild points

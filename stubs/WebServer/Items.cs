@@ -115,7 +115,7 @@ public sealed partial class WebServer
 				break;
 			case "trade":
 				string key = args["trade_type"] + "/" + args["slot"];
-				JsonNode goods = JsonNode.Parse(Fill(ReadApi("tradestatus", args), args))["item_list"].AsArray().First(g => g["index"].ToString() == args["index"]);
+				JsonNode goods = Status("tradestatus", args)["item_list"].AsArray().First(g => g["index"].ToString() == args["index"]);
 				if ((int)goods["limit_buy_count"] > 0 && kept.trades.GetValueOrDefault(key) >= (int)goods["limit_buy_count"])
 					return Refusal("trade-update");
 				if ((paid = Pay(sid, kept, (int)goods["buy_type"], (int)goods["buy_id"], (int)goods["buy_qty"])) < 0)
@@ -195,11 +195,11 @@ public sealed partial class WebServer
 				break;
 			case "buyshopitem":
 				// The shop screen's buys (the guild's, whose replies hold a detail, are Guild.cs's).
-				JsonNode item = JsonNode.Parse(Fill(ReadApi("getshopdata", args), args))["shop_list"].AsArray().FirstOrDefault(r => r["sn"].ToString() == args["sn"]);
+				JsonNode item = ShopItem(args);
 				string currency = (int?)item?["price_type"] == 1 ? "coin" : (int?)item?["price_type"] == 2 ? "cash" : null;
 				if (reply.ContainsKey("detail") || currency == null || !reply.ContainsKey(currency))
 					return body;
-				if ((paid = Pay(sid, currency, (int?)item["discount_price"] > 0 ? (int)item["discount_price"] : (int)item["price"])) < 0)
+				if ((paid = Pay(sid, currency, ShopPrice(item))) < 0)
 					return Refusal("not-enough-" + currency);
 				reply[currency] = paid;
 				foreach (string gain in new[] { "coin", "cash", "life" })
@@ -282,7 +282,7 @@ public sealed partial class WebServer
 	// coins, -2 short of crystals.
 	long BuyCostume(string sid, Dictionary<string, string> args, JsonObject detail)
 	{
-		JsonNode costume = JsonNode.Parse(Fill(ReadApi("getcharactercostume", args), args))["detail"]["costume_list"].AsArray().First(c => c["costume_id"].ToString() == args["costumeid"]);
+		JsonNode costume = Status("getcharactercostume", args)["costume_list"].AsArray().First(c => c["costume_id"].ToString() == args["costumeid"]);
 		string currency = (int)costume["need_cash"] > 0 ? "cash" : "coin";
 		long left = Pay(sid, currency, (int)costume["need_" + currency]);
 		if (left >= 0)
@@ -300,6 +300,18 @@ public sealed partial class WebServer
 			if (!tables.TryGetValue(table, out rows))
 				tables[table] = rows = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "text", "data", table))).AsArray();
 		return rows.FirstOrDefault(match);
+	}
+
+	// The shop data's row of the item that the request names (sn), null for none.
+	JsonNode ShopItem(Dictionary<string, string> args)
+	{
+		return Status("getshopdata", args)["shop_list"].AsArray().FirstOrDefault(r => r["sn"].ToString() == args["sn"]);
+	}
+
+	// A shop item's price: its sale price where it has one.
+	static int ShopPrice(JsonNode item)
+	{
+		return (int?)item["discount_price"] > 0 ? (int)item["discount_price"] : (int)item["price"];
 	}
 
 	// The sale price of a table's row (by id), 0 for none.
@@ -324,7 +336,7 @@ public sealed partial class WebServer
 
 	void Costumes(string name, KeptItems kept, Dictionary<string, string> args, JsonObject detail)
 	{
-		JsonArray list = JsonNode.Parse(Fill(ReadApi("getcharactercostume", args), args))["detail"]["costume_list"].AsArray();
+		JsonArray list = Status("getcharactercostume", args)["costume_list"].AsArray();
 		Dictionary<int, int> grades;
 		if (!kept.costumes.TryGetValue(args["ctype"], out grades))
 			kept.costumes[args["ctype"]] = grades = list.Where(c => (bool)c["owned_yn"]).ToDictionary(c => (int)c["costume_id"], c => (int)c["owned_grade"]);

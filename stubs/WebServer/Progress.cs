@@ -7,8 +7,6 @@
 // raidover, raidoverfailed, getraidstatus).
 using System.Collections.Generic;
 using System.Linq;
-using System.Text.Encodings.Web;
-using System.Text.Json;
 using System.Text.Json.Nodes;
 
 public sealed partial class WebServer
@@ -34,9 +32,7 @@ public sealed partial class WebServer
 		JsonObject detail = reply["detail"] as JsonObject ?? reply;
 		lock (progress)
 		{
-			Dictionary<string, int> kept;
-			if (!progress.TryGetValue(sid, out kept))
-				progress[sid] = kept = new Dictionary<string, int>();
+			Dictionary<string, int> kept = Kept(sid);
 			if (detail["mission_list"] is JsonArray done)
 				foreach (JsonNode mission in done)
 					if ((bool?)mission["accomplish_yn"] == true)
@@ -54,7 +50,7 @@ public sealed partial class WebServer
 				// The step's coins (Items.cs), taken from the purse.
 				long coin = PayTraining(name, args, kept.GetValueOrDefault(key) + 1);
 				if (coin < 0)
-					return "{\"err\":1,\"reason\":\"not-enough-coin\"}";
+					return Refusal("not-enough-coin");
 				detail["coin"] = coin;
 				detail["enchant_lv"] = kept[key] = kept.GetValueOrDefault(key) + 1;
 			}
@@ -112,7 +108,7 @@ public sealed partial class WebServer
 			if (!progressShown.Contains(name))
 				return body;
 		}
-		return reply.ToJsonString(new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping });
+		return reply.ToJsonString(relaxed);
 	}
 
 	// The events played, the arena's attacks and the friends of the run, kept with the rest ("rps":
@@ -146,9 +142,7 @@ public sealed partial class WebServer
 		JsonObject detail = reply["detail"] as JsonObject ?? reply;
 		lock (progress)
 		{
-			Dictionary<string, int> kept;
-			if (!progress.TryGetValue(sid, out kept))
-				progress[sid] = kept = new Dictionary<string, int>();
+			Dictionary<string, int> kept = Kept(sid);
 			switch (name)
 			{
 			case "eventrpsplay":
@@ -173,7 +167,7 @@ public sealed partial class WebServer
 					detail["get_drop"] = string.Join(",", BingoDrops(open));
 				}
 				else if (keys <= 0 || opened == closed.Count)
-					return JsonSerializer.Serialize(new { err = 1, reason = keys <= 0 ? "not-enough-key" : "already-all-open" });
+					return Refusal(keys <= 0 ? "not-enough-key" : "already-all-open");
 				else
 				{
 					List<int> before = BingoDrops(open).ToList();
@@ -230,6 +224,15 @@ public sealed partial class WebServer
 			}
 		}
 		return reply.ToJsonString(relaxed);
+	}
+
+	// The player's kept values (under the lock of progress).
+	Dictionary<string, int> Kept(string sid)
+	{
+		Dictionary<string, int> kept;
+		if (!progress.TryGetValue(sid, out kept))
+			progress[sid] = kept = new Dictionary<string, int>();
+		return kept;
 	}
 
 	// A status file's values (its detail) as they stand before the run.

@@ -21,6 +21,16 @@ public class ExchangeShopTests : System.IDisposable
 			Items.Manage.NewPlayer();
 	}
 
+	// The slot's buy button, confirmed in the buy popup: the requests' count before the confirmation.
+	static int Buy()
+	{
+		GameHost.Click(Slot + "/m_buyButton");
+		GameHost.RunUntil(() => GameHost.Active("ShopBuyPopup(Clone)/m_buttonBuy"));
+		int sent = GameHost.requests.Count;
+		GameHost.Click("ShopBuyPopup(Clone)/m_buttonBuy");
+		return sent;
+	}
+
 	// The MIHO shop from the Event page's exchange list.
 	static void OpenMihoShop()
 	{
@@ -59,10 +69,7 @@ public class ExchangeShopTests : System.IDisposable
 		int had = FriendManager.instance.myData.GetMaterialQty(RaidCoin);
 		for (int trades = 1; trades <= 2; trades++)
 		{
-			GameHost.Click(Slot + "/m_buyButton");
-			GameHost.RunUntil(() => GameHost.Active("ShopBuyPopup(Clone)/m_buttonBuy"));
-			int sent = GameHost.requests.Count;
-			GameHost.Click("ShopBuyPopup(Clone)/m_buttonBuy");
+			int sent = Buy();
 			GameHost.RunUntil(() => GameHost.requests.Count > sent && GameHost.Active("RewardItemUI(Clone)"));
 
 			Assert.Equal("trade sid=" + FriendManager.instance.myData.sid + "&hash_code=7&slot=1&index=1&trade_type=2", GameHost.requests[sent]);
@@ -86,10 +93,7 @@ public class ExchangeShopTests : System.IDisposable
 		OpenMihoShop();
 		int had = FriendManager.instance.myData.coin;
 		Assert.Equal("(1/1)", GameHost.Label(Slot + "/m_buyCntLabel"));
-		GameHost.Click(Slot + "/m_buyButton");
-		GameHost.RunUntil(() => GameHost.Active("ShopBuyPopup(Clone)/m_buttonBuy"));
-		int sent = GameHost.requests.Count;
-		GameHost.Click("ShopBuyPopup(Clone)/m_buttonBuy");
+		int sent = Buy();
 		GameHost.RunUntil(() => GameHost.requests.Count > sent && GameHost.Active("RewardItemUI(Clone)"));
 		Assert.Equal("trade sid=" + FriendManager.instance.myData.sid + "&hash_code=1&slot=1&index=1&trade_type=1", GameHost.requests[sent]);
 		Assert.Equal("(0/1)", GameHost.Label(Slot + "/m_buyCntLabel"));
@@ -110,10 +114,7 @@ public class ExchangeShopTests : System.IDisposable
 	public void ShortOfRaidCoinsNothingIsSent()
 	{
 		OpenRaidShop(9);
-		GameHost.Click(Slot + "/m_buyButton");
-		GameHost.RunUntil(() => GameHost.Active("ShopBuyPopup(Clone)/m_buttonBuy"));
-		int sent = GameHost.requests.Count;
-		GameHost.Click("ShopBuyPopup(Clone)/m_buttonBuy");
+		int sent = Buy();
 		Assert.Equal("COMMON12", GameHost.Popup);
 		Assert.Equal(sent, GameHost.requests.Count);
 		Assert.Equal(9, FriendManager.instance.myData.GetMaterialQty(RaidCoin));
