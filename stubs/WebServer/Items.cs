@@ -14,6 +14,8 @@
 //   refused (trade-update), as the client refuses it;
 // - enchantcharacter and enchantsoulstone: the level after the kept one (a soul stone's run: its data
 //   file's logs count from the stone's level); equipsoulstone: the character's five slots;
+//   choicechangesoulstoneoption: the stone's option kept, or (choice 1) the roll that
+//   trychangesoulstoneoption's data file gives, kept from then on;
 // - enchantpet: the exp and level that the materials give (the game's tables), the materials gone;
 // - buyshopitem: an equipment draw's piece gets a new isn (the data file's, then the next ones).
 // The replies that spend or gain coins, crystals ("cash"), keys ("life") or materials answer the
@@ -57,7 +59,7 @@ public sealed partial class WebServer
 	string Items(string name, Dictionary<string, string> args, string body)
 	{
 		string[] names = { "login", "equip", "decompositionitem", "getcharactercostume", "buycharactercostume", "evolvecharactercostume", "wearcharactercostume", "tradestatus", "trade",
-			"enchantcharacter", "enchantsoulstone", "equipsoulstone", "trychangesoulstoneoption", "enchantpet", "spiritenchantpet", "buyshopitem", "popstorehouse",
+			"enchantcharacter", "enchantsoulstone", "equipsoulstone", "trychangesoulstoneoption", "choicechangesoulstoneoption", "enchantpet", "spiritenchantpet", "buyshopitem", "popstorehouse",
 			"sellitemmultiple", "sellpetmultiple", "sellcharacter", "getmissionreward" };
 		JsonObject reply = names.Contains(name) ? JsonNode.Parse(body) as JsonObject : null;
 		string sid = name == "login" ? (string)reply["sid"] : args.GetValueOrDefault("sid");
@@ -163,6 +165,12 @@ public sealed partial class WebServer
 					return Refusal("not-enough-coin");
 				detail["coin"] = paid;
 				(detail["option_type"], detail["option_value"], detail["retry_option_type"]) = ((int)changed["option_type"], (int)changed["option_value"], (int)changed["option_type"]);
+				break;
+			case "choicechangesoulstoneoption":
+				JsonNode chosen = kept.stones[args["ssn"]];
+				if (args["choice"] == "1")
+					chosen["option_value"] = (int)Status("trychangesoulstoneoption", args)["retry_option_value"];
+				(detail["option_type"], detail["option_value"]) = ((int)chosen["option_type"], (int)chosen["option_value"]);
 				break;
 			case "enchantpet":
 				string[] fed = args.GetValueOrDefault("src_pets", "").Split(',', StringSplitOptions.RemoveEmptyEntries).Where(kept.pets.ContainsKey).ToArray();

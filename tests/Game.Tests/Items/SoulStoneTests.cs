@@ -104,7 +104,7 @@ public class SoulStoneTests : System.IDisposable
 	// The stone's popup locks it (its option change is then off) and unlocks it; the option change
 	// rolls a new option for 1,000 coins (trychangesoulstoneoption), a roll below the stone's top
 	// value (4 of 5) may be rolled again for 1,000 more, and closing keeps it (choicechangesoulstoneoption,
-	// choice 1).
+	// choice 1), the stone's option from then on.
 	[Fact]
 	public void StoneIsLockedAndItsOptionChanged()
 	{
@@ -133,6 +133,21 @@ public class SoulStoneTests : System.IDisposable
 		GameHost.Click(Change + "/closeButton");
 		GameHost.RunUntil(() => !GameHost.Active(Change));
 		Assert.Contains("choicechangesoulstoneoption sid=" + FriendManager.instance.myData.sid + "&ssn=21&choice=1", GameHost.requests);
+		Assert.Equal(4, stone.option_value);
+
+		// A second change whose old option is kept (choice 0) leaves the one chosen before.
+		GameHost.Click(Stones + "/itemGrid_/SoulStoneSlot");
+		GameHost.RunUntil(() => GameHost.Active(Desc + "/changeOptionBtn_"));
+		GameHost.Click(Desc + "/changeOptionBtn_");
+		GameHost.RunUntil(() => GameHost.Label(Change + "/m_priceLabel") == "[-]1,000");
+		GameHost.Click(Change + "/changeButton");
+		GameHost.RunUntil(() => GameHost.Active(Change + "/beforeButton"));
+		GameHost.Click(Change + "/beforeButton");
+		Assert.Equal("SOULSTONE_CHANGE_OPTION10", GameHost.Popup);
+		GameHost.Click("PopupUI/rootCamera/okButton");
+		// The reply puts the popup back to its first page.
+		GameHost.RunUntil(() => GameHost.Label(Change + "/m_afterLabel") == "SOULSTONE_CHANGE_OPTION3");
+		Assert.Contains("choicechangesoulstoneoption sid=" + FriendManager.instance.myData.sid + "&ssn=21&choice=0", GameHost.requests);
 		Assert.Equal(4, stone.option_value);
 		Assert.Empty(GameHost.exceptions);
 	}
