@@ -11,7 +11,7 @@
 // player may name the kept values as {guild.KEY}. The board's posts of the run are kept too, each
 // with its own key (their replies: none). The guild search lists the stand-in world's guilds
 // (data/api/guildsearch.json) whose name holds the name typed; a player applies to a guild once
-// (again: the code's already-invited-user).
+// (again: the code's already-invited-user). The guild's creation takes its 100,000 coins from the purse.
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.Encodings.Web;
@@ -95,9 +95,16 @@ public sealed partial class WebServer
 			}
 			if (name == "createguild")
 			{
+				// The guild's price, the client's MyData.guild_create_price (the login names none).
+				if (args.GetValueOrDefault("price") != "100000")
+					return Refusal("invalid-guild-create-price");
+				long coins = Pay(sid, "coin", 100000);
+				if (coins < 0)
+					return Refusal("not-enough-coin");
+				detail["coin"] = coins;
 				args["gid"] = detail["guild_no"].ToString();
 				guilds[sid] = JsonNode.Parse(Fill(Read("guild.json"), args)).AsObject();
-				return body;
+				return reply.ToJsonString(relaxed);
 			}
 			if (detail["board_list"] is JsonArray posts)
 			{

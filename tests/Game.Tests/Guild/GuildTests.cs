@@ -24,9 +24,12 @@ public class GuildTests : IDisposable
 		}
 	}
 
-	// The lobby at rest with the player in guild gid (0: none): the lobby fetches the guild as it loads.
+	// The lobby at rest with the player in guild gid (0: a new player, none, whose purse the server
+	// holds as the login gave it: a creation spends it): the lobby fetches the guild as it loads.
 	void Lobby(int gid)
 	{
+		if (gid == 0)
+			Items.Manage.NewPlayer();
 		GameHost.ToLobby();
 		if (FriendManager.instance.myData.guildData.gid != gid)
 		{
@@ -97,7 +100,6 @@ public class GuildTests : IDisposable
 	[Fact]
 	public void PlayerAppliesToAGuildOfTheSquare()
 	{
-		Items.Manage.NewPlayer();
 		Lobby(0);
 		Building("SQUARE");
 		const string search = Square + "/m_search", slot = search + "/m_grid/GuildSearchSlotItem";
@@ -272,7 +274,7 @@ public class GuildTests : IDisposable
 	}
 
 	// The master of a new guild (1,000 guild points) buys the coin pouch twice: each buy takes its
-	// price from what the last left and gives the pouch's 5,000 coins.
+	// price from what the last left and adds the pouch's 5,000 coins to what the creation left.
 	[Fact]
 	public void MemberBuysInTheGuildShop()
 	{
@@ -283,7 +285,7 @@ public class GuildTests : IDisposable
 		GameHost.Click("GuildShopMain/itemTab");
 		GameHost.Frames(2);
 		Assert.Equal("Guild coin pouch", GameHost.Label("GuildShopMain/grid/GuildShopMain+Slot/nameLabel"));
-		int coins = 0;
+		int coins = FriendManager.instance.myData.coin;
 		foreach (int left in new[] { 900, 800 })
 		{
 			GameHost.Click("GuildShopMain/grid/GuildShopMain+Slot/buyButton");
@@ -291,8 +293,7 @@ public class GuildTests : IDisposable
 			GameHost.RunUntil(() => GameHost.Active("RewardItemUI(Clone)"));
 			Assert.Equal(left, FriendManager.instance.myData.guildData.guild_ruby);
 			Assert.Equal(left.ToString(), GameHost.Label("GuildShopMain/rubyLabel"));
-			if (left == 800)
-				Assert.Equal(coins + 5000, FriendManager.instance.myData.coin);
+			Assert.Equal(coins + 5000, FriendManager.instance.myData.coin);
 			coins = FriendManager.instance.myData.coin;
 			GameHost.Click("RewardItemUI(Clone)/closeButton");
 			// The closed popup goes at the frame's end (a buy's reply before then would show on it).
@@ -315,7 +316,7 @@ public class GuildTests : IDisposable
 		CreateGuild();
 		GameHost.Click("GuildMain/m_objectLand/MONSTER");
 		GameHost.RunUntil(() => GameHost.Active("GuildMonsterMain/eat/_grid/GuildMonsterEatSlot"));
-		int coins = 0;
+		int coins = FriendManager.instance.myData.coin;
 		foreach (string satiety in new[] { "10/100000", "20/100000" })
 		{
 			GameHost.Click("GuildMonsterMain/eat/_grid/buyButton#1");
@@ -323,8 +324,7 @@ public class GuildTests : IDisposable
 			GameHost.RunUntil(() => GameHost.Active("RewardItemUI(Clone)"));
 			Assert.Equal(1, FriendManager.instance.myData.guildData.monster.GetEatHaveCountFromType(1));
 			// A Dew costs 1,000 of the coins the server keeps.
-			if (coins > 0)
-				Assert.Equal(coins - 1000, FriendManager.instance.myData.coin);
+			Assert.Equal(coins - 1000, FriendManager.instance.myData.coin);
 			coins = FriendManager.instance.myData.coin;
 			GameHost.Click("RewardItemUI(Clone)/closeButton");
 			// The closed popup goes at the frame's end (a buy's reply before then would show on it).

@@ -76,10 +76,11 @@ public class GuildWarTests : IDisposable
 	}
 
 	// The guild a player makes is the one the war's lobby shows; its voice role popup lists the
-	// player as a speaker and closes.
+	// player as a speaker and closes. A new player, whose purse holds the creation's coins.
 	[Fact]
 	public void WarLobbyShowsThePlayersGuild()
 	{
+		Items.Manage.NewPlayer();
 		Building(0, "SQUARE");
 		GameHost.RunUntil(() => GameHost.Active("GuildSquareMain/m_total/m_buttonCreate"));
 		GameHost.Click("GuildSquareMain/m_total/m_buttonCreate");
