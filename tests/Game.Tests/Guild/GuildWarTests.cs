@@ -129,10 +129,12 @@ public class GuildWarTests : IDisposable
 	// the attack, and joining it asks for the deck and starts the fight on the tile's stage against
 	// the deck's three characters. A new player's three fall first: a loss, the guard keeps the tile
 	// with the damage dealt; the result panel's button leads back to the war's field, the attack's two
-	// action points spent. The second attack fells the guard: a win, the tile is taken.
+	// action points spent. The second attack fells the guard: a win, the tile is taken. A new player:
+	// the list's first three of one an earlier test left (a storage test's) may win the first attack.
 	[Fact]
 	public void NeighbouringTileIsTakenOnTheSecondAttack()
 	{
+		Items.Manage.NewPlayer();
 		SetTeam();
 		const string points = "GuildBattleFieldMain/myInfo_/labelBehavior_";
 		const string result = "LevelUIManager/levelClear/GuildOccupyResultPanel(Clone)/m_rootObject/";
