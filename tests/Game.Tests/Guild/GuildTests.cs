@@ -281,7 +281,8 @@ public class GuildTests : IDisposable
 		GameHost.Click("GuildMain/m_objectLand/SHOP");
 		GameHost.RunUntil(() => GameHost.Active("GuildShopMain"));
 		GameHost.Click("GuildShopMain/itemTab");
-		GameHost.Frames(2);
+		// The shop's data comes from the server the first time the shop opens in a run.
+		GameHost.RunUntil(() => GameHost.Active("GuildShopMain/grid/GuildShopMain+Slot/buyButton"));
 		Assert.Equal("Guild coin pouch", GameHost.Label("GuildShopMain/grid/GuildShopMain+Slot/nameLabel"));
 		int coins = 0;
 		foreach (int left in new[] { 900, 800 })
@@ -346,7 +347,8 @@ public class GuildTests : IDisposable
 		Building("SHOP");
 		GameHost.RunUntil(() => GameHost.Active("GuildShopMain"));
 		GameHost.Click("GuildShopMain/itemTab");
-		GameHost.Frames(2);
+		// The shop's data comes from the server the first time the shop opens in a run.
+		GameHost.RunUntil(() => GameHost.Active("GuildShopMain/grid/GuildShopMain+Slot/buyButton"));
 		FriendManager.instance.myData.guildData.guild_ruby = 99;
 		int sent = GameHost.requests.Count(r => r.StartsWith("buyshopitem "));
 		GameHost.Click("GuildShopMain/grid/GuildShopMain+Slot/buyButton");
