@@ -75,9 +75,7 @@ public static class GameHost
 			GuestLogin();
 			if (Active("TitleMain/nicknamePanel"))
 			{
-				Type("TitleMain/nicknamePanel/nicknameInput", "Test" + devices);
-				Click("TitleMain/nicknamePanel/createButton");
-				Click("PopupUI/rootCamera/okButton");
+				CreatePlayer("Test" + devices);
 			}
 		}
 		// The lobby's entry requests answered too (a late reply hides the wait overlay of the test's own).
@@ -85,6 +83,15 @@ public static class GameHost
 		if (!loggedIn)
 			loginCoins = FriendManager.instance.myData.coin;
 		loggedIn = true;
+	}
+
+	/// <summary>The nickname panel's answer for a new player: the name typed, created, and the
+	/// creation's notice confirmed.</summary>
+	public static void CreatePlayer(string nickname)
+	{
+		Type("TitleMain/nicknamePanel/nicknameInput", nickname);
+		Click("TitleMain/nicknamePanel/createButton");
+		Click("PopupUI/rootCamera/okButton");
 	}
 
 	/// <summary>From the title's login button: a guest login, confirmed, on the first server (the

@@ -80,9 +80,7 @@ public class StageTests
 		const string Button = "LevelUIManager/skillButtonPivot/SkillButton(Clone)";
 		GameHost.ToTitle();
 		GameHost.GuestLogin();
-		GameHost.Type("TitleMain/nicknamePanel/nicknameInput", "Trainer");
-		GameHost.Click("TitleMain/nicknamePanel/createButton");
-		GameHost.Click("PopupUI/rootCamera/okButton");
+		GameHost.CreatePlayer("Trainer");
 		GameHost.RunUntil(GameHost.LobbyIdle, 30);
 		try
 		{

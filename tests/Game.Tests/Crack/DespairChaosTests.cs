@@ -38,9 +38,7 @@ public class DespairChaosTests
 		{
 			GameHost.ToTitle();
 			GameHost.GuestLogin();
-			GameHost.Type("TitleMain/nicknamePanel/nicknameInput", "Veteran");
-			GameHost.Click("TitleMain/nicknamePanel/createButton");
-			GameHost.Click("PopupUI/rootCamera/okButton");
+			GameHost.CreatePlayer("Veteran");
 			GameHost.RunUntil(GameHost.LobbyIdle, 30);
 			GameHost.Click("LobbyMainNew/_gnbCtrl/_uiWidgetContainer/BattleButton");
 			GameHost.RunUntil(() => GameHost.Active("LobbyMainNew/_gnbCtrl/Battle/adventureButton"));

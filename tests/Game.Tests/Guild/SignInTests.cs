@@ -33,9 +33,7 @@ public class SignInTests : IDisposable
 		else if (GameHost.Active("TitleMain/uiServerList"))
 			GameHost.Click("TitleMain/touchObj");
 		GameHost.RunUntil(() => GameHost.Active("TitleMain/nicknamePanel"));
-		GameHost.Type("TitleMain/nicknamePanel/nicknameInput", "Kakao" + ++players);
-		GameHost.Click("TitleMain/nicknamePanel/createButton");
-		GameHost.Click(Ok);
+		GameHost.CreatePlayer("Kakao" + ++players);
 		GameHost.RunUntil(() => GameHost.LobbyIdle() || GameHost.Active("GuildJoinGuidePopup(Clone)/rootCamera_"), 30);
 		if (GameHost.Active("GuildJoinGuidePopup(Clone)/rootCamera_"))
 			GameHost.Call("GuildJoinGuidePopup(Clone)", "OnClose");

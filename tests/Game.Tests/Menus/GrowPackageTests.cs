@@ -21,9 +21,7 @@ public class GrowPackageTests
 			PlayerPrefs.DeleteKey(Monster.CommonConst.SHOP_BUY_MISSION_DATE_KEY);
 			GameHost.ToTitle();
 			GameHost.GuestLogin();
-			GameHost.Type("TitleMain/nicknamePanel/nicknameInput", "Grower");
-			GameHost.Click("TitleMain/nicknamePanel/createButton");
-			GameHost.Click("PopupUI/rootCamera/okButton");
+			GameHost.CreatePlayer("Grower");
 			GameHost.RunUntil(() => GameHost.Active("LobbyMainNew"));
 			GameHost.Call("LobbyMainNew", "OnClickShop");
 			GameHost.RunUntil(() => GameHost.Active(Popup), 30);

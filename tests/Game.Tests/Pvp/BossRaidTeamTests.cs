@@ -21,9 +21,7 @@ public class BossRaidTeamTests
 			SharedData.AllClearBossRaidDeckCSN(stage);
 			GameHost.ToTitle();
 			GameHost.GuestLogin();
-			GameHost.Type("TitleMain/nicknamePanel/nicknameInput", "Raider");
-			GameHost.Click("TitleMain/nicknamePanel/createButton");
-			GameHost.Click("PopupUI/rootCamera/okButton");
+			GameHost.CreatePlayer("Raider");
 			GameHost.RunUntil(GameHost.LobbyIdle, 30);
 
 			GameHost.Click("LobbyMainNew/_gnbCtrl/_uiWidgetContainer/ChallengeButton");

@@ -26,9 +26,7 @@ public class QuestListTests
 			GameHost.ToTitle();
 			PlayerPrefs.DeleteKey("QUEST_FIRST_ENTER_1");
 			GameHost.GuestLogin();
-			GameHost.Type("TitleMain/nicknamePanel/nicknameInput", "Quester");
-			GameHost.Click("TitleMain/nicknamePanel/createButton");
-			GameHost.Click("PopupUI/rootCamera/okButton");
+			GameHost.CreatePlayer("Quester");
 			GameHost.RunUntil(() => GameHost.Label(Notice + "/descLabel") == "QUEST18", 30);
 			GameHost.Click(Notice + "/m_linkButton");
 			GameHost.RunUntil(() => GameHost.LobbyIdle() && GameHost.Active(Slot), 30);

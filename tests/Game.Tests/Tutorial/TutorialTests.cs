@@ -28,9 +28,7 @@ public class TutorialTests
 		if (rookieDevice == null)
 		{
 			GameHost.RunUntil(() => GameHost.Active("TitleMain/nicknamePanel"));
-			GameHost.Type("TitleMain/nicknamePanel/nicknameInput", "Rookie");
-			GameHost.Click("TitleMain/nicknamePanel/createButton");
-			GameHost.Click("PopupUI/rootCamera/okButton");
+			GameHost.CreatePlayer("Rookie");
 			rookieDevice = UnityEngine.Host.deviceId;
 		}
 		GameHost.RunUntil(() => GameHost.Scene == "sceneBase" && GameHost.Active(Overlay + "/textObject"), 30);
