@@ -8,7 +8,7 @@ public class PetTests
 {
 	const string Buttons = "PetInfoManage(Clone)/_bottomRightButtonRoot";
 
-	static void OpenPetInfo(long csn = 101)
+	static void OpenPetInfo(long csn = 5000000101)
 	{
 		GameHost.ToLobby();
 		GameHost.Click("LobbyMainNew/manageButton");
@@ -22,8 +22,8 @@ public class PetTests
 	{
 		OpenPetInfo();
 		GameHost.Click(Buttons + "/_selectBtn");
-		GameHost.RunUntil(() => FriendManager.instance.myData.slotPetcsn == 101);
-		Assert.Contains(GameHost.requests, r => r.StartsWith("updatechardeck ") && r.Contains("pet_no=101"));
+		GameHost.RunUntil(() => FriendManager.instance.myData.slotPetcsn == 5000000101);
+		Assert.Contains(GameHost.requests, r => r.StartsWith("updatechardeck ") && r.Contains("pet_no=5000000101"));
 		Assert.False(GameHost.Active("PetInfoManage(Clone)"));
 
 		OpenPetInfo();
@@ -37,7 +37,7 @@ public class PetTests
 	// pet of grade 3 and up; PetEnchantMaterialExp.txt: a grade 3 pet gives 60 points for 500 coins, a
 	// grade 4 unique one 200 for 1,000), the enchant popup sends them, the fed pets leave the player's
 	// pets and their points raise the pet a level (100 points) with 160 over; the popup's skip and OK
-	// close it, and the back key leaves the screen.
+	// close it; a +10 pet fed next leaves the list too, and the back key leaves the screen.
 	[Fact]
 	public void PetIsFedOtherPets()
 	{
@@ -59,13 +59,23 @@ public class PetTests
 		GameHost.Click(Screen + "/m_buttonEnchant");
 		GameHost.Click(Screen + "/m_popupUI/m_objectReady/enchantButton");
 		GameHost.RunUntil(() => FriendManager.instance.GetMyPetData(5000000102) == null);
-		Assert.Contains(GameHost.requests, r => r == "enchantpet sid=" + FriendManager.instance.myData.sid + "&pet_no=101&src_pets=5000000102,5000000105");
+		Assert.Contains(GameHost.requests, r => r == "enchantpet sid=" + FriendManager.instance.myData.sid + "&pet_no=5000000101&src_pets=5000000102,5000000105");
 		Assert.Null(FriendManager.instance.GetMyPetData(5000000105));
-		Assert.Equal((2, 160), (FriendManager.instance.GetMyPetData(101).enchant_lv, FriendManager.instance.GetMyPetData(101).enchant_pnt));
+		Assert.Equal((2, 160), (FriendManager.instance.GetMyPetData(5000000101).enchant_lv, FriendManager.instance.GetMyPetData(5000000101).enchant_pnt));
 		Assert.Equal(had - 1500, FriendManager.instance.myData.GetCoin());
 		GameHost.Click(Screen + "/m_popupUI/m_objectPlay/skipButton");
 		GameHost.Click(Screen + "/m_popupUI/m_objectResult/okButton");
 		Assert.False(GameHost.Active(Screen + "/m_popupUI"));
+		long[] Listed() => UnityEngine.GameObject.Find("EnchantPet/m_materialList/m_grid").GetComponentsInChildren<PetSlot>().Select(s => s.csn).ToArray();
+		Assert.Equal(new[] { 5000000103, 5000000104 }, Listed());
+		GameHost.Click("EnchantPet/m_materialList/m_grid/PetSlot");
+		GameHost.Click("PopupUI/rootCamera/okButton");
+		GameHost.Click(Screen + "/m_buttonEnchant");
+		GameHost.Click(Screen + "/m_popupUI/m_objectReady/enchantButton");
+		GameHost.RunUntil(() => FriendManager.instance.GetMyPetData(5000000103) == null);
+		GameHost.Click(Screen + "/m_popupUI/m_objectPlay/skipButton");
+		GameHost.Click(Screen + "/m_popupUI/m_objectResult/okButton");
+		Assert.Equal(new[] { 5000000104L }, Listed());
 		UnityEngine.Host.PressKey(UnityEngine.KeyCode.Escape);
 		GameHost.RunUntil(() => !GameHost.Active("EnchantPet"));
 		Assert.Empty(GameHost.exceptions);
@@ -80,12 +90,12 @@ public class PetTests
 		Items.Manage.NewPlayer();
 		OpenPetInfo();
 		int had = FriendManager.instance.myData.coin;
-		PetData pet = FriendManager.instance.GetMyPetData(101);
+		PetData pet = FriendManager.instance.GetMyPetData(5000000101);
 		try
 		{
 			GameHost.Click(Info + "/_lockSprite");
 			GameHost.RunUntil(() => pet.locked);
-			Assert.Contains("updatepetlock sid=" + FriendManager.instance.myData.sid + "&pet_no=101&lock=1", GameHost.requests);
+			Assert.Contains("updatepetlock sid=" + FriendManager.instance.myData.sid + "&pet_no=5000000101&lock=1", GameHost.requests);
 			Assert.Equal("CHARACTER_LOCK01", GameHost.Label(Info + "/_lockObject/label"));
 			Assert.False(Touch.Click(Info + "/_sellbtn"));
 			Assert.False(Touch.Click("PetInfoManage(Clone)/_rightButtonRoot/evolveButton"));
@@ -95,8 +105,8 @@ public class PetTests
 			GameHost.Click(Info + "/_sellbtn");
 			Assert.Equal("LOBBY10", GameHost.Popup);
 			GameHost.Click("PopupUI/rootCamera/okButton");
-			GameHost.RunUntil(() => FriendManager.instance.GetMyPetData(101) == null);
-			Assert.Contains("sellpetmultiple sid=" + FriendManager.instance.myData.sid + "&src_pet_nos=101", GameHost.requests);
+			GameHost.RunUntil(() => FriendManager.instance.GetMyPetData(5000000101) == null);
+			Assert.Contains("sellpetmultiple sid=" + FriendManager.instance.myData.sid + "&src_pet_nos=5000000101", GameHost.requests);
 			Assert.Equal(had + 100, FriendManager.instance.myData.coin);
 			Assert.False(GameHost.Active("PetInfoManage(Clone)"));
 			Assert.Empty(GameHost.exceptions);
@@ -116,7 +126,7 @@ public class PetTests
 		try
 		{
 			OpenPetInfo();
-			PetData pet = FriendManager.instance.GetMyPetData(101);
+			PetData pet = FriendManager.instance.GetMyPetData(5000000101);
 			GameHost.Click("PetInfoManage(Clone)/_rightButtonRoot/optionChangeButton");
 			GameHost.RunUntil(() => GameHost.Active("PetInfoManage(Clone)/_optionChange/skill1/changeButton"));
 			Assert.Equal("1", GameHost.Label("PetInfoManage(Clone)/_optionChange/_labelTick"));
@@ -124,7 +134,7 @@ public class PetTests
 			Assert.Equal("PET_OPTION_CHANGE_1", GameHost.Popup);
 			GameHost.Click("PopupUI/rootCamera/okButton");
 			GameHost.RunUntil(() => pet.normal_skill_type == 2);
-			Assert.Contains("petoptionchange sid=" + FriendManager.instance.myData.sid + "&skill_type=1&pet_no=101", GameHost.requests);
+			Assert.Contains("petoptionchange sid=" + FriendManager.instance.myData.sid + "&skill_type=1&pet_no=5000000101", GameHost.requests);
 			Assert.Equal(0, FriendManager.instance.myData.GetMaterialQty(100000));
 			Assert.Empty(GameHost.exceptions);
 		}
@@ -134,31 +144,31 @@ public class PetTests
 		}
 	}
 
-	// The top grade pets: the unique one (104, +10, which awakes into 50603) is refused its awakening
+	// The top grade pets: the unique one (5000000104, +10, which awakes into 50603) is refused its awakening
 	// below +15 (PET_ENCHANT_ERROR_7) and opens the enchant screen in the unique enchant mode; the
-	// rare one (103, +10) opens it in the rare grade evolve mode.
+	// rare one (5000000103, +10) opens it in the rare grade evolve mode.
 	[Fact]
 	public void TopGradePetsOpenTheirEnchantModes()
 	{
 		const string Right = "PetInfoManage(Clone)/_rightButtonRoot";
-		OpenPetInfo(104);
+		OpenPetInfo(5000000104);
 		Assert.False(GameHost.Active(Right + "/evolveRareGradeButton"));
 		GameHost.Click(Right + "/awakeButton");
 		Assert.Equal("PET_ENCHANT_ERROR_7", GameHost.Popup);
 		GameHost.Click("PopupUI/rootCamera/okButton");
 		GameHost.Click(Right + "/enchantUniqueButton");
 		Assert.True(GameHost.Active("EnchantPet"));
-		Assert.Equal((EnchantPet.EnchantMode.Enchant_Unique, 104L), (EnchantPet.instance.Mode, EnchantPet.instance.TargetData.csn));
+		Assert.Equal((EnchantPet.EnchantMode.Enchant_Unique, 5000000104), (EnchantPet.instance.Mode, EnchantPet.instance.TargetData.csn));
 
-		OpenPetInfo(103);
+		OpenPetInfo(5000000103);
 		Assert.False(GameHost.Active(Right + "/awakeButton"));
 		GameHost.Click(Right + "/evolveRareGradeButton");
 		Assert.True(GameHost.Active("EnchantPet"));
-		Assert.Equal((EnchantPet.EnchantMode.Evolve_RareGrade, 103L), (EnchantPet.instance.Mode, EnchantPet.instance.TargetData.csn));
+		Assert.Equal((EnchantPet.EnchantMode.Evolve_RareGrade, 5000000103), (EnchantPet.instance.Mode, EnchantPet.instance.TargetData.csn));
 		Assert.Empty(GameHost.exceptions);
 	}
 
-	// The unique enchant (104, +10) takes grade 4 unique pets: with none picked its button takes no
+	// The unique enchant (5000000104, +10) takes grade 4 unique pets: with none picked its button takes no
 	// touch; short of the price (the login's 100,000) it offers the coin shop (SHOP1); then the popup
 	// sends spiritenchantpet, the material leaves the player's pets and the result shows.
 	[Fact]
@@ -168,7 +178,7 @@ public class PetTests
 		try
 		{
 			Items.Manage.NewPlayer();
-			OpenPetInfo(104);
+			OpenPetInfo(5000000104);
 			GameHost.Click("PetInfoManage(Clone)/_rightButtonRoot/enchantUniqueButton");
 			GameHost.RunUntil(() => GameHost.Active("EnchantPet/m_materialList/m_grid/PetSlot"));
 			Assert.False(Touch.Click(Page + "/m_buttonEnchant"));
@@ -186,7 +196,7 @@ public class PetTests
 			GameHost.Click(Page + "/m_buttonEnchant");
 			GameHost.Click(Page + "/m_popupUI/m_objectReady/enchantButton");
 			GameHost.RunUntil(() => GameHost.Active(Page + "/m_popupUI/m_objectResult"));
-			Assert.Contains("spiritenchantpet sid=" + FriendManager.instance.myData.sid + "&pet_no=104&src_pets=5000000105", GameHost.requests);
+			Assert.Contains("spiritenchantpet sid=" + FriendManager.instance.myData.sid + "&pet_no=5000000104&src_pets=5000000105", GameHost.requests);
 			Assert.Null(FriendManager.instance.GetMyPetData(5000000105));
 			Assert.Equal(had - 100000, FriendManager.instance.myData.coin);
 			GameHost.Click(Page + "/m_popupUI/m_objectResult/okButton");
