@@ -1,10 +1,11 @@
 // What a player's requests changed, kept by the web server stand-in for the session, so that the
 // player's later replies show it in place of the data file's values: the missions that a reply
-// reported done and the mission rewards taken (getmissionlist), the mails read (getmessagelist),
-// the friend requests accepted or refused and the friends deleted (friendlist), the training steps
-// of a character and of its equipment (enchantoriental, enchantorientalitem: each step the one
-// after the last, for the step's coins) and the raids started of each raid type (startraid,
-// raidover, raidoverfailed, getraidstatus).
+// reported done and the mission rewards taken (getmissionlist), the mails read (getmessagelist;
+// readmessage gives each mail's coins, crystals or keys to the purse, once), the friend requests
+// accepted or refused and the friends deleted (friendlist), the training steps of a character and
+// of its equipment (enchantoriental, enchantorientalitem: each step the one after the last, for the
+// step's coins) and the raids started of each raid type (startraid, raidover, raidoverfailed,
+// getraidstatus).
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.Json.Nodes;
@@ -40,8 +41,18 @@ public sealed partial class WebServer
 			if (name == "getmissionreward" && args.TryGetValue("id", out value))
 				kept["reward." + value] = 1;
 			else if (name == "readmessage" && args.TryGetValue("sn", out value))
-				foreach (string sn in value.Split(','))
+			{
+				// Each mail not read before gives its reward (its tab's message list: msg_type, qty) to
+				// the purse: coins (2), crystals (4) or keys (5).
+				JsonNode[] mails = Enumerable.Range(0, 5).SelectMany(tab => Status("getmessagelist", new Dictionary<string, string>(args) { ["tab"] = tab.ToString() })["message_list"].AsArray()).ToArray();
+				foreach (string sn in value.Split(',').Where(sn => !kept.ContainsKey("read." + sn)))
+				{
 					kept["read." + sn] = 1;
+					JsonNode mail = mails.FirstOrDefault(m => m["sn"].ToString() == sn);
+					if ((int?)mail?["msg_type"] is 2 or 4 or 5)
+						Pay(sid, null, (int)mail["msg_type"], 0, -(int)mail["qty"]);
+				}
+			}
 			else if (progressKept.Contains(name) && args.TryGetValue("fusn", out value))
 				kept["friend." + value] = name == "acceptfriend" ? 1 : 0;
 			else if (name == "enchantoriental" || name == "enchantorientalitem")

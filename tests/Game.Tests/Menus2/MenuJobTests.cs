@@ -96,11 +96,12 @@ public class MenuJobTests
 		Items.Manage.NewPlayer();
 	}
 
-	// The mail box opens on the KEY tab; a mail of its list is read by its slot's read button.
+	// The mail box opens on the KEY tab; a mail of its list is read by its slot's read button, and its
+	// coins show in the next coin balance (a new player's purse), the shop's key bundle.
 	[Fact]
 	public void MailIsReadFromTheList()
 	{
-		GameHost.ToLobby();
+		Items.Manage.NewPlayer();
 		GameHost.Click("LobbyMainNew/_buttonMessage");
 		GameHost.RunUntil(() => GameHost.Label("MessageUI(Clone)/grid/MessageSlot/m_labelName") == "REWARDNAME2 x1,000" && !GameHost.Active("ProgressUI/overlay"));
 
@@ -111,6 +112,15 @@ public class MenuJobTests
 		// The tab's list, asked again, no longer holds the mail read (the tests after start from a new player).
 		GameHost.RunUntil(() => Since(sent).FindLastIndex(r => r.StartsWith("getmessagelist ") && r.EndsWith("&tab=0")) > Since(sent).FindIndex(r => r.StartsWith("readmessage ")) && !GameHost.Active("ProgressUI/overlay"));
 		Assert.True(GameHost.Active("MessageUI(Clone)/emptyObject"));
+		int had = FriendManager.instance.myData.coin;
+		GameHost.Click("RewardItemUI(Clone)/closeButton");
+		GameHost.Frames(1);
+		GameHost.Call("LobbyMainNew", "OnClickShop");
+		GameHost.RunUntil(() => GameHost.Label("ShopMain/ShopItemList/itemTable/ShopItemSlot(Clone)/nameLabel") == "Key bundle");
+		GameHost.Click("ShopMain/ShopItemList/itemTable/ShopItemSlot(Clone)/buttonBuy");
+		GameHost.Click("ShopBuyPopup(Clone)/m_buttonBuy");
+		GameHost.RunUntil(() => GameHost.Active("RewardItemUI(Clone)"));
+		Assert.Equal(had + 1000 - 5000, FriendManager.instance.myData.coin);
 		Assert.Empty(GameHost.exceptions);
 		Items.Manage.NewPlayer();
 	}
