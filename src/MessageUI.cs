@@ -221,8 +221,9 @@ public class MessageUI : MonoBehaviour, IEscapeListener
 	}
 
 	/// <summary>
-	/// The read reply carries the player's changed "president" data and "unread_msg_cnt". A single
-	/// message read shows its reward (msg_type the REWARD_TYPE, msg_value the item, qty the count).
+	/// The read reply carries the player's changed "president" data, "unread_msg_cnt" and the balances
+	/// the rewards changed ("coin", "cash", "life"). A single message read shows its reward (msg_type
+	/// the REWARD_TYPE, msg_value the item, qty the count).
 	/// </summary>
 	void onSuccessRead(string text)
 	{
@@ -233,6 +234,12 @@ public class MessageUI : MonoBehaviour, IEscapeListener
 				FriendManager.instance.ParsePresidentData(reader, true);
 			else if (JsonUtil.IsPropertyName(reader, "unread_msg_cnt"))
 				FriendManager.instance.SetUnreadMessage(JsonUtil.GetValueInt(reader));
+			else if (JsonUtil.IsPropertyName(reader, "coin"))
+				FriendManager.instance.myData.coin = JsonUtil.GetValueInt(reader);
+			else if (JsonUtil.IsPropertyName(reader, "cash"))
+				FriendManager.instance.myData.cash = JsonUtil.GetValueInt(reader);
+			else if (JsonUtil.IsPropertyName(reader, "life"))
+				FriendManager.instance.myData.life = JsonUtil.GetValueInt(reader);
 		}
 		reader.Close();
 

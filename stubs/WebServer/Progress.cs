@@ -1,11 +1,11 @@
 // What a player's requests changed, kept by the web server stand-in for the session, so that the
 // player's later replies show it in place of the data file's values: the missions that a reply
 // reported done and the mission rewards taken (getmissionlist), the mails read (getmessagelist;
-// readmessage gives each mail's coins, crystals or keys to the purse, once), the friend requests
-// accepted or refused and the friends deleted (friendlist), the training steps of a character and
-// of its equipment (enchantoriental, enchantorientalitem: each step the one after the last, for the
-// step's coins) and the raids started of each raid type (startraid, raidover, raidoverfailed,
-// getraidstatus).
+// readmessage gives each mail's coins, crystals or keys to the purse, once, and answers the
+// balances), the friend requests accepted or refused and the friends deleted (friendlist), the
+// training steps of a character and of its equipment (enchantoriental, enchantorientalitem: each
+// step the one after the last, for the step's coins) and the raids started of each raid type
+// (startraid, raidover, raidoverfailed, getraidstatus).
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.Json.Nodes;
@@ -18,8 +18,8 @@ public sealed partial class WebServer
 	readonly Dictionary<string, Dictionary<string, int>> progress = new Dictionary<string, Dictionary<string, int>>();
 
 	// The calls whose reply shows a kept value, and those that only change one.
-	static readonly string[] progressShown = { "getmissionlist", "getmessagelist", "friendlist", "enchantoriental", "enchantorientalitem", "startraid", "raidover", "raidoverfailed", "getraidstatus" };
-	static readonly string[] progressKept = { "getmissionreward", "readmessage", "acceptfriend", "refusefriend", "deletefriend" };
+	static readonly string[] progressShown = { "getmissionlist", "getmessagelist", "friendlist", "enchantoriental", "enchantorientalitem", "startraid", "raidover", "raidoverfailed", "getraidstatus", "readmessage" };
+	static readonly string[] progressKept = { "getmissionreward", "acceptfriend", "refusefriend", "deletefriend" };
 
 	string Progress(string name, Dictionary<string, string> args, string body)
 	{
@@ -52,6 +52,8 @@ public sealed partial class WebServer
 					if ((int?)mail?["msg_type"] is 2 or 4 or 5)
 						Pay(sid, null, (int)mail["msg_type"], 0, -(int)mail["qty"]);
 				}
+				foreach (string money in new[] { "coin", "cash", "life" })
+					detail[money] = Pay(sid, money, 0);
 			}
 			else if (progressKept.Contains(name) && args.TryGetValue("fusn", out value))
 				kept["friend." + value] = name == "acceptfriend" ? 1 : 0;

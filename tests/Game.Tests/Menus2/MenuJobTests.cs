@@ -97,7 +97,7 @@ public class MenuJobTests
 	}
 
 	// The mail box opens on the KEY tab; a mail of its list is read by its slot's read button, and its
-	// coins show in the next coin balance (a new player's purse), the shop's key bundle.
+	// coins arrive with the read's reply.
 	[Fact]
 	public void MailIsReadFromTheList()
 	{
@@ -105,22 +105,14 @@ public class MenuJobTests
 		GameHost.Click("LobbyMainNew/_buttonMessage");
 		GameHost.RunUntil(() => GameHost.Label("MessageUI(Clone)/grid/MessageSlot/m_labelName") == "REWARDNAME2 x1,000" && !GameHost.Active("ProgressUI/overlay"));
 
-		int sent = GameHost.requests.Count;
+		int sent = GameHost.requests.Count, had = FriendManager.instance.myData.coin;
 		GameHost.Click("MessageUI(Clone)/grid/MessageSlot/readButton");
 		GameHost.RunUntil(() => GameHost.Active("RewardItemUI(Clone)"));
 		Assert.Contains(Since(sent), r => r.StartsWith("readmessage ") && r.EndsWith("&sn=1"));
+		Assert.Equal(had + 1000, FriendManager.instance.myData.coin);
 		// The tab's list, asked again, no longer holds the mail read (the tests after start from a new player).
 		GameHost.RunUntil(() => Since(sent).FindLastIndex(r => r.StartsWith("getmessagelist ") && r.EndsWith("&tab=0")) > Since(sent).FindIndex(r => r.StartsWith("readmessage ")) && !GameHost.Active("ProgressUI/overlay"));
 		Assert.True(GameHost.Active("MessageUI(Clone)/emptyObject"));
-		int had = FriendManager.instance.myData.coin;
-		GameHost.Click("RewardItemUI(Clone)/closeButton");
-		GameHost.Frames(1);
-		GameHost.Call("LobbyMainNew", "OnClickShop");
-		GameHost.RunUntil(() => GameHost.Label("ShopMain/ShopItemList/itemTable/ShopItemSlot(Clone)/nameLabel") == "Key bundle");
-		GameHost.Click("ShopMain/ShopItemList/itemTable/ShopItemSlot(Clone)/buttonBuy");
-		GameHost.Click("ShopBuyPopup(Clone)/m_buttonBuy");
-		GameHost.RunUntil(() => GameHost.Active("RewardItemUI(Clone)"));
-		Assert.Equal(had + 1000 - 5000, FriendManager.instance.myData.coin);
 		Assert.Empty(GameHost.exceptions);
 		Items.Manage.NewPlayer();
 	}
