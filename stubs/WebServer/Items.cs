@@ -1,9 +1,9 @@
 // The player's items as the web server stand-in keeps them for the session: what each character
 // wears (from the login's characters), the costumes owned and their grades (from the costume list,
 // data/api/getcharactercostume.json), the materials (from the login's), the trades of each
-// exchange slot, and the login's characters (their enchant levels), pieces, soul stones (the ones
-// each character wears, by the stone's slot direction) and pets (their levels and exp). The calls
-// that change them answer with the kept values:
+// exchange slot, and the login's characters (their enchant levels and exp), pieces, soul stones (the
+// ones each character wears, by the stone's slot direction) and pets (their levels and exp). The
+// calls that change them answer with the kept values:
 // - equip: its data file names the piece's slot; the reply holds all the character's slots, and
 //   the piece leaves whoever wore it before;
 // - decompositionitem: the pieces that the request names; its data file's item_list is what one
@@ -15,8 +15,11 @@
 //   materials are kept;
 // - enchantcharacter and enchantsoulstone: the level after the kept one (a soul stone's run: its data
 //   file's logs count from the stone's level); equipsoulstone: the character's five slots;
-//   choicechangesoulstoneoption: the stone's option kept, or (choice 1) the roll that
-//   trychangesoulstoneoption's data file gives, kept from then on;
+//   trychangesoulstoneoption: a roll of its data file's value, pending on the stone until
+//   choicechangesoulstoneoption, which answers the stone's option kept, or (choice 1) the pending
+//   roll, kept from then on (no roll pending: the option kept);
+// - levelupgacha: the character's level one up (its kept exp the new level's), for the crystals of
+//   the level (the version list's RandomLevelUpCash);
 // - enchantpet: the exp and level that the materials give (the game's tables), the materials gone;
 // - buyshopitem: an equipment draw's piece gets a new isn (the data file's, then the next ones).
 // The replies that spend or gain coins, crystals ("cash"), keys ("life") or materials answer the
@@ -61,7 +64,7 @@ public sealed partial class WebServer
 	{
 		string[] names = { "login", "equip", "decompositionitem", "getcharactercostume", "buycharactercostume", "evolvecharactercostume", "wearcharactercostume", "tradestatus", "trade",
 			"enchantcharacter", "enchantsoulstone", "equipsoulstone", "trychangesoulstoneoption", "choicechangesoulstoneoption", "enchantpet", "spiritenchantpet", "buyshopitem", "popstorehouse",
-			"sellitemmultiple", "sellpetmultiple", "sellcharacter", "getmissionreward" };
+			"sellitemmultiple", "sellpetmultiple", "sellcharacter", "getmissionreward", "levelupgacha" };
 		JsonObject reply = names.Contains(name) ? JsonNode.Parse(body) as JsonObject : null;
 		string sid = name == "login" ? (string)reply["sid"] : args.GetValueOrDefault("sid");
 		if (reply == null || sid == null || (int?)reply["err"] > 0)
@@ -168,12 +171,28 @@ public sealed partial class WebServer
 					return Refusal("not-enough-coin");
 				detail["coin"] = paid;
 				(detail["option_type"], detail["option_value"], detail["retry_option_type"]) = ((int)changed["option_type"], (int)changed["option_value"], (int)changed["option_type"]);
+				changed["retry_option_value"] = (int)detail["retry_option_value"];
 				break;
 			case "choicechangesoulstoneoption":
 				JsonNode chosen = kept.stones[args["ssn"]];
-				if (args["choice"] == "1")
-					chosen["option_value"] = (int)Status("trychangesoulstoneoption", args)["retry_option_value"];
+				if (args["choice"] == "1" && chosen["retry_option_value"] != null)
+					chosen["option_value"] = (int)chosen["retry_option_value"];
+				chosen.AsObject().Remove("retry_option_value");
 				(detail["option_type"], detail["option_value"]) = ((int)chosen["option_type"], (int)chosen["option_value"]);
+				break;
+			case "levelupgacha":
+				// The character's level from its kept exp, as the client counts it (CharacterDataManager.GetLevel:
+				// level n + 1 from 100 * n * (n + 1) / 2 exp), one up for the crystals of that level: the version
+				// list's common_data RandomLevelUpCash by level, its last past its end (CommonData.GetRandomLevelUpCash).
+				JsonNode hero = Character(kept, args["csn"]);
+				int lv = 1;
+				while (lv < 90 && ((int?)hero["exp"] ?? 0) >= 100 * lv * (lv + 1) / 2)
+					lv++;
+				JsonArray prices = JsonNode.Parse(Read(Path.Combine("files", "versionlist.txt")))["common_data"]["RandomLevelUpCash"].AsArray();
+				if ((paid = Pay(sid, "cash", (int)prices[Math.Min(lv, prices.Count - 1)])) < 0)
+					return Refusal("not-enough-cash");
+				hero["exp"] = 100 * lv * (lv + 1) / 2;
+				(reply["cash"], reply["result_exp"], reply["result_lv"], reply["add_lv"]) = (paid, (int)hero["exp"], lv + 1, 1);
 				break;
 			case "enchantpet":
 				string[] fed = args.GetValueOrDefault("src_pets", "").Split(',', StringSplitOptions.RemoveEmptyEntries).Where(kept.pets.ContainsKey).ToArray();

@@ -102,9 +102,11 @@ public class SoulStoneTests : System.IDisposable
 	}
 
 	// The stone's popup locks it (its option change is then off) and unlocks it; the option change
-	// rolls a new option for 1,000 coins (trychangesoulstoneoption), a roll below the stone's top
-	// value (4 of 5) may be rolled again for 1,000 more, and closing keeps it (choicechangesoulstoneoption,
-	// choice 1), the stone's option from then on.
+	// rolls a new option for 1,000 coins (trychangesoulstoneoption). Keeping the old one
+	// (choicechangesoulstoneoption, choice 0) drops the roll: closing the popup then asks
+	// (SOULSTONE_CHANGE_OPTION14) and sends choice 1, which leaves the old one. A roll below the
+	// stone's top value (4 of 5) may be rolled again for 1,000 more, and closing keeps it (choice 1),
+	// the stone's option from then on.
 	[Fact]
 	public void StoneIsLockedAndItsOptionChanged()
 	{
@@ -124,30 +126,36 @@ public class SoulStoneTests : System.IDisposable
 		GameHost.RunUntil(() => GameHost.Active(Change + "/beforeButton"));
 		Assert.Contains("trychangesoulstoneoption sid=" + FriendManager.instance.myData.sid + "&ssn=21", GameHost.requests);
 		Assert.Equal(had - 1000, FriendManager.instance.myData.coin);
-		int sent = GameHost.requests.Count;
-		GameHost.Click(Change + "/m_retryButton");
-		GameHost.RunUntil(() => GameHost.Label(Change + "/m_titleLabel") == "SOULSTONE_CHANGE_OPTION1");
-		GameHost.RunUntil(() => GameHost.Label(Change + "/m_titleLabel") == "SOULSTONE_CHANGE_OPTION11");
-		Assert.Contains("trychangesoulstoneoption sid=" + FriendManager.instance.myData.sid + "&ssn=21", GameHost.requests.Skip(sent));
-		Assert.Equal(had - 2000, FriendManager.instance.myData.coin);
-		GameHost.Click(Change + "/closeButton");
-		GameHost.RunUntil(() => !GameHost.Active(Change));
-		Assert.Contains("choicechangesoulstoneoption sid=" + FriendManager.instance.myData.sid + "&ssn=21&choice=1", GameHost.requests);
-		Assert.Equal(4, stone.option_value);
-
-		// A second change whose old option is kept (choice 0) leaves the one chosen before.
-		GameHost.Click(Stones + "/itemGrid_/SoulStoneSlot");
-		GameHost.RunUntil(() => GameHost.Active(Desc + "/changeOptionBtn_"));
-		GameHost.Click(Desc + "/changeOptionBtn_");
-		GameHost.RunUntil(() => GameHost.Label(Change + "/m_priceLabel") == "[-]1,000");
-		GameHost.Click(Change + "/changeButton");
-		GameHost.RunUntil(() => GameHost.Active(Change + "/beforeButton"));
 		GameHost.Click(Change + "/beforeButton");
 		Assert.Equal("SOULSTONE_CHANGE_OPTION10", GameHost.Popup);
 		GameHost.Click("PopupUI/rootCamera/okButton");
 		// The reply puts the popup back to its first page.
 		GameHost.RunUntil(() => GameHost.Label(Change + "/m_afterLabel") == "SOULSTONE_CHANGE_OPTION3");
 		Assert.Contains("choicechangesoulstoneoption sid=" + FriendManager.instance.myData.sid + "&ssn=21&choice=0", GameHost.requests);
+		GameHost.Click(Change + "/closeButton");
+		Assert.Equal("SOULSTONE_CHANGE_OPTION14", GameHost.Popup);
+		int sent = GameHost.requests.Count;
+		GameHost.Click("PopupUI/rootCamera/okButton");
+		GameHost.RunUntil(() => !GameHost.Active(Change));
+		Assert.Contains("choicechangesoulstoneoption sid=" + FriendManager.instance.myData.sid + "&ssn=21&choice=1", GameHost.requests.Skip(sent));
+		Assert.Equal(3, stone.option_value);
+
+		// A second change, rolled again and closed.
+		GameHost.Click(Stones + "/itemGrid_/SoulStoneSlot");
+		GameHost.RunUntil(() => GameHost.Active(Desc + "/changeOptionBtn_"));
+		GameHost.Click(Desc + "/changeOptionBtn_");
+		GameHost.RunUntil(() => GameHost.Label(Change + "/m_priceLabel") == "[-]1,000");
+		GameHost.Click(Change + "/changeButton");
+		GameHost.RunUntil(() => GameHost.Active(Change + "/beforeButton"));
+		sent = GameHost.requests.Count;
+		GameHost.Click(Change + "/m_retryButton");
+		GameHost.RunUntil(() => GameHost.Label(Change + "/m_titleLabel") == "SOULSTONE_CHANGE_OPTION1");
+		GameHost.RunUntil(() => GameHost.Label(Change + "/m_titleLabel") == "SOULSTONE_CHANGE_OPTION11");
+		Assert.Contains("trychangesoulstoneoption sid=" + FriendManager.instance.myData.sid + "&ssn=21", GameHost.requests.Skip(sent));
+		Assert.Equal(had - 3000, FriendManager.instance.myData.coin);
+		GameHost.Click(Change + "/closeButton");
+		GameHost.RunUntil(() => !GameHost.Active(Change));
+		Assert.Contains("choicechangesoulstoneoption sid=" + FriendManager.instance.myData.sid + "&ssn=21&choice=1", GameHost.requests.Skip(sent));
 		Assert.Equal(4, stone.option_value);
 		Assert.Empty(GameHost.exceptions);
 	}
