@@ -114,8 +114,8 @@ public sealed partial class WebServer
 	// The events played, the arena's attacks and the friends of the run, kept with the rest ("rps":
 	// rounds, "bingo": cells opened, "oxquiz" and "oxquiz.points": answers and points won,
 	// "likability" and "speech": likability given and questions answered, "arena": fights started,
-	// "friend.USN": 1 for a player added). Each reply answers from its status file (the event's or
-	// the arena's state before the run) moved on by what the run did:
+	// less those bought back, "friend.USN": 1 for a player added). Each reply answers from its status
+	// file (the event's or the arena's state before the run) moved on by what the run did:
 	// - eventrpsplay: the server plays its data file's hand, the result follows the two hands, and each
 	//   round takes the version reply's eventRPSPrice from eventrpsstatus's anniversary coins;
 	// - bingoopen: the first cell not yet open, a key less, a drop for each line the cell fills (the data
@@ -124,10 +124,14 @@ public sealed partial class WebServer
 	// - getlikabilityeventspeech: the answer's likability added, the next speech, the count up by one;
 	//   getlikabilityeventgift: the gift's likability added;
 	// - arenabattlestart: an attack of the day used (atk_cnt), as getarenasummary then reports;
+	//   arenaattackcountrecharge: the day's attacks bought back (atk_cnt 0) for arenaRechargePrice
+	//   crystals from the purse (Purse.cs), the balance left in cash; short, the code's not-enough-cash;
 	// - searchuser: a nickname that no data file names is a player of the run, else no user (the
 	//   default data file's refusal); addfriend: the player found is a friend; sendfriendshippoint:
 	//   the player named (target_usn), or for all (send_type 1) the friends added or accepted.
-	static readonly string[] tallied = { "eventrpsstatus", "eventrpsplay", "bingostatus", "bingoopen", "eventoxquizstatus", "eventoxquizanswer", "getlikabilityeventstatus", "getlikabilityeventspeech", "getlikabilityeventgift", "getarenasummary", "arenabattlestart", "searchuser", "addfriend", "sendfriendshippoint" };
+	// The arena's recharge price in crystals: no table, list or text of the client holds one.
+	const int arenaRechargePrice = 50;
+	static readonly string[] tallied = { "eventrpsstatus", "eventrpsplay", "bingostatus", "bingoopen", "eventoxquizstatus", "eventoxquizanswer", "getlikabilityeventstatus", "getlikabilityeventspeech", "getlikabilityeventgift", "getarenasummary", "arenabattlestart", "arenaattackcountrecharge", "searchuser", "addfriend", "sendfriendshippoint" };
 
 	string Tally(string name, Dictionary<string, string> args, string body)
 	{
@@ -207,6 +211,13 @@ public sealed partial class WebServer
 				break;
 			case "arenabattlestart":
 				kept["arena"] = kept.GetValueOrDefault("arena") + 1;
+				goto case "getarenasummary";
+			case "arenaattackcountrecharge":
+				long left = Pay(sid, "cash", arenaRechargePrice);
+				if (left < 0)
+					return Refusal("not-enough-cash");
+				detail["cash"] = left;
+				kept["arena"] = -(int)Status("getarenasummary", args)["atk_cnt"];
 				goto case "getarenasummary";
 			case "getarenasummary":
 				detail["atk_cnt"] = (int)Status("getarenasummary", args)["atk_cnt"] + kept.GetValueOrDefault("arena");

@@ -3,7 +3,7 @@ using Xunit;
 namespace Pvp;
 
 // Whether the grand arena lets a fight start: all nine places of the attack team filled, and
-// attacks left for the day (else it offers to buy more).
+// attacks left for the day (else it offers to buy more: 50 crystals for the day's attacks back).
 public class ArenaRuleTests
 {
 	[Theory]
@@ -13,7 +13,10 @@ public class ArenaRuleTests
 	[InlineData(true, true, "GRAND_ARENA4")]
 	public void FightStartsOnlyWithAFullTeamAndAttacksLeft(bool placeEmpty, bool attacksUsed, string message)
 	{
-		GameHost.ToLobby();
+		if (message == "GRAND_ARENA2")
+			Items.Manage.NewPlayer();
+		else
+			GameHost.ToLobby();
 		GameHost.Click("LobbyMainNew/_gnbCtrl/_uiWidgetContainer/BattleButton");
 		GameHost.RunUntil(() => GameHost.Active("LobbyMainNew/_gnbCtrl/Battle/arenaButton"));
 		GameHost.Click("LobbyMainNew/_gnbCtrl/Battle/arenaButton");
@@ -39,7 +42,19 @@ public class ArenaRuleTests
 		{
 			GameHost.Frames(2);
 			Assert.Equal("lobby_main", GameHost.Scene);
-			GameHost.Click("PopupUI/rootCamera/" + (message == "GRAND_ARENA2" ? "cancelButton" : "okButton"));
+			GameHost.Click("PopupUI/rootCamera/okButton");
+		}
+		if (message == "GRAND_ARENA2")
+		{
+			// A new player holds no crystals; with the daily mission's 500 the attacks come back.
+			GameHost.RunUntil(() => GameHost.Popup == "SHOP3");
+			GameHost.Click("PopupUI/rootCamera/cancelButton");
+			WWWUtil.instance.Get("getmissionreward?sid=" + FriendManager.instance.myData.sid + "&id=1", (WWWEventDelivery)null);
+			GameHost.RunUntil(() => !GameHost.Active("ProgressUI/overlay"));
+			GameHost.Click("ArenaMain/Ready/startButton");
+			GameHost.Click("PopupUI/rootCamera/okButton");
+			GameHost.RunUntil(() => ArenaMain.myArenaData.atkCnt == 0);
+			Assert.Equal(450, FriendManager.instance.myData.cash);
 		}
 		Assert.Equal(message == null, GameHost.requests.FindIndex(sent, r => r.StartsWith("arenabattlestart ")) >= 0);
 		Assert.Empty(GameHost.exceptions);
