@@ -18,7 +18,8 @@
 //   choicechangesoulstoneoption: the stone's option kept, or (choice 1) the roll that
 //   trychangesoulstoneoption's data file gives, kept from then on;
 // - enchantpet: the exp and level that the materials give (the game's tables), the materials gone;
-// - buyshopitem: an equipment draw's piece gets a new isn (the data file's, then the next ones).
+// - buyshopitem: the goods of the shop data's row (coins, keys, crystals; crack blesses counted, which
+//   startgame answers too); an equipment draw's piece gets a new isn (the data file's, then the next ones).
 // The replies that spend or gain coins, crystals ("cash"), keys ("life") or materials answer the
 // balance kept (Purse.cs) less the price, or plus the gain, of what the request names, at the price
 // of the game's tables (the client's text/data, which the server shares) or lists (the shop's
@@ -51,7 +52,7 @@ public sealed partial class WebServer
 		public readonly Dictionary<string, JsonNode> pets = new Dictionary<string, JsonNode>();	// the login's, by pet_no
 		public readonly Dictionary<string, int> pieces = new Dictionary<string, int>();	// item_id by isn
 		public JsonObject login;
-		public int draws;
+		public int draws, blesses;
 	}
 
 	// The kept items of each player, by session id.
@@ -61,7 +62,7 @@ public sealed partial class WebServer
 	{
 		string[] names = { "login", "equip", "decompositionitem", "getcharactercostume", "buycharactercostume", "evolvecharactercostume", "wearcharactercostume", "tradestatus", "trade",
 			"enchantcharacter", "enchantsoulstone", "equipsoulstone", "trychangesoulstoneoption", "choicechangesoulstoneoption", "enchantpet", "spiritenchantpet", "buyshopitem", "popstorehouse",
-			"sellitemmultiple", "sellpetmultiple", "sellcharacter", "getmissionreward" };
+			"sellitemmultiple", "sellpetmultiple", "sellcharacter", "getmissionreward", "startgame" };
 		JsonObject reply = names.Contains(name) ? JsonNode.Parse(body) as JsonObject : null;
 		string sid = name == "login" ? (string)reply["sid"] : args.GetValueOrDefault("sid");
 		if (reply == null || sid == null || (int?)reply["err"] > 0)
@@ -205,22 +206,35 @@ public sealed partial class WebServer
 					kept.pets.Remove(food);
 				break;
 			case "buyshopitem":
-				// The shop screen's buys (the guild's, whose replies hold a detail, are Guild.cs's).
+				// The shop screen's buys (the guild's, whose replies hold a detail, are Guild.cs's):
+				// the row's price in its money (coins 1, crystals 2, keys 5).
 				JsonNode item = ShopItem(args);
-				string currency = (int?)item?["price_type"] == 1 ? "coin" : (int?)item?["price_type"] == 2 ? "cash" : null;
-				if (reply.ContainsKey("detail") || currency == null || !reply.ContainsKey(currency))
+				if (reply.ContainsKey("detail") || item == null)
 					return body;
-				if ((paid = Pay(sid, currency, ShopPrice(item))) < 0)
-					return Refusal("not-enough-" + currency);
+				string currency = (int)item["price_type"] switch { 1 => "coin", 2 => "cash", 5 => "life", _ => null };
+				if (currency == null || (paid = Pay(sid, currency, ShopPrice(item))) < 0)
+					return Refusal("not-enough-" + (currency ?? "money"));
 				reply[currency] = paid;
-				foreach (string gain in new[] { "coin", "cash", "life" })
-					if (gain != currency && reply.ContainsKey(gain))
-						reply[gain] = Pay(sid, gain, -(long)reply[gain]);
+				// Its goods (goodsN_type: 1 coins, 2 keys, 3 crystals; 0 the row's own item: a crack
+				// bless, item type 50, is counted; an equipment draw's piece is its data file's).
+				for (int n = 1; n <= 3; n++)
+				{
+					int goodsType = (int?)item["goods" + n + "_type"] ?? 0, goodsQty = (int?)item["goods" + n + "_qty"] ?? 0;
+					string money = goodsType switch { 1 => "coin", 2 => "life", 3 => "cash", _ => null };
+					if (money != null)
+						reply[money] = Pay(sid, money, -goodsQty);
+					else if (goodsType == 0 && (int)item["item_type"] == 50)
+						reply["crack_bless_cnt"] = kept.blesses += goodsQty;
+				}
 				if (reply.ContainsKey("isn"))
 				{
 					reply["isn"] = (long)reply["isn"] + kept.draws++;
 					kept.pieces[reply["isn"].ToString()] = (int)reply["item_id"];
 				}
+				break;
+			case "startgame":
+				// The crack blesses held, which the crack's start reply (the next game's) tells the client.
+				detail["crack_bless_cnt"] = kept.blesses;
 				break;
 			case "popstorehouse":
 				string[] taken = args["source_list"].Split(',');

@@ -2,17 +2,42 @@ using Xunit;
 
 namespace Items;
 
-// The crack bless: its shop popup (as the world map's event icon opens it) shows, with blesses
-// held, the button to the choice of characters; confirming with none picked is refused with the
-// choice's own message, and cancel closes the choice.
+// The crack bless: bought in the shop's first tab (100 of the daily mission's 500 crystals), it
+// comes to the client with the next crack start (the gold crack's replay: the only reply that tells
+// the blesses held); its shop popup (as the world map's event icon opens it) then shows the button
+// to the choice of characters; confirming with none picked is refused with the choice's own message,
+// and cancel closes the choice.
 public class CrackBlessTests
 {
+	const string Result = "LevelUIManager/levelClear/CrackResultPanel(Clone)/m_rootObject/";
+
 	[Fact]
 	public void BlessWithNothingPickedIsRefused()
 	{
+		Items.Manage.NewPlayer();
+		Menus.ShopTests.ClaimDailyCrystals();
+		Menus.ShopTests.OpenShop(null, "Key bundle");
+		GameHost.Click("ShopMain/ShopItemList/itemTable/buttonBuy#2");
+		Assert.Equal("Crack bless", GameHost.Label("ShopBuyPopup(Clone)/m_labelTitle"));
+		GameHost.Click("ShopBuyPopup(Clone)/m_buttonBuy");
+		GameHost.RunUntil(() => GameHost.Active("RewardItemUI(Clone)"));
+		Assert.Equal(400, FriendManager.instance.myData.cash);
+
 		GameHost.ToLobby();
-		// A new player holds no blesses (the shop shows only its way to the bless item): the test gives one.
-		FriendManager.instance.myData.crackBlessCount = 1;
+		GameHost.RunUntil(() => EventMenu.EventMenuDataList.instance.CountLimitEvent > 0);
+		GameHost.Click("LobbyMainNew/_gnbCtrl/_uiWidgetContainer/EventButton");
+		GameHost.RunUntil(() => GameHost.Active("LobbyMainNew/_gnbCtrl/Event/031"));
+		GameHost.Click("LobbyMainNew/_gnbCtrl/Event/031");
+		GameHost.RunUntil(() => GameHost.Active("MissionControlShortcutPopupUI(Clone)/m_linkButton"));
+		GameHost.Click("MissionControlShortcutPopupUI(Clone)/m_linkButton");
+		GameHost.RunUntil(() => GameHost.Active("ReadyMain/startButton"));
+		GameHost.Click("ReadyMain/startButton");
+		GameHost.RunUntil(() => GameHost.Active(Result + "replayButton"), 30);
+		Assert.Equal(0, FriendManager.instance.myData.crackBlessCount);
+		GameHost.Click(Result + "replayButton");
+		GameHost.RunUntil(() => FriendManager.instance.myData.crackBlessCount == 1);
+
+		GameHost.ToLobby();
 		AbstractPopupUI<CrackBlessShop>.instance.OnShow();
 		GameHost.Click("CrackBlessShop(Clone)/m_objectOn/changeCharacterButton");
 		GameHost.RunUntil(() => GameHost.Active("CrackBless(Clone)"));
@@ -26,7 +51,8 @@ public class CrackBlessTests
 		Assert.Equal(sent, GameHost.requests.Count);
 		GameHost.Click("CrackBless(Clone)/cancelButton");
 		Assert.False(GameHost.Active("CrackBless(Clone)"));
-		FriendManager.instance.myData.crackBlessCount = 0;
 		Assert.Empty(GameHost.exceptions);
+		// The bless and the reward taken stay the player's: the tests after start from a new player.
+		Items.Manage.NewPlayer();
 	}
 }

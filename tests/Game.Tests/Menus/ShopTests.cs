@@ -13,7 +13,7 @@ public class ShopTests
 	const string ConfirmBuy = "ShopBuyPopup(Clone)/m_buttonBuy";
 
 	// The lobby's shop button, then a tab (its first slot showing the item named).
-	static void OpenShop(string tab, string item)
+	internal static void OpenShop(string tab, string item)
 	{
 		GameHost.ToLobby();
 		GameHost.Call("LobbyMainNew", "OnClickShop");
@@ -26,20 +26,36 @@ public class ShopTests
 		Assert.Equal(item, GameHost.Label(Slot + "nameLabel"));
 	}
 
+	// The daily mission's reward 1, claimed on the missions screen: 500 crystals.
+	internal static void ClaimDailyCrystals()
+	{
+		GameHost.Click("LobbyMainNew/missionSubButton");
+		GameHost.RunUntil(() => GameHost.Active("MissionSpecialMain/tabs/Daily") && !GameHost.Active("ProgressUI/overlay"));
+		GameHost.Click("MissionSpecialMain/tabs/Daily");
+		GameHost.Click("MissionSpecialMain/dailyPage/reward1");
+		GameHost.RunUntil(() => GameHost.Active("FullPopupUI(Clone)/rootCamera"));
+		GameHost.Click("FullPopupUI(Clone)/rootCamera/okButton");
+	}
+
 	// The key bundle, and the ETC tab's sale key bundle (at its sale price, 4,000, which its slot shows
-	// beside the price): each reply takes the coins and gives the 5 keys, the second buy from what the
-	// first left (a new player's purse: the login's coins, no keys).
+	// beside the price), take coins and give 5 keys; the COIN_KEY tab's coin pouch takes 100 of the
+	// daily mission's crystals and gives 10,000 coins. Each reply answers the purse kept, the second
+	// buy's from what the first left (a new player's: the login's coins, no keys or crystals).
 	[Theory]
-	[InlineData(null, "Key bundle", 1002, null, 5000)]
-	[InlineData("ETC", "Sale key bundle", 1003, "4,000", 4000)]
-	public void KeysAreBoughtWithCoins(string tab, string item, int sn, string salePrice, int price)
+	[InlineData(null, "Key bundle", 1002, "5,000", null, -5000, 0, 5)]
+	[InlineData("ETC", "Sale key bundle", 1003, "5,000", "4,000", -4000, 0, 5)]
+	[InlineData("COIN_KEY", "Coin pouch", 1004, "100", null, 10000, -100, 0)]
+	public void GoodsAreBoughtWithTheirPrice(string tab, string item, int sn, string price, string salePrice, int coins, int crystals, int keys)
 	{
 		Items.Manage.NewPlayer();
+		if (crystals < 0)
+			ClaimDailyCrystals();
 		OpenShop(tab, item);
-		Assert.Equal("5,000", GameHost.Label(Slot + "priceLabel"));
+		Assert.Equal(price, GameHost.Label(Slot + "priceLabel"));
 		Assert.Equal(salePrice, GameHost.Label(Slot + "salePrice/label"));
-		int had = FriendManager.instance.myData.coin;
-		FriendManager.instance.myData.life = 0;
+		MyData my = FriendManager.instance.myData;
+		(int had, int hadCash) = (my.coin, my.cash);
+		my.life = 0;
 
 		for (int buys = 1; buys <= 2; buys++)
 		{
@@ -50,7 +66,7 @@ public class ShopTests
 			GameHost.RunUntil(() => GameHost.Active("RewardItemUI(Clone)"));
 
 			Assert.Contains(GameHost.requests.Skip(sent), r => r.StartsWith("buyshopitem ") && r.Contains("sn=" + sn + "&shophashcode=101"));
-			Assert.Equal((had - price * buys, 5 * buys), (FriendManager.instance.myData.coin, FriendManager.instance.myData.life));
+			Assert.Equal((had + coins * buys, hadCash + crystals * buys, keys * buys), (my.coin, my.cash, my.life));
 			Assert.Equal("SHOP8", GameHost.Label("RewardItemUI(Clone)/titleLabel"));
 			GameHost.Click("RewardItemUI(Clone)/closeButton");
 			Assert.False(GameHost.Active("RewardItemUI(Clone)"));
