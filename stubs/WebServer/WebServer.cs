@@ -122,6 +122,8 @@ public sealed partial class WebServer
 		if (path.StartsWith("/api/"))
 			body = Items(path.Substring(5), args, body);
 		if (path.StartsWith("/api/"))
+			body = Stage(path.Substring(5), args, body);
+		if (path.StartsWith("/api/"))
 			body = Progress(path.Substring(5), args, body);
 		if (path.StartsWith("/api/"))
 		{

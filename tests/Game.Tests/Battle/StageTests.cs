@@ -27,10 +27,12 @@ public class StageTests
 
 	// The first stage's result reports main quest mission 30002 done (the stand-in's gameovernew for
 	// it): the mission-clear popup shows before the result's buttons, which come once it is closed.
+	// Each clear's coins join the balance and its exp the team's; a second clear reports no mission.
 	[Fact]
 	public void StageChosenInTheLobbyIsFoughtToItsResult()
 	{
 		WorldMap();
+		int had = FriendManager.instance.myData.coin;
 		GameHost.Click("DungeonRegion/stageButtonRoot/stageButton(Clone)");
 		GameHost.Frames(1);
 		// The stage panel shows the stage and the best clear time the server gives (getmydungeoninfo).
@@ -50,9 +52,19 @@ public class StageTests
 		Assert.True(LevelScoreData.instance.isCleared);
 		// The coins the result reply gives (addcoin) count up on the panel.
 		GameHost.RunUntil(() => GameHost.Label(Result + "m_getCoinLabel") == "20");
+		Assert.Equal(had + 20, FriendManager.instance.myData.coin);
+		GameHost.RunUntil(() => GameHost.Label(Result + "characterSlot1/expLabel") == "20%");
 
 		GameHost.Click(Result + "CLEAR_DUNGEON/WorldMapButton");
-		GameHost.RunUntil(() => GameHost.Scene == "lobby_main");
+		GameHost.RunUntil(() => GameHost.Active("DungeonRegion/stageButtonRoot/stageButton(Clone)"));
+		GameHost.Click("DungeonRegion/stageButtonRoot/stageButton(Clone)");
+		GameHost.Frames(1);
+		GameHost.Click("DungeonRegion/infoPanel/dungeonInfo/m_buttonOk");
+		GameHost.Click("ReadyMain/startButton");
+		GameHost.RunUntil(() => GameHost.Active(Result + "CLEAR_DUNGEON/WorldMapButton"), 30);
+		Assert.False(GameHost.Active("MainQuestMissionClearPopup(Clone)"));
+		Assert.Equal(had + 40, FriendManager.instance.myData.coin);
+		GameHost.RunUntil(() => GameHost.Label(Result + "characterSlot1/expLabel") == "40%");
 		Assert.Empty(GameHost.exceptions);
 	}
 
