@@ -1720,16 +1720,20 @@ public partial class FriendManager
 		return m_dungeonInfoLoaded;
 	}
 
-	/// <summary>The best clear time of the stage in seconds; 0 when it was never cleared.</summary>
+	/// <summary>Read for a stage with no time: the panels show it as "-" and any clear's time beats it.</summary>
+	private const int NoDungeonClearTime = 99999;
+
+	/// <summary>The best clear time of the stage in seconds; NoDungeonClearTime when it has none.</summary>
 	public int GetDungeonClearTime(int stage)
 	{
 		int time;
-		return m_dungeonClearTime.TryGetValue(stage, out time) ? time : 0;
+		return m_dungeonClearTime.TryGetValue(stage, out time) ? time : NoDungeonClearTime;
 	}
 
 	public bool IsDungeonClearTime(int stage)
 	{
-		return GetDungeonClearTime(stage) > 0;
+		int time = GetDungeonClearTime(stage);
+		return time > 0 && time < NoDungeonClearTime;
 	}
 
 	/// <summary>Keeps the time when it beats the stage's best.</summary>
