@@ -230,12 +230,16 @@ static partial class Scenes
 		OnClick(Child(page, "saveButton"), setting, "ClickSaveTeam");
 	}
 
+	// A team's nine places, each with its character's look (texture, grade, level, enhancement) in
+	// baseSlot, which an empty place hides for its emptySlot; and its three pet places.
 	static void TeamSlots(ArenaTeam team)
 	{
 		for (int i = 0; i < team.characterSlot.Length; i++)
 		{
-			team.characterSlot[i] = Host.Part(team.gameObject, "slot" + (i + 1), typeof(ArenaCharacterSlot)).GetComponent<ArenaCharacterSlot>();
-			team.characterSlot[i].idx = i;
+			ArenaCharacterSlot slot = team.characterSlot[i] = Host.Part(team.gameObject, "slot" + (i + 1), typeof(ArenaCharacterSlot)).GetComponent<ArenaCharacterSlot>();
+			slot.idx = i;
+			foreach (Component part in new Component[] { slot._texture, slot.gradeGauge, slot.levelLabel, slot.enchantLabel })
+				Put(part.gameObject, slot.baseSlot);
 		}
 		for (int i = 0; i < team.petSlot.Length; i++)
 		{

@@ -3,7 +3,8 @@
 // week day, a slot for each difficulty with its lock). The world dungeon's stage panel sits on the
 // world map (Scenes.Battle.cs); both lead to the ready screen, whose start button starts the stage.
 // The Battle menu's PvP button opens the games screen on its PvP page (PVPMain: the player's PvP
-// rank, rating, wins and keys, and the rank list), as LobbyMainNew's SetGameModeScene does.
+// rank, rating, wins and keys, and the rank list, a row a player: rank, name and score), as
+// LobbyMainNew's SetGameModeScene does.
 using UnityEngine;
 
 static partial class Scenes
@@ -49,7 +50,7 @@ static partial class Scenes
 			Put(pvp.pvpRankList, view);
 			pvp.pvpRankList.AddComponent<UICustomGrid>();
 			ArenaRankListGrid grid = pvp.pvpRankList.AddComponent<ArenaRankListGrid>();
-			grid.prefab = Child(pvp.gameObject, "rankRow");
+			grid.prefab = Host.Part(pvp.gameObject, "rankRow", typeof(PvpRankRow));
 			grid.prefab.SetActive(false);
 			grid.main = pvp.gameObject;
 			OnClick(pvp.rewardButton.gameObject, pvp, "ClickReward");
@@ -92,6 +93,22 @@ static partial class Scenes
 				};
 			}
 		});
+	}
+
+	// A row of the PvP rank list (its prefab's class is not in src): the grid's SetData fills its
+	// rank, name and score labels, as the page shows its own rank and rating.
+	internal sealed class PvpRankRow : MonoBehaviour
+	{
+		public UILabel rankLabel;
+		public UILabel nickLabel;
+		public UILabel scoreLabel;
+
+		void SetData(UserRankData data)
+		{
+			rankLabel.text = string.Format("{0:#,###0}", data.rank);
+			nickLabel.text = data.nick;
+			scoreLabel.text = string.Format("{0:#,###0}", data.score);
+		}
 	}
 
 	// A lock drawn over its slot: while it shows, a touch meets the lock, not the slot's collider.

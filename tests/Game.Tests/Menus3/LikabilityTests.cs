@@ -98,7 +98,7 @@ public class LikabilityTests : System.IDisposable
 
 	// The day's first question (1001: level 1, speech 1 of text/data/eventLikability.txt): an answer
 	// sends its likability, the reaction shows, and the next question (1002) follows, whose answer
-	// adds to the likability.
+	// adds to the likability; then the speech panel talks, each time it is shown.
 	[Fact]
 	public void AnsweredQuestionGivesItsLikability()
 	{
@@ -123,6 +123,18 @@ public class LikabilityTests : System.IDisposable
 		Assert.Equal(15, EventLikabilityMain.instance.status.likability_value);
 		Assert.Equal(3, EventLikabilityMain.instance.status.speech_id);
 		Assert.Equal(2, EventLikabilityMain.instance.status.speech_today_cnt);
+		// No question 1003: one of the day's two speeches at random; SPEECH touched again (from the
+		// lobby panel) talks each time, the other one.
+		GameHost.Click(Speech + "m_objectAnswerReaction/nextButton");
+		string[] lines = { "Nice weather today.", "The flowers smell sweet." };
+		int shown = System.Array.IndexOf(lines, GameHost.Label(Speech + "m_labelSpeech"));
+		Assert.NotEqual(-1, shown);
+		for (int i = 1; i <= 3; i++)
+		{
+			GameHost.Click(Main + "m_baseUI/m_objectMenuRoot/LOBBY");
+			GameHost.Click(Main + "m_baseUI/m_objectMenuRoot/SPEECH");
+			Assert.Equal(lines[(shown + i) % 2], GameHost.Label(Speech + "m_labelSpeech"));
+		}
 		Assert.Empty(GameHost.exceptions);
 	}
 }

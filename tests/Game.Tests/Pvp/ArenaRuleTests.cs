@@ -24,7 +24,7 @@ public class ArenaRuleTests
 		GameHost.Click("ArenaMain/Info/attackButton");
 		GameHost.RunUntil(() => GameHost.Active("ArenaMain/AttackList/scrollView/rankListGrid/ArenaAttackSlot"));
 		GameHost.Click("ArenaMain/AttackList/scrollView/rankListGrid/ArenaAttackSlot");
-		GameHost.RunUntil(() => GameHost.Label("ArenaMain/AttackList/_teamInfo/slot1/levelLabel") == "Lv.30");
+		GameHost.RunUntil(() => GameHost.Label("ArenaMain/AttackList/_teamInfo/slot1/baseSlot/levelLabel") == "Lv.30");
 		GameHost.Click("ArenaMain/AttackList/readyButton");
 
 		ArenaReady ready = UnityEngine.Object.FindObjectOfType<ArenaReady>();

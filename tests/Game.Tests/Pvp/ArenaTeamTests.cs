@@ -20,13 +20,15 @@ public class ArenaTeamTests
 		GameHost.Click("ArenaMain/Info/attackButton");
 		GameHost.RunUntil(() => GameHost.Active("ArenaMain/AttackList/scrollView/rankListGrid/ArenaAttackSlot"));
 		GameHost.Click("ArenaMain/AttackList/scrollView/rankListGrid/ArenaAttackSlot");
-		GameHost.RunUntil(() => GameHost.Label("ArenaMain/AttackList/_teamInfo/slot1/levelLabel") == "Lv.30");
+		GameHost.RunUntil(() => GameHost.Label("ArenaMain/AttackList/_teamInfo/slot1/baseSlot/levelLabel") == "Lv.30");
 		GameHost.Click("ArenaMain/AttackList/readyButton");
 		GameHost.Click("ArenaMain/Ready/settingButton");
 		GameHost.Frames(2);
 		ArenaCharacterSlot[] places = UnityEngine.Object.FindObjectOfType<ArenaSettingManager>()._teamInfo.characterSlot;
 		// The stored team names characters 1, 2 and 4 again in the later squads: the page keeps the first of each.
 		Assert.Equal(new long[] { 1, 2, 4, 3, -1, -1, -1, -1, -1 }, System.Array.ConvertAll(places, p => p.csn));
+		Assert.False(GameHost.Active(Page + "_teamInfo/slot5/baseSlot"));
+		Assert.True(GameHost.Active(Page + "_teamInfo/slot5/emptySlot"));
 
 		GameHost.Click(Page + "_teamInfo/slot5");
 		GameHost.RunUntil(() => GameHost.Active(Page + "characterListPanel/_grid/MyCharacterSlot"));
@@ -34,6 +36,7 @@ public class ArenaTeamTests
 		Assert.False(GameHost.Active(Page + "characterListPanel"));
 		GameHost.Click(Page + "strategySeletPanel/AttackMaxButton");
 		Assert.Equal(4, places[4].csn);
+		Assert.Equal("Lv.1", GameHost.Label(Page + "_teamInfo/slot5/baseSlot/levelLabel"));
 		Assert.Equal(StrategyType.ATTACK_MAX, places[4].data.strategyType);
 		Assert.Equal(-1, places[2].csn);
 		Assert.Equal("TEAM_PVP_TOOLTIP2", GameHost.Label("TooltipUI(Clone)/descLabel"));

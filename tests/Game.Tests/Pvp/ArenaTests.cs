@@ -30,7 +30,7 @@ public class ArenaTests : System.IDisposable
 		GameHost.Click("ArenaMain/Info/attackButton");
 		GameHost.RunUntil(() => GameHost.Label("ArenaMain/AttackList/scrollView/rankListGrid/ArenaAttackSlot/_nickLabel") == "Arena1");
 		GameHost.Click("ArenaMain/AttackList/scrollView/rankListGrid/ArenaAttackSlot");
-		GameHost.RunUntil(() => GameHost.Label("ArenaMain/AttackList/_teamInfo/slot1/levelLabel") == "Lv.30");
+		GameHost.RunUntil(() => GameHost.Label("ArenaMain/AttackList/_teamInfo/slot1/baseSlot/levelLabel") == "Lv.30");
 		GameHost.Click("ArenaMain/AttackList/readyButton");
 		Assert.Equal("Arena1", GameHost.Label("ArenaMain/Ready/_enemyTeam/_nameLabel"));
 
