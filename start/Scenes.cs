@@ -97,6 +97,10 @@ static partial class Scenes
 				collider = slot.AddComponent<BoxCollider2D>(),
 			});
 		}
+		// The top bar over every lobby screen, which each screen tells the balances to show; a buy's
+		// UI_UPDATE refills them. It wakes with the main screen (which stays on under the others), when
+		// the GNB that it asks for the main screen's tab is up.
+		TopBar(Child(lobby.gameObject, "TopUI"));
 		lobby._petView.dataList = new[] { new CharacterViewData() };
 		lobby._lobbyBuffCtrl.gameObject.AddComponent<UIWidget>();
 		for (int i = 0; i < lobby._lobbyBuffCtrl._buffIconObjects.Length; i++)
@@ -134,6 +138,30 @@ static partial class Scenes
 		LobbyChat(lobby);
 
 		Popups();
+	}
+
+	// The top bar (TopUI) and its part TopUI_EtcGroup: a group for each of its E_GROUP_TYPE (the groups
+	// a screen shows), each holding its amount's label, or its enter count's, or its stage's; the main
+	// screen's (keys, coins, friendship points, crystals) show until a screen names its own.
+	static void TopBar(GameObject top)
+	{
+		top.AddComponent<TopUI>();
+		TopUI_EtcGroup bar = Part<TopUI_EtcGroup>(top, "etcGroup");
+		string[] groups = System.Enum.GetNames(typeof(TopUI_EtcGroup).GetNestedType("E_GROUP_TYPE", System.Reflection.BindingFlags.NonPublic));
+		UILabel[] labels = { bar._key, bar._coin, bar._friendShipPoint, bar._crystal, bar._enterCount, bar._undertemple, bar._mileage, null, bar._stageLabel,
+			bar._battlePoint, bar._crackStoneCount, bar._ruby, bar._guildRuby, bar._orientalTile, bar._legendmaterialTile, bar._newGachaGold, null, null, null,
+			null, bar._dimentionalEye, null, null, bar._lifeFruit, null, null, bar._chanceBead, bar._guildRaidEnterCountLabel };
+		bar._gameObject = new GameObject[groups.Length];
+		for (int i = 0; i < groups.Length; i++)
+		{
+			bar._gameObject[i] = Child(bar.gameObject, groups[i]);
+			bar._gameObject[i].SetActive(i <= 3);
+			if (labels[i] != null)
+				Put(labels[i].gameObject, bar._gameObject[i]);
+		}
+		Put(bar._enterStaticLabel.gameObject, bar._gameObject[4]);
+		Put(bar._areaSprite.gameObject, bar._gameObject[8]);
+		Put(bar._battleSprite.gameObject, bar._gameObject[9]);
 	}
 
 	// A battle scene: the stage's base object (with its score), the level loader, the level manager

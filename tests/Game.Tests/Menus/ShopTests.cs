@@ -11,6 +11,8 @@ public class ShopTests
 	const string Tabs = "ShopMain/ShopItemList/shopTabUi/m_normalTab/";
 	const string Slot = "ShopMain/ShopItemList/itemTable/ShopItemSlot(Clone)/";
 	const string ConfirmBuy = "ShopBuyPopup(Clone)/m_buttonBuy";
+	// The lobby's top bar, over the shop too (its text leads with NGUI's colour tag).
+	const string Coins = "LobbyMainNew/TopUI/etcGroup/eCoin/_coin";
 
 	// The lobby's shop button, then a tab (its first slot showing the item named).
 	static void OpenShop(string tab, string item)
@@ -28,7 +30,7 @@ public class ShopTests
 
 	// The key bundle, and the ETC tab's sale key bundle (at its sale price, 4,000, which its slot shows
 	// beside the price): each reply takes the coins and gives the 5 keys, the second buy from what the
-	// first left (a new player's purse: the login's coins, no keys).
+	// first left (a new player's purse: the login's coins, no keys); the top bar shows the coins left.
 	[Theory]
 	[InlineData(null, "Key bundle", 1002, null, 5000)]
 	[InlineData("ETC", "Sale key bundle", 1003, "4,000", 4000)]
@@ -39,6 +41,7 @@ public class ShopTests
 		Assert.Equal("5,000", GameHost.Label(Slot + "priceLabel"));
 		Assert.Equal(salePrice, GameHost.Label(Slot + "salePrice/label"));
 		int had = FriendManager.instance.myData.coin;
+		Assert.EndsWith(had.ToString("#,###0"), GameHost.Label(Coins));
 		FriendManager.instance.myData.life = 0;
 
 		for (int buys = 1; buys <= 2; buys++)
@@ -51,6 +54,7 @@ public class ShopTests
 
 			Assert.Contains(GameHost.requests.Skip(sent), r => r.StartsWith("buyshopitem ") && r.Contains("sn=" + sn + "&shophashcode=101"));
 			Assert.Equal((had - price * buys, 5 * buys), (FriendManager.instance.myData.coin, FriendManager.instance.myData.life));
+			Assert.EndsWith((had - price * buys).ToString("#,###0"), GameHost.Label(Coins));
 			Assert.Equal("SHOP8", GameHost.Label("RewardItemUI(Clone)/titleLabel"));
 			GameHost.Click("RewardItemUI(Clone)/closeButton");
 			Assert.False(GameHost.Active("RewardItemUI(Clone)"));
