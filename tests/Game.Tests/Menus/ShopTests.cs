@@ -11,6 +11,8 @@ public class ShopTests
 	const string Tabs = "ShopMain/ShopItemList/shopTabUi/m_normalTab/";
 	const string Slot = "ShopMain/ShopItemList/itemTable/ShopItemSlot(Clone)/";
 	const string ConfirmBuy = "ShopBuyPopup(Clone)/m_buttonBuy";
+	// The lobby's top bar, over the shop too (its text leads with NGUI's colour tag).
+	const string Coins = "LobbyMainNew/TopUI/etcGroup/eCoin/_coin";
 
 	// The lobby's shop button, then a tab (its first slot showing the item named).
 	internal static void OpenShop(string tab, string item)
@@ -40,7 +42,8 @@ public class ShopTests
 	// The key bundle, and the ETC tab's sale key bundle (at its sale price, 4,000, which its slot shows
 	// beside the price), take coins and give 5 keys; the COIN_KEY tab's coin pouch takes 100 of the
 	// daily mission's crystals and gives 10,000 coins. Each reply answers the purse kept, the second
-	// buy's from what the first left (a new player's: the login's coins, no keys or crystals).
+	// buy's from what the first left (a new player's: the login's coins, no keys or crystals); the top
+	// bar shows the coins left.
 	[Theory]
 	[InlineData(null, "Key bundle", 1002, "5,000", null, -5000, 0, 5)]
 	[InlineData("ETC", "Sale key bundle", 1003, "5,000", "4,000", -4000, 0, 5)]
@@ -55,6 +58,7 @@ public class ShopTests
 		Assert.Equal(salePrice, GameHost.Label(Slot + "salePrice/label"));
 		MyData my = FriendManager.instance.myData;
 		(int had, int hadCash) = (my.coin, my.cash);
+		Assert.EndsWith(had.ToString("#,###0"), GameHost.Label(Coins));
 		my.life = 0;
 
 		for (int buys = 1; buys <= 2; buys++)
@@ -67,6 +71,7 @@ public class ShopTests
 
 			Assert.Contains(GameHost.requests.Skip(sent), r => r.StartsWith("buyshopitem ") && r.Contains("sn=" + sn + "&shophashcode=101"));
 			Assert.Equal((had + coins * buys, hadCash + crystals * buys, keys * buys), (my.coin, my.cash, my.life));
+			Assert.EndsWith((had + coins * buys).ToString("#,###0"), GameHost.Label(Coins));
 			Assert.Equal("SHOP8", GameHost.Label("RewardItemUI(Clone)/titleLabel"));
 			GameHost.Click("RewardItemUI(Clone)/closeButton");
 			Assert.False(GameHost.Active("RewardItemUI(Clone)"));
