@@ -222,8 +222,8 @@ public class MessageUI : MonoBehaviour, IEscapeListener
 
 	/// <summary>
 	/// The read reply carries the player's changed "president" data, "unread_msg_cnt" and the balances
-	/// the rewards changed ("coin", "cash", "life"). A single message read shows its reward (msg_type
-	/// the REWARD_TYPE, msg_value the item, qty the count).
+	/// the rewards changed ("coin", "cash", "life"), which the top bar then shows (UI_UPDATE). A single
+	/// message read shows its reward (msg_type the REWARD_TYPE, msg_value the item, qty the count).
 	/// </summary>
 	void onSuccessRead(string text)
 	{
@@ -251,6 +251,7 @@ public class MessageUI : MonoBehaviour, IEscapeListener
 		}
 		mReading.Clear();
 
+		GlobalReferencingMonoBehaviour<EventManager>.Instance.dispatchEvent(new CustomEventObj(CustomEventObj.UI_UPDATE));
 		GlobalReferencingMonoBehaviour<EventManager>.Instance.dispatchEvent(new CustomEventObj(CustomEventObj.UI_MSG_NEW_UPDATE));
 		SendGetMessageList();
 	}

@@ -97,7 +97,7 @@ public class MenuJobTests
 	}
 
 	// The mail box opens on the KEY tab; a mail of its list is read by its slot's read button, and its
-	// coins arrive with the read's reply.
+	// coins arrive with the read's reply, and the top bar shows them.
 	[Fact]
 	public void MailIsReadFromTheList()
 	{
@@ -110,6 +110,7 @@ public class MenuJobTests
 		GameHost.RunUntil(() => GameHost.Active("RewardItemUI(Clone)"));
 		Assert.Contains(Since(sent), r => r.StartsWith("readmessage ") && r.EndsWith("&sn=1"));
 		Assert.Equal(had + 1000, FriendManager.instance.myData.coin);
+		Assert.EndsWith((had + 1000).ToString("#,###0"), GameHost.Label("LobbyMainNew/TopUI/etcGroup/eCoin/_coin"));
 		// The tab's list, asked again, no longer holds the mail read (the tests after start from a new player).
 		GameHost.RunUntil(() => Since(sent).FindLastIndex(r => r.StartsWith("getmessagelist ") && r.EndsWith("&tab=0")) > Since(sent).FindIndex(r => r.StartsWith("readmessage ")) && !GameHost.Active("ProgressUI/overlay"));
 		Assert.True(GameHost.Active("MessageUI(Clone)/emptyObject"));
