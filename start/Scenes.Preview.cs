@@ -46,7 +46,7 @@ static partial class Scenes
 		SkillData skill = Serialized(new SkillData());
 		skill.aniName = "skill01";
 		skill.range = 2f;
-		skill.coolTime = 10000f;
+		skill.coolTime = 5f;
 		skill.skillIcon = new Texture2D(1, 1) { name = "sk_" + character + "_on" };
 		skills.SkillList.Add(skill);
 		AnimationSignalData hit = Serialized(new AnimationSignalData());

@@ -1,7 +1,8 @@
 // Stand-in for the guild war (guild occupy) server (the GuildWarC2S and GuildWarS2C RMI groups):
 // logs a player in, joins it to its match's field of a few tiles, and answers each request with
 // plain success, through src's GuildWarC2S.Stub and GuildWarS2C.Proxy. The first guild on a field
-// plays blue, any other red. A battle on a tile costs its attacker action points; the client fights
+// plays blue, any other red. A battle on a tile costs its attacker action points, which a player
+// keeps across joins and gets back with time (common_data's rate); the client fights
 // it and reports its damage (which lowers the defender's HP) and its fallen team: the battle ends
 // when the last defender falls (the attackers take the tile) or the attacker's team falls or its
 // time runs out (the defenders keep it). Each side's orb offers one magic book to pick; a book picked is held until it
@@ -30,6 +31,25 @@ namespace RealtimeServer
 		/// BattleFieldBehaviorAI and BattleFieldBehaviorUser).</summary>
 		const byte CostAI = 2, CostUser = 4;
 
+		const byte MaxPoints = (byte)Monster.CommonConst.GUILD_BATTLE_FIELD_MAX_BEHAVIOR;
+
+		/// <summary>Action points that come back every chargeTime seconds (common_data's
+		/// BattleFieldBehaviorChargePoint and BattleFieldBehaviorChargeTime, from the version list
+		/// the web stand-in serves beside this server; none without it).</summary>
+		static int chargePoint, chargeTime;
+
+		/// <summary>A player's action points, kept by usn across joins: since when the next point
+		/// has been coming back, the player's info on the field it is on (null off a field), and
+		/// the timer that tells it of each point back.</summary>
+		class Points
+		{
+			public byte left = MaxPoints;
+			public System.DateTime since;
+			public HostID host;
+			public GwMyInfo info;
+			public System.Threading.Timer timer;
+		}
+
 		class Field
 		{
 			public int blueGid;
@@ -48,11 +68,24 @@ namespace RealtimeServer
 		static readonly GuildWarS2C.Proxy proxy = new GuildWarS2C.Proxy();
 		static readonly Dictionary<ulong, Field> fields = new Dictionary<ulong, Field>();
 		static readonly Dictionary<HostID, ulong> matchOf = new Dictionary<HostID, ulong>();
+		static readonly Dictionary<long, Points> points = new Dictionary<long, Points>();
 
 		public static void Attach(NetServer server)
 		{
 			fields.Clear();
 			matchOf.Clear();
+			foreach (Points p in points.Values)
+			{
+				p.timer.Dispose();
+			}
+			points.Clear();
+			string list = System.IO.Path.Combine(System.AppContext.BaseDirectory, "WebServerData", "files", "versionlist.txt");
+			if (System.IO.File.Exists(list))
+			{
+				System.Text.Json.Nodes.JsonNode common = System.Text.Json.Nodes.JsonNode.Parse(System.IO.File.ReadAllText(list))["common_data"];
+				chargePoint = (int?)common["BattleFieldBehaviorChargePoint"] ?? 0;
+				chargeTime = (int?)common["BattleFieldBehaviorChargeTime"] ?? 0;
+			}
 			GuildWarC2S.Stub stub = new GuildWarC2S.Stub();
 			server.AttachProxy(proxy);
 			server.AttachStub(stub);
@@ -132,9 +165,16 @@ namespace RealtimeServer
 			matchOf[remote] = matchID;
 			GwMyInfo info = new GwMyInfo();
 			info.team_color = (byte)(session.gid == field.blueGid ? GUILD_BF_TEAM.BLUE : GUILD_BF_TEAM.RED);
-			info.behavior = (byte)Monster.CommonConst.GUILD_BATTLE_FIELD_MAX_BEHAVIOR;
 			info.placement_id = (byte)Monster.CommonConst.InvalidTileIndex;
 			session.guildWarInfo = info;
+			Points p = PointsOf(session.usn);
+			lock (p)
+			{
+				Charge(p);
+				info.behavior = p.left;
+				p.host = remote;
+				p.info = info;
+			}
 			proxy.ResponseJoinGuildWar(remote, RmiContext.ReliableSend, Ok);
 			return true;
 		}
@@ -241,8 +281,8 @@ namespace RealtimeServer
 		}
 
 		/// <summary>The defender is the deck placed at unitIndex on the tile, if there is one. An
-		/// attack's first start takes its cost from the attacker's action points, which the attacker
-		/// is told of (NotifyMyInfo, type 0).</summary>
+		/// attack's first start takes its cost from the attacker's action points (from the maximum,
+		/// the first point starts coming back), which the attacker is told of (NotifyMyInfo, type 0).</summary>
 		static bool BattleStart(HostID remote, RmiContext context, byte tileIndex, byte unitIndex)
 		{
 			Session session = StandInServer.Get(remote);
@@ -257,16 +297,79 @@ namespace RealtimeServer
 				proxy.ResponseBattleStart(remote, RmiContext.ReliableSend, Ok, unit, 0, 0);
 				return true;
 			}
-			byte before = session.guildWarInfo.behavior;
-			if (session.guildWarCostDue)
+			Points p = PointsOf(session.usn);
+			byte before;
+			lock (p)
 			{
-				session.guildWarCostDue = false;
-				byte cost = CommonUtil.IsUserUsn((long)unit.usn) ? CostUser : CostAI;
-				session.guildWarInfo.behavior -= System.Math.Min(cost, before);
+				Charge(p);
+				before = p.left;
+				if (session.guildWarCostDue)
+				{
+					session.guildWarCostDue = false;
+					byte cost = CommonUtil.IsUserUsn((long)unit.usn) ? CostUser : CostAI;
+					if (before == MaxPoints)
+					{
+						p.since = System.DateTime.UtcNow;
+					}
+					p.left -= System.Math.Min(cost, before);
+					Schedule(p);
+				}
+				session.guildWarInfo.behavior = p.left;
 			}
 			proxy.ResponseBattleStart(remote, RmiContext.ReliableSend, Ok, unit, session.guildWarInfo.behavior, before);
 			proxy.NotifyMyInfo(remote, RmiContext.ReliableSend, session.guildWarInfo, 0);
 			return true;
+		}
+
+		/// <summary>The player's points, the maximum for a player new to the war.</summary>
+		static Points PointsOf(long usn)
+		{
+			Points p;
+			if (!points.TryGetValue(usn, out p))
+			{
+				points[usn] = p = new Points();
+				p.timer = new System.Threading.Timer(_ => Charged(p));
+			}
+			return p;
+		}
+
+		/// <summary>Gives back chargePoint for each whole chargeTime since the last point back, up
+		/// to the maximum; true when some came back. The caller holds the player's lock.</summary>
+		static bool Charge(Points p)
+		{
+			int periods = chargeTime <= 0 || p.left >= MaxPoints ? 0 : (int)((System.DateTime.UtcNow - p.since).TotalSeconds / chargeTime);
+			if (periods == 0)
+			{
+				return false;
+			}
+			p.left = (byte)System.Math.Min(MaxPoints, p.left + periods * chargePoint);
+			p.since = p.since.AddSeconds(periods * chargeTime);
+			return true;
+		}
+
+		/// <summary>Sets the timer for the next point back, a second after it is due: by then the
+		/// client has counted it itself (GuildBattleFieldManager counts common_data's rate from the
+		/// notice of the cost), so the notice of it agrees with the client's count.</summary>
+		static void Schedule(Points p)
+		{
+			if (chargeTime > 0 && p.left < MaxPoints)
+			{
+				p.timer.Change(p.since.AddSeconds(chargeTime + 1) - System.DateTime.UtcNow, System.Threading.Timeout.InfiniteTimeSpan);
+			}
+		}
+
+		/// <summary>The timer's call: the points back are told to the player on a field (NotifyMyInfo, type 0).</summary>
+		static void Charged(Points p)
+		{
+			lock (p)
+			{
+				if (Charge(p) && p.info != null)
+				{
+					p.info.behavior = p.left;
+					proxy.NotifyMyInfo(p.host, RmiContext.ReliableSend, p.info, 0);
+				}
+				Schedule(p);
+			}
 		}
 
 		/// <summary>The deck at unitIndex on the tile as a defence unit (an empty one past the decks).</summary>
@@ -494,6 +597,14 @@ namespace RealtimeServer
 			}
 			HostID[] others = System.Array.FindAll(OnField(session.hostID), id => id != session.hostID);
 			matchOf.Remove(session.hostID);
+			Points p = PointsOf(session.usn);
+			lock (p)
+			{
+				if (p.host == session.hostID)
+				{
+					p.info = null;
+				}
+			}
 			proxy.NotifyRemoveOnlineMember(others, RmiContext.ReliableSend, (ulong)session.usn);
 		}
 	}

@@ -73,7 +73,8 @@ public class StageTests
 
 	// The played character's skill (4001's, whose team the nickname Trainer leads) is a button of the
 	// fight: with auto battle off (which would cast it too) nothing is cast until the button is
-	// touched; the touch casts it, and the button shows its cool time.
+	// touched; the touch casts it, and the button shows its cool time (5 s), after which the
+	// button casts it again in the same fight.
 	[Fact]
 	public void ATouchOnTheSkillButtonCastsTheSkill()
 	{
@@ -100,7 +101,11 @@ public class StageTests
 			GameHost.Click(Button);
 			GameHost.RunUntil(() => player._skillManager.GetUsingSkillIndex() == 1);
 			GameHost.Frames(1);
-			Assert.Equal("10000", GameHost.Label(Button + "/label"));
+			Assert.Equal("5", GameHost.Label(Button + "/label"));
+			GameHost.RunUntil(() => !GameHost.Active(Button + "/slider"));
+			GameHost.Click(Button);
+			GameHost.RunUntil(() => GameHost.Active(Button + "/slider"));
+			Assert.Equal("5", GameHost.Label(Button + "/label"));
 			Assert.Empty(GameHost.exceptions);
 		}
 		finally

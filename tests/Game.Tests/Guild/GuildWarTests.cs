@@ -130,7 +130,8 @@ public class GuildWarTests : IDisposable
 	// the attack, and joining it asks for the deck and starts the fight on the tile's stage against
 	// the deck's three characters. A new player's three fall first: a loss, the guard keeps the tile
 	// with the damage dealt; the result panel's button leads back to the war's field, the attack's two
-	// action points spent. The second attack fells the guard: a win, the tile is taken. A new player:
+	// action points spent, which the player keeps when it leaves the field and enters again (they
+	// come back a point a minute). The second attack fells the guard: a win, the tile is taken. A new player:
 	// the list's first three of one an earlier test left (a storage test's) may win the first attack.
 	[Fact]
 	public void NeighbouringTileIsTakenOnTheSecondAttack()
@@ -139,7 +140,6 @@ public class GuildWarTests : IDisposable
 		SetTeam();
 		const string points = "GuildBattleFieldMain/myInfo_/labelBehavior_";
 		const string result = "LevelUIManager/levelClear/GuildOccupyResultPanel(Clone)/m_rootObject/";
-		GuildBattleFieldManager war = Monster.TManager<GuildBattleFieldManager>.Instance;
 		Assert.Equal("10/10", GameHost.Label(points));
 		for (int attack = 1; attack <= 2; attack++)
 		{
@@ -158,7 +158,15 @@ public class GuildWarTests : IDisposable
 			GameHost.Click(result + "fieldButton");
 			GameHost.RunUntil(() => GameHost.Active("GuildBattleFieldMain/fieldRoot_/tile2"));
 			Assert.Equal(won ? "6/10" : "8/10", GameHost.Label(points));
-			GwFieldTile tile = war.GetTileByIndex(2).MetaData;
+			if (!won)
+			{
+				GameHost.Click("GuildBattleFieldMain/backButton");
+				GameHost.RunUntil(() => GameHost.Active(Ready + "/battlePanel/entranceButton"));
+				GameHost.Click(Ready + "/battlePanel/entranceButton");
+				GameHost.RunUntil(() => GameHost.Active("GuildBattleFieldMain/fieldRoot_/tile2"));
+				Assert.Equal("8/10", GameHost.Label(points));
+			}
+			GwFieldTile tile = Monster.TManager<GuildBattleFieldManager>.Instance.GetTileByIndex(2).MetaData;
 			Assert.Equal((byte)(won ? GUILD_BF_TEAM.BLUE : GUILD_BF_TEAM.NEUTRAL), tile.owner_team_color);
 			Assert.InRange(tile.deck_info[0].hp, 0UL, won ? 0UL : 2699UL);
 		}
