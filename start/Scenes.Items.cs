@@ -163,6 +163,15 @@ static partial class Scenes
 		NoEffectTarget(root);
 	}
 
+	// The prefab's toggled component: its object's showing turns the target on, its hiding off.
+	internal sealed class ToggledComponent : MonoBehaviour
+	{
+		public Behaviour target;
+
+		void OnEnable() { target.enabled = true; }
+		void OnDisable() { target.enabled = false; }
+	}
+
 	// A lock's notice: its label, shown while it fades out, then hidden.
 	static void LockNotice(GameObject notice, MonoBehaviour target)
 	{
@@ -200,6 +209,16 @@ static partial class Scenes
 		GaugeIcons(root);
 		foreach (LobbyCharacterView view in root.GetComponentsInChildren<LobbyCharacterView>(true))
 			view.dataList = new[] { new CharacterViewData() };
+		// The costume list sits on the screen's root, with the screen (the shop it offers when a costume
+		// can't be paid for is MoveToCashShop_Hide, sent to its own object), off until the costume view
+		// shows: its parts stay in the view's panel (CostumeList), which turns it on and off.
+		GameObject costumes = info.CostumeList.gameObject;
+		CostumeList onRoot = root.AddComponent<CostumeList>();
+		foreach (System.Reflection.FieldInfo f in typeof(CostumeList).GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public))
+			f.SetValue(onRoot, f.GetValue(info.CostumeList));
+		Object.DestroyImmediate(info.CostumeList);
+		onRoot.enabled = false;
+		costumes.AddComponent<ToggledComponent>().target = info.CostumeList = onRoot;
 		info.setCharacterInfo.characterView = info.CostumeList.characterView = info._characterView;
 		// Its UI camera is the screen's root: Hide(false), which turns the camera off, puts the whole
 		// screen away (and off the back-key list) until ShowCharacterInfo turns it on again.
@@ -226,7 +245,7 @@ static partial class Scenes
 		OnClick(info.sellBtn, info, "RunSell");
 		info.sellBtn.AddComponent<ToggleCharacterSellButton>();
 		OnClick(Child(info.setCharacterInfo.gameObject, "levelUpButton"), info.setCharacterInfo, "ClickRandomLevelUp");
-		info.costumeGroup.Add(info.CostumeList.gameObject);
+		info.costumeGroup.Add(costumes);
 		info.equipmentGroup.Add(info.equipmentEquip.gameObject);
 		info.skillchangeGroup.Add(info.objSkillChange);
 		info.skillchangeGroup.Add(info.skillChangeCharacterInfo.gameObject);

@@ -109,7 +109,9 @@ static partial class Scenes
 			box.functionName = names[i];
 		}
 		CostumeList list = info.CostumeList;
-		GameObject view = Child(list.gameObject, "view");
+		// The costume view's panel (the costume group's object) holds the list's parts.
+		GameObject panel = info.costumeGroup[0];
+		GameObject view = Child(panel, "view");
 		view.AddComponent<UIPanel>();
 		view.AddComponent<UIScrollView>();
 		Put(list.grid.gameObject, view);
@@ -121,7 +123,7 @@ static partial class Scenes
 		list.priceTypeSprites = new[] { Part<UISprite>(list.purchaseButton.gameObject, "cashIcon"), Part<UISprite>(list.purchaseButton.gameObject, "coinIcon") };
 		OnClick(list.purchaseButton.gameObject, list, "ClickBuy");
 		OnClick(list.evolveButton, list, "ClickEvolve");
-		OnClick(Child(list.gameObject, "closeButton"), list, "OnClickClose");
+		OnClick(Child(panel, "closeButton"), list, "OnClickClose");
 		// The evolve popup: the grades before and after, its evolve and close buttons.
 		Host.RegisterPrefab("ui/CostumeEvolvePopupUI", prefab =>
 		{

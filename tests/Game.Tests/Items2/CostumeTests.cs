@@ -95,7 +95,8 @@ public class CostumeTests : System.IDisposable
 	}
 
 	// A costume is bought in cash when it has a cash price, else in coins: enough of it asks to
-	// confirm (COSTUME01 for cash, COSTUME02 for coins), too little offers the shop (SHOP3, SHOP1).
+	// confirm (COSTUME01 for cash, COSTUME02 for coins), too little offers the shop (SHOP3, SHOP1);
+	// SHOP3's OK opens the shop's CASH tab.
 	[Theory]
 	[InlineData(1102, 0, 4999, "SHOP1")]
 	[InlineData(1102, 0, 5000, "COSTUME02")]
@@ -114,8 +115,10 @@ public class CostumeTests : System.IDisposable
 			int requests = GameHost.requests.Count;
 			GameHost.Click(List + "/purchaseButton");
 			Assert.Equal(message, GameHost.Popup);
-			GameHost.Click("PopupUI/rootCamera/cancelButton");
-			Assert.Equal(requests, GameHost.requests.Count);
+			GameHost.Click("PopupUI/rootCamera/" + (message == "SHOP3" ? "okButton" : "cancelButton"));
+			Assert.DoesNotContain(GameHost.requests.Skip(requests), r => r.StartsWith("buycharactercostume "));
+			if (message == "SHOP3")
+				GameHost.RunUntil(() => GameHost.Label("ShopMain/ShopItemList/itemTable/ShopItemSlot(Clone)/nameLabel") == "Crystal pack");
 			Assert.Empty(GameHost.exceptions);
 		}
 		finally
