@@ -7,6 +7,8 @@
 // The team is the login's (csn, slot2csn, slot3csn) as updatechardeck last set it (csn_1..csn_3).
 // A mission that the reply reports (mission_list) and an earlier reply reported done (Progress.cs's
 // done.ID) is left out, so each mission is reported done once.
+// A clear's time (cleartime, seconds) is kept as its stage's best (the game key's stage: "time.STAGE"
+// with Progress.cs's values), and getmydungeoninfo answers the best times of the run's clears.
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.Json.Nodes;
@@ -20,6 +22,19 @@ public sealed partial class WebServer
 		string sid = args.GetValueOrDefault("sid");
 		JsonObject reply, detail;
 		KeptItems kept;
+		if (sid != null && name == "getmydungeoninfo")
+		{
+			reply = JsonNode.Parse(body).AsObject();
+			lock (progress)
+				reply["detail"]["dungeon_list"] = new JsonArray(Kept(sid).Where(k => k.Key.StartsWith("time.")).Select(k => (JsonNode)new JsonObject { ["stage"] = int.Parse(k.Key.Substring(5)), ["time"] = k.Value }).ToArray());
+			return reply.ToJsonString(relaxed);
+		}
+		if (sid != null && name == "gameovernew" && args.TryGetValue("cleartime", out string time) && args.TryGetValue("gamekey", out string key))
+			lock (progress)
+			{
+				string best = "time." + key.Substring(key.LastIndexOf('-') + 1);
+				Kept(sid)[best] = System.Math.Min(Kept(sid).GetValueOrDefault(best, int.MaxValue), int.Parse(time));
+			}
 		lock (keptItems)
 		{
 			if (sid == null || !keptItems.TryGetValue(sid, out kept))

@@ -35,9 +35,10 @@ public class StageTests
 		int had = FriendManager.instance.myData.coin;
 		GameHost.Click("DungeonRegion/stageButtonRoot/stageButton(Clone)");
 		GameHost.Frames(1);
-		// The stage panel shows the stage and the best clear time the server gives (getmydungeoninfo).
+		// The stage panel shows the stage and the best clear time the server gives (getmydungeoninfo:
+		// none for a new player), then the first clear's.
 		Assert.Equal("WORLD_REGION_NAME0 1-1", GameHost.Label("DungeonRegion/infoPanel/dungeonInfo/m_StageLabel"));
-		Assert.Equal("00:01:15", GameHost.Label("DungeonRegion/infoPanel/dungeonInfo/m_timeLabel"));
+		Assert.Equal("-", GameHost.Label("DungeonRegion/infoPanel/dungeonInfo/m_timeLabel"));
 		GameHost.Click("DungeonRegion/infoPanel/dungeonInfo/m_buttonOk");
 		GameHost.Click("ReadyMain/startButton");
 		GameHost.RunUntil(() => GameHost.Scene == "sceneBase");
@@ -54,11 +55,13 @@ public class StageTests
 		GameHost.RunUntil(() => GameHost.Label(Result + "m_getCoinLabel") == "20");
 		Assert.Equal(had + 20, FriendManager.instance.myData.coin);
 		GameHost.RunUntil(() => GameHost.Label(Result + "characterSlot1/expLabel") == "20%");
+		string cleared = GameHost.Label(Result + "m_clearTimeLabel");
 
 		GameHost.Click(Result + "CLEAR_DUNGEON/WorldMapButton");
 		GameHost.RunUntil(() => GameHost.Active("DungeonRegion/stageButtonRoot/stageButton(Clone)"));
 		GameHost.Click("DungeonRegion/stageButtonRoot/stageButton(Clone)");
 		GameHost.Frames(1);
+		Assert.Equal(cleared, GameHost.Label("DungeonRegion/infoPanel/dungeonInfo/m_timeLabel"));
 		GameHost.Click("DungeonRegion/infoPanel/dungeonInfo/m_buttonOk");
 		GameHost.Click("ReadyMain/startButton");
 		GameHost.RunUntil(() => GameHost.Active(Result + "CLEAR_DUNGEON/WorldMapButton"), 30);
