@@ -23,9 +23,8 @@ public class EventShopMain : MonoBehaviour
 	public void Show(SHOP_TAB tab)
 	{
 		ShopMain.SelectTab = tab;
-		if (LobbySceneBase.GetCurrentScene() == LobbyScene.Shop)
-			Monster.EventManager.SendEvent(GlobalEvents.UI_OPEN_SHOP, true, tab);
-		else
+		if (LobbySceneBase.GetCurrentScene() != LobbyScene.Shop)
 			LobbySceneBase.instance.SwitchScene(LobbyScene.Shop);
+		Monster.EventManager.SendEvent(GlobalEvents.UI_OPEN_SHOP, true, tab);
 	}
 }

@@ -144,6 +144,8 @@ static partial class Scenes
 			open.eventMethodName = "OnActivate";
 		}
 		list.shopTabUi.ShopItemList = list;
+		// The list's scroll view clips with its panel (NGUI's scroll view requires one).
+		list.dragPanel.gameObject.AddComponent<UIPanel>();
 		// The gift's friend list shows only when an item is given (ShowGiftFriendList).
 		list.giftFriendListCamera.gameObject.SetActive(false);
 
