@@ -1873,6 +1873,11 @@ public class CharacterInfoManage : MonoBehaviour, Monster.IEventListener, IEscap
 		MoveToShopByCharacterInfo(SHOP_TAB.CASH);
 	}
 
+	void MoveToCoinShop_Hide()
+	{
+		MoveToShopByCharacterInfo(SHOP_TAB.COIN_KEY);
+	}
+
 	public void MoveToShopByCharacterInfo(SHOP_TAB tab)
 	{
 		// Remembers the skill change tab so it can be restored after the shop.

@@ -96,13 +96,13 @@ public class CostumeTests : System.IDisposable
 
 	// A costume is bought in cash when it has a cash price, else in coins: enough of it asks to
 	// confirm (COSTUME01 for cash, COSTUME02 for coins), too little offers the shop (SHOP3, SHOP1);
-	// SHOP3's OK opens the shop's CASH tab.
+	// their OK opens the shop's tab (CASH: the crystal pack; COIN_KEY: the coin pouch).
 	[Theory]
-	[InlineData(1102, 0, 4999, "SHOP1")]
-	[InlineData(1102, 0, 5000, "COSTUME02")]
-	[InlineData(1103, 299, 100000, "SHOP3")]
-	[InlineData(1103, 300, 0, "COSTUME01")]
-	public void CostumeIsBoughtOnlyWithEnoughCashOrCoins(int costumeId, int cash, int coins, string message)
+	[InlineData(1102, 0, 4999, "SHOP1", "Coin pouch")]
+	[InlineData(1102, 0, 5000, "COSTUME02", null)]
+	[InlineData(1103, 299, 100000, "SHOP3", "Crystal pack")]
+	[InlineData(1103, 300, 0, "COSTUME01", null)]
+	public void CostumeIsBoughtOnlyWithEnoughCashOrCoins(int costumeId, int cash, int coins, string message, string shopItem)
 	{
 		CostumeChangeSlot costume = OpenCostumes().Single(s => s.data.costume_id == costumeId);
 		MyData me = FriendManager.instance.myData;
@@ -115,10 +115,10 @@ public class CostumeTests : System.IDisposable
 			int requests = GameHost.requests.Count;
 			GameHost.Click(List + "/purchaseButton");
 			Assert.Equal(message, GameHost.Popup);
-			GameHost.Click("PopupUI/rootCamera/" + (message == "SHOP3" ? "okButton" : "cancelButton"));
+			GameHost.Click("PopupUI/rootCamera/" + (shopItem != null ? "okButton" : "cancelButton"));
 			Assert.DoesNotContain(GameHost.requests.Skip(requests), r => r.StartsWith("buycharactercostume "));
-			if (message == "SHOP3")
-				GameHost.RunUntil(() => GameHost.Label("ShopMain/ShopItemList/itemTable/ShopItemSlot(Clone)/nameLabel") == "Crystal pack");
+			if (shopItem != null)
+				GameHost.RunUntil(() => GameHost.Label("ShopMain/ShopItemList/itemTable/ShopItemSlot(Clone)/nameLabel") == shopItem);
 			Assert.Empty(GameHost.exceptions);
 		}
 		finally
