@@ -182,17 +182,14 @@ public sealed partial class WebServer
 				(detail["option_type"], detail["option_value"]) = ((int)chosen["option_type"], (int)chosen["option_value"]);
 				break;
 			case "levelupgacha":
-				// The character's level from its kept exp, as the client counts it (CharacterDataManager.GetLevel:
-				// level n + 1 from 100 * n * (n + 1) / 2 exp), one up for the crystals of that level: the version
+				// The character's level from its kept exp, one up for the crystals of that level: the version
 				// list's common_data RandomLevelUpCash by level, its last past its end (CommonData.GetRandomLevelUpCash).
 				JsonNode hero = Character(kept, args["csn"]);
-				int lv = 1;
-				while (lv < 90 && ((int?)hero["exp"] ?? 0) >= 100 * lv * (lv + 1) / 2)
-					lv++;
+				int lv = Level((int?)hero["exp"] ?? 0);
 				JsonArray prices = JsonNode.Parse(Read(Path.Combine("files", "versionlist.txt")))["common_data"]["RandomLevelUpCash"].AsArray();
 				if ((paid = Pay(sid, "cash", (int)prices[Math.Min(lv, prices.Count - 1)])) < 0)
 					return Refusal("not-enough-cash");
-				hero["exp"] = 100 * lv * (lv + 1) / 2;
+				hero["exp"] = LevelStart(lv + 1);
 				(reply["cash"], reply["result_exp"], reply["result_lv"], reply["add_lv"]) = (paid, (int)hero["exp"], lv + 1, 1);
 				break;
 			case "enchantpet":
@@ -312,6 +309,21 @@ public sealed partial class WebServer
 			return Pay(sid, type == 4 ? "cash" : type == 5 ? "life" : "coin", price);
 		int held = kept.materials.GetValueOrDefault(id.ToString());
 		return held < price ? -1 : (kept.materials[id.ToString()] = held - (int)price);
+	}
+
+	// A character's level from its exp, as the client counts it (CharacterDataManager.GetLevel): level
+	// n from LevelStart(n) exp, up to 90.
+	static int Level(int exp)
+	{
+		int lv = 1;
+		while (lv < 90 && exp >= LevelStart(lv + 1))
+			lv++;
+		return lv;
+	}
+
+	static int LevelStart(int level)
+	{
+		return 100 * (level - 1) * level / 2;
 	}
 
 	// A character kept from the login (one that the login lacks: level 0, type 0).

@@ -3,7 +3,7 @@
 // (dropitemlist's msg_type 2) go into the purse (Purse.cs), whose balance is the reply's coin; the
 // request's exp goes to each character of the team below its max_exp (the client's rule in a fight),
 // kept as the character's exp (Items.cs, shared with levelupgacha), and updatecharacter lists the
-// team's csn, exp and level (lv, from the exp as the client counts it: CharacterDataManager.GetLevel).
+// team's csn, exp and level (lv, from the exp as the client counts it: Items.cs's Level).
 // The team is the login's (csn, slot2csn, slot3csn) as updatechardeck last set it (csn_1..csn_3).
 // A mission that the reply reports (mission_list) and an earlier reply reported done (Progress.cs's
 // done.ID) is left out, so each mission is reported done once.
@@ -55,12 +55,10 @@ public sealed partial class WebServer
 			{
 				if (!kept.characters.TryGetValue(kept.login[slot]?.ToString() ?? "", out JsonNode character))
 					continue;
-				int exp = (int?)character["exp"] ?? 0, lv = 1;
+				int exp = (int?)character["exp"] ?? 0;
 				if (exp < ((int?)character["max_exp"] ?? int.MaxValue))
 					character["exp"] = exp += int.Parse(args.GetValueOrDefault("exp", "0"));
-				while (lv < 90 && exp >= 100 * lv * (lv + 1) / 2)
-					lv++;
-				team.Add(new JsonObject { ["csn"] = (long)character["csn"], ["exp"] = exp, ["lv"] = lv });
+				team.Add(new JsonObject { ["csn"] = (long)character["csn"], ["exp"] = exp, ["lv"] = Level(exp) });
 			}
 			detail["updatecharacter"] = team;
 		}
