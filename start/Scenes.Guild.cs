@@ -151,6 +151,29 @@ static partial class Scenes
 		board.m_prefab = Resources.Load<GameObject>("GuildManageBoardSlot");
 		OnClick(Child(board.gameObject, "writeButton"), board, "OnClickWrite");
 
+		// A post's detail: its replies' rows, the reply input (the write button waits for a text) and
+		// the write button.
+		GuildManageBoardDetailPopup detail = manage.m_popupBoardDetail;
+		detail.m_prefabReply = Resources.Load<GameObject>("GuildManageBoardReplySlot");
+		detail.m_inputReply.onChange.Add(new EventDelegate(detail, "OnChangeWriteReply"));
+		OnClick(detail.m_buttonReplyWrite.gameObject, detail, "OnClickWriteReply");
+
+		// The exchange: a slot an input currency of the guild's trades (coins, crystals), each with its
+		// trade button and its all-of-today's button (the event's count under its own group); the
+		// members ranked by their trades.
+		GuildManageExchange exchange = manage.m_exchange;
+		REWARD_TYPE[] inputs = { REWARD_TYPE.COIN, REWARD_TYPE.CASH };
+		exchange.m_exchangeSlot = new GuildManageExchangeSlot[inputs.Length];
+		for (int i = 0; i < inputs.Length; i++)
+		{
+			GuildManageExchangeSlot slot = exchange.m_exchangeSlot[i] = Part<GuildManageExchangeSlot>(exchange.gameObject, inputs[i].ToString().ToLower() + "Slot");
+			slot.input_type = inputs[i];
+			Put(slot.m_labelEventCount.gameObject, Child(slot.gameObject, "eventCount"));
+			OnClick(slot.m_buttonExchange.gameObject, slot, "OnClickExchange");
+			OnClick(slot.m_buttonExchangeAll.gameObject, slot, "OnClickExchangeAll");
+		}
+		exchange.m_prefabMember = Resources.Load<GameObject>("GuildManageExchangeMemberSlot");
+
 		GuildManageBoardWritePopup write = manage.m_popupBoardWrite;
 		write.m_inputBoardTitle.onChange.Add(new EventDelegate(write, "OnChangeInput"));
 		write.m_inputBoardContant.onChange.Add(new EventDelegate(write, "OnChangeInputContent"));

@@ -9,7 +9,11 @@
 // not-enough-coin) and added to the kept stock (monster_feeds), which a feeding takes from, adding
 // the food's satiety (the data file's, for one) to the kept monster_satiety. Any reply to the
 // player may name the kept values as {guild.KEY}. The board's posts of the run are kept too, each
-// with its own key (their replies: none). The guild search lists the stand-in world's guilds
+// with its own key, and the replies written under each (the post counts them). An exchange trade
+// (guildtrade) takes its price from the purse (short: the code's not-enough-coin or -cash) and gives
+// what its row of the guild lobby's trade_reward_list names: the player's ruby to the purse, the
+// guild's points, the member's points and trade count and today's count of the trade to the kept
+// guild, which its lobby answers as trade_list. The guild search lists the stand-in world's guilds
 // (data/api/guildsearch.json) whose name holds the name typed; a player applies to a guild once
 // (again: the code's already-invited-user). The guild's creation takes its 100,000 coins from the purse.
 using System.Collections.Generic;
@@ -24,6 +28,8 @@ public sealed partial class WebServer
 	readonly Dictionary<string, JsonObject> guilds = new Dictionary<string, JsonObject>();
 	// The board's posts written in the run (keys b1, b2 ...), answered as the board's list.
 	readonly JsonArray board = new JsonArray();
+	// The replies written in the run, by their post's key.
+	readonly Dictionary<string, JsonArray> replies = new Dictionary<string, JsonArray>();
 	// The applications made in the run, as "SID/GID".
 	readonly HashSet<string> applications = new HashSet<string>();
 	static readonly JsonSerializerOptions relaxed = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
@@ -93,6 +99,35 @@ public sealed partial class WebServer
 						detail["coin"] = Pay(sid, "coin", -(int)item["goods1_qty"]);
 				}
 			}
+			if (name == "guildtrade")
+			{
+				// The trade's row in the player's guild's lobby: its price and what one trade gives (by
+				// reward type); the price paid holds as many trades as it names.
+				var lobby = new Dictionary<string, string>(args) { ["gid"] = args["guild.gid"] };
+				JsonNode row = JsonNode.Parse(Fill(ReadApi("getguildlobby", lobby), lobby))["detail"]["trade_reward_list"].AsArray()
+					.First(r => r["input_type"].ToString() == args["input_type"]);
+				int trades = int.Parse(args["input_qty"]) / (int)row["input_qty"];
+				string money = args["input_type"] == "2" ? "coin" : "cash";	// REWARD_TYPE.COIN, CASH
+				long left = Pay(sid, money, long.Parse(args["input_qty"]));
+				if (left < 0)
+					return Refusal("not-enough-" + money);
+				detail[money] = left;
+				JsonNode gives = JsonNode.Parse((string)row["reward_data"]);
+				detail["member_ruby"] = Pay(sid, "ruby", -((int?)gives["259"] ?? 0) * trades);	// REWARD_TYPE.RUBY
+				if (guilds.TryGetValue(sid, out guild))
+				{
+					// The kept guild's points (GUILD_RUBY), the member's (GUILD_MEMBER_POINT) and trade
+					// count, and today's count of the trade.
+					JsonNode me = guild["members"].AsArray().First(m => m["usn"].ToString() == args["usn"]);
+					JsonNode today = guild["trade_list"].AsArray().First(t => t["type"].ToString() == args["input_type"]);
+					guild["guild_ruby"] = (int)guild["guild_ruby"] + ((int?)gives["210"] ?? 0) * trades;
+					me["member_point"] = (int)me["member_point"] + ((int?)gives["208"] ?? 0) * trades;
+					me["exchange_count"] = (int)me["exchange_count"] + trades;
+					today["cnt"] = (int)today["cnt"] + trades;
+					(detail["guild_ruby"], detail["member_point"], detail["trade_list"]) = (guild["guild_ruby"].DeepClone(), me["member_point"].DeepClone(), guild["trade_list"].DeepClone());
+				}
+				return reply.ToJsonString(relaxed);
+			}
 			if (name == "createguild")
 			{
 				// The guild's price, the client's MyData.guild_create_price (the login names none).
@@ -116,6 +151,24 @@ public sealed partial class WebServer
 						board.Add(post);
 					}
 				detail["board_list"] = board.DeepClone();
+				return reply.ToJsonString(relaxed);
+			}
+			if (detail["reply_list"] is JsonArray list)
+			{
+				// The post's replies of the run (keys r1, r2 ... under each post); the post counts them.
+				string post = args["articlekey"];
+				if (!replies.TryGetValue(post, out JsonArray kept))
+					replies[post] = kept = new JsonArray();
+				if (name == "writeguildboardreply")
+					foreach (JsonNode written in list.ToArray())
+					{
+						list.Remove(written);
+						written["key"] = "r" + (kept.Count + 1);
+						kept.Add(written);
+					}
+				foreach (JsonNode counted in board.Where(p => p["key"].ToString() == post))
+					counted["reply"] = kept.Count;
+				detail["reply_list"] = kept.DeepClone();
 				return reply.ToJsonString(relaxed);
 			}
 			if (!guilds.TryGetValue(sid, out guild))

@@ -223,6 +223,33 @@ public class GuildTests : IDisposable
 		Assert.Empty(GameHost.exceptions);
 	}
 
+	// The master of a new guild trades at the exchange tab's coin slot: 10,000 coins go, the row's
+	// gifts come (10 of the player's and of the guild's points) and the trade is counted; the crystal
+	// slot's trade, with none held, gets SHOP3 and sends nothing.
+	[Fact]
+	public void MasterTradesAtTheExchange()
+	{
+		Lobby(0);
+		CreateGuild();
+		GameHost.Click("GuildMain/m_objectLand/MANAGEMENT");
+		GameHost.RunUntil(() => GameHost.Active("GuildManageMain/exchangeTab"));
+		GameHost.Click("GuildManageMain/exchangeTab");
+		const string tab = "GuildManageMain/m_exchange/";
+		GameHost.RunUntil(() => GameHost.Active(tab + "coinSlot"));
+		int coins = FriendManager.instance.myData.coin;
+		GameHost.Click(tab + "coinSlot/m_buttonExchange");
+		GameHost.Click(Ok);
+		GameHost.RunUntil(() => FriendManager.instance.myData.coin == coins - 10000);
+		GuildData guild = FriendManager.instance.myData.guildData;
+		Assert.Equal((1010, 10, 1), (guild.guild_ruby, FriendManager.instance.myData.ruby, guild.exchanges[REWARD_TYPE.COIN].count));
+		Assert.Contains(GameHost.requests, r => r == "guildtrade " + Sid + "&input_type=2&input_qty=10000");
+		GameHost.Click(tab + "cashSlot/m_buttonExchange");
+		GameHost.Click(Ok);
+		Assert.Equal("SHOP3", GameHost.Popup);
+		Assert.DoesNotContain(GameHost.requests, r => r.StartsWith("guildtrade " + Sid + "&input_type=4"));
+		Assert.Empty(GameHost.exceptions);
+	}
+
 	// The members tab lists the guild's members (the list sorts them by login first).
 	[Fact]
 	public void MembersTabListsTheMembers()
@@ -267,6 +294,12 @@ public class GuildTests : IDisposable
 		GameHost.RunUntil(() => GameHost.requests.Any(r => r.StartsWith("getguildboardreply " + Sid + "&articlekey=b")) && !GameHost.Active("ProgressUI/overlay"));
 		Assert.True(GameHost.Active("GuildManageMain/m_popupBoardDetail"));
 		Assert.Null(GameHost.Popup);
+		// A reply written under it shows in its detail.
+		const string reply = "GuildManageMain/m_popupBoardDetail/m_gridReply/GuildManageBoardReplySlot";
+		GameHost.Type("GuildManageMain/m_popupBoardDetail/m_inputReply", "On my way");
+		GameHost.Click("GuildManageMain/m_popupBoardDetail/m_buttonReplyWrite");
+		GameHost.RunUntil(() => GameHost.Active(reply));
+		Assert.Equal("On my way", GameHost.Label(reply + "/m_labelText"));
 		UnityEngine.Host.PressKey(UnityEngine.KeyCode.Escape);
 		GameHost.Frames(1);
 		Assert.False(GameHost.Active("GuildManageMain/m_popupBoardDetail"));
