@@ -11,8 +11,8 @@
 // - getcharactercostume, buycharactercostume (its list is the costume list), evolvecharactercostume
 //   (the next grade) and wearcharactercostume: the costumes owned at their kept grades;
 // - tradestatus and trade: each slot's trade count; a trade of goods at their limit_buy_count is
-//   refused (trade-update), as the client refuses it; the goods' coins, crystals, keys or
-//   materials are kept;
+//   refused (trade-update), as the client refuses it; the goods' raid coins are kept (their coins,
+//   crystals or keys go to the mailbox, Progress.cs);
 // - enchantcharacter and enchantsoulstone: the level after the kept one (a soul stone's run: its data
 //   file's logs count from the stone's level); equipsoulstone: the character's five slots;
 //   trychangesoulstoneoption: a roll of its data file's value, pending on the stone until
@@ -128,7 +128,7 @@ public sealed partial class WebServer
 				if ((paid = Pay(sid, kept, (int)goods["buy_type"], (int)goods["buy_id"], (int)goods["buy_qty"])) < 0)
 					return Refusal("not-enough-gold");
 				(reply["cur_type"], reply["cur_id"], reply["cur_qty"]) = ((int)goods["buy_type"], (int)goods["buy_id"], paid);
-				if ((int)goods["reward_type"] is 2 or 4 or 5 or 45)
+				if ((int)goods["reward_type"] == 45)
 					Pay(sid, kept, (int)goods["reward_type"], (int)goods["reward_id"], -(int)goods["reward_qty"]);
 				reply["buy_count"] = kept.trades[key] = kept.trades.GetValueOrDefault(key) + 1;
 				break;

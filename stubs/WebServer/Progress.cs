@@ -1,6 +1,6 @@
 // What a player's requests changed, kept by the web server stand-in for the session, so that the
 // player's later replies show it in place of the data file's values: the missions that a reply
-// reported done and the mission rewards taken (getmissionlist), the mails read (getmessagelist;
+// reported done and the mission rewards taken (getmissionlist), the run's mails and those read (getmessagelist;
 // readmessage gives each mail's coins, crystals or keys to the purse, once, and answers the
 // balances), the friend requests accepted or refused and the friends deleted (friendlist), the
 // training steps of a character and of its equipment (enchantoriental, enchantorientalitem: each
@@ -16,17 +16,21 @@ public sealed partial class WebServer
 	// (mails), "friend.USN" (1 accepted, 0 refused or deleted), "training.CSN" and
 	// "training.CSN.SUBCATEGORY" (steps), "raid.TYPE" (raids started).
 	readonly Dictionary<string, Dictionary<string, int>> progress = new Dictionary<string, Dictionary<string, int>>();
+	// Each player's mails of the run (message_list rows), by session id.
+	readonly Dictionary<string, List<JsonNode>> mails = new Dictionary<string, List<JsonNode>>();
 
 	// The calls whose reply shows a kept value, and those that only change one.
-	static readonly string[] progressShown = { "getmissionlist", "getmessagelist", "friendlist", "enchantoriental", "enchantorientalitem", "startraid", "raidover", "raidoverfailed", "getraidstatus", "readmessage" };
+	static readonly string[] progressShown = { "getmissionlist", "getmessagelist", "friendlist", "enchantoriental", "enchantorientalitem", "startraid", "raidover", "raidoverfailed", "getraidstatus", "readmessage", "getluckybageventreward" };
 	static readonly string[] progressKept = { "getmissionreward", "acceptfriend", "refusefriend", "deletefriend" };
+	// The calls whose rewards go to the mailbox (Rewards).
+	static readonly string[] mailed = { "eventrpsplay", "eventoxquizanswer", "bingoopen", "getaccloginreward", "trade" };
 
 	string Progress(string name, Dictionary<string, string> args, string body)
 	{
 		body = Tally(name, args, body);
 		string sid, value;
 		JsonObject reply;
-		if (!args.TryGetValue("sid", out sid) || !(progressShown.Contains(name) || progressKept.Contains(name) || body.Contains("\"mission_list\"")))
+		if (!args.TryGetValue("sid", out sid) || !(progressShown.Contains(name) || progressKept.Contains(name) || mailed.Contains(name) || body.Contains("\"mission_list\"")))
 			return body;
 		if ((reply = JsonNode.Parse(body) as JsonObject) == null || (reply["err"] != null && (int)reply["err"] != 0))
 			return body;
@@ -34,6 +38,10 @@ public sealed partial class WebServer
 		lock (progress)
 		{
 			Dictionary<string, int> kept = Kept(sid);
+			List<JsonNode> run = Mails(sid);
+			// Each reward named joins the mailbox: keys on the KEY tab (0), the others on the OTHER tab (3).
+			foreach ((int type, int id, int qty) in Rewards(name, detail))
+				run.Add(new JsonObject { ["sn"] = 1001 + run.Count, ["msg_type"] = type, ["msg_value"] = id, ["qty"] = qty, ["send_nick"] = "GM", ["remain_sec"] = 604800 });
 			if (detail["mission_list"] is JsonArray done)
 				foreach (JsonNode mission in done)
 					if ((bool?)mission["accomplish_yn"] == true)
@@ -44,7 +52,7 @@ public sealed partial class WebServer
 			{
 				// Each mail not read before gives its reward (its tab's message list: msg_type, qty) to
 				// the purse: coins (2), crystals (4) or keys (5).
-				JsonNode[] mails = Enumerable.Range(0, 5).SelectMany(tab => Status("getmessagelist", new Dictionary<string, string>(args) { ["tab"] = tab.ToString() })["message_list"].AsArray()).ToArray();
+				JsonNode[] mails = Enumerable.Range(0, 5).SelectMany(tab => Status("getmessagelist", new Dictionary<string, string>(args) { ["tab"] = tab.ToString() })["message_list"].AsArray()).Concat(run).ToArray();
 				foreach (string sn in value.Split(',').Where(sn => !kept.ContainsKey("read." + sn)))
 				{
 					kept["read." + sn] = 1;
@@ -77,6 +85,16 @@ public sealed partial class WebServer
 					detail["raid_tot_play_count"] = kept[key] = kept.GetValueOrDefault(key) + 1;
 				detail["raid_play_count"] = kept.GetValueOrDefault(key);
 			}
+			else if (name == "getluckybageventreward")
+			{
+				// The bag asked for, its coins, crystals or keys paid into the purse.
+				detail["luckybag_type"] = int.Parse(args["luckybag_type"]);
+				foreach (JsonNode reward in detail["reward_list"].AsArray())
+					if ((int)reward["msg_type"] is 2 or 4 or 5)
+						Pay(sid, null, (int)reward["msg_type"], 0, -(int)reward["qty"]);
+				detail["coin"] = Pay(sid, "coin", 0);
+				detail["cash"] = Pay(sid, "cash", 0);
+			}
 			else if (name == "getraidstatus")
 				foreach (JsonNode raid in detail["raidPlayInfo"]["raidInfoList"].AsArray())
 				{
@@ -100,6 +118,11 @@ public sealed partial class WebServer
 			else if (name == "getmessagelist")
 			{
 				JsonArray mails = detail["message_list"].AsArray();
+				foreach (JsonNode mail in run.Where(m => ((int)m["msg_type"] == 5 ? "0" : "3") == args.GetValueOrDefault("tab")))
+				{
+					mails.Add(mail.DeepClone());
+					detail["unread_msg_cnt"] = (int)detail["unread_msg_cnt"] + 1;
+				}
 				foreach (JsonNode mail in mails.Where(m => kept.ContainsKey("read." + m["sn"])).ToList())
 				{
 					mails.Remove(mail);
@@ -248,6 +271,32 @@ public sealed partial class WebServer
 			}
 		}
 		return reply.ToJsonString(relaxed);
+	}
+
+	// The rewards that a reply names, as mails' (msg_type, msg_value, qty): a round's or a right
+	// answer's (eventrpsplay, eventoxquizanswer), the lines' drops (bingoopen), the days' items
+	// (getaccloginreward) and a trade's goods but raid coins, which Items.cs keeps.
+	static IEnumerable<(int, int, int)> Rewards(string name, JsonObject detail)
+	{
+		if ((name == "eventrpsplay" || name == "eventoxquizanswer") && detail["reward"] is JsonObject reward)
+			yield return ((int)reward["msg_type"], (int)reward["msg_value"], (int)reward["qty"]);
+		else if (name == "bingoopen")
+			foreach (JsonNode drop in detail["reward_data"].AsArray())
+				yield return ((int)drop["reward_type"], (int)drop["reward_id"], (int)drop["reward_qty"]);
+		else if (name == "getaccloginreward")
+			foreach (JsonNode item in detail["acc_login_reward"].AsArray().SelectMany(day => day["reward_list"].AsArray()))
+				yield return ((int)item["item_type"], (int)item["item_id"], (int)item["item_count"]);
+		else if (name == "trade" && (int)detail["reward_type"] != 45)
+			yield return ((int)detail["reward_type"], (int)detail["reward_id"], (int)detail["reward_qty"]);
+	}
+
+	// The player's mails of the run (under the lock of progress).
+	List<JsonNode> Mails(string sid)
+	{
+		List<JsonNode> run;
+		if (!mails.TryGetValue(sid, out run))
+			mails[sid] = run = new List<JsonNode>();
+		return run;
 	}
 
 	// The player's kept values (under the lock of progress).

@@ -4,9 +4,9 @@ namespace Menus;
 
 // The events the lobby opens: the bottom bar's Event page lists the events the server runs
 // (geteventmenulist); the rock-paper-scissors event plays a round for anniversary coins against the
-// server's hand, the result following the two hands, and gives its reward; its close button closes
-// it; the lucky bag event opens a bag held for its rewards; the lobby's attendance button shows the
-// days attended.
+// server's hand, the result following the two hands, and gives its reward, which the mail box then
+// holds; its close button closes it; the lucky bag event opens a bag held for its rewards and coins;
+// the lobby's attendance button shows the days attended.
 public class EventTests
 {
 	const string EventButton = "LobbyMainNew/_gnbCtrl/_uiWidgetContainer/EventButton";
@@ -52,6 +52,32 @@ public class EventTests
 		Assert.Empty(GameHost.exceptions);
 	}
 
+	// A round's reward waits in the mail box's OTHER tab, after its data file's mail; reading it brings
+	// its coins, and the top bar shows them (the tests after start from a new player).
+	[Fact]
+	public void ARockPaperScissorsRewardIsReadFromTheMail()
+	{
+		OpenRockPaperScissors();
+		GameHost.Click(Rps + "rockButton");
+		GameHost.RunUntil(() => GameHost.Active("FullPopupUI(Clone)"));
+		GameHost.Click("FullPopupUI(Clone)/rootCamera/okButton");
+		GameHost.Click(Rps + "closeButton");
+		GameHost.Click("LobbyMainNew/_buttonMessage");
+		GameHost.RunUntil(() => GameHost.Active("MessageUI(Clone)/tabs/OTHER") && !GameHost.Active("ProgressUI/overlay"));
+		int sent = GameHost.requests.Count;
+		GameHost.Click("MessageUI(Clone)/tabs/OTHER");
+		GameHost.RunUntil(() => GameHost.requests.FindIndex(sent, r => r.EndsWith("&tab=3")) >= 0 && !GameHost.Active("ProgressUI/overlay"));
+
+		int had = FriendManager.instance.myData.coin;
+		GameHost.Click("MessageUI(Clone)/grid/readButton#2");
+		GameHost.RunUntil(() => GameHost.Active("RewardItemUI(Clone)"));
+		Assert.Equal("REWARDNAME2 x500", GameHost.Label("RewardItemUI(Clone)/countLabel"));
+		Assert.Equal(had + 500, FriendManager.instance.myData.coin);
+		Assert.EndsWith((had + 500).ToString("#,###0"), GameHost.Label("LobbyMainNew/TopUI/etcGroup/eCoin/_coin"));
+		Assert.Empty(GameHost.exceptions);
+		Items.Manage.NewPlayer();
+	}
+
 	// The Event page, then the lucky bag event on its bags' tab, the bags held shown from
 	// getluckybageventstatus.
 	static void OpenLuckyBags()
@@ -72,11 +98,14 @@ public class EventTests
 	public void ALuckyBagIsOpenedForItsRewards()
 	{
 		OpenLuckyBags();
+		int had = FriendManager.instance.myData.coin;
 		GameHost.Click(Bags + "EASY/openButton");
 		GameHost.RunUntil(() => GameHost.Active("EventLuckyBagMain/m_popupRewardUI"));
 
 		Assert.Contains(GameHost.requests, r => r == "getluckybageventreward sid=" + FriendManager.instance.myData.sid + "&luckybag_type=3&is_all=0");
 		Assert.Equal("+10", GameHost.Label("EventLuckyBagMain/m_popupRewardUI/coinLabel"));
+		// The bag's coins (its reward list's 1,000) come with the reply.
+		Assert.Equal(had + 1000, FriendManager.instance.myData.coin);
 		GameHost.Click("EventLuckyBagMain/m_popupRewardUI/closeButton");
 		Assert.Equal("x0", GameHost.Label(Bags + "EASY/countLabel"));
 		Assert.Empty(GameHost.exceptions);

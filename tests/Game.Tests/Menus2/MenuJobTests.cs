@@ -65,7 +65,8 @@ public class MenuJobTests
 	[Fact]
 	public void MailRewardIsTakenThroughReadAll()
 	{
-		GameHost.ToLobby();
+		// A new player: the rewards an earlier test won wait in this tab too.
+		Items.Manage.NewPlayer();
 		int sent = GameHost.requests.Count;
 		GameHost.Click("LobbyMainNew/_buttonMessage");
 		GameHost.RunUntil(() => Since(sent).Exists(r => r.StartsWith("getmessagelist ")) && !GameHost.Active("ProgressUI/overlay"));
