@@ -99,10 +99,11 @@ public class ClickTag : MonoBehaviour
 			warningObject.SetActive(isWarning);
 	}
 
-	/// <summary>True when the member can be tagged in now.</summary>
+	/// <summary>True when the member can be tagged in now. Only the PvE modes' buttons wait for
+	/// the member's loading (LevelUIManager.AddTagButton sets it there alone).</summary>
 	public bool IsEnabled()
 	{
-		return loadingComplete_ && !gray_ && remainCool_ <= 0f && hpRate_ > 0f;
+		return (loadingComplete_ || !SharedData.IsPvEMode()) && !gray_ && remainCool_ <= 0f && hpRate_ > 0f;
 	}
 
 	/// <summary>The swapped-out member comes back here with its HP, and the slot cools down.</summary>

@@ -28,10 +28,19 @@ public class StageTests
 	// The first stage's result reports main quest mission 30002 done (the stand-in's gameovernew for
 	// it): the mission-clear popup shows before the result's buttons, which come once it is closed.
 	// Each clear's coins join the balance and its exp the team's; a second clear reports no mission.
+	// A pet picked into the team comes into the stage (its placeholder model and AI, pet_50001).
 	[Fact]
 	public void StageChosenInTheLobbyIsFoughtToItsResult()
 	{
-		WorldMap();
+		GameHost.ToTitle();
+		GameHost.ToLobby();
+		GameHost.Click("LobbyMainNew/manageButton");
+		GameHost.RunUntil(() => GameHost.Active("ManageMain/myPetList/_grid/PetSlot"));
+		GameHost.Click("ManageMain/myPetList/_grid/PetSlot#4");
+		GameHost.Click("PetInfoManage(Clone)/_bottomRightButtonRoot/_selectBtn");
+		GameHost.RunUntil(() => FriendManager.instance.myData.slotPetcsn == 5000000101);
+		GameHost.ToLobby();
+		Map();
 		int had = FriendManager.instance.myData.coin;
 		GameHost.Click("DungeonRegion/stageButtonRoot/stageButton(Clone)");
 		GameHost.Frames(1);
@@ -41,7 +50,7 @@ public class StageTests
 		Assert.Equal("-", GameHost.Label("DungeonRegion/infoPanel/dungeonInfo/m_timeLabel"));
 		GameHost.Click("DungeonRegion/infoPanel/dungeonInfo/m_buttonOk");
 		GameHost.Click("ReadyMain/startButton");
-		GameHost.RunUntil(() => GameHost.Scene == "sceneBase");
+		GameHost.RunUntil(() => GameHost.Scene == "sceneBase" && LevelManager.instance != null && LevelManager.instance.GetPetAI() != null);
 		GameHost.RunUntil(() => GameHost.Active("MainQuestMissionClearPopup(Clone)"), 30);
 		Assert.Equal("Clear the first stage", GameHost.Label("MainQuestMissionClearPopup(Clone)/m_labelTitle"));
 		Assert.False(GameHost.Active(Result + "CLEAR_DUNGEON"));
@@ -89,7 +98,8 @@ public class StageTests
 	// The played character's skill (4001's, whose team the nickname Trainer leads) is a button of the
 	// fight: with auto battle off (which would cast it too) nothing is cast until the button is
 	// touched; the touch casts it, and the button shows its cool time (5 s), after which the
-	// button casts it again in the same fight.
+	// button casts it again in the same fight. A tag button's touch swaps its member in, and the
+	// stage's end counts the tag.
 	[Fact]
 	public void ATouchOnTheSkillButtonCastsTheSkill()
 	{
@@ -121,6 +131,11 @@ public class StageTests
 			GameHost.Click(Button);
 			GameHost.RunUntil(() => GameHost.Active(Button + "/slider"));
 			Assert.Equal("5", GameHost.Label(Button + "/label"));
+
+			GameHost.Click("LevelUIManager/tagButtonPivot/TagButton(Clone)#1");
+			Assert.NotEqual(4001, LevelManager.instance.GetMyPlayerAI().characterId);
+			SharedData.autoPlay = true;
+			GameHost.RunUntil(() => GameHost.requests.Exists(r => r.StartsWith("gameovernew ") && r.Contains("tagcnt=1&")), 30);
 			Assert.Empty(GameHost.exceptions);
 		}
 		finally
