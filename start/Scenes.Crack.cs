@@ -2,7 +2,7 @@ using UnityEngine;
 
 // The world map's arrows to the next and the previous region, the result screen of the crack
 // modes (the Event page's gold crack, which opens through the mission shortcut popup that
-// Scenes.Quest.cs wires), and the crack bless shop's and choice's buttons.
+// Scenes.Quest.cs wires), and the crack bless shop's and choice's buttons and slots.
 static partial class Scenes
 {
 	static partial void LobbyCrack(LobbyMainNew lobby)
@@ -57,10 +57,13 @@ static partial class Scenes
 		OnClick(Child(prefab, "closeButton"), shop, "OnClose");
 	}
 
-	// The choice of the blessed targets: its OK (sends the picks) and cancel buttons.
+	// The choice of the blessed targets: the offered targets' slots (a touch picks one), the picked
+	// ones' slots (a touch drops one), its OK (sends the picks) and cancel buttons.
 	static void CrackBlessPrefab(GameObject prefab)
 	{
 		CrackBless bless = prefab.GetComponent<CrackBless>();
+		bless.leftPrefab = SlotPrefab("CrackCharSlot");
+		bless.rightPrefab = SlotPrefab("CrackBlessSlot");
 		OnClick(Child(prefab, "okButton"), bless, "OnClickOk");
 		OnClick(Child(prefab, "cancelButton"), bless, "OnClickCancel");
 	}

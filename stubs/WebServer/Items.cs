@@ -22,7 +22,9 @@
 //   the level (the version list's RandomLevelUpCash);
 // - enchantpet: the exp and level that the materials give (the game's tables), the materials gone;
 // - buyshopitem: the goods of the shop data's row (coins, keys, crystals; crack blesses counted, which
-//   startgame answers too); an equipment draw's piece gets a new isn (the data file's, then the next ones).
+//   startgame answers too); an equipment draw's piece gets a new isn (the data file's, then the next ones);
+// - usecrackbless: one crack bless used (none held: empty-crack-bless) on the targets picked (ctypes:
+//   characters, group_ids: groups), which its reply lists with the blesses left.
 // The replies that spend or gain coins, crystals ("cash"), keys ("life") or materials answer the
 // balance kept (Purse.cs) less the price, or plus the gain, of what the request names, at the price
 // of the game's tables (the client's text/data, which the server shares) or lists (the shop's
@@ -65,7 +67,7 @@ public sealed partial class WebServer
 	{
 		string[] names = { "login", "equip", "decompositionitem", "getcharactercostume", "buycharactercostume", "evolvecharactercostume", "wearcharactercostume", "tradestatus", "trade",
 			"enchantcharacter", "enchantsoulstone", "equipsoulstone", "trychangesoulstoneoption", "choicechangesoulstoneoption", "enchantpet", "spiritenchantpet", "buyshopitem", "popstorehouse",
-			"sellitemmultiple", "sellpetmultiple", "sellcharacter", "getmissionreward", "levelupgacha", "startgame" };
+			"sellitemmultiple", "sellpetmultiple", "sellcharacter", "getmissionreward", "levelupgacha", "startgame", "usecrackbless" };
 		JsonObject reply = names.Contains(name) ? JsonNode.Parse(body) as JsonObject : null;
 		string sid = name == "login" ? (string)reply["sid"] : args.GetValueOrDefault("sid");
 		if (reply == null || sid == null || (int?)reply["err"] > 0)
@@ -251,6 +253,13 @@ public sealed partial class WebServer
 			case "startgame":
 				// The crack blesses held, which the crack's start reply (the next game's) tells the client.
 				detail["crack_bless_cnt"] = kept.blesses;
+				break;
+			case "usecrackbless":
+				if (kept.blesses == 0)
+					return Refusal("empty-crack-bless");
+				detail["crack_bless_cnt"] = --kept.blesses;
+				detail["char_id"] = new JsonArray(args.GetValueOrDefault("ctypes", "").Split(',', StringSplitOptions.RemoveEmptyEntries).Select(id => (JsonNode)int.Parse(id)).ToArray());
+				detail["group_id"] = new JsonArray(args.GetValueOrDefault("group_ids", "").Split(',', StringSplitOptions.RemoveEmptyEntries).Select(id => (JsonNode)int.Parse(id)).ToArray());
 				break;
 			case "popstorehouse":
 				string[] taken = args["source_list"].Split(',');

@@ -6,13 +6,14 @@ namespace Items;
 // comes to the client with the next crack start (the gold crack's replay: the only reply that tells
 // the blesses held); its shop popup (as the world map's event icon opens it) then shows the button
 // to the choice of characters; confirming with none picked is refused with the choice's own message,
-// and cancel closes the choice.
+// and cancel closes the choice. Picked, a character of the offer (one with its own equipment) is
+// blessed: usecrackbless uses the bless, and the icon's count falls.
 public class CrackBlessTests
 {
 	const string Result = "LevelUIManager/levelClear/CrackResultPanel(Clone)/m_rootObject/";
 
 	[Fact]
-	public void BlessWithNothingPickedIsRefused()
+	public void BlessIsRefusedWithNothingPickedAndUsedOnAPick()
 	{
 		Items.Manage.NewPlayer();
 		Menus.ShopTests.ClaimDailyCrystals();
@@ -51,6 +52,16 @@ public class CrackBlessTests
 		Assert.Equal(sent, GameHost.requests.Count);
 		GameHost.Click("CrackBless(Clone)/cancelButton");
 		Assert.False(GameHost.Active("CrackBless(Clone)"));
+
+		AbstractPopupUI<CrackBlessShop>.instance.OnShow();
+		GameHost.Click("CrackBlessShop(Clone)/m_objectOn/changeCharacterButton");
+		GameHost.RunUntil(() => GameHost.Active("CrackBless(Clone)/leftGrid/CrackCharSlot"));
+		GameHost.Click("CrackBless(Clone)/leftGrid/CrackCharSlot#1");
+		Assert.Equal("1/1", GameHost.Label("CrackBless(Clone)/labelCount"));
+		GameHost.Click("CrackBless(Clone)/okButton");
+		GameHost.RunUntil(() => GameHost.Popup == "CRACK_BLESS_CHANGE_MSG");
+		Assert.Contains(GameHost.requests, r => r.StartsWith("usecrackbless ") && r.EndsWith("ctypes=1001"));
+		Assert.Equal(0, FriendManager.instance.myData.crackBlessCount);
 		Assert.Empty(GameHost.exceptions);
 		// The bless and the reward taken stay the player's: the tests after start from a new player.
 		Items.Manage.NewPlayer();
