@@ -138,6 +138,7 @@ public class EnchantPanel : MonoBehaviour
 			target.enchant_pnt = (int)reply["enchant_pnt"];
 		if (reply.ContainsKey("coin"))
 			FriendManager.instance.myData.coin = (int)reply["coin"];
+		GlobalReferencingMonoBehaviour<EventManager>.Instance.dispatchEvent(new CustomEventObj(CustomEventObj.UI_UPDATE));
 		List<long> used = GetMaterials().ConvertAll(m => m.csn);
 		foreach (long csn in used)
 			FriendManager.instance.RemoveMyCharacter(csn);

@@ -94,7 +94,8 @@ public class ShopBuyClient : Monster.TManager<ShopBuyClient>
 		WWWUtil.instance.Get(Url("buyshopitem", _data).ToString(), gameObject, "OnSuccessBuy", "OnFailedBuy");
 	}
 
-	/// <summary>The game's own message for a purse that falls short; crystals and coins offer their shop.</summary>
+	/// <summary>The game's own message for a purse that falls short; crystals and coins offer their shop,
+	/// guild ruby has its own (SHOP81).</summary>
 	private void NotEnough(ITEM_PRICE_TYPE type)
 	{
 		status = BILLING_STATUS.NONE;
@@ -102,6 +103,8 @@ public class ShopBuyClient : Monster.TManager<ShopBuyClient>
 			PopupUI.instance.ShowOkCancel(Localization.Localize("SHOP3"), gameObject, "MoveToCashShop");
 		else if (type == ITEM_PRICE_TYPE.COIN)
 			PopupUI.instance.ShowOkCancel(Localization.Localize("SHOP1"), gameObject, "MoveToCoinShop");
+		else if (type == ITEM_PRICE_TYPE.GUILD_RUBY)
+			PopupUI.instance.ShowOk(Localization.Localize("SHOP81"));
 		else
 			PopupUI.instance.ShowOk(Localization.Localize("SHOP1"));
 		if (_listener != null)
@@ -110,12 +113,12 @@ public class ShopBuyClient : Monster.TManager<ShopBuyClient>
 
 	private void MoveToCashShop()
 	{
-		Monster.EventManager.SendEvent(GlobalEvents.UI_OPEN_SHOP, true, SHOP_TAB.CASH);
+		ShopLink.MoveToShop(SHOP_TAB.CASH);
 	}
 
 	private void MoveToCoinShop()
 	{
-		Monster.EventManager.SendEvent(GlobalEvents.UI_OPEN_SHOP, true, SHOP_TAB.COIN_KEY);
+		ShopLink.MoveToShop(SHOP_TAB.COIN_KEY);
 	}
 
 	private void OnSuccessBuy(string text)

@@ -105,6 +105,8 @@ static partial class Scenes
 			box.functionName = "OnActivateTab";
 		GuildManageInfo info = Host.Part(manage.gameObject, "info", typeof(GuildManageInfo)).GetComponent<GuildManageInfo>();
 		manage.tabObject = new[] { info.gameObject, members, manage.m_board.gameObject, manage.m_exchange.gameObject };
+		manage.m_exchange.gameObject.AddComponent<ShopLink>();
+		manage.m_popupMenu.m_popupChangeName.gameObject.AddComponent<ShopLink>();
 		// The info tab's buildings, a row each with its level-up button and its link to the building.
 		info.m_prefab = Prefab("GuildManageBuildingSlot", slot =>
 		{

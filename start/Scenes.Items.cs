@@ -132,6 +132,7 @@ static partial class Scenes
 	static void TrainingStepUpPrefab(GameObject root)
 	{
 		TrainingStepUpPopup popup = root.GetComponent<TrainingStepUpPopup>();
+		root.AddComponent<ShopLink>();
 		for (int i = 0; i < popup.matCharSlotList_.Length; i++)
 		{
 			TrainingMatCharSlot slot = popup.matCharSlotList_[i] = Part<TrainingMatCharSlot>(root, "material" + (i + 1));
@@ -207,6 +208,7 @@ static partial class Scenes
 	{
 		CharacterInfoManage info = root.GetComponent<CharacterInfoManage>();
 		GaugeIcons(root);
+		root.AddComponent<ShopLink>();
 		foreach (LobbyCharacterView view in root.GetComponentsInChildren<LobbyCharacterView>(true))
 			view.dataList = new[] { new CharacterViewData() };
 		// The costume list sits on the screen's root, with the screen (the shop it offers when a costume
@@ -247,6 +249,7 @@ static partial class Scenes
 		OnClick(Child(info.setCharacterInfo.gameObject, "levelUpButton"), info.setCharacterInfo, "ClickRandomLevelUp");
 		info.costumeGroup.Add(costumes);
 		info.equipmentGroup.Add(info.equipmentEquip.gameObject);
+		info.equipmentEquip.gameObject.AddComponent<ShopLink>();
 		info.skillchangeGroup.Add(info.objSkillChange);
 		info.skillchangeGroup.Add(info.skillChangeCharacterInfo.gameObject);
 		info.experienceUpGroup.Add(info.experienceCharacterInfo.gameObject);

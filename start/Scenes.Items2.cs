@@ -21,6 +21,7 @@ static partial class Scenes
 		OnClick(Child(team.gameObject, "addButton"), team, "ClickAddTeam");
 		OnClick(Child(team.gameObject, "prevButton"), team, "ClickPreTeam");
 		OnClick(Child(team.gameObject, "nextButton"), team, "ClickNextTeam");
+		team.gameObject.AddComponent<ShopLink>();
 
 		// The management screen's pets: a touched pet opens its info, whose buttons put it in the
 		// team or take it out.
@@ -138,6 +139,8 @@ static partial class Scenes
 		GaugeIcons(screen.gameObject);
 		EnchantPetEnchant page = Part<EnchantPetEnchant>(screen.gameObject, "enchant");
 		EnchantPetEnchantSpirit unique = Part<EnchantPetEnchantSpirit>(screen.gameObject, "enchantUnique");
+		page.gameObject.AddComponent<ShopLink>();
+		unique.gameObject.AddComponent<ShopLink>();
 		// The pages in EnchantMode's order: enchant, evolve (src has no page for it), unique enchant.
 		screen.m_enchantUI.Clear();
 		screen.m_enchantUI.AddRange(new EnchantPetUI[] { page, null, unique });

@@ -35,6 +35,7 @@ static partial class Scenes
 	static void LuckyBag()
 	{
 		EventLuckyBagMain main = Spawn("EventLuckyBagMain", typeof(EventLuckyBagMain)).GetComponent<EventLuckyBagMain>();
+		main.gameObject.AddComponent<ShopLink>();
 		GameObject tabRoot = Child(main.gameObject, "tabs");
 		EVENT_LUCKYBAG_TAB_TYPE[] tabs = { EVENT_LUCKYBAG_TAB_TYPE.MISSION, EVENT_LUCKYBAG_TAB_TYPE.LUCKYBAG };
 		main.m_tabs = new UICustomCheckbox[tabs.Length];

@@ -141,6 +141,7 @@ static partial class Scenes
 		Spawn("ArenaMain", typeof(ArenaMain), root =>
 		{
 			ArenaMain arena = root.GetComponent<ArenaMain>();
+			root.AddComponent<ShopLink>();
 			System.Type[] pages = { null, typeof(ArenaInfo), null, typeof(ArenaRankListPage), typeof(ArenaSettingManager),
 				typeof(ArenaSettingManager), typeof(ArenaReady), null, null };
 			arena._modePage = new GameObject[pages.Length];
@@ -156,6 +157,7 @@ static partial class Scenes
 			TeamSlots(ready._enemyTeam);
 			OnClick(Child(ready.gameObject, "startButton"), ready, "ClickStartArena");
 			OnClick(Child(ready.gameObject, "settingButton"), ready, "ClickSetting");
+			ready.gameObject.AddComponent<ShopLink>();
 
 			ArenaRankListPage list = arena._modePage[(int)ArenaMain.ArenaPage.AttackList].GetComponent<ArenaRankListPage>();
 			TeamSlots(list._teamInfo);

@@ -101,6 +101,7 @@ static partial class Scenes
 		// UI_UPDATE refills them. It wakes with the main screen (which stays on under the others), when
 		// the GNB that it asks for the main screen's tab is up.
 		TopBar(Child(lobby.gameObject, "TopUI"));
+		lobby.gameObject.AddComponent<ShopLink>();
 		lobby._petView.dataList = new[] { new CharacterViewData() };
 		lobby._lobbyBuffCtrl.gameObject.AddComponent<UIWidget>();
 		for (int i = 0; i < lobby._lobbyBuffCtrl._buffIconObjects.Length; i++)
@@ -147,6 +148,7 @@ static partial class Scenes
 	{
 		top.AddComponent<TopUI>();
 		TopUI_EtcGroup bar = Part<TopUI_EtcGroup>(top, "etcGroup");
+		bar.gameObject.AddComponent<ShopLink>();
 		string[] groups = System.Enum.GetNames(typeof(TopUI_EtcGroup).GetNestedType("E_GROUP_TYPE", System.Reflection.BindingFlags.NonPublic));
 		UILabel[] labels = { bar._key, bar._coin, bar._friendShipPoint, bar._crystal, bar._enterCount, bar._undertemple, bar._mileage, null, bar._stageLabel,
 			bar._battlePoint, bar._crackStoneCount, bar._ruby, bar._guildRuby, bar._orientalTile, bar._legendmaterialTile, bar._newGachaGold, null, null, null,

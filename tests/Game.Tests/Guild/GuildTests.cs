@@ -339,7 +339,7 @@ public class GuildTests : IDisposable
 		Assert.Empty(GameHost.exceptions);
 	}
 
-	// Short of guild ruby the buy is refused before anything is sent.
+	// Short of guild ruby the buy is refused before anything is sent, with the guild ruby message.
 	[Fact]
 	public void GuildShopRefusesABuyShortOfRuby()
 	{
@@ -353,7 +353,7 @@ public class GuildTests : IDisposable
 		int sent = GameHost.requests.Count(r => r.StartsWith("buyshopitem "));
 		GameHost.Click("GuildShopMain/grid/GuildShopMain+Slot/buyButton");
 		GameHost.Click("ShopBuyPopup(Clone)/m_buttonBuy");
-		Assert.Equal("SHOP1", GameHost.Popup);
+		Assert.Equal("SHOP81", GameHost.Popup);
 		Assert.Equal(sent, GameHost.requests.Count(r => r.StartsWith("buyshopitem ")));
 		GameHost.Click(Ok);
 		Assert.Empty(GameHost.exceptions);

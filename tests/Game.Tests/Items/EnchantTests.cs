@@ -6,7 +6,7 @@ namespace Items;
 
 // A character enchanted from its screen: the enchant screen opens on it, a material is picked from the
 // list, the request goes out and the reply's level is the character's; a second enchant raises it
-// again, each for the materials' coins, and the stats shown follow the level.
+// again, each for the materials' coins (the top bar shows the reply's), and the stats shown follow the level.
 public class EnchantTests : System.IDisposable
 {
 	const string Enchant = "EnchantMain";
@@ -52,6 +52,7 @@ public class EnchantTests : System.IDisposable
 			Assert.False(GameHost.Active(Enchant + "/resultPanel/enchantSuccess"));
 			Assert.False(GameHost.Active(Enchant + "/resultPanel/closeButton"));
 			Assert.Equal(had - 1000 * level, FriendManager.instance.myData.coin);
+			Assert.EndsWith((had - 1000 * level).ToString("#,###0"), GameHost.Label("LobbyMainNew/TopUI/etcGroup/eCoin/_coin"));
 			Assert.Null(FriendManager.instance.GetMyCharacterData(material));
 		}
 		Assert.False(GameHost.Active(Enchant + "/characterList/MyCharacterSlot"));

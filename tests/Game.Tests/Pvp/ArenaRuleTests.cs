@@ -17,21 +17,10 @@ public class ArenaRuleTests
 			Items.Manage.NewPlayer();
 		else
 			GameHost.ToLobby();
-		GameHost.Click("LobbyMainNew/_gnbCtrl/_uiWidgetContainer/BattleButton");
-		GameHost.RunUntil(() => GameHost.Active("LobbyMainNew/_gnbCtrl/Battle/arenaButton"));
-		GameHost.Click("LobbyMainNew/_gnbCtrl/Battle/arenaButton");
-		GameHost.RunUntil(() => GameHost.Label("ArenaMain/Info/_rankLabel") == "12");
-		GameHost.Click("ArenaMain/Info/attackButton");
-		GameHost.RunUntil(() => GameHost.Active("ArenaMain/AttackList/scrollView/rankListGrid/ArenaAttackSlot"));
-		GameHost.Click("ArenaMain/AttackList/scrollView/rankListGrid/ArenaAttackSlot");
-		GameHost.RunUntil(() => GameHost.Label("ArenaMain/AttackList/_teamInfo/slot1/baseSlot/levelLabel") == "Lv.30");
-		GameHost.Click("ArenaMain/AttackList/readyButton");
-
+		ToReadyPage(attacksUsed);
 		ArenaReady ready = UnityEngine.Object.FindObjectOfType<ArenaReady>();
 		if (placeEmpty)
 			ready._myTeam.characterSlot[4].SetData(null, false);
-		if (attacksUsed)
-			ArenaMain.myArenaData.atkCnt = ArenaMain.myArenaData.limit_cnt;
 		int sent = GameHost.requests.Count;
 		GameHost.Click("ArenaMain/Ready/startButton");
 
@@ -46,11 +35,14 @@ public class ArenaRuleTests
 		}
 		if (message == "GRAND_ARENA2")
 		{
-			// A new player holds no crystals; with the daily mission's 500 the attacks come back.
+			// A new player holds no crystals: OK opens the shop's CASH tab (the crystal pack); with the
+			// daily mission's 500 the attacks come back.
 			GameHost.RunUntil(() => GameHost.Popup == "SHOP3");
-			GameHost.Click("PopupUI/rootCamera/cancelButton");
+			GameHost.Click("PopupUI/rootCamera/okButton");
+			GameHost.RunUntil(() => GameHost.Label("ShopMain/ShopItemList/itemTable/ShopItemSlot(Clone)/nameLabel") == "Crystal pack");
 			WWWUtil.instance.Get("getmissionreward?sid=" + FriendManager.instance.myData.sid + "&id=1", (WWWEventDelivery)null);
 			GameHost.RunUntil(() => !GameHost.Active("ProgressUI/overlay"));
+			ToReadyPage(true);
 			GameHost.Click("ArenaMain/Ready/startButton");
 			GameHost.Click("PopupUI/rootCamera/okButton");
 			GameHost.RunUntil(() => ArenaMain.myArenaData.atkCnt == 0);
@@ -58,5 +50,20 @@ public class ArenaRuleTests
 		}
 		Assert.Equal(message == null, GameHost.requests.FindIndex(sent, r => r.StartsWith("arenabattlestart ")) >= 0);
 		Assert.Empty(GameHost.exceptions);
+	}
+
+	static void ToReadyPage(bool attacksUsed)
+	{
+		GameHost.Click("LobbyMainNew/_gnbCtrl/_uiWidgetContainer/BattleButton");
+		GameHost.RunUntil(() => GameHost.Active("LobbyMainNew/_gnbCtrl/Battle/arenaButton"));
+		GameHost.Click("LobbyMainNew/_gnbCtrl/Battle/arenaButton");
+		GameHost.RunUntil(() => GameHost.Label("ArenaMain/Info/_rankLabel") == "12");
+		GameHost.Click("ArenaMain/Info/attackButton");
+		GameHost.RunUntil(() => GameHost.Active("ArenaMain/AttackList/scrollView/rankListGrid/ArenaAttackSlot") && !GameHost.Active("ProgressUI/overlay"));
+		GameHost.Click("ArenaMain/AttackList/scrollView/rankListGrid/ArenaAttackSlot");
+		GameHost.RunUntil(() => GameHost.Label("ArenaMain/AttackList/_teamInfo/slot1/baseSlot/levelLabel") == "Lv.30");
+		GameHost.Click("ArenaMain/AttackList/readyButton");
+		if (attacksUsed)
+			ArenaMain.myArenaData.atkCnt = ArenaMain.myArenaData.limit_cnt;
 	}
 }
