@@ -4,9 +4,9 @@ using UnityEngine;
 /// The platform layer off a device (PlatformPlugins.instance makes it when the build is neither iOS
 /// nor Android). There is no platform account and no store: sign-in answers as a guest with the
 /// device id; a channel (Kakao/Apple) sign-in connects a local stand-in account (the device id as
-/// its player and channel id, no friends) until its logout; purchases come back unpaid, and push,
-/// analytics and device features do nothing. Answers that a device would send back later by message
-/// are sent at once.
+/// its player and channel id, no friends) until its logout; purchases come back unpaid, push
+/// settings are accepted, and push, analytics and device features do nothing. Answers that a device
+/// would send back later by message are sent at once.
 /// </summary>
 public class PlatformPluginsForFake : PlatformPlugins
 {
@@ -123,6 +123,12 @@ public class PlatformPluginsForFake : PlatformPlugins
 	public override void ReleaseSecurityToken() { }
 	public override string GetCertValue() { return string.Empty; }
 	public override void DetectAppFalsification() { }
+	/// <summary>The push settings count as accepted (an empty answer).</summary>
+	public override void SetAllowPushNotification(bool notice, bool game, bool night, ResultFunc resultFunc)
+	{
+		base.SetAllowPushNotification(notice, game, night, resultFunc);
+		OnSetAllowPushNotification(string.Empty);
+	}
 	public override void RegisterLocalPushAlarm(int registerID, PushType pushType, string title, string msg, long elapseSeconds) { }
 	public override void UnregisterLocalPushAlarm(int registerID) { }
 	public override bool IsRegistedLocalPushAlarm(int registerID) { return false; }

@@ -71,7 +71,8 @@ static partial class Scenes
 	}
 
 	// The settings window (GNB's Config button): a tab box for each ConfigUI.TAB_TYPE showing its
-	// page; the game page holds two boxes (on, off) for each option, the sound page likewise.
+	// page; the game page holds two boxes (on, off) for each option and the push setting's notice
+	// (appPushAlarm, its label), the sound page likewise.
 	static void Config(GameObject prefab)
 	{
 		ConfigUI config = prefab.GetComponent<ConfigUI>();
@@ -89,6 +90,7 @@ static partial class Scenes
 		GameObject gamePage = config.settingPanels[(int)ConfigUI.TAB_TYPE.GAME];
 		GameOptionPanel game = Child(gamePage, "GameOptionPanel").AddComponent<GameOptionPanel>();
 		game._panel_AppPushAlarm = Child(game.gameObject, "appPushAlarm");
+		game._panel_AppPushAlarmLabel = Child(game._panel_AppPushAlarm, "label").AddComponent<UILabel>();
 		game._labelCharacterChangeRate = Child(game.gameObject, "characterChangeRate").AddComponent<UILabel>();
 		game.holdChecker = new HoldChecker[0];
 		game._checkboxesVibration = MenuOptions(game, "vibration", "OnSelectVibration");

@@ -85,6 +85,7 @@ public sealed partial class WebServer
 				}
 			else if (name == "getmissionlist")
 			{
+				detail["next0am"] = ((long)detail["now"] / 86400 + 1) * 86400;	// the next midnight (UTC)
 				JsonArray missions = detail["missionlist"].AsArray();
 				foreach (string key in kept.Keys.Where(k => k.StartsWith("done.") || k.StartsWith("reward.")))
 				{
@@ -117,6 +118,16 @@ public sealed partial class WebServer
 						else
 							friends.Remove(friend);
 					}
+				// The players added in the run, while still friends: their searchuser rows.
+				foreach (KeyValuePair<string, int> added in kept.Where(k => k.Key.StartsWith("added.") && kept["friend." + k.Value] == 1).ToList())
+				{
+					JsonObject row = SearchUser(added.Key.Substring(6), null);
+					row.Remove("err");
+					row["login_dt"] = row["now"]?.DeepClone();
+					row.Remove("now");
+					row["state"] = 1;	// FRIEND_STATE.ISFRIEND
+					friends.Add(row);
+				}
 			}
 			if (!progressShown.Contains(name))
 				return body;
@@ -135,12 +146,14 @@ public sealed partial class WebServer
 	//   file's drop); with no key left the code's refusal, not-enough-key; bingostatus: cells, keys, drops;
 	// - eventoxquizanswer: the next question, the points won added, the day's count up by one;
 	// - getlikabilityeventspeech: the answer's likability added, the next speech, the count up by one;
-	//   getlikabilityeventgift: the gift's likability added;
+	//   getlikabilityeventgift: the gift's likability added; getlikabilityeventstatus: the level
+	//   missions reached by it done;
 	// - arenabattlestart: an attack of the day used (atk_cnt), as getarenasummary then reports;
 	//   arenaattackcountrecharge: the day's attacks bought back (atk_cnt 0) for arenaRechargePrice
 	//   crystals from the purse (Purse.cs), the balance left in cash; short, the code's not-enough-cash;
 	// - searchuser: a nickname that no data file names is a player of the run, else no user (the
-	//   default data file's refusal); addfriend: the player found is a friend; sendfriendshippoint:
+	//   default data file's refusal); addfriend: the player found is a friend ("added.NICK": its usn,
+	//   for friendlist's rows); sendfriendshippoint:
 	//   the player named (target_usn), or for all (send_type 1) the friends added or accepted.
 	// The arena's recharge price in crystals: no table, list or text of the client holds one.
 	const int arenaRechargePrice = 50;
@@ -221,6 +234,13 @@ public sealed partial class WebServer
 					break;
 				detail["speech_id"] = (int)likability["speech_id"] + kept.GetValueOrDefault("speech");
 				detail["speech_today_cnt"] = (int)likability["speech_today_cnt"] + kept.GetValueOrDefault("speech");
+				// The level missions (missionList.txt's), counted up to their likability (cond1).
+				foreach (JsonNode mission in detail["lv_mission_list"]?.AsArray() ?? new JsonArray())
+				{
+					int need = (int)Row("missionList.txt", r => r["id"].ToString() == mission["mission_id"].ToString())["cond1"];
+					mission["acc_cnt"] = System.Math.Min((int)detail["likability_value"], need);
+					mission["accomplish_yn"] = (int)detail["likability_value"] >= need;
+				}
 				break;
 			case "arenabattlestart":
 				kept["arena"] = kept.GetValueOrDefault("arena") + 1;
@@ -238,7 +258,10 @@ public sealed partial class WebServer
 			case "addfriend":
 				JsonObject found = SearchUser(args["nick"], null);
 				if (found != null)
+				{
 					kept["friend." + found["usn"]] = 1;
+					kept["added." + args["nick"]] = int.Parse(found["usn"].ToString());
+				}
 				return body;
 			case "sendfriendshippoint":
 				IEnumerable<string> sent = args.TryGetValue("target_usn", out value) ? new[] { value }

@@ -42,6 +42,12 @@ public class FriendRequestTests : System.IDisposable
 		Assert.Equal("FRIEND45", GameHost.Popup);
 		GameHost.Click(Ok);
 		GameHost.RunUntil(() => !loner.friendship_sender.IsSendable());
+
+		// The refresh (every 600 s, as a stage's replay asks; here at once) keeps the friend added.
+		UserData asker = FriendManager.instance.FindUserData(10005);
+		UserDataUpdateUtil.Instance.StartFriendList(new System.Collections.Generic.List<string>(), null, null);
+		GameHost.RunUntil(() => FriendManager.instance.FindUserData(10005) != asker);
+		Assert.Equal(FRIEND_STATE.ISFRIEND, FriendManager.instance.FindUserData(10004)?.buddystate);
 		Assert.Empty(GameHost.exceptions);
 	}
 

@@ -20,6 +20,8 @@ public class MenuJobTests
 		GameHost.Click("MissionSpecialMain/tabs/Daily");
 		GameHost.RunUntil(() => GameHost.Active("MissionSpecialMain/dailyPage"));
 		Assert.False(MissionManager.GetMissionData(1).reward_yn);
+		// The daily reset: the next midnight, within a day.
+		Assert.InRange(FriendManager.instance.myData.next0am - FriendManager.instance.myData.now, 1, 86400);
 
 		sent = GameHost.requests.Count;
 		GameHost.Click("MissionSpecialMain/dailyPage/reward1");
@@ -39,10 +41,11 @@ public class MenuJobTests
 	}
 
 	[Fact]
-	public void VibrationIsTurnedOffInTheSettings()
+	public void VibrationAndNoticeAlarmAreTurnedOffInTheSettings()
 	{
 		GameHost.ToLobby();
 		PlayerPrefs.SetInt("vibration", 0);
+		PlayerPrefs.SetInt("alarmNotice", 0);
 		GameHost.Click("LobbyMainNew/_gnbCtrl/_uiWidgetContainer/ConfigButton");
 		GameHost.RunUntil(() => GameHost.Active("ConfigUI(Clone)"));
 		GameHost.Click("ConfigUI(Clone)/tabs/GAME");
@@ -53,6 +56,9 @@ public class MenuJobTests
 		GameHost.Click("ConfigUI(Clone)/GAME/GameOptionPanel/vibration/2");
 		Assert.Equal(1, PlayerPrefs.GetInt("vibration"));
 		Assert.Equal(1, Monster.TManager<GameConfig>.Instance.vibration);
+		// The notice alarm is kept once the platform accepts it (off: 1).
+		GameHost.Click("ConfigUI(Clone)/GAME/GameOptionPanel/alarmNotice/2");
+		Assert.Equal(1, PlayerPrefs.GetInt("alarmNotice"));
 		Assert.Empty(GameHost.exceptions);
 	}
 

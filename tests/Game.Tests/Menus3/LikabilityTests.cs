@@ -121,6 +121,8 @@ public class LikabilityTests : System.IDisposable
 		Assert.Contains(GameHost.requests, r => r == "getlikabilityeventspeech sid=" + FriendManager.instance.myData.sid + "&speech_id=2&reward_likability_value=10");
 		Assert.Equal("Let's go!", GameHost.Label(Speech + "m_labelSpeech"));
 		Assert.Equal(15, EventLikabilityMain.instance.status.likability_value);
+		// The level bar: the points toward the next level's (missionList.txt's level missions).
+		Assert.Equal("(15/30)", GameHost.Label(Main + "m_baseUI/m_labelLikabilityPoint"));
 		Assert.Equal(3, EventLikabilityMain.instance.status.speech_id);
 		Assert.Equal(2, EventLikabilityMain.instance.status.speech_today_cnt);
 		// No question 1003: one of the day's two speeches at random; SPEECH touched again (from the
