@@ -135,7 +135,7 @@ public class StageTests
 			GameHost.Click("LevelUIManager/tagButtonPivot/TagButton(Clone)#1");
 			Assert.NotEqual(4001, LevelManager.instance.GetMyPlayerAI().characterId);
 			SharedData.autoPlay = true;
-			GameHost.RunUntil(() => GameHost.requests.Exists(r => r.StartsWith("gameovernew ") && r.Contains("tagcnt=1&")), 30);
+			GameHost.RunUntil(() => GameHost.requests.Exists(r => r.StartsWith("gameovernew sid=" + FriendManager.instance.myData.sid + "&") && r.Contains("tagcnt=1&")), 30);
 			Assert.Empty(GameHost.exceptions);
 		}
 		finally
