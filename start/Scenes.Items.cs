@@ -101,6 +101,17 @@ static partial class Scenes
 		ManageMain manage = root.GetComponent<ManageMain>();
 		GaugeIcons(root);
 		Grid(manage.myCharacterList.gameObject, "MyCharacterSlot", out manage.myCharacterList._prefabMyCharSlot);
+		// The character list's sort boxes, one radio group (by grade checked, as the list starts): the
+		// box checked has the list sorted again.
+		GameObject sort = Child(root, "sort");
+		foreach (string by in new[] { "Level", "Grade" })
+		{
+			UICustomCheckbox box = Child(sort, by.ToLower()).AddComponent<UICustomCheckbox>();
+			box.radioButtonRoot = sort.transform;
+			box.eventReceiver = manage.myCharacterList.gameObject;
+			box.functionName = "SortBy" + by;
+			box.startsChecked = by == "Grade";
+		}
 	}
 
 	// The training screen: its road of step slots (slot1 is step 1), each slot's place, the list's
@@ -247,6 +258,21 @@ static partial class Scenes
 		OnClick(info.sellBtn, info, "RunSell");
 		info.sellBtn.AddComponent<ToggleCharacterSellButton>();
 		OnClick(Child(info.setCharacterInfo.gameObject, "levelUpButton"), info.setCharacterInfo, "ClickRandomLevelUp");
+		// The character panel's detail box: checked, it shows the detail (a row for each stat its rows
+		// draw); unchecked, closes it.
+		UICustomCheckbox detail = Child(info.setCharacterInfo.gameObject, "detailButton").AddComponent<UICustomCheckbox>();
+		detail.eventReceiver = info.setCharacterInfo.gameObject;
+		detail.functionName = "OnClickCharacterDetailButton";
+		CharacterDetailInfoUI rows = info.setCharacterInfo.detailedInfoObj;
+		foreach (EquipAbilityType type in new[] { EquipAbilityType.PENETRATION, EquipAbilityType.CRI, EquipAbilityType.CRIDAMAGE, EquipAbilityType.BEYOND_CRI,
+			EquipAbilityType.BEYOND_CRIDAMAGE, EquipAbilityType.DODGE, EquipAbilityType.TENACITY, EquipAbilityType.DAMAGE_REDUCE, EquipAbilityType.BEYOND_DAMAGE_REDUTION,
+			EquipAbilityType.WEAKNESS_CRITICAL_HIT, EquipAbilityType.WEAKNESS_CRIDAMAGE_REDUCE, EquipAbilityType.WEAKNESS_CRIDAMAGE, EquipAbilityType.IGNORE_HITTER_PENETRATION,
+			EquipAbilityType.CRIDAMAGE__REDUCE, EquipAbilityType.BEYOND_CRIDAMAGE_REDUCE, EquipAbilityType.DAMAGE_RATE_BY_MAX_HP_REDUCE })
+		{
+			CharacterDetailInfoSlot row = Part<CharacterDetailInfoSlot>(rows.gameObject, type.ToString());
+			row.m_type = type;
+			rows.m_list.Add(row);
+		}
 		info.costumeGroup.Add(costumes);
 		info.equipmentGroup.Add(info.equipmentEquip.gameObject);
 		info.equipmentEquip.gameObject.AddComponent<ShopLink>();

@@ -1,7 +1,7 @@
 // The battle-scene previews, as the character screen's prefab holds their buttons: the costume
 // list's preview button (a costume tried on in the preview scene) and the history tab's skill
 // preview button (the character's skills tried there). Both ask first (COSTUME06), then load
-// sceneBase at stage 1000, which the preview level manager runs.
+// sceneBase at stage 1000, which the preview level manager runs. Also the history tab's stat steppers.
 using UnityEngine;
 
 static partial class Scenes
@@ -27,6 +27,18 @@ static partial class Scenes
 		OnClick(costumes.previewButton, costumes, "ClickPreview");
 		HistoryCharacterInfoUI history = info.historyInfo;
 		OnClick(history.m_objectPreviewSkill, history, "OnClickPreview");
+		// The stat preview's steppers (levelDown, levelUp, enchantDown, enchantUp): a press steps the
+		// level or enchant the stats are drawn at; at its bound a stepper's button is off.
+		foreach (eChangeStatType type in new[] { eChangeStatType.LEVEL, eChangeStatType.ENCHANT })
+			foreach (eHoldCheckerDirect direct in new[] { eHoldCheckerDirect.DOWN, eHoldCheckerDirect.UP })
+			{
+				string name = type.ToString().ToLower() + (direct == eHoldCheckerDirect.UP ? "Up" : "Down");
+				StatCtrlHoldChecker stepper = Part<StatCtrlHoldChecker>(history.gameObject, name);
+				stepper.gameObject.AddComponent<UIButton>();
+				stepper.m_type = type;
+				stepper.m_direct = direct;
+				history.m_holdCheckerList.Add(stepper);
+			}
 		// The screen's skill rows (the info tab's, the history tab's) show an icon a skill.
 		foreach (MyCharacterSkillIcons icons in info.GetComponentsInChildren<MyCharacterSkillIcons>(true))
 			icons.prefab = SlotPrefab("MyCharacterSkillIcon");

@@ -5,7 +5,7 @@ using Xunit;
 namespace Items;
 
 // The character screen's own buttons: the lock (a locked character's sell button is off), the sale,
-// and the enchant modes that the break limit, beyond and arousal buttons open.
+// the enchant modes that the break limit, beyond and arousal buttons open, and the detail box.
 public class CharacterInfoTests : System.IDisposable
 {
 	const string Sell = Manage.Info + "/setCharacterInfo/menuButtonRoot/sellBtn";
@@ -65,6 +65,20 @@ public class CharacterInfoTests : System.IDisposable
 		sStatusData status = CharacterDataManager.GetPlayerStatusData(hero, hero.skinIdx, new GuildApplyData { monster_grade = 2 });
 		Assert.Equal(300, status.atk);
 		Assert.Equal(120, status.def);
+	}
+
+	// The detail box shows the detail, a row for each stat (CHAR_1001 has no critical), and closes it.
+	[Fact]
+	public void DetailBoxShowsAndClosesTheDetail()
+	{
+		const string Box = Manage.Info + "/setCharacterInfo/detailButton", Detail = Manage.Info + "/setCharacterInfo/detailedInfoObj";
+		Manage.OpenFirstCharacter();
+		Assert.False(GameHost.Active(Detail));
+		GameHost.Click(Box);
+		Assert.Equal("[-]0.0%", GameHost.Label(Detail + "/CRI/m_rateLabel"));
+		GameHost.Click(Box);
+		Assert.False(GameHost.Active(Detail));
+		Assert.Empty(GameHost.exceptions);
 	}
 
 	// A team member is not sold: the code says so and sends nothing.

@@ -1,9 +1,10 @@
+using System.Linq;
 using Xunit;
 
 namespace Items2;
 
 // The management screen's team box: the team is renamed and a team is added; a name is checked
-// before it is sent.
+// before it is sent. Its character list's sort boxes.
 public class TeamTests
 {
 	const string Team = "ManageMain/teamAdd";
@@ -40,6 +41,25 @@ public class TeamTests
 		Assert.Equal(teams + 1, friends.myData.teamDeck_list.Count);
 		Assert.Equal(friends.myData.teamDeck_list.Count, friends.teamDeckSelect);
 		GameHost.Click("PopupUI/rootCamera/okButton");
+		Assert.Empty(GameHost.exceptions);
+	}
+
+	// Each sort box draws the character list again (new slots): the team's members first, in their places.
+	[Fact]
+	public void CharacterListIsSortedAgainByEachBox()
+	{
+		OpenManage();
+		GameHost.RunUntil(() => GameHost.Active("ManageMain/myCharacterList/MyCharacterSlot"));
+		MyCharacterList list = ManageMain.instance.myCharacterList;
+		MyData me = FriendManager.instance.myData;
+		foreach (string box in new[] { "level", "grade" })
+		{
+			MyCharacterSlot[] before = list.GetComponentsInChildren<MyCharacterSlot>();
+			GameHost.Click("ManageMain/sort/" + box);
+			MyCharacterSlot[] after = list.GetComponentsInChildren<MyCharacterSlot>();
+			Assert.Empty(after.Intersect(before));
+			Assert.Equal(new[] { me.csn, me.slot2csn, me.slot3csn }, after.Take(3).Select(s => s.csn));
+		}
 		Assert.Empty(GameHost.exceptions);
 	}
 

@@ -6,7 +6,8 @@ namespace Preview;
 
 // The battle-scene previews of the character screen: a costume (the costume tab's preview button)
 // and a character's skills (the history tab's), each tried in sceneBase at stage 1000 under the
-// preview level manager, left with the device's back key for the tab it came from.
+// preview level manager, left with the device's back key for the tab it came from. The history tab's
+// stats, drawn at the level and enchant that its steppers set.
 public class PreviewTests
 {
 	const string Info = "CharacterInfoManage(Clone)", List = Info + "/CostumeList";
@@ -48,4 +49,25 @@ public class PreviewTests
 		Assert.Empty(GameHost.exceptions);
 	}
 
+	// CHAR_1001 shown at level 30 +5; each stepper moves its level or enchant by one, the stats with it.
+	[Fact]
+	public void HistoryStatsFollowTheSteppers()
+	{
+		const string History = Info + "/historyInfo";
+		GameHost.ToLobby();
+		GameHost.Click("LobbyMainNew/manageButton");
+		GameHost.RunUntil(() => GameHost.Active("ManageMain/myCharacterList/MyCharacterSlot"));
+		GameHost.Click("ManageMain/myCharacterList/MyCharacterSlot");
+		GameHost.RunUntil(() => GameHost.Active(Info + "/tabs/HistoryInfoTab"));
+		GameHost.Frames(1);
+		GameHost.Click(Info + "/tabs/HistoryInfoTab");
+		GameHost.RunUntil(() => GameHost.Active(History + "/levelUp"));
+		Assert.Equal(("30", "368"), (GameHost.Label(History + "/m_labelLevel"), GameHost.Label(History + "/m_labelATK")));
+		GameHost.Click(History + "/levelUp");
+		Assert.Equal(("31", "375"), (GameHost.Label(History + "/m_labelLevel"), GameHost.Label(History + "/m_labelATK")));
+		GameHost.Click(History + "/levelDown");
+		GameHost.Click(History + "/enchantUp");
+		Assert.Equal(("30", "+6", "382"), (GameHost.Label(History + "/m_labelLevel"), GameHost.Label(History + "/m_labelEnchant"), GameHost.Label(History + "/m_labelATK")));
+		Assert.Empty(GameHost.exceptions);
+	}
 }
