@@ -59,7 +59,8 @@ static partial class Scenes
 	// The likability event's screen (LobbyScene.EventLikability): a panel for each SCENE_PANEL, the
 	// menu's tab box for each (radio ids from 1) showing its panel; on the gift panel the two
 	// gifts, each a touch of which drops it on the character (the panel); the lobby panel's total
-	// rank button and the rank popup, hidden; the speech panel's answers; the messages, hidden.
+	// rank button, its level rewards and the rank popup, hidden; the speech panel's answers; the
+	// messages, hidden.
 	static void Likability(GameObject prefab)
 	{
 		EventLikabilityMain main = prefab.GetComponent<EventLikabilityMain>();
@@ -78,7 +79,10 @@ static partial class Scenes
 			baseUI.m_checkboxMenu[i] = MenuTab(baseUI.m_objectMenuRoot, panels[i], baseUI.gameObject, "OnActivateMenu");
 			baseUI.m_checkboxMenu[i].radioButtonID = i + 1;
 		}
-		lobbyPanel.m_collect.m_collectItems = new EventLikabilityCollectItem[0];
+		// The level rewards: an item for each level mission (missionList.txt's 29001-29003).
+		lobbyPanel.m_collect.m_collectItems = new EventLikabilityCollectItem[3];
+		for (int i = 0; i < 3; i++)
+			lobbyPanel.m_collect.m_collectItems[i] = Part<EventLikabilityCollectItem>(lobbyPanel.m_collect.gameObject, "item" + (i + 1));
 		lobbyPanel.m_rankPopup.gameObject.SetActive(false);
 		foreach (BoxCollider2D box in new[] { gift.m_colliderNormal, gift.m_colliderSpecial })
 		{
@@ -138,7 +142,7 @@ static partial class Scenes
 	// The bingo popup: a tab box for each BINGO_TAB_TYPE showing its page; on the board's page the 25
 	// cells (hidden until opened, each with its open effect and highlight), the 12 lines' effects and
 	// drop stamps, the three line-count rewards (stamp and count label), the open button; the
-	// reward window with its button, hidden.
+	// mission page's slots; the reward window with its button, hidden.
 	static void BingoPopup(GameObject prefab)
 	{
 		EventBingoPopup bingo = prefab.GetComponent<EventBingoPopup>();
@@ -185,7 +189,21 @@ static partial class Scenes
 			bingo.m_lineRewardItemStamp[i] = bingo.m_lineRewardItemStampTween[i].gameObject;
 			bingo.m_lineRewardItemStamp[i].SetActive(false);
 		}
-		bingo.m_missionSlot = new EventBingoMissionSlot[0];
+		// The mission page: a slot for each mission that text/data/EventBingoData.txt names (three),
+		// its claim mark the button that claims the reward, its tip and quick link buttons; a claim's
+		// reward shows in the popup's reward window.
+		bingo.m_missionSlot = new EventBingoMissionSlot[3];
+		for (int i = 0; i < 3; i++)
+		{
+			EventBingoMissionSlot slot = bingo.m_missionSlot[i] = Part<EventBingoMissionSlot>(bingo.m_tabObjects[0], "slot" + (i + 1));
+			MenuPrefabClick(slot.accomplishObject, slot, "ClickReward");
+			MenuPrefabClick(slot.tipObj, slot, "ClickTip");
+			MenuPrefabClick(slot.quickLinkButton.gameObject, slot, "OnClickQuickLink");
+			slot.m_rewardWindow = bingo.m_rewardWindow;
+			slot.m_rewardWindowIcon = bingo.m_getRewardWindowIcon;
+			slot.m_rewardItemLabel = bingo.m_rewardItemLabel;
+			slot.m_msgView = bingo.m_msgView;
+		}
 		MenuPrefabClick(Child(board, "openButton"), bingo, "OnClickBingoOpen");
 		MenuPrefabClick(Child(bingo.m_rewardWindow, "okButton"), bingo, "OnClickGetReward");
 		bingo.m_rewardWindow.SetActive(false);

@@ -47,7 +47,16 @@ public sealed partial class WebServer
 					if ((bool?)mission["accomplish_yn"] == true)
 						kept["done." + mission["mission_id"]] = 1;
 			if (name == "getmissionreward" && args.TryGetValue("id", out value))
+			{
 				kept["reward." + value] = 1;
+				// A bingo mission's (bingostatus's mission_data): cur_qty, the bingo's keys with its reward.
+				JsonObject board = Status("bingostatus", args);
+				if (board["mission_data"].AsArray().Any(m => m["mission_id"].ToString() == value))
+				{
+					reply["reward_list"][0]["cur_qty"] = BingoKeys(board, kept);
+					return reply.ToJsonString(relaxed);
+				}
+			}
 			else if (name == "readmessage" && args.TryGetValue("sn", out value))
 			{
 				// Each mail not read before gives its reward (its tab's message list: msg_type, qty) to
@@ -166,11 +175,13 @@ public sealed partial class WebServer
 	// - eventrpsplay: the server plays its data file's hand, the result follows the two hands, and each
 	//   round takes the version reply's eventRPSPrice from eventrpsstatus's anniversary coins;
 	// - bingoopen: the first cell not yet open, a key less, a drop for each line the cell fills (the data
-	//   file's drop); with no key left the code's refusal, not-enough-key; bingostatus: cells, keys, drops;
+	//   file's drop); with no key left the code's refusal, not-enough-key; bingostatus: cells, keys, drops,
+	//   and its missions (mission_data) done by the cells opened, their rewards taken (reward.ID); each
+	//   mission reward taken adds its keys (getmissionreward's cur_qty: the keys held then);
 	// - eventoxquizanswer: the next question, the points won added, the day's count up by one;
 	// - getlikabilityeventspeech: the answer's likability added, the next speech, the count up by one;
 	//   getlikabilityeventgift: the gift's likability added; getlikabilityeventstatus: the level
-	//   missions reached by it done;
+	//   missions reached by it done, those whose reward the run took (reward.ID) rewarded;
 	// - arenabattlestart: an attack of the day used (atk_cnt), as getarenasummary then reports;
 	//   arenaattackcountrecharge: the day's attacks bought back (atk_cnt 0) for arenaRechargePrice
 	//   crystals from the purse (Purse.cs), the balance left in cash; short, the code's not-enough-cash;
@@ -212,12 +223,20 @@ public sealed partial class WebServer
 				JsonObject board = Status("bingostatus", args);
 				List<int> open = board["open_num"].ToString().Split(',', System.StringSplitOptions.RemoveEmptyEntries).Select(int.Parse).ToList();
 				List<int> closed = Enumerable.Range(1, 25).Except(open).ToList();
-				int opened = kept.GetValueOrDefault("bingo"), keys = (int)board["bingo_Key"] - opened;
+				int opened = kept.GetValueOrDefault("bingo"), keys = BingoKeys(board, kept);
 				open.AddRange(closed.Take(opened));
 				if (name == "bingostatus")
 				{
 					detail["open_num"] = string.Join(",", open);
 					detail["get_drop"] = string.Join(",", BingoDrops(open));
+					// The bingo's missions, counted up to their cells opened (missionList.txt's cond1).
+					foreach (JsonNode mission in detail["mission_data"].AsArray())
+					{
+						int need = (int)Row("missionList.txt", r => r["id"].ToString() == mission["mission_id"].ToString())["cond1"];
+						mission["acc_cnt"] = System.Math.Min(opened, need);
+						mission["accomplish_yn"] = opened >= need;
+						mission["reward_yn"] = kept.ContainsKey("reward." + mission["mission_id"]);
+					}
 				}
 				else if (keys <= 0 || opened == closed.Count)
 					return Refusal(keys <= 0 ? "not-enough-key" : "already-all-open");
@@ -263,6 +282,7 @@ public sealed partial class WebServer
 					int need = (int)Row("missionList.txt", r => r["id"].ToString() == mission["mission_id"].ToString())["cond1"];
 					mission["acc_cnt"] = System.Math.Min((int)detail["likability_value"], need);
 					mission["accomplish_yn"] = (int)detail["likability_value"] >= need;
+					mission["reward_yn"] = kept.ContainsKey("reward." + mission["mission_id"]);
 				}
 				break;
 			case "arenabattlestart":
@@ -336,6 +356,14 @@ public sealed partial class WebServer
 	{
 		JsonObject status = JsonNode.Parse(Fill(ReadApi(name, args), args)).AsObject();
 		return status["detail"] as JsonObject ?? status;
+	}
+
+	// The bingo's keys: its status file's, and those of its missions (mission_data) whose reward the
+	// run took (missionList.txt's reward_qty), less the cells the run opened (under the lock of progress).
+	static int BingoKeys(JsonObject board, Dictionary<string, int> kept)
+	{
+		return (int)board["bingo_Key"] - kept.GetValueOrDefault("bingo") + board["mission_data"].AsArray()
+			.Where(m => kept.ContainsKey("reward." + m["mission_id"])).Sum(m => (int)Row("missionList.txt", r => r["id"].ToString() == m["mission_id"].ToString())["reward_qty"]);
 	}
 
 	// The bingo lines full of open cells, by their drop's number (the code's stamps, 1-based): row

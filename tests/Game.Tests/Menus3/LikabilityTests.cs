@@ -5,8 +5,9 @@ namespace Menus3;
 // The likability event, from the bottom bar's Event page: its screen shows the player's state
 // (getlikabilityeventstatus); on the gift panel a gift dropped on the character is given
 // (getlikabilityeventgift) for likability; the lobby panel's total rank shows the ranks
-// (getlikabilityeventrank); the speech panel asks the day's questions (getlikabilityeventspeech).
-// The server keeps the likability given and the questions answered: each test leaves a new player.
+// (getlikabilityeventrank); the speech panel asks the day's questions (getlikabilityeventspeech); the
+// lobby panel claims a level reached (getmissionreward). The server keeps the likability given, the
+// questions answered and the rewards taken: each test leaves a new player.
 public class LikabilityTests : System.IDisposable
 {
 	const string Main = "EventLikabilityMain/";
@@ -137,6 +138,41 @@ public class LikabilityTests : System.IDisposable
 			GameHost.Click(Main + "m_baseUI/m_objectMenuRoot/SPEECH");
 			Assert.Equal(lines[(shown + i) % 2], GameHost.Label(Speech + "m_labelSpeech"));
 		}
+		Assert.Empty(GameHost.exceptions);
+	}
+
+	// The gift and the two questions' better answers make 30 likability, the first level mission's
+	// (29001): the lobby panel claims it, its 1,000 coins paid; the event opened again finds it taken
+	// (the status's reward_yn) and claims nothing.
+	[Fact]
+	public void AReachedLevelIsClaimedOnce()
+	{
+		OpenGifts();
+		GameHost.Click(Normal);
+		GameHost.RunUntil(() => GameHost.Label(Main + "GIFTPanel/m_labelCountNormal") == "x0");
+		GameHost.Click(Main + "m_baseUI/m_objectMenuRoot/SPEECH");
+		const string Speech = Main + "SPEECHPanel/";
+		GameHost.Click(Speech + "m_objectQuestion/answer1");
+		GameHost.RunUntil(() => GameHost.Active(Speech + "m_objectAnswerReaction"));
+		GameHost.Click(Speech + "m_objectAnswerReaction/nextButton");
+		GameHost.Click(Speech + "m_objectQuestion/answer1");
+		GameHost.RunUntil(() => GameHost.Label(Main + "m_baseUI/m_labelLikabilityPoint") == "(30/100)");
+		long coins = FriendManager.instance.myData.coin;
+		GameHost.Click(Main + "m_baseUI/m_objectMenuRoot/LOBBY");
+		GameHost.RunUntil(() => GameHost.Active("FullPopupUI(Clone)/rootCamera"));
+		string claim = "getmissionreward sid=" + FriendManager.instance.myData.sid + "&id=29001";
+		Assert.Contains(GameHost.requests, r => r == claim);
+		Assert.Equal("REWARDNAME2 x1,000", GameHost.Label("FullPopupUI(Clone)/rootCamera/rewardLabel"));
+		Assert.Equal(coins + 1000, FriendManager.instance.myData.coin);
+		GameHost.Click("FullPopupUI(Clone)/rootCamera/okButton");
+
+		UnityEngine.Host.PressKey(UnityEngine.KeyCode.Escape);
+		GameHost.RunUntil(() => !GameHost.Active("EventLikabilityMain"));
+		GameHost.Click("LobbyMainNew/_gnbCtrl/_uiWidgetContainer/EventButton");
+		GameHost.Click("LobbyMainNew/_gnbCtrl/Event/004");
+		GameHost.RunUntil(() => EventLikabilityMain.instance.status.likability_value == 30 && !GameHost.Active("ProgressUI/overlay"));
+		Assert.Single(GameHost.requests.FindAll(r => r == claim));
+		Assert.False(GameHost.Active("FullPopupUI(Clone)/rootCamera"));
 		Assert.Empty(GameHost.exceptions);
 	}
 }
