@@ -1,9 +1,10 @@
 // The chat window's chat tabs as the ChatUI prefab holds them: each chat tab's text field (a UIInput
 // whose Done runs ChatInput.OnSubmit, which sends the line through ChatUI to the chat server), the
-// slots its chat list adds (ChatNormal for a player's line, ChatListItem for a system line), the
-// lines kept while the window is closed, and the pieces a system line or the lobby's chat bubble
-// is made of (a label with its underline, a nickname). The notes page: its rows (ChatSlot_Message),
-// the delete mode's and the block list's buttons, the player's card and the block list popups.
+// slots its chat list adds (ChatNormal for a player's line, ChatListItem for a system line), its
+// filter boxes, the lines kept while the window is closed, and the pieces a system line or the
+// lobby's chat bubble is made of (a label with its underline, a nickname). The notes page: its rows
+// (ChatSlot_Message), its tabs and sorts, the delete mode's and the block list's buttons, the
+// player's card and the block list popups.
 using UnityEngine;
 
 static partial class Scenes
@@ -52,19 +53,41 @@ static partial class Scenes
 			tab._chatList._chatSlot_Other = line;
 			tab._chatList.prefab = system;
 			tab._chatList._isSaveChatData = true;
+			// The tab's filter: a box for normal chat and one for system lines, each ticked at first
+			// and telling the list (OnActivate) which lines it shows.
+			GameObject filter = Child(tab._chatObject, "filter");
+			tab._chatList._checkBox = new[] { Child(filter, "normal").AddComponent<UICustomCheckbox>(), Child(filter, "system").AddComponent<UICustomCheckbox>() };
+			foreach (UICustomCheckbox box in tab._chatList._checkBox)
+			{
+				box.gameObject.AddComponent<BoxCollider2D>();
+				box.eventReceiver = tab._chatList.gameObject;
+				box.startsChecked = true;
+			}
 		}
 		ChatNotePage(chat);
 	}
 
-	// The notes page: the rows of the list; the normal buttons (delete mode, the block list) and
-	// the delete mode's (delete the checked notes, cancel), each group shown in its mode.
+	// The notes page: the rows of the list; the received and the sent notes' tabs (their boxes'
+	// colliders off in the delete mode) and the sorts (by date, ticked at first, or by nickname),
+	// each pair a radio group; the normal buttons (delete mode, the block list) and the delete
+	// mode's (the box that checks all, delete the checked notes, cancel), each group shown in its mode.
 	static void ChatNotePage(ChatUI chat)
 	{
 		ChatUIObject notes = chat.chatObjects[(int)ChatUI.ChatMode.Message];
 		Object.DestroyImmediate(notes._chatList._chatNotePrefab);
 		notes._chatList._chatNotePrefab = Resources.Load<GameObject>("ChatSlot_Message");
 		ChatNoteRow(notes._chatList._chatNotePrefab);
+		GameObject tabs = Child(notes._chatObject, "noteTabs"), sort = Child(notes._chatObject, "sort");
+		UICustomCheckbox received = MenuTab(tabs, "receiveTab", chat.gameObject, "ReceiveNoteTab");
+		received.startsChecked = true;
+		chat._noteTabCollider = new[] { received.GetComponent<BoxCollider2D>(), MenuTab(tabs, "sendTab", chat.gameObject, "SendNoteTab").GetComponent<BoxCollider2D>() };
+		MenuTab(sort, "date", chat.gameObject, "SortByDate").startsChecked = true;
+		MenuTab(sort, "nickname", chat.gameObject, "SortByNicname");
 		GameObject normal = Child(notes._chatObject, "normalGroup"), delete = Child(notes._chatObject, "deleteGroup");
+		Put(chat._NoteAllDelectChk.gameObject, delete);
+		chat._NoteAllDelectChk.gameObject.AddComponent<BoxCollider2D>();
+		chat._NoteAllDelectChk.eventReceiver = chat.gameObject;
+		chat._NoteAllDelectChk.functionName = "AllDeleteChk";
 		chat._noteNormalGroup = new[] { normal };
 		chat._noteDeleteGroup = new[] { delete };
 		Put(chat._noteDeleteBtn.gameObject, normal);

@@ -90,6 +90,32 @@ public class ChatTests
 		GameHost.RunUntil(() => Lines(ChatUI.ChatMode.All).Contains("line once chat is on"));
 	}
 
+	// The chat tab's filter boxes, both ticked at first: without the normal chat box the players'
+	// lines go and the system lines (the channel's notice) stay; without the system box, the reverse.
+	[Fact]
+	public void FilterBoxesShowOnlyTheirKindOfLines()
+	{
+		const string Filter = "ChatUI(Clone)/rootCamera/chatAll/filter/";
+		OpenChat();
+		GameHost.Type(Input, "line to filter");
+		GameHost.RunUntil(() => Lines(ChatUI.ChatMode.All).Contains("line to filter"));
+		try
+		{
+			GameHost.Click(Filter + "normal");
+			Assert.Empty(Lines(ChatUI.ChatMode.All));
+			Assert.NotEmpty(SystemLines());
+			GameHost.Click(Filter + "normal");
+			GameHost.Click(Filter + "system");
+			Assert.Contains("line to filter", Lines(ChatUI.ChatMode.All));
+			Assert.Empty(SystemLines());
+		}
+		finally
+		{
+			foreach (UICustomCheckbox box in List(ChatUI.ChatMode.All)._checkBox)
+				box.isChecked = true;
+		}
+	}
+
 	// The guild chat tab of a player without a guild sends nothing and says so (CHAT100).
 	[Fact]
 	public void GuildTabWithoutAGuildGetsTheCodesMessage()
