@@ -113,7 +113,8 @@ static partial class Scenes
 	}
 
 	// The boss raid team editor (the lobby's teamEditButton opens it): the team's three places, the
-	// list of the characters the raid lets in, and the close button that saves the team.
+	// list of the characters the raid lets in, or of the pets (the list's two tabs, radio ids 1 and
+	// 2 as the editor reads them), and the close button that saves the team.
 	static void RaidTeamEditorPrefab(GameObject prefab)
 	{
 		TeamEditorPopup popup = prefab.GetComponent<TeamEditorPopup>();
@@ -124,6 +125,17 @@ static partial class Scenes
 		Put(popup.grid.gameObject, Host.Part(window, "characterList", typeof(UIPanel), typeof(UIScrollView)));
 		popup.characterPrefab = Resources.Load<GameObject>("MyCharacterSlot");
 		GaugeIcons(popup.characterPrefab);
+		popup.petPrefab = SlotPrefab("PetSlot");
+		string[] tabs = { "characterTab", "petTab" };
+		for (int i = 0; i < tabs.Length; i++)
+		{
+			UICustomCheckbox tab = Part<UICustomCheckbox>(window, tabs[i]);
+			tab.radioButtonRoot = window.transform;
+			tab.radioButtonID = i + 1;
+			tab.startsChecked = i == 0;
+			tab.eventReceiver = prefab;
+			tab.functionName = "OnActivateListTab";
+		}
 		OnClick(Child(window, "closeButton"), popup, "OnClickClose");
 		GaugeIcons(prefab);
 	}

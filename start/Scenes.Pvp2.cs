@@ -53,9 +53,30 @@ static partial class Scenes
 			grid.prefab = Host.Part(pvp.gameObject, "rankRow", typeof(PvpRankRow));
 			grid.prefab.SetActive(false);
 			grid.main = pvp.gameObject;
+			// The list's two radio groups: the global ranks or the friends' (first), its top page
+			// (first) or the rows around the player. One box of each tells the page (ToggleRanking)
+			// as its group changes: the two notices of their start are the page's ignoreCnt_.
+			UICustomCheckbox friends = Child(pvp.gameObject, "friendRankCheckbox").AddComponent<UICustomCheckbox>();
+			RankBoxes(pvp, "rankTabs", pvp.totalRankCheckbox, friends);
+			RankBoxes(pvp, "viewTabs", pvp.myRankCheckbox, pvp.topRankCheckbox);
 			OnClick(pvp.rewardButton.gameObject, pvp, "ClickReward");
 			GaugeIcons(root);
 		});
+	}
+
+	// A radio group of two boxes under the group's object: the box the page reads, which tells the
+	// page when its group changes, and the other, checked at the start.
+	static void RankBoxes(PVPMain pvp, string name, UICustomCheckbox read, UICustomCheckbox other)
+	{
+		GameObject group = Child(pvp.gameObject, name);
+		Put(read.gameObject, group);
+		Put(other.gameObject, group);
+		read.radioButtonRoot = other.radioButtonRoot = group.transform;
+		read.radioButtonID = 1;
+		read.eventReceiver = pvp.gameObject;
+		read.functionName = "ToggleRanking";
+		other.functionName = null;
+		other.startsChecked = true;
 	}
 
 	// The daily dungeon: seven week-day buttons (each with its check mark) that pick the day the

@@ -125,6 +125,7 @@ public sealed partial class WebServer
 			body = Stage(path.Substring(5), args, body);
 		if (path.StartsWith("/api/"))
 			body = Progress(path.Substring(5), args, body);
+		if (path.StartsWith("/api/")) body = Pvp(path.Substring(5), args, body);
 		if (path.StartsWith("/api/"))
 		{
 			// Game replies travel URL-escaped, and base64 as well when the request came encoded.

@@ -1,3 +1,4 @@
+using System.Linq;
 using Xunit;
 
 namespace Pvp;
@@ -33,6 +34,8 @@ public class BossRaidTeamTests
 			Assert.Equal("3/3", GameHost.Label(Lobby + "/m_labelPlayCount"));
 
 			GameHost.Click(Lobby + "/teamEditButton");
+			// (Its list tabs start at the next frame, the character tab drawing the list anew.)
+			GameHost.Frames(1);
 			Assert.Equal(3, TeamEditorPopup.instance.grid.GetComponentsInChildren<MyCharacterSlot>().Length);
 			for (int i = 1; i <= 3; i++)
 			{
@@ -72,6 +75,39 @@ public class BossRaidTeamTests
 			Monster.TManager<BossRaidClient>.Instance.DisConnect(true);
 			SharedData.AllClearBossRaidDeckCSN(stage);
 			GameHost.ToTitle();
+		}
+	}
+
+	// The editor's pet tab lists the player's pets: the one touched is the team's pet, saved with the
+	// team (pet_no) and kept as the raid deck's.
+	[Fact]
+	public void PetTabPicksTheRaidDecksPet()
+	{
+		try
+		{
+			SharedData.AllClearBossRaidDeckCSN(stage);
+			GameHost.ToLobby();
+			GameHost.Click("LobbyMainNew/_gnbCtrl/_uiWidgetContainer/ChallengeButton");
+			GameHost.RunUntil(() => GameHost.Active("LobbyMainNew/_gnbCtrl/Challenge/bossRaidButton"));
+			GameHost.Click("LobbyMainNew/_gnbCtrl/Challenge/bossRaidButton");
+			GameHost.RunUntil(() => GameHost.Active(Lobby + "/teamEditButton"));
+			GameHost.Click(Lobby + "/teamEditButton");
+			GameHost.Click("TeamEditorPopup(Clone)/rootCamera_/petTab");
+			PetSlot[] pets = TeamEditorPopup.instance.grid.GetComponentsInChildren<PetSlot>();
+			Assert.Equal(FriendManager.instance.myData.pet_list.Count(p => p != null), pets.Length);
+			long pick = pets[1].csn;
+			GameHost.Click("TeamEditorPopup(Clone)/rootCamera_/characterList/grid/PetSlot#2");
+			GameHost.Frames(1);
+			Assert.Equal(pick, TeamEditorPopup.instance.petSlot.pet.csn);
+			GameHost.Click("TeamEditorPopup(Clone)/rootCamera_/closeButton");
+			GameHost.RunUntil(() => !GameHost.Active("TeamEditorPopup(Clone)"));
+			Assert.Contains(GameHost.requests, r => r.StartsWith("saveraiddeck ") && r.EndsWith("&pet_no=" + pick));
+			Assert.Equal(pick, SharedData.GetBossRaidDeckPetCSN(stage));
+			Assert.Empty(GameHost.exceptions);
+		}
+		finally
+		{
+			SharedData.AllClearBossRaidDeckCSN(stage);
 		}
 	}
 }

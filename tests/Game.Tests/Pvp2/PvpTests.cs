@@ -1,3 +1,5 @@
+using System.Linq;
+using UnityEngine;
 using Xunit;
 
 namespace Pvp2;
@@ -6,14 +8,26 @@ namespace Pvp2;
 // for the player's PvP rank and shows it, with the rank list.
 public class PvpTests
 {
-	[Fact]
-	public void PvpPageShowsTheRankTheServerGives()
+	static void OpenPvpPage()
 	{
 		GameHost.ToLobby();
 		GameHost.Click("LobbyMainNew/_gnbCtrl/_uiWidgetContainer/BattleButton");
 		GameHost.RunUntil(() => GameHost.Active("LobbyMainNew/_gnbCtrl/Battle/pvpButton"));
 		GameHost.Click("LobbyMainNew/_gnbCtrl/Battle/pvpButton");
 		GameHost.RunUntil(() => GameHost.Label("GamesMain/PVP/ratingLabel") == "1,350");
+	}
+
+	// The rank list's rows as "rank nick score".
+	static string[] Rows()
+	{
+		return GameObject.Find("GamesMain/PVP/scrollView/pvpRankList").GetComponentsInChildren<Scenes.PvpRankRow>()
+			.Select(r => r.rankLabel.text + " " + r.nickLabel.text + " " + r.scoreLabel.text).ToArray();
+	}
+
+	[Fact]
+	public void PvpPageShowsTheRankTheServerGives()
+	{
+		OpenPvpPage();
 		Assert.Contains(GameHost.requests, r => r.StartsWith("getpvprank "));
 		Assert.Equal("12", GameHost.Label("GamesMain/PVP/rankLabel"));
 		Assert.Equal("LOBBY36(2.5%)", GameHost.Label("GamesMain/PVP/rankStaticLabel"));
@@ -24,6 +38,36 @@ public class PvpTests
 		GameHost.RunUntil(() => GameHost.Label(Row + "nickLabel") == FriendManager.instance.myData.nick);
 		Assert.Equal("1", GameHost.Label(Row + "rankLabel"));
 		Assert.Equal("1,350", GameHost.Label(Row + "scoreLabel"));
+		Assert.Empty(GameHost.exceptions);
+	}
+
+	// The list's boxes: the global box asks for the first page of the ranks, where the player's own
+	// row stands at the rank and rating of its getpvprank; the around-me box asks for the ranks
+	// around it (five above, five below); the friends box lists the friends' ranks again.
+	[Fact]
+	public void RankBoxesSwitchBetweenGlobalAroundMeAndFriendsRanks()
+	{
+		OpenPvpPage();
+		GameHost.RunUntil(() => Rows().Length == 1);
+		string me = FriendManager.instance.myData.nick;
+
+		GameHost.Click("GamesMain/PVP/rankTabs/totalRankCheckbox");
+		GameHost.RunUntil(() => Rows().Length > 1);
+		Assert.Contains(GameHost.requests, r => r.StartsWith("getpvpranklist ") && r.EndsWith("&page=1&type=1"));
+		string[] rows = Rows();
+		Assert.Equal(17, rows.Length);
+		Assert.Equal("1 Ace 2,400", rows[0]);
+		Assert.Equal("12 " + me + " 1,350", rows[11]);
+
+		GameHost.Click("GamesMain/PVP/viewTabs/myRankCheckbox");
+		GameHost.RunUntil(() => Rows().Length == 11);
+		Assert.Contains(GameHost.requests, r => r.StartsWith("getpvpranklistaroundme "));
+		Assert.Equal("7 Gale 1,650", Rows()[0]);
+		Assert.Equal("12 " + me + " 1,350", Rows()[5]);
+
+		GameHost.Click("GamesMain/PVP/rankTabs/friendRankCheckbox");
+		GameHost.RunUntil(() => Rows().Length == 1);
+		Assert.Equal("1 " + me + " 1,350", Rows()[0]);
 		Assert.Empty(GameHost.exceptions);
 	}
 }
