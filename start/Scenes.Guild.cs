@@ -89,6 +89,10 @@ static partial class Scenes
 
 		GuildSquareJoin join = square.m_join;
 		join.m_checkBoxTabs = Tabs(join.gameObject, join.gameObject, "inviteTab", "requestTab");
+		foreach (UICustomCheckbox box in join.m_checkBoxTabs)
+			box.functionName = "OnActivateTab";
+		// A row each: an invitation's button refuses it, a request's withdraws it.
+		join.m_prefab = Prefab("GuildJoinRequestSlotItem", slot => OnClick(Child(slot, "cancelButton"), slot.GetComponent<GuildJoinRequestSlotItem>(), "OnClickCancel"));
 		// The tabs open the panel they stand for when the square shows.
 		join.gameObject.SetActive(false);
 		rank.gameObject.SetActive(false);

@@ -15,7 +15,10 @@
 // guild's points, the member's points and trade count and today's count of the trade to the kept
 // guild, which its lobby answers as trade_list. The guild search lists the stand-in world's guilds
 // (data/api/guildsearch.json) whose name holds the name typed; a player applies to a guild once
-// (again: the code's already-invited-user). The guild's creation takes its 100,000 coins from the purse.
+// (again: the code's already-invited-user); the square's join tab (getguildmembership) lists the
+// player's applications, which a withdrawal (guildapplywithdraw) drops, and the data file's
+// invitations but those it refused (guildrefuseinvite). The guild's creation takes its 100,000 coins
+// from the purse.
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.Encodings.Web;
@@ -32,6 +35,8 @@ public sealed partial class WebServer
 	readonly Dictionary<string, JsonArray> replies = new Dictionary<string, JsonArray>();
 	// The applications made in the run, as "SID/GID".
 	readonly HashSet<string> applications = new HashSet<string>();
+	// The invitations refused in the run, as "SID/GID".
+	readonly HashSet<string> refusals = new HashSet<string>();
 	static readonly JsonSerializerOptions relaxed = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
 
 	// The kept guild's values for a reply of its player: {guild.KEY} (e.g. {guild.nm}, its name).
@@ -73,6 +78,27 @@ public sealed partial class WebServer
 			{
 				detail["nm"] = applied["guild_name"].DeepClone();
 				detail["lv"] = applied["guild_level"].DeepClone();
+			}
+			return reply.ToJsonString(relaxed);
+		}
+		if (detail["apply_list"] is JsonArray || detail["invite_list"] is JsonArray)
+		{
+			// The square's join tab: the guilds applied to in the run (their rows of the guild search),
+			// and the invitations of getguildmembership.json not refused; a withdrawal or a refusal
+			// drops its guild.
+			string mine = sid + "/" + args.GetValueOrDefault("gid");
+			lock (applications)
+			{
+				if (name == "guildapplywithdraw")
+					applications.Remove(mine);
+				if (name == "guildrefuseinvite")
+					refusals.Add(mine);
+				if (detail.ContainsKey("apply_list"))
+					detail["apply_list"] = new JsonArray(JsonNode.Parse(Fill(Read(System.IO.Path.Combine("api", "guildsearch.json")), args))["detail"]["guild_list"].AsArray()
+						.Where(g => applications.Contains(sid + "/" + g["guild_no"])).Select(g => g.DeepClone()).ToArray());
+				if (detail.ContainsKey("invite_list"))
+					detail["invite_list"] = new JsonArray(JsonNode.Parse(Fill(Read(System.IO.Path.Combine("api", "getguildmembership.json")), args))["detail"]["invite_list"].AsArray()
+						.Where(g => !refusals.Contains(sid + "/" + g["guild_no"])).Select(g => g.DeepClone()).ToArray());
 			}
 			return reply.ToJsonString(relaxed);
 		}

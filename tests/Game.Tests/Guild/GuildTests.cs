@@ -124,6 +124,42 @@ public class GuildTests : IDisposable
 		Assert.Empty(GameHost.exceptions);
 	}
 
+	// The square's join tab: the invitations (the stand-in's Ravens and Owls), and on the request tab the
+	// two guilds applied to; a request's row withdraws it, an invitation's refuses it. A new player.
+	[Fact]
+	public void PlayerWithdrawsARequestAndRefusesAnInvitation()
+	{
+		Lobby(0);
+		Building("SQUARE");
+		const string search = Square + "/m_search", slot = search + "/m_grid/GuildSearchSlotItem", join = "GuildSquareMain/m_join";
+		void Apply()
+		{
+			GameHost.Click(slot + "/requestButton");
+			GameHost.Click(Ok);
+			GameHost.RunUntil(() => GameHost.Popup == "GUILD36");
+			GameHost.Click(Ok);
+		}
+		static string Rows() => string.Join(",", UnityEngine.Object.FindObjectsOfType<GuildJoinRequestSlotItem>().Select(r => r._guildName.text).OrderBy(n => n, StringComparer.Ordinal));
+		GameHost.RunUntil(() => GameHost.Active(slot + "/requestButton"));
+		Apply();
+		GameHost.Type(search + "/m_inputSearchName", "lance");
+		GameHost.Click(search + "/nameSearchButton");
+		GameHost.RunUntil(() => GameHost.Label(slot + "/_guildName") == "Lancers");
+		Apply();
+		GameHost.Click("GuildSquareMain/joinTab");
+		GameHost.RunUntil(() => Rows() == "Owls,Ravens");
+		GameHost.Click(join + "/requestTab");
+		GameHost.RunUntil(() => Rows() == "Lancers,guild");
+		GameHost.Click(join + "/m_grid/GuildJoinRequestSlotItem/cancelButton");
+		GameHost.RunUntil(() => Rows() == "Lancers");
+		Assert.Contains(GameHost.requests, r => r == "guildapplywithdraw " + Sid + "&gid=1001");
+		GameHost.Click(join + "/inviteTab");
+		GameHost.Click(join + "/m_grid/GuildJoinRequestSlotItem/cancelButton");
+		GameHost.RunUntil(() => Rows() == "Owls");
+		Assert.Contains(GameHost.requests, r => r == "guildrefuseinvite " + Sid + "&gid=2005");
+		Assert.Empty(GameHost.exceptions);
+	}
+
 	[Fact]
 	public void MasterAcceptsAnApplicant()
 	{
