@@ -30,8 +30,9 @@ static partial class Scenes
 	}
 
 	// The lucky bag event's screen (LobbyScene.EventLuckyBag): a tab box for each
-	// EVENT_LUCKYBAG_TAB_TYPE showing its page; on the bags' page a slot for each bag kind, with its
-	// open and open-all buttons; the rewards popup (one reward icon, a close button), hidden.
+	// EVENT_LUCKYBAG_TAB_TYPE showing its page; on the missions' page three mission slots; on the bags'
+	// page a slot for each bag kind, with its open and open-all buttons; the refresh's question and
+	// the rewards popup (one reward icon, a close button), hidden.
 	static void LuckyBag()
 	{
 		EventLuckyBagMain main = Spawn("EventLuckyBagMain", typeof(EventLuckyBagMain)).GetComponent<EventLuckyBagMain>();
@@ -51,7 +52,22 @@ static partial class Scenes
 			check.functionName = "OnActivateTab";
 			main.m_tabObjects[i] = Child(main.gameObject, tabs[i] + "Page");
 		}
-		main.m_missionSlots = new EventLuckyBagMissionSlot[0];
+		// The mission page's three slots (the status's mission_id_1..3): each with its quick link,
+		// its refresh (ShopLink: the shortfall's SHOP3 opens the shop) and, once done, its reward.
+		main.m_missionSlots = new EventLuckyBagMissionSlot[3];
+		for (int i = 0; i < main.m_missionSlots.Length; i++)
+		{
+			EventLuckyBagMissionSlot slot = main.m_missionSlots[i] = Host.Part(main.m_tabObjects[0], "mission" + (i + 1), typeof(EventLuckyBagMissionSlot), typeof(ShopLink)).GetComponent<EventLuckyBagMissionSlot>();
+			Put(slot.m_buttonQuickLink.gameObject, slot.m_objectInProgress);
+			Put(slot.m_buttonRefresh.gameObject, slot.m_objectInProgress);
+			OnClick(slot.m_buttonQuickLink.gameObject, slot, "OnClickQuickLink");
+			OnClick(slot.m_buttonRefresh.gameObject, slot, "OnClickRefreshMission");
+			OnClick(slot.m_objectReward, slot, "OnClickReward");
+		}
+		// The refresh's question (OK asks the slot's RequestGetMission), and the coin bar's reward rows.
+		OnClick(Child(main.m_popupUI.gameObject, "okButton"), main.m_popupUI, "OnClickOk");
+		OnClick(Child(main.m_popupUI.gameObject, "cancelButton"), main.m_popupUI, "OnClickCancel");
+		main.m_collectReward.m_prefab = Resources.Load<GameObject>("EventLuckyBagCollectRewardSlot");
 
 		EVENT_LUCKYBAG_TYPE[] bags = { EVENT_LUCKYBAG_TYPE.EASY, EVENT_LUCKYBAG_TYPE.NORMAL, EVENT_LUCKYBAG_TYPE.HARD };
 		main.m_luckybagSlots = new EventLuckyBagSlot[bags.Length];

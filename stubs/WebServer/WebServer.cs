@@ -126,6 +126,8 @@ public sealed partial class WebServer
 		if (path.StartsWith("/api/"))
 			body = Progress(path.Substring(5), args, body);
 		if (path.StartsWith("/api/"))
+			body = LuckyBag(path.Substring(5), args, body);
+		if (path.StartsWith("/api/"))
 		{
 			// Game replies travel URL-escaped, and base64 as well when the request came encoded.
 			body = Uri.EscapeDataString(body);

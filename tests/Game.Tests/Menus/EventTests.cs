@@ -1,3 +1,4 @@
+using System.Linq;
 using Xunit;
 
 namespace Menus;
@@ -5,8 +6,9 @@ namespace Menus;
 // The events the lobby opens: the bottom bar's Event page lists the events the server runs
 // (geteventmenulist); the rock-paper-scissors event plays a round for anniversary coins against the
 // server's hand, the result following the two hands, and gives its reward, which the mail box then
-// holds; its close button closes it; the lucky bag event opens a bag held for its rewards and coins;
-// the lobby's attendance button shows the days attended.
+// holds; its close button closes it; the lucky bag event shows the run's three missions, refreshes
+// one for crystals, gives a done mission's bag and opens a bag held for its rewards and coins; the
+// lobby's attendance button shows the days attended.
 public class EventTests
 {
 	const string EventButton = "LobbyMainNew/_gnbCtrl/_uiWidgetContainer/EventButton";
@@ -78,21 +80,102 @@ public class EventTests
 		Items.Manage.NewPlayer();
 	}
 
-	// The Event page, then the lucky bag event on its bags' tab, the bags held shown from
-	// getluckybageventstatus.
-	static void OpenLuckyBags()
+	// The Event page, then the lucky bag event on its missions' tab, the one it opens on, the
+	// missions shown from getluckybageventstatus.
+	static void OpenLuckyBag()
 	{
-		GameHost.ToLobby();
 		GameHost.RunUntil(() => EventMenu.EventMenuDataList.instance.CountLimitEvent > 0);
 		GameHost.Click(EventButton);
 		GameHost.RunUntil(() => GameHost.Label("LobbyMainNew/_gnbCtrl/Event/002/_labelTitle") == "Lucky bags");
 		GameHost.Click("LobbyMainNew/_gnbCtrl/Event/002");
-		GameHost.RunUntil(() => GameHost.Active("EventLuckyBagMain/tabs/LUCKYBAG"));
+		GameHost.RunUntil(() => GameHost.Active(Missions + "mission1/m_labelTitle") && !GameHost.Active("ProgressUI/overlay"));
+	}
+
+	// The lucky bag event on its bags' tab, the bags held shown (the server keeps the bags that
+	// missions give and opens take: a new player).
+	static void OpenLuckyBags()
+	{
+		Items.Manage.NewPlayer();
+		OpenLuckyBag();
 		GameHost.Click("EventLuckyBagMain/tabs/LUCKYBAG");
 		GameHost.RunUntil(() => GameHost.Label(Bags + "EASY/countLabel") == "x1");
 	}
 
 	const string Bags = "EventLuckyBagMain/LUCKYBAGPage/";
+	const string Missions = "EventLuckyBagMain/MISSIONPage/";
+
+	// The missions' tab shows the run's three missions, one of each difficulty, counting the run's
+	// stage clears (none yet); the coin bar has a row for each of its point rewards.
+	[Fact]
+	public void TheLuckyBagShowsItsThreeMissions()
+	{
+		Items.Manage.NewPlayer();
+		OpenLuckyBag();
+
+		Assert.Equal(new[] { "Clear a stage (0/1) EVENT_LUCKYBAG_DIFF_EASY", "Clear 3 stages (0/3) EVENT_LUCKYBAG_DIFF_NORMAL", "Clear 5 stages (0/5) EVENT_LUCKYBAG_DIFF_HARD" },
+			new[] { 1, 2, 3 }.Select(i => string.Join(" ", new[] { "m_labelTitle", "m_labelCount", "m_labelDifficulty" }.Select(l => GameHost.Label(Missions + "mission" + i + "/" + l)))));
+		Assert.Equal(new[] { "10", "30", "50" }, UnityEngine.GameObject.Find("EventLuckyBagMain/m_collectReward").GetComponentsInChildren<EventLuckyBagCollectRewardSlot>().Select(row => row.m_labelPoint.text));
+		Assert.Empty(GameHost.exceptions);
+	}
+
+	// A refresh costs crystals: a new player's none get the game's SHOP3 without asking the server;
+	// with the daily mission's 500 the slot gets the next mission of its difficulty for 20 of them.
+	[Fact]
+	public void AMissionRefreshTakesItsCrystals()
+	{
+		Items.Manage.NewPlayer();
+		OpenLuckyBag();
+		int sent = GameHost.requests.Count;
+		GameHost.Click(Missions + "mission2/m_objectInProgress/m_buttonRefresh");
+		GameHost.Click("EventLuckyBagMain/m_popupUI/okButton");
+		Assert.Equal("SHOP3", GameHost.Popup);
+		Assert.Equal(-1, GameHost.requests.FindIndex(sent, r => r.Contains("refresh_mission")));
+		GameHost.Click("PopupUI/rootCamera/cancelButton");
+
+		GameHost.ToLobby();
+		ShopTests.ClaimDailyCrystals();
+		GameHost.ToLobby();
+		OpenLuckyBag();
+		GameHost.Click(Missions + "mission2/m_objectInProgress/m_buttonRefresh");
+		GameHost.Click("EventLuckyBagMain/m_popupUI/okButton");
+		GameHost.RunUntil(() => GameHost.Label(Missions + "mission2/m_labelTitle") == "Clear 4 stages");
+
+		Assert.Contains(GameHost.requests, r => r == "getluckybageventstatus sid=" + FriendManager.instance.myData.sid + "&refresh_mission=2");
+		Assert.Equal(480, FriendManager.instance.myData.cash);
+		Assert.Equal(1, EventLuckyBagMain.instance.state.refresh_mission_count);
+		Assert.Empty(GameHost.exceptions);
+	}
+
+	// A stage cleared does the easy mission; its reward adds an easy bag, which then opens.
+	[Fact]
+	public void ADoneMissionGivesItsBag()
+	{
+		Items.Manage.NewPlayer();
+		GameHost.Click("LobbyMainNew/_gnbCtrl/_uiWidgetContainer/BattleButton");
+		GameHost.RunUntil(() => GameHost.Active("LobbyMainNew/_gnbCtrl/Battle/adventureButton"));
+		GameHost.Click("LobbyMainNew/_gnbCtrl/Battle/adventureButton");
+		GameHost.RunUntil(() => GameHost.Active("DungeonRegion/stageButtonRoot/stageButton(Clone)"));
+		GameHost.Click("DungeonRegion/stageButtonRoot/stageButton(Clone)");
+		GameHost.Click("DungeonRegion/infoPanel/dungeonInfo/m_buttonOk");
+		GameHost.Click("ReadyMain/startButton");
+		GameHost.RunUntil(() => GameHost.Active("MainQuestMissionClearPopup(Clone)"), 30);
+		GameHost.ToLobby();
+		OpenLuckyBag();
+		Assert.Equal("(1/1)", GameHost.Label(Missions + "mission1/m_labelCount"));
+		GameHost.Click(Missions + "mission1/m_objectReward");
+		GameHost.RunUntil(() => EventLuckyBagMain.instance.state.luckybag_easy == 2);
+
+		Assert.Contains(GameHost.requests, r => r == "getluckybageventmissionreward sid=" + FriendManager.instance.myData.sid + "&mission_slot_no=1&mission_id=120801");
+		Assert.Equal(1, EventLuckyBagMain.instance.state.current_mission_count);
+		GameHost.Click("EventLuckyBagMain/tabs/LUCKYBAG");
+		Assert.Equal("x2", GameHost.Label(Bags + "EASY/countLabel"));
+		GameHost.Click(Bags + "EASY/openButton");
+		GameHost.RunUntil(() => GameHost.Active("EventLuckyBagMain/m_popupRewardUI"));
+		Assert.Contains(GameHost.requests, r => r == "getluckybageventreward sid=" + FriendManager.instance.myData.sid + "&luckybag_type=3&is_all=0");
+		GameHost.Click("EventLuckyBagMain/m_popupRewardUI/closeButton");
+		Assert.Equal("x1", GameHost.Label(Bags + "EASY/countLabel"));
+		Assert.Empty(GameHost.exceptions);
+	}
 
 	[Fact]
 	public void ALuckyBagIsOpenedForItsRewards()

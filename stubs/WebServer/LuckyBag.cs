@@ -1,0 +1,99 @@
+// The lucky bag event as the web server stand-in answers it for the session, from its status file
+// (getluckybageventstatus.json: the event before the run) moved on by what the run did, kept with
+// Progress.cs's values ("luckybag.mission.N": slot N's mission after a refresh, "luckybag.refresh":
+// refreshes, "luckybag.rewards": mission rewards taken, "luckybag_easy" .. "luckybag_hard": bags
+// gained less those opened, "clears": normal stages cleared, "reward.ID": the mission's reward taken):
+// - getluckybageventstatus: the three slots' missions (mission_id_1..3) and their state
+//   (event_mission_list); a lucky bag mission (missionList.txt's category 27) counts the run's stage
+//   clears (gameovernew for a "stage-" game key) up to its cond2 and is done there;
+//   with refresh_mission=N, slot N's mission is replaced by the next of its difficulty (the same
+//   hundred of ids) for cost_refresh_mission crystals from the purse (short: the code's
+//   not-enough-cash), the balance in cash;
+// - getluckybageventmissionreward: the mission's bag (its reward_type: 132 easy, 134 normal, 133
+//   hard) added to that kind's count, which the reply carries, and the rewards taken counted
+//   (current_mission_count);
+// - getluckybageventreward: one bag of the kind (is_all: every one) taken from its count (the
+//   bag's rewards are paid in Progress.cs).
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.Json.Nodes;
+
+public sealed partial class WebServer
+{
+	static readonly string[] luckyBags = { "", "luckybag_hard", "luckybag_normal", "luckybag_easy" };	// by EVENT_LUCKYBAG_TYPE
+
+	string LuckyBag(string name, Dictionary<string, string> args, string body)
+	{
+		string sid = args.GetValueOrDefault("sid"), value;
+		JsonObject reply;
+		if (sid == null || !name.StartsWith("getluckybagevent") && name != "gameovernew" || (reply = JsonNode.Parse(body) as JsonObject) == null || (int?)reply["err"] != 0)
+			return body;
+		JsonObject detail = reply["detail"] as JsonObject ?? reply;
+		lock (progress)
+		{
+			Dictionary<string, int> kept = Kept(sid);
+			if (name == "gameovernew")
+			{
+				if (args.GetValueOrDefault("gamekey", "").StartsWith("stage-"))
+					kept["clears"] = kept.GetValueOrDefault("clears") + 1;
+				return body;
+			}
+			JsonObject state = Status("getluckybageventstatus", args);
+			if (name == "getluckybageventstatus" && args.TryGetValue("refresh_mission", out value))
+			{
+				long left = Pay(sid, "cash", (int)state["cost_refresh_mission"]);
+				if (left < 0)
+					return Refusal("not-enough-cash");
+				int mission = LuckyBagMission(state, kept, value);
+				kept["luckybag.mission." + value] = (int)(Row("missionList.txt", r => (int)r["category"] == 27 && (int)r["id"] / 100 == mission / 100 && (int)r["id"] > mission)
+					?? Row("missionList.txt", r => (int)r["category"] == 27 && (int)r["id"] / 100 == mission / 100))["id"];
+				kept["luckybag.refresh"] = kept.GetValueOrDefault("luckybag.refresh") + 1;
+				detail["cash"] = left;
+			}
+			else if (name == "getluckybageventmissionreward")
+			{
+				JsonNode row = Row("missionList.txt", r => r["id"].ToString() == args["mission_id"]);
+				int type = (int)row["reward_type"];
+				string bag = type == 133 ? "luckybag_hard" : type == 134 ? "luckybag_normal" : "luckybag_easy";
+				kept[bag] = kept.GetValueOrDefault(bag) + (int)row["reward_qty"];
+				kept["reward." + args["mission_id"]] = 1;
+				kept["luckybag.rewards"] = kept.GetValueOrDefault("luckybag.rewards") + 1;
+				detail["mission_id"] = int.Parse(args["mission_id"]);
+				detail[bag] = (int)state[bag] + kept[bag];
+				detail["current_mission_count"] = (int)state["current_mission_count"] + kept["luckybag.rewards"];
+				return reply.ToJsonString(relaxed);
+			}
+			else if (name == "getluckybageventreward")
+			{
+				string bag = luckyBags[int.Parse(args["luckybag_type"])];
+				int held = (int)state[bag] + kept.GetValueOrDefault(bag);
+				kept[bag] = kept.GetValueOrDefault(bag) - (args.GetValueOrDefault("is_all") == "1" ? held : 1);
+				detail[bag] = (int)state[bag] + kept[bag];
+				return reply.ToJsonString(relaxed);
+			}
+			else if (name != "getluckybageventstatus")
+				return body;
+			// The status: the slots' missions, their clears, the bags and counts of the run.
+			JsonArray missions = new JsonArray();
+			for (int slot = 1; slot <= 3; slot++)
+			{
+				int mission = LuckyBagMission(state, kept, slot.ToString());
+				detail["mission_id_" + slot] = mission;
+				int need = (int?)Row("missionList.txt", r => (int)r["id"] == mission)?["cond2"] ?? 0;
+				missions.Add(new JsonObject { ["mission_id"] = mission, ["acc_cnt"] = System.Math.Min(kept.GetValueOrDefault("clears"), need), ["accomplish_yn"] = kept.GetValueOrDefault("clears") >= need, ["reward_yn"] = kept.ContainsKey("reward." + mission) });
+			}
+			detail["event_mission_list"] = missions;
+			foreach (string bag in luckyBags.Skip(1))
+				detail[bag] = (int)state[bag] + kept.GetValueOrDefault(bag);
+			detail["refresh_mission_count"] = (int)state["refresh_mission_count"] + kept.GetValueOrDefault("luckybag.refresh");
+			detail["current_mission_count"] = (int)state["current_mission_count"] + kept.GetValueOrDefault("luckybag.rewards");
+		}
+		return reply.ToJsonString(relaxed);
+	}
+
+	// Slot N's mission: the one a refresh put there, else the status file's.
+	static int LuckyBagMission(JsonObject state, Dictionary<string, int> kept, string slot)
+	{
+		return kept.GetValueOrDefault("luckybag.mission." + slot, (int)state["mission_id_" + slot]);
+	}
+}
