@@ -152,6 +152,14 @@ static partial class Scenes
 		GuildManageBoard board = manage.m_board;
 		board.m_prefab = Resources.Load<GameObject>("GuildManageBoardSlot");
 		OnClick(Child(board.gameObject, "writeButton"), board, "OnClickWrite");
+		// The board's order (by date, by replies; date at first) and its box that shows only the
+		// player's posts.
+		board.m_checkboxSort = Tabs(board.gameObject, board.gameObject, "dateSort", "replySort");
+		foreach (UICustomCheckbox box in board.m_checkboxSort)
+			box.functionName = "OnActivateSort";
+		board.m_checkboxSort[0].startsChecked = true;
+		board.m_checkboxOnlyMine.eventReceiver = board.gameObject;
+		board.m_checkboxOnlyMine.functionName = "OnActivateShowOnlyMine";
 
 		// A post's detail: its replies' rows, the reply input (the write button waits for a text) and
 		// the write button.
@@ -240,6 +248,23 @@ static partial class Scenes
 		Panel(ready.m_enemyGuildObj, ready.gameObject, "enemyGuild");
 		OnClick(ready.m_battleUIObj.entranceButton, ready, "OnEntrance");
 		OnClick(ready.m_battleUIObj.teamSettingButton.gameObject, ready, "OnClickTeamSetting");
+		// The sign-up panel's war team: its team setting (the button its pulse plays on, as the team
+		// may be set before the battle), the view of one member and a box a slot (the characters', then
+		// the pet's, slot 6), the first checked, each showing its slot's member.
+		GameObject teamSetting = ready.m_readyUIObj.tweenScale.gameObject;
+		teamSetting.name = "teamSettingButton";
+		OnClick(teamSetting, ready, "OnClickTeamSetting");
+		ready.m_readyUIObj.characterView.dataList = new[] { new CharacterViewData() };
+		string[] slots = new string[BattleFieldTeamSettingPopup.SlotCount + 1];
+		for (int i = 0; i < slots.Length; i++)
+			slots[i] = "deckSlot" + (i + 1);
+		ready.m_slotCheckBoxs = new System.Collections.Generic.List<UICustomCheckbox>(Tabs(ready.m_readyUIObj.gameObject, null, slots));
+		ready.m_slotCheckBoxs[0].startsChecked = true;
+		for (int i = 0; i < slots.Length; i++)
+		{
+			int slot = i + 1;
+			OnClick(ready.m_slotCheckBoxs[i].gameObject, () => ready.SendMessage("OnClickDeckSlotButton", slot));
+		}
 		// The war team popup: a slot a character of the team and the pet's (a touch shows it), the
 		// player's characters (a touch puts one in or takes it out) and the close.
 		Host.RegisterPrefab("ui/BattleFieldTeamSettingPopup", go =>
@@ -316,12 +341,19 @@ static partial class Scenes
 			OnClick(Child(go, "confirmButton"), popup, "Confirm");
 			OnClick(Child(go, "cancelButton"), popup, "Cancel");
 		});
-		// A tile's popup: its tabs' panels (information, battle), an action button each (join the
-		// battle, join the defence, withdraw, in that order), the defenders' slots, the magic book.
+		// A tile's popup: its tabs and their panels (information: the defenders' slots; battle: the
+		// defender fighting, the players of each side in the battle and their shares of the damage),
+		// the info tab first, an action button each (join the battle, join the defence, withdraw, in
+		// that order), the magic book.
 		Host.RegisterPrefab("ui/GuildBattleFieldTilePopup", go =>
 		{
 			GuildBattleFieldTilePopup popup = go.GetComponent<GuildBattleFieldTilePopup>();
 			popup.panels_ = new[] { Child(go, "infoPanel"), Child(go, "battlePanel") };
+			UICustomCheckbox[] tabs = Tabs(go, go, "infoTab", "battleTab");
+			Object.DestroyImmediate(popup.checkboxInfo_.gameObject);
+			(popup.checkboxInfo_ = tabs[0]).startsChecked = true;
+			foreach (Component part in new Component[] { popup.battleDeck_, popup.myTeamJoinGrid_, popup.enemyTeamJoinGrid_, popup.myTeamDamage_, popup.enemyTeamDamage_, popup.labelMyJoinUser_, popup.labelEnemyJoinUser_ })
+				Put(part.gameObject, popup.panels_[1]);
 			string[] actions = { "OnClickJoinBattle", "OnClickJoinDefense", "OnClickWithdraw" };
 			popup.buttons_ = new GameObject[actions.Length];
 			for (int i = 0; i < actions.Length; i++)
@@ -331,7 +363,7 @@ static partial class Scenes
 			}
 			popup.defenceDeck_ = new GuildBattleFieldDeckSlot[5];
 			for (int i = 0; i < popup.defenceDeck_.Length; i++)
-				popup.defenceDeck_[i] = Part<GuildBattleFieldDeckSlot>(go, "defenceDeck" + i);
+				popup.defenceDeck_[i] = Part<GuildBattleFieldDeckSlot>(popup.panels_[0], "defenceDeck" + i);
 			Panel(popup._magicbookGroup, go, "magicbookGroup");
 			OnClick(Child(go, "closeButton"), popup, "OnClickClose");
 		});

@@ -9,7 +9,8 @@
 // not-enough-coin) and added to the kept stock (monster_feeds), which a feeding takes from, adding
 // the food's satiety (the data file's, for one) to the kept monster_satiety. Any reply to the
 // player may name the kept values as {guild.KEY}. The board's posts of the run are kept too, each
-// with its own key, and the replies written under each (the post counts them). An exchange trade
+// with its own key, and the replies written under each (the post counts them), listed after the stand-in
+// world's posts and replies (the data files'). An exchange trade
 // (guildtrade) takes its price from the purse (short: the code's not-enough-coin or -cash) and gives
 // what its row of the guild lobby's trade_reward_list names: the player's ruby to the purse, the
 // guild's points, the member's points and trade count and today's count of the trade to the kept
@@ -150,15 +151,23 @@ public sealed partial class WebServer
 						post["key"] = "b" + (board.Count + 1);
 						board.Add(post);
 					}
-				detail["board_list"] = board.DeepClone();
+				// The stand-in world's posts (getguildboardlist's data) and the run's; each counts its replies.
+				JsonArray listed = JsonNode.Parse(Fill(ReadApi("getguildboardlist", args), args))["detail"]["board_list"].AsArray();
+				foreach (JsonNode post in board)
+					listed.Add(post.DeepClone());
+				foreach (JsonNode post in listed)
+					if (replies.TryGetValue(post["key"].ToString(), out JsonArray kept))
+						post["reply"] = kept.Count;
+				detail["board_list"] = listed.DeepClone();
 				return reply.ToJsonString(relaxed);
 			}
 			if (detail["reply_list"] is JsonArray list)
 			{
-				// The post's replies of the run (keys r1, r2 ... under each post); the post counts them.
+				// The post's replies: the stand-in world's (getguildboardreply's data for the post), then the
+				// run's (keys r1, r2 ... under each post).
 				string post = args["articlekey"];
 				if (!replies.TryGetValue(post, out JsonArray kept))
-					replies[post] = kept = new JsonArray();
+					replies[post] = kept = JsonNode.Parse(Fill(ReadApi("getguildboardreply", args), args))["detail"]["reply_list"].AsArray();
 				if (name == "writeguildboardreply")
 					foreach (JsonNode written in list.ToArray())
 					{
@@ -166,8 +175,6 @@ public sealed partial class WebServer
 						written["key"] = "r" + (kept.Count + 1);
 						kept.Add(written);
 					}
-				foreach (JsonNode counted in board.Where(p => p["key"].ToString() == post))
-					counted["reply"] = kept.Count;
 				detail["reply_list"] = kept.DeepClone();
 				return reply.ToJsonString(relaxed);
 			}

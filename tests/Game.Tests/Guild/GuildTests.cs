@@ -275,7 +275,7 @@ public class GuildTests : IDisposable
 		GameHost.Type(popup + "/m_inputBoardTitle", "Raid tonight");
 		GameHost.Type(popup + "/m_inputBoardContant", "Meet at nine");
 		GameHost.Click(popup + "/m_buttonSubmit");
-		GameHost.RunUntil(() => GameHost.Active("GuildManageMain/m_board/m_grid/GuildManageBoardSlot"));
+		GameHost.RunUntil(() => GuildManageMain.instance.board.GetGuildManageBoardData("b1") != null);
 		Assert.Contains(GameHost.requests, r => r == "writeguildboard " + Sid + "&text=Meet at nine&title=Raid tonight&notice=0&boast=0");
 		Assert.False(GameHost.Active(popup));
 		Assert.Equal("Raid tonight", GuildManageMain.instance.board.GetGuildManageBoardData("b1").title);
@@ -303,6 +303,27 @@ public class GuildTests : IDisposable
 		UnityEngine.Host.PressKey(UnityEngine.KeyCode.Escape);
 		GameHost.Frames(1);
 		Assert.False(GameHost.Active("GuildManageMain/m_popupBoardDetail"));
+		Assert.Empty(GameHost.exceptions);
+	}
+
+	// The board's boxes: by replies, the stand-in world's older post with a reply (w1) goes before its
+	// newer one (w2), which comes first by date; only the player's posts hides both (the member's).
+	[Fact]
+	public void BoardIsSortedByRepliesAndShowsOnlyMine()
+	{
+		Lobby(1001);
+		Building("MANAGEMENT");
+		GameHost.RunUntil(() => GameHost.Active("GuildManageMain/boardTab"));
+		GameHost.Click("GuildManageMain/boardTab");
+		UICustomGrid grid = GuildManageMain.instance.board.m_grid;
+		string World() => string.Join(",", Enumerable.Range(0, grid.GetItemCount()).Select(i => (string)grid.GetItemObject(i)).Where(k => k[0] == 'w'));
+		GameHost.RunUntil(() => World() == "w2,w1");
+		GameHost.Click("GuildManageMain/m_board/replySort");
+		GameHost.Frames(1);
+		Assert.Equal("w1,w2", World());
+		GameHost.Click("GuildManageMain/m_board/m_checkboxOnlyMine");
+		GameHost.Frames(1);
+		Assert.Equal("", World());
 		Assert.Empty(GameHost.exceptions);
 	}
 

@@ -60,6 +60,22 @@ public class GuildWarTests : IDisposable
 		GameHost.RunUntil(() => GameHost.Active("GuildBattleFieldMain/fieldRoot_/tile2"));
 	}
 
+	// The guild lobby of a guild the player (a new player, whose purse holds the creation's coins) makes.
+	static void MakeGuild(string name)
+	{
+		Items.Manage.NewPlayer();
+		Building(0, "SQUARE");
+		GameHost.RunUntil(() => GameHost.Active("GuildSquareMain/m_total/m_buttonCreate"));
+		GameHost.Click("GuildSquareMain/m_total/m_buttonCreate");
+		GameHost.Type("GuildSquareMain/m_total/m_createPopup/m_inputName", name);
+		GameHost.Click("GuildSquareMain/m_total/m_createPopup/createButton");
+		GameHost.RunUntil(() => GameHost.Popup == "GUILD6");
+		GameHost.Click(Ok);
+		GameHost.Click(Ok);
+		UnityEngine.Host.PressKey(UnityEngine.KeyCode.Escape);
+		GameHost.RunUntil(() => GameHost.Label("GuildMain/m_labelName") == name);
+	}
+
 	// A touch on a fortress opens its side's list at that fortress; the list's close shuts it.
 	[Fact]
 	public void FortressTouchOpensItsList()
@@ -80,17 +96,7 @@ public class GuildWarTests : IDisposable
 	[Fact]
 	public void WarLobbyShowsThePlayersGuild()
 	{
-		Items.Manage.NewPlayer();
-		Building(0, "SQUARE");
-		GameHost.RunUntil(() => GameHost.Active("GuildSquareMain/m_total/m_buttonCreate"));
-		GameHost.Click("GuildSquareMain/m_total/m_buttonCreate");
-		GameHost.Type("GuildSquareMain/m_total/m_createPopup/m_inputName", "Wardens");
-		GameHost.Click("GuildSquareMain/m_total/m_createPopup/createButton");
-		GameHost.RunUntil(() => GameHost.Popup == "GUILD6");
-		GameHost.Click(Ok);
-		GameHost.Click(Ok);
-		UnityEngine.Host.PressKey(UnityEngine.KeyCode.Escape);
-		GameHost.RunUntil(() => GameHost.Label("GuildMain/m_labelName") == "Wardens");
+		MakeGuild("Wardens");
 		GameHost.Click("GuildMain/m_objectLand/OCCUPY");
 		GameHost.RunUntil(() => GameHost.Label(Ready + "/myGuild/nameLabel") == "[Wardens]");
 
@@ -102,6 +108,56 @@ public class GuildWarTests : IDisposable
 		GameHost.Frames(1);
 		Assert.False(GameHost.Active(roles));
 		Assert.True(GameHost.Active(Ready));
+		Assert.Empty(GameHost.exceptions);
+	}
+
+	// The war's sign-up panel (the stand-in's guild Recruits has not applied): the team set there, its
+	// boxes show the member of their slot, the first at first, the pet's (6) none. The player made
+	// anew after, as the guild stays in sign-up.
+	[Fact]
+	public void SignUpPanelShowsTheTeamBySlot()
+	{
+		try
+		{
+			MakeGuild("Recruits");
+			GameHost.Click("GuildMain/m_objectLand/OCCUPY");
+			const string panel = Ready + "/readyPanel/";
+			GameHost.RunUntil(() => GameHost.Label(Ready + "/myGuild/nameLabel") == "[Recruits]");
+			GameHost.Click(panel + "teamSettingButton");
+			for (int i = 1; i <= 2; i++)
+				GameHost.Click(Team + "/m_grid/MyCharacterSlot#" + i);
+			GameHost.Click(Team + "/closeButton");
+			string Shown(int slot) => panel + "characterView/char_" + SharedData.m_BattleFieldTeamDeck[slot].character + "(Clone)";
+			GameHost.RunUntil(() => GameHost.Active(Shown(1)));
+			GameHost.Click(panel + "deckSlot2");
+			Assert.True(GameHost.Active(Shown(2)));
+			GameHost.Click(panel + "deckSlot6");
+			Assert.True(GameHost.Active(panel + "emptyObject"));
+			Assert.False(GameHost.Active(panel + "characterView"));
+			Assert.Empty(GameHost.exceptions);
+		}
+		finally
+		{
+			Items.Manage.NewPlayer();
+		}
+	}
+
+	// The team set, a tile's battle tab shows the battle on it (the guard fighting, each side's
+	// players in it) in place of the information; the info tab brings that back.
+	[Fact]
+	public void TileBattleTabShowsTheBattle()
+	{
+		SetTeam();
+		GameHost.Click("GuildBattleFieldMain/fieldRoot_/tile3");
+		GameHost.Click(Tile + "/battleTab");
+		Assert.False(GameHost.Active(Tile + "/infoPanel"));
+		Assert.Equal("GUILD_OCCUPY_10", GameHost.Label(Tile + "/battlePanel/battleDeck_/labelNick_"));
+		Assert.Equal("2,700/2,700", GameHost.Label(Tile + "/battlePanel/battleDeck_/labelHp_"));
+		Assert.Equal("0", GameHost.Label(Tile + "/battlePanel/labelMyJoinUser_"));
+		GameHost.Click(Tile + "/infoTab");
+		Assert.False(GameHost.Active(Tile + "/battlePanel"));
+		Assert.Equal("2,700/2,700", GameHost.Label(Tile + "/infoPanel/defenceDeck0/labelHp_"));
+		GameHost.Click(Tile + "/closeButton");
 		Assert.Empty(GameHost.exceptions);
 	}
 
