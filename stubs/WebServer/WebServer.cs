@@ -125,7 +125,8 @@ public sealed partial class WebServer
 			body = Stage(path.Substring(5), args, body);
 		if (path.StartsWith("/api/"))
 			body = Progress(path.Substring(5), args, body);
-		if (path.StartsWith("/api/")) body = Pvp(path.Substring(5), args, body);
+		if (path.StartsWith("/api/"))
+			body = Pvp(path.Substring(5), args, body);
 		if (path.StartsWith("/api/"))
 			body = Notes(path.Substring(5), args, body);
 		if (path.StartsWith("/api/"))
