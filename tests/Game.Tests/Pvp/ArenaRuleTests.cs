@@ -54,8 +54,10 @@ public class ArenaRuleTests
 
 	static void ToReadyPage(bool attacksUsed)
 	{
+		// The Battle menu stays open from the last visit: the button's getranksummary reply brings the
+		// lobby's main screen back under it.
 		GameHost.Click("LobbyMainNew/_gnbCtrl/_uiWidgetContainer/BattleButton");
-		GameHost.RunUntil(() => GameHost.Active("LobbyMainNew/_gnbCtrl/Battle/arenaButton"));
+		GameHost.RunUntil(() => LobbySceneBase.IsCurrentScene(LobbyScene.Main) && GameHost.Active("LobbyMainNew/_gnbCtrl/Battle/arenaButton"));
 		GameHost.Click("LobbyMainNew/_gnbCtrl/Battle/arenaButton");
 		GameHost.RunUntil(() => GameHost.Label("ArenaMain/Info/_rankLabel") == "12");
 		GameHost.Click("ArenaMain/Info/attackButton");
