@@ -35,13 +35,25 @@ public class HallOfFrameMain : MonoBehaviour
 	void OnEnable()
 	{
 		_shownInfo = null;
+		// The ranking view names its mode's title each time it draws a mode's ranking.
+		EventManager.Instance.addEventListener(CustomEventObj.UI_TITLE, gameObject, "ClearDeck");
 		HallOfFrameManager.Load(OnLoaded);
 	}
 
 	void OnDisable()
 	{
+		if (EventManager.IsCreated())
+			EventManager.Instance.removeEventListener(CustomEventObj.UI_TITLE, gameObject);
 		if (_rankingView != null)
 			_rankingView.Dispose();
+	}
+
+	/// <summary>A mode's ranking is drawn: the deck picked before (of that mode or another) goes.</summary>
+	private void ClearDeck(CustomEventObj evt)
+	{
+		_shownInfo = null;
+		if (_deckLabel != null)
+			_deckLabel.text = string.Empty;
 	}
 
 	private void OnLoaded()

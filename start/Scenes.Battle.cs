@@ -49,15 +49,27 @@ static partial class Scenes
 	}
 
 	// The ready screen (LobbyScene.Ready, where a chosen stage is started): the helper list (a grid
-	// of its own, as the grid clears its children), and the start button that starts the stage.
+	// of its own, as the grid clears its children) with its sort, and the start button that starts
+	// the stage.
 	static void ReadyScreen()
 	{
 		GameObject ready = Spawn("ReadyMain");
 		FriendList friends = Part<FriendList>(ready, "friendList");
 		friends.gameObject.AddComponent<UICustomGrid>();
-		foreach (GameObject go in new[] { friends.rootCamera.gameObject, friends.notTogetherFriend, friends.topButtonObj, friends.prefab })
+		foreach (GameObject go in new[] { friends.rootCamera.gameObject, friends.notTogetherFriend, friends.topButtonObj })
 			Put(go, ready);
-		friends.prefab.SetActive(false);
+		// A helper's row: its name, level and grade, and its buttons that pick the helper or drop the pick.
+		Object.DestroyImmediate(friends.prefab);
+		friends.prefab = Resources.Load<GameObject>("FriendListSlot");
+		FriendListSlot row = friends.prefab.GetComponent<FriendListSlot>();
+		MenuPrefabClick(row.useButton.gameObject, row, "ClickUse");
+		MenuPrefabClick(row.unuseButton.gameObject, row, "ClickUnuse");
+		if (wiredPrefabs.Add(friends.prefab))
+			GaugeIcons(friends.prefab);
+		// The helpers' sort (over the list): by level, as the list starts, or by grade, one radio
+		// group; the level box tells the list.
+		MenuTab(friends.topButtonObj, "sortLevel", friends.gameObject, "OnActivate").isChecked = true;
+		MenuTab(friends.topButtonObj, "sortGrade", null, null);
 		Object.DestroyImmediate(friends.startButton.gameObject);
 		friends.startButton = Child(ready, "startButton").AddComponent<UIButton>();
 		friends.startButton.gameObject.AddComponent<GameStartButton>();

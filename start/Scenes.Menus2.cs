@@ -92,7 +92,18 @@ static partial class Scenes
 		game._panel_AppPushAlarm = Child(game.gameObject, "appPushAlarm");
 		game._panel_AppPushAlarmLabel = Child(game._panel_AppPushAlarm, "label").AddComponent<UILabel>();
 		game._labelCharacterChangeRate = Child(game.gameObject, "characterChangeRate").AddComponent<UILabel>();
-		game.holdChecker = new HoldChecker[0];
+		// The character change rate's steppers (+, -): a press steps the rate, a hold repeats the step,
+		// as each button's checker tells the panel.
+		string[] steps = { "Plus", "Minus" };
+		game.holdChecker = new HoldChecker[steps.Length];
+		for (int i = 0; i < steps.Length; i++)
+		{
+			GameObject button = Child(game.gameObject, "characterChangeRate" + steps[i]);
+			button.AddComponent<BoxCollider2D>();
+			game.holdChecker[i] = button.AddComponent<HoldChecker>();
+			game.holdChecker[i].beginMessage = "OnTouchBegin" + steps[i];
+			game.holdChecker[i].holdMessage = "OnTouchHold" + steps[i];
+		}
 		game._checkboxesVibration = MenuOptions(game, "vibration", "OnSelectVibration");
 		game._checkboxesAutoScreenOff = MenuOptions(game, "autoScreenOff", "OnSelectAutoScreenOff");
 		game._checkboxesProfileThumb = MenuOptions(game, "profileThumb", "OnSelectShowPicture");
@@ -246,6 +257,13 @@ static partial class Scenes
 			box.GetComponent<OpenFriendTab>().friendTab = tab;
 		}
 		list.inputText.onSubmit.Add(new EventDelegate(list, "OnSubmit"));
+		// The list's sort (sortObj): by login time, as each list starts, or by name, one radio group;
+		// the name box tells the list.
+		Put(list.sortLoginTimeCheck.gameObject, list.sortObj);
+		list.sortLoginTimeCheck.gameObject.AddComponent<BoxCollider2D>();
+		list.sortLoginTimeCheck.radioButtonRoot = list.sortObj.transform;
+		list.sortLoginTimeCheck.functionName = null;
+		MenuTab(list.sortObj, "sortNameCheck", list.gameObject, "OnActivate");
 		OnClick(list.sendallObj, list, "OnSendFriendShipAll");
 
 		GameObject found = Resources.Load<GameObject>("GameFriendInviteListSlot");

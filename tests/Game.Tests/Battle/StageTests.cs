@@ -80,6 +80,47 @@ public class StageTests
 		Assert.Empty(GameHost.exceptions);
 	}
 
+	// The ready screen's helpers, the friends added (loner: level 5 by its addfriend reply, grade 2;
+	// friend: level 1, grade 3), start sorted by level; the grade box sorts them by grade.
+	[Fact]
+	public void HelpersAreSortedByLevelOrGrade()
+	{
+		const string Found = "FriendMain/friendList/randomUserList/GameFriendInviteListSlot/";
+		GameHost.ToTitle();
+		GameHost.ToLobby();
+		try
+		{
+			GameHost.Click("LobbyMainNew/friendButton");
+			GameHost.RunUntil(() => GameHost.Active("FriendMain"));
+			GameHost.Frames(2);
+			GameHost.Click("FriendMain/tabs/REQUESTED");
+			GameHost.RunUntil(() => !GameHost.Active("ProgressUI/overlay"));
+			foreach (string nick in new[] { "friend", "loner" })
+			{
+				GameHost.Type("FriendMain/friendList/inputText", nick);
+				GameHost.RunUntil(() => GameHost.Label(Found + "nameLabel") == nick);
+				GameHost.Click(Found + "addBtn");
+				GameHost.Click("PopupUI/rootCamera/okButton");
+				GameHost.RunUntil(() => GameHost.Popup == "FRIEND9");
+				GameHost.Click("PopupUI/rootCamera/okButton");
+			}
+			GameHost.ToLobby();
+			Map();
+			GameHost.Click("DungeonRegion/stageButtonRoot/stageButton(Clone)");
+			GameHost.Frames(1);
+			GameHost.Click("DungeonRegion/infoPanel/dungeonInfo/m_buttonOk");
+			GameHost.RunUntil(() => GameHost.Label("ReadyMain/friendList/FriendListSlot/nameLabel") == "loner");
+			GameHost.Click("ReadyMain/topButtonObj/sortGrade");
+			Assert.Equal("friend", GameHost.Label("ReadyMain/friendList/FriendListSlot/nameLabel"));
+			Assert.Empty(GameHost.exceptions);
+		}
+		finally
+		{
+			// The server keeps the friends added: the tests after start from a new player.
+			Items.Manage.NewPlayer();
+		}
+	}
+
 	// The main quest mission's clear popup leads to the main quest screen.
 	[Fact]
 	public void MissionClearPopupGoesToTheMainQuestScreen()

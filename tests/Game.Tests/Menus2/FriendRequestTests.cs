@@ -65,6 +65,31 @@ public class FriendRequestTests : System.IDisposable
 		Assert.Empty(GameHost.exceptions);
 	}
 
+	// The friends' list starts sorted by login time (loner, just added, before asker, whose last login
+	// is long past); its name box sorts it by name, its login time box back.
+	[Fact]
+	public void FriendsAreSortedByNameOrLoginTime()
+	{
+		OpenRequests();
+		GameHost.Click(Asker + "/acceptBtn");
+		GameHost.Click(Ok);
+		GameHost.RunUntil(() => !GameHost.Active(Asker));
+		GameHost.Type("FriendMain/friendList/inputText", "loner");
+		GameHost.RunUntil(() => GameHost.Active("FriendMain/friendList/randomUserList/GameFriendInviteListSlot/addBtn"));
+		GameHost.Click("FriendMain/friendList/randomUserList/GameFriendInviteListSlot/addBtn");
+		GameHost.Click(Ok);
+		GameHost.RunUntil(() => GameHost.Popup == "FRIEND9");
+		GameHost.Click(Ok);
+
+		GameHost.Click("FriendMain/tabs/FRIEND");
+		Assert.Equal("loner", GameHost.Label(Asker + "/nameLabel"));
+		GameHost.Click("FriendMain/friendList/sortObj/sortNameCheck");
+		Assert.Equal("asker", GameHost.Label(Asker + "/nameLabel"));
+		GameHost.Click("FriendMain/friendList/sortObj/sortLoginTimeCheck");
+		Assert.Equal("loner", GameHost.Label(Asker + "/nameLabel"));
+		Assert.Empty(GameHost.exceptions);
+	}
+
 	[Fact]
 	public void RequestIsRefused()
 	{

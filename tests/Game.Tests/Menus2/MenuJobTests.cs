@@ -150,6 +150,45 @@ public class MenuJobTests
 		Assert.Empty(GameHost.exceptions);
 	}
 
+	// The character change rate's steppers: each touch steps the rate by one, up or down, and the
+	// settings opened again show the rate kept.
+	[Fact]
+	public void CharacterChangeRateIsSteppedInTheSettings()
+	{
+		const string Panel = "ConfigUI(Clone)/GAME/GameOptionPanel/";
+		GameHost.ToLobby();
+		float rate = Monster.TManager<GameConfig>.Instance.characterChangeRate;
+		try
+		{
+			Monster.TManager<GameConfig>.Instance.characterChangeRate = 0.3f;
+			OpenGamePage();
+			Assert.Equal("30", GameHost.Label(Panel + "characterChangeRate"));
+			GameHost.Click(Panel + "characterChangeRatePlus");
+			Assert.Equal("31", GameHost.Label(Panel + "characterChangeRate"));
+			GameHost.Click(Panel + "characterChangeRateMinus");
+			GameHost.Click(Panel + "characterChangeRateMinus");
+			Assert.Equal("29", GameHost.Label(Panel + "characterChangeRate"));
+			GameHost.Click("ConfigUI(Clone)/closeButton");
+			OpenGamePage();
+			Assert.Equal("29", GameHost.Label(Panel + "characterChangeRate"));
+			Assert.Equal(0.29f, PlayerPrefs.GetFloat("characterChangeRate"), 3);
+			Assert.Empty(GameHost.exceptions);
+		}
+		finally
+		{
+			Monster.TManager<GameConfig>.Instance.characterChangeRate = rate;
+		}
+
+		static void OpenGamePage()
+		{
+			GameHost.Click("LobbyMainNew/_gnbCtrl/_uiWidgetContainer/ConfigButton");
+			GameHost.RunUntil(() => GameHost.Active("ConfigUI(Clone)"));
+			GameHost.Click("ConfigUI(Clone)/tabs/GAME");
+			// The page shows the rate once it has started.
+			GameHost.Frames(2);
+		}
+	}
+
 	[Fact]
 	public void FriendIsFoundAddedSentFriendshipPointsAndRemoved()
 	{

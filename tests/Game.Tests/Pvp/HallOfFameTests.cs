@@ -24,6 +24,8 @@ public class HallOfFameTests
 
 		GameHost.Click(View + "defaultToggleRoot/MODE_PVP");
 		Assert.Equal("Champion", GameHost.Label(View + "rank1/nick"));
+		// The arena's deck goes with its ranking.
+		Assert.Equal("", GameHost.Label("HallOfFrameMain/_deckLabel"));
 		Assert.False(HallOfFrameMain.instance._rankingView.m_InfoButton[1].isEnabled);
 		Assert.Contains(GameHost.requests, r => r.StartsWith("gethofinfo "));
 		Assert.Empty(GameHost.exceptions);
