@@ -105,13 +105,7 @@ static partial class Scenes
 		// box checked has the list sorted again.
 		GameObject sort = Child(root, "sort");
 		foreach (string by in new[] { "Level", "Grade" })
-		{
-			UICustomCheckbox box = Child(sort, by.ToLower()).AddComponent<UICustomCheckbox>();
-			box.radioButtonRoot = sort.transform;
-			box.eventReceiver = manage.myCharacterList.gameObject;
-			box.functionName = "SortBy" + by;
-			box.startsChecked = by == "Grade";
-		}
+			MenuTab(sort, by.ToLower(), manage.myCharacterList.gameObject, "SortBy" + by).startsChecked = by == "Grade";
 	}
 
 	// The training screen: its road of step slots (slot1 is step 1), each slot's place, the list's

@@ -79,8 +79,9 @@ public sealed partial class WebServer
 			{
 				int mission = LuckyBagMission(state, kept, slot.ToString());
 				detail["mission_id_" + slot] = mission;
-				int need = (int?)Row("missionList.txt", r => (int)r["id"] == mission)?["cond2"] ?? 0;
-				missions.Add(new JsonObject { ["mission_id"] = mission, ["acc_cnt"] = System.Math.Min(kept.GetValueOrDefault("clears"), need), ["accomplish_yn"] = kept.GetValueOrDefault("clears") >= need, ["reward_yn"] = kept.ContainsKey("reward." + mission) });
+				JsonObject row = new JsonObject { ["mission_id"] = mission };
+				Counted(row, kept.GetValueOrDefault("clears"), (int?)Row("missionList.txt", r => (int)r["id"] == mission)?["cond2"] ?? 0, kept);
+				missions.Add(row);
 			}
 			detail["event_mission_list"] = missions;
 			foreach (string bag in luckyBags.Skip(1))

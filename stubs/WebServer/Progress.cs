@@ -231,12 +231,7 @@ public sealed partial class WebServer
 					detail["get_drop"] = string.Join(",", BingoDrops(open));
 					// The bingo's missions, counted up to their cells opened (missionList.txt's cond1).
 					foreach (JsonNode mission in detail["mission_data"].AsArray())
-					{
-						int need = (int)Row("missionList.txt", r => r["id"].ToString() == mission["mission_id"].ToString())["cond1"];
-						mission["acc_cnt"] = System.Math.Min(opened, need);
-						mission["accomplish_yn"] = opened >= need;
-						mission["reward_yn"] = kept.ContainsKey("reward." + mission["mission_id"]);
-					}
+						Counted(mission, opened, (int)Row("missionList.txt", r => r["id"].ToString() == mission["mission_id"].ToString())["cond1"], kept);
 				}
 				else if (keys <= 0 || opened == closed.Count)
 					return Refusal(keys <= 0 ? "not-enough-key" : "already-all-open");
@@ -278,12 +273,7 @@ public sealed partial class WebServer
 				detail["speech_today_cnt"] = (int)likability["speech_today_cnt"] + kept.GetValueOrDefault("speech");
 				// The level missions (missionList.txt's), counted up to their likability (cond1).
 				foreach (JsonNode mission in detail["lv_mission_list"]?.AsArray() ?? new JsonArray())
-				{
-					int need = (int)Row("missionList.txt", r => r["id"].ToString() == mission["mission_id"].ToString())["cond1"];
-					mission["acc_cnt"] = System.Math.Min((int)detail["likability_value"], need);
-					mission["accomplish_yn"] = (int)detail["likability_value"] >= need;
-					mission["reward_yn"] = kept.ContainsKey("reward." + mission["mission_id"]);
-				}
+					Counted(mission, (int)detail["likability_value"], (int)Row("missionList.txt", r => r["id"].ToString() == mission["mission_id"].ToString())["cond1"], kept);
 				break;
 			case "arenabattlestart":
 				kept["arena"] = kept.GetValueOrDefault("arena") + 1;
@@ -331,6 +321,15 @@ public sealed partial class WebServer
 				yield return ((int)item["item_type"], (int)item["item_id"], (int)item["item_count"]);
 		else if (name == "trade" && (int)detail["reward_type"] != 45)
 			yield return ((int)detail["reward_type"], (int)detail["reward_id"], (int)detail["reward_qty"]);
+	}
+
+	// A mission's row counted up to what it needs: its count, whether it is done, and whether the run
+	// took its reward (reward.ID).
+	static void Counted(JsonNode mission, int count, int need, Dictionary<string, int> kept)
+	{
+		mission["acc_cnt"] = System.Math.Min(count, need);
+		mission["accomplish_yn"] = count >= need;
+		mission["reward_yn"] = kept.ContainsKey("reward." + mission["mission_id"]);
 	}
 
 	// The player's mails of the run (under the lock of progress).
