@@ -170,11 +170,13 @@ public class GuildTests : IDisposable
 		GameHost.Frames(1);
 		GameHost.Click("GuildManageMain/members/joinTab");
 		const string slot = "GuildManageMain/members/join/m_grid/GuildApplicantSlotItem";
-		GameHost.RunUntil(() => GameHost.Active(slot));
+		// The row is drawn from myguild's data before the entry's guildmanage is answered, whose redraw
+		// drops a row touched meanwhile (and its answer): touched once the screen has its data.
+		GameHost.RunUntil(() => GameHost.Active(slot) && GuildManageMain.instance._successGuildSettingPacket);
 		Assert.Equal("applicant", GameHost.Label(slot + "/_labelName"));
 		int asked = GameHost.requests.Count;
 		GameHost.Click(slot + "/acceptButton");
-		// The list asked anew after the answer (the tab's own may come in late).
+		// The list asked anew after the answer.
 		GameHost.RunUntil(() => GameHost.requests.Skip(asked).SkipWhile(r => !r.StartsWith("guildmemberaccept ")).Any(r => r.StartsWith("guildmanage ")));
 		Assert.Contains(GameHost.requests, r => r == "guildmemberaccept " + Sid + "&gid=1001&musn=10002");
 		Assert.Null(GameHost.Popup);
@@ -191,10 +193,10 @@ public class GuildTests : IDisposable
 		GameHost.Frames(1);
 		GameHost.Click("GuildManageMain/members/joinTab");
 		const string slot = "GuildManageMain/members/join/m_grid/GuildApplicantSlotItem";
-		GameHost.RunUntil(() => GameHost.Active(slot));
+		GameHost.RunUntil(() => GameHost.Active(slot) && GuildManageMain.instance._successGuildSettingPacket);
 		int asked = GameHost.requests.Count;
 		GameHost.Click(slot + "/refuseButton");
-		// The list asked anew after the answer (the tab's own may come in late).
+		// The list asked anew after the answer.
 		GameHost.RunUntil(() => GameHost.requests.Skip(asked).SkipWhile(r => !r.StartsWith("guildmemberrefuse ")).Any(r => r.StartsWith("guildmanage ")));
 		Assert.Contains(GameHost.requests, r => r == "guildmemberrefuse " + Sid + "&gid=1001&musn=10002");
 		Assert.Empty(GameHost.exceptions);
