@@ -75,7 +75,39 @@ static partial class Scenes
 		friends.startButton.gameObject.AddComponent<GameStartButton>();
 		OnClick(friends.startButton.gameObject, friends, "ClickStart");
 		ready.SetActive(false);
+		// The team view: the team's three places and its pet (a touch on a place opens the
+		// character's info, MyPartyPanel.SelectCharacterSlot); in the PvP modes (the friend and
+		// guild duels) the PvP team view of the same.
+		MyPartyPanel party = Part<MyPartyPanel>(ready, "myPartyPanel");
+		PVPMyPartyPanel pvpParty = Part<PVPMyPartyPanel>(ready, "pvpMyPartyPanel");
+		party.characterSlots = new TagCharacterSlot[3];
+		pvpParty.myCharacterSlots = new PVPMyCharacterSlot[3];
+		for (int i = 0; i < 3; i++)
+		{
+			party.characterSlots[i] = Part<TagCharacterSlot>(party.gameObject, "characterSlot" + (i + 1));
+			party.characterSlots[i].slotIndex = i + 1;
+			party.characterSlots[i].gameObject.AddComponent<BoxCollider2D>();
+			pvpParty.myCharacterSlots[i] = Part<PVPMyCharacterSlot>(pvpParty.gameObject, "characterSlot" + (i + 1));
+			pvpParty.myCharacterSlots[i].slotIndex = i + 1;
+		}
+		GaugeIcons(ready);
+		ReadyPanels panels = ready.AddComponent<ReadyPanels>();
+		panels.party = party.gameObject;
+		panels.pvpParty = pvpParty.gameObject;
 		LobbySceneBase.instance.AddUI(LobbyScene.Ready, ready);
+	}
+
+	// The ready screen's panels of the mode to be played, shown as the screen opens.
+	internal sealed class ReadyPanels : MonoBehaviour
+	{
+		public GameObject party, pvpParty;
+
+		void OnEnable()
+		{
+			bool pvp = SharedData.GetGameMode() == GameMode.PvP;
+			party.SetActive(!pvp);
+			pvpParty.SetActive(pvp);
+		}
 	}
 
 	// The battle UI: the info labels sit each in its own box (the UI hides a box, not the whole
