@@ -90,23 +90,26 @@ static partial class Scenes
 			pvpParty.myCharacterSlots[i] = Part<PVPMyCharacterSlot>(pvpParty.gameObject, "characterSlot" + (i + 1));
 			pvpParty.myCharacterSlots[i].slotIndex = i + 1;
 		}
+		GameObject ordeal = ReadyOrdealPanel(ready);
 		GaugeIcons(ready);
 		ReadyPanels panels = ready.AddComponent<ReadyPanels>();
 		panels.party = party.gameObject;
 		panels.pvpParty = pvpParty.gameObject;
+		panels.ordeal = ordeal;
 		LobbySceneBase.instance.AddUI(LobbyScene.Ready, ready);
 	}
 
 	// The ready screen's panels of the mode to be played, shown as the screen opens.
 	internal sealed class ReadyPanels : MonoBehaviour
 	{
-		public GameObject party, pvpParty;
+		public GameObject party, pvpParty, ordeal;
 
 		void OnEnable()
 		{
-			bool pvp = SharedData.GetGameMode() == GameMode.PvP;
-			party.SetActive(!pvp);
-			pvpParty.SetActive(pvp);
+			GameMode mode = SharedData.GetGameMode();
+			party.SetActive(mode != GameMode.PvP);
+			pvpParty.SetActive(mode == GameMode.PvP);
+			ordeal.SetActive(mode == GameMode.Ordeal);
 		}
 	}
 

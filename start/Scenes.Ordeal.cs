@@ -2,12 +2,32 @@
 // button opens it as the quick link SCENE_ORDEAL does; it shows the islands of the previous, current
 // and next rounds, the current stage's kind and info and its main rewards; its ready button opens
 // the ready screen for the current round's stage (set by the screen), whose start starts the stage.
+// The ready screen's ordeal panel shows the round's ordeals and changes them (OrdealChangePopup);
+// the fight's ordeal buffs are the rows of common/ordeal_buff.prefab that the ordeals' table names.
 using UnityEngine;
 
 static partial class Scenes
 {
 	static void LobbyOrdeal(LobbyMainNew lobby)
 	{
+		// The change popup: what its price shows (free, or the crystals), its OK and cancel.
+		Host.RegisterPrefab("ui/OrdealChangePopup", popup =>
+		{
+			OrdealChangePopup change = popup.GetComponent<OrdealChangePopup>();
+			GameObject box = change.rootCamera_.gameObject;
+			foreach (GameObject go in new[] { change.freeCash, change.notFreeCash })
+				Put(go, box);
+			Put(change.needCash.gameObject, change.notFreeCash);
+			MenuPrefabClick(Child(box, "okButton"), change, "onClickOk");
+			MenuPrefabClick(Child(box, "cancelButton"), change, "onClickCancel");
+		});
+		// The ordeals' buffs (OrdealBuffManager, by the table's index): a row each of
+		// text/data/OrdealList.txt, attack up for the player, defence up for the enemy, then the other way round.
+		Host.RegisterPrefab("common/ordeal_buff", prefab =>
+		{
+			BuffType[] types = { BuffType.Buff_Atk, BuffType.Buff_Def, BuffType.Buff_Def, BuffType.Buff_Atk };
+			prefab.GetComponent<CommonBuff>().buffList = System.Array.ConvertAll(types, type => new BuffData2 { type = type, time = 999f, param1 = 0.1f });
+		});
 		GameObject challenge = lobby._gnbCtrl._gameObjMenu[(int)GNB.LobbyMainMenu.Challenge];
 		MenuButton(challenge, "ordealButton", () =>
 		{
@@ -44,5 +64,40 @@ static partial class Scenes
 			ordeal.m_readyButton.onClick.Add(new EventDelegate(() => LobbySceneBase.instance.SwitchScene(LobbyScene.Ready)));
 			GaugeIcons(root);
 		});
+	}
+
+	// The ready screen's ordeal panel (MyOrdealInfoPanel, shown in the ordeal's mode): its two tabs
+	// (one radio group telling the panel), the round's ordeals page (a title sprite and a label for
+	// each of the round's two, or the empty mark; the reward count; the change button, which opens
+	// OrdealChangePopup, whose OK sends ordealchange) and the stage's monsters page (their rolling
+	// banner and count); a shortfall's SHOP3 opens the shop.
+	static GameObject ReadyOrdealPanel(GameObject ready)
+	{
+		MyOrdealInfoPanel panel = Part<MyOrdealInfoPanel>(ready, "myOrdealInfoPanel");
+		GameObject tabs = Child(panel.gameObject, "tabs");
+		string[] pages = { "ordealInfo", "monsterInfo" };
+		panel.m_infoTab = new UICustomCheckbox[2];
+		panel.m_infoTabObject = new GameObject[2];
+		for (int i = 0; i < 2; i++)
+		{
+			panel.m_infoTab[i] = MenuTab(tabs, pages[i] + "Tab", panel.gameObject, "OnActivate");
+			panel.m_infoTab[i].radioButtonID = i;
+			panel.m_infoTabObject[i] = Child(panel.gameObject, pages[i]);
+		}
+		GameObject info = panel.m_infoTabObject[0];
+		panel.m_ordealTitle = new UISprite[2];
+		panel.m_ordealLabel = new UILabel[2];
+		for (int i = 0; i < 2; i++)
+		{
+			panel.m_ordealTitle[i] = Part<UISprite>(info, "ordealTitle" + (i + 1));
+			panel.m_ordealLabel[i] = Part<UILabel>(info, "ordealLabel" + (i + 1));
+		}
+		foreach (GameObject go in new[] { panel.m_getRewardCount.gameObject, panel.m_objOrdealEmpty, panel.m_ordealChangeButton.gameObject })
+			Put(go, info);
+		foreach (GameObject go in new[] { panel.m_rollingBannerCtrl.gameObject, panel.m_preMobButton.gameObject, panel.m_nextMobButton.gameObject, panel.m_mobCountLabel.gameObject })
+			Put(go, panel.m_infoTabObject[1]);
+		OnClick(panel.m_ordealChangeButton.gameObject, panel, "ClickChangeMyOrdeal");
+		panel.gameObject.AddComponent<ShopLink>();
+		return panel.gameObject;
 	}
 }
