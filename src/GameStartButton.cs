@@ -27,6 +27,11 @@ public class GameStartButton : MonoBehaviour
 		SharedData.slot[1].set(my.slot3csn);
 		PetData pet = FriendManager.instance.GetMyPetData();
 		SharedData.myPetCsn = pet != null ? pet.csn : 0;
+		// From the ready screen (in the lobby) a run of automatic replays starts when the auto replay
+		// item is ticked: the result panel replays while SharedData.autoReplay holds. A replay from
+		// the result keeps the run's state.
+		if (CommonUtil.IsInLobby())
+			SharedData.autoReplay = SharedData.CheckItemInfo(ONESHOT_ITEM_TYPE.AUTO_REPLAY);
 
 		WWWUtil.instance.Get(CommonUtil.GetStartPacket(), gameObject, "OnStartGameSuccess", "OnStartGameFail", true, false, true);
 	}

@@ -96,13 +96,14 @@ static partial class Scenes
 		panels.party = party.gameObject;
 		panels.pvpParty = pvpParty.gameObject;
 		panels.ordeal = ordeal;
+		panels.items = ReadyItemPanel(ready);
 		LobbySceneBase.instance.AddUI(LobbyScene.Ready, ready);
 	}
 
 	// The ready screen's panels of the mode to be played, shown as the screen opens.
 	internal sealed class ReadyPanels : MonoBehaviour
 	{
-		public GameObject party, pvpParty, ordeal;
+		public GameObject party, pvpParty, ordeal, items;
 
 		void OnEnable()
 		{
@@ -110,7 +111,65 @@ static partial class Scenes
 			party.SetActive(mode != GameMode.PvP);
 			pvpParty.SetActive(mode == GameMode.PvP);
 			ordeal.SetActive(mode == GameMode.Ordeal);
+			items.SetActive(mode != GameMode.Ordeal);
 		}
+	}
+
+	// The items before a fight (MyItemPanel; the ordeal shows its own panel in their place): the
+	// three one-shot item boxes in E_ITEMTYPE order (each its OneShotItemSlot: a tick asks the item's
+	// coins, SHOP1 where they fall short, and auto replay opens AutoReplayPopup), the ticked item's
+	// description, the random item (a touch → SHOP2 → getrandomitem, its mark once bought) and the
+	// chaos mode's item and monster tabs (one radio group telling the panel) with the stage's monsters.
+	// A shortfall's SHOP1 opens the shop.
+	static GameObject ReadyItemPanel(GameObject ready)
+	{
+		MyItemPanel panel = Part<MyItemPanel>(ready, "myItemPanel");
+		panel.gameObject.AddComponent<ShopLink>();
+		ONESHOT_ITEM_TYPE[] types = { ONESHOT_ITEM_TYPE.VIT_5, ONESHOT_ITEM_TYPE.AUTO_REPLAY, ONESHOT_ITEM_TYPE.AUTO_REPLAY_PVP_USE_CASH };
+		panel._checkBoxes = new UICustomCheckbox[types.Length];
+		for (int i = 0; i < types.Length; i++)
+		{
+			GameObject box = Host.Part(panel.gameObject, types[i].ToString(), typeof(BoxCollider2D), typeof(UICustomCheckbox), typeof(OneShotItemSlot), typeof(ShopLink));
+			OneShotItemSlot slot = box.GetComponent<OneShotItemSlot>();
+			slot.itemType = types[i];
+			Object.DestroyImmediate(slot._parent);
+			slot._parent = panel.gameObject;
+			panel._checkBoxes[i] = box.GetComponent<UICustomCheckbox>();
+		}
+		foreach (UIWidget part in new UIWidget[] { panel.randomItemTexture, panel.randomItemPriceLabel })
+			Put(part.gameObject, panel.randomItemObj_);
+		Put(panel.randomItemCheck, panel.randomItemObj_);
+		OnClick(panel.randomItemObj_, panel, "BuyRandomItem");
+		GameObject tabs = Child(panel.gameObject, "tabs");
+		string[] names = System.Enum.GetNames(typeof(MyItemPanel.CHAOS_READY_TAB_TYPE));
+		panel.m_tab = new UICustomCheckbox[names.Length];
+		for (int i = 0; i < names.Length; i++)
+		{
+			panel.m_tab[i] = MenuTab(tabs, names[i], panel.gameObject, "OnActivate");
+			panel.m_tab[i].radioButtonID = i;
+		}
+		// The auto replay's settings (its count's steppers, the stop-on-failure box, the close), and the
+		// summary of a finished run (its close).
+		Host.RegisterPrefab("ui/AutoReplayPopup", prefab =>
+		{
+			AutoReplayPopup popup = prefab.GetComponent<AutoReplayPopup>();
+			GameObject box = popup.rootCamera_.gameObject;
+			Put(popup.countLabel_.gameObject, box);
+			Put(popup.failStopCheck_.gameObject, box);
+			MenuPrefabClick(popup.failStopCheck_.gameObject, popup, "OnClickFailStop");
+			MenuPrefabClick(Child(box, "plusButton"), popup, "OnClickPlus");
+			MenuPrefabClick(Child(box, "minusButton"), popup, "OnClickMinus");
+			MenuPrefabClick(Child(box, "closeButton"), popup, "OnClose");
+		});
+		Host.RegisterPrefab("ui/AutoReplayStatePopup", prefab =>
+		{
+			AutoReplayStatePopup popup = prefab.GetComponent<AutoReplayStatePopup>();
+			GameObject box = popup.rootCamera_.gameObject;
+			foreach (UILabel label in new[] { popup.playCountLabel, popup.successCountLabel, popup.failCountLabel })
+				Put(label.gameObject, box);
+			MenuPrefabClick(Child(box, "closeButton"), popup, "OnClose");
+		});
+		return panel.gameObject;
 	}
 
 	// The battle UI: the info labels sit each in its own box (the UI hides a box, not the whole

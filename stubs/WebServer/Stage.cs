@@ -9,6 +9,12 @@
 // done.ID) is left out, so each mission is reported done once.
 // A clear's time (cleartime, seconds) is kept as its stage's best (the game key's stage: "time.STAGE"
 // with Progress.cs's values), and getmydungeoninfo answers the best times of the run's clears.
+// The random item (getrandomitem) is one of DEF_10, ATK_10 and HEAL_15 (101 to 103), drawn at random,
+// for the client's price (CommonConst.RandomItemPrice, 100 coins) from the purse; a start (startgame,
+// ordealislandstart ...) takes the one-shot items that it names (itemid: VIT_5 and AUTO_REPLAY 10 coins
+// each, the client's CommonConst.OneshotItemPrices; the PvP cash replay none) from the purse (the
+// client counts them off its balance while they are ticked; the stage's end answers the purse's);
+// too few coins: the code's not-enough-coin.
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.Json.Nodes;
@@ -16,12 +22,27 @@ using System.Text.Json.Nodes;
 public sealed partial class WebServer
 {
 	static readonly string[] teamSlots = { "csn", "slot2csn", "slot3csn" };
+	static readonly int[] randomItems = { 101, 102, 103 }, oneShotItemPrices = { 0, 10, 10, 0 };
+	const int randomItemPrice = 100;
 
 	string Stage(string name, Dictionary<string, string> args, string body)
 	{
 		string sid = args.GetValueOrDefault("sid");
 		JsonObject reply, detail;
 		KeptItems kept;
+		if (sid != null && name == "getrandomitem")
+		{
+			long left = Pay(sid, "coin", randomItemPrice);
+			if (left < 0)
+				return Refusal("not-enough-coin");
+			reply = JsonNode.Parse(body).AsObject();
+			reply["item_id"] = randomItems[System.Random.Shared.Next(randomItems.Length)];
+			reply["coin"] = left;
+			return reply.ToJsonString(relaxed);
+		}
+		if (sid != null && args.TryGetValue("itemid", out string items) && (name == "startgame" || name.EndsWith("start")) && (int?)JsonNode.Parse(body)["err"] == 0
+			&& Pay(sid, "coin", items.Split(',').Sum(id => oneShotItemPrices[int.Parse(id)])) < 0)
+			return Refusal("not-enough-coin");
 		if (sid != null && name == "getmydungeoninfo")
 		{
 			reply = JsonNode.Parse(body).AsObject();
