@@ -49,8 +49,8 @@ static partial class Scenes
 	}
 
 	// The ready screen (LobbyScene.Ready, where a chosen stage is started): the helper list (a grid
-	// of its own, as the grid clears its children) with its sort, and the start button that starts
-	// the stage.
+	// of its own, as the grid clears its children) with its sort, the start button that starts
+	// the stage, and the panels of the mode (ReadyPanels): the team view, the items, the ordeal's.
 	static void ReadyScreen()
 	{
 		GameObject ready = Spawn("ReadyMain");
