@@ -99,6 +99,7 @@ public sealed partial class WebServer
 			if (name != "login")
 				Session(args);
 			body = name == "login" ? Login(args) : ReadApi(name, args);
+			body = Account(name, args, body);
 		}
 		else
 		{
