@@ -87,6 +87,17 @@ static partial class Scenes
 		}
 		MenuPrefabClick(Child(config.gameObject, "closeButton"), config, "OnClickToClose");
 
+		// The my info page (MyInfoPanel): the player's nickname, server and coupon, the login buttons
+		// that the login shows, and the server change.
+		MyInfoPanel info = Part<MyInfoPanel>(config.settingPanels[(int)ConfigUI.TAB_TYPE.MYINFO], "MyInfoPanel");
+		MenuPrefabClick(info.guestLogoutButton, info, "ClickToGuestLogout");
+		MenuPrefabClick(info.kakaoLoginButton, info, "ClickToKakaoLogin");
+		MenuPrefabClick(info.kakaoLogoutButton, info, "ClickTokakaoLogout");
+		MenuPrefabClick(info.appleLoginButton, info, "ClickToAppleLogin");
+		MenuPrefabClick(info.appleLogoutButton, info, "ClickToAppleLogout");
+		MenuPrefabClick(Child(info.gameObject, "changeServerButton"), info, "ClickChangeServer");
+		MenuPrefabClick(info.coupon_, info, "ClickCoupon");
+
 		GameObject gamePage = config.settingPanels[(int)ConfigUI.TAB_TYPE.GAME];
 		GameOptionPanel game = Child(gamePage, "GameOptionPanel").AddComponent<GameOptionPanel>();
 		game._panel_AppPushAlarm = Child(game.gameObject, "appPushAlarm");

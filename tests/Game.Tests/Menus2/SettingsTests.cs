@@ -3,13 +3,44 @@ using Xunit;
 
 namespace Menus2;
 
-// The settings window's pages (GNB's Config button): the game page's guild master alarm, which the
-// server keeps.
+// The settings window's pages (GNB's Config button): the my info page's login buttons and the game
+// page's guild master alarm, which the server keeps.
 public class SettingsTests
 {
-	const string Config = "ConfigUI(Clone)/";
+	const string Config = "ConfigUI(Clone)/", MyInfo = Config + "MYINFO/MyInfoPanel/";
+	const string Ok = "PopupUI/rootCamera/okButton", Cancel = "PopupUI/rootCamera/cancelButton";
 
-	static void OpenPage(string page)
+	// A new device's player (a guest, or signed in with Kakao), to the lobby at rest (the lobby's
+	// guild guide, shown to a signed-in player outside a guild, closed). The tests that leave the
+	// lobby start with one.
+	internal static void NewPlayer(string nickname, bool kakao = false)
+	{
+		GameHost.ToTitle();
+		if (kakao)
+		{
+			GameHost.Call("TitleMain", "ClickKakaoLogin");
+			GameHost.RunUntil(() => GameHost.Active("TitleMain/nicknamePanel") || GameHost.Active("TitleMain/uiOnceServerList/confirmButton") || GameHost.Active("TitleMain/uiServerList"));
+			if (GameHost.Active("TitleMain/uiOnceServerList/confirmButton"))
+				GameHost.Click("TitleMain/uiOnceServerList/confirmButton");
+			else if (GameHost.Active("TitleMain/uiServerList"))
+				GameHost.Click("TitleMain/touchObj");
+		}
+		else
+			GameHost.GuestLogin();
+		GameHost.RunUntil(() => GameHost.Active("TitleMain/nicknamePanel"));
+		GameHost.CreatePlayer(nickname);
+		GameHost.RunUntil(() => GameHost.LobbyIdle() || GameHost.Active("GuildJoinGuidePopup(Clone)/rootCamera_"), 30);
+		if (GameHost.Active("GuildJoinGuidePopup(Clone)/rootCamera_"))
+			GameHost.Call("GuildJoinGuidePopup(Clone)", "OnClose");
+		GameHost.RunUntil(GameHost.LobbyIdle);
+	}
+
+	static void ToTitle()
+	{
+		GameHost.RunUntil(() => GameHost.Scene == "title" && GameHost.Active("TitleMain/kakaoLoginButton"));
+	}
+
+	internal static void OpenPage(string page)
 	{
 		GameHost.Click("LobbyMainNew/_gnbCtrl/_uiWidgetContainer/ConfigButton");
 		GameHost.RunUntil(() => GameHost.Active("ConfigUI(Clone)"));
@@ -48,6 +79,59 @@ public class SettingsTests
 		Assert.True(Checked(Alarm + (flag + 1)));
 		Assert.False(Checked(Alarm + (2 - flag)));
 		GameHost.Click(Config + "closeButton");
+		Assert.Empty(GameHost.exceptions);
+	}
+
+	// The my info page of a guest: its nickname and server, Kakao login and guest logout (no Kakao
+	// logout); the logout asks first (CONFIG1: Cancel stays), then goes to the title, no longer a guest.
+	[Fact]
+	public void GuestLogsOutOnMyInfo()
+	{
+		NewPlayer("Leaver");
+		OpenPage("MYINFO");
+		Assert.Equal("Leaver", GameHost.Label(MyInfo + "nickname_"));
+		Assert.Equal("local", GameHost.Label(MyInfo + "server_"));
+		Assert.True(GameHost.Active(MyInfo + "kakaoLoginButton"));
+		Assert.False(GameHost.Active(MyInfo + "kakaoLogoutButton"));
+
+		GameHost.Click(MyInfo + "guestLogoutButton");
+		Assert.Equal("CONFIG1", GameHost.Popup);
+		GameHost.Click(Cancel);
+		Assert.Equal("lobby_main", GameHost.Scene);
+		GameHost.Click(MyInfo + "guestLogoutButton");
+		GameHost.Click(Ok);
+		ToTitle();
+		Assert.False(Monster.TManager<GameConfig>.Instance.isGuestLogined);
+		Assert.Empty(GameHost.exceptions);
+	}
+
+	// A Kakao player's page shows only the Kakao logout, which logs the channel out (CONFIG2), to the title.
+	[Fact]
+	public void KakaoPlayerLogsOutOnMyInfo()
+	{
+		NewPlayer("Signer", true);
+		OpenPage("MYINFO");
+		Assert.False(GameHost.Active(MyInfo + "guestLogoutButton"));
+		Assert.False(GameHost.Active(MyInfo + "kakaoLoginButton"));
+		GameHost.Click(MyInfo + "kakaoLogoutButton");
+		Assert.Equal("CONFIG1", GameHost.Popup);
+		GameHost.Click(Ok);
+		Assert.Equal("CONFIG2", GameHost.Popup);
+		GameHost.Click(Ok);
+		ToTitle();
+		Assert.False(Monster.TManager<GameConfig>.Instance.isKakaoLogined);
+		Assert.Empty(GameHost.exceptions);
+	}
+
+	[Fact]
+	public void ServerIsChangedOnMyInfo()
+	{
+		NewPlayer("Mover");
+		OpenPage("MYINFO");
+		GameHost.Click(MyInfo + "changeServerButton");
+		Assert.Equal("OPTION8", GameHost.Popup);
+		GameHost.Click(Ok);
+		ToTitle();
 		Assert.Empty(GameHost.exceptions);
 	}
 }
