@@ -71,6 +71,13 @@ static partial class Scenes
 		handler.targetToReceiver = title.gameObject;
 		handler.eventNameToReceiver = "OnBIPlayEnded";
 
+		// The channel login's data popup (the player's nickname on each server): its submit button goes on with the login.
+		Host.RegisterPrefab("ui/GameDataSelectUI.GameDataSelectSubmitPopup", go =>
+		{
+			GameDataSelectUI.GameDataSelectSubmitPopup popup = go.GetComponent<GameDataSelectUI.GameDataSelectSubmitPopup>();
+			OnClick(Child(go, "submitButton"), popup, "OnButtonClick_Submit");
+		});
+
 		Popups();
 	}
 

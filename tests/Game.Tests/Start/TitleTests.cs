@@ -81,4 +81,40 @@ public class TitleTests
 		GameHost.Click(Ok);
 		Assert.Equal("title", GameHost.Scene);
 	}
+
+	// A second login in the run: a guest logs in with Kakao from the settings' my info page (CONFIG12,
+	// CONFIG2, the title); the channel's pid has a nickname, so the data popup shows it, and its submit
+	// button goes on to the server list and the lobby, signed in.
+	[Fact]
+	public void SecondLoginGoesOnFromTheDataPopup()
+	{
+		const string Data = "GameDataSelectUI.GameDataSelectSubmitPopup(Clone)/";
+		Menus2.SettingsTests.NewPlayer("Switcher");
+		try
+		{
+			Menus2.SettingsTests.OpenPage("MYINFO");
+			GameHost.Click("ConfigUI(Clone)/MYINFO/MyInfoPanel/kakaoLoginButton");
+			Assert.Equal("CONFIG12", GameHost.Popup);
+			GameHost.Click(Ok);
+			Assert.Equal("CONFIG2", GameHost.Popup);
+			GameHost.Click(Ok);
+			GameHost.RunUntil(() => GameHost.Active(Data + "submitButton"));
+			Assert.Equal("Switcher", GameHost.Label(Data + "_labelNickServ1"));
+
+			GameHost.Click(Data + "submitButton");
+			GameHost.RunUntil(() => GameHost.Active("TitleMain/touchObj"));
+			GameHost.Click("TitleMain/touchObj");
+			GameHost.RunUntil(() => GameHost.LobbyIdle() || GameHost.Active("GuildJoinGuidePopup(Clone)/rootCamera_"), 30);
+			Assert.True(Monster.TManager<GameConfig>.Instance.isKakaoLogined);
+			Assert.Contains(GameHost.requests, r => r.StartsWith("login pid=" + UnityEngine.Host.deviceId + "&kk_id="));
+			Assert.Empty(GameHost.exceptions);
+		}
+		finally
+		{
+			// The channel logged out, so the next title shows its buttons again.
+			PlatformPlugins.instance.LogoutChannel(1);
+			GameHost.Click(Ok);
+			GameHost.ToTitle();
+		}
+	}
 }
