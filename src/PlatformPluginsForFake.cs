@@ -74,6 +74,14 @@ public class PlatformPluginsForFake : PlatformPlugins
 		onLogoutComplete("YES");
 	}
 
+	/// <summary>Unregisters the stand-in account at once, as its logout does: the channel is left.</summary>
+	public override void KakaoUnregister(bool show_msg = true)
+	{
+		base.KakaoUnregister(show_msg);
+		channel_ = NO_CHANNEL;
+		onUnregisterComplete("YES");
+	}
+
 	public override void OpenWeb(string url) { Application.OpenURL(url); }
 	public override void CopyToClipboard(string str) { }
 	public override void KeepScreenOn(bool enable) { }

@@ -98,6 +98,17 @@ static partial class Scenes
 		MenuPrefabClick(Child(info.gameObject, "changeServerButton"), info, "ClickChangeServer");
 		MenuPrefabClick(info.coupon_, info, "ClickCoupon");
 
+		// The game info page (GameInfoPanel): the version and ids with their copy buttons, the guide,
+		// customer service, policy and withdrawal buttons; the developers' support panel starts shut.
+		GameInfoPanel gameInfo = Part<GameInfoPanel>(config.settingPanels[(int)ConfigUI.TAB_TYPE.ETC], "GameInfoPanel");
+		gameInfo.devSupportPanel.gameObject.SetActive(false);
+		MenuPrefabClick(Child(gameInfo.gameObject, "copyButton"), gameInfo, "ClickCopy");
+		MenuPrefabClick(gameInfo.kakaocopyButton.gameObject, gameInfo, "ClickKakaoCopy");
+		MenuPrefabClick(Child(gameInfo.gameObject, "guideButton"), gameInfo, "ClickGuide");
+		MenuPrefabClick(Child(gameInfo.gameObject, "csButton"), gameInfo, "ClickCS");
+		MenuPrefabClick(Child(gameInfo.gameObject, "policyButton"), gameInfo, "ClickPolicy");
+		MenuPrefabClick(Child(gameInfo.gameObject, "withdrawButton"), gameInfo, "ClickWithdraw");
+
 		GameObject gamePage = config.settingPanels[(int)ConfigUI.TAB_TYPE.GAME];
 		GameOptionPanel game = Child(gamePage, "GameOptionPanel").AddComponent<GameOptionPanel>();
 		game._panel_AppPushAlarm = Child(game.gameObject, "appPushAlarm");

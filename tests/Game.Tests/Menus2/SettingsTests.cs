@@ -3,11 +3,11 @@ using Xunit;
 
 namespace Menus2;
 
-// The settings window's pages (GNB's Config button): the my info page's login buttons and the game
-// page's guild master alarm, which the server keeps.
+// The settings window's pages (GNB's Config button): the my info page's login buttons, the game
+// page's guild master alarm, which the server keeps, and the game info page's copy and withdrawal.
 public class SettingsTests
 {
-	const string Config = "ConfigUI(Clone)/", MyInfo = Config + "MYINFO/MyInfoPanel/";
+	const string Config = "ConfigUI(Clone)/", MyInfo = Config + "MYINFO/MyInfoPanel/", Info = Config + "ETC/GameInfoPanel/";
 	const string Ok = "PopupUI/rootCamera/okButton", Cancel = "PopupUI/rootCamera/cancelButton";
 
 	// A new device's player (a guest, or signed in with Kakao), to the lobby at rest (the lobby's
@@ -38,6 +38,16 @@ public class SettingsTests
 	static void ToTitle()
 	{
 		GameHost.RunUntil(() => GameHost.Scene == "title" && GameHost.Active("TitleMain/kakaoLoginButton"));
+	}
+
+	// The guest login of a player that has a nickname, up to the login's answer (CONFIG8 for a withdrawn account).
+	static void LogInAgain()
+	{
+		GameHost.Call("TitleMain", "ClickKakaoGuestLogin");
+		GameHost.Click(Ok);
+		GameHost.RunUntil(() => GameHost.Active("TitleMain/touchObj"));
+		GameHost.Click("TitleMain/touchObj");
+		GameHost.RunUntil(() => GameHost.Popup != null);
 	}
 
 	internal static void OpenPage(string page)
@@ -132,6 +142,59 @@ public class SettingsTests
 		Assert.Equal("OPTION8", GameHost.Popup);
 		GameHost.Click(Ok);
 		ToTitle();
+		Assert.Empty(GameHost.exceptions);
+	}
+
+	// The game info page shows the version and the player's id; its copy tells CONFIG9; a guest has
+	// no Kakao id, so its Kakao copy button takes no touch.
+	[Fact]
+	public void PlayersIdIsCopiedOnGameInfo()
+	{
+		GameHost.ToLobby();
+		OpenPage("ETC");
+		Assert.Equal("1.0", GameHost.Label(Info + "versionLabel"));
+		Assert.Equal(FriendManager.instance.myData.pid, GameHost.Label(Info + "useridLabel"));
+		GameHost.Click(Info + "copyButton");
+		Assert.Equal("CONFIG9", GameHost.Popup);
+		GameHost.Click(Ok);
+		Assert.Throws<System.InvalidOperationException>(() => GameHost.Click(Info + "kakaocopyButton"));
+		GameHost.Click(Config + "closeButton");
+		Assert.Empty(GameHost.exceptions);
+	}
+
+	// The withdrawal (CONFIG4, CONFIG5) marks the account withdrawn and unregisters it (CONFIG6, the
+	// title); its next login asks (CONFIG8): Cancel unregisters again, to the title; OK cancels the
+	// withdrawal (withdrawcancel, CONFIG10) and the login goes on to the lobby.
+	[Fact]
+	public void WithdrawnAccountIsTakenBackAtItsNextLogin()
+	{
+		NewPlayer("Quitter");
+		string pid = FriendManager.instance.myData.pid;
+		OpenPage("ETC");
+		GameHost.Click(Info + "withdrawButton");
+		Assert.Equal("CONFIG4", GameHost.Popup);
+		GameHost.Click(Ok);
+		Assert.Equal("CONFIG5", GameHost.Popup);
+		int sent = GameHost.requests.Count;
+		GameHost.Click(Ok);
+		GameHost.RunUntil(() => GameHost.Popup == "CONFIG6");
+		Assert.Contains(GameHost.requests.GetRange(sent, GameHost.requests.Count - sent), r => r.StartsWith("withdraw sid="));
+		GameHost.Click(Ok);
+		ToTitle();
+
+		LogInAgain();
+		Assert.Equal("CONFIG8", GameHost.Popup);
+		GameHost.Click(Cancel);
+		ToTitle();
+		LogInAgain();
+		Assert.Equal("CONFIG8", GameHost.Popup);
+		sent = GameHost.requests.Count;
+		GameHost.Click(Ok);
+		GameHost.RunUntil(() => GameHost.Popup == "CONFIG10");
+		Assert.Contains("withdrawcancel pid=" + pid, GameHost.requests.GetRange(sent, GameHost.requests.Count - sent));
+		GameHost.Click(Ok);
+		GameHost.RunUntil(GameHost.LobbyIdle, 30);
+		Assert.Equal("Quitter", FriendManager.instance.myData.nick);
 		Assert.Empty(GameHost.exceptions);
 	}
 }
