@@ -20,7 +20,8 @@ static partial class Scenes
 
 	// The lobby's mission button opens the missions screen: a tab box for each MissionSpecialMain.TAB
 	// (DAILY .. LOGIN), the daily page with its reward boxes (one for each daily reward mission,
-	// each claiming its own) and the two mission lists.
+	// each claiming its own), the weekly count reward's button, the event page and the three
+	// mission lists.
 	static void Missions(LobbyMainNew lobby)
 	{
 		MissionSpecialMain main = Spawn("MissionSpecialMain", typeof(MissionSpecialMain)).GetComponent<MissionSpecialMain>();
@@ -53,7 +54,14 @@ static partial class Scenes
 		ui.m_timerLabel = Child(daily, "timer").AddComponent<UILabel>();
 		ui.m_slider = Child(daily, "slider").AddComponent<UISlider>();
 		main.countRewardBtn.gameObject.AddComponent<TweenScale>();
-		foreach (MissionList list in new[] { main.dailyMissionListGrid, main.weeklyMissionListGrid })
+		// The weekly page's count reward claims the weekly count mission.
+		OnClick(main.countRewardBtn.gameObject, main, "OnClickCountRewardBtn");
+		// The event page: the list of the event missions, drawn as the page shows.
+		GameObject eventPage = Child(main.gameObject, "eventPage");
+		main.eventObj = new[] { eventPage };
+		MissionList events = Part<MissionList>(eventPage, "eventMissionListGrid");
+		eventPage.AddComponent<MissionEventPage>().list = events;
+		foreach (MissionList list in new[] { main.dailyMissionListGrid, main.weeklyMissionListGrid, events })
 			list.slotPrefab = Resources.Load<GameObject>("QuestMissionSlot");
 
 		// The login page: a slot for each day of the login reward list (seven), each icon with
@@ -68,6 +76,20 @@ static partial class Scenes
 		}
 		main.loginObj = new[] { login };
 		login.SetActive(false);
+		eventPage.SetActive(false);
+		// The lobby's event mission button opens the missions screen on its event tab.
+		OnClick(Child(lobby.gameObject, "eventMissionButton"), lobby, "ClickMissionSceneToEventTab");
+	}
+
+	// The event page, as it shows, lists the event missions (MissionType.EVENT).
+	internal sealed class MissionEventPage : MonoBehaviour
+	{
+		public MissionList list;
+
+		void OnEnable()
+		{
+			list.OnActivate((int)MissionType.EVENT);
+		}
 	}
 
 	// The settings window (GNB's Config button): a tab box for each ConfigUI.TAB_TYPE showing its

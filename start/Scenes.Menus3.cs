@@ -90,6 +90,8 @@ static partial class Scenes
 				? EventLikabilityDragDropItem.TYPE.NORMAL : EventLikabilityDragDropItem.TYPE.SPECIAL;
 			box.gameObject.AddComponent<MenuDrop>().target = gift.gameObject;
 		}
+		// The normal gift's quick link: to the missions' event tab, whose missions give the gifts.
+		MenuPrefabClick(Child(gift.gameObject, "normalQuickLink"), gift, "OnClickGiftNormalQuickLink");
 		baseUI.m_messageBottom.gameObject.SetActive(false);
 	}
 

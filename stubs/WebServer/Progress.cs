@@ -124,6 +124,13 @@ public sealed partial class WebServer
 					if (key.StartsWith("reward."))
 						mission["reward_yn"] = true;
 				}
+				// The weekly count mission (common_data's WeeklyCountMissionID), counted up to the weekly
+				// missions (missionList.txt's category 2) done.
+				string count = JsonNode.Parse(Read(System.IO.Path.Combine("files", "versionlist.txt")))["common_data"]["WeeklyCountMissionID"].ToString();
+				JsonNode weekly = missions.FirstOrDefault(m => m["mission_id"].ToString() == count);
+				if (weekly != null)
+					Counted(weekly, missions.Count(m => (bool?)m["accomplish_yn"] == true && (int?)Row("missionList.txt", r => r["id"].ToString() == m["mission_id"].ToString())?["category"] == 2),
+						(int)Row("missionList.txt", r => r["id"].ToString() == count)["cond1"], kept);
 			}
 			else if (name == "getmessagelist")
 			{
