@@ -143,8 +143,8 @@ static partial class Scenes
 
 	// The bingo popup: a tab box for each BINGO_TAB_TYPE showing its page; on the board's page the 25
 	// cells (hidden until opened, each with its open effect and highlight), the 12 lines' effects and
-	// drop stamps, the three line-count rewards (stamp and count label), the open button; the
-	// mission page's slots; the reward window with its button, hidden.
+	// drop stamps, the three line-count rewards (stamp and count label), the open button; the key's
+	// tooltip mark; the mission page's slots; the reward window with its button, hidden.
 	static void BingoPopup(GameObject prefab)
 	{
 		EventBingoPopup bingo = prefab.GetComponent<EventBingoPopup>();
@@ -207,6 +207,8 @@ static partial class Scenes
 			slot.m_msgView = bingo.m_msgView;
 		}
 		MenuPrefabClick(Child(board, "openButton"), bingo, "OnClickBingoOpen");
+		// The key's mark: a touch shows the key's tooltip (text/data/rewardLocalize.txt's row).
+		MenuPrefabClick(bingo.m_bingoKeyPosition.gameObject, bingo, "OnClickBingoKey");
 		MenuPrefabClick(Child(bingo.m_rewardWindow, "okButton"), bingo, "OnClickGetReward");
 		bingo.m_rewardWindow.SetActive(false);
 		bingo.m_msgView.SetActive(false);

@@ -93,4 +93,16 @@ public class BingoTests : System.IDisposable
 		Assert.True(GameHost.Active(Bingo + "BINGOPage/cell6"));
 		Assert.Empty(GameHost.exceptions);
 	}
+
+	// The key's mark shows the key's tooltip: its name and description from text/data/rewardLocalize.txt.
+	[Fact]
+	public void TheKeysMarkShowsItsTooltip()
+	{
+		Show();
+		GameHost.Click(Bingo + "m_bingoKeyPosition");
+		GameHost.RunUntil(() => GameHost.Active("TooltipUI(Clone)"));
+		Assert.Equal("REWARDNAME10008", GameHost.Label("TooltipUI(Clone)/titleLabel"));
+		Assert.Equal("REWARDDESC10008", GameHost.Label("TooltipUI(Clone)/descLabel"));
+		Assert.Empty(GameHost.exceptions);
+	}
 }
