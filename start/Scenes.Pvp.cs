@@ -13,6 +13,7 @@ static partial class Scenes
 		GameObject challenge = gnb._gameObjMenu[(int)GNB.LobbyMainMenu.Challenge];
 		Host.RegisterPrefab("ui/BanCharacterPvPVotePopup", BanVotePopupPrefab);
 		Host.RegisterPrefab("ui/TeamEditorPopup", RaidTeamEditorPrefab);
+		Host.RegisterPrefab("ui/ArenaGuide", ArenaGuidePrefab);
 
 		// The PvP scene's level manager: the grand arena's three rounds against a stored team have
 		// their own; the real-time, duel and guild modes take the battle part's choice.
@@ -146,6 +147,20 @@ static partial class Scenes
 		button.AddComponent<UIButton>().onClick.Add(new EventDelegate(open));
 	}
 
+	// The arena's help: its three pages (the arena and defence, attack, the ready page), each a blank
+	// picture in place of the help's art, and its close button.
+	static void ArenaGuidePrefab(GameObject prefab)
+	{
+		ArenaGuide guide = prefab.GetComponent<ArenaGuide>();
+		guide._pages = new GameObject[3];
+		for (int i = 0; i < guide._pages.Length; i++)
+		{
+			guide._pages[i] = Child(prefab, "page" + (i + 1));
+			Part<UISprite>(guide._pages[i], "picture").spriteName = string.Empty;
+		}
+		MenuPrefabClick(Child(prefab, "closeButton"), guide, "OnClose");
+	}
+
 	// The grand arena: one page object for each ArenaPage, the team slots its team views index
 	// (three squads of three characters and a pet each) and the ranking list's rows.
 	static void Arena()
@@ -203,6 +218,8 @@ static partial class Scenes
 			rewards._rewardList.SetActive(false);
 			OnClick(Child(info, "rewardListButton"), rewards, "ClickRewardList");
 			OnClick(Child(root, "backButton"), arena, "ClickBackButton");
+			// The rule button opens the help on the page for the arena's page.
+			OnClick(Child(root, "ruleButton"), arena, "ClickRuleOpenPopup");
 			GaugeIcons(root);
 		});
 	}
