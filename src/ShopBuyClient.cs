@@ -10,7 +10,8 @@ using UnityEngine;
 /// with "billingstart" and goes to the store (PlatformPlugins.Purchase), which settles it. status is
 /// WAIT (NONE) while no buy is under way.
 /// An equipment draw (Equipment_Gacha_Special) answers with the drawn piece (item_id, isn), which
-/// joins the inventory and is shown with the shop's card presentation.
+/// joins the inventory and is shown with the shop's card presentation; its result's draw-again
+/// button (Rebuy) buys the same item again.
 /// </summary>
 public class ShopBuyClient : Monster.TManager<ShopBuyClient>
 {
@@ -166,12 +167,18 @@ public class ShopBuyClient : Monster.TManager<ShopBuyClient>
 		if (_data.GetItemType() == ITEM_TYPE_INDEX.Equipment_Gacha_Special && drawnId != 0)
 		{
 			FriendManager.instance.AddInventory(drawnSn, drawnId, true, false);
-			RewardItemUI.ShowEquipmentShopGachaResult(_data, drawnId, 1, null, string.Empty);
+			RewardItemUI.ShowEquipmentShopGachaResult(_data, drawnId, 1, gameObject, "Rebuy");
 		}
 		else
 			RewardItemUI.ShowRewardWithFileName(_data.icon, Localization.Localize("SHOP8"), _data.name);
 		if (_listener != null)
 			_listener.onSuccessBuyItem();
+	}
+
+	/// <summary>The draw's result buys again (RewardItemUI.OnClickRebuy): the same item, for the same listener.</summary>
+	private void Rebuy()
+	{
+		Buy(_data, _listener);
 	}
 
 	private void OnSuccessBillingStart(string text)

@@ -37,7 +37,7 @@ static partial class Scenes
 		Host.RegisterPrefab("ui/ChatUI", prefab => { ChatUIPrefab(prefab); ChatNotesPrefab(prefab); ChatTabsPrefab(prefab); });
 		Host.RegisterPrefab("ui/TutorialUI", TutorialUIPrefab);
 		// The reward popup's close button.
-		Host.RegisterPrefab("ui/RewardItemUI", prefab => OnClick(prefab.GetComponent<RewardItemUI>().closeButton.gameObject, prefab.GetComponent<RewardItemUI>(), "OnClose"));
+		Host.RegisterPrefab("ui/RewardItemUI", RewardItemPrefab);
 	}
 
 	static void Title()
@@ -260,6 +260,14 @@ static partial class Scenes
 		popup.image.gameObject.SetActive(false);
 		box.SetActive(false);
 		Spawn("ProgressUI", typeof(ProgressUI)).GetComponent<ProgressUI>().overlay.SetActive(false);
+	}
+
+	// The reward popup's close button; the shop draw's result view has a button to draw again.
+	static void RewardItemPrefab(GameObject prefab)
+	{
+		RewardItemUI reward = prefab.GetComponent<RewardItemUI>();
+		OnClick(reward.closeButton.gameObject, reward, "OnClose");
+		OnClick(Child(reward.rewardEquipmentResultUI.gameObject, "rebuyButton"), reward, "OnClickRebuy");
 	}
 
 	static GameObject Spawn(string name, params System.Type[] components)

@@ -127,6 +127,42 @@ public class ShopTests
 		Assert.Empty(GameHost.exceptions);
 	}
 
+	// A draw's result draws again (its rebuyButton): the same item's buy popup, and a second piece;
+	// with the coins short of a third draw, the game's message (SHOP1) and nothing sent.
+	[Fact]
+	public void ADrawsResultDrawsAgain()
+	{
+		Items.Manage.NewPlayer();
+		OpenShop("GACHA", "Equipment draw");
+		int had = FriendManager.instance.myData.coin;
+		GameHost.Click(Slot + "buttonBuy");
+		GameHost.Click(ConfirmBuy);
+		GameHost.RunUntil(() => GameHost.Active("ShopGacha_1Item(Clone)/_shopGachaCard"));
+		GameHost.Click("ShopGacha_1Item(Clone)/_shopGachaCard");
+		GameHost.RunUntil(() => GameHost.Active("RewardItemUI(Clone)"));
+
+		int sent = GameHost.requests.Count;
+		GameHost.Click("RewardItemUI(Clone)/rewardEquipmentResultUI/rebuyButton");
+		Assert.Equal("Equipment draw", GameHost.Label("ShopBuyPopup(Clone)/m_labelTitle"));
+		GameHost.Click(ConfirmBuy);
+		GameHost.RunUntil(() => GameHost.Active("ShopGacha_1Item(Clone)/_shopGachaCard"));
+		GameHost.Click("ShopGacha_1Item(Clone)/_shopGachaCard");
+		GameHost.RunUntil(() => GameHost.Active("RewardItemUI(Clone)"));
+		Assert.Single(GameHost.requests.Skip(sent), r => r.StartsWith("buyshopitem ") && r.Contains("sn=3001&"));
+		Assert.Equal(had - 6000, FriendManager.instance.myData.coin);
+		Assert.Equal(5003, FriendManager.instance.FindInventoryItemId(900302));
+
+		FriendManager.instance.myData.coin = 2999;
+		sent = GameHost.requests.Count;
+		GameHost.Click("RewardItemUI(Clone)/rewardEquipmentResultUI/rebuyButton");
+		GameHost.Click(ConfirmBuy);
+		Assert.Equal("SHOP1", GameHost.Popup);
+		Assert.DoesNotContain(GameHost.requests.Skip(sent), r => r.StartsWith("buyshopitem "));
+		GameHost.Click("PopupUI/rootCamera/okButton");
+		FriendManager.instance.myData.coin = had - 6000;
+		Assert.Empty(GameHost.exceptions);
+	}
+
 	// The purse is checked against the price (the sale price, when on sale) before anything is
 	// sent: short by one coin gets SHOP1, no crystals SHOP3 (whose OK opens the crystal tab); the
 	// exact price buys.
