@@ -96,8 +96,7 @@ public static class ExchangeClient
 			}
 		}
 		reader.Close();
-		foreach (ExchangeShopSlotData slot in data.slot_data)
-			slot.SetSlotCount(openSlot, maxSlot);
+		ExchangeShopSlotData.SetSlotCount(data.slot_data, openSlot, maxSlot);
 		return data;
 	}
 }

@@ -13,12 +13,16 @@ static partial class Scenes
 		Host.RegisterPrefab("ui/TrainingEquipStepUpMatEquipSelectPopup", TrainingEquipMatSelectPrefab);
 		Spawn("TrainingEquipMain", typeof(TrainingEquipMain), WireTrainingEquip);
 
-		// The exchange shop: its goods list of slots, a background for each shop kind, the reset button.
+		// The exchange shop: its goods list of slots (each with its buy and open buttons and a locked
+		// slot's cover), a background for each shop kind, the reset button.
 		Host.RegisterPrefab("ui/ExchangeShopSlot", prefab =>
 		{
 			ExchangeShopSlot slot = prefab.GetComponent<ExchangeShopSlot>();
 			OnClick(slot.m_buyButton.gameObject, slot, "OnClickExchange");
 			OnClick(slot.m_extendButton.gameObject, slot, "OnClickExtend");
+			// A locked slot's cover (shown with the lock): past the next slot to open, a touch tells so.
+			Put(slot.m_disableCollider.gameObject, slot.m_disableObj);
+			OnClick(slot.m_disableCollider.gameObject, slot, "OnClickDisable");
 		});
 		Spawn("LobbyExchangeShopMain", typeof(LobbyExchangeShopMain), root =>
 		{

@@ -12,7 +12,8 @@
 //   (the next grade) and wearcharactercostume: the costumes owned at their kept grades;
 // - tradestatus and trade: each slot's trade count; a trade of goods at their limit_buy_count is
 //   refused (trade-update), as the client refuses it; the goods' raid coins are kept (their coins,
-//   crystals or keys go to the mailbox, Progress.cs);
+//   crystals or keys go to the mailbox, Progress.cs); tradeopenslot: the slot opened for its
+//   openPrice coins, the shop's open slots kept;
 // - enchantcharacter and enchantsoulstone: the level after the kept one (a soul stone's run: its data
 //   file's logs count from the stone's level); equipsoulstone: the character's five slots;
 //   trychangesoulstoneoption: a roll of its data file's value, pending on the stone until
@@ -65,7 +66,7 @@ public sealed partial class WebServer
 
 	string Items(string name, Dictionary<string, string> args, string body)
 	{
-		string[] names = { "login", "equip", "decompositionitem", "getcharactercostume", "buycharactercostume", "evolvecharactercostume", "wearcharactercostume", "tradestatus", "trade",
+		string[] names = { "login", "equip", "decompositionitem", "getcharactercostume", "buycharactercostume", "evolvecharactercostume", "wearcharactercostume", "tradestatus", "trade", "tradeopenslot",
 			"enchantcharacter", "enchantsoulstone", "equipsoulstone", "trychangesoulstoneoption", "choicechangesoulstoneoption", "enchantpet", "spiritenchantpet", "buyshopitem", "popstorehouse",
 			"sellitemmultiple", "sellpetmultiple", "sellcharacter", "getmissionreward", "levelupgacha", "startgame", "usecrackbless" };
 		JsonObject reply = names.Contains(name) ? JsonNode.Parse(body) as JsonObject : null;
@@ -121,6 +122,16 @@ public sealed partial class WebServer
 			case "tradestatus":
 				foreach (JsonNode slot in reply["slot_data"].AsArray())
 					slot["trade_count"] = kept.trades.GetValueOrDefault(args["trade_type"] + "/" + slot["slot"]);
+				reply["open_slot"] = kept.trades.GetValueOrDefault(args["trade_type"] + "/open", (int)reply["open_slot"]);
+				break;
+			case "tradeopenslot":
+				// The slot asked for opens for its openPrice coins (tradestatus's slot_data); the shop's open
+				// slots are kept ("TYPE/open").
+				JsonNode opened = Status("tradestatus", args)["slot_data"].AsArray().First(o => o["slot"].ToString() == args["open_slot"]);
+				if ((paid = Pay(sid, "coin", (int)opened["openPrice"])) < 0)
+					return Refusal("not-enough-gold");
+				reply["coin"] = paid;
+				reply["open_slot"] = kept.trades[args["trade_type"] + "/open"] = int.Parse(args["open_slot"]);
 				break;
 			case "trade":
 				string key = args["trade_type"] + "/" + args["slot"];

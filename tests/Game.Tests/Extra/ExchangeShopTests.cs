@@ -99,13 +99,41 @@ public class ExchangeShopTests : System.IDisposable
 		Assert.Equal("(0/1)", GameHost.Label(Slot + "/m_buyCntLabel"));
 		Assert.Equal(had - 100, FriendManager.instance.myData.coin);
 		Assert.False(GameObject.Find(Slot).GetComponent<ExchangeShopSlot>().m_buyButton.isEnabled);
-		// Its reward closed, the shop tells that all is sold.
+		// Its reward closed, the shop's other slots (not yet open) leave it not all sold: no notice.
 		GameHost.Click("RewardItemUI(Clone)/closeButton");
-		GameHost.Click("MissionControlShortcutPopupUI(Clone)/m_cancelButton");
+		GameHost.Frames(2);
+		Assert.False(GameHost.Active("MissionControlShortcutPopupUI(Clone)"));
 
 		OpenMihoShop();
 		Assert.Equal("(0/1)", GameHost.Label(Slot + "/m_buyCntLabel"));
 		Assert.False(GameObject.Find(Slot).GetComponent<ExchangeShopSlot>().m_buyButton.isEnabled);
+		Assert.Empty(GameHost.exceptions);
+	}
+
+	// The MIHO shop has three slots, one open (tradestatus's open_slot 1, max_slot 3): slot 3, past the
+	// next to open, tells so (LOBBY_EXCHANGE_SHOP7) when touched; slot 2 opens for its 1,000 coins
+	// (tradeopenslot), and slot 3 is then the next to open.
+	[Fact]
+	public void ALockedSlotOpensAfterTheNext()
+	{
+		soldOut = true;
+		Items.Manage.NewPlayer();
+		OpenMihoShop();
+		int had = FriendManager.instance.myData.coin;
+		GameHost.Click(Shop + "/m_grid/m_disableCollider#2");
+		Assert.Equal("LOBBY_EXCHANGE_SHOP7", GameHost.Label("MissionControlShortcutPopupUI(Clone)/nameLabel"));
+		Assert.Equal("LOBBY_EXCHANGE_SHOP9", GameHost.Label("MissionControlShortcutPopupUI(Clone)/descLabel"));
+		GameHost.Click("MissionControlShortcutPopupUI(Clone)/m_cancelButton");
+
+		GameHost.Click(Shop + "/m_grid/m_extendButton#2");
+		Assert.Equal("ORBSLOT02", GameHost.Label("PopupUI/rootCamera/innerUI/messageLabel"));
+		int sent = GameHost.requests.Count;
+		GameHost.Click("PopupUI/rootCamera/okButton");
+		GameHost.RunUntil(() => FriendManager.instance.myData.coin == had - 1000);
+		Assert.Equal("tradeopenslot sid=" + FriendManager.instance.myData.sid + "&open_slot=2&trade_type=1", GameHost.requests[sent]);
+		// Slot 2's lock goes; slot 3's cover takes no touch, its open button does.
+		Assert.Throws<System.InvalidOperationException>(() => GameHost.Click(Shop + "/m_grid/m_disableCollider#1"));
+		Assert.True(GameObject.Find(Shop + "/m_grid").GetComponentsInChildren<ExchangeShopSlot>()[2].m_extendButton.isEnabled);
 		Assert.Empty(GameHost.exceptions);
 	}
 
