@@ -9,6 +9,7 @@ static partial class Scenes
 	{
 		Host.RegisterPrefab("ui/SpriteRewardIcon", RewardIconPrefab);
 		Host.RegisterPrefab("ui/FullPopupUI", FullPopupPrefab);
+		Host.RegisterPrefab("ui/ChatAddressList", AddressListPrefab);
 		Host.RegisterPrefab("ui/ChatWriteMessage", NoteWritePrefab);
 		Missions(lobby);
 		Host.RegisterPrefab("ui/ConfigUI", Config);
@@ -201,12 +202,28 @@ static partial class Scenes
 		MenuPrefabClick(Child(chat.rootCamera.gameObject, "closeButton"), chat, "OnClose");
 	}
 
-	// The note writing popup: the receiver and text fields, the send and close buttons.
+	// The note writing popup: the receiver and text fields, the address, send and close buttons.
 	static void NoteWritePrefab(GameObject prefab)
 	{
 		ChatWriteMessage write = prefab.GetComponent<ChatWriteMessage>();
+		MenuPrefabClick(Child(prefab, "addressButton"), write, "OnClickAddress");
 		MenuPrefabClick(Child(prefab, "sendButton"), write, "OnClickSend");
 		MenuPrefabClick(Child(prefab, "closeButton"), write, "OnClose");
+	}
+
+	// The note's address list: its two tabs (friends, checked first, and guild members), each telling
+	// the list to draw its rows; a row (ChatAddressSlot) picks its nickname as the receiver.
+	static void AddressListPrefab(GameObject prefab)
+	{
+		ChatAddressList list = prefab.GetComponent<ChatAddressList>();
+		GameObject tabRoot = Child(prefab, "tabs");
+		list._checkBox = new[] { MenuTab(tabRoot, "friend", prefab, "OnActivate"), MenuTab(tabRoot, "guild", prefab, "OnActivate") };
+		list._checkBox[0].startsChecked = true;
+		Object.DestroyImmediate(list._prefab);
+		list._prefab = Resources.Load<GameObject>("ChatAddressSlot");
+		if (list._prefab.GetComponent<BoxCollider2D>() == null)
+			list._prefab.AddComponent<BoxCollider2D>();
+		MenuPrefabClick(list._prefab, list._prefab.GetComponent<ChatAddressSlot>(), "Selected");
 	}
 
 	// The lobby's mail button opens the mail box; the mail box has a tab for each MESSAGE_TAB, a
