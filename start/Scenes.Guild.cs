@@ -165,12 +165,35 @@ static partial class Scenes
 		board.m_checkboxOnlyMine.eventReceiver = board.gameObject;
 		board.m_checkboxOnlyMine.functionName = "OnActivateShowOnlyMine";
 
-		// A post's detail: its replies' rows, the reply input (the write button waits for a text) and
-		// the write button.
+		// A post's detail: its replies' rows (the writer's edit, the writer's or master's delete), the
+		// reply input (the write button waits for a text) and the write button; the post's edit and
+		// delete, and the notice's push to the members.
 		GuildManageBoardDetailPopup detail = manage.m_popupBoardDetail;
-		detail.m_prefabReply = Resources.Load<GameObject>("GuildManageBoardReplySlot");
+		detail.m_prefabReply = Prefab("GuildManageBoardReplySlot", slot =>
+		{
+			GuildManageBoardReplySlot item = slot.GetComponent<GuildManageBoardReplySlot>();
+			OnClick(item.m_buttonModify.gameObject, item, "OnClickModify");
+			OnClick(item.m_buttonDelete.gameObject, item, "OnClickDelete");
+		});
 		detail.m_inputReply.onChange.Add(new EventDelegate(detail, "OnChangeWriteReply"));
 		OnClick(detail.m_buttonReplyWrite.gameObject, detail, "OnClickWriteReply");
+		OnClick(detail.m_buttonModify.gameObject, detail, "OnClickModity");
+		OnClick(detail.m_buttonDelete.gameObject, detail, "OnClickDelete");
+		OnClick(detail.m_buttonNotice.gameObject, detail, "OnClickPushNotice");
+		// The text box (a reply's edit, the introduction's): OK hands its text on, Cancel drops it.
+		Host.RegisterPrefab("ui/TextInputBox", go =>
+		{
+			TextInputBox box = go.GetComponent<TextInputBox>();
+			OnClick(Child(go, "okButton"), box, "OnClickOk");
+			OnClick(Child(go, "cancelButton"), box, "OnClickCancel");
+		});
+		// The push's confirmation (its OK waits out the push's cool-down).
+		Host.RegisterPrefab("ui/ButtomLinePopupUI", go =>
+		{
+			ButtomLinePopupUI popup = go.GetComponent<ButtomLinePopupUI>();
+			OnClick(popup._okBtn.gameObject, popup, "onClickOk");
+			OnClick(popup._cancelBtn.gameObject, popup, "onClickCancel");
+		});
 
 		// The exchange: a slot an input currency of the guild's trades (coins, crystals), each with its
 		// trade button and its all-of-today's button (the event's count under its own group); the

@@ -34,6 +34,11 @@ public sealed partial class WebServer
 	readonly JsonArray board = new JsonArray();
 	// The replies written in the run, by their post's key.
 	readonly Dictionary<string, JsonArray> replies = new Dictionary<string, JsonArray>();
+	// The board's notice (getguildboardlist's data, as edited in the run), the stand-in world's posts
+	// deleted in the run, and the counts of posts and of replies written (their keys' numbers).
+	JsonNode notice;
+	readonly HashSet<string> dropped = new HashSet<string>();
+	int posted, replied;
 	// The applications made in the run, as "SID/GID".
 	readonly HashSet<string> applications = new HashSet<string>();
 	// The invitations refused in the run, as "SID/GID".
@@ -54,7 +59,7 @@ public sealed partial class WebServer
 	string Guild(string name, Dictionary<string, string> args, string body)
 	{
 		string sid, gid, musn;
-		if (!args.TryGetValue("sid", out sid) || !(name.Contains("guild") || name == "buyshopitem"))
+		if (!args.TryGetValue("sid", out sid) || !(name.Contains("guild") || name == "buyshopitem" || name == "sendpushmessage"))
 			return body;
 		JsonObject reply = JsonNode.Parse(body) as JsonObject;
 		JsonObject detail = reply == null ? null : reply["detail"] as JsonObject;
@@ -103,8 +108,31 @@ public sealed partial class WebServer
 			}
 			return reply.ToJsonString(relaxed);
 		}
+		if (name == "guilddetailsearch")
+		{
+			// The stand-in world's guilds (the guild search's) of the join type asked.
+			detail["guild_list"] = new JsonArray(JsonNode.Parse(Fill(Read(System.IO.Path.Combine("api", "guildsearch.json")), args))["detail"]["guild_list"].AsArray()
+				.Where(g => g["autojoin"].ToString() == args.GetValueOrDefault("autojoin")).Select(g => g.DeepClone()).ToArray());
+			return reply.ToJsonString(relaxed);
+		}
 		lock (guilds)
 		{
+			if (name == "getguildrank" || name == "getguildranklistaroundmyguild")
+			{
+				// The stand-in world's guilds (getguildrank's data) and the player's kept guild, ranked
+				// by their points: a page of ten, or the two ranks on each side of the player's guild.
+				List<JsonNode> ranked = JsonNode.Parse(Fill(ReadApi("getguildrank", args), args))["detail"]["rank_list"].AsArray().ToList();
+				if (guilds.TryGetValue(sid, out guild))
+					ranked.Add(new JsonObject { ["id"] = guild["gid"].DeepClone(), ["rank"] = 0, ["lv"] = guild["lv"].DeepClone(), ["gp"] = guild["gp"].DeepClone(), ["nm"] = guild["nm"].DeepClone(), ["intr"] = guild["guild_intro"].DeepClone() });
+				ranked = ranked.OrderByDescending(g => (int)g["gp"]).ToList();
+				for (int i = 0; i < ranked.Count; i++)
+					ranked[i]["rank"] = i + 1;
+				int mine = ranked.FindIndex(g => g["id"].ToString() == args["guild.gid"]);
+				IEnumerable<JsonNode> shown = name == "getguildrank" ? ranked.Skip((int.Parse(args.GetValueOrDefault("page", "1")) - 1) * 10).Take(10)
+					: ranked.Where((g, i) => mine >= 0 && System.Math.Abs(i - mine) <= 2);
+				detail["rank_list"] = new JsonArray(shown.Select(g => g.DeepClone()).ToArray());
+				return reply.ToJsonString(relaxed);
+			}
 			if (name == "buyshopitem")
 			{
 				// The item's row of the shop data: the guild shop's (paid in guild points) and the
@@ -170,21 +198,44 @@ public sealed partial class WebServer
 			}
 			if (detail["board_list"] is JsonArray posts)
 			{
+				JsonNode world = JsonNode.Parse(Fill(ReadApi("getguildboardlist", args), args))["detail"];
+				notice ??= world["notice"].DeepClone();
 				if (name == "writeguildboard")
 					foreach (JsonNode post in posts.ToArray())
 					{
 						posts.Remove(post);
-						post["key"] = "b" + (board.Count + 1);
+						post["key"] = "b" + ++posted;
 						board.Add(post);
 					}
+				if (name == "modifyguildboard" || name == "deleteguildboard")
+				{
+					// The post of the key (the run's, the world's or the notice) takes its new title and
+					// text (the notice stays one), or goes with its replies.
+					string key = args["key"];
+					JsonNode post = notice["key"].ToString() == key ? notice : board.FirstOrDefault(p => p["key"].ToString() == key)
+						?? world["board_list"].AsArray().FirstOrDefault(p => p["key"].ToString() == key && !dropped.Contains(key));
+					if (post == null)
+						return Refusal("key-not-exists");
+					if (name == "deleteguildboard")
+					{
+						board.Remove(post);
+						dropped.Add(key);
+						replies.Remove(key);
+					}
+					else
+						(post["title"], post["text"]) = (args["title"], args["text"]);
+				}
 				// The stand-in world's posts (getguildboardlist's data) and the run's; each counts its replies.
-				JsonArray listed = JsonNode.Parse(Fill(ReadApi("getguildboardlist", args), args))["detail"]["board_list"].AsArray();
+				JsonArray listed = world["board_list"].AsArray();
+				foreach (JsonNode post in listed.Where(p => dropped.Contains(p["key"].ToString())).ToList())
+					listed.Remove(post);
 				foreach (JsonNode post in board)
 					listed.Add(post.DeepClone());
-				foreach (JsonNode post in listed)
+				foreach (JsonNode post in listed.Append(notice))
 					if (replies.TryGetValue(post["key"].ToString(), out JsonArray kept))
 						post["reply"] = kept.Count;
 				detail["board_list"] = listed.DeepClone();
+				detail["notice"] = notice.DeepClone();
 				return reply.ToJsonString(relaxed);
 			}
 			if (detail["reply_list"] is JsonArray list)
@@ -195,17 +246,30 @@ public sealed partial class WebServer
 				if (!replies.TryGetValue(post, out JsonArray kept))
 					replies[post] = kept = JsonNode.Parse(Fill(ReadApi("getguildboardreply", args), args))["detail"]["reply_list"].AsArray();
 				if (name == "writeguildboardreply")
-					foreach (JsonNode written in list.ToArray())
+					foreach (JsonNode text in list.ToArray())
 					{
-						list.Remove(written);
-						written["key"] = "r" + (kept.Count + 1);
-						kept.Add(written);
+						list.Remove(text);
+						text["key"] = "r" + ++replied;
+						kept.Add(text);
 					}
+				if (name == "modifyguildboardreply" || name == "deleteguildboardreply")
+				{
+					// The reply of the key takes its new text, or goes.
+					JsonNode mine = kept.FirstOrDefault(r => r["key"].ToString() == args["key"]);
+					if (mine == null)
+						return Refusal("invalid-reply");
+					if (name == "deleteguildboardreply")
+						kept.Remove(mine);
+					else
+						mine["text"] = args["text"];
+				}
 				detail["reply_list"] = kept.DeepClone();
 				return reply.ToJsonString(relaxed);
 			}
 			if (!guilds.TryGetValue(sid, out guild))
 				return reply.ToJsonString(relaxed);
+			if (name == "sendpushmessage")
+				guild["last_push_dt"] = detail["last_push_dt"].DeepClone();	// the guild lobby's
 			args.TryGetValue("gid", out gid);
 			if (gid == guild["gid"].ToString() || name == "guildstatusrefresh")
 			{

@@ -160,6 +160,37 @@ public class GuildTests : IDisposable
 		Assert.Empty(GameHost.exceptions);
 	}
 
+	// A member's square opens on the ranks around the own guild (a new guild has no points: last of the
+	// stand-in world's five and it); the top ranks list all six. The search by join type lists the world's
+	// guilds taking requests; none joins freely (the code's GUILD_SQUARE_29).
+	[Fact]
+	public void MemberSeesTheRanksAndSearchesByJoinType()
+	{
+		Lobby(0);
+		CreateGuild();
+		GameHost.Click("GuildMain/m_objectLand/SQUARE");
+		static string Ranks() => string.Join(",", UnityEngine.Object.FindObjectsOfType<GuildRankSlotItem>().Select(r => r._guildRank.text.Split(' ')[0] + r._guildName.text).OrderBy(n => n, StringComparer.Ordinal));
+		GameHost.RunUntil(() => Ranks() == "4Queue,5Left,6Knights");
+		Assert.Contains(GameHost.requests, r => r == "getguildranklistaroundmyguild " + Sid);
+		GameHost.Click(Square + "/m_rank/topRankTab");
+		GameHost.RunUntil(() => Ranks() == "1Lancers,2Full,3guild,4Queue,5Left,6Knights");
+		// The search tab shows (and asks its recommended guilds) at its next frame.
+		int asked = GameHost.requests.Count;
+		GameHost.Click(Square + "/searchTab");
+		GameHost.RunUntil(() => GameHost.requests.Skip(asked).Any(r => r.StartsWith("getrecommendguild ")) && !GameHost.Active("ProgressUI/overlay"));
+		static string Found() => string.Join(",", UnityEngine.Object.FindObjectsOfType<GuildSearchSlotItem>().Select(r => r._guildName.text).OrderBy(n => n, StringComparer.Ordinal));
+		GameHost.Click(Square + "/m_search/requestJoinType");
+		GameHost.Click(Square + "/m_search/joinTypeSearchButton");
+		GameHost.RunUntil(() => Found() == "Full,Lancers,Left,Queue,guild");
+		Assert.Contains(GameHost.requests, r => r == "guilddetailsearch " + Sid + "&autojoin=0");
+		GameHost.Click(Square + "/m_search/freeJoinType");
+		GameHost.Click(Square + "/m_search/joinTypeSearchButton");
+		GameHost.RunUntil(() => GameHost.Popup == "GUILD_SQUARE_29");
+		Assert.Equal("", Found());
+		GameHost.Click(Ok);
+		Assert.Empty(GameHost.exceptions);
+	}
+
 	[Fact]
 	public void MasterAcceptsAnApplicant()
 	{
@@ -313,18 +344,17 @@ public class GuildTests : IDisposable
 		GameHost.Type(popup + "/m_inputBoardTitle", "Raid tonight");
 		GameHost.Type(popup + "/m_inputBoardContant", "Meet at nine");
 		GameHost.Click(popup + "/m_buttonSubmit");
-		GameHost.RunUntil(() => GuildManageMain.instance.board.GetGuildManageBoardData("b1") != null);
+		GameHost.RunUntil(() => Post("Raid tonight") != null);
 		Assert.Contains(GameHost.requests, r => r == "writeguildboard " + Sid + "&text=Meet at nine&title=Raid tonight&notice=0&boast=0");
 		Assert.False(GameHost.Active(popup));
-		Assert.Equal("Raid tonight", GuildManageMain.instance.board.GetGuildManageBoardData("b1").title);
-		// A second post stands beside the first, with its own key.
+		// A second post stands beside the first, with its own key (the run's posts: b1, b2 ...).
 		GameHost.Click("GuildManageMain/m_board/writeButton");
 		GameHost.Type(popup + "/m_inputBoardTitle", "Sale at dawn");
 		GameHost.Type(popup + "/m_inputBoardContant", "Bring coins");
 		GameHost.Click(popup + "/m_buttonSubmit");
-		GameHost.RunUntil(() => GuildManageMain.instance.board.GetGuildManageBoardData("b2") != null);
-		Assert.Equal("Sale at dawn", GuildManageMain.instance.board.GetGuildManageBoardData("b2").title);
-		Assert.Equal("Raid tonight", GuildManageMain.instance.board.GetGuildManageBoardData("b1").title);
+		GameHost.RunUntil(() => Post("Sale at dawn") != null);
+		Assert.StartsWith("b", Post("Raid tonight"));
+		Assert.NotEqual(Post("Raid tonight"), Post("Sale at dawn"));
 
 		// A post opens with its replies (none yet), and closes (once the board's rows are made anew).
 		GameHost.Frames(1);
@@ -341,6 +371,113 @@ public class GuildTests : IDisposable
 		UnityEngine.Host.PressKey(UnityEngine.KeyCode.Escape);
 		GameHost.Frames(1);
 		Assert.False(GameHost.Active("GuildManageMain/m_popupBoardDetail"));
+		Assert.Empty(GameHost.exceptions);
+	}
+
+	// The key of the board's row with the title (null: none).
+	static string Post(string title)
+	{
+		UICustomGrid grid = GuildManageMain.instance.board.m_grid;
+		return Enumerable.Range(0, grid.GetItemCount()).Select(i => (string)grid.GetItemObject(i)).FirstOrDefault(k => GuildManageMain.instance.board.GetGuildManageBoardData(k)?.title == title);
+	}
+
+	// The master edits the post written (the write popup filled in), then deletes it (GUILD71): the
+	// board keeps the new title, then drops the row.
+	[Fact]
+	public void MasterEditsAndDeletesAPost()
+	{
+		Lobby(0);
+		CreateGuild();
+		GameHost.Click("GuildMain/m_objectLand/MANAGEMENT");
+		GameHost.RunUntil(() => GameHost.Active("GuildManageMain/boardTab"));
+		GameHost.Click("GuildManageMain/boardTab");
+		GameHost.Frames(1);
+		const string write = "GuildManageMain/m_popupBoardWrite", detail = "GuildManageMain/m_popupBoardDetail";
+		GameHost.Click("GuildManageMain/m_board/writeButton");
+		GameHost.Type(write + "/m_inputBoardTitle", "Hunt at six");
+		GameHost.Type(write + "/m_inputBoardContant", "Bring potions");
+		GameHost.Click(write + "/m_buttonSubmit");
+		GameHost.RunUntil(() => Post("Hunt at six") != null);
+		string key = Post("Hunt at six");
+		// The newest post's row comes first (date order).
+		GameHost.Frames(1);
+		GameHost.Click("GuildManageMain/m_board/m_grid/GuildManageBoardSlot");
+		GameHost.RunUntil(() => GameHost.requests.Any(r => r.StartsWith("getguildboardreply " + Sid + "&articlekey=" + key)) && !GameHost.Active("ProgressUI/overlay"));
+		GameHost.Click(detail + "/m_buttonModify");
+		Assert.Equal("Hunt at six", Touch.Find(write + "/m_inputBoardTitle").GetComponent<UIInput>().value);
+		GameHost.Type(write + "/m_inputBoardTitle", "Hunt at seven");
+		GameHost.Click(write + "/m_buttonSubmit");
+		GameHost.RunUntil(() => Post("Hunt at seven") == key);
+		Assert.Contains(GameHost.requests, r => r == "modifyguildboard " + Sid + "&key=" + key + "&text=Bring potions&title=Hunt at seven&notice=0");
+		Assert.Equal("Hunt at seven", GuildManageMain.instance.popupBoardDetail.data.title);
+		GameHost.Click(detail + "/m_buttonDelete");
+		Assert.Equal("GUILD71", GameHost.Popup);
+		GameHost.Click(Ok);
+		GameHost.RunUntil(() => !GameHost.Active(detail) && Post("Hunt at seven") == null);
+		Assert.Contains(GameHost.requests, r => r == "deleteguildboard " + Sid + "&key=" + key);
+		Assert.Empty(GameHost.exceptions);
+	}
+
+	// The writer's reply under the notice is edited in the text box (an empty text: the code's ERROR57,
+	// nothing sent), then deleted (its confirmation): the detail shows the new text, then no reply.
+	[Fact]
+	public void WriterEditsAndDeletesAReply()
+	{
+		Lobby(1001);
+		Building("MANAGEMENT");
+		GameHost.RunUntil(() => GameHost.Active("GuildManageMain/boardTab"));
+		GameHost.Click("GuildManageMain/boardTab");
+		GameHost.RunUntil(() => GuildManageMain.instance.board.GetGuildManageBoardData("n1") != null);
+		GameHost.Frames(1);
+		GameHost.Click("GuildManageMain/m_board/m_notice");
+		const string detail = "GuildManageMain/m_popupBoardDetail", reply = detail + "/m_gridReply/GuildManageBoardReplySlot";
+		GameHost.RunUntil(() => GameHost.requests.Any(r => r.StartsWith("getguildboardreply " + Sid + "&articlekey=n1")) && !GameHost.Active("ProgressUI/overlay"));
+		GameHost.Type(detail + "/m_inputReply", "I will come");
+		GameHost.Click(detail + "/m_buttonReplyWrite");
+		GameHost.RunUntil(() => GameHost.Label(reply + "/m_labelText") == "I will come");
+		GameHost.Click(reply + "/m_buttonModify");
+		GameHost.Type("TextInputBox(Clone)/input", " ");
+		GameHost.Click("TextInputBox(Clone)/okButton");
+		Assert.Equal("ERROR57", GameHost.Popup);
+		GameHost.Click(Ok);
+		Assert.DoesNotContain(GameHost.requests, r => r.StartsWith("modifyguildboardreply "));
+		GameHost.Click(reply + "/m_buttonModify");
+		GameHost.Type("TextInputBox(Clone)/input", "I will come late");
+		GameHost.Click("TextInputBox(Clone)/okButton");
+		GameHost.RunUntil(() => GameHost.Label(reply + "/m_labelText") == "I will come late");
+		Assert.Contains(GameHost.requests, r => r.StartsWith("modifyguildboardreply " + Sid + "&articlekey=n1&key=r") && r.EndsWith("&text=I will come late"));
+		GameHost.Click(reply + "/m_buttonDelete");
+		Assert.Equal("GUILD_MANAGE_BOARD_REPLY_DELETE_MSG", GameHost.Popup);
+		GameHost.Click(Ok);
+		GameHost.RunUntil(() => !GameHost.Active(reply));
+		Assert.Contains(GameHost.requests, r => r.StartsWith("deleteguildboardreply " + Sid + "&articlekey=n1&key=r"));
+		Assert.Empty(GameHost.exceptions);
+	}
+
+	// The master opens the board's notice (the stand-in world's) and pushes it to the members: the
+	// confirmation's OK sends the push, whose answer starts its cool-down (the OK waits it out).
+	[Fact]
+	public void MasterPushesTheNotice()
+	{
+		Lobby(0);
+		CreateGuild();
+		GameHost.Click("GuildMain/m_objectLand/MANAGEMENT");
+		GameHost.RunUntil(() => GameHost.Active("GuildManageMain/boardTab"));
+		GameHost.Click("GuildManageMain/boardTab");
+		GameHost.RunUntil(() => GuildManageMain.instance.board.GetGuildManageBoardData("n1") != null);
+		GameHost.Frames(1);
+		GameHost.Click("GuildManageMain/m_board/m_notice");
+		const string detail = "GuildManageMain/m_popupBoardDetail", confirm = "ButtomLinePopupUI(Clone)/_okBtn";
+		GameHost.RunUntil(() => GameHost.requests.Any(r => r.StartsWith("getguildboardreply " + Sid + "&articlekey=n1")) && !GameHost.Active("ProgressUI/overlay"));
+		Assert.False(GameHost.Active(detail + "/m_buttonDelete"));
+		GameHost.Click(detail + "/m_buttonNotice");
+		Assert.Equal("GUILD94", GameHost.Label("ButtomLinePopupUI(Clone)/_msg"));
+		GameHost.Click(confirm);
+		GameHost.RunUntil(() => TimerManager.instance.guildPushData.remainTime > 0);
+		Assert.Contains(GameHost.requests, r => r == "sendpushmessage " + Sid);
+		GameHost.Click(detail + "/m_buttonNotice");
+		GameHost.Frames(1);
+		Assert.False(Touch.Find(confirm).GetComponent<UIButton>().isEnabled);
 		Assert.Empty(GameHost.exceptions);
 	}
 
