@@ -118,6 +118,27 @@ static partial class Scenes
 			OnClick(item.m_buttonLevelUp.gameObject, item, "OnClickLevelUp");
 			OnClick(item.m_buttonQuickLink.gameObject, item, "OnClickQuickLink");
 		});
+		// The info tab's introduction edit (the text box) and its management menu: the rename, the join
+		// setting, the break and the leave (each by grade), the close; the rename's popup (OK, cancel) and
+		// the setting's (a box a GuildJoinType: request, free; OK, close), shut until the menu opens them.
+		OnClick(info.m_buttonIntroModify.gameObject, info, "OnClickIntroModify");
+		OnClick(info.m_buttonGuildManage.gameObject, info, "OnClickGuildManage");
+		GuildManageMenuPopup menu = manage.m_popupMenu;
+		OnClick(menu.m_buttonChanageName.gameObject, menu, "OnClickChangeName");
+		OnClick(menu.m_buttonSetting.gameObject, menu, "OnClickSetting");
+		OnClick(menu.m_buttonDestroy.gameObject, menu, "OnClickDestory");
+		OnClick(menu.m_buttonLeave.gameObject, menu, "OnClickLeave");
+		OnClick(Child(menu.gameObject, "closeButton"), menu, "OnClickClose");
+		GuildManageMenuChangeName rename = menu.m_popupChangeName;
+		OnClick(Child(rename.gameObject, "okButton"), rename, "OnClickOk");
+		OnClick(Child(rename.gameObject, "cancelButton"), rename, "OnClickCancel");
+		GuildManageMenuSetting condition = menu.m_popupSetting;
+		condition.m_checkBoxJoinTypes = Tabs(condition.gameObject, null, "requestJoinType", "freeJoinType");
+		OnClick(Child(condition.gameObject, "okButton"), condition, "OnClickOk");
+		OnClick(Child(condition.gameObject, "closeButton"), condition, "OnClickClose");
+		rename.gameObject.SetActive(false);
+		condition.gameObject.SetActive(false);
+		menu.gameObject.AddComponent<GuildLobbyRelay>();
 		// The building's level-up popup: its button asks the server, its close button hides it.
 		GuildBuildingLevelupPopup levelup = manage.m_popupBuildLevelup;
 		OnClick(Child(levelup.gameObject, "levelUpButton"), levelup, "OnClickLevelUp");
@@ -218,6 +239,16 @@ static partial class Scenes
 		OnClick(Child(write.gameObject, "cancelButton"), write, "OnClickCancel");
 		foreach (MonoBehaviour popup in new MonoBehaviour[] { write, manage.m_popupMenu, manage.m_popupBuildLevelup, manage.m_popupBoardDetail, manage.m_popupExchange })
 			popup.gameObject.SetActive(false);
+	}
+
+	// The management menu's OK after a break or a leave (MoveToLobby, sent to the menu) moves to the
+	// lobby, as the guild lobby's own MoveToLobby does (that screen is hidden, so takes no message).
+	internal sealed class GuildLobbyRelay : MonoBehaviour
+	{
+		void MoveToLobby()
+		{
+			LobbySceneBase.instance.SwitchScene(LobbyScene.Main, false);
+		}
 	}
 
 	// The shop: the guild's items for guild ruby, a row each with its buy button.

@@ -39,6 +39,8 @@ public sealed partial class WebServer
 	JsonNode notice;
 	readonly HashSet<string> dropped = new HashSet<string>();
 	int posted, replied;
+	// The players who broke or left their guild (and made none since), by session id.
+	readonly HashSet<string> guildless = new HashSet<string>();
 	// The applications made in the run, as "SID/GID".
 	readonly HashSet<string> applications = new HashSet<string>();
 	// The invitations refused in the run, as "SID/GID".
@@ -194,6 +196,7 @@ public sealed partial class WebServer
 				detail["coin"] = coins;
 				args["gid"] = detail["guild_no"].ToString();
 				guilds[sid] = JsonNode.Parse(Fill(Read("guild.json"), args)).AsObject();
+				guildless.Remove(sid);
 				return reply.ToJsonString(relaxed);
 			}
 			if (detail["board_list"] is JsonArray posts)
@@ -266,8 +269,33 @@ public sealed partial class WebServer
 				detail["reply_list"] = kept.DeepClone();
 				return reply.ToJsonString(relaxed);
 			}
+			if (name == "breakguild" || name == "leaveguild")
+			{
+				// The master breaks the guild once alone in it; a member leaves. The player then has none.
+				if (name == "breakguild" && guilds.TryGetValue(sid, out guild) && guild["members"].AsArray().Count > 1)
+					return Refusal("exist-guild-member");
+				if (name == "leaveguild" && guilds.TryGetValue(sid, out guild) && (int)guild["member_grade"] == 0)	// GuildGradeType.MASTER
+					return Refusal("guild-master");
+				guilds.Remove(sid);
+				guildless.Add(sid);
+				return reply.ToJsonString(relaxed);
+			}
+			if (name == "guildstatusrefresh" && guildless.Contains(sid))
+			{
+				reply["detail"] = new JsonObject { ["gid"] = 0, ["members"] = new JsonArray(), ["laboratory_skills"] = new JsonArray() };
+				return reply.ToJsonString(relaxed);
+			}
 			if (!guilds.TryGetValue(sid, out guild))
 				return reply.ToJsonString(relaxed);
+			if (name == "updateguildname")
+			{
+				// A stand-in world's guild's name is taken; the rename's price is the client's
+				// CommonData.changeGuildNameCost, which the login names none of (0).
+				if (JsonNode.Parse(Fill(Read(System.IO.Path.Combine("api", "guildsearch.json")), args))["detail"]["guild_list"].AsArray().Any(g => g["guild_name"].ToString() == args["name"]))
+					return Refusal("exist-name");
+				guild["nm"] = args["name"];
+				detail["cash"] = Pay(sid, "cash", 0);
+			}
 			if (name == "sendpushmessage")
 				guild["last_push_dt"] = detail["last_push_dt"].DeepClone();	// the guild lobby's
 			args.TryGetValue("gid", out gid);

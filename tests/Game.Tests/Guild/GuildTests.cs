@@ -374,6 +374,68 @@ public class GuildTests : IDisposable
 		Assert.Empty(GameHost.exceptions);
 	}
 
+	// The master of a new guild edits its introduction (the text box), then renames it from the info
+	// tab's menu: an empty name (GUILD82), a banned word (GUILD83) and a world guild's name (the
+	// server's exist-name: GUILD7) are refused, Paladins is taken (GUILD19).
+	[Fact]
+	public void MasterEditsTheIntroAndRenamesTheGuild()
+	{
+		Lobby(0);
+		CreateGuild();
+		GameHost.Click("GuildMain/m_objectLand/MANAGEMENT");
+		GameHost.RunUntil(() => GameHost.Active("GuildManageMain/info/m_buttonIntroModify") && GuildManageMain.instance._successGuildSettingPacket);
+		GameHost.Click("GuildManageMain/info/m_buttonIntroModify");
+		GameHost.Type("TextInputBox(Clone)/input", "We raid at nine");
+		GameHost.Click("TextInputBox(Clone)/okButton");
+		GameHost.RunUntil(() => GameHost.Label("GuildManageMain/info/m_labelIntro") == "We raid at nine");
+		Assert.Contains(GameHost.requests, r => r == "updateguildintro " + Sid + "&intro=We raid at nine");
+		const string menu = "GuildManageMain/m_popupMenu", rename = menu + "/m_popupChangeName";
+		GameHost.Click("GuildManageMain/info/m_buttonGuildManage");
+		GameHost.Click(menu + "/m_buttonChanageName");
+		foreach ((string name, string message) in new[] { ("", "GUILD82"), ("theBadwordGuild", "GUILD83"), ("Lancers", "GUILD7"), ("Paladins", "GUILD19") })
+		{
+			GameHost.Type(rename + "/m_inputName", name);
+			GameHost.Click(rename + "/okButton");
+			GameHost.RunUntil(() => GameHost.Popup != null);
+			Assert.Equal(message, GameHost.Popup);
+			GameHost.Click(Ok);
+		}
+		Assert.Equal(2, GameHost.requests.Count(r => r.StartsWith("updateguildname ")));
+		GameHost.RunUntil(() => GameHost.Label("GuildManageMain/info/m_labelGuildName") == "Paladins");
+		Assert.Contains(GameHost.requests, r => r == "updateguildname " + Sid + "&name=Paladins");
+		Assert.Empty(GameHost.exceptions);
+	}
+
+	// The master sets the guild to take requests (GuildJoinType.Request), then breaks it (GUILD20, OK:
+	// GUILD18, OK): back at the lobby without a guild, whose state refresh says so. The master's leave
+	// button takes no touch (the code's GUILD37 is for a master's leave).
+	[Fact]
+	public void MasterSetsTheJoinTypeAndBreaksTheGuild()
+	{
+		Lobby(0);
+		CreateGuild();
+		GameHost.Click("GuildMain/m_objectLand/MANAGEMENT");
+		GameHost.RunUntil(() => GameHost.Active("GuildManageMain/info/m_buttonGuildManage") && GuildManageMain.instance._successGuildSettingPacket);
+		const string menu = "GuildManageMain/m_popupMenu";
+		GameHost.Click("GuildManageMain/info/m_buttonGuildManage");
+		Assert.False(Touch.Click(menu + "/m_buttonLeave"));
+		GameHost.Click(menu + "/m_buttonSetting");
+		GameHost.Click(menu + "/m_popupSetting/requestJoinType");
+		GameHost.Click(menu + "/m_popupSetting/okButton");
+		GameHost.RunUntil(() => !GameHost.Active(menu + "/m_popupSetting"));
+		Assert.Contains(GameHost.requests, r => r == "updateguildsearchcondition " + Sid + "&autojoin=0");
+		GameHost.RunUntil(() => GameHost.Label("GuildManageMain/info/m_labelJoinType") == "GUILD_SQUARE_9");
+		GameHost.Click(menu + "/m_buttonDestroy");
+		Assert.Equal("GUILD20", GameHost.Popup);
+		GameHost.Click(Ok);
+		GameHost.RunUntil(() => GameHost.Popup == "GUILD18");
+		Assert.Contains(GameHost.requests, r => r == "breakguild " + Sid + "&gid=1005");
+		GameHost.Click(Ok);
+		GameHost.RunUntil(() => LobbySceneBase.IsCurrentScene(LobbyScene.Main));
+		Assert.False(FriendManager.instance.myData.guildData.hasJoined());
+		Assert.Empty(GameHost.exceptions);
+	}
+
 	// The key of the board's row with the title (null: none).
 	static string Post(string title)
 	{
