@@ -150,9 +150,18 @@ static partial class Scenes
 		GuildManageMembersList list = Host.Part(members, "list", typeof(GuildManageMembersList)).GetComponent<GuildManageMembersList>();
 		GuildManageMembersSetting setting = Host.Part(members, "setting", typeof(GuildManageMembersSetting)).GetComponent<GuildManageMembersSetting>();
 		tabs.m_tabObjects = new[] { list.gameObject, setting.gameObject, join.gameObject };
-		// The setting tab's rows (the master, the sub-masters, all members): the master banishes a member.
+		// The setting tab's rows (the master, the sub-masters, all members): the master banishes a member,
+		// makes a member sub-master, dismisses a sub-master or hands it the master (whose OK then goes to
+		// the lobby).
 		setting.m_prefabMaster = setting.m_prefabSubMaster = setting.m_prefabMembers = Prefab("GuildMemberManagingSlotItem", slot =>
-			OnClick(slot.GetComponent<GuildMemberManagingSlotItem>()._buttonBanish.gameObject, slot.GetComponent<GuildMemberManagingSlotItem>(), "OnClickBanish"));
+		{
+			GuildMemberManagingSlotItem item = slot.GetComponent<GuildMemberManagingSlotItem>();
+			OnClick(item._buttonBanish.gameObject, item, "OnClickBanish");
+			OnClick(item._buttonMandateSubMaster.gameObject, item, "OnClickMandatedToSubMaster");
+			OnClick(item._buttonDismiss.gameObject, item, "OnClickDismiss");
+			OnClick(item._buttonMandateMaster.gameObject, item, "OnClickMandatedToMaster");
+			slot.AddComponent<GuildLobbyRelay>();
+		});
 		// The list's order (by login, by contribution; login at first) and friendship points to all.
 		list.m_checkBoxSort = Tabs(list.gameObject, list.gameObject, "loginSort", "pointSort");
 		foreach (UICustomCheckbox box in list.m_checkBoxSort)
@@ -241,8 +250,9 @@ static partial class Scenes
 			popup.gameObject.SetActive(false);
 	}
 
-	// The management menu's OK after a break or a leave (MoveToLobby, sent to the menu) moves to the
-	// lobby, as the guild lobby's own MoveToLobby does (that screen is hidden, so takes no message).
+	// The OK after a break or a leave (MoveToLobby, sent to the management menu) or after the master is
+	// handed on (sent to the member's row) moves to the lobby, as the guild lobby's own MoveToLobby does
+	// (that screen is hidden, so takes no message).
 	internal sealed class GuildLobbyRelay : MonoBehaviour
 	{
 		void MoveToLobby()

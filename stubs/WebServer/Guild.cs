@@ -296,6 +296,25 @@ public sealed partial class WebServer
 				guild["nm"] = args["name"];
 				detail["cash"] = Pay(sid, "cash", 0);
 			}
+			if (name == "appointguildsubleader" || name == "dismissguildsubleader" || name == "mandateguildmaster")
+			{
+				// The member's grade (GuildGradeType: 0 master, 1 normal, 2 sub-master): a normal member
+				// is made sub-master, a sub-master normal again or master, the player then normal.
+				JsonNode target = guild["members"].AsArray().FirstOrDefault(m => m["usn"].ToString() == args["targetusn"]);
+				int grade = target == null ? -1 : (int)target["member_grade"];
+				if (target == null)
+					return Refusal(name == "mandateguildmaster" ? "target-user-not-exist" : "user-not-exist");
+				if (name == "appointguildsubleader" && grade != 1)
+					return Refusal("user-is-not-normal-member");
+				if (name != "appointguildsubleader" && grade != 2)
+					return Refusal(name == "mandateguildmaster" ? "target-user-is-not-sub-leader" : "user-is-not-sub-leader");
+				target["member_grade"] = name == "appointguildsubleader" ? 2 : name == "dismissguildsubleader" ? 1 : 0;
+				if (name == "mandateguildmaster")
+				{
+					guild["members"].AsArray().First(m => m["usn"].ToString() == args["usn"])["member_grade"] = 1;
+					(guild["member_grade"], guild["gmu"]) = (1, target["usn"].DeepClone());
+				}
+			}
 			if (name == "sendpushmessage")
 				guild["last_push_dt"] = detail["last_push_dt"].DeepClone();	// the guild lobby's
 			args.TryGetValue("gid", out gid);

@@ -269,6 +269,81 @@ public class GuildTests : IDisposable
 		Assert.Empty(GameHost.exceptions);
 	}
 
+	// The master of a new guild, in management, takes the applicant in and opens the setting tab's rows.
+	static void AcceptAndSetUp()
+	{
+		GameHost.Click("GuildMain/m_objectLand/MANAGEMENT");
+		GameHost.RunUntil(() => GameHost.Active("GuildManageMain/membersTab") && GuildManageMain.instance._successGuildSettingPacket);
+		GameHost.Click("GuildManageMain/membersTab");
+		GameHost.Frames(1);
+		GameHost.Click("GuildManageMain/members/joinTab");
+		GameHost.RunUntil(() => GameHost.Active("GuildManageMain/members/join/m_grid/GuildApplicantSlotItem/acceptButton"));
+		GameHost.Click("GuildManageMain/members/join/m_grid/GuildApplicantSlotItem/acceptButton");
+		GameHost.RunUntil(() => FriendManager.instance.myData.guildData.numOfMember == 2);
+		GameHost.Click("GuildManageMain/members/settingTab");
+		GameHost.RunUntil(() => UnityEngine.Object.FindObjectsOfType<GuildMemberManagingSlotItem>().Count(r => r.transform.parent.name == "m_gridMembers") == 2);
+	}
+
+	// A grade button of the member's row (the master's row has none), its question confirmed; the rows
+	// drawn anew from the list that the answer asks again.
+	static void Grade(string button, string question, string call)
+	{
+		int asked = GameHost.requests.Count;
+		GameHost.Click("GuildManageMain/members/setting/m_gridMembers/" + button + "#1");
+		Assert.Equal(question, GameHost.Popup);
+		GameHost.Click(Ok);
+		GameHost.RunUntil(() => GameHost.requests.Skip(asked).SkipWhile(r => !r.StartsWith(call + " ")).Any(r => r.StartsWith("guildmanage ")) && !GameHost.Active("ProgressUI/overlay"));
+		GameHost.Frames(2);
+		Assert.Contains(GameHost.requests, r => r == call + " " + Sid + "&targetusn=10002");
+	}
+
+	// The master makes the member a sub-master (GUILD68: the sub-masters' row), then dismisses it
+	// (GUILD69: none).
+	[Fact]
+	public void MasterAppointsAndDismissesASubMaster()
+	{
+		Lobby(0);
+		CreateGuild();
+		AcceptAndSetUp();
+		const string sub = "GuildManageMain/members/setting/m_gridSubMaster/GuildMemberManagingSlotItem";
+		Grade("_buttonMandateSubMaster", "GUILD68", "appointguildsubleader");
+		Assert.Equal("applicant", GameHost.Label(sub + "/_labelName"));
+		Grade("_buttonDismiss", "GUILD69", "dismissguildsubleader");
+		Assert.False(GameHost.Active(sub));
+		Assert.Empty(GameHost.exceptions);
+	}
+
+	// The master hands the guild to the member made sub-master (GUILD80, OK: GUILD81, OK, the lobby); a
+	// normal member then, the player leaves from the menu (GUILDMODE28, OK: GUILD39): no guild.
+	[Fact]
+	public void MasterHandsTheGuildOnAndLeaves()
+	{
+		Lobby(0);
+		CreateGuild();
+		AcceptAndSetUp();
+		Grade("_buttonMandateSubMaster", "GUILD68", "appointguildsubleader");
+		GameHost.Click("GuildManageMain/members/setting/m_gridMembers/_buttonMandateMaster#1");
+		Assert.Equal("GUILD80", GameHost.Popup);
+		GameHost.Click(Ok);
+		GameHost.RunUntil(() => GameHost.Popup == "GUILD81");
+		Assert.Contains(GameHost.requests, r => r == "mandateguildmaster " + Sid + "&targetusn=10002");
+		Assert.Equal((int)GuildMemberGrade.Normal, FriendManager.instance.myData.guildData.my_grade);
+		GameHost.Click(Ok);
+		GameHost.RunUntil(() => LobbySceneBase.IsCurrentScene(LobbyScene.Main));
+		Building("MANAGEMENT");
+		GameHost.RunUntil(() => GameHost.Active("GuildManageMain/info/m_buttonGuildManage") && GuildManageMain.instance._successGuildSettingPacket);
+		GameHost.Click("GuildManageMain/info/m_buttonGuildManage");
+		GameHost.Click("GuildManageMain/m_popupMenu/m_buttonLeave");
+		Assert.Equal("GUILDMODE28", GameHost.Popup);
+		GameHost.Click(Ok);
+		GameHost.RunUntil(() => GameHost.Popup == "GUILD39");
+		Assert.Contains(GameHost.requests, r => r == "leaveguild " + Sid + "&gid=1005");
+		GameHost.Click(Ok);
+		GameHost.RunUntil(() => LobbySceneBase.IsCurrentScene(LobbyScene.Main));
+		Assert.False(FriendManager.instance.myData.guildData.hasJoined());
+		Assert.Empty(GameHost.exceptions);
+	}
+
 	// The master evolves the guild monster (the kept guild's is at level 3, with 1,000 guild points of
 	// the 500 asked) from management's monster row: the popup's evolve button moves the monster to the
 	// centre, the effect plays, the request goes and the result shows; its OK closes the popup.
