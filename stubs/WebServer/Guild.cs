@@ -19,7 +19,10 @@
 // (again: the code's already-invited-user); the square's join tab (getguildmembership) lists the
 // player's applications, which a withdrawal (guildapplywithdraw) drops, and the data file's
 // invitations but those it refused (guildrefuseinvite). The guild's creation takes its 100,000 coins
-// from the purse.
+// from the purse. The guild ranks put the kept guild among the world's (getguildrank.json) by points;
+// the board's posts, the notice and the replies are edited or dropped; the intro, name, join type,
+// members' grades and the guild's and shop's levels (priced by guild_building.txt) change the kept
+// guild, which a break or a leave drops (the state refresh then names none).
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.Encodings.Web;
@@ -314,6 +317,21 @@ public sealed partial class WebServer
 					guild["members"].AsArray().First(m => m["usn"].ToString() == args["usn"])["member_grade"] = 1;
 					(guild["member_grade"], guild["gmu"]) = (1, target["usn"].DeepClone());
 				}
+			}
+			if (name == "guildlevelup" || name == "guildshoplevelup")
+			{
+				// The building's rows of the game data (guild_building.txt: the guild's type 1, its shop's
+				// 2): its level's next_point is the price in guild points, and the next level must be there.
+				string key = name == "guildlevelup" ? "lv" : "shop_level";
+				int level = (int)guild[key];
+				JsonArray levels = Row("guild_building.txt", r => (int)r["type"] == (name == "guildlevelup" ? 1 : 2))["levels"].AsArray();
+				int price = (int?)levels.FirstOrDefault(l => (int)l["level"] == level)?["next_point"] ?? -1;
+				if (price < 0 || !levels.Any(l => (int)l["level"] == level + 1))
+					return Refusal("max-guild-level");
+				if ((int)guild["guild_ruby"] < price)
+					return Refusal("not-enough-guild-point");
+				(guild[key], guild["guild_ruby"]) = (level + 1, (int)guild["guild_ruby"] - price);
+				(detail[key], detail["guild_ruby"]) = (level + 1, guild["guild_ruby"].DeepClone());
 			}
 			if (name == "sendpushmessage")
 				guild["last_push_dt"] = detail["last_push_dt"].DeepClone();	// the guild lobby's

@@ -344,6 +344,56 @@ public class GuildTests : IDisposable
 		Assert.Empty(GameHost.exceptions);
 	}
 
+	// A building's row of management's info tab (by its name), its level-up button touched once the
+	// screen has its data.
+	static void LevelUp(GUILD_BUILDING_TYPE type)
+	{
+		string name = GuildDataManager.Instance.GetBuildingName(type);
+		GuildManageBuildingSlot row = null;
+		GameHost.RunUntil(() => GuildManageMain.instance._successGuildSettingPacket && (row = UnityEngine.Object.FindObjectsOfType<GuildManageBuildingSlot>().FirstOrDefault(s => s.m_labelName.text == name)) != null
+			&& row.m_buttonLevelUp.gameObject.activeInHierarchy);
+		UICamera.Click(row.m_buttonLevelUp.gameObject);
+	}
+
+	// The master of a new guild (level 2, 1,000 points) raises the guild to level 3 for its 1,000
+	// points; the shop's level-up, with none left, gets the code's SHOP81 and sends nothing.
+	[Fact]
+	public void MasterRaisesTheGuild()
+	{
+		Lobby(0);
+		CreateGuild();
+		GameHost.Click("GuildMain/m_objectLand/MANAGEMENT");
+		const string popup = "GuildManageMain/m_popupBuildLevelup";
+		LevelUp(GUILD_BUILDING_TYPE.MANAGEMENT);
+		Assert.Equal("1,000", GameHost.Label(popup + "/m_labelPrice"));
+		GameHost.Click(popup + "/levelUpButton");
+		GameHost.RunUntil(() => FriendManager.instance.myData.guildData.level == 3);
+		Assert.Contains(GameHost.requests, r => r == "guildlevelup " + Sid);
+		Assert.Equal(0, FriendManager.instance.myData.guildData.guild_ruby);
+		Assert.Equal("LV 3", GameHost.Label(popup + "/m_slotResult/m_labelLevel"));
+		GameHost.Click(popup + "/closeButton");
+		LevelUp(GUILD_BUILDING_TYPE.SHOP);
+		GameHost.Click(popup + "/levelUpButton");
+		Assert.Equal("SHOP81", GameHost.Popup);
+		Assert.DoesNotContain(GameHost.requests, r => r.StartsWith("guildshoplevelup " + Sid));
+		GameHost.Click(Ok);
+		Assert.Empty(GameHost.exceptions);
+	}
+
+	[Fact]
+	public void MasterRaisesTheGuildShop()
+	{
+		Lobby(0);
+		CreateGuild();
+		GameHost.Click("GuildMain/m_objectLand/MANAGEMENT");
+		LevelUp(GUILD_BUILDING_TYPE.SHOP);
+		GameHost.Click("GuildManageMain/m_popupBuildLevelup/levelUpButton");
+		GameHost.RunUntil(() => FriendManager.instance.myData.guildData.GetGuildBuildingLevel(GUILD_BUILDING_TYPE.SHOP) == 2);
+		Assert.Contains(GameHost.requests, r => r == "guildshoplevelup " + Sid);
+		Assert.Equal(0, FriendManager.instance.myData.guildData.guild_ruby);
+		Assert.Empty(GameHost.exceptions);
+	}
+
 	// The master evolves the guild monster (the kept guild's is at level 3, with 1,000 guild points of
 	// the 500 asked) from management's monster row: the popup's evolve button moves the monster to the
 	// centre, the effect plays, the request goes and the result shows; its OK closes the popup.
@@ -354,7 +404,7 @@ public class GuildTests : IDisposable
 		CreateGuild();
 		GameHost.Click("GuildMain/m_objectLand/MANAGEMENT");
 		GameHost.RunUntil(() => GameHost.Active("GuildManageMain/info/m_grid/GuildManageBuildingSlot"));
-		GameHost.Click("GuildManageMain/info/m_grid/m_buttonLevelUp#1");
+		GameHost.Click("GuildManageMain/info/m_grid/m_buttonLevelUp#2");
 		const string popup = "GuildMonsterEvolvePopupUI(Clone)";
 		Assert.Equal("500", GameHost.Label(popup + "/_costLabel"));
 		GameHost.Click(popup + "/_readyObj/evolveButton");
