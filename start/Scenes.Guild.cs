@@ -118,6 +118,27 @@ static partial class Scenes
 			OnClick(item.m_buttonLevelUp.gameObject, item, "OnClickLevelUp");
 			OnClick(item.m_buttonQuickLink.gameObject, item, "OnClickQuickLink");
 		});
+		// The info tab's introduction edit (the text box) and its management menu: the rename, the join
+		// setting, the break and the leave (each by grade), the close; the rename's popup (OK, cancel) and
+		// the setting's (a box a GuildJoinType: request, free; OK, close), shut until the menu opens them.
+		OnClick(info.m_buttonIntroModify.gameObject, info, "OnClickIntroModify");
+		OnClick(info.m_buttonGuildManage.gameObject, info, "OnClickGuildManage");
+		GuildManageMenuPopup menu = manage.m_popupMenu;
+		OnClick(menu.m_buttonChanageName.gameObject, menu, "OnClickChangeName");
+		OnClick(menu.m_buttonSetting.gameObject, menu, "OnClickSetting");
+		OnClick(menu.m_buttonDestroy.gameObject, menu, "OnClickDestory");
+		OnClick(menu.m_buttonLeave.gameObject, menu, "OnClickLeave");
+		OnClick(Child(menu.gameObject, "closeButton"), menu, "OnClickClose");
+		GuildManageMenuChangeName rename = menu.m_popupChangeName;
+		OnClick(Child(rename.gameObject, "okButton"), rename, "OnClickOk");
+		OnClick(Child(rename.gameObject, "cancelButton"), rename, "OnClickCancel");
+		GuildManageMenuSetting condition = menu.m_popupSetting;
+		condition.m_checkBoxJoinTypes = Tabs(condition.gameObject, null, "requestJoinType", "freeJoinType");
+		OnClick(Child(condition.gameObject, "okButton"), condition, "OnClickOk");
+		OnClick(Child(condition.gameObject, "closeButton"), condition, "OnClickClose");
+		rename.gameObject.SetActive(false);
+		condition.gameObject.SetActive(false);
+		menu.gameObject.AddComponent<GuildLobbyRelay>();
 		// The building's level-up popup: its button asks the server, its close button hides it.
 		GuildBuildingLevelupPopup levelup = manage.m_popupBuildLevelup;
 		OnClick(Child(levelup.gameObject, "levelUpButton"), levelup, "OnClickLevelUp");
@@ -129,9 +150,18 @@ static partial class Scenes
 		GuildManageMembersList list = Host.Part(members, "list", typeof(GuildManageMembersList)).GetComponent<GuildManageMembersList>();
 		GuildManageMembersSetting setting = Host.Part(members, "setting", typeof(GuildManageMembersSetting)).GetComponent<GuildManageMembersSetting>();
 		tabs.m_tabObjects = new[] { list.gameObject, setting.gameObject, join.gameObject };
-		// The setting tab's rows (the master, the sub-masters, all members): the master banishes a member.
+		// The setting tab's rows (the master, the sub-masters, all members): the master banishes a member,
+		// makes a member sub-master, dismisses a sub-master or hands it the master (whose OK then goes to
+		// the lobby).
 		setting.m_prefabMaster = setting.m_prefabSubMaster = setting.m_prefabMembers = Prefab("GuildMemberManagingSlotItem", slot =>
-			OnClick(slot.GetComponent<GuildMemberManagingSlotItem>()._buttonBanish.gameObject, slot.GetComponent<GuildMemberManagingSlotItem>(), "OnClickBanish"));
+		{
+			GuildMemberManagingSlotItem item = slot.GetComponent<GuildMemberManagingSlotItem>();
+			OnClick(item._buttonBanish.gameObject, item, "OnClickBanish");
+			OnClick(item._buttonMandateSubMaster.gameObject, item, "OnClickMandatedToSubMaster");
+			OnClick(item._buttonDismiss.gameObject, item, "OnClickDismiss");
+			OnClick(item._buttonMandateMaster.gameObject, item, "OnClickMandatedToMaster");
+			slot.AddComponent<GuildLobbyRelay>();
+		});
 		// The list's order (by login, by contribution; login at first) and friendship points to all.
 		list.m_checkBoxSort = Tabs(list.gameObject, list.gameObject, "loginSort", "pointSort");
 		foreach (UICustomCheckbox box in list.m_checkBoxSort)
@@ -165,12 +195,35 @@ static partial class Scenes
 		board.m_checkboxOnlyMine.eventReceiver = board.gameObject;
 		board.m_checkboxOnlyMine.functionName = "OnActivateShowOnlyMine";
 
-		// A post's detail: its replies' rows, the reply input (the write button waits for a text) and
-		// the write button.
+		// A post's detail: its replies' rows (the writer's edit, the writer's or master's delete), the
+		// reply input (the write button waits for a text) and the write button; the post's edit and
+		// delete, and the notice's push to the members.
 		GuildManageBoardDetailPopup detail = manage.m_popupBoardDetail;
-		detail.m_prefabReply = Resources.Load<GameObject>("GuildManageBoardReplySlot");
+		detail.m_prefabReply = Prefab("GuildManageBoardReplySlot", slot =>
+		{
+			GuildManageBoardReplySlot item = slot.GetComponent<GuildManageBoardReplySlot>();
+			OnClick(item.m_buttonModify.gameObject, item, "OnClickModify");
+			OnClick(item.m_buttonDelete.gameObject, item, "OnClickDelete");
+		});
 		detail.m_inputReply.onChange.Add(new EventDelegate(detail, "OnChangeWriteReply"));
 		OnClick(detail.m_buttonReplyWrite.gameObject, detail, "OnClickWriteReply");
+		OnClick(detail.m_buttonModify.gameObject, detail, "OnClickModity");
+		OnClick(detail.m_buttonDelete.gameObject, detail, "OnClickDelete");
+		OnClick(detail.m_buttonNotice.gameObject, detail, "OnClickPushNotice");
+		// The text box (a reply's edit, the introduction's): OK hands its text on, Cancel drops it.
+		Host.RegisterPrefab("ui/TextInputBox", go =>
+		{
+			TextInputBox box = go.GetComponent<TextInputBox>();
+			OnClick(Child(go, "okButton"), box, "OnClickOk");
+			OnClick(Child(go, "cancelButton"), box, "OnClickCancel");
+		});
+		// The push's confirmation (its OK waits out the push's cool-down).
+		Host.RegisterPrefab("ui/ButtomLinePopupUI", go =>
+		{
+			ButtomLinePopupUI popup = go.GetComponent<ButtomLinePopupUI>();
+			OnClick(popup._okBtn.gameObject, popup, "onClickOk");
+			OnClick(popup._cancelBtn.gameObject, popup, "onClickCancel");
+		});
 
 		// The exchange: a slot an input currency of the guild's trades (coins, crystals), each with its
 		// trade button and its all-of-today's button (the event's count under its own group); the
@@ -195,6 +248,17 @@ static partial class Scenes
 		OnClick(Child(write.gameObject, "cancelButton"), write, "OnClickCancel");
 		foreach (MonoBehaviour popup in new MonoBehaviour[] { write, manage.m_popupMenu, manage.m_popupBuildLevelup, manage.m_popupBoardDetail, manage.m_popupExchange })
 			popup.gameObject.SetActive(false);
+	}
+
+	// The OK after a break or a leave (MoveToLobby, sent to the management menu) or after the master is
+	// handed on (sent to the member's row) moves to the lobby, as the guild lobby's own MoveToLobby does
+	// (that screen is hidden, so takes no message).
+	internal sealed class GuildLobbyRelay : MonoBehaviour
+	{
+		void MoveToLobby()
+		{
+			LobbySceneBase.instance.SwitchScene(LobbyScene.Main, false);
+		}
 	}
 
 	// The shop: the guild's items for guild ruby, a row each with its buy button.

@@ -19,7 +19,10 @@
 // (again: the code's already-invited-user); the square's join tab (getguildmembership) lists the
 // player's applications, which a withdrawal (guildapplywithdraw) drops, and the data file's
 // invitations but those it refused (guildrefuseinvite). The guild's creation takes its 100,000 coins
-// from the purse.
+// from the purse. The guild ranks put the kept guild among the world's (getguildrank.json) by points;
+// the board's posts, the notice and the replies are edited or dropped; the intro, name, join type,
+// members' grades and the guild's and shop's levels (priced by guild_building.txt) change the kept
+// guild, which a break or a leave drops (the state refresh then names none).
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.Encodings.Web;
@@ -34,6 +37,13 @@ public sealed partial class WebServer
 	readonly JsonArray board = new JsonArray();
 	// The replies written in the run, by their post's key.
 	readonly Dictionary<string, JsonArray> replies = new Dictionary<string, JsonArray>();
+	// The board's notice (getguildboardlist's data, as edited in the run), the stand-in world's posts
+	// deleted in the run, and the counts of posts and of replies written (their keys' numbers).
+	JsonNode notice;
+	readonly HashSet<string> dropped = new HashSet<string>();
+	int posted, replied;
+	// The players who broke or left their guild (and made none since), by session id.
+	readonly HashSet<string> guildless = new HashSet<string>();
 	// The applications made in the run, as "SID/GID".
 	readonly HashSet<string> applications = new HashSet<string>();
 	// The invitations refused in the run, as "SID/GID".
@@ -54,7 +64,7 @@ public sealed partial class WebServer
 	string Guild(string name, Dictionary<string, string> args, string body)
 	{
 		string sid, gid, musn;
-		if (!args.TryGetValue("sid", out sid) || !(name.Contains("guild") || name == "buyshopitem"))
+		if (!args.TryGetValue("sid", out sid) || !(name.Contains("guild") || name == "buyshopitem" || name == "sendpushmessage"))
 			return body;
 		JsonObject reply = JsonNode.Parse(body) as JsonObject;
 		JsonObject detail = reply == null ? null : reply["detail"] as JsonObject;
@@ -103,8 +113,31 @@ public sealed partial class WebServer
 			}
 			return reply.ToJsonString(relaxed);
 		}
+		if (name == "guilddetailsearch")
+		{
+			// The stand-in world's guilds (the guild search's) of the join type asked.
+			detail["guild_list"] = new JsonArray(JsonNode.Parse(Fill(Read(System.IO.Path.Combine("api", "guildsearch.json")), args))["detail"]["guild_list"].AsArray()
+				.Where(g => g["autojoin"].ToString() == args.GetValueOrDefault("autojoin")).Select(g => g.DeepClone()).ToArray());
+			return reply.ToJsonString(relaxed);
+		}
 		lock (guilds)
 		{
+			if (name == "getguildrank" || name == "getguildranklistaroundmyguild")
+			{
+				// The stand-in world's guilds (getguildrank's data) and the player's kept guild, ranked
+				// by their points: a page of ten, or the two ranks on each side of the player's guild.
+				List<JsonNode> ranked = JsonNode.Parse(Fill(ReadApi("getguildrank", args), args))["detail"]["rank_list"].AsArray().ToList();
+				if (guilds.TryGetValue(sid, out guild))
+					ranked.Add(new JsonObject { ["id"] = guild["gid"].DeepClone(), ["rank"] = 0, ["lv"] = guild["lv"].DeepClone(), ["gp"] = guild["gp"].DeepClone(), ["nm"] = guild["nm"].DeepClone(), ["intr"] = guild["guild_intro"].DeepClone() });
+				ranked = ranked.OrderByDescending(g => (int)g["gp"]).ToList();
+				for (int i = 0; i < ranked.Count; i++)
+					ranked[i]["rank"] = i + 1;
+				int mine = ranked.FindIndex(g => g["id"].ToString() == args["guild.gid"]);
+				IEnumerable<JsonNode> shown = name == "getguildrank" ? ranked.Skip((int.Parse(args.GetValueOrDefault("page", "1")) - 1) * 10).Take(10)
+					: ranked.Where((g, i) => mine >= 0 && System.Math.Abs(i - mine) <= 2);
+				detail["rank_list"] = new JsonArray(shown.Select(g => g.DeepClone()).ToArray());
+				return reply.ToJsonString(relaxed);
+			}
 			if (name == "buyshopitem")
 			{
 				// The item's row of the shop data: the guild shop's (paid in guild points) and the
@@ -166,25 +199,49 @@ public sealed partial class WebServer
 				detail["coin"] = coins;
 				args["gid"] = detail["guild_no"].ToString();
 				guilds[sid] = JsonNode.Parse(Fill(Read("guild.json"), args)).AsObject();
+				guildless.Remove(sid);
 				return reply.ToJsonString(relaxed);
 			}
 			if (detail["board_list"] is JsonArray posts)
 			{
+				JsonNode world = JsonNode.Parse(Fill(ReadApi("getguildboardlist", args), args))["detail"];
+				notice ??= world["notice"].DeepClone();
 				if (name == "writeguildboard")
 					foreach (JsonNode post in posts.ToArray())
 					{
 						posts.Remove(post);
-						post["key"] = "b" + (board.Count + 1);
+						post["key"] = "b" + ++posted;
 						board.Add(post);
 					}
+				if (name == "modifyguildboard" || name == "deleteguildboard")
+				{
+					// The post of the key (the run's, the world's or the notice) takes its new title and
+					// text (the notice stays one), or goes with its replies.
+					string key = args["key"];
+					JsonNode post = notice["key"].ToString() == key ? notice : board.FirstOrDefault(p => p["key"].ToString() == key)
+						?? world["board_list"].AsArray().FirstOrDefault(p => p["key"].ToString() == key && !dropped.Contains(key));
+					if (post == null)
+						return Refusal("key-not-exists");
+					if (name == "deleteguildboard")
+					{
+						board.Remove(post);
+						dropped.Add(key);
+						replies.Remove(key);
+					}
+					else
+						(post["title"], post["text"]) = (args["title"], args["text"]);
+				}
 				// The stand-in world's posts (getguildboardlist's data) and the run's; each counts its replies.
-				JsonArray listed = JsonNode.Parse(Fill(ReadApi("getguildboardlist", args), args))["detail"]["board_list"].AsArray();
+				JsonArray listed = world["board_list"].AsArray();
+				foreach (JsonNode post in listed.Where(p => dropped.Contains(p["key"].ToString())).ToList())
+					listed.Remove(post);
 				foreach (JsonNode post in board)
 					listed.Add(post.DeepClone());
-				foreach (JsonNode post in listed)
+				foreach (JsonNode post in listed.Append(notice))
 					if (replies.TryGetValue(post["key"].ToString(), out JsonArray kept))
 						post["reply"] = kept.Count;
 				detail["board_list"] = listed.DeepClone();
+				detail["notice"] = notice.DeepClone();
 				return reply.ToJsonString(relaxed);
 			}
 			if (detail["reply_list"] is JsonArray list)
@@ -195,17 +252,89 @@ public sealed partial class WebServer
 				if (!replies.TryGetValue(post, out JsonArray kept))
 					replies[post] = kept = JsonNode.Parse(Fill(ReadApi("getguildboardreply", args), args))["detail"]["reply_list"].AsArray();
 				if (name == "writeguildboardreply")
-					foreach (JsonNode written in list.ToArray())
+					foreach (JsonNode text in list.ToArray())
 					{
-						list.Remove(written);
-						written["key"] = "r" + (kept.Count + 1);
-						kept.Add(written);
+						list.Remove(text);
+						text["key"] = "r" + ++replied;
+						kept.Add(text);
 					}
+				if (name == "modifyguildboardreply" || name == "deleteguildboardreply")
+				{
+					// The reply of the key takes its new text, or goes.
+					JsonNode mine = kept.FirstOrDefault(r => r["key"].ToString() == args["key"]);
+					if (mine == null)
+						return Refusal("invalid-reply");
+					if (name == "deleteguildboardreply")
+						kept.Remove(mine);
+					else
+						mine["text"] = args["text"];
+				}
 				detail["reply_list"] = kept.DeepClone();
+				return reply.ToJsonString(relaxed);
+			}
+			if (name == "breakguild" || name == "leaveguild")
+			{
+				// The master breaks the guild once alone in it; a member leaves. The player then has none.
+				if (name == "breakguild" && guilds.TryGetValue(sid, out guild) && guild["members"].AsArray().Count > 1)
+					return Refusal("exist-guild-member");
+				if (name == "leaveguild" && guilds.TryGetValue(sid, out guild) && (int)guild["member_grade"] == 0)	// GuildGradeType.MASTER
+					return Refusal("guild-master");
+				guilds.Remove(sid);
+				guildless.Add(sid);
+				return reply.ToJsonString(relaxed);
+			}
+			if (name == "guildstatusrefresh" && guildless.Contains(sid))
+			{
+				reply["detail"] = new JsonObject { ["gid"] = 0, ["members"] = new JsonArray(), ["laboratory_skills"] = new JsonArray() };
 				return reply.ToJsonString(relaxed);
 			}
 			if (!guilds.TryGetValue(sid, out guild))
 				return reply.ToJsonString(relaxed);
+			if (name == "updateguildname")
+			{
+				// A stand-in world's guild's name is taken; the rename's price is the client's
+				// CommonData.changeGuildNameCost, which the login names none of (0).
+				if (JsonNode.Parse(Fill(Read(System.IO.Path.Combine("api", "guildsearch.json")), args))["detail"]["guild_list"].AsArray().Any(g => g["guild_name"].ToString() == args["name"]))
+					return Refusal("exist-name");
+				guild["nm"] = args["name"];
+				detail["cash"] = Pay(sid, "cash", 0);
+			}
+			if (name == "appointguildsubleader" || name == "dismissguildsubleader" || name == "mandateguildmaster")
+			{
+				// The member's grade (GuildGradeType: 0 master, 1 normal, 2 sub-master): a normal member
+				// is made sub-master, a sub-master normal again or master, the player then normal.
+				JsonNode target = guild["members"].AsArray().FirstOrDefault(m => m["usn"].ToString() == args["targetusn"]);
+				int grade = target == null ? -1 : (int)target["member_grade"];
+				if (target == null)
+					return Refusal(name == "mandateguildmaster" ? "target-user-not-exist" : "user-not-exist");
+				if (name == "appointguildsubleader" && grade != 1)
+					return Refusal("user-is-not-normal-member");
+				if (name != "appointguildsubleader" && grade != 2)
+					return Refusal(name == "mandateguildmaster" ? "target-user-is-not-sub-leader" : "user-is-not-sub-leader");
+				target["member_grade"] = name == "appointguildsubleader" ? 2 : name == "dismissguildsubleader" ? 1 : 0;
+				if (name == "mandateguildmaster")
+				{
+					guild["members"].AsArray().First(m => m["usn"].ToString() == args["usn"])["member_grade"] = 1;
+					(guild["member_grade"], guild["gmu"]) = (1, target["usn"].DeepClone());
+				}
+			}
+			if (name == "guildlevelup" || name == "guildshoplevelup")
+			{
+				// The building's rows of the game data (guild_building.txt: the guild's type 1, its shop's
+				// 2): its level's next_point is the price in guild points, and the next level must be there.
+				string key = name == "guildlevelup" ? "lv" : "shop_level";
+				int level = (int)guild[key];
+				JsonArray levels = Row("guild_building.txt", r => (int)r["type"] == (name == "guildlevelup" ? 1 : 2))["levels"].AsArray();
+				int price = (int?)levels.FirstOrDefault(l => (int)l["level"] == level)?["next_point"] ?? -1;
+				if (price < 0 || !levels.Any(l => (int)l["level"] == level + 1))
+					return Refusal("max-guild-level");
+				if ((int)guild["guild_ruby"] < price)
+					return Refusal("not-enough-guild-point");
+				(guild[key], guild["guild_ruby"]) = (level + 1, (int)guild["guild_ruby"] - price);
+				(detail[key], detail["guild_ruby"]) = (level + 1, guild["guild_ruby"].DeepClone());
+			}
+			if (name == "sendpushmessage")
+				guild["last_push_dt"] = detail["last_push_dt"].DeepClone();	// the guild lobby's
 			args.TryGetValue("gid", out gid);
 			if (gid == guild["gid"].ToString() || name == "guildstatusrefresh")
 			{

@@ -160,6 +160,37 @@ public class GuildTests : IDisposable
 		Assert.Empty(GameHost.exceptions);
 	}
 
+	// A member's square opens on the ranks around the own guild (a new guild has no points: last of the
+	// stand-in world's five and it); the top ranks list all six. The search by join type lists the world's
+	// guilds taking requests; none joins freely (the code's GUILD_SQUARE_29).
+	[Fact]
+	public void MemberSeesTheRanksAndSearchesByJoinType()
+	{
+		Lobby(0);
+		CreateGuild();
+		GameHost.Click("GuildMain/m_objectLand/SQUARE");
+		static string Ranks() => string.Join(",", UnityEngine.Object.FindObjectsOfType<GuildRankSlotItem>().Select(r => r._guildRank.text.Split(' ')[0] + r._guildName.text).OrderBy(n => n, StringComparer.Ordinal));
+		GameHost.RunUntil(() => Ranks() == "4Queue,5Left,6Knights");
+		Assert.Contains(GameHost.requests, r => r == "getguildranklistaroundmyguild " + Sid);
+		GameHost.Click(Square + "/m_rank/topRankTab");
+		GameHost.RunUntil(() => Ranks() == "1Lancers,2Full,3guild,4Queue,5Left,6Knights");
+		// The search tab shows (and asks its recommended guilds) at its next frame.
+		int asked = GameHost.requests.Count;
+		GameHost.Click(Square + "/searchTab");
+		GameHost.RunUntil(() => GameHost.requests.Skip(asked).Any(r => r.StartsWith("getrecommendguild ")) && !GameHost.Active("ProgressUI/overlay"));
+		static string Found() => string.Join(",", UnityEngine.Object.FindObjectsOfType<GuildSearchSlotItem>().Select(r => r._guildName.text).OrderBy(n => n, StringComparer.Ordinal));
+		GameHost.Click(Square + "/m_search/requestJoinType");
+		GameHost.Click(Square + "/m_search/joinTypeSearchButton");
+		GameHost.RunUntil(() => Found() == "Full,Lancers,Left,Queue,guild");
+		Assert.Contains(GameHost.requests, r => r == "guilddetailsearch " + Sid + "&autojoin=0");
+		GameHost.Click(Square + "/m_search/freeJoinType");
+		GameHost.Click(Square + "/m_search/joinTypeSearchButton");
+		GameHost.RunUntil(() => GameHost.Popup == "GUILD_SQUARE_29");
+		Assert.Equal("", Found());
+		GameHost.Click(Ok);
+		Assert.Empty(GameHost.exceptions);
+	}
+
 	[Fact]
 	public void MasterAcceptsAnApplicant()
 	{
@@ -238,6 +269,131 @@ public class GuildTests : IDisposable
 		Assert.Empty(GameHost.exceptions);
 	}
 
+	// The master of a new guild, in management, takes the applicant in and opens the setting tab's rows.
+	static void AcceptAndSetUp()
+	{
+		GameHost.Click("GuildMain/m_objectLand/MANAGEMENT");
+		GameHost.RunUntil(() => GameHost.Active("GuildManageMain/membersTab") && GuildManageMain.instance._successGuildSettingPacket);
+		GameHost.Click("GuildManageMain/membersTab");
+		GameHost.Frames(1);
+		GameHost.Click("GuildManageMain/members/joinTab");
+		GameHost.RunUntil(() => GameHost.Active("GuildManageMain/members/join/m_grid/GuildApplicantSlotItem/acceptButton"));
+		GameHost.Click("GuildManageMain/members/join/m_grid/GuildApplicantSlotItem/acceptButton");
+		GameHost.RunUntil(() => FriendManager.instance.myData.guildData.numOfMember == 2);
+		GameHost.Click("GuildManageMain/members/settingTab");
+		GameHost.RunUntil(() => UnityEngine.Object.FindObjectsOfType<GuildMemberManagingSlotItem>().Count(r => r.transform.parent.name == "m_gridMembers") == 2);
+	}
+
+	// A grade button of the member's row (the master's row has none), its question confirmed; the rows
+	// drawn anew from the list that the answer asks again.
+	static void Grade(string button, string question, string call)
+	{
+		int asked = GameHost.requests.Count;
+		GameHost.Click("GuildManageMain/members/setting/m_gridMembers/" + button + "#1");
+		Assert.Equal(question, GameHost.Popup);
+		GameHost.Click(Ok);
+		GameHost.RunUntil(() => GameHost.requests.Skip(asked).SkipWhile(r => !r.StartsWith(call + " ")).Any(r => r.StartsWith("guildmanage ")) && !GameHost.Active("ProgressUI/overlay"));
+		GameHost.Frames(2);
+		Assert.Contains(GameHost.requests, r => r == call + " " + Sid + "&targetusn=10002");
+	}
+
+	// The master makes the member a sub-master (GUILD68: the sub-masters' row), then dismisses it
+	// (GUILD69: none).
+	[Fact]
+	public void MasterAppointsAndDismissesASubMaster()
+	{
+		Lobby(0);
+		CreateGuild();
+		AcceptAndSetUp();
+		const string sub = "GuildManageMain/members/setting/m_gridSubMaster/GuildMemberManagingSlotItem";
+		Grade("_buttonMandateSubMaster", "GUILD68", "appointguildsubleader");
+		Assert.Equal("applicant", GameHost.Label(sub + "/_labelName"));
+		Grade("_buttonDismiss", "GUILD69", "dismissguildsubleader");
+		Assert.False(GameHost.Active(sub));
+		Assert.Empty(GameHost.exceptions);
+	}
+
+	// The master hands the guild to the member made sub-master (GUILD80, OK: GUILD81, OK, the lobby); a
+	// normal member then, the player leaves from the menu (GUILDMODE28, OK: GUILD39): no guild.
+	[Fact]
+	public void MasterHandsTheGuildOnAndLeaves()
+	{
+		Lobby(0);
+		CreateGuild();
+		AcceptAndSetUp();
+		Grade("_buttonMandateSubMaster", "GUILD68", "appointguildsubleader");
+		GameHost.Click("GuildManageMain/members/setting/m_gridMembers/_buttonMandateMaster#1");
+		Assert.Equal("GUILD80", GameHost.Popup);
+		GameHost.Click(Ok);
+		GameHost.RunUntil(() => GameHost.Popup == "GUILD81");
+		Assert.Contains(GameHost.requests, r => r == "mandateguildmaster " + Sid + "&targetusn=10002");
+		Assert.Equal((int)GuildMemberGrade.Normal, FriendManager.instance.myData.guildData.my_grade);
+		GameHost.Click(Ok);
+		GameHost.RunUntil(() => LobbySceneBase.IsCurrentScene(LobbyScene.Main));
+		Building("MANAGEMENT");
+		GameHost.RunUntil(() => GameHost.Active("GuildManageMain/info/m_buttonGuildManage") && GuildManageMain.instance._successGuildSettingPacket);
+		GameHost.Click("GuildManageMain/info/m_buttonGuildManage");
+		GameHost.Click("GuildManageMain/m_popupMenu/m_buttonLeave");
+		Assert.Equal("GUILDMODE28", GameHost.Popup);
+		GameHost.Click(Ok);
+		GameHost.RunUntil(() => GameHost.Popup == "GUILD39");
+		Assert.Contains(GameHost.requests, r => r == "leaveguild " + Sid + "&gid=1005");
+		GameHost.Click(Ok);
+		GameHost.RunUntil(() => LobbySceneBase.IsCurrentScene(LobbyScene.Main));
+		Assert.False(FriendManager.instance.myData.guildData.hasJoined());
+		Assert.Empty(GameHost.exceptions);
+	}
+
+	// A building's row of management's info tab (by its name), its level-up button touched once the
+	// screen has its data.
+	static void LevelUp(GUILD_BUILDING_TYPE type)
+	{
+		string name = GuildDataManager.Instance.GetBuildingName(type);
+		GuildManageBuildingSlot row = null;
+		GameHost.RunUntil(() => GuildManageMain.instance._successGuildSettingPacket && (row = UnityEngine.Object.FindObjectsOfType<GuildManageBuildingSlot>().FirstOrDefault(s => s.m_labelName.text == name)) != null
+			&& row.m_buttonLevelUp.gameObject.activeInHierarchy);
+		UICamera.Click(row.m_buttonLevelUp.gameObject);
+	}
+
+	// The master of a new guild (level 2, 1,000 points) raises the guild to level 3 for its 1,000
+	// points; the shop's level-up, with none left, gets the code's SHOP81 and sends nothing.
+	[Fact]
+	public void MasterRaisesTheGuild()
+	{
+		Lobby(0);
+		CreateGuild();
+		GameHost.Click("GuildMain/m_objectLand/MANAGEMENT");
+		const string popup = "GuildManageMain/m_popupBuildLevelup";
+		LevelUp(GUILD_BUILDING_TYPE.MANAGEMENT);
+		Assert.Equal("1,000", GameHost.Label(popup + "/m_labelPrice"));
+		GameHost.Click(popup + "/levelUpButton");
+		GameHost.RunUntil(() => FriendManager.instance.myData.guildData.level == 3);
+		Assert.Contains(GameHost.requests, r => r == "guildlevelup " + Sid);
+		Assert.Equal(0, FriendManager.instance.myData.guildData.guild_ruby);
+		Assert.Equal("LV 3", GameHost.Label(popup + "/m_slotResult/m_labelLevel"));
+		GameHost.Click(popup + "/closeButton");
+		LevelUp(GUILD_BUILDING_TYPE.SHOP);
+		GameHost.Click(popup + "/levelUpButton");
+		Assert.Equal("SHOP81", GameHost.Popup);
+		Assert.DoesNotContain(GameHost.requests, r => r.StartsWith("guildshoplevelup " + Sid));
+		GameHost.Click(Ok);
+		Assert.Empty(GameHost.exceptions);
+	}
+
+	[Fact]
+	public void MasterRaisesTheGuildShop()
+	{
+		Lobby(0);
+		CreateGuild();
+		GameHost.Click("GuildMain/m_objectLand/MANAGEMENT");
+		LevelUp(GUILD_BUILDING_TYPE.SHOP);
+		GameHost.Click("GuildManageMain/m_popupBuildLevelup/levelUpButton");
+		GameHost.RunUntil(() => FriendManager.instance.myData.guildData.GetGuildBuildingLevel(GUILD_BUILDING_TYPE.SHOP) == 2);
+		Assert.Contains(GameHost.requests, r => r == "guildshoplevelup " + Sid);
+		Assert.Equal(0, FriendManager.instance.myData.guildData.guild_ruby);
+		Assert.Empty(GameHost.exceptions);
+	}
+
 	// The master evolves the guild monster (the kept guild's is at level 3, with 1,000 guild points of
 	// the 500 asked) from management's monster row: the popup's evolve button moves the monster to the
 	// centre, the effect plays, the request goes and the result shows; its OK closes the popup.
@@ -248,7 +404,7 @@ public class GuildTests : IDisposable
 		CreateGuild();
 		GameHost.Click("GuildMain/m_objectLand/MANAGEMENT");
 		GameHost.RunUntil(() => GameHost.Active("GuildManageMain/info/m_grid/GuildManageBuildingSlot"));
-		GameHost.Click("GuildManageMain/info/m_grid/m_buttonLevelUp#1");
+		GameHost.Click("GuildManageMain/info/m_grid/m_buttonLevelUp#2");
 		const string popup = "GuildMonsterEvolvePopupUI(Clone)";
 		Assert.Equal("500", GameHost.Label(popup + "/_costLabel"));
 		GameHost.Click(popup + "/_readyObj/evolveButton");
@@ -313,18 +469,17 @@ public class GuildTests : IDisposable
 		GameHost.Type(popup + "/m_inputBoardTitle", "Raid tonight");
 		GameHost.Type(popup + "/m_inputBoardContant", "Meet at nine");
 		GameHost.Click(popup + "/m_buttonSubmit");
-		GameHost.RunUntil(() => GuildManageMain.instance.board.GetGuildManageBoardData("b1") != null);
+		GameHost.RunUntil(() => Post("Raid tonight") != null);
 		Assert.Contains(GameHost.requests, r => r == "writeguildboard " + Sid + "&text=Meet at nine&title=Raid tonight&notice=0&boast=0");
 		Assert.False(GameHost.Active(popup));
-		Assert.Equal("Raid tonight", GuildManageMain.instance.board.GetGuildManageBoardData("b1").title);
-		// A second post stands beside the first, with its own key.
+		// A second post stands beside the first, with its own key (the run's posts: b1, b2 ...).
 		GameHost.Click("GuildManageMain/m_board/writeButton");
 		GameHost.Type(popup + "/m_inputBoardTitle", "Sale at dawn");
 		GameHost.Type(popup + "/m_inputBoardContant", "Bring coins");
 		GameHost.Click(popup + "/m_buttonSubmit");
-		GameHost.RunUntil(() => GuildManageMain.instance.board.GetGuildManageBoardData("b2") != null);
-		Assert.Equal("Sale at dawn", GuildManageMain.instance.board.GetGuildManageBoardData("b2").title);
-		Assert.Equal("Raid tonight", GuildManageMain.instance.board.GetGuildManageBoardData("b1").title);
+		GameHost.RunUntil(() => Post("Sale at dawn") != null);
+		Assert.StartsWith("b", Post("Raid tonight"));
+		Assert.NotEqual(Post("Raid tonight"), Post("Sale at dawn"));
 
 		// A post opens with its replies (none yet), and closes (once the board's rows are made anew).
 		GameHost.Frames(1);
@@ -341,6 +496,175 @@ public class GuildTests : IDisposable
 		UnityEngine.Host.PressKey(UnityEngine.KeyCode.Escape);
 		GameHost.Frames(1);
 		Assert.False(GameHost.Active("GuildManageMain/m_popupBoardDetail"));
+		Assert.Empty(GameHost.exceptions);
+	}
+
+	// The master of a new guild edits its introduction (the text box), then renames it from the info
+	// tab's menu: an empty name (GUILD82), a banned word (GUILD83) and a world guild's name (the
+	// server's exist-name: GUILD7) are refused, Paladins is taken (GUILD19).
+	[Fact]
+	public void MasterEditsTheIntroAndRenamesTheGuild()
+	{
+		Lobby(0);
+		CreateGuild();
+		GameHost.Click("GuildMain/m_objectLand/MANAGEMENT");
+		GameHost.RunUntil(() => GameHost.Active("GuildManageMain/info/m_buttonIntroModify") && GuildManageMain.instance._successGuildSettingPacket);
+		GameHost.Click("GuildManageMain/info/m_buttonIntroModify");
+		GameHost.Type("TextInputBox(Clone)/input", "We raid at nine");
+		GameHost.Click("TextInputBox(Clone)/okButton");
+		GameHost.RunUntil(() => GameHost.Label("GuildManageMain/info/m_labelIntro") == "We raid at nine");
+		Assert.Contains(GameHost.requests, r => r == "updateguildintro " + Sid + "&intro=We raid at nine");
+		const string menu = "GuildManageMain/m_popupMenu", rename = menu + "/m_popupChangeName";
+		GameHost.Click("GuildManageMain/info/m_buttonGuildManage");
+		GameHost.Click(menu + "/m_buttonChanageName");
+		foreach ((string name, string message) in new[] { ("", "GUILD82"), ("theBadwordGuild", "GUILD83"), ("Lancers", "GUILD7"), ("Paladins", "GUILD19") })
+		{
+			GameHost.Type(rename + "/m_inputName", name);
+			GameHost.Click(rename + "/okButton");
+			GameHost.RunUntil(() => GameHost.Popup != null);
+			Assert.Equal(message, GameHost.Popup);
+			GameHost.Click(Ok);
+		}
+		Assert.Equal(2, GameHost.requests.Count(r => r.StartsWith("updateguildname ")));
+		GameHost.RunUntil(() => GameHost.Label("GuildManageMain/info/m_labelGuildName") == "Paladins");
+		Assert.Contains(GameHost.requests, r => r == "updateguildname " + Sid + "&name=Paladins");
+		Assert.Empty(GameHost.exceptions);
+	}
+
+	// The master sets the guild to take requests (GuildJoinType.Request), then breaks it (GUILD20, OK:
+	// GUILD18, OK): back at the lobby without a guild, whose state refresh says so. The master's leave
+	// button takes no touch (the code's GUILD37 is for a master's leave).
+	[Fact]
+	public void MasterSetsTheJoinTypeAndBreaksTheGuild()
+	{
+		Lobby(0);
+		CreateGuild();
+		GameHost.Click("GuildMain/m_objectLand/MANAGEMENT");
+		GameHost.RunUntil(() => GameHost.Active("GuildManageMain/info/m_buttonGuildManage") && GuildManageMain.instance._successGuildSettingPacket);
+		const string menu = "GuildManageMain/m_popupMenu";
+		GameHost.Click("GuildManageMain/info/m_buttonGuildManage");
+		Assert.False(Touch.Click(menu + "/m_buttonLeave"));
+		GameHost.Click(menu + "/m_buttonSetting");
+		GameHost.Click(menu + "/m_popupSetting/requestJoinType");
+		GameHost.Click(menu + "/m_popupSetting/okButton");
+		GameHost.RunUntil(() => !GameHost.Active(menu + "/m_popupSetting"));
+		Assert.Contains(GameHost.requests, r => r == "updateguildsearchcondition " + Sid + "&autojoin=0");
+		GameHost.RunUntil(() => GameHost.Label("GuildManageMain/info/m_labelJoinType") == "GUILD_SQUARE_9");
+		GameHost.Click(menu + "/m_buttonDestroy");
+		Assert.Equal("GUILD20", GameHost.Popup);
+		GameHost.Click(Ok);
+		GameHost.RunUntil(() => GameHost.Popup == "GUILD18");
+		Assert.Contains(GameHost.requests, r => r == "breakguild " + Sid + "&gid=1005");
+		GameHost.Click(Ok);
+		GameHost.RunUntil(() => LobbySceneBase.IsCurrentScene(LobbyScene.Main));
+		Assert.False(FriendManager.instance.myData.guildData.hasJoined());
+		Assert.Empty(GameHost.exceptions);
+	}
+
+	// The key of the board's row with the title (null: none).
+	static string Post(string title)
+	{
+		UICustomGrid grid = GuildManageMain.instance.board.m_grid;
+		return Enumerable.Range(0, grid.GetItemCount()).Select(i => (string)grid.GetItemObject(i)).FirstOrDefault(k => GuildManageMain.instance.board.GetGuildManageBoardData(k)?.title == title);
+	}
+
+	// The master edits the post written (the write popup filled in), then deletes it (GUILD71): the
+	// board keeps the new title, then drops the row.
+	[Fact]
+	public void MasterEditsAndDeletesAPost()
+	{
+		Lobby(0);
+		CreateGuild();
+		GameHost.Click("GuildMain/m_objectLand/MANAGEMENT");
+		GameHost.RunUntil(() => GameHost.Active("GuildManageMain/boardTab"));
+		GameHost.Click("GuildManageMain/boardTab");
+		GameHost.Frames(1);
+		const string write = "GuildManageMain/m_popupBoardWrite", detail = "GuildManageMain/m_popupBoardDetail";
+		GameHost.Click("GuildManageMain/m_board/writeButton");
+		GameHost.Type(write + "/m_inputBoardTitle", "Hunt at six");
+		GameHost.Type(write + "/m_inputBoardContant", "Bring potions");
+		GameHost.Click(write + "/m_buttonSubmit");
+		GameHost.RunUntil(() => Post("Hunt at six") != null);
+		string key = Post("Hunt at six");
+		// The newest post's row comes first (date order).
+		GameHost.Frames(1);
+		GameHost.Click("GuildManageMain/m_board/m_grid/GuildManageBoardSlot");
+		GameHost.RunUntil(() => GameHost.requests.Any(r => r.StartsWith("getguildboardreply " + Sid + "&articlekey=" + key)) && !GameHost.Active("ProgressUI/overlay"));
+		GameHost.Click(detail + "/m_buttonModify");
+		Assert.Equal("Hunt at six", Touch.Find(write + "/m_inputBoardTitle").GetComponent<UIInput>().value);
+		GameHost.Type(write + "/m_inputBoardTitle", "Hunt at seven");
+		GameHost.Click(write + "/m_buttonSubmit");
+		GameHost.RunUntil(() => Post("Hunt at seven") == key);
+		Assert.Contains(GameHost.requests, r => r == "modifyguildboard " + Sid + "&key=" + key + "&text=Bring potions&title=Hunt at seven&notice=0");
+		Assert.Equal("Hunt at seven", GuildManageMain.instance.popupBoardDetail.data.title);
+		GameHost.Click(detail + "/m_buttonDelete");
+		Assert.Equal("GUILD71", GameHost.Popup);
+		GameHost.Click(Ok);
+		GameHost.RunUntil(() => !GameHost.Active(detail) && Post("Hunt at seven") == null);
+		Assert.Contains(GameHost.requests, r => r == "deleteguildboard " + Sid + "&key=" + key);
+		Assert.Empty(GameHost.exceptions);
+	}
+
+	// The writer's reply under the notice is edited in the text box (an empty text: the code's ERROR57,
+	// nothing sent), then deleted (its confirmation): the detail shows the new text, then no reply.
+	[Fact]
+	public void WriterEditsAndDeletesAReply()
+	{
+		Lobby(1001);
+		Building("MANAGEMENT");
+		GameHost.RunUntil(() => GameHost.Active("GuildManageMain/boardTab"));
+		GameHost.Click("GuildManageMain/boardTab");
+		GameHost.RunUntil(() => GuildManageMain.instance.board.GetGuildManageBoardData("n1") != null);
+		GameHost.Frames(1);
+		GameHost.Click("GuildManageMain/m_board/m_notice");
+		const string detail = "GuildManageMain/m_popupBoardDetail", reply = detail + "/m_gridReply/GuildManageBoardReplySlot";
+		GameHost.RunUntil(() => GameHost.requests.Any(r => r.StartsWith("getguildboardreply " + Sid + "&articlekey=n1")) && !GameHost.Active("ProgressUI/overlay"));
+		GameHost.Type(detail + "/m_inputReply", "I will come");
+		GameHost.Click(detail + "/m_buttonReplyWrite");
+		GameHost.RunUntil(() => GameHost.Label(reply + "/m_labelText") == "I will come");
+		GameHost.Click(reply + "/m_buttonModify");
+		GameHost.Type("TextInputBox(Clone)/input", " ");
+		GameHost.Click("TextInputBox(Clone)/okButton");
+		Assert.Equal("ERROR57", GameHost.Popup);
+		GameHost.Click(Ok);
+		Assert.DoesNotContain(GameHost.requests, r => r.StartsWith("modifyguildboardreply "));
+		GameHost.Click(reply + "/m_buttonModify");
+		GameHost.Type("TextInputBox(Clone)/input", "I will come late");
+		GameHost.Click("TextInputBox(Clone)/okButton");
+		GameHost.RunUntil(() => GameHost.Label(reply + "/m_labelText") == "I will come late");
+		Assert.Contains(GameHost.requests, r => r.StartsWith("modifyguildboardreply " + Sid + "&articlekey=n1&key=r") && r.EndsWith("&text=I will come late"));
+		GameHost.Click(reply + "/m_buttonDelete");
+		Assert.Equal("GUILD_MANAGE_BOARD_REPLY_DELETE_MSG", GameHost.Popup);
+		GameHost.Click(Ok);
+		GameHost.RunUntil(() => !GameHost.Active(reply));
+		Assert.Contains(GameHost.requests, r => r.StartsWith("deleteguildboardreply " + Sid + "&articlekey=n1&key=r"));
+		Assert.Empty(GameHost.exceptions);
+	}
+
+	// The master opens the board's notice (the stand-in world's) and pushes it to the members: the
+	// confirmation's OK sends the push, whose answer starts its cool-down (the OK waits it out).
+	[Fact]
+	public void MasterPushesTheNotice()
+	{
+		Lobby(0);
+		CreateGuild();
+		GameHost.Click("GuildMain/m_objectLand/MANAGEMENT");
+		GameHost.RunUntil(() => GameHost.Active("GuildManageMain/boardTab"));
+		GameHost.Click("GuildManageMain/boardTab");
+		GameHost.RunUntil(() => GuildManageMain.instance.board.GetGuildManageBoardData("n1") != null);
+		GameHost.Frames(1);
+		GameHost.Click("GuildManageMain/m_board/m_notice");
+		const string detail = "GuildManageMain/m_popupBoardDetail", confirm = "ButtomLinePopupUI(Clone)/_okBtn";
+		GameHost.RunUntil(() => GameHost.requests.Any(r => r.StartsWith("getguildboardreply " + Sid + "&articlekey=n1")) && !GameHost.Active("ProgressUI/overlay"));
+		Assert.False(GameHost.Active(detail + "/m_buttonDelete"));
+		GameHost.Click(detail + "/m_buttonNotice");
+		Assert.Equal("GUILD94", GameHost.Label("ButtomLinePopupUI(Clone)/_msg"));
+		GameHost.Click(confirm);
+		GameHost.RunUntil(() => TimerManager.instance.guildPushData.remainTime > 0);
+		Assert.Contains(GameHost.requests, r => r == "sendpushmessage " + Sid);
+		GameHost.Click(detail + "/m_buttonNotice");
+		GameHost.Frames(1);
+		Assert.False(Touch.Find(confirm).GetComponent<UIButton>().isEnabled);
 		Assert.Empty(GameHost.exceptions);
 	}
 
