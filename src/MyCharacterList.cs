@@ -16,6 +16,7 @@ public class MyCharacterList : MonoBehaviour, IEventListener
 	private UITweener[] m_tweenerSelected = null;
 	private bool onStart_ = false;
 	private bool isHighGradeSort_ = true;
+	private bool isLevelSort_ = false;
 
 	private UICustomGrid _grid = null;
 	private UIScrollView _scrollView = null;
@@ -217,7 +218,11 @@ public class MyCharacterList : MonoBehaviour, IEventListener
 		}
 
 		// The sort must run before the tutorial moves below, or it would undo them.
-		if (isHighGradeSort_)
+		if (isLevelSort_)
+		{
+			_characterList.Sort(SortByLevel);
+		}
+		else if (isHighGradeSort_)
 		{
 			_characterList.Sort(SortByGradeUp);
 		}
@@ -476,6 +481,7 @@ public class MyCharacterList : MonoBehaviour, IEventListener
 		if (isActive == false)
 			return;
 
+		isLevelSort_ = true;
 		UpdateList();
 	}
 
@@ -485,6 +491,7 @@ public class MyCharacterList : MonoBehaviour, IEventListener
 			return;
 
 
+		isLevelSort_ = false;
 		UpdateList();
 	}
 

@@ -63,6 +63,34 @@ public class TeamTests
 		Assert.Empty(GameHost.exceptions);
 	}
 
+	// The level box sorts by level (a CHAR_1003 levelled up to 2, with the daily mission's crystals
+	// claimed by the test's own call, before the grade-5 CHAR_4001), the grade box by grade again.
+	[Fact]
+	public void LevelBoxSortsByLevel()
+	{
+		GameHost.ToTitle();
+		OpenManage();
+		string sid = FriendManager.instance.myData.sid;
+		WWWUtil.instance.Get("getmissionreward?sid=" + sid + "&id=1", (WWWEventDelivery)null);
+		GameHost.RunUntil(() => GameHost.requests.Exists(r => r == "getmissionreward sid=" + sid + "&id=1"));
+		FriendManager.instance.myData.cash = 500;
+		GameHost.RunUntil(() => GameHost.Active("ManageMain/myCharacterList/MyCharacterSlot"));
+		GameHost.Click("ManageMain/myCharacterList/MyCharacterSlot#5");
+		GameHost.RunUntil(() => GameHost.Active("CharacterInfoManage(Clone)/setCharacterInfo/levelUpButton"));
+		GameHost.Click("CharacterInfoManage(Clone)/setCharacterInfo/levelUpButton");
+		GameHost.Click("PopupUI/rootCamera/okButton");
+		GameHost.RunUntil(() => GameHost.Active("MyLevelUpUI(Clone)/afterLvLabel"));
+		GameHost.Click("MyLevelUpUI(Clone)/rootCamera/okButton");
+		MyCharacterList list = ManageMain.instance.myCharacterList;
+		foreach (var (box, order) in new[] { ("level", "1003/2 4001/1 1003/1"), ("grade", "4001/1 1003/2 1003/1") })
+		{
+			GameHost.Click("ManageMain/sort/" + box);
+			Assert.Equal(order, string.Join(" ", list.GetComponentsInChildren<MyCharacterSlot>().Skip(3).Select(s => s.data.character + "/" + s.data.level)));
+		}
+		Assert.Empty(GameHost.exceptions);
+		GameHost.ToTitle();
+	}
+
 	// Letters, digits and spaces count 1, Hangul 2; 14 units at most, one at least; no signs and no
 	// banned word: CHANGENICK2 and no request otherwise.
 	[Theory]
