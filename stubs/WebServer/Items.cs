@@ -420,4 +420,47 @@ public sealed partial class WebServer
 		if (detail.ContainsKey("costume_list"))
 			detail["costume_list"] = list.DeepClone();
 	}
+
+	// A worn piece taken off (useitemdetachticket): it leaves the character that the request names
+	// (the kept worn pieces; one it does not wear there: not-eqipped-in-current-slot), back in the bag,
+	// for what the request's usetype spends: 1 a take-off ticket (each player holds detachTickets at
+	// first; none left: not-enough-ticket), 2 detachPowder of the enchant powder (900001, the kept
+	// materials; too little: not-enough-powder). The reply holds the tickets and powder left, the coins
+	// and crystals.
+	const int detachTickets = 1, detachPowder = 10;
+	// The take-off tickets spent, by session id.
+	readonly Dictionary<string, int> detachTicketsUsed = new Dictionary<string, int>();
+
+	string EquipOff(string name, Dictionary<string, string> args, string body)
+	{
+		JsonObject reply = name == "useitemdetachticket" ? JsonNode.Parse(body) as JsonObject : null;
+		string sid = args.GetValueOrDefault("sid");
+		if (reply == null || sid == null)
+			return body;
+		lock (keptItems)
+		{
+			if (!keptItems.TryGetValue(sid, out KeptItems kept))
+				keptItems[sid] = kept = new KeptItems();
+			long isn = long.Parse(args["isn"]);
+			long[] worn = kept.worn.GetValueOrDefault(args["csn"]);
+			int slot = worn == null ? -1 : Array.IndexOf(worn, isn);
+			if (slot < 0)
+				return Refusal("not-eqipped-in-current-slot");
+			int used = detachTicketsUsed.GetValueOrDefault(sid), powder = kept.materials.GetValueOrDefault("900001");
+			if (args.GetValueOrDefault("usetype") == "2")
+			{
+				if (powder < detachPowder)
+					return Refusal("not-enough-powder");
+				kept.materials["900001"] = powder -= detachPowder;
+			}
+			else if (used >= detachTickets)
+				return Refusal("not-enough-ticket");
+			else
+				detachTicketsUsed[sid] = ++used;
+			worn[slot] = 0;
+			(reply["item_detach_ticket"], reply["remain_powder"]) = (detachTickets - used, powder);
+			(reply["coin"], reply["cash"]) = (Pay(sid, "coin", 0), Pay(sid, "cash", 0));
+		}
+		return reply.ToJsonString();
+	}
 }

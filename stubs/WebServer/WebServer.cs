@@ -123,6 +123,7 @@ public sealed partial class WebServer
 			string api = path.Substring(5);
 			body = Guild(api, args, body);
 			body = Items(api, args, body);
+			body = EquipOff(api, args, body);
 			body = Stage(api, args, body);
 			body = Progress(api, args, body);
 			body = Pvp(api, args, body);

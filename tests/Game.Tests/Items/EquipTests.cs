@@ -66,6 +66,47 @@ public class EquipTests : System.IDisposable
 		Assert.Empty(GameHost.exceptions);
 	}
 
+	// The worn sword taken off (its detail's button1, EQUIPMENT_TAKEOFF_POPUP_DESC, OK): the stand-in
+	// spends the player's one take-off ticket, the sword is back in the bag and the reward popup says
+	// so. Worn again and taken off again, the request is refused (not-enough-ticket: SHOP3) and the
+	// sword stays on.
+	[Fact]
+	public void WornPieceIsTakenOffWithATicket()
+	{
+		CharacterData hero = Manage.OpenFirstCharacter();
+		GameHost.Click(Info + "/RunEquipButton");
+		GameHost.RunUntil(() => GameHost.Active(Info + "/equipmentEquip/equipmentList/EquipmentListSlot_equip"));
+		for (int round = 0; round < 2; round++)
+		{
+			EquipmentListSlot_equip sword = CharacterInfoManage.instance.equipmentEquip.equipmentList.GetComponentsInChildren<EquipmentListSlot_equip>().Single(s => s.isn == 11);
+			Assert.True(UICamera.Click(sword.gameObject));
+			GameHost.RunUntil(() => GameHost.Active("EquipmentDetailPopup(Clone)/selectedEquip/button1"));
+			Assert.Equal("COMMON105", GameHost.Label("EquipmentDetailPopup(Clone)/selectedEquip/button1/label"));
+			GameHost.Click("EquipmentDetailPopup(Clone)/selectedEquip/button1");
+			Assert.Equal("EQUIPMENT_TAKEOFF_POPUP_DESC", GameHost.Popup);
+			int sent = GameHost.requests.Count;
+			GameHost.Click("PopupUI/rootCamera/okButton");
+			GameHost.RunUntil(() => GameHost.Active("RewardItemUI(Clone)/closeButton") || GameHost.Popup != null);
+			Assert.Contains("useitemdetachticket sid=" + FriendManager.instance.myData.sid + "&csn=" + hero.csn + "&isn=11&category=10&usetype=1", GameHost.requests.Skip(sent));
+			if (round == 1)
+				break;
+			Assert.Equal("LOBBY79", GameHost.Label("RewardItemUI(Clone)/titleLabel"));
+			Assert.Equal((0L, 0), (hero.weapon_isn, FriendManager.instance.myData.equipoff));
+			Assert.False(FriendManager.instance.FindInventoryItem(11).equipped);
+			GameHost.Click("RewardItemUI(Clone)/closeButton");
+			// Worn again (button1 now COMMON61).
+			sword = CharacterInfoManage.instance.equipmentEquip.equipmentList.GetComponentsInChildren<EquipmentListSlot_equip>().Single(s => s.isn == 11);
+			Assert.True(UICamera.Click(sword.gameObject));
+			GameHost.RunUntil(() => GameHost.Active("EquipmentDetailPopup(Clone)/selectedEquip/button1"));
+			GameHost.Click("EquipmentDetailPopup(Clone)/selectedEquip/button1");
+			GameHost.RunUntil(() => FriendManager.instance.FindInventoryItem(11).equipped);
+		}
+		Assert.Equal("SHOP3", GameHost.Popup);
+		GameHost.Click("PopupUI/rootCamera/cancelButton");
+		Assert.Equal(11, hero.weapon_isn);
+		Assert.Empty(GameHost.exceptions);
+	}
+
 	// A locked weapon is not taken off for another: once the worn one is locked from the popup, the
 	// second sword of the list is refused and nothing is sent.
 	[Fact]
