@@ -1,3 +1,4 @@
+using System.Linq;
 using Xunit;
 
 namespace Pvp;
@@ -123,6 +124,45 @@ public class BossRaidTests
 			GameHost.RunUntil(() => GameHost.requests.FindIndex(sent, r => r.StartsWith("getraidstatus ")) >= 0 && !GameHost.Active("ProgressUI/overlay"));
 			GameHost.Frames(5);
 			Assert.Equal("2/3", GameHost.Label(Lobby + "/m_labelPlayCount"));
+			Assert.Empty(GameHost.exceptions);
+		}
+		finally
+		{
+			Monster.TManager<BossRaidClient>.Instance.DisConnect(true);
+			SharedData.AllClearBossRaidDeckCSN(stage);
+			GameHost.ToTitle();
+		}
+	}
+
+	// Leaving the fight from its pause panel (BOSSRAID_ERROR_INGAME_2, OK): raidoverfailed's reply
+	// gives the raid's kept play count (one raid started), and the player goes where the button
+	// says: exitButton to the raid lobby (2 of 3 plays left), mainlobbyButton to the lobby's main screen.
+	[Theory]
+	[InlineData("exitButton", true)]
+	[InlineData("mainlobbyButton", false)]
+	public void RaidIsLeftFromThePausePanel(string button, bool toRaidLobby)
+	{
+		try
+		{
+			GameHost.ToTitle();
+			SharedData.AllClearBossRaidDeckCSN(stage);
+			OpenRaidLobby();
+			SharedData.SetBossRaidDeck(stage, 4, 2, 1, 0);
+			BossRaidLobbyMain.instance.matchPopup.StartMatching();
+			GameHost.RunUntil(() => GameHost.Scene == "sceneBase_raid", 40);
+			GameHost.RunUntil(() => LevelManager.instance.isControlEnabled());
+			GameHost.Click("LevelUIManager/pauseButton");
+			GameHost.Click("LevelUIManager/pausePanel/" + button);
+			Assert.Equal("BOSSRAID_ERROR_INGAME_2", GameHost.Popup);
+			int sent = GameHost.requests.Count;
+			GameHost.Click("PopupUI/rootCamera/okButton");
+			GameHost.RunUntil(() => GameHost.Scene == "lobby_main" && GameHost.LobbyIdle() || GameHost.Active(Lobby + "/m_labelPlayCount"), 30);
+
+			Assert.Contains("raidoverfailed sid=" + FriendManager.instance.myData.sid + "&gamekey=raid-" + stage, GameHost.requests.Skip(sent));
+			Assert.Equal(1, FriendManager.instance.myData.GetRaidPlayInfo(stage).raid_play_count);
+			Assert.Equal(toRaidLobby, GameHost.Active(Lobby));
+			if (toRaidLobby)
+				GameHost.RunUntil(() => GameHost.Label(Lobby + "/m_labelPlayCount") == "2/3");
 			Assert.Empty(GameHost.exceptions);
 		}
 		finally
