@@ -33,6 +33,8 @@ public class PvpTests
 		Assert.Equal("LOBBY36(2.5%)", GameHost.Label("GamesMain/PVP/rankStaticLabel"));
 		Assert.Equal("5", GameHost.Label("GamesMain/PVP/winLabel"));
 		Assert.Equal("2", GameHost.Label("GamesMain/PVP/winStreakLabel"));
+		// No last season's rank or plays: no reward.
+		Assert.False(GameHost.Active("GamesMain/PVP/rewardButton"));
 		// The rank list: the player alone (no friends), ranked 1 with the rating as score.
 		const string Row = "GamesMain/PVP/scrollView/pvpRankList/rankRow/";
 		GameHost.RunUntil(() => GameHost.Label(Row + "nickLabel") == FriendManager.instance.myData.nick);
@@ -69,5 +71,46 @@ public class PvpTests
 		GameHost.RunUntil(() => Rows().Length == 1);
 		Assert.Equal("1 " + me + " 1,350", Rows()[0]);
 		Assert.Empty(GameHost.exceptions);
+	}
+
+	// Last season's reward: Veteran's getpvprank gives a last season's rank with its reward not
+	// taken, so the page shows the reward button; it asks getpvpreward, whose reward (300 crystals)
+	// joins the mailbox's OTHER tab, and hides. The next getpvprank (the lobby loaded again after a
+	// new login) reports it taken: no button.
+	[Fact]
+	public void LastSeasonsRewardIsTakenOnce()
+	{
+		try
+		{
+			GameHost.ToTitle();
+			GameHost.GuestLogin();
+			GameHost.CreatePlayer("Veteran");
+			GameHost.RunUntil(GameHost.LobbyIdle, 30);
+			for (int visit = 0; visit < 2; visit++)
+			{
+				int sent = GameHost.requests.Count;
+				GameHost.Click("LobbyMainNew/_gnbCtrl/_uiWidgetContainer/BattleButton");
+				GameHost.RunUntil(() => GameHost.Active("LobbyMainNew/_gnbCtrl/Battle/pvpButton"));
+				GameHost.Click("LobbyMainNew/_gnbCtrl/Battle/pvpButton");
+				GameHost.RunUntil(() => GameHost.requests.FindIndex(sent, r => r.StartsWith("getpvprank ")) >= 0 && GameHost.Label("GamesMain/PVP/ratingLabel") == "1,350");
+				GameHost.Frames(2);
+				Assert.Equal(visit == 0, GameHost.Active("GamesMain/PVP/rewardButton"));
+				if (visit == 1)
+					break;
+				GameHost.Click("GamesMain/PVP/rewardButton");
+				GameHost.RunUntil(() => !GameHost.Active("GamesMain/PVP/rewardButton"));
+				Assert.Contains("getpvpreward sid=" + FriendManager.instance.myData.sid, GameHost.requests.Skip(sent));
+				GameHost.Click("LobbyMainNew/_buttonMessage");
+				GameHost.RunUntil(() => GameHost.Active("MessageUI(Clone)/tabs/OTHER"));
+				GameHost.Click("MessageUI(Clone)/tabs/OTHER");
+				GameHost.RunUntil(() => GameObject.Find("MessageUI(Clone)/grid").GetComponentsInChildren<UILabel>().Any(l => l.name == "m_labelName" && l.text == "REWARDNAME4 x300"));
+				GameHost.ToLobby();
+			}
+			Assert.Empty(GameHost.exceptions);
+		}
+		finally
+		{
+			GameHost.ToTitle();
+		}
 	}
 }
