@@ -68,6 +68,13 @@ static partial class Scenes
 		OnClick(Child(main.m_popupUI.gameObject, "okButton"), main.m_popupUI, "OnClickOk");
 		OnClick(Child(main.m_popupUI.gameObject, "cancelButton"), main.m_popupUI, "OnClickCancel");
 		main.m_collectReward.m_prefab = Resources.Load<GameObject>("EventLuckyBagCollectRewardSlot");
+		// The coin that a bag's rewards popup sends to the bar as it closes (UpdateEventLuckyBagCoin
+		// plays it): at its end the bar counts up to the coins held (OnFinishedCollectCoin).
+		TweenPosition coin = main.m_spriteCollectRewardCoin.gameObject.AddComponent<TweenPosition>();
+		coin.to = main.m_collectReward.transform.localPosition;
+		coin.duration = 0.5f;
+		coin.enabled = false;
+		coin.onFinished.Add(new EventDelegate(main, "OnFinishedCollectCoin"));
 
 		EVENT_LUCKYBAG_TYPE[] bags = { EVENT_LUCKYBAG_TYPE.EASY, EVENT_LUCKYBAG_TYPE.NORMAL, EVENT_LUCKYBAG_TYPE.HARD };
 		main.m_luckybagSlots = new EventLuckyBagSlot[bags.Length];

@@ -13,7 +13,10 @@
 //   hard) added to that kind's count, which the reply carries, and the rewards taken counted
 //   (current_mission_count);
 // - getluckybageventreward: one bag of the kind (is_all: every one) taken from its count (the
-//   bag's rewards are paid in Progress.cs).
+//   bag's rewards are paid in Progress.cs); each bag opened gives its file's event_coin, kept
+//   ("luckybag.coins"), which the reply and the status carry on top of the status file's; the coin
+//   missions (missionList.txt's category 26) are done once the coins reach their cond2, in the
+//   reply's mission_list and kept ("done.ID", which getmissionlist reports).
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.Json.Nodes;
@@ -66,9 +69,24 @@ public sealed partial class WebServer
 			else if (name == "getluckybageventreward")
 			{
 				string bag = luckyBags[int.Parse(args["luckybag_type"])];
-				int held = (int)state[bag] + kept.GetValueOrDefault(bag);
-				kept[bag] = kept.GetValueOrDefault(bag) - (args.GetValueOrDefault("is_all") == "1" ? held : 1);
+				int held = (int)state[bag] + kept.GetValueOrDefault(bag), opened = args.GetValueOrDefault("is_all") == "1" ? held : 1;
+				kept[bag] = kept.GetValueOrDefault(bag) - opened;
 				detail[bag] = (int)state[bag] + kept[bag];
+				kept["luckybag.coins"] = kept.GetValueOrDefault("luckybag.coins") + (int)detail["event_coin"] * opened;
+				int coins = (int)state["event_coin"] + kept["luckybag.coins"];
+				detail["event_coin"] = coins;
+				List<JsonNode> coinRows = new List<JsonNode>();
+				Row("missionList.txt", r => { if ((int)r["category"] == 26) coinRows.Add(r); return false; });
+				JsonArray coinMissions = new JsonArray();
+				foreach (JsonNode row in coinRows)
+				{
+					if (coins >= (int)row["cond2"])
+						kept["done." + row["id"]] = 1;
+					JsonObject mission = new JsonObject { ["mission_id"] = (int)row["id"] };
+					Counted(mission, coins, (int)row["cond2"], kept);
+					coinMissions.Add(mission);
+				}
+				detail["mission_list"] = coinMissions;
 				return reply.ToJsonString(relaxed);
 			}
 			else if (name != "getluckybageventstatus")
@@ -86,6 +104,7 @@ public sealed partial class WebServer
 			detail["event_mission_list"] = missions;
 			foreach (string bag in luckyBags.Skip(1))
 				detail[bag] = (int)state[bag] + kept.GetValueOrDefault(bag);
+			detail["event_coin"] = (int)state["event_coin"] + kept.GetValueOrDefault("luckybag.coins");
 			detail["refresh_mission_count"] = (int)state["refresh_mission_count"] + kept.GetValueOrDefault("luckybag.refresh");
 			detail["current_mission_count"] = (int)state["current_mission_count"] + kept.GetValueOrDefault("luckybag.rewards");
 		}

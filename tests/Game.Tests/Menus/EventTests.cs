@@ -194,6 +194,32 @@ public class EventTests
 		Assert.Empty(GameHost.exceptions);
 	}
 
+	// A bag's coins (the event_coin of its reply, 10) fly to the coin bar as its popup closes: at the
+	// coin's tween end the bar counts them (x10). The next status has them, so the 10-coin point
+	// reward is done: the page takes it (getmissionreward id=120501, its 1,000 coins).
+	[Fact]
+	public void ABagsCoinsFillTheCoinBar()
+	{
+		OpenLuckyBags();
+		int coins = FriendManager.instance.myData.coin;
+		GameHost.Click(Bags + "EASY/openButton");
+		GameHost.RunUntil(() => GameHost.Active("EventLuckyBagMain/m_popupRewardUI"));
+		Assert.Equal("x0", GameHost.Label("EventLuckyBagMain/m_collectReward/m_labelProgressbar"));
+		GameHost.Click("EventLuckyBagMain/m_popupRewardUI/closeButton");
+		GameHost.RunUntil(() => GameHost.Label("EventLuckyBagMain/m_collectReward/m_labelProgressbar") == "x10");
+
+		GameHost.ToLobby();
+		OpenLuckyBag();
+		GameHost.RunUntil(() => GameHost.Active("FullPopupUI(Clone)"));
+		Assert.Contains(GameHost.requests, r => r == "getmissionreward sid=" + FriendManager.instance.myData.sid + "&id=120501");
+		Assert.Equal("REWARDNAME2 x1,000", GameHost.Label("FullPopupUI(Clone)/rootCamera/rewardLabel"));
+		// The bag's 1,000 and the reward's.
+		Assert.Equal(coins + 2000, FriendManager.instance.myData.coin);
+		Assert.Equal("x10", GameHost.Label("EventLuckyBagMain/m_collectReward/m_labelProgressbar"));
+		GameHost.Click("FullPopupUI(Clone)/rootCamera/okButton");
+		Assert.Empty(GameHost.exceptions);
+	}
+
 	// A bag kind the player holds none of says so and asks the server nothing.
 	[Fact]
 	public void AnEmptyBagKindIsNotOpened()
