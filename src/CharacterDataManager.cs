@@ -845,15 +845,12 @@ public class CharacterDataManager
 		return IsSameCharacter(a, b) || CheckBeyondPairCharacter(a, b);
 	}
 
-	/// <summary>The oriental and destruction forms of a training hero count as one character.</summary>
+	/// <summary>The oriental and destruction forms of a training hero count as one character; other characters
+	/// don't (the team takes one in its duplicate's place: CharacterInfoManage's pick).</summary>
 	public static bool IsSameCharacter_Oriental_Destruction(int a, int b)
 	{
-		if (IsSameCharacter(a, b))
-		{
-			return true;
-		}
-		return IsTrainingCharacter(a) && IsTrainingCharacter(b)
-			&& GetCharacterPrefabName(GetCharacterIDWithoutSkin(a)) == GetCharacterPrefabName(GetCharacterIDWithoutSkin(b));
+		return IsTrainingCharacter(a) && IsTrainingCharacter(b) && (IsSameCharacter(a, b)
+			|| GetCharacterPrefabName(GetCharacterIDWithoutSkin(a)) == GetCharacterPrefabName(GetCharacterIDWithoutSkin(b)));
 	}
 
 	public static bool CheckBeyondCharacter(int id)

@@ -968,6 +968,8 @@ public partial class FriendManager
 		myData.csn = csns[0];
 		myData.slot2csn = csns[1];
 		myData.slot3csn = csns[2];
+		// The team's screens (the character and pet lists, an open character screen) hear of the change.
+		Monster.EventManager.SendEvent(GlobalEvents.UI_PARTY_CHANGED);
 		return missing;
 	}
 

@@ -252,6 +252,20 @@ static partial class Scenes
 		OnClick(info.sellBtn, info, "RunSell");
 		info.sellBtn.AddComponent<ToggleCharacterSellButton>();
 		OnClick(Child(info.setCharacterInfo.gameObject, "levelUpButton"), info.setCharacterInfo, "ClickRandomLevelUp");
+		// The team: the pick button shows the pointer panel's buttons, one a team slot (slot1..slot3), each
+		// sending the character to its slot; the release button takes it out of the team.
+		OnClick(info.setCharacterInfo.selectBtn.gameObject, info, "ClickSelectCharacter");
+		OnClick(info.setCharacterInfo.unselectBtn.gameObject, info, "ClickUnselectCharacter");
+		info.selectButtons = new UIButton[3];
+		for (int i = 0; i < info.selectButtons.Length; i++)
+		{
+			GameObject slotButton = Child(info.pointerPanel, "slot" + (i + 1));
+			info.selectButtons[i] = slotButton.AddComponent<UIButton>();
+			ClickMessageToParentInt toSlot = slotButton.AddComponent<ClickMessageToParentInt>();
+			toSlot.targetObject = root;
+			toSlot.methodName = "SendChangeCharacter";
+			toSlot.index = i + 1;
+		}
 		// The character panel's detail box: checked, it shows the detail (a row for each stat its rows
 		// draw); unchecked, closes it.
 		UICustomCheckbox detail = Child(info.setCharacterInfo.gameObject, "detailButton").AddComponent<UICustomCheckbox>();

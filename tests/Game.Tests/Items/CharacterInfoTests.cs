@@ -18,9 +18,57 @@ public class CharacterInfoTests : System.IDisposable
 		Manage.NewPlayer();
 		GameHost.Click("manageButton");
 		GameHost.RunUntil(() => GameHost.Active("ManageMain/myCharacterList/MyCharacterSlot"));
-		Assert.True(UICamera.Click(Object.FindObjectsOfType<MyCharacterSlot>().First(s => s.csn == 3).gameObject));
+		return OpenListed(3);
+	}
+
+	// The character screen of a character in the manage list.
+	static CharacterData OpenListed(long csn)
+	{
+		Assert.True(UICamera.Click(Object.FindObjectsOfType<MyCharacterSlot>().First(s => s.csn == csn).gameObject));
 		GameHost.RunUntil(() => GameHost.Active(Manage.Info + "/setCharacterInfo/nameLabel"));
-		return FriendManager.instance.GetMyCharacterData(3);
+		return FriendManager.instance.GetMyCharacterData(csn);
+	}
+
+	// The pick button offers each team slot; the second's takes the character in (the team 1, 2, 4 becomes
+	// 1, 3, 4) and the screen closes; the release button takes it out again.
+	[Fact]
+	public void SpareCharacterJoinsTheTeamAndLeavesIt()
+	{
+		OpenSpareCharacter();
+		MyData me = FriendManager.instance.myData;
+		GameHost.Click(Manage.Info + "/setCharacterInfo/selectBtn");
+		Assert.True(GameHost.Active(Manage.Info + "/pointerPanel/slot1") && GameHost.Active(Manage.Info + "/pointerPanel/slot3"));
+		GameHost.Click(Manage.Info + "/pointerPanel/slot2");
+		GameHost.RunUntil(() => me.slot2csn == 3);
+		Assert.Contains(GameHost.requests, r => r.StartsWith("updatechardeck ") && r.Contains("&csn_1=1&csn_2=3&csn_3=4&"));
+		Assert.False(CharacterInfoManage.isShow());
+
+		OpenListed(3);
+		GameHost.Click(Manage.Info + "/setCharacterInfo/unselectBtn");
+		GameHost.RunUntil(() => me.slot2csn == 0);
+		Assert.Contains(GameHost.requests, r => r.StartsWith("updatechardeck ") && r.Contains("&csn_1=1&csn_2=0&csn_3=4&"));
+		Assert.Empty(GameHost.exceptions);
+	}
+
+	// A character whose kind is in the team already (the other CHAR_1003, csn 5, once csn 3 is in) is offered
+	// only that member's slot, and takes its place.
+	[Fact]
+	public void DuplicateTakesItsKindsSlot()
+	{
+		OpenSpareCharacter();
+		MyData me = FriendManager.instance.myData;
+		GameHost.Click(Manage.Info + "/setCharacterInfo/selectBtn");
+		GameHost.Click(Manage.Info + "/pointerPanel/slot2");
+		GameHost.RunUntil(() => me.slot2csn == 3);
+
+		OpenListed(5);
+		GameHost.Click(Manage.Info + "/setCharacterInfo/selectBtn");
+		Assert.False(GameHost.Active(Manage.Info + "/pointerPanel/slot1"));
+		Assert.False(GameHost.Active(Manage.Info + "/pointerPanel/slot3"));
+		GameHost.Click(Manage.Info + "/pointerPanel/slot2");
+		GameHost.RunUntil(() => me.slot2csn == 5);
+		Assert.Contains(GameHost.requests, r => r.StartsWith("updatechardeck ") && r.Contains("&csn_1=1&csn_2=5&csn_3=4&"));
+		Assert.Empty(GameHost.exceptions);
 	}
 
 	[Fact]
