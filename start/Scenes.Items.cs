@@ -101,6 +101,10 @@ static partial class Scenes
 		ManageMain manage = root.GetComponent<ManageMain>();
 		GaugeIcons(root);
 		Grid(manage.myCharacterList.gameObject, "MyCharacterSlot", out manage.myCharacterList._prefabMyCharSlot);
+		// The list's package sale button (shown when the login allows it; beside the list, whose grid is
+		// its slots) opens the sale popup on the characters.
+		manage.myCharacterList.allSellBtn = Child(root, "allSellBtn");
+		OnClick(manage.myCharacterList.allSellBtn, manage.myCharacterList, "OnPackageSell");
 		// The character list's sort boxes, one radio group (by grade checked, as the list starts): the
 		// box checked has the list sorted again.
 		GameObject sort = Child(root, "sort");

@@ -64,6 +64,10 @@ static partial class Scenes
 		OnClick(Child(view, "lockReleaseButton"), inventory, "OnClickLockRelease");
 		Host.RegisterPrefab("ui/LockReleaseEquipPopup", LockReleasePopup);
 
+		// The pet list's package sale button (named after the character list's) opens the sale popup on it.
+		OnClick(Child(pets.gameObject, "allSellBtn"), pets, "OnPackageSell");
+		Host.RegisterPrefab("ui/CharacterPetSellPopup", CharacterPetSellPrefab);
+
 		// The possession ability screen, opened by the management screen's ability button.
 		Spawn("AbliltyToHoldMain", typeof(AbliltyToHoldMain), WireAblilty);
 		OnClick(Child(manage.gameObject, "abliltyButton"), manage, "OnClickAbliltyToHold");
@@ -251,6 +255,34 @@ static partial class Scenes
 		Put(popup.sellbutton_.gameObject, popup.rootCamera_.gameObject);
 		OnClick(popup.sellbutton_.gameObject, popup, "OnClickOk");
 		OnClick(Child(popup.rootCamera_.gameObject, "closeButton"), popup, "OnClose");
+	}
+
+	// Selling several characters or pets at once: a slot for each that may go (a touch picks it), a check
+	// box for each grade (box N picks grade N; the pets' list shows the first four), the count picked, the
+	// sell button (off while none is picked) and the close button.
+	static void CharacterPetSellPrefab(GameObject prefab)
+	{
+		CharacterPetSellPopup popup = prefab.GetComponent<CharacterPetSellPopup>();
+		GameObject window = popup.rootCamera_.gameObject;
+		Put(popup.scroolview.gameObject, window);
+		popup.scroolview.gameObject.AddComponent<UIPanel>();
+		Put(popup.grid.gameObject, popup.scroolview.gameObject);
+		Object.DestroyImmediate(popup.character_prefab);
+		Object.DestroyImmediate(popup.pet_prefab);
+		popup.character_prefab = popup.pet_prefab = SlotPrefab("CharacterSlot_SellPopup");
+		popup.checkBoxes = new UICustomCheckbox[6];
+		for (int i = 0; i < popup.checkBoxes.Length; i++)
+		{
+			UICustomCheckbox box = popup.checkBoxes[i] = Part<UICustomCheckbox>(window, "grade" + (i + 1));
+			box.radioButtonID = i + 1;
+			box.eventReceiver = prefab;
+			box.functionName = "OnActivate";
+		}
+		Put(popup.sellbtn.gameObject, window);
+		Put(popup.sellcount.gameObject, window);
+		Put(popup.infolabel.gameObject, window);
+		OnClick(popup.sellbtn.gameObject, popup, "OnTouchOk");
+		OnClick(Child(window, "closeButton"), popup, "OnTouchClose");
 	}
 
 	// Decomposing several pieces at once: a check box for each grade group (its id the group's bit,

@@ -65,6 +65,7 @@ public sealed partial class WebServer
 
 	string Items(string name, Dictionary<string, string> args, string body)
 	{
+		body = CharacterScreen(name, args, body);
 		string[] names = { "login", "equip", "decompositionitem", "getcharactercostume", "buycharactercostume", "evolvecharactercostume", "wearcharactercostume", "tradestatus", "trade",
 			"enchantcharacter", "enchantsoulstone", "equipsoulstone", "trychangesoulstoneoption", "choicechangesoulstoneoption", "enchantpet", "spiritenchantpet", "buyshopitem", "popstorehouse",
 			"sellitemmultiple", "sellpetmultiple", "sellcharacter", "getmissionreward", "levelupgacha", "startgame", "usecrackbless" };
@@ -299,6 +300,38 @@ public sealed partial class WebServer
 				if (name == "buycharactercostume" && (paid = BuyCostume(sid, args, detail)) < 0)
 					return Refusal(paid == -1 ? "not-enough-coin" : "not-enough-cash");
 				Costumes(name, kept, args, detail);
+				break;
+			}
+		}
+		return reply.ToJsonString();
+	}
+
+	// The character screen's jobs on the kept items:
+	// - sellcharactermultiple: the characters named (src_csns) go for their prices (characterList.txt); a
+	//   team member refuses the sale (character-in-party).
+	string CharacterScreen(string name, Dictionary<string, string> args, string body)
+	{
+		string[] names = { "sellcharactermultiple" };
+		JsonObject reply = names.Contains(name) ? JsonNode.Parse(body) as JsonObject : null;
+		string sid = args.GetValueOrDefault("sid");
+		KeptItems kept;
+		if (reply == null || sid == null || (int?)reply["err"] > 0)
+			return body;
+		JsonObject detail = reply["detail"] as JsonObject ?? reply;
+		lock (keptItems)
+		{
+			if (!keptItems.TryGetValue(sid, out kept))
+				return body;
+			switch (name)
+			{
+			case "sellcharactermultiple":
+				string[] sold = args["src_csns"].Split(',');
+				if (sold.Any(csn => teamSlots.Any(slot => kept.login[slot]?.ToString() == csn)))
+					return Refusal("character-in-party");
+				detail["coin"] = Pay(sid, "coin", -sold.Sum(csn => Price("characterList.txt", (int)Character(kept, csn)["ctype"])));
+				detail["success_list"] = new JsonArray(sold.Select(csn => (JsonNode)long.Parse(csn)).ToArray());
+				foreach (string csn in sold)
+					kept.characters.Remove(csn);
 				break;
 			}
 		}
