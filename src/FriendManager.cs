@@ -940,9 +940,12 @@ public partial class FriendManager
 	{
 		if (deckNo < 1 || deckNo > myData.teamDeck_list.Count) return;
 		TeamDeckData deck = myData.teamDeck_list[deckNo - 1];
+		bool changed = deck.csn != myData.csn || deck.csn2 != myData.slot2csn || deck.csn3 != myData.slot3csn;
 		deck.csn = myData.csn;
 		deck.csn2 = myData.slot2csn;
 		deck.csn3 = myData.slot3csn;
+		// A new team in the deck: the team's screens (the character list, an open character screen) hear of it.
+		if (changed) Monster.EventManager.SendEvent(GlobalEvents.UI_PARTY_CHANGED);
 	}
 
 	/// <summary>
@@ -968,8 +971,6 @@ public partial class FriendManager
 		myData.csn = csns[0];
 		myData.slot2csn = csns[1];
 		myData.slot3csn = csns[2];
-		// The team's screens (the character and pet lists, an open character screen) hear of the change.
-		Monster.EventManager.SendEvent(GlobalEvents.UI_PARTY_CHANGED);
 		return missing;
 	}
 

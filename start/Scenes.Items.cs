@@ -16,6 +16,9 @@ static partial class Scenes
 		Host.RegisterPrefab("ui/EquipmentDetailPopup", EquipmentDetailPrefab);
 		Host.RegisterPrefab("ui/SoulStoneDescPopupUI", SoulStoneDescPrefab);
 		Host.RegisterPrefab("ui/OptionChangePopup", OptionChangePrefab);
+		Host.RegisterPrefab("ui/SoulStonePackageSellPopup", SoulStonePackageSellPrefab);
+		Host.RegisterPrefab("ui/SoulStoneDecomposePopup", SoulStoneDecomposePrefab);
+		Host.RegisterPrefab("ui/SoulStoneRecommendPopup", prefab => OnClick(Child(prefab.GetComponent<SoulStoneRecommendPopup>().rootCamera_.gameObject, "closeButton"), prefab.GetComponent<SoulStoneRecommendPopup>(), "Close"));
 		// The level up's outcome closes with its OK button.
 		Host.RegisterPrefab("ui/MyLevelUpUI", prefab => OnClick(Child(prefab.GetComponent<MyLevelUpUI>().rootCamera.gameObject, "okButton"), prefab.GetComponent<MyLevelUpUI>(), "onClickOK"));
 
@@ -306,6 +309,11 @@ static partial class Scenes
 		}
 		Grid(stones.itemGrid_.gameObject, "SoulStoneSlot", out stones.soulStonePrefab_);
 		stones.soulStonePrefab_.AddComponent<UIButton>();
+		// Its recommend button (grade 5 and up) opens the recommended sets; its package sale and decompose
+		// buttons open their popups on the stones held.
+		OnClick(stones.soulStoneRecommendBtn, stones, "OnClickSoulStoneRecommend");
+		OnClick(Child(stones.gameObject, "packageSellBtn"), info, "OnClickSoulStonePackageSell");
+		OnClick(Child(stones.gameObject, "decomposeBtn"), info, "OnClickSoulStoneDecompose");
 		stones.gameObject.SetActive(false);
 
 		EquipmentList list = info.equipmentEquip.equipmentList;
@@ -371,6 +379,75 @@ static partial class Scenes
 		popup.optionAutoChangePopup.SetActive(false);
 		popup.stopAutoChangeButton.SetActive(false);
 		NoEffectTarget(root);
+	}
+
+	// Selling or decomposing several soul stones: a slot with a check box for each stone that may go, a
+	// check box for each grade (box N: grade N) and a radio group of lands (themeN: StageTheme N, theme0
+	// all), the count picked, and the sell (decompose) button, off while none is picked.
+	static void SoulStoneChoice(GameObject window, out UICustomCheckbox[] grades, out UICustomCheckbox[] themes)
+	{
+		GameObject root = window.transform.root.gameObject;
+		grades = new UICustomCheckbox[6];
+		for (int i = 0; i < grades.Length; i++)
+		{
+			UICustomCheckbox box = grades[i] = Part<UICustomCheckbox>(window, "grade" + (i + 1));
+			box.radioButtonID = i + 1;
+			box.eventReceiver = root;
+			box.functionName = "OnCheckGrade";
+		}
+		GameObject lands = Child(window, "themes");
+		themes = new UICustomCheckbox[7];
+		for (int i = 0; i < themes.Length; i++)
+		{
+			UICustomCheckbox box = themes[i] = Part<UICustomCheckbox>(lands, "theme" + i);
+			box.radioButtonRoot = lands.transform;
+			box.radioButtonID = i;
+			box.eventReceiver = root;
+			box.functionName = "OnSelectTheme";
+		}
+	}
+
+	static void SoulStonePackageSellPrefab(GameObject root)
+	{
+		SoulStonePackageSellPopup popup = root.GetComponent<SoulStonePackageSellPopup>();
+		GameObject window = popup.rootCamera_.gameObject;
+		Put(popup.panel_.gameObject, window);
+		popup.panel_.gameObject.AddComponent<UIPanel>();
+		Put(popup.grid_.gameObject, popup.panel_.gameObject);
+		Object.DestroyImmediate(popup.prefab_);
+		popup.prefab_ = Resources.Load<GameObject>("SoulStonePackageSellSlot");
+		GaugeIcons(popup.prefab_);
+		SoulStoneChoice(window, out popup.checkBoxes_, out popup.dungeonTypes_);
+		Put(popup.sellbutton_.gameObject, window);
+		Put(popup.labelCount_.gameObject, window);
+		OnClick(popup.sellbutton_.gameObject, popup, "OnClickOk");
+		OnClick(Child(window, "closeButton"), popup, "OnClose");
+	}
+
+	// The decompose popup also shows the materials the stones picked give (resultGrid_).
+	static void SoulStoneDecomposePrefab(GameObject root)
+	{
+		SoulStoneDecomposePopup popup = root.GetComponent<SoulStoneDecomposePopup>();
+		GameObject window = popup.rootCamera_.gameObject;
+		Put(popup.panel_.gameObject, window);
+		popup.panel_.gameObject.AddComponent<UIPanel>();
+		Put(popup.grid_.gameObject, popup.panel_.gameObject);
+		Object.DestroyImmediate(popup.slotPrefab_);
+		popup.slotPrefab_ = Resources.Load<GameObject>("SoulStoneDecomposeSlot");
+		GaugeIcons(popup.slotPrefab_);
+		SoulStoneDecomposeSlot slot = popup.slotPrefab_.GetComponent<SoulStoneDecomposeSlot>();
+		slot.checkBox.eventReceiver = slot.gameObject;
+		slot.checkBox.functionName = "OnCheck";
+		Put(popup.resultPanel_.gameObject, window);
+		popup.resultPanel_.gameObject.AddComponent<UIPanel>();
+		Put(popup.resultGrid_.gameObject, popup.resultPanel_.gameObject);
+		Object.DestroyImmediate(popup.resultSlotPrefab_);
+		popup.resultSlotPrefab_ = Resources.Load<GameObject>("DecomposeResultSlot");
+		SoulStoneChoice(window, out popup.checkBoxes_, out popup.dungeonTypes_);
+		Put(popup.okButton_.gameObject, window);
+		Put(popup.equipCount_.gameObject, window);
+		OnClick(popup.okButton_.gameObject, popup, "OnClickDecompose");
+		OnClick(Child(window, "closeButton"), popup, "OnClose");
 	}
 
 	// A list: the grid that lays out its slots, in a scroll view, and the slot prefab it copies.

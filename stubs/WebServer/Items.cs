@@ -308,10 +308,13 @@ public sealed partial class WebServer
 
 	// The character screen's jobs on the kept items:
 	// - sellcharactermultiple: the characters named (src_csns) go for their prices (characterList.txt); a
-	//   team member refuses the sale (character-in-party).
+	//   team member refuses the sale (character-in-party);
+	// - sellsoulstonemultiple: the soul stones named (ssns) go for their prices (soulstoneList.txt);
+	//   decompositionsoulstone: they go, and its data file's item_list is what one stone gives, added to
+	//   the kept count; a stone worn refuses either (equipped-soulstone).
 	string CharacterScreen(string name, Dictionary<string, string> args, string body)
 	{
-		string[] names = { "sellcharactermultiple" };
+		string[] names = { "sellcharactermultiple", "sellsoulstonemultiple", "decompositionsoulstone" };
 		JsonObject reply = names.Contains(name) ? JsonNode.Parse(body) as JsonObject : null;
 		string sid = args.GetValueOrDefault("sid");
 		KeptItems kept;
@@ -332,6 +335,24 @@ public sealed partial class WebServer
 				detail["success_list"] = new JsonArray(sold.Select(csn => (JsonNode)long.Parse(csn)).ToArray());
 				foreach (string csn in sold)
 					kept.characters.Remove(csn);
+				break;
+			case "sellsoulstonemultiple":
+			case "decompositionsoulstone":
+				string[] ssns = args["ssns"].Split(',');
+				if (ssns.Any(ssn => kept.stonesWorn.Values.Any(worn => worn.Contains(long.Parse(ssn)))))
+					return Refusal("equipped-soulstone");
+				detail["success_ssns"] = new JsonArray(ssns.Select(ssn => (JsonNode)new JsonObject { ["ssn"] = long.Parse(ssn) }).ToArray());
+				if (name == "sellsoulstonemultiple")
+					detail["coin"] = Pay(sid, "coin", -ssns.Sum(ssn => Price("soulstoneList.txt", (int?)kept.stones.GetValueOrDefault(ssn)?["item_id"] ?? 0)));
+				else
+					foreach (JsonNode material in detail["item_list"].AsArray())
+					{
+						string id = material["mitem_id"].ToString();
+						kept.materials[id] = kept.materials.GetValueOrDefault(id) + (int)material["mitem_cnt"] * ssns.Length;
+						material["mitem_cnt"] = kept.materials[id];
+					}
+				foreach (string ssn in ssns)
+					kept.stones.Remove(ssn);
 				break;
 			}
 		}

@@ -175,4 +175,72 @@ public class SoulStoneTests : System.IDisposable
 		GameHost.Click("PopupUI/rootCamera/okButton");
 		Assert.Empty(GameHost.exceptions);
 	}
+
+	static void OpenStones()
+	{
+		Manage.OpenFirstCharacter();
+		GameHost.Click(Manage.Info + "/OpenSoulStoneButton");
+		GameHost.RunUntil(() => GameHost.Active(Stones + "/itemGrid_/SoulStoneSlot"));
+	}
+
+	// The package sale offers the stones held (none worn or locked); its sell button takes no touch until
+	// one is picked; the grade box picks both, and they go for their prices (soulstoneList.txt: 100 each).
+	[Fact]
+	public void StonesAreSoldTogether()
+	{
+		const string Sale = "SoulStonePackageSellPopup(Clone)/rootCamera_";
+		OpenStones();
+		GameHost.Click(Stones + "/packageSellBtn");
+		GameHost.RunUntil(() => GameHost.Active(Sale + "/panel_/grid_/SoulStonePackageSellSlot"));
+		Assert.False(Touch.Click(Sale + "/sellbutton_"));
+		GameHost.Click(Sale + "/grade5");
+		Assert.Equal("2", GameHost.Label(Sale + "/labelCount_"));
+		int had = FriendManager.instance.myData.coin;
+		GameHost.Click(Sale + "/sellbutton_");
+		Assert.Equal("LOBBY85", GameHost.Popup);
+		GameHost.Click("PopupUI/rootCamera/okButton");
+		GameHost.RunUntil(() => FriendManager.instance.myData.soulStoneItemList.Count == 0);
+		Assert.Contains("sellsoulstonemultiple sid=" + FriendManager.instance.myData.sid + "&ssns=21,22&option=0,16", GameHost.requests);
+		Assert.Equal(had + 200, FriendManager.instance.myData.coin);
+		Assert.Empty(GameHost.exceptions);
+	}
+
+	// A stone picked by its box is decomposed: it goes, and the result shows the material it gave.
+	[Fact]
+	public void StoneIsDecomposedIntoMaterial()
+	{
+		const string Popup = "SoulStoneDecomposePopup(Clone)/rootCamera_";
+		OpenStones();
+		GameHost.Click(Stones + "/decomposeBtn");
+		GameHost.RunUntil(() => GameHost.Active(Popup + "/panel_/grid_/SoulStoneDecomposeSlot"));
+		Assert.False(Touch.Click(Popup + "/okButton_"));
+		GameHost.Click(Popup + "/panel_/grid_/checkBox#1");
+		Assert.Equal("1", GameHost.Label(Popup + "/equipCount_"));
+		GameHost.Click(Popup + "/okButton_");
+		Assert.Equal("SOULSTONE_DECOMPOSE_SEEL_POPUP_DESC", GameHost.Popup);
+		GameHost.Click("PopupUI/rootCamera/okButton");
+		GameHost.RunUntil(() => GameHost.Active("Equip_Soulstone_DecomposeResultPopup(Clone)"));
+		Assert.Contains("decompositionsoulstone sid=" + FriendManager.instance.myData.sid + "&ssns=21&option=0,0", GameHost.requests);
+		Assert.Null(FriendManager.instance.FindSoulStoneItem(21));
+		Assert.Equal(3, FriendManager.instance.myData.GetMaterialQty(90001));
+		Assert.Equal("X3", GameHost.Label("Equip_Soulstone_DecomposeResultPopup(Clone)/grid_/DecomposeResultSlot/labelCount_"));
+		Assert.Empty(GameHost.exceptions);
+	}
+
+	// A grade 5 character's view (CHAR_1004) offers the recommended sets (soulStoneRecommend.txt).
+	[Fact]
+	public void RecommendButtonShowsTheSets()
+	{
+		Manage.NewPlayer();
+		GameHost.Click("manageButton");
+		GameHost.RunUntil(() => GameHost.Active("ManageMain/myCharacterList/MyCharacterSlot"));
+		Assert.True(UICamera.Click(UnityEngine.Object.FindObjectsOfType<MyCharacterSlot>().First(s => s.csn == 4).gameObject));
+		GameHost.Click(Manage.Info + "/OpenSoulStoneButton");
+		GameHost.RunUntil(() => GameHost.Active(Stones + "/itemGrid_/SoulStoneSlot"));
+		GameHost.Click(Stones + "/soulStoneRecommendBtn");
+		Assert.Equal("SOULSTONESET_71\nSOULSTONE_6001 (1)\nSOULSTONE_6002 (2)", GameHost.Label("SoulStoneRecommendPopup(Clone)/recommendLabel_"));
+		GameHost.Click("SoulStoneRecommendPopup(Clone)/rootCamera_/closeButton");
+		Assert.False(GameHost.Active("SoulStoneRecommendPopup(Clone)/recommendLabel_"));
+		Assert.Empty(GameHost.exceptions);
+	}
 }
