@@ -259,6 +259,15 @@ static partial class Scenes
 		OnClick(info.sellBtn, info, "RunSell");
 		info.sellBtn.AddComponent<ToggleCharacterSellButton>();
 		OnClick(Child(info.setCharacterInfo.gameObject, "levelUpButton"), info.setCharacterInfo, "ClickRandomLevelUp");
+		// The equipment and soul stone set switches: their sprites show the set's number (icon_slot1 and
+		// icon_slot2, blank placeholders in the UI atlas); a touch switches to the character's other set.
+		MyCharacterInfo panel = info.setCharacterInfo;
+		UIAtlas slotIcons = Child(panel.gameObject, "slotIconAtlas").AddComponent<UIAtlas>();
+		slotIcons.spriteList.Add(new UISpriteData { name = "icon_slot1" });
+		slotIcons.spriteList.Add(new UISpriteData { name = "icon_slot2" });
+		panel.changeItemSpr.atlas = panel.changeSoulStoneSpr.atlas = slotIcons;
+		OnClick(panel.changeItemSpr.gameObject, info, "ClickChangeEquipment");
+		OnClick(panel.changeSoulStoneSpr.gameObject, info, "ClickChangeSoulStone");
 		// The team: the pick button shows the pointer panel's buttons, one a team slot (slot1..slot3), each
 		// sending the character to its slot; the release button takes it out of the team.
 		OnClick(info.setCharacterInfo.selectBtn.gameObject, info, "ClickSelectCharacter");

@@ -311,10 +311,16 @@ public sealed partial class WebServer
 	//   team member refuses the sale (character-in-party);
 	// - sellsoulstonemultiple: the soul stones named (ssns) go for their prices (soulstoneList.txt);
 	//   decompositionsoulstone: they go, and its data file's item_list is what one stone gives, added to
-	//   the kept count; a stone worn refuses either (equipped-soulstone).
+	//   the kept count; a stone worn refuses either (equipped-soulstone);
+	// - updatecharitemslot and updatecharsoulstoneslot: the character's other set of pieces (soul stones),
+	//   empty at first, becomes the one worn, and the set left is kept for the next switch; the reply
+	//   holds the set's pieces (stones) and its number (1 or 2).
+	// Each player's other sets (by sid, then "item.CSN" or "soulstone.CSN"): the set's number and what it holds.
+	readonly Dictionary<string, Dictionary<string, (int number, long[] held)>> otherSets = new Dictionary<string, Dictionary<string, (int, long[])>>();
+
 	string CharacterScreen(string name, Dictionary<string, string> args, string body)
 	{
-		string[] names = { "sellcharactermultiple", "sellsoulstonemultiple", "decompositionsoulstone" };
+		string[] names = { "sellcharactermultiple", "sellsoulstonemultiple", "decompositionsoulstone", "updatecharitemslot", "updatecharsoulstoneslot" };
 		JsonObject reply = names.Contains(name) ? JsonNode.Parse(body) as JsonObject : null;
 		string sid = args.GetValueOrDefault("sid");
 		KeptItems kept;
@@ -353,6 +359,30 @@ public sealed partial class WebServer
 					}
 				foreach (string ssn in ssns)
 					kept.stones.Remove(ssn);
+				break;
+			case "updatecharitemslot":
+			case "updatecharsoulstoneslot":
+				bool pieces = name == "updatecharitemslot";
+				Dictionary<string, long[]> wearing = pieces ? kept.worn : kept.stonesWorn;
+				string owner = args["csn"], setKey = (pieces ? "item." : "soulstone.") + owner;
+				if (!otherSets.TryGetValue(sid, out var sets))
+					otherSets[sid] = sets = new Dictionary<string, (int, long[])>();
+				(int number, long[] held) other = sets.GetValueOrDefault(setKey, (2, new long[5]));
+				long[] left = wearing.GetValueOrDefault(owner, new long[5]);
+				sets[setKey] = (3 - other.number, left);
+				wearing[owner] = other.held;
+				for (int i = 0; i < 5; i++)
+					if (pieces)
+					{
+						detail[equipSlots[i]] = other.held[i];
+						detail[equipSlots[i].Replace("_isn", "_item_id")] = kept.pieces.GetValueOrDefault(other.held[i].ToString());
+					}
+					else
+					{
+						detail["soulstone" + (i + 1) + "_ssn"] = other.held[i];
+						detail["soulstone" + (i + 1) + "_id"] = (int?)kept.stones.GetValueOrDefault(other.held[i].ToString())?["item_id"] ?? 0;
+					}
+				detail[pieces ? "item_slot_no" : "soulstone_slot_no"] = other.number;
 				break;
 			}
 		}

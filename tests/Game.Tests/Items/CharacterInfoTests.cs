@@ -160,4 +160,23 @@ public class CharacterInfoTests : System.IDisposable
 		Assert.Same(spare, EnchantMain.instance.targetCharacterData);
 		Assert.Empty(GameHost.exceptions);
 	}
+
+	// The equipment set switch shows the character's other set (empty at first: no sword, attack 120 of
+	// 150), and switching back brings the first (its sword, 5001).
+	[Fact]
+	public void EquipmentSetSwitchesAndBack()
+	{
+		const string Switch = Manage.Info + "/setCharacterInfo/changeItemSpr";
+		CharacterData hero = Manage.OpenFirstCharacter();
+		GameHost.Click(Switch);
+		GameHost.RunUntil(() => hero.itemSlotNo == 2);
+		Assert.Contains("updatecharitemslot sid=" + FriendManager.instance.myData.sid + "&csn=1", GameHost.requests);
+		Assert.Equal(0, hero.weapon_isn);
+		Assert.Equal("120", GameHost.Label(Manage.Info + "/setCharacterInfo/atkLabel"));
+		GameHost.Click(Switch);
+		GameHost.RunUntil(() => hero.itemSlotNo == 1);
+		Assert.Equal((11L, 5001), (hero.weapon_isn, hero.weapon_item_id));
+		Assert.Equal("150", GameHost.Label(Manage.Info + "/setCharacterInfo/atkLabel"));
+		Assert.Empty(GameHost.exceptions);
+	}
 }

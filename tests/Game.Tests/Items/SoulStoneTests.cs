@@ -243,4 +243,28 @@ public class SoulStoneTests : System.IDisposable
 		Assert.False(GameHost.Active("SoulStoneRecommendPopup(Clone)/recommendLabel_"));
 		Assert.Empty(GameHost.exceptions);
 	}
+
+	// The soul stone set switch shows the other set (empty at first), and switching back brings the
+	// stone worn in the first.
+	[Fact]
+	public void SoulStoneSetSwitchesAndBack()
+	{
+		const string Switch = Manage.Info + "/setCharacterInfo/changeSoulStoneSpr";
+		OpenStones();
+		CharacterData hero = FriendManager.instance.GetMyCharacterData(CharacterInfoManage.instance.csn);
+		GameHost.Click(Stones + "/itemGrid_/SoulStoneSlot");
+		GameHost.RunUntil(() => GameHost.Active("SoulStoneDescPopupUI(Clone)/equipBtn_"));
+		GameHost.Click("SoulStoneDescPopupUI(Clone)/equipBtn_");
+		GameHost.RunUntil(() => GameHost.Active(Stones + "/socket1/iconTexture_"));
+
+		GameHost.Click(Switch);
+		GameHost.RunUntil(() => hero.soulstoneSlotNo == 2);
+		Assert.Contains("updatecharsoulstoneslot sid=" + FriendManager.instance.myData.sid + "&csn=" + hero.csn, GameHost.requests);
+		Assert.True(GameHost.Active(Stones + "/socket1/emptyObj_"));
+		GameHost.Click(Switch);
+		GameHost.RunUntil(() => hero.soulstoneSlotNo == 1);
+		Assert.Equal(21, hero.GetEpuipedSoulStoneItem(0).ssn);
+		Assert.True(GameHost.Active(Stones + "/socket1/iconTexture_"));
+		Assert.Empty(GameHost.exceptions);
+	}
 }
