@@ -240,6 +240,8 @@ public class MessageUI : MonoBehaviour, IEscapeListener
 				FriendManager.instance.myData.cash = JsonUtil.GetValueInt(reader);
 			else if (JsonUtil.IsPropertyName(reader, "life"))
 				FriendManager.instance.myData.life = JsonUtil.GetValueInt(reader);
+			else if (JsonUtil.IsPropertyName(reader, "reward_list"))
+				ReadRewardCounts(reader);
 		}
 		reader.Close();
 
@@ -254,6 +256,24 @@ public class MessageUI : MonoBehaviour, IEscapeListener
 		GlobalReferencingMonoBehaviour<EventManager>.Instance.dispatchEvent(new CustomEventObj(CustomEventObj.UI_UPDATE));
 		GlobalReferencingMonoBehaviour<EventManager>.Instance.dispatchEvent(new CustomEventObj(CustomEventObj.UI_MSG_NEW_UPDATE));
 		SendGetMessageList();
+	}
+
+	/// <summary>
+	/// The rewards the read counted ("reward_list": {"msg_type", "cur_qty"}, the type's new count): an exp
+	/// potion's sets the potions held.
+	/// </summary>
+	void ReadRewardCounts(JsonReader reader)
+	{
+		int type = 0, count = 0;
+		while (reader.Read() && reader.Token != JsonToken.ArrayEnd)
+		{
+			if (JsonUtil.IsPropertyName(reader, "msg_type"))
+				type = JsonUtil.GetValueInt(reader);
+			else if (JsonUtil.IsPropertyName(reader, "cur_qty"))
+				count = JsonUtil.GetValueInt(reader);
+			else if (reader.Token == JsonToken.ObjectEnd)
+				CommonUtil.SetExpUpCountWithRewardType((REWARD_TYPE)type, count);
+		}
 	}
 
 	void onErrorRead()

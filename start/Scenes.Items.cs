@@ -303,6 +303,23 @@ static partial class Scenes
 		info.skillchangeGroup.Add(info.objSkillChange);
 		info.skillchangeGroup.Add(info.skillChangeCharacterInfo.gameObject);
 		info.experienceUpGroup.Add(info.experienceCharacterInfo.gameObject);
+		// The exp potion view (the panel's buttonExpUp): a cell a potion kind (ui/ExperienceUpItemCell), each
+		// touch of a cell's use button one potion on the gauge; its back button (or the back key) sends the
+		// potions used and goes back to the info view.
+		OnClick(info.setCharacterInfo.buttonExpUp.gameObject, info, "ClickExperienceUp");
+		ExperienceUpItem potions = Part<ExperienceUpItem>(root, "experienceUpItem");
+		foreach (Component filled in new Component[] { potions.m_info, potions.m_camera })
+			Object.DestroyImmediate(filled.gameObject);
+		Object.DestroyImmediate(potions.m_root);
+		Object.DestroyImmediate(potions.m_characterView);
+		potions.m_info = info.experienceCharacterInfo;
+		potions.m_root = root;
+		potions.m_camera = info.rootCamera.GetComponent<Camera>();
+		potions.m_characterView = info._characterViewObject;
+		info.experienceCharacterInfo.m_root = potions.gameObject;
+		OnClick(Child(potions.gameObject, "backButton"), info.experienceCharacterInfo, "OnBack");
+		info.experienceUpGroup.Add(potions.gameObject);
+		Host.RegisterPrefab("ui/ExperienceUpItemCell", ExperienceUpCellPrefab);
 		info.historyInfoGroup.Add(info.historyInfo.gameObject);
 		foreach (System.Collections.Generic.List<GameObject> group in new[] { info.costumeGroup, info.equipmentGroup, info.skillchangeGroup, info.experienceUpGroup, info.historyInfoGroup })
 			foreach (GameObject go in group)
@@ -331,6 +348,17 @@ static partial class Scenes
 		list.changeItemSpr.atlas = list.changeItemSpr.gameObject.AddComponent<UIAtlas>();
 		EquipmentListSlot_equip slot = list.prefab.GetComponent<EquipmentListSlot_equip>();
 		OnClick(list.prefab, slot, "ClickDetail");
+	}
+
+	// A potion kind's cell: its use button takes the touches, which its hold checker tells the cell (a
+	// touch uses one potion, a hold more).
+	static void ExperienceUpCellPrefab(GameObject prefab)
+	{
+		ExperienceUpItemCell cell = prefab.GetComponent<ExperienceUpItemCell>();
+		GaugeIcons(prefab);
+		Object.DestroyImmediate(cell.m_holdChecker.gameObject);
+		cell.m_holdChecker = cell.m_useButton.gameObject.AddComponent<HoldChecker>();
+		cell.m_holdChecker.target = prefab;
 	}
 
 	// The item popup: each of its two panels (the item picked, the one worn) has four buttons

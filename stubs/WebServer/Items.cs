@@ -314,13 +314,21 @@ public sealed partial class WebServer
 	//   the kept count; a stone worn refuses either (equipped-soulstone);
 	// - updatecharitemslot and updatecharsoulstoneslot: the character's other set of pieces (soul stones),
 	//   empty at first, becomes the one worn, and the set left is kept for the next switch; the reply
-	//   holds the set's pieces (stones) and its number (1 or 2).
+	//   holds the set's pieces (stones) and its number (1 or 2);
+	// - readmessage: the exp potions of each mail not read before (msg_type 7 to 9: low, middle, high) are
+	//   counted, and the reply's reward_list gives each kind's count (cur_qty); useexpportion takes the
+	//   potions named (portionlevel1..3; more than held: not-enough-portion) and gives the character their
+	//   exp (the client's 100, 1,000, 10,000 a potion), up to its max_exp: the counts left and the character's
+	//   exp (updatecharacter).
 	// Each player's other sets (by sid, then "item.CSN" or "soulstone.CSN"): the set's number and what it holds.
 	readonly Dictionary<string, Dictionary<string, (int number, long[] held)>> otherSets = new Dictionary<string, Dictionary<string, (int, long[])>>();
+	// Each player's exp potions (by sid): low, middle, high.
+	readonly Dictionary<string, int[]> potionsHeld = new Dictionary<string, int[]>();
+	static readonly int[] potionExp = { 100, 1000, 10000 };
 
 	string CharacterScreen(string name, Dictionary<string, string> args, string body)
 	{
-		string[] names = { "sellcharactermultiple", "sellsoulstonemultiple", "decompositionsoulstone", "updatecharitemslot", "updatecharsoulstoneslot" };
+		string[] names = { "sellcharactermultiple", "sellsoulstonemultiple", "decompositionsoulstone", "updatecharitemslot", "updatecharsoulstoneslot", "readmessage", "useexpportion" };
 		JsonObject reply = names.Contains(name) ? JsonNode.Parse(body) as JsonObject : null;
 		string sid = args.GetValueOrDefault("sid");
 		KeptItems kept;
@@ -383,6 +391,36 @@ public sealed partial class WebServer
 						detail["soulstone" + (i + 1) + "_id"] = (int?)kept.stones.GetValueOrDefault(other.held[i].ToString())?["item_id"] ?? 0;
 					}
 				detail[pieces ? "item_slot_no" : "soulstone_slot_no"] = other.number;
+				break;
+			case "readmessage":
+				int[] held = potionsHeld.TryGetValue(sid, out held) ? held : potionsHeld[sid] = new int[3];
+				JsonNode[] mails = Enumerable.Range(0, 5).SelectMany(tab => Status("getmessagelist", new Dictionary<string, string>(args) { ["tab"] = tab.ToString() })["message_list"].AsArray()).ToArray();
+				JsonArray counted = new JsonArray();
+				lock (progress)
+					foreach (string sn in args["sn"].Split(',').Where(sn => !Kept(sid).ContainsKey("read." + sn)))
+					{
+						JsonNode mail = mails.FirstOrDefault(m => m["sn"].ToString() == sn);
+						int kind = ((int?)mail?["msg_type"] ?? 0) - 7;
+						if (kind < 0 || kind > 2)
+							continue;
+						held[kind] += (int)mail["qty"];
+						counted.Add(new JsonObject { ["msg_type"] = kind + 7, ["msg_value"] = 0, ["qty"] = (int)mail["qty"], ["cur_qty"] = held[kind] });
+					}
+				if (counted.Count == 0)
+					return body;
+				detail["reward_list"] = counted;
+				break;
+			case "useexpportion":
+				int[] potions = potionsHeld.TryGetValue(sid, out potions) ? potions : potionsHeld[sid] = new int[3];
+				int[] used = Enumerable.Range(1, 3).Select(n => int.Parse(args.GetValueOrDefault("portionlevel" + n, "0"))).ToArray();
+				if (Enumerable.Range(0, 3).Any(k => used[k] > potions[k]))
+					return Refusal("not-enough-portion");
+				JsonNode fed = Character(kept, args["csn"]);
+				int exp = Math.Min(((int?)fed["exp"] ?? 0) + Enumerable.Range(0, 3).Sum(k => used[k] * potionExp[k]), (int?)fed["max_exp"] ?? int.MaxValue);
+				fed["exp"] = exp;
+				for (int k = 0; k < 3; k++)
+					detail["exp" + (k + 1) + "_portion_cnt"] = potions[k] -= used[k];
+				detail["updatecharacter"] = new JsonObject { ["csn"] = long.Parse(args["csn"]), ["exp"] = exp, ["lv"] = Level(exp) };
 				break;
 			}
 		}

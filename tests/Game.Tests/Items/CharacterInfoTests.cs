@@ -179,4 +179,62 @@ public class CharacterInfoTests : System.IDisposable
 		Assert.Equal("150", GameHost.Label(Manage.Info + "/setCharacterInfo/atkLabel"));
 		Assert.Empty(GameHost.exceptions);
 	}
+
+	const string Potions = Manage.Info + "/experienceUpItem";
+
+	// The use button of a potion kind's cell (REWARDNAME7: the low potion).
+	static GameObject UseButton(string kind)
+	{
+		return Object.FindObjectsOfType<ExperienceUpItemCell>().First(c => c.m_nameLabel.text == kind).m_useButton.gameObject;
+	}
+
+	// The mail's 10 low potions (its read's reward counts them); two used on the first character give it
+	// their exp (100 each: 200, LV2), sent as the view is left by its back button.
+	[Fact]
+	public void PotionsFromTheMailRaiseTheExp()
+	{
+		Manage.NewPlayer();
+		MyData me = FriendManager.instance.myData;
+		GameHost.Click("LobbyMainNew/_buttonMessage");
+		GameHost.RunUntil(() => GameHost.Active("MessageUI(Clone)/tabs/GACHA") && !GameHost.Active("ProgressUI/overlay"));
+		GameHost.Click("MessageUI(Clone)/tabs/GACHA");
+		GameHost.RunUntil(() => GameHost.Label("MessageUI(Clone)/grid/MessageSlot/m_labelName") == "REWARDNAME7 x10" && !GameHost.Active("ProgressUI/overlay"));
+		GameHost.Click("MessageUI(Clone)/grid/MessageSlot/readButton");
+		GameHost.RunUntil(() => me.expUpLow == 10);
+		GameHost.Click("RewardItemUI(Clone)/closeButton");
+		UnityEngine.Host.PressKey(KeyCode.Escape);
+		GameHost.RunUntil(() => !GameHost.Active("MessageUI(Clone)"));
+
+		GameHost.Click("manageButton");
+		GameHost.RunUntil(() => GameHost.Active("ManageMain/myCharacterList/MyCharacterSlot"));
+		CharacterData hero = OpenListed(1);
+		GameHost.RunUntil(() => GameHost.Active(Manage.Info + "/setCharacterInfo/buttonExpUp"));
+		GameHost.Click(Manage.Info + "/setCharacterInfo/buttonExpUp");
+		Assert.Equal("X10", UseButton("REWARDNAME7").transform.parent.Find("m_nowLabel").GetComponent<UILabel>().text);
+		Assert.True(UICamera.Click(UseButton("REWARDNAME7")));
+		Assert.True(UICamera.Click(UseButton("REWARDNAME7")));
+		GameHost.RunUntil(() => !CharacterInfoManage.instance.experienceCharacterInfo.m_isAni);
+		GameHost.Click(Potions + "/backButton");
+		GameHost.RunUntil(() => me.expUpLow == 8);
+		Assert.Contains("useexpportion sid=" + me.sid + "&csn=1&portionlevel1=2&portionlevel2=0&portionlevel3=0", GameHost.requests);
+		Assert.Equal(200, hero.exp);
+		GameHost.RunUntil(() => GameHost.Label(Manage.Info + "/setCharacterInfo/levelLabel") == "LV2");
+		Assert.Empty(GameHost.exceptions);
+	}
+
+	// A new player holds no potions: no use button takes a touch, and the back button sends nothing.
+	[Fact]
+	public void NoPotionNothingIsUsed()
+	{
+		Manage.OpenFirstCharacter();
+		GameHost.RunUntil(() => GameHost.Active(Manage.Info + "/setCharacterInfo/buttonExpUp"));
+		GameHost.Click(Manage.Info + "/setCharacterInfo/buttonExpUp");
+		Assert.All(new[] { "REWARDNAME7", "REWARDNAME8", "REWARDNAME9" }, kind => Assert.False(UICamera.Click(UseButton(kind))));
+		int sent = GameHost.requests.Count;
+		GameHost.Click(Potions + "/backButton");
+		Assert.False(GameHost.Active(Potions));
+		Assert.True(GameHost.Active(Manage.Info + "/RunEnchantButton"));
+		Assert.Equal(sent, GameHost.requests.Count);
+		Assert.Empty(GameHost.exceptions);
+	}
 }
