@@ -268,9 +268,11 @@ static partial class Scenes
 		panel.changeItemSpr.atlas = panel.changeSoulStoneSpr.atlas = slotIcons;
 		OnClick(panel.changeItemSpr.gameObject, info, "ClickChangeEquipment");
 		OnClick(panel.changeSoulStoneSpr.gameObject, info, "ClickChangeSoulStone");
-		// The team: the pick button shows the pointer panel's buttons, one a team slot (slot1..slot3), each
-		// sending the character to its slot; the release button takes it out of the team.
+		// The team: the pick button (and a member's change button, which swaps it with the member of the slot
+		// picked) shows the pointer panel's buttons, one a team slot (slot1..slot3), each sending the character
+		// to its slot; the release button takes it out of the team.
 		OnClick(info.setCharacterInfo.selectBtn.gameObject, info, "ClickSelectCharacter");
+		OnClick(info.setCharacterInfo.changeBtn.gameObject, info, "ClickSelectCharacter");
 		OnClick(info.setCharacterInfo.unselectBtn.gameObject, info, "ClickUnselectCharacter");
 		info.selectButtons = new UIButton[3];
 		for (int i = 0; i < info.selectButtons.Length; i++)

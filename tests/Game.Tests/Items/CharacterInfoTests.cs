@@ -50,6 +50,25 @@ public class CharacterInfoTests : System.IDisposable
 		Assert.Empty(GameHost.exceptions);
 	}
 
+	// A member's change button offers the other slots; the one picked swaps the two members (CHAR_1004 of slot 3
+	// and CHAR_1002 of slot 2).
+	[Fact]
+	public void MemberSwapsSlotsWithAnother()
+	{
+		Manage.NewPlayer();
+		GameHost.Click("manageButton");
+		GameHost.RunUntil(() => GameHost.Active("ManageMain/myCharacterList/MyCharacterSlot"));
+		OpenListed(4);
+		MyData me = FriendManager.instance.myData;
+		GameHost.Click(Manage.Info + "/setCharacterInfo/changeBtn");
+		Assert.False(GameHost.Active(Manage.Info + "/pointerPanel/slot3"));
+		GameHost.Click(Manage.Info + "/pointerPanel/slot2");
+		GameHost.RunUntil(() => me.slot2csn == 4);
+		Assert.Contains(GameHost.requests, r => r.StartsWith("updatechardeck ") && r.Contains("&csn_1=1&csn_2=4&csn_3=2&"));
+		Assert.Equal(2, me.slot3csn);
+		Assert.Empty(GameHost.exceptions);
+	}
+
 	// A character whose kind is in the team already (the other CHAR_1003, csn 5, once csn 3 is in) is offered
 	// only that member's slot, and takes its place.
 	[Fact]
