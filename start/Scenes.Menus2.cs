@@ -9,6 +9,7 @@ static partial class Scenes
 	{
 		Host.RegisterPrefab("ui/SpriteRewardIcon", RewardIconPrefab);
 		Host.RegisterPrefab("ui/FullPopupUI", FullPopupPrefab);
+		Host.RegisterPrefab("ui/ChatAddressList", AddressListPrefab);
 		Host.RegisterPrefab("ui/ChatWriteMessage", NoteWritePrefab);
 		Missions(lobby);
 		Host.RegisterPrefab("ui/ConfigUI", Config);
@@ -20,7 +21,8 @@ static partial class Scenes
 
 	// The lobby's mission button opens the missions screen: a tab box for each MissionSpecialMain.TAB
 	// (DAILY .. LOGIN), the daily page with its reward boxes (one for each daily reward mission,
-	// each claiming its own) and the two mission lists.
+	// each claiming its own), the weekly count reward's button, the event page and the three
+	// mission lists.
 	static void Missions(LobbyMainNew lobby)
 	{
 		MissionSpecialMain main = Spawn("MissionSpecialMain", typeof(MissionSpecialMain)).GetComponent<MissionSpecialMain>();
@@ -53,7 +55,14 @@ static partial class Scenes
 		ui.m_timerLabel = Child(daily, "timer").AddComponent<UILabel>();
 		ui.m_slider = Child(daily, "slider").AddComponent<UISlider>();
 		main.countRewardBtn.gameObject.AddComponent<TweenScale>();
-		foreach (MissionList list in new[] { main.dailyMissionListGrid, main.weeklyMissionListGrid })
+		// The weekly page's count reward claims the weekly count mission.
+		OnClick(main.countRewardBtn.gameObject, main, "OnClickCountRewardBtn");
+		// The event page: the list of the event missions, drawn as the page shows.
+		GameObject eventPage = Child(main.gameObject, "eventPage");
+		main.eventObj = new[] { eventPage };
+		MissionList events = Part<MissionList>(eventPage, "eventMissionListGrid");
+		eventPage.AddComponent<MissionEventPage>().list = events;
+		foreach (MissionList list in new[] { main.dailyMissionListGrid, main.weeklyMissionListGrid, events })
 			list.slotPrefab = Resources.Load<GameObject>("QuestMissionSlot");
 
 		// The login page: a slot for each day of the login reward list (seven), each icon with
@@ -68,6 +77,20 @@ static partial class Scenes
 		}
 		main.loginObj = new[] { login };
 		login.SetActive(false);
+		eventPage.SetActive(false);
+		// The lobby's event mission button opens the missions screen on its event tab.
+		OnClick(Child(lobby.gameObject, "eventMissionButton"), lobby, "ClickMissionSceneToEventTab");
+	}
+
+	// The event page, as it shows, lists the event missions (MissionType.EVENT).
+	internal sealed class MissionEventPage : MonoBehaviour
+	{
+		public MissionList list;
+
+		void OnEnable()
+		{
+			list.OnActivate((int)MissionType.EVENT);
+		}
 	}
 
 	// The settings window (GNB's Config button): a tab box for each ConfigUI.TAB_TYPE showing its
@@ -86,6 +109,28 @@ static partial class Scenes
 			config.checkBoxList[i] = MenuTab(tabRoot, pages[i], config.gameObject, "OnActive", i);
 		}
 		MenuPrefabClick(Child(config.gameObject, "closeButton"), config, "OnClickToClose");
+
+		// The my info page (MyInfoPanel): the player's nickname, server and coupon, the login buttons
+		// that the login shows, and the server change.
+		MyInfoPanel info = Part<MyInfoPanel>(config.settingPanels[(int)ConfigUI.TAB_TYPE.MYINFO], "MyInfoPanel");
+		MenuPrefabClick(info.guestLogoutButton, info, "ClickToGuestLogout");
+		MenuPrefabClick(info.kakaoLoginButton, info, "ClickToKakaoLogin");
+		MenuPrefabClick(info.kakaoLogoutButton, info, "ClickTokakaoLogout");
+		MenuPrefabClick(info.appleLoginButton, info, "ClickToAppleLogin");
+		MenuPrefabClick(info.appleLogoutButton, info, "ClickToAppleLogout");
+		MenuPrefabClick(Child(info.gameObject, "changeServerButton"), info, "ClickChangeServer");
+		MenuPrefabClick(info.coupon_, info, "ClickCoupon");
+
+		// The game info page (GameInfoPanel): the version and ids with their copy buttons, the guide,
+		// customer service, policy and withdrawal buttons; the developers' support panel starts shut.
+		GameInfoPanel gameInfo = Part<GameInfoPanel>(config.settingPanels[(int)ConfigUI.TAB_TYPE.ETC], "GameInfoPanel");
+		gameInfo.devSupportPanel.gameObject.SetActive(false);
+		MenuPrefabClick(Child(gameInfo.gameObject, "copyButton"), gameInfo, "ClickCopy");
+		MenuPrefabClick(gameInfo.kakaocopyButton.gameObject, gameInfo, "ClickKakaoCopy");
+		MenuPrefabClick(Child(gameInfo.gameObject, "guideButton"), gameInfo, "ClickGuide");
+		MenuPrefabClick(Child(gameInfo.gameObject, "csButton"), gameInfo, "ClickCS");
+		MenuPrefabClick(Child(gameInfo.gameObject, "policyButton"), gameInfo, "ClickPolicy");
+		MenuPrefabClick(Child(gameInfo.gameObject, "withdrawButton"), gameInfo, "ClickWithdraw");
 
 		GameObject gamePage = config.settingPanels[(int)ConfigUI.TAB_TYPE.GAME];
 		GameOptionPanel game = Child(gamePage, "GameOptionPanel").AddComponent<GameOptionPanel>();
@@ -179,12 +224,28 @@ static partial class Scenes
 		MenuPrefabClick(Child(chat.rootCamera.gameObject, "closeButton"), chat, "OnClose");
 	}
 
-	// The note writing popup: the receiver and text fields, the send and close buttons.
+	// The note writing popup: the receiver and text fields, the address, send and close buttons.
 	static void NoteWritePrefab(GameObject prefab)
 	{
 		ChatWriteMessage write = prefab.GetComponent<ChatWriteMessage>();
+		MenuPrefabClick(Child(prefab, "addressButton"), write, "OnClickAddress");
 		MenuPrefabClick(Child(prefab, "sendButton"), write, "OnClickSend");
 		MenuPrefabClick(Child(prefab, "closeButton"), write, "OnClose");
+	}
+
+	// The note's address list: its two tabs (friends, checked first, and guild members), each telling
+	// the list to draw its rows; a row (ChatAddressSlot) picks its nickname as the receiver.
+	static void AddressListPrefab(GameObject prefab)
+	{
+		ChatAddressList list = prefab.GetComponent<ChatAddressList>();
+		GameObject tabRoot = Child(prefab, "tabs");
+		list._checkBox = new[] { MenuTab(tabRoot, "friend", prefab, "OnActivate"), MenuTab(tabRoot, "guild", prefab, "OnActivate") };
+		list._checkBox[0].startsChecked = true;
+		Object.DestroyImmediate(list._prefab);
+		list._prefab = Resources.Load<GameObject>("ChatAddressSlot");
+		if (list._prefab.GetComponent<BoxCollider2D>() == null)
+			list._prefab.AddComponent<BoxCollider2D>();
+		MenuPrefabClick(list._prefab, list._prefab.GetComponent<ChatAddressSlot>(), "Selected");
 	}
 
 	// The lobby's mail button opens the mail box; the mail box has a tab for each MESSAGE_TAB, a

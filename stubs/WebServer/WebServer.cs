@@ -99,6 +99,7 @@ public sealed partial class WebServer
 			if (name != "login")
 				Session(args);
 			body = name == "login" ? Login(args) : ReadApi(name, args);
+			body = Account(name, args, body);
 		}
 		else
 		{
@@ -128,6 +129,7 @@ public sealed partial class WebServer
 			body = Pvp(api, args, body);
 			body = Notes(api, args, body);
 			body = LuckyBag(api, args, body);
+			body = Ordeal(api, args, body);
 			// Game replies travel URL-escaped, and base64 as well when the request came encoded.
 			body = Uri.EscapeDataString(body);
 			if (encoded)
