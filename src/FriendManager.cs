@@ -940,9 +940,12 @@ public partial class FriendManager
 	{
 		if (deckNo < 1 || deckNo > myData.teamDeck_list.Count) return;
 		TeamDeckData deck = myData.teamDeck_list[deckNo - 1];
+		bool changed = deck.csn != myData.csn || deck.csn2 != myData.slot2csn || deck.csn3 != myData.slot3csn;
 		deck.csn = myData.csn;
 		deck.csn2 = myData.slot2csn;
 		deck.csn3 = myData.slot3csn;
+		// A new team in the deck: the team's screens (the character list, an open character screen) hear of it.
+		if (changed) Monster.EventManager.SendEvent(GlobalEvents.UI_PARTY_CHANGED);
 	}
 
 	/// <summary>

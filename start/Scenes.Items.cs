@@ -16,6 +16,9 @@ static partial class Scenes
 		Host.RegisterPrefab("ui/EquipmentDetailPopup", EquipmentDetailPrefab);
 		Host.RegisterPrefab("ui/SoulStoneDescPopupUI", SoulStoneDescPrefab);
 		Host.RegisterPrefab("ui/OptionChangePopup", OptionChangePrefab);
+		Host.RegisterPrefab("ui/SoulStonePackageSellPopup", SoulStonePackageSellPrefab);
+		Host.RegisterPrefab("ui/SoulStoneDecomposePopup", SoulStoneDecomposePrefab);
+		Host.RegisterPrefab("ui/SoulStoneRecommendPopup", prefab => OnClick(Child(prefab.GetComponent<SoulStoneRecommendPopup>().rootCamera_.gameObject, "closeButton"), prefab.GetComponent<SoulStoneRecommendPopup>(), "Close"));
 		// The level up's outcome closes with its OK button.
 		Host.RegisterPrefab("ui/MyLevelUpUI", prefab => OnClick(Child(prefab.GetComponent<MyLevelUpUI>().rootCamera.gameObject, "okButton"), prefab.GetComponent<MyLevelUpUI>(), "onClickOK"));
 
@@ -101,6 +104,10 @@ static partial class Scenes
 		ManageMain manage = root.GetComponent<ManageMain>();
 		GaugeIcons(root);
 		Grid(manage.myCharacterList.gameObject, "MyCharacterSlot", out manage.myCharacterList._prefabMyCharSlot);
+		// The list's package sale button (shown when the login allows it; beside the list, whose grid is
+		// its slots) opens the sale popup on the characters.
+		manage.myCharacterList.allSellBtn = Child(root, "allSellBtn");
+		OnClick(manage.myCharacterList.allSellBtn, manage.myCharacterList, "OnPackageSell");
 		// The character list's sort boxes, one radio group (by grade checked, as the list starts): the
 		// box checked has the list sorted again.
 		GameObject sort = Child(root, "sort");
@@ -252,6 +259,31 @@ static partial class Scenes
 		OnClick(info.sellBtn, info, "RunSell");
 		info.sellBtn.AddComponent<ToggleCharacterSellButton>();
 		OnClick(Child(info.setCharacterInfo.gameObject, "levelUpButton"), info.setCharacterInfo, "ClickRandomLevelUp");
+		// The equipment and soul stone set switches: their sprites show the set's number (icon_slot1 and
+		// icon_slot2, blank placeholders in the UI atlas); a touch switches to the character's other set.
+		MyCharacterInfo panel = info.setCharacterInfo;
+		UIAtlas slotIcons = Child(panel.gameObject, "slotIconAtlas").AddComponent<UIAtlas>();
+		slotIcons.spriteList.Add(new UISpriteData { name = "icon_slot1" });
+		slotIcons.spriteList.Add(new UISpriteData { name = "icon_slot2" });
+		panel.changeItemSpr.atlas = panel.changeSoulStoneSpr.atlas = slotIcons;
+		OnClick(panel.changeItemSpr.gameObject, info, "ClickChangeEquipment");
+		OnClick(panel.changeSoulStoneSpr.gameObject, info, "ClickChangeSoulStone");
+		// The team: the pick button (and a member's change button, which swaps it with the member of the slot
+		// picked) shows the pointer panel's buttons, one a team slot (slot1..slot3), each sending the character
+		// to its slot; the release button takes it out of the team.
+		OnClick(info.setCharacterInfo.selectBtn.gameObject, info, "ClickSelectCharacter");
+		OnClick(info.setCharacterInfo.changeBtn.gameObject, info, "ClickSelectCharacter");
+		OnClick(info.setCharacterInfo.unselectBtn.gameObject, info, "ClickUnselectCharacter");
+		info.selectButtons = new UIButton[3];
+		for (int i = 0; i < info.selectButtons.Length; i++)
+		{
+			GameObject slotButton = Child(info.pointerPanel, "slot" + (i + 1));
+			info.selectButtons[i] = slotButton.AddComponent<UIButton>();
+			ClickMessageToParentInt toSlot = slotButton.AddComponent<ClickMessageToParentInt>();
+			toSlot.targetObject = root;
+			toSlot.methodName = "SendChangeCharacter";
+			toSlot.index = i + 1;
+		}
 		// The character panel's detail box: checked, it shows the detail (a row for each stat its rows
 		// draw); unchecked, closes it.
 		UICustomCheckbox detail = Child(info.setCharacterInfo.gameObject, "detailButton").AddComponent<UICustomCheckbox>();
@@ -273,6 +305,23 @@ static partial class Scenes
 		info.skillchangeGroup.Add(info.objSkillChange);
 		info.skillchangeGroup.Add(info.skillChangeCharacterInfo.gameObject);
 		info.experienceUpGroup.Add(info.experienceCharacterInfo.gameObject);
+		// The exp potion view (the panel's buttonExpUp): a cell a potion kind (ui/ExperienceUpItemCell), each
+		// touch of a cell's use button one potion on the gauge; its back button (or the back key) sends the
+		// potions used and goes back to the info view.
+		OnClick(info.setCharacterInfo.buttonExpUp.gameObject, info, "ClickExperienceUp");
+		ExperienceUpItem potions = Part<ExperienceUpItem>(root, "experienceUpItem");
+		foreach (Component filled in new Component[] { potions.m_info, potions.m_camera })
+			Object.DestroyImmediate(filled.gameObject);
+		Object.DestroyImmediate(potions.m_root);
+		Object.DestroyImmediate(potions.m_characterView);
+		potions.m_info = info.experienceCharacterInfo;
+		potions.m_root = root;
+		potions.m_camera = info.rootCamera.GetComponent<Camera>();
+		potions.m_characterView = info._characterViewObject;
+		info.experienceCharacterInfo.m_root = potions.gameObject;
+		OnClick(Child(potions.gameObject, "backButton"), info.experienceCharacterInfo, "OnBack");
+		info.experienceUpGroup.Add(potions.gameObject);
+		Host.RegisterPrefab("ui/ExperienceUpItemCell", ExperienceUpCellPrefab);
 		info.historyInfoGroup.Add(info.historyInfo.gameObject);
 		foreach (System.Collections.Generic.List<GameObject> group in new[] { info.costumeGroup, info.equipmentGroup, info.skillchangeGroup, info.experienceUpGroup, info.historyInfoGroup })
 			foreach (GameObject go in group)
@@ -288,6 +337,11 @@ static partial class Scenes
 		}
 		Grid(stones.itemGrid_.gameObject, "SoulStoneSlot", out stones.soulStonePrefab_);
 		stones.soulStonePrefab_.AddComponent<UIButton>();
+		// Its recommend button (grade 5 and up) opens the recommended sets; its package sale and decompose
+		// buttons open their popups on the stones held.
+		OnClick(stones.soulStoneRecommendBtn, stones, "OnClickSoulStoneRecommend");
+		OnClick(Child(stones.gameObject, "packageSellBtn"), info, "OnClickSoulStonePackageSell");
+		OnClick(Child(stones.gameObject, "decomposeBtn"), info, "OnClickSoulStoneDecompose");
 		stones.gameObject.SetActive(false);
 
 		EquipmentList list = info.equipmentEquip.equipmentList;
@@ -296,6 +350,17 @@ static partial class Scenes
 		list.changeItemSpr.atlas = list.changeItemSpr.gameObject.AddComponent<UIAtlas>();
 		EquipmentListSlot_equip slot = list.prefab.GetComponent<EquipmentListSlot_equip>();
 		OnClick(list.prefab, slot, "ClickDetail");
+	}
+
+	// A potion kind's cell: its use button takes the touches, which its hold checker tells the cell (a
+	// touch uses one potion, a hold more).
+	static void ExperienceUpCellPrefab(GameObject prefab)
+	{
+		ExperienceUpItemCell cell = prefab.GetComponent<ExperienceUpItemCell>();
+		GaugeIcons(prefab);
+		Object.DestroyImmediate(cell.m_holdChecker.gameObject);
+		cell.m_holdChecker = cell.m_useButton.gameObject.AddComponent<HoldChecker>();
+		cell.m_holdChecker.target = prefab;
 	}
 
 	// The item popup: each of its two panels (the item picked, the one worn) has four buttons
@@ -353,6 +418,75 @@ static partial class Scenes
 		popup.optionAutoChangePopup.SetActive(false);
 		popup.stopAutoChangeButton.SetActive(false);
 		NoEffectTarget(root);
+	}
+
+	// Selling or decomposing several soul stones: a slot with a check box for each stone that may go, a
+	// check box for each grade (box N: grade N) and a radio group of lands (themeN: StageTheme N, theme0
+	// all), the count picked, and the sell (decompose) button, off while none is picked.
+	static void SoulStoneChoice(GameObject window, out UICustomCheckbox[] grades, out UICustomCheckbox[] themes)
+	{
+		GameObject root = window.transform.root.gameObject;
+		grades = new UICustomCheckbox[6];
+		for (int i = 0; i < grades.Length; i++)
+		{
+			UICustomCheckbox box = grades[i] = Part<UICustomCheckbox>(window, "grade" + (i + 1));
+			box.radioButtonID = i + 1;
+			box.eventReceiver = root;
+			box.functionName = "OnCheckGrade";
+		}
+		GameObject lands = Child(window, "themes");
+		themes = new UICustomCheckbox[7];
+		for (int i = 0; i < themes.Length; i++)
+		{
+			UICustomCheckbox box = themes[i] = Part<UICustomCheckbox>(lands, "theme" + i);
+			box.radioButtonRoot = lands.transform;
+			box.radioButtonID = i;
+			box.eventReceiver = root;
+			box.functionName = "OnSelectTheme";
+		}
+	}
+
+	static void SoulStonePackageSellPrefab(GameObject root)
+	{
+		SoulStonePackageSellPopup popup = root.GetComponent<SoulStonePackageSellPopup>();
+		GameObject window = popup.rootCamera_.gameObject;
+		Put(popup.panel_.gameObject, window);
+		popup.panel_.gameObject.AddComponent<UIPanel>();
+		Put(popup.grid_.gameObject, popup.panel_.gameObject);
+		Object.DestroyImmediate(popup.prefab_);
+		popup.prefab_ = Resources.Load<GameObject>("SoulStonePackageSellSlot");
+		GaugeIcons(popup.prefab_);
+		SoulStoneChoice(window, out popup.checkBoxes_, out popup.dungeonTypes_);
+		Put(popup.sellbutton_.gameObject, window);
+		Put(popup.labelCount_.gameObject, window);
+		OnClick(popup.sellbutton_.gameObject, popup, "OnClickOk");
+		OnClick(Child(window, "closeButton"), popup, "OnClose");
+	}
+
+	// The decompose popup also shows the materials the stones picked give (resultGrid_).
+	static void SoulStoneDecomposePrefab(GameObject root)
+	{
+		SoulStoneDecomposePopup popup = root.GetComponent<SoulStoneDecomposePopup>();
+		GameObject window = popup.rootCamera_.gameObject;
+		Put(popup.panel_.gameObject, window);
+		popup.panel_.gameObject.AddComponent<UIPanel>();
+		Put(popup.grid_.gameObject, popup.panel_.gameObject);
+		Object.DestroyImmediate(popup.slotPrefab_);
+		popup.slotPrefab_ = Resources.Load<GameObject>("SoulStoneDecomposeSlot");
+		GaugeIcons(popup.slotPrefab_);
+		SoulStoneDecomposeSlot slot = popup.slotPrefab_.GetComponent<SoulStoneDecomposeSlot>();
+		slot.checkBox.eventReceiver = slot.gameObject;
+		slot.checkBox.functionName = "OnCheck";
+		Put(popup.resultPanel_.gameObject, window);
+		popup.resultPanel_.gameObject.AddComponent<UIPanel>();
+		Put(popup.resultGrid_.gameObject, popup.resultPanel_.gameObject);
+		Object.DestroyImmediate(popup.resultSlotPrefab_);
+		popup.resultSlotPrefab_ = Resources.Load<GameObject>("DecomposeResultSlot");
+		SoulStoneChoice(window, out popup.checkBoxes_, out popup.dungeonTypes_);
+		Put(popup.okButton_.gameObject, window);
+		Put(popup.equipCount_.gameObject, window);
+		OnClick(popup.okButton_.gameObject, popup, "OnClickDecompose");
+		OnClick(Child(window, "closeButton"), popup, "OnClose");
 	}
 
 	// A list: the grid that lays out its slots, in a scroll view, and the slot prefab it copies.

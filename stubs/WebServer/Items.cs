@@ -66,6 +66,7 @@ public sealed partial class WebServer
 
 	string Items(string name, Dictionary<string, string> args, string body)
 	{
+		body = CharacterScreen(name, args, body);
 		string[] names = { "login", "equip", "decompositionitem", "getcharactercostume", "buycharactercostume", "evolvecharactercostume", "wearcharactercostume", "tradestatus", "trade", "tradeopenslot",
 			"enchantcharacter", "enchantsoulstone", "equipsoulstone", "trychangesoulstoneoption", "choicechangesoulstoneoption", "enchantpet", "spiritenchantpet", "buyshopitem", "popstorehouse",
 			"sellitemmultiple", "sellpetmultiple", "sellcharacter", "getmissionreward", "levelupgacha", "startgame", "usecrackbless" };
@@ -310,6 +311,127 @@ public sealed partial class WebServer
 				if (name == "buycharactercostume" && (paid = BuyCostume(sid, args, detail)) < 0)
 					return Refusal(paid == -1 ? "not-enough-coin" : "not-enough-cash");
 				Costumes(name, kept, args, detail);
+				break;
+			}
+		}
+		return reply.ToJsonString();
+	}
+
+	// The character screen's jobs on the kept items:
+	// - sellcharactermultiple: the characters named (src_csns) go for their prices (characterList.txt); a
+	//   team member refuses the sale (character-in-party);
+	// - sellsoulstonemultiple: the soul stones named (ssns) go for their prices (soulstoneList.txt);
+	//   decompositionsoulstone: they go, and its data file's item_list is what one stone gives, added to
+	//   the kept count; a stone worn refuses either (equipped-soulstone);
+	// - updatecharitemslot and updatecharsoulstoneslot: the character's other set of pieces (soul stones),
+	//   empty at first, becomes the one worn, and the set left is kept for the next switch; the reply
+	//   holds the set's pieces (stones) and its number (1 or 2);
+	// - readmessage: the exp potions of each mail not read before (msg_type 7 to 9: low, middle, high) are
+	//   counted, and the reply's reward_list gives each kind's count (cur_qty); useexpportion takes the
+	//   potions named (portionlevel1..3; more than held: not-enough-portion) and gives the character their
+	//   exp (the client's 100, 1,000, 10,000 a potion), up to its max_exp: the counts left and the character's
+	//   exp (updatecharacter).
+	// Each player's other sets (by sid, then "item.CSN" or "soulstone.CSN"): the set's number and what it holds.
+	readonly Dictionary<string, Dictionary<string, (int number, long[] held)>> otherSets = new Dictionary<string, Dictionary<string, (int, long[])>>();
+	// Each player's exp potions (by sid): low, middle, high.
+	readonly Dictionary<string, int[]> potionsHeld = new Dictionary<string, int[]>();
+	static readonly int[] potionExp = { 100, 1000, 10000 };
+
+	string CharacterScreen(string name, Dictionary<string, string> args, string body)
+	{
+		string[] names = { "sellcharactermultiple", "sellsoulstonemultiple", "decompositionsoulstone", "updatecharitemslot", "updatecharsoulstoneslot", "readmessage", "useexpportion" };
+		JsonObject reply = names.Contains(name) ? JsonNode.Parse(body) as JsonObject : null;
+		string sid = args.GetValueOrDefault("sid");
+		KeptItems kept;
+		if (reply == null || sid == null || (int?)reply["err"] > 0)
+			return body;
+		JsonObject detail = reply["detail"] as JsonObject ?? reply;
+		lock (keptItems)
+		{
+			if (!keptItems.TryGetValue(sid, out kept))
+				return body;
+			switch (name)
+			{
+			case "sellcharactermultiple":
+				string[] sold = args["src_csns"].Split(',');
+				if (sold.Any(csn => teamSlots.Any(slot => kept.login[slot]?.ToString() == csn)))
+					return Refusal("character-in-party");
+				detail["coin"] = Pay(sid, "coin", -sold.Sum(csn => Price("characterList.txt", (int)Character(kept, csn)["ctype"])));
+				detail["success_list"] = new JsonArray(sold.Select(csn => (JsonNode)long.Parse(csn)).ToArray());
+				foreach (string csn in sold)
+					kept.characters.Remove(csn);
+				break;
+			case "sellsoulstonemultiple":
+			case "decompositionsoulstone":
+				string[] ssns = args["ssns"].Split(',');
+				if (ssns.Any(ssn => kept.stonesWorn.Values.Any(worn => worn.Contains(long.Parse(ssn)))))
+					return Refusal("equipped-soulstone");
+				detail["success_ssns"] = new JsonArray(ssns.Select(ssn => (JsonNode)new JsonObject { ["ssn"] = long.Parse(ssn) }).ToArray());
+				if (name == "sellsoulstonemultiple")
+					detail["coin"] = Pay(sid, "coin", -ssns.Sum(ssn => Price("soulstoneList.txt", (int?)kept.stones.GetValueOrDefault(ssn)?["item_id"] ?? 0)));
+				else
+					foreach (JsonNode material in detail["item_list"].AsArray())
+					{
+						string id = material["mitem_id"].ToString();
+						kept.materials[id] = kept.materials.GetValueOrDefault(id) + (int)material["mitem_cnt"] * ssns.Length;
+						material["mitem_cnt"] = kept.materials[id];
+					}
+				foreach (string ssn in ssns)
+					kept.stones.Remove(ssn);
+				break;
+			case "updatecharitemslot":
+			case "updatecharsoulstoneslot":
+				bool pieces = name == "updatecharitemslot";
+				Dictionary<string, long[]> wearing = pieces ? kept.worn : kept.stonesWorn;
+				string owner = args["csn"], setKey = (pieces ? "item." : "soulstone.") + owner;
+				if (!otherSets.TryGetValue(sid, out var sets))
+					otherSets[sid] = sets = new Dictionary<string, (int, long[])>();
+				(int number, long[] held) other = sets.GetValueOrDefault(setKey, (2, new long[5]));
+				long[] left = wearing.GetValueOrDefault(owner, new long[5]);
+				sets[setKey] = (3 - other.number, left);
+				wearing[owner] = other.held;
+				for (int i = 0; i < 5; i++)
+					if (pieces)
+					{
+						detail[equipSlots[i]] = other.held[i];
+						detail[equipSlots[i].Replace("_isn", "_item_id")] = kept.pieces.GetValueOrDefault(other.held[i].ToString());
+					}
+					else
+					{
+						detail["soulstone" + (i + 1) + "_ssn"] = other.held[i];
+						detail["soulstone" + (i + 1) + "_id"] = (int?)kept.stones.GetValueOrDefault(other.held[i].ToString())?["item_id"] ?? 0;
+					}
+				detail[pieces ? "item_slot_no" : "soulstone_slot_no"] = other.number;
+				break;
+			case "readmessage":
+				int[] held = potionsHeld.TryGetValue(sid, out held) ? held : potionsHeld[sid] = new int[3];
+				JsonNode[] mails = Enumerable.Range(0, 5).SelectMany(tab => Status("getmessagelist", new Dictionary<string, string>(args) { ["tab"] = tab.ToString() })["message_list"].AsArray()).ToArray();
+				JsonArray counted = new JsonArray();
+				lock (progress)
+					foreach (string sn in args["sn"].Split(',').Where(sn => !Kept(sid).ContainsKey("read." + sn)))
+					{
+						JsonNode mail = mails.FirstOrDefault(m => m["sn"].ToString() == sn);
+						int kind = ((int?)mail?["msg_type"] ?? 0) - 7;
+						if (kind < 0 || kind > 2)
+							continue;
+						held[kind] += (int)mail["qty"];
+						counted.Add(new JsonObject { ["msg_type"] = kind + 7, ["msg_value"] = 0, ["qty"] = (int)mail["qty"], ["cur_qty"] = held[kind] });
+					}
+				if (counted.Count == 0)
+					return body;
+				detail["reward_list"] = counted;
+				break;
+			case "useexpportion":
+				int[] potions = potionsHeld.TryGetValue(sid, out potions) ? potions : potionsHeld[sid] = new int[3];
+				int[] used = Enumerable.Range(1, 3).Select(n => int.Parse(args.GetValueOrDefault("portionlevel" + n, "0"))).ToArray();
+				if (Enumerable.Range(0, 3).Any(k => used[k] > potions[k]))
+					return Refusal("not-enough-portion");
+				JsonNode fed = Character(kept, args["csn"]);
+				int exp = Math.Min(((int?)fed["exp"] ?? 0) + Enumerable.Range(0, 3).Sum(k => used[k] * potionExp[k]), (int?)fed["max_exp"] ?? int.MaxValue);
+				fed["exp"] = exp;
+				for (int k = 0; k < 3; k++)
+					detail["exp" + (k + 1) + "_portion_cnt"] = potions[k] -= used[k];
+				detail["updatecharacter"] = new JsonObject { ["csn"] = long.Parse(args["csn"]), ["exp"] = exp, ["lv"] = Level(exp) };
 				break;
 			}
 		}

@@ -18,9 +18,76 @@ public class CharacterInfoTests : System.IDisposable
 		Manage.NewPlayer();
 		GameHost.Click("manageButton");
 		GameHost.RunUntil(() => GameHost.Active("ManageMain/myCharacterList/MyCharacterSlot"));
-		Assert.True(UICamera.Click(Object.FindObjectsOfType<MyCharacterSlot>().First(s => s.csn == 3).gameObject));
+		return OpenListed(3);
+	}
+
+	// The character screen of a character in the manage list.
+	static CharacterData OpenListed(long csn)
+	{
+		Assert.True(UICamera.Click(Object.FindObjectsOfType<MyCharacterSlot>().First(s => s.csn == csn).gameObject));
 		GameHost.RunUntil(() => GameHost.Active(Manage.Info + "/setCharacterInfo/nameLabel"));
-		return FriendManager.instance.GetMyCharacterData(3);
+		return FriendManager.instance.GetMyCharacterData(csn);
+	}
+
+	// The pick button offers each team slot; the second's takes the character in (the team 1, 2, 4 becomes
+	// 1, 3, 4) and the screen closes; the release button takes it out again.
+	[Fact]
+	public void SpareCharacterJoinsTheTeamAndLeavesIt()
+	{
+		OpenSpareCharacter();
+		MyData me = FriendManager.instance.myData;
+		GameHost.Click(Manage.Info + "/setCharacterInfo/selectBtn");
+		Assert.True(GameHost.Active(Manage.Info + "/pointerPanel/slot1") && GameHost.Active(Manage.Info + "/pointerPanel/slot3"));
+		GameHost.Click(Manage.Info + "/pointerPanel/slot2");
+		GameHost.RunUntil(() => me.slot2csn == 3);
+		Assert.Contains(GameHost.requests, r => r.StartsWith("updatechardeck ") && r.Contains("&csn_1=1&csn_2=3&csn_3=4&"));
+		Assert.False(CharacterInfoManage.isShow());
+
+		OpenListed(3);
+		GameHost.Click(Manage.Info + "/setCharacterInfo/unselectBtn");
+		GameHost.RunUntil(() => me.slot2csn == 0);
+		Assert.Contains(GameHost.requests, r => r.StartsWith("updatechardeck ") && r.Contains("&csn_1=1&csn_2=0&csn_3=4&"));
+		Assert.Empty(GameHost.exceptions);
+	}
+
+	// A member's change button offers the other slots; the one picked swaps the two members (CHAR_1004 of slot 3
+	// and CHAR_1002 of slot 2).
+	[Fact]
+	public void MemberSwapsSlotsWithAnother()
+	{
+		Manage.NewPlayer();
+		GameHost.Click("manageButton");
+		GameHost.RunUntil(() => GameHost.Active("ManageMain/myCharacterList/MyCharacterSlot"));
+		OpenListed(4);
+		MyData me = FriendManager.instance.myData;
+		GameHost.Click(Manage.Info + "/setCharacterInfo/changeBtn");
+		Assert.False(GameHost.Active(Manage.Info + "/pointerPanel/slot3"));
+		GameHost.Click(Manage.Info + "/pointerPanel/slot2");
+		GameHost.RunUntil(() => me.slot2csn == 4);
+		Assert.Contains(GameHost.requests, r => r.StartsWith("updatechardeck ") && r.Contains("&csn_1=1&csn_2=4&csn_3=2&"));
+		Assert.Equal(2, me.slot3csn);
+		Assert.Empty(GameHost.exceptions);
+	}
+
+	// A character whose kind is in the team already (the other CHAR_1003, csn 5, once csn 3 is in) is offered
+	// only that member's slot, and takes its place.
+	[Fact]
+	public void DuplicateTakesItsKindsSlot()
+	{
+		OpenSpareCharacter();
+		MyData me = FriendManager.instance.myData;
+		GameHost.Click(Manage.Info + "/setCharacterInfo/selectBtn");
+		GameHost.Click(Manage.Info + "/pointerPanel/slot2");
+		GameHost.RunUntil(() => me.slot2csn == 3);
+
+		OpenListed(5);
+		GameHost.Click(Manage.Info + "/setCharacterInfo/selectBtn");
+		Assert.False(GameHost.Active(Manage.Info + "/pointerPanel/slot1"));
+		Assert.False(GameHost.Active(Manage.Info + "/pointerPanel/slot3"));
+		GameHost.Click(Manage.Info + "/pointerPanel/slot2");
+		GameHost.RunUntil(() => me.slot2csn == 5);
+		Assert.Contains(GameHost.requests, r => r.StartsWith("updatechardeck ") && r.Contains("&csn_1=1&csn_2=5&csn_3=4&"));
+		Assert.Empty(GameHost.exceptions);
 	}
 
 	[Fact]
@@ -110,6 +177,83 @@ public class CharacterInfoTests : System.IDisposable
 		GameHost.RunUntil(() => GameHost.Active("EnchantMain/enchantPanel/enchantButton"));
 		Assert.Equal(EnchantMain.EnchantMode.Arousal, EnchantMain.instance.mode);
 		Assert.Same(spare, EnchantMain.instance.targetCharacterData);
+		Assert.Empty(GameHost.exceptions);
+	}
+
+	// The equipment set switch shows the character's other set (empty at first: no sword, attack 120 of
+	// 150), and switching back brings the first (its sword, 5001).
+	[Fact]
+	public void EquipmentSetSwitchesAndBack()
+	{
+		const string Switch = Manage.Info + "/setCharacterInfo/changeItemSpr";
+		CharacterData hero = Manage.OpenFirstCharacter();
+		GameHost.Click(Switch);
+		GameHost.RunUntil(() => hero.itemSlotNo == 2);
+		Assert.Contains("updatecharitemslot sid=" + FriendManager.instance.myData.sid + "&csn=1", GameHost.requests);
+		Assert.Equal(0, hero.weapon_isn);
+		Assert.Equal("120", GameHost.Label(Manage.Info + "/setCharacterInfo/atkLabel"));
+		GameHost.Click(Switch);
+		GameHost.RunUntil(() => hero.itemSlotNo == 1);
+		Assert.Equal((11L, 5001), (hero.weapon_isn, hero.weapon_item_id));
+		Assert.Equal("150", GameHost.Label(Manage.Info + "/setCharacterInfo/atkLabel"));
+		Assert.Empty(GameHost.exceptions);
+	}
+
+	const string Potions = Manage.Info + "/experienceUpItem";
+
+	// The use button of a potion kind's cell (REWARDNAME7: the low potion).
+	static GameObject UseButton(string kind)
+	{
+		return Object.FindObjectsOfType<ExperienceUpItemCell>().First(c => c.m_nameLabel.text == kind).m_useButton.gameObject;
+	}
+
+	// The mail's 10 low potions (its read's reward counts them); two used on the first character give it
+	// their exp (100 each: 200, LV2), sent as the view is left by its back button.
+	[Fact]
+	public void PotionsFromTheMailRaiseTheExp()
+	{
+		Manage.NewPlayer();
+		MyData me = FriendManager.instance.myData;
+		GameHost.Click("LobbyMainNew/_buttonMessage");
+		GameHost.RunUntil(() => GameHost.Active("MessageUI(Clone)/tabs/GACHA") && !GameHost.Active("ProgressUI/overlay"));
+		GameHost.Click("MessageUI(Clone)/tabs/GACHA");
+		GameHost.RunUntil(() => GameHost.Label("MessageUI(Clone)/grid/MessageSlot/m_labelName") == "REWARDNAME7 x10" && !GameHost.Active("ProgressUI/overlay"));
+		GameHost.Click("MessageUI(Clone)/grid/MessageSlot/readButton");
+		GameHost.RunUntil(() => me.expUpLow == 10);
+		GameHost.Click("RewardItemUI(Clone)/closeButton");
+		UnityEngine.Host.PressKey(KeyCode.Escape);
+		GameHost.RunUntil(() => !GameHost.Active("MessageUI(Clone)"));
+
+		GameHost.Click("manageButton");
+		GameHost.RunUntil(() => GameHost.Active("ManageMain/myCharacterList/MyCharacterSlot"));
+		CharacterData hero = OpenListed(1);
+		GameHost.RunUntil(() => GameHost.Active(Manage.Info + "/setCharacterInfo/buttonExpUp"));
+		GameHost.Click(Manage.Info + "/setCharacterInfo/buttonExpUp");
+		Assert.Equal("X10", UseButton("REWARDNAME7").transform.parent.Find("m_nowLabel").GetComponent<UILabel>().text);
+		Assert.True(UICamera.Click(UseButton("REWARDNAME7")));
+		Assert.True(UICamera.Click(UseButton("REWARDNAME7")));
+		GameHost.RunUntil(() => !CharacterInfoManage.instance.experienceCharacterInfo.m_isAni);
+		GameHost.Click(Potions + "/backButton");
+		GameHost.RunUntil(() => me.expUpLow == 8);
+		Assert.Contains("useexpportion sid=" + me.sid + "&csn=1&portionlevel1=2&portionlevel2=0&portionlevel3=0", GameHost.requests);
+		Assert.Equal(200, hero.exp);
+		GameHost.RunUntil(() => GameHost.Label(Manage.Info + "/setCharacterInfo/levelLabel") == "LV2");
+		Assert.Empty(GameHost.exceptions);
+	}
+
+	// A new player holds no potions: no use button takes a touch, and the back button sends nothing.
+	[Fact]
+	public void NoPotionNothingIsUsed()
+	{
+		Manage.OpenFirstCharacter();
+		GameHost.RunUntil(() => GameHost.Active(Manage.Info + "/setCharacterInfo/buttonExpUp"));
+		GameHost.Click(Manage.Info + "/setCharacterInfo/buttonExpUp");
+		Assert.All(new[] { "REWARDNAME7", "REWARDNAME8", "REWARDNAME9" }, kind => Assert.False(UICamera.Click(UseButton(kind))));
+		int sent = GameHost.requests.Count;
+		GameHost.Click(Potions + "/backButton");
+		Assert.False(GameHost.Active(Potions));
+		Assert.True(GameHost.Active(Manage.Info + "/RunEnchantButton"));
+		Assert.Equal(sent, GameHost.requests.Count);
 		Assert.Empty(GameHost.exceptions);
 	}
 }
