@@ -251,6 +251,12 @@ static partial class Scenes
 		Panel(ready.m_myGuildObj, ready.gameObject, "myGuild");
 		Panel(ready.m_enemyGuildObj, ready.gameObject, "enemyGuild");
 		OnClick(ready.m_battleUIObj.entranceButton, ready, "OnEntrance");
+		// The sign-up panel's buttons: the sign-up (the cover over it, while only a manager of a guild
+		// with members enough may sign up, tells why), the season log and the ranking.
+		OnClick(ready.m_readyUIObj.joinButton.gameObject, ready, "OnClickJoinApply");
+		OnClick(ready.m_readyUIObj.disableJoinObject, ready, "OnDisableJoin");
+		OnClick(ready.m_readyUIObj.historyButton.gameObject, ready, "OnClickHistory");
+		OnClick(ready.m_readyUIObj.rankingButton.gameObject, ready, "OnClickRanking");
 		OnClick(ready.m_battleUIObj.teamSettingButton.gameObject, ready, "OnClickTeamSetting");
 		// The sign-up panel's war team: its team setting (the button its pulse plays on, as the team
 		// may be set before the battle), the view of one member and a box a slot (the characters', then

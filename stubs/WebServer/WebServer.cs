@@ -128,6 +128,7 @@ public sealed partial class WebServer
 			body = Pvp(api, args, body);
 			body = Notes(api, args, body);
 			body = LuckyBag(api, args, body);
+			body = GuildWar(api, args, body);
 			// Game replies travel URL-escaped, and base64 as well when the request came encoded.
 			body = Uri.EscapeDataString(body);
 			if (encoded)

@@ -228,4 +228,66 @@ public class GuildWarTests : IDisposable
 		}
 		Assert.Empty(GameHost.exceptions);
 	}
+
+	// The war's lobby of a new guild Recruits, in sign-up (the stand-in's getcaptureinfo), once it has
+	// its getcaptureinfo answer.
+	static void SignUpLobby()
+	{
+		MakeGuild("Recruits");
+		int sent = GameHost.requests.Count;
+		GameHost.Click("GuildMain/m_objectLand/OCCUPY");
+		GameHost.RunUntil(() => GameHost.requests.FindIndex(sent, r => r.StartsWith("getcaptureinfo ")) >= 0 && GameHost.Label(Ready + "/myGuild/nameLabel") == "[Recruits]");
+	}
+
+	// The master signs the guild up: asked (LOBBYGUILDBATTLE_246), OK sends it, LOBBYGUILDBATTLE_247; the
+	// panel shows the timer in the join button's place, as the lobby does when entered again.
+	[Fact]
+	public void MasterSignsTheGuildUp()
+	{
+		try
+		{
+			SignUpLobby();
+			GameHost.Click(Ready + "/readyPanel/joinButton");
+			Assert.Equal("LOBBYGUILDBATTLE_246", GameHost.Popup);
+			GameHost.Click(Ok);
+			GameHost.RunUntil(() => GameHost.Popup == "LOBBYGUILDBATTLE_247");
+			Assert.Contains(GameHost.requests, r => r.StartsWith("capturerankbattleapply "));
+			GameHost.Click(Ok);
+			Assert.False(GameHost.Active(Ready + "/readyPanel/joinButton"));
+			UnityEngine.Host.PressKey(UnityEngine.KeyCode.Escape);
+			GameHost.RunUntil(() => GameHost.Active("GuildMain/m_objectLand"));
+			GameHost.Click("GuildMain/m_objectLand/OCCUPY");
+			GameHost.RunUntil(() => GameHost.Active(Ready + "/readyPanel/timerObject"));
+			Assert.False(GameHost.Active(Ready + "/readyPanel/joinButton"));
+			Assert.Empty(GameHost.exceptions);
+		}
+		finally
+		{
+			Items.Manage.NewPlayer();
+		}
+	}
+
+	// A normal member may not sign up: the join button is disabled, the cover over it says why
+	// (LOBBYGUILDBATTLE_320), nothing is sent.
+	[Fact]
+	public void NormalMemberCannotSignUp()
+	{
+		try
+		{
+			MakeGuild("Recruits");
+			FriendManager.instance.myData.guildData.my_grade = (int)GuildGradeType.NORMAL;
+			GameHost.Click("GuildMain/m_objectLand/OCCUPY");
+			GameHost.RunUntil(() => GameHost.Active(Ready + "/readyPanel/disableJoinObject"));
+			GameHost.Click(Ready + "/readyPanel/joinButton");
+			Assert.Null(GameHost.Popup);
+			GameHost.Click(Ready + "/readyPanel/disableJoinObject");
+			Assert.Equal("LOBBYGUILDBATTLE_320", GameHost.Label("TooltipUI(Clone)/titleLabel"));
+			Assert.DoesNotContain(GameHost.requests, r => r.StartsWith("capturerankbattleapply "));
+			Assert.Empty(GameHost.exceptions);
+		}
+		finally
+		{
+			Items.Manage.NewPlayer();
+		}
+	}
 }
