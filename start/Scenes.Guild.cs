@@ -289,6 +289,25 @@ static partial class Scenes
 			OnClick(Child(go, "closeButton"), popup, "OnClose");
 		});
 		OnClick(Child(ready.gameObject, "voiceTalkRoleButton"), ready, "OnClickVoicetalkRoleSetup");
+		// The members' readiness (on the guild's card).
+		OnClick(Child(ready.m_myGuildObj.gameObject, "readyInfoButton"), ready, "OnClickReadyInfo");
+		// The readiness popup: a row a member (its five characters' slots and the pet's), the player's
+		// own row apart, and the close.
+		System.Action<BattleFieldReadyInfoSlot> readySlots = slot =>
+		{
+			slot.m_slotList = new System.Collections.Generic.List<BattleFieldTeamSettingSlot>();
+			for (int i = 0; i < BattleFieldTeamSettingPopup.SlotCount; i++)
+				slot.m_slotList.Add(Part<BattleFieldTeamSettingSlot>(slot.m_activeObj, "slot" + (i + 1)));
+			Put(slot.m_petSlot.gameObject, slot.m_activeObj);
+			GaugeIcons(slot.gameObject);
+		};
+		Host.RegisterPrefab("ui/BattleFieldReadyInfoPopup", go =>
+		{
+			BattleFieldReadyInfoPopup popup = go.GetComponent<BattleFieldReadyInfoPopup>();
+			popup.m_prefab = Prefab("BattleFieldReadyInfoSlot", slot => readySlots(slot.GetComponent<BattleFieldReadyInfoSlot>()));
+			readySlots(popup.m_mySlot);
+			OnClick(Child(go, "closeButton"), popup, "OnClose");
+		});
 		// The voice talk role popup: a row a member (its check box), the moves between speakers and
 		// listeners, the submit and the close.
 		Host.RegisterPrefab("ui/VoiceTalk.GuildOccupy.UI.GuildOccupyVoiceTalkRoleSettingPopup", go =>

@@ -290,4 +290,30 @@ public class GuildWarTests : IDisposable
 			Items.Manage.NewPlayer();
 		}
 	}
+
+	// The guild card's ready info lists the members' war teams (getcapturereadyinfo): the player's own
+	// row apart, with the three characters its war login hands out.
+	[Fact]
+	public void ReadyInfoShowsThePlayersTeam()
+	{
+		try
+		{
+			SignUpLobby();
+			const string info = "BattleFieldReadyInfoPopup(Clone)";
+			GameHost.Click(Ready + "/myGuild/readyInfoButton");
+			GameHost.RunUntil(() => GameHost.Label(info + "/m_mySlot/m_name") == "[12EAFF]" + FriendManager.instance.myData.nick);
+			Assert.Contains(GameHost.requests, r => r.StartsWith("getcapturereadyinfo "));
+			for (int i = 1; i <= 3; i++)
+				Assert.True(GameHost.Active(info + "/m_mySlot/m_activeObj/slot" + i));
+			Assert.False(GameHost.Active(info + "/m_mySlot/m_activeObj/slot4"));
+			GameHost.Click(info + "/closeButton");
+			GameHost.Frames(1);
+			Assert.False(GameHost.Active(info));
+			Assert.Empty(GameHost.exceptions);
+		}
+		finally
+		{
+			Items.Manage.NewPlayer();
+		}
+	}
 }
