@@ -275,6 +275,38 @@ static partial class Scenes
 			int slot = i + 1;
 			OnClick(ready.m_slotCheckBoxs[i].gameObject, () => ready.SendMessage("OnClickDeckSlotButton", slot));
 		}
+		// The defence orb: its popup's slots of the characters to give (a touch, as its add button, opens
+		// their pick: the player's characters, OK hands the picked ones over), its charge (with none
+		// picked, disabled), the members' ranking of the charges (shut until its button opens it; its
+		// close), the charge's result (shut; its close) and the close.
+		OnClick(Child(ready.gameObject, "defOrbButton"), ready, "OnClickDefOrb");
+		Host.RegisterPrefab("ui/GuildBattleDefOrbPopup", go =>
+		{
+			GuildBattleDefOrbPopup popup = go.GetComponent<GuildBattleDefOrbPopup>();
+			GameObject add = Child(go, "addSourceButton");
+			OnClick(add, popup, "OnClickAddSource");
+			popup.m_slotList = new System.Collections.Generic.List<GuildBattleDefOrbSourceSlot>();
+			for (int i = 0; i < 5; i++)
+			{
+				popup.m_slotList.Add(Part<GuildBattleDefOrbSourceSlot>(go, "sourceSlot" + (i + 1)));
+				OnClick(popup.m_slotList[i].gameObject, popup, "OnClickAddSource");
+			}
+			popup.m_chargeSlider = new System.Collections.Generic.List<UISlider>();
+			for (int i = 0; i < 3; i++)
+				popup.m_chargeSlider.Add(Part<UISlider>(go, "chargeSlider" + (i + 1)));
+			OnClick(popup.m_chargeButton.gameObject, popup, "OnClickChargeEnergy");
+			popup.m_activeButtonList = new System.Collections.Generic.List<UIButton> { add.GetComponent<UIButton>(), popup.m_chargeButton };
+			OnClick(Child(go, "rankButton"), popup, "OnClickChargeRank");
+			OnClick(Child(go, "closeButton"), popup, "OnClose");
+			GuildBattleDefOrbSourcePopup source = popup.m_sourcePopup;
+			source.m_prefab = SlotPrefab("MyCharacterSlot");
+			OnClick(Child(source.gameObject, "okButton"), source, "OnClickOk");
+			OnClick(Child(source.gameObject, "closeButton"), source, "OnClickClose");
+			OnClick(Child(popup.m_rankPopup.gameObject, "closeButton"), popup.m_rankPopup, "OnClickClose");
+			OnClick(Child(popup.m_resultPopup.gameObject, "closeButton"), popup.m_resultPopup, "OnClickClose");
+			foreach (MonoBehaviour part in new MonoBehaviour[] { source, popup.m_rankPopup, popup.m_resultPopup })
+				part.gameObject.SetActive(false);
+		});
 		// The war team popup: a slot a character of the team and the pet's (a touch shows it), the
 		// player's characters (a touch puts one in or takes it out) and the close.
 		Host.RegisterPrefab("ui/BattleFieldTeamSettingPopup", go =>

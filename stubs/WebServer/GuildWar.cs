@@ -1,6 +1,9 @@
 // The guild occupation war's lobby as the web server stand-in keeps it for each session: the sign-up
 // (capturerankbattleapply, a manager's only: else the code's permission-denied), which getcaptureinfo
-// reports afterwards as is_apply; the members' readiness (getcapturereadyinfo), from the kept guild.
+// reports afterwards as is_apply; the members' readiness (getcapturereadyinfo), from the kept guild;
+// the defence orb's points (guilddefenseorbpointinfo, and getcaptureinfo's orb_level), which a charge
+// (guilddefenseorbcharge) adds to for the characters it names, and the members' charges
+// (guilddefenseorbpointmemberlist).
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.Json.Nodes;
@@ -11,6 +14,8 @@ public sealed partial class WebServer
 	sealed class KeptWar
 	{
 		public bool applied;
+		// The defence orb's points, and the player's share of them.
+		public int orbPoints, charged;
 	}
 
 	readonly Dictionary<string, KeptWar> wars = new Dictionary<string, KeptWar>();
@@ -44,7 +49,7 @@ public sealed partial class WebServer
 	string GuildWar(string name, Dictionary<string, string> args, string body)
 	{
 		string sid;
-		if (!args.TryGetValue("sid", out sid) || !(name.StartsWith("getcapture") || name.StartsWith("capture")))
+		if (!args.TryGetValue("sid", out sid) || !(name.StartsWith("getcapture") || name.StartsWith("capture") || name.StartsWith("guilddefenseorb")))
 			return body;
 		JsonObject reply = JsonNode.Parse(body) as JsonObject;
 		if (reply == null || (int?)reply["err"] != 0)
@@ -64,6 +69,47 @@ public sealed partial class WebServer
 			}
 			if (name == "getcaptureinfo" && war.applied)
 				reply["detail"]["is_apply"] = true;
+			// The orb's level: the last of the point info's levels whose points it holds.
+			JsonNode orb = JsonNode.Parse(Fill(Read(System.IO.Path.Combine("api", "guilddefenseorbpointinfo.json")), args))["detail"];
+			JsonArray levels = orb["defense_orb_level"].AsArray();
+			int level = levels.Count(l => (int)l["total_point"] <= war.orbPoints), most = levels.Max(l => (int)l["total_point"]);
+			if (name == "getcaptureinfo")
+				reply["detail"]["orb_level"] = level;
+			if (name == "guilddefenseorbpointinfo")
+			{
+				// Charged while the day lasts.
+				reply["detail"]["charge_end_dt"] = (long)reply["now"] + 86400;
+				reply["detail"]["marble_exp"] = war.orbPoints;
+				reply["detail"]["marble_level"] = level;
+			}
+			if (name == "guilddefenseorbcharge")
+			{
+				// Each character given adds its grade's points (the same for every grade), up to the
+				// last level's.
+				if (war.orbPoints >= most)
+					return Refusal("already-max-charge-point");
+				string[] csns = args.GetValueOrDefault("csns", "").Split(',', System.StringSplitOptions.RemoveEmptyEntries);
+				int added = System.Math.Min(most - war.orbPoints, csns.Length * (int)orb["defense_orb_charge"][0]["charge_point"]);
+				war.orbPoints += added;
+				war.charged += added;
+				JsonNode detail = reply["detail"];
+				detail["guild_defende_orb_point"] = war.orbPoints;
+				detail["add_charge_point"] = added;
+				detail["source_csns"] = new JsonArray(csns.Select(c => (JsonNode)new JsonObject { ["csn"] = long.Parse(c) }).ToArray());
+			}
+			if (name == "guilddefenseorbpointmemberlist")
+			{
+				// The kept guild's members (else the player alone), the player with its charges.
+				JsonArray members;
+				lock (guilds)
+					members = guilds.TryGetValue(sid, out JsonObject guild) ? guild["members"].DeepClone().AsArray()
+						: new JsonArray(new JsonObject { ["usn"] = long.Parse(args["usn"]), ["nick"] = args["nick"], ["ctype"] = 0 });
+				reply["detail"]["member_list"] = new JsonArray(members.Select(m => (JsonNode)new JsonObject
+				{
+					["usn"] = m["usn"].DeepClone(), ["nick"] = m["nick"].DeepClone(), ["status_ctype"] = m["ctype"].DeepClone(),
+					["point"] = m["usn"].ToString() == args["usn"] ? war.charged : 0,
+				}).ToArray());
+			}
 			if (name == "getcapturereadyinfo")
 				reply["detail"] = ReadyInfo(sid, args);
 		}

@@ -229,6 +229,9 @@ public class GuildWarTests : IDisposable
 		Assert.Empty(GameHost.exceptions);
 	}
 
+	// The requests sent since the count given.
+	static System.Collections.Generic.List<string> Since(int sent) => GameHost.requests.GetRange(sent, GameHost.requests.Count - sent);
+
 	// The war's lobby of a new guild Recruits, in sign-up (the stand-in's getcaptureinfo), once it has
 	// its getcaptureinfo answer.
 	static void SignUpLobby()
@@ -247,11 +250,12 @@ public class GuildWarTests : IDisposable
 		try
 		{
 			SignUpLobby();
+			int sent = GameHost.requests.Count;
 			GameHost.Click(Ready + "/readyPanel/joinButton");
 			Assert.Equal("LOBBYGUILDBATTLE_246", GameHost.Popup);
 			GameHost.Click(Ok);
 			GameHost.RunUntil(() => GameHost.Popup == "LOBBYGUILDBATTLE_247");
-			Assert.Contains(GameHost.requests, r => r.StartsWith("capturerankbattleapply "));
+			Assert.Contains(Since(sent), r => r.StartsWith("capturerankbattleapply "));
 			GameHost.Click(Ok);
 			Assert.False(GameHost.Active(Ready + "/readyPanel/joinButton"));
 			UnityEngine.Host.PressKey(UnityEngine.KeyCode.Escape);
@@ -275,6 +279,7 @@ public class GuildWarTests : IDisposable
 		try
 		{
 			MakeGuild("Recruits");
+			int sent = GameHost.requests.Count;
 			FriendManager.instance.myData.guildData.my_grade = (int)GuildGradeType.NORMAL;
 			GameHost.Click("GuildMain/m_objectLand/OCCUPY");
 			GameHost.RunUntil(() => GameHost.Active(Ready + "/readyPanel/disableJoinObject"));
@@ -282,7 +287,7 @@ public class GuildWarTests : IDisposable
 			Assert.Null(GameHost.Popup);
 			GameHost.Click(Ready + "/readyPanel/disableJoinObject");
 			Assert.Equal("LOBBYGUILDBATTLE_320", GameHost.Label("TooltipUI(Clone)/titleLabel"));
-			Assert.DoesNotContain(GameHost.requests, r => r.StartsWith("capturerankbattleapply "));
+			Assert.DoesNotContain(Since(sent), r => r.StartsWith("capturerankbattleapply "));
 			Assert.Empty(GameHost.exceptions);
 		}
 		finally
@@ -300,15 +305,77 @@ public class GuildWarTests : IDisposable
 		{
 			SignUpLobby();
 			const string info = "BattleFieldReadyInfoPopup(Clone)";
+			int sent = GameHost.requests.Count;
 			GameHost.Click(Ready + "/myGuild/readyInfoButton");
 			GameHost.RunUntil(() => GameHost.Label(info + "/m_mySlot/m_name") == "[12EAFF]" + FriendManager.instance.myData.nick);
-			Assert.Contains(GameHost.requests, r => r.StartsWith("getcapturereadyinfo "));
+			Assert.Contains(Since(sent), r => r.StartsWith("getcapturereadyinfo "));
 			for (int i = 1; i <= 3; i++)
 				Assert.True(GameHost.Active(info + "/m_mySlot/m_activeObj/slot" + i));
 			Assert.False(GameHost.Active(info + "/m_mySlot/m_activeObj/slot4"));
 			GameHost.Click(info + "/closeButton");
 			GameHost.Frames(1);
 			Assert.False(GameHost.Active(info));
+			Assert.Empty(GameHost.exceptions);
+		}
+		finally
+		{
+			Items.Manage.NewPlayer();
+		}
+	}
+
+	// The defence orb charged with two characters picked from the player's: each gives 10 points
+	// (LOBBYGUILDBATTLE_248, OK → guilddefenseorbcharge), the result +20; the popup opened again shows
+	// the points the stand-in kept. Its members' ranking is asked for only when its button opens it.
+	[Fact]
+	public void DefenceOrbIsChargedWithPickedCharacters()
+	{
+		try
+		{
+			SignUpLobby();
+			const string orb = "GuildBattleDefOrbPopup(Clone)";
+			int sent = GameHost.requests.Count;
+			GameHost.Click(Ready + "/defOrbButton");
+			GameHost.RunUntil(() => GameHost.Label(orb + "/m_levelInfoLabel") == "LV0 (0/30)");
+			Assert.DoesNotContain(Since(sent), r => r.StartsWith("guilddefenseorbpointmemberlist "));
+			GameHost.Click(orb + "/addSourceButton");
+			GameHost.Click(orb + "/m_sourcePopup/m_grid/MyCharacterSlot#1");
+			GameHost.Click(orb + "/m_sourcePopup/m_grid/MyCharacterSlot#2");
+			GameHost.Click(orb + "/m_sourcePopup/okButton");
+			Assert.Equal("+10", GameHost.Label(orb + "/sourceSlot2/m_pointLabel"));
+			GameHost.Click(orb + "/m_chargeButton");
+			Assert.Equal("LOBBYGUILDBATTLE_248", GameHost.Popup);
+			GameHost.Click(Ok);
+			GameHost.RunUntil(() => GameHost.Active(orb + "/m_resultPopup"), 30);
+			Assert.Equal("+20", GameHost.Label(orb + "/m_resultPopup/m_addPointLabel"));
+			GameHost.Click(orb + "/m_resultPopup/closeButton");
+			GameHost.Click(orb + "/closeButton");
+			GameHost.Click(Ready + "/defOrbButton");
+			GameHost.RunUntil(() => GameHost.Label(orb + "/m_levelInfoLabel") == "LV0 (20/30)");
+			GameHost.Click(orb + "/rankButton");
+			GameHost.RunUntil(() => Since(sent).Exists(r => r.StartsWith("guilddefenseorbpointmemberlist ")));
+			Assert.Empty(GameHost.exceptions);
+		}
+		finally
+		{
+			Items.Manage.NewPlayer();
+		}
+	}
+
+	// With no character picked, the orb's charge button takes no touch: nothing asked, nothing sent.
+	[Fact]
+	public void DefenceOrbChargeNeedsAPick()
+	{
+		try
+		{
+			SignUpLobby();
+			const string orb = "GuildBattleDefOrbPopup(Clone)";
+			int sent = GameHost.requests.Count;
+			GameHost.Click(Ready + "/defOrbButton");
+			GameHost.RunUntil(() => GameHost.Label(orb + "/m_levelInfoLabel") == "LV0 (0/30)");
+			Assert.Throws<InvalidOperationException>(() => GameHost.Click(orb + "/m_chargeButton"));
+			Assert.Null(GameHost.Popup);
+			Assert.DoesNotContain(Since(sent), r => r.StartsWith("guilddefenseorbcharge "));
+			GameHost.Click(orb + "/closeButton");
 			Assert.Empty(GameHost.exceptions);
 		}
 		finally
