@@ -307,6 +307,14 @@ static partial class Scenes
 			foreach (MonoBehaviour part in new MonoBehaviour[] { source, popup.m_rankPopup, popup.m_resultPopup })
 				part.gameObject.SetActive(false);
 		});
+		// The season log: a tab box a mode (ranked, friendly: BATTLEFIELD_MODE from 1), each asking for
+		// its mode's log once checked, and the close.
+		Host.RegisterPrefab("ui/BattleFieldSeasonLogPopup", go =>
+		{
+			BattleFieldSeasonLogPopup popup = go.GetComponent<BattleFieldSeasonLogPopup>();
+			popup.m_checkBoxs = new System.Collections.Generic.List<UICustomCheckbox> { MenuTab(go, "rankingTab", go, "OnToggleTab", 0), MenuTab(go, "friendlyTab", go, "OnToggleTab", 1) };
+			OnClick(Child(go, "closeButton"), popup, "OnClose");
+		});
 		// The war team popup: a slot a character of the team and the pet's (a touch shows it), the
 		// player's characters (a touch puts one in or takes it out) and the close.
 		Host.RegisterPrefab("ui/BattleFieldTeamSettingPopup", go =>

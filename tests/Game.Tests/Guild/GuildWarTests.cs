@@ -383,4 +383,28 @@ public class GuildWarTests : IDisposable
 			Items.Manage.NewPlayer();
 		}
 	}
+
+	// The sign-up panel's history button opens the season log on the mode's tab (ranked): its log
+	// (getrankseasonlog, a war won); the friendly tab asks for that mode's (getfriendshipseasonlog: none).
+	[Fact]
+	public void SeasonLogShowsEachModesWars()
+	{
+		try
+		{
+			SignUpLobby();
+			const string log = "BattleFieldSeasonLogPopup(Clone)";
+			int sent = GameHost.requests.Count;
+			GameHost.Click(Ready + "/readyPanel/historyButton");
+			GameHost.RunUntil(() => Since(sent).Exists(r => r.StartsWith("getrankseasonlog ")) && GameHost.Active(log) && !GameHost.Active(log + "/m_emptyObj"));
+			GameHost.Click(log + "/friendlyTab");
+			GameHost.RunUntil(() => GameHost.Active(log + "/m_emptyObj"));
+			Assert.Contains(Since(sent), r => r.StartsWith("getfriendshipseasonlog "));
+			GameHost.Click(log + "/closeButton");
+			Assert.Empty(GameHost.exceptions);
+		}
+		finally
+		{
+			Items.Manage.NewPlayer();
+		}
+	}
 }
