@@ -3,7 +3,9 @@
 // reports afterwards as is_apply; the members' readiness (getcapturereadyinfo), from the kept guild;
 // the defence orb's points (guilddefenseorbpointinfo, and getcaptureinfo's orb_level), which a charge
 // (guilddefenseorbcharge) adds to for the characters it names, and the members' charges
-// (guilddefenseorbpointmemberlist).
+// (guilddefenseorbpointmemberlist); the voice talk's roles (getcapturevoicetalkroleinfo: the kept
+// guild's members, the master the speaker until the master saves the speakers,
+// savecapturevoicetalkspeaker).
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.Json.Nodes;
@@ -16,6 +18,8 @@ public sealed partial class WebServer
 		public bool applied;
 		// The defence orb's points, and the player's share of them.
 		public int orbPoints, charged;
+		// The voice talk's speakers (usns) the master saved; null: the master alone.
+		public HashSet<string> speakers;
 	}
 
 	readonly Dictionary<string, KeptWar> wars = new Dictionary<string, KeptWar>();
@@ -49,7 +53,7 @@ public sealed partial class WebServer
 	string GuildWar(string name, Dictionary<string, string> args, string body)
 	{
 		string sid;
-		if (!args.TryGetValue("sid", out sid) || !(name.StartsWith("getcapture") || name.StartsWith("capture") || name.StartsWith("guilddefenseorb")))
+		if (!args.TryGetValue("sid", out sid) || !(name.StartsWith("getcapture") || name.StartsWith("capture") || name.StartsWith("guilddefenseorb") || name == "savecapturevoicetalkspeaker"))
 			return body;
 		JsonObject reply = JsonNode.Parse(body) as JsonObject;
 		if (reply == null || (int?)reply["err"] != 0)
@@ -109,6 +113,25 @@ public sealed partial class WebServer
 					["usn"] = m["usn"].DeepClone(), ["nick"] = m["nick"].DeepClone(), ["status_ctype"] = m["ctype"].DeepClone(),
 					["point"] = m["usn"].ToString() == args["usn"] ? war.charged : 0,
 				}).ToArray());
+			}
+			if (name == "savecapturevoicetalkspeaker")
+			{
+				if (args.GetValueOrDefault("guild.member_grade") != "0")
+					return Refusal("permission-denied");
+				war.speakers = new HashSet<string>(args.GetValueOrDefault("src_usns", "").Split(',', System.StringSplitOptions.RemoveEmptyEntries));
+			}
+			if (name == "getcapturevoicetalkroleinfo")
+			{
+				// The kept guild's members, each a speaker or a listener.
+				JsonArray members;
+				lock (guilds)
+					members = guilds.TryGetValue(sid, out JsonObject guild) ? guild["members"].AsArray() : null;
+				if (members != null)
+					reply["detail"] = new JsonArray(members.Select(m => (JsonNode)new JsonObject
+					{
+						["usn"] = m["usn"].DeepClone(), ["nick"] = m["nick"].DeepClone(), ["member_grade"] = m["member_grade"].DeepClone(),
+						["is_voice_talk"] = war.speakers == null ? (int)m["member_grade"] == 0 : war.speakers.Contains(m["usn"].ToString()),
+					}).ToArray());
 			}
 			if (name == "getcapturereadyinfo")
 				reply["detail"] = ReadyInfo(sid, args);

@@ -407,4 +407,50 @@ public class GuildWarTests : IDisposable
 			Items.Manage.NewPlayer();
 		}
 	}
+
+	// The voice talk roles of a guild with an applicant accepted: the member a listener, moved to the
+	// speakers and submitted (savecapturevoicetalkspeaker); the popup opened again shows both speakers.
+	[Fact]
+	public void MasterMakesAMemberASpeaker()
+	{
+		try
+		{
+			MakeGuild("Recruits");
+			GameHost.Click("GuildMain/m_objectLand/MANAGEMENT");
+			GameHost.RunUntil(() => GameHost.Active("GuildManageMain/membersTab"));
+			GameHost.Click("GuildManageMain/membersTab");
+			GameHost.Frames(1);
+			GameHost.Click("GuildManageMain/members/joinTab");
+			const string applicant = "GuildManageMain/members/join/m_grid/GuildApplicantSlotItem";
+			GameHost.RunUntil(() => GameHost.Active(applicant) && GuildManageMain.instance._successGuildSettingPacket);
+			int sent = GameHost.requests.Count;
+			GameHost.Click(applicant + "/acceptButton");
+			GameHost.RunUntil(() => Since(sent).SkipWhile(r => !r.StartsWith("guildmemberaccept ")).Any(r => r.StartsWith("guildmanage ")));
+			UnityEngine.Host.PressKey(UnityEngine.KeyCode.Escape);
+			GameHost.RunUntil(() => GameHost.Active("GuildMain/m_objectLand"));
+			GameHost.Click("GuildMain/m_objectLand/OCCUPY");
+			GameHost.RunUntil(() => GameHost.Label(Ready + "/myGuild/nameLabel") == "[Recruits]");
+
+			const string roles = "VoiceTalk.GuildOccupy.UI.GuildOccupyVoiceTalkRoleSettingPopup(Clone)";
+			GameHost.Click(Ready + "/voiceTalkRoleButton");
+			GameHost.RunUntil(() => GameHost.Active(roles + "/_gridRoleAudience/applicant"));
+			GameHost.Click(roles + "/_gridRoleAudience/applicant/_toggleCheck");
+			GameHost.Click(roles + "/_buttonMoveLeft");
+			Assert.Equal("2/5", GameHost.Label(roles + "/_labelAnchorCount"));
+			sent = GameHost.requests.Count;
+			GameHost.Click(roles + "/_buttonSubmit");
+			GameHost.RunUntil(() => Since(sent).Count(r => r.StartsWith("getcapturevoicetalkroleinfo ")) == 1);
+			Assert.Contains(Since(sent), r => r.StartsWith("savecapturevoicetalkspeaker ") && r.EndsWith("&mode=1&src_usns=" + FriendManager.instance.myData.usn + ",10002"));
+			GameHost.Click(roles + "/closeButton");
+			GameHost.Click(Ready + "/voiceTalkRoleButton");
+			GameHost.RunUntil(() => GameHost.Active(roles + "/_gridRoleAnchor/applicant"));
+			Assert.Equal("0/49", GameHost.Label(roles + "/_labelAudienceCount"));
+			GameHost.Click(roles + "/closeButton");
+			Assert.Empty(GameHost.exceptions);
+		}
+		finally
+		{
+			Items.Manage.NewPlayer();
+		}
+	}
 }
