@@ -315,6 +315,19 @@ static partial class Scenes
 			popup.m_checkBoxs = new System.Collections.Generic.List<UICustomCheckbox> { MenuTab(go, "rankingTab", go, "OnToggleTab", 0), MenuTab(go, "friendlyTab", go, "OnToggleTab", 1) };
 			OnClick(Child(go, "closeButton"), popup, "OnClose");
 		});
+		// The rank rewards' list: a tab box a COMMON_REWARD_TYPE (season, contribution: the list's
+		// type, the contribution's first), a row a reward, and the close.
+		OnClick(Child(ready.gameObject, "rewardListButton"), ready, "OnClickReward");
+		Host.RegisterPrefab("ui/BattleFieldRewardListPopup", go =>
+		{
+			BattleFieldRewardListPopup popup = go.GetComponent<BattleFieldRewardListPopup>();
+			popup.m_checkBoxs = new System.Collections.Generic.List<UICustomCheckbox>(Tabs(go, go, "seasonTab", "contributionTab"));
+			popup.m_checkBoxs[0].radioButtonID = (int)COMMON_REWARD_TYPE.TYPE_BATTLEFIELD_SEASON;
+			popup.m_checkBoxs[1].radioButtonID = (int)COMMON_REWARD_TYPE.TYPE_BATTLEFIELD_CONTRIBUTION;
+			popup.m_checkBoxs[1].startsChecked = true;
+			popup.m_prefab = SlotPrefab("BattleFieldRewardListSlot");
+			OnClick(Child(go, "closeButton"), popup, "OnClose");
+		});
 		// The war team popup: a slot a character of the team and the pet's (a touch shows it), the
 		// player's characters (a touch puts one in or takes it out) and the close.
 		Host.RegisterPrefab("ui/BattleFieldTeamSettingPopup", go =>

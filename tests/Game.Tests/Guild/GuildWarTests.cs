@@ -453,4 +453,29 @@ public class GuildWarTests : IDisposable
 			Items.Manage.NewPlayer();
 		}
 	}
+
+	// The rank rewards' list opens on the contribution rewards (GuildOccupyRankReward's root 1: one
+	// row); its season tab lists the season's (two rows).
+	[Fact]
+	public void RewardListShowsEachTypesRewards()
+	{
+		try
+		{
+			SignUpLobby();
+			const string list = "BattleFieldRewardListPopup(Clone)";
+			GameHost.Click(Ready + "/rewardListButton");
+			Assert.Equal("LOBBYGUILDBATTLE_299", GameHost.Label(list + "/m_guideLabel"));
+			int Rows() => UnityEngine.GameObject.Find(list + "/m_grid").GetComponentsInChildren<BattleFieldRewardListSlot>().Length;
+			Assert.Equal(1, Rows());
+			GameHost.Click(list + "/seasonTab");
+			Assert.Equal("LOBBYGUILDBATTLE_298", GameHost.Label(list + "/m_guideLabel"));
+			Assert.Equal(2, Rows());
+			GameHost.Click(list + "/closeButton");
+			Assert.Empty(GameHost.exceptions);
+		}
+		finally
+		{
+			Items.Manage.NewPlayer();
+		}
+	}
 }
