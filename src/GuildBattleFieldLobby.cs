@@ -4,8 +4,9 @@ using UnityEngine;
 /// <summary>
 /// The guild occupation war's lobby screen (LobbyScene.GuildBattleFieldLobby): it asks for the
 /// war's state (getcaptureinfo: mode, phase, whether the guild applied and the player takes
-/// part, the player's guild and its opponent), keeps it in GuildBattleFieldDataManager and hands
-/// it to its ready panel (GuildBattleFieldReady), whose entrance starts the war client. Registered
+/// part, the results and rewards waiting for the player, the player's guild and its opponent),
+/// keeps it in GuildBattleFieldDataManager and hands it to its ready panel (GuildBattleFieldReady),
+/// whose entrance starts the war client (and which opens the results and rewards). Registered
 /// with the lobby, which shows it; it asks again when the lobby's refresh event comes.
 /// </summary>
 [AddComponentMenu("Script/UI/newLobby/GuildBattleLobby/GuildBattleFieldLobby")]
@@ -64,6 +65,16 @@ public class GuildBattleFieldLobby : MonoBehaviour
 				data.IsBattleApply = JsonUtil.GetValueBoolean(reader);
 			else if (JsonUtil.IsPropertyName(reader, "is_lack_member"))
 				data.IsLackJoinPlayer = JsonUtil.GetValueBoolean(reader);
+			else if (JsonUtil.IsPropertyName(reader, "has_rank_result"))
+				data.HasRankResult = JsonUtil.GetValueBoolean(reader);
+			else if (JsonUtil.IsPropertyName(reader, "has_friendly_result"))
+				data.HasFriendlyResult = JsonUtil.GetValueBoolean(reader);
+			else if (JsonUtil.IsPropertyName(reader, "has_ranking_reward"))
+				data.HasRankingReward = JsonUtil.GetValueBoolean(reader);
+			else if (JsonUtil.IsPropertyName(reader, "has_friendly_reward"))
+				data.HasFriendlyReward = JsonUtil.GetValueBoolean(reader);
+			else if (JsonUtil.IsPropertyName(reader, "has_season_reward"))
+				data.HasSeasonReward = JsonUtil.GetValueBoolean(reader);
 			else if (JsonUtil.IsPropertyName(reader, "orb_level"))
 				data.OrbLevel = JsonUtil.GetValueInt(reader);
 			else if (JsonUtil.IsPropertyName(reader, "guild_no"))

@@ -328,6 +328,48 @@ static partial class Scenes
 			popup.m_prefab = SlotPrefab("BattleFieldRewardListSlot");
 			OnClick(Child(go, "closeButton"), popup, "OnClose");
 		});
+		// A war's result: an animation a part of its show (logo, MVP, cards, main: each plays to its end),
+		// the logos by result (win, draw, lose), the MVP's three characters, a card each of the best
+		// players (damage, captures, attacks, defences), both guilds' sides (their members' rows), and
+		// its buttons (on, and out).
+		Host.RegisterPrefab("ui/BattleFieldResultPopup", go =>
+		{
+			BattleFieldResultPopup popup = go.GetComponent<BattleFieldResultPopup>();
+			System.Func<string, BattleFieldResultPopup.ResultAnimObj> show = name =>
+				new BattleFieldResultPopup.ResultAnimObj { anim = Part<Animation>(go, name) };
+			popup.m_modeAnimObjs = new[] { show("logoAnim"), show("mvpAnim"), show("cardAnim"), show("mainAnim") };
+			popup.m_logoAnims = new[] { show("winLogoAnim"), show("drawLogoAnim"), show("loseLogoAnim") };
+			popup.m_charView.dataList = new[] { new CharacterViewData(), new CharacterViewData(), new CharacterViewData() };
+			popup.m_cardObjs = new BattleFieldResultPopup.ResultCardObj[4];
+			for (int i = 0; i < popup.m_cardObjs.Length; i++)
+				Panel(popup.m_cardObjs[i] = new BattleFieldResultPopup.ResultCardObj(), go, "card" + (i + 1));
+			foreach (BattleFieldResultPopup.ResultRankingObj side in new[] { popup.m_myObj, popup.m_enemyObj })
+			{
+				Panel(side, go, side == popup.m_myObj ? "myGuild" : "enemyGuild");
+				side.root = popup;
+			}
+			popup.m_prefab = Resources.Load<GameObject>("BattleFieldResultSlot");
+			OnClick(Child(go, "nextButton"), popup, "OnClickNext");
+			OnClick(Child(go, "enterButton"), popup, "OnClickEnter");
+		});
+		// The reward of a war, a popup part by its kind (ranked, friendly, season): the ranked part's
+		// coins and crystals (each counting up with its effect) and contribution reward; the close.
+		// The battle panel's reward mark, while a ranked reward waits, opens it.
+		OnClick(ready.m_battleUIObj.rewardObject, ready, "OnClickGetReward");
+		Host.RegisterPrefab("ui/BattleFieldRewardPopup", go =>
+		{
+			BattleFieldRewardPopup popup = go.GetComponent<BattleFieldRewardPopup>();
+			Panel(popup.m_rankObj, go, "rankObj");
+			Panel(popup.m_friendlyObj, go, "friendlyObj");
+			Panel(popup.m_seasonObj, go, "seasonObj");
+			BattleFieldRewardPopup.RewardUIRankingObj rank = popup.m_rankObj;
+			rank.root = popup;
+			rank.memberRewardList = new System.Collections.Generic.List<RewardObject> { Part<RewardObject>(rank.gameObject, "coinReward"), Part<RewardObject>(rank.gameObject, "cashReward") };
+			rank.effectList = new System.Collections.Generic.List<CustomEffectComponent> { Part<CustomEffectComponent>(rank.gameObject, "coinEffect"), Part<CustomEffectComponent>(rank.gameObject, "cashEffect") };
+			foreach (BattleFieldRewardPopup.RewardUIBaseObj part in new BattleFieldRewardPopup.RewardUIBaseObj[] { rank, popup.m_friendlyObj, popup.m_seasonObj })
+				part.gameObject.SetActive(false);
+			OnClick(Child(go, "closeButton"), popup, "OnClose");
+		});
 		// The war team popup: a slot a character of the team and the pet's (a touch shows it), the
 		// player's characters (a touch puts one in or takes it out) and the close.
 		Host.RegisterPrefab("ui/BattleFieldTeamSettingPopup", go =>

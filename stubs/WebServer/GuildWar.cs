@@ -5,7 +5,9 @@
 // (guilddefenseorbcharge) adds to for the characters it names, and the members' charges
 // (guilddefenseorbpointmemberlist); the voice talk's roles (getcapturevoicetalkroleinfo: the kept
 // guild's members, the master the speaker until the master saves the speakers,
-// savecapturevoicetalkspeaker).
+// savecapturevoicetalkspeaker); an ended war's result (getcaptureresult: the kept guild's members)
+// and reward (getcapturereward: its coins and crystals to the purse), which getcaptureinfo then
+// reports no more (has_rank_result, has_ranking_reward).
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.Json.Nodes;
@@ -20,6 +22,8 @@ public sealed partial class WebServer
 		public int orbPoints, charged;
 		// The voice talk's speakers (usns) the master saved; null: the master alone.
 		public HashSet<string> speakers;
+		// The ended war's result was shown, its reward taken.
+		public bool resultSeen, rewardTaken;
 	}
 
 	readonly Dictionary<string, KeptWar> wars = new Dictionary<string, KeptWar>();
@@ -28,10 +32,7 @@ public sealed partial class WebServer
 	// player's, the one its war login hands out (getcaptureloginhash's deck_info); the others set none.
 	JsonObject ReadyInfo(string sid, Dictionary<string, string> args)
 	{
-		JsonArray members;
-		lock (guilds)
-			members = guilds.TryGetValue(sid, out JsonObject guild) ? guild["members"].DeepClone().AsArray()
-				: new JsonArray(new JsonObject { ["usn"] = long.Parse(args["usn"]), ["nick"] = args["nick"], ["member_grade"] = int.Parse(args["guild.member_grade"]), ["ctype"] = 0 });
+		JsonArray members = Members(sid, args);
 		JsonObject decks = JsonNode.Parse(Fill(ReadApi("getcaptureloginhash", args), args))["detail"]["deck_info"].AsObject();
 		JsonArray rows = new JsonArray();
 		foreach (JsonNode member in members)
@@ -48,6 +49,14 @@ public sealed partial class WebServer
 			rows.Add(row);
 		}
 		return new JsonObject { ["member_cnt"] = members.Count, ["capture_members"] = rows };
+	}
+
+	// The members of the player's kept guild, else the player alone.
+	JsonArray Members(string sid, Dictionary<string, string> args)
+	{
+		lock (guilds)
+			return guilds.TryGetValue(sid, out JsonObject guild) ? guild["members"].DeepClone().AsArray()
+				: new JsonArray(new JsonObject { ["usn"] = long.Parse(args["usn"]), ["nick"] = args["nick"], ["member_grade"] = int.Parse(args["guild.member_grade"]), ["ctype"] = 0 });
 	}
 
 	string GuildWar(string name, Dictionary<string, string> args, string body)
@@ -104,15 +113,45 @@ public sealed partial class WebServer
 			if (name == "guilddefenseorbpointmemberlist")
 			{
 				// The kept guild's members (else the player alone), the player with its charges.
-				JsonArray members;
-				lock (guilds)
-					members = guilds.TryGetValue(sid, out JsonObject guild) ? guild["members"].DeepClone().AsArray()
-						: new JsonArray(new JsonObject { ["usn"] = long.Parse(args["usn"]), ["nick"] = args["nick"], ["ctype"] = 0 });
+				JsonArray members = Members(sid, args);
 				reply["detail"]["member_list"] = new JsonArray(members.Select(m => (JsonNode)new JsonObject
 				{
 					["usn"] = m["usn"].DeepClone(), ["nick"] = m["nick"].DeepClone(), ["status_ctype"] = m["ctype"].DeepClone(),
 					["point"] = m["usn"].ToString() == args["usn"] ? war.charged : 0,
 				}).ToArray());
+			}
+			if (name == "getcaptureinfo")
+			{
+				// A war's result shows once, its reward is taken once.
+				if (war.resultSeen)
+					reply["detail"].AsObject().Remove("has_rank_result");
+				if (war.rewardTaken)
+					reply["detail"].AsObject().Remove("has_ranking_reward");
+			}
+			if (name == "getcaptureresult")
+			{
+				war.resultSeen = true;
+				JsonObject result = reply["detail"]["rank_match_result"].AsObject();
+				result["members"] = new JsonArray(Members(sid, args).Select(m => (JsonNode)new JsonObject
+				{
+					["usn"] = m["usn"].DeepClone(), ["nick"] = m["nick"].DeepClone(), ["ctype"] = m["ctype"].DeepClone(),
+					["contribute"] = m["usn"].ToString() == args["usn"] ? (int)result["info"]["point"] : 0,
+				}).ToArray());
+			}
+			if (name == "getcapturereward")
+			{
+				// The reward of the ended war (reward_type 2, ranked): its rows' coins and crystals
+				// join the purse.
+				if (war.rewardTaken)
+					return Refusal("fail-to-reward");
+				foreach (JsonNode row in reply["detail"]["reward_list"].AsArray())
+				{
+					string money = (int)row["msg_type"] == 2 ? "coin" : "cash";	// REWARD_TYPE.COIN, CASH
+					long left = Pay(sid, money, -(int)row["qty"]);
+					row["cur_qty"] = left;
+					reply["detail"][money] = left;
+				}
+				war.rewardTaken = true;
 			}
 			if (name == "savecapturevoicetalkspeaker")
 			{

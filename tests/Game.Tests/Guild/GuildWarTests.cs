@@ -478,4 +478,42 @@ public class GuildWarTests : IDisposable
 			Items.Manage.NewPlayer();
 		}
 	}
+
+	// A guild whose war has ended (the stand-in's Veterans): the lobby shows the result at once
+	// (getcaptureresult: the player's guild won, its member's row), then the battle panel's reward mark
+	// gives the ranked reward (getcapturereward: 1,000 coins and 10 crystals to the purse). Entered
+	// again, neither comes back.
+	[Fact]
+	public void EndedWarShowsItsResultAndReward()
+	{
+		try
+		{
+			MakeGuild("Veterans");
+			const string result = "BattleFieldResultPopup(Clone)", reward = "BattleFieldRewardPopup(Clone)";
+			GameHost.Click("GuildMain/m_objectLand/OCCUPY");
+			GameHost.RunUntil(() => GameHost.Active(result + "/myGuild/grid/BattleFieldResultSlot"));
+			Assert.Equal(FriendManager.instance.myData.nick, GameHost.Label(result + "/myGuild/grid/BattleFieldResultSlot/m_nameLabel"));
+			Assert.True(GameHost.Active(result + "/m_winObj"));
+			GameHost.RunUntil(() => { try { GameHost.Click(result + "/enterButton"); } catch (InvalidOperationException) { } return !GameHost.Active(result); });
+			long coins = FriendManager.instance.myData.coin;
+			GameHost.Click(Ready + "/battlePanel/rewardObject");
+			GameHost.RunUntil(() => GameHost.Label(reward + "/rankObj/coinReward/m_countLabel") == "1,000");
+			Assert.Equal(coins + 1000, FriendManager.instance.myData.coin);
+			GameHost.Click(reward + "/closeButton");
+			GameHost.RunUntil(() => !GameHost.Active(Ready + "/battlePanel/rewardObject"));
+			int sent = GameHost.requests.Count;
+			UnityEngine.Host.PressKey(UnityEngine.KeyCode.Escape);
+			GameHost.RunUntil(() => GameHost.Active("GuildMain/m_objectLand"));
+			GameHost.Click("GuildMain/m_objectLand/OCCUPY");
+			GameHost.RunUntil(() => Since(sent).Exists(r => r.StartsWith("getcaptureinfo ")) && GameHost.Active(Ready + "/battlePanel"));
+			GameHost.Frames(5);
+			Assert.False(GameHost.Active(result));
+			Assert.False(GameHost.Active(Ready + "/battlePanel/rewardObject"));
+			Assert.Empty(GameHost.exceptions);
+		}
+		finally
+		{
+			Items.Manage.NewPlayer();
+		}
+	}
 }
