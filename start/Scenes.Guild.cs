@@ -370,6 +370,33 @@ static partial class Scenes
 				part.gameObject.SetActive(false);
 			OnClick(Child(go, "closeButton"), popup, "OnClose");
 		});
+		// The friendly war's invitations: a tab box a list (recommended guilds, the invitations sent, those
+		// received: BATTLE_FILED_INVITE_SLOT_TYPE from 1), each asking for its list once checked; the
+		// recommended list's search (its name field, its button) and refresh (its box checked asks for
+		// the list again), a row a guild (a sent invitation's cancel, a received one's refusal), the close.
+		Host.RegisterPrefab("ui/BattleFieldInvitePopup", go =>
+		{
+			BattleFieldInvitePopup popup = go.GetComponent<BattleFieldInvitePopup>();
+			popup.m_checkBoxes = new System.Collections.Generic.List<UICustomCheckbox> { MenuTab(go, "recommendTab", go, "OnToggleTab", 0), MenuTab(go, "applyTab", go, "OnToggleTab", 1), MenuTab(go, "inviteTab", go, "OnToggleTab", 2) };
+			popup.m_checkBoxes[0].startsChecked = true;
+			BattleFieldInvitePopup.RecommendToolBar bar = popup.m_recommendToolBar;
+			GameObject tools = Child(go, "recommendToolBar");
+			bar.input = Part<UIInput>(tools, "input");
+			OnClick(bar.input.gameObject, popup, "OnClickInput");
+			bar.recommendCheckBox = Child(tools, "refreshCheck").AddComponent<UICustomCheckbox>();
+			bar.recommendCheckBox.eventReceiver = go;
+			OnClick(Child(tools, "searchButton"), popup, "OnClickSearch");
+			OnClick(Child(tools, "refreshButton"), popup, "OnClickRefresh");
+			popup.m_recommendObjs = new System.Collections.Generic.List<GameObject> { popup.m_recommendGrid.gameObject, tools };
+			popup.m_inviteObjs = new System.Collections.Generic.List<GameObject> { popup.m_inviteGrid.gameObject };
+			popup.m_prefab = Prefab("BattleFieldInviteSlot", slot =>
+			{
+				BattleFieldInviteSlot row = slot.GetComponent<BattleFieldInviteSlot>();
+				OnClick(row.m_cancelButton, row, "OnClickCancel");
+				OnClick(row.m_rejectButton, row, "OnClickReject");
+			});
+			OnClick(Child(go, "closeButton"), popup, "OnClose");
+		});
 		// The war team popup: a slot a character of the team and the pet's (a touch shows it), the
 		// player's characters (a touch puts one in or takes it out) and the close.
 		Host.RegisterPrefab("ui/BattleFieldTeamSettingPopup", go =>

@@ -7,7 +7,9 @@
 // guild's members, the master the speaker until the master saves the speakers,
 // savecapturevoicetalkspeaker); an ended war's result (getcaptureresult: the kept guild's members)
 // and reward (getcapturereward: its coins and crystals to the purse), which getcaptureinfo then
-// reports no more (has_rank_result, has_ranking_reward).
+// reports no more (has_rank_result, has_ranking_reward); the friendly war's guild search (the
+// recommended guilds, getfriendshiprecommendguild's, by name) and its invitations sent and received
+// (the data files'), less those the guild cancelled or refused.
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.Json.Nodes;
@@ -24,6 +26,8 @@ public sealed partial class WebServer
 		public HashSet<string> speakers;
 		// The ended war's result was shown, its reward taken.
 		public bool resultSeen, rewardTaken;
+		// The friendly war's invitations the guild cancelled (sent) or refused (received), by gid.
+		public readonly HashSet<string> dropped = new HashSet<string>();
 	}
 
 	readonly Dictionary<string, KeptWar> wars = new Dictionary<string, KeptWar>();
@@ -62,7 +66,8 @@ public sealed partial class WebServer
 	string GuildWar(string name, Dictionary<string, string> args, string body)
 	{
 		string sid;
-		if (!args.TryGetValue("sid", out sid) || !(name.StartsWith("getcapture") || name.StartsWith("capture") || name.StartsWith("guilddefenseorb") || name == "savecapturevoicetalkspeaker"))
+		string[] invites = { "getfriendshipsearchguild", "getinvitefriendshipapplylist", "cancelinvitefriendshipapply", "getinvitefriendshiplist", "rejectinvitefriendshipapply" };
+		if (!args.TryGetValue("sid", out sid) || !(name.StartsWith("getcapture") || name.StartsWith("capture") || name.StartsWith("guilddefenseorb") || name == "savecapturevoicetalkspeaker" || invites.Contains(name)))
 			return body;
 		JsonObject reply = JsonNode.Parse(body) as JsonObject;
 		if (reply == null || (int?)reply["err"] != 0)
@@ -152,6 +157,23 @@ public sealed partial class WebServer
 					reply["detail"][money] = left;
 				}
 				war.rewardTaken = true;
+			}
+			if (name == "getfriendshipsearchguild")
+			{
+				// The recommended guilds whose name holds the name typed.
+				string typed = args.GetValueOrDefault("guild_name", "");
+				reply["detail"]["guild_list"] = new JsonArray(JsonNode.Parse(Fill(ReadApi("getfriendshiprecommendguild", args), args))["detail"]["guild_list"].AsArray()
+					.Where(g => g["guild_name"].ToString().Contains(typed, System.StringComparison.OrdinalIgnoreCase)).Select(g => g.DeepClone()).ToArray());
+			}
+			if (name == "cancelinvitefriendshipapply" || name == "rejectinvitefriendshipapply")
+				war.dropped.Add(args.GetValueOrDefault("opponent_gid"));
+			if (name.Contains("invitefriendship"))
+			{
+				// The invitations sent (apply_list) or received (invite_list) of the stand-in world, but
+				// those the guild cancelled or refused.
+				string list = name.Contains("apply") ? "apply_list" : "invite_list";
+				reply["detail"][list] = new JsonArray(JsonNode.Parse(Fill(ReadApi(list == "apply_list" ? "getinvitefriendshipapplylist" : "getinvitefriendshiplist", args), args))["detail"][list].AsArray()
+					.Where(g => !war.dropped.Contains(g["guild_no"].ToString())).Select(g => g.DeepClone()).ToArray());
 			}
 			if (name == "savecapturevoicetalkspeaker")
 			{

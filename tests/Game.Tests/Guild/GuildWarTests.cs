@@ -516,4 +516,48 @@ public class GuildWarTests : IDisposable
 			Items.Manage.NewPlayer();
 		}
 	}
+
+	// A guild in the friendly mode (the stand-in's Friends): its join button opens the invitations, on
+	// the recommended guilds; a search by name lists the guild found; the invitation sent is cancelled
+	// (LOBBYGUILDBATTLE_267) and the one received refused (LOBBYGUILDBATTLE_271), each list then empty.
+	[Fact]
+	public void FriendlyGuildHandlesItsInvitations()
+	{
+		try
+		{
+			MakeGuild("Friends");
+			int sent = GameHost.requests.Count;
+			GameHost.Click("GuildMain/m_objectLand/OCCUPY");
+			GameHost.RunUntil(() => Since(sent).Exists(r => r.StartsWith("getcaptureinfo ")) && GameHost.Label(Ready + "/myGuild/nameLabel") == "[Friends]");
+			const string popup = "BattleFieldInvitePopup(Clone)", row = popup + "/m_inviteGrid/BattleFieldInviteSlot";
+			GameHost.Click(Ready + "/readyPanel/joinButton");
+			GameHost.RunUntil(() => GameHost.Label(popup + "/m_recommendGrid/BattleFieldInviteSlot/m_nameLabel") == "Allies");
+			GameHost.Type(popup + "/recommendToolBar/input", "Rov");
+			GameHost.Click(popup + "/recommendToolBar/searchButton");
+			GameHost.RunUntil(() => GameHost.Label(popup + "/m_recommendGrid/BattleFieldInviteSlot/m_nameLabel") == "Rovers");
+			Assert.Contains(Since(sent), r => r.StartsWith("getfriendshipsearchguild ") && r.EndsWith("&guild_name=Rov"));
+
+			GameHost.Click(popup + "/applyTab");
+			GameHost.RunUntil(() => GameHost.Label(row + "/m_nameLabel") == "Allies");
+			GameHost.Click(row + "/m_cancelButton");
+			GameHost.RunUntil(() => GameHost.Popup == "LOBBYGUILDBATTLE_267");
+			Assert.True(GameHost.Active(popup + "/m_emptyObj"));
+			GameHost.Click(Ok);
+			GameHost.Click(popup + "/inviteTab");
+			GameHost.RunUntil(() => GameHost.Label(row + "/m_nameLabel") == "Rovers");
+			GameHost.Click(row + "/m_rejectButton");
+			GameHost.RunUntil(() => GameHost.Popup == "LOBBYGUILDBATTLE_271");
+			Assert.Contains(Since(sent), r => r.StartsWith("rejectinvitefriendshipapply ") && r.EndsWith("&opponent_gid=2102"));
+			GameHost.Click(Ok);
+			GameHost.Click(popup + "/applyTab");
+			GameHost.RunUntil(() => GameHost.Label(popup + "/m_emptyLabel") == "LOBBYGUILDBATTLE_259");
+			Assert.False(GameHost.Active(row));
+			GameHost.Click(popup + "/closeButton");
+			Assert.Empty(GameHost.exceptions);
+		}
+		finally
+		{
+			Items.Manage.NewPlayer();
+		}
+	}
 }
