@@ -1,6 +1,7 @@
 // The guild occupation war's lobby as the web server stand-in keeps it for each session: the sign-up
-// (capturerankbattleapply, a manager's only: else the code's permission-denied), which getcaptureinfo
-// reports afterwards as is_apply; the members' readiness (getcapturereadyinfo), from the kept guild;
+// (capturerankbattleapply, a manager's only, in the sign-up phase: else the code's permission-denied,
+// invalid-battlestatus-*), which getcaptureinfo reports afterwards as is_apply; the members'
+// readiness (getcapturereadyinfo), from the kept guild;
 // the defence orb's points (guilddefenseorbpointinfo, and getcaptureinfo's orb_level), which a charge
 // (guilddefenseorbcharge) adds to for the characters it names, and the members' charges
 // (guilddefenseorbpointmemberlist); the voice talk's roles (getcapturevoicetalkroleinfo: the kept
@@ -83,6 +84,11 @@ public sealed partial class WebServer
 				string grade = args.GetValueOrDefault("guild.member_grade");
 				if (grade != "0" && grade != "2")
 					return Refusal("permission-denied");
+				// Signed up in the sign-up phase only (the guild's getcaptureinfo state: READY), else
+				// the code's invalid-battlestatus-matching, -ongoing, -calculate.
+				int state = (int)JsonNode.Parse(Fill(ReadApi("getcaptureinfo", args), args))["detail"]["state"];
+				if (state != 0)
+					return Refusal("invalid-battlestatus-" + (state == 1 ? "matching" : state == 2 ? "ongoing" : "calculate"));
 				war.applied = true;
 			}
 			if (name == "getcaptureinfo" && war.applied)
