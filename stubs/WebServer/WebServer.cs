@@ -122,13 +122,13 @@ public sealed partial class WebServer
 			// The run's own state, kept by each part of the stand-in, on top of the data file's reply.
 			string api = path.Substring(5);
 			body = Guild(api, args, body);
+			body = GuildWar(api, args, body);
 			body = Items(api, args, body);
 			body = Stage(api, args, body);
 			body = Progress(api, args, body);
 			body = Pvp(api, args, body);
 			body = Notes(api, args, body);
 			body = LuckyBag(api, args, body);
-			body = GuildWar(api, args, body);
 			// Game replies travel URL-escaped, and base64 as well when the request came encoded.
 			body = Uri.EscapeDataString(body);
 			if (encoded)
