@@ -315,6 +315,12 @@ static partial class Scenes
 		Panel(ready.m_myGuildObj, ready.gameObject, "myGuild");
 		Panel(ready.m_enemyGuildObj, ready.gameObject, "enemyGuild");
 		OnClick(ready.m_battleUIObj.entranceButton, ready, "OnEntrance");
+		// The sign-up panel's buttons: the sign-up (the cover over it, while only a manager of a guild
+		// with members enough may sign up, tells why), the season log and the ranking.
+		OnClick(ready.m_readyUIObj.joinButton.gameObject, ready, "OnClickJoinApply");
+		OnClick(ready.m_readyUIObj.disableJoinObject, ready, "OnDisableJoin");
+		OnClick(ready.m_readyUIObj.historyButton.gameObject, ready, "OnClickHistory");
+		OnClick(ready.m_readyUIObj.rankingButton.gameObject, ready, "OnClickRanking");
 		OnClick(ready.m_battleUIObj.teamSettingButton.gameObject, ready, "OnClickTeamSetting");
 		// The sign-up panel's war team: its team setting (the button its pulse plays on, as the team
 		// may be set before the battle), the view of one member and a box a slot (the characters', then
@@ -333,6 +339,128 @@ static partial class Scenes
 			int slot = i + 1;
 			OnClick(ready.m_slotCheckBoxs[i].gameObject, () => ready.SendMessage("OnClickDeckSlotButton", slot));
 		}
+		// The defence orb: its popup's slots of the characters to give (a touch, as its add button, opens
+		// their pick: the player's characters, OK hands the picked ones over), its charge (with none
+		// picked, disabled), the members' ranking of the charges (shut until its button opens it; its
+		// close), the charge's result (shut; its close) and the close.
+		OnClick(Child(ready.gameObject, "defOrbButton"), ready, "OnClickDefOrb");
+		Host.RegisterPrefab("ui/GuildBattleDefOrbPopup", go =>
+		{
+			GuildBattleDefOrbPopup popup = go.GetComponent<GuildBattleDefOrbPopup>();
+			GameObject add = Child(go, "addSourceButton");
+			OnClick(add, popup, "OnClickAddSource");
+			popup.m_slotList = new System.Collections.Generic.List<GuildBattleDefOrbSourceSlot>();
+			for (int i = 0; i < 5; i++)
+			{
+				popup.m_slotList.Add(Part<GuildBattleDefOrbSourceSlot>(go, "sourceSlot" + (i + 1)));
+				OnClick(popup.m_slotList[i].gameObject, popup, "OnClickAddSource");
+			}
+			popup.m_chargeSlider = new System.Collections.Generic.List<UISlider>();
+			for (int i = 0; i < 3; i++)
+				popup.m_chargeSlider.Add(Part<UISlider>(go, "chargeSlider" + (i + 1)));
+			OnClick(popup.m_chargeButton.gameObject, popup, "OnClickChargeEnergy");
+			popup.m_activeButtonList = new System.Collections.Generic.List<UIButton> { add.GetComponent<UIButton>(), popup.m_chargeButton };
+			OnClick(Child(go, "rankButton"), popup, "OnClickChargeRank");
+			OnClick(Child(go, "closeButton"), popup, "OnClose");
+			GuildBattleDefOrbSourcePopup source = popup.m_sourcePopup;
+			source.m_prefab = SlotPrefab("MyCharacterSlot");
+			OnClick(Child(source.gameObject, "okButton"), source, "OnClickOk");
+			OnClick(Child(source.gameObject, "closeButton"), source, "OnClickClose");
+			OnClick(Child(popup.m_rankPopup.gameObject, "closeButton"), popup.m_rankPopup, "OnClickClose");
+			OnClick(Child(popup.m_resultPopup.gameObject, "closeButton"), popup.m_resultPopup, "OnClickClose");
+			foreach (MonoBehaviour part in new MonoBehaviour[] { source, popup.m_rankPopup, popup.m_resultPopup })
+				part.gameObject.SetActive(false);
+		});
+		// The season log: a tab box a mode (ranked, friendly: BATTLEFIELD_MODE from 1), each asking for
+		// its mode's log once checked, and the close.
+		Host.RegisterPrefab("ui/BattleFieldSeasonLogPopup", go =>
+		{
+			BattleFieldSeasonLogPopup popup = go.GetComponent<BattleFieldSeasonLogPopup>();
+			popup.m_checkBoxs = new System.Collections.Generic.List<UICustomCheckbox> { MenuTab(go, "rankingTab", go, "OnToggleTab", 0), MenuTab(go, "friendlyTab", go, "OnToggleTab", 1) };
+			OnClick(Child(go, "closeButton"), popup, "OnClose");
+		});
+		// The rank rewards' list: a tab box a COMMON_REWARD_TYPE (season, contribution: the list's
+		// type, the contribution's first), a row a reward, and the close.
+		OnClick(Child(ready.gameObject, "rewardListButton"), ready, "OnClickReward");
+		Host.RegisterPrefab("ui/BattleFieldRewardListPopup", go =>
+		{
+			BattleFieldRewardListPopup popup = go.GetComponent<BattleFieldRewardListPopup>();
+			popup.m_checkBoxs = new System.Collections.Generic.List<UICustomCheckbox>(Tabs(go, go, "seasonTab", "contributionTab"));
+			popup.m_checkBoxs[0].radioButtonID = (int)COMMON_REWARD_TYPE.TYPE_BATTLEFIELD_SEASON;
+			popup.m_checkBoxs[1].radioButtonID = (int)COMMON_REWARD_TYPE.TYPE_BATTLEFIELD_CONTRIBUTION;
+			popup.m_checkBoxs[1].startsChecked = true;
+			popup.m_prefab = SlotPrefab("BattleFieldRewardListSlot");
+			OnClick(Child(go, "closeButton"), popup, "OnClose");
+		});
+		// A war's result: an animation a part of its show (logo, MVP, cards, main: each plays to its end),
+		// the logos by result (win, draw, lose), the MVP's three characters, a card each of the best
+		// players (damage, captures, attacks, defences), both guilds' sides (their members' rows), and
+		// its buttons (on, and out).
+		Host.RegisterPrefab("ui/BattleFieldResultPopup", go =>
+		{
+			BattleFieldResultPopup popup = go.GetComponent<BattleFieldResultPopup>();
+			System.Func<string, BattleFieldResultPopup.ResultAnimObj> show = name =>
+				new BattleFieldResultPopup.ResultAnimObj { anim = Part<Animation>(go, name) };
+			popup.m_modeAnimObjs = new[] { show("logoAnim"), show("mvpAnim"), show("cardAnim"), show("mainAnim") };
+			popup.m_logoAnims = new[] { show("winLogoAnim"), show("drawLogoAnim"), show("loseLogoAnim") };
+			popup.m_charView.dataList = new[] { new CharacterViewData(), new CharacterViewData(), new CharacterViewData() };
+			popup.m_cardObjs = new BattleFieldResultPopup.ResultCardObj[4];
+			for (int i = 0; i < popup.m_cardObjs.Length; i++)
+				Panel(popup.m_cardObjs[i] = new BattleFieldResultPopup.ResultCardObj(), go, "card" + (i + 1));
+			foreach (BattleFieldResultPopup.ResultRankingObj side in new[] { popup.m_myObj, popup.m_enemyObj })
+			{
+				Panel(side, go, side == popup.m_myObj ? "myGuild" : "enemyGuild");
+				side.root = popup;
+			}
+			popup.m_prefab = Resources.Load<GameObject>("BattleFieldResultSlot");
+			OnClick(Child(go, "nextButton"), popup, "OnClickNext");
+			OnClick(Child(go, "enterButton"), popup, "OnClickEnter");
+		});
+		// The reward of a war, a popup part by its kind (ranked, friendly, season): the ranked part's
+		// coins and crystals (each counting up with its effect) and contribution reward; the close.
+		// The battle panel's reward mark, while a ranked reward waits, opens it.
+		OnClick(ready.m_battleUIObj.rewardObject, ready, "OnClickGetReward");
+		Host.RegisterPrefab("ui/BattleFieldRewardPopup", go =>
+		{
+			BattleFieldRewardPopup popup = go.GetComponent<BattleFieldRewardPopup>();
+			Panel(popup.m_rankObj, go, "rankObj");
+			Panel(popup.m_friendlyObj, go, "friendlyObj");
+			Panel(popup.m_seasonObj, go, "seasonObj");
+			BattleFieldRewardPopup.RewardUIRankingObj rank = popup.m_rankObj;
+			rank.root = popup;
+			rank.memberRewardList = new System.Collections.Generic.List<RewardObject> { Part<RewardObject>(rank.gameObject, "coinReward"), Part<RewardObject>(rank.gameObject, "cashReward") };
+			rank.effectList = new System.Collections.Generic.List<CustomEffectComponent> { Part<CustomEffectComponent>(rank.gameObject, "coinEffect"), Part<CustomEffectComponent>(rank.gameObject, "cashEffect") };
+			foreach (BattleFieldRewardPopup.RewardUIBaseObj part in new BattleFieldRewardPopup.RewardUIBaseObj[] { rank, popup.m_friendlyObj, popup.m_seasonObj })
+				part.gameObject.SetActive(false);
+			OnClick(Child(go, "closeButton"), popup, "OnClose");
+		});
+		// The friendly war's invitations: a tab box a list (recommended guilds, the invitations sent, those
+		// received: BATTLE_FILED_INVITE_SLOT_TYPE from 1), each asking for its list once checked; the
+		// recommended list's search (its name field, its button) and refresh (its box checked asks for
+		// the list again), a row a guild (a sent invitation's cancel, a received one's refusal), the close.
+		Host.RegisterPrefab("ui/BattleFieldInvitePopup", go =>
+		{
+			BattleFieldInvitePopup popup = go.GetComponent<BattleFieldInvitePopup>();
+			popup.m_checkBoxes = new System.Collections.Generic.List<UICustomCheckbox> { MenuTab(go, "recommendTab", go, "OnToggleTab", 0), MenuTab(go, "applyTab", go, "OnToggleTab", 1), MenuTab(go, "inviteTab", go, "OnToggleTab", 2) };
+			popup.m_checkBoxes[0].startsChecked = true;
+			BattleFieldInvitePopup.RecommendToolBar bar = popup.m_recommendToolBar;
+			GameObject tools = Child(go, "recommendToolBar");
+			bar.input = Part<UIInput>(tools, "input");
+			OnClick(bar.input.gameObject, popup, "OnClickInput");
+			bar.recommendCheckBox = Child(tools, "refreshCheck").AddComponent<UICustomCheckbox>();
+			bar.recommendCheckBox.eventReceiver = go;
+			OnClick(Child(tools, "searchButton"), popup, "OnClickSearch");
+			OnClick(Child(tools, "refreshButton"), popup, "OnClickRefresh");
+			popup.m_recommendObjs = new System.Collections.Generic.List<GameObject> { popup.m_recommendGrid.gameObject, tools };
+			popup.m_inviteObjs = new System.Collections.Generic.List<GameObject> { popup.m_inviteGrid.gameObject };
+			popup.m_prefab = Prefab("BattleFieldInviteSlot", slot =>
+			{
+				BattleFieldInviteSlot row = slot.GetComponent<BattleFieldInviteSlot>();
+				OnClick(row.m_cancelButton, row, "OnClickCancel");
+				OnClick(row.m_rejectButton, row, "OnClickReject");
+			});
+			OnClick(Child(go, "closeButton"), popup, "OnClose");
+		});
 		// The war team popup: a slot a character of the team and the pet's (a touch shows it), the
 		// player's characters (a touch puts one in or takes it out) and the close.
 		Host.RegisterPrefab("ui/BattleFieldTeamSettingPopup", go =>
@@ -347,6 +475,25 @@ static partial class Scenes
 			OnClick(Child(go, "closeButton"), popup, "OnClose");
 		});
 		OnClick(Child(ready.gameObject, "voiceTalkRoleButton"), ready, "OnClickVoicetalkRoleSetup");
+		// The members' readiness (on the guild's card).
+		OnClick(Child(ready.m_myGuildObj.gameObject, "readyInfoButton"), ready, "OnClickReadyInfo");
+		// The readiness popup: a row a member (its five characters' slots and the pet's), the player's
+		// own row apart, and the close.
+		System.Action<BattleFieldReadyInfoSlot> readySlots = slot =>
+		{
+			slot.m_slotList = new System.Collections.Generic.List<BattleFieldTeamSettingSlot>();
+			for (int i = 0; i < BattleFieldTeamSettingPopup.SlotCount; i++)
+				slot.m_slotList.Add(Part<BattleFieldTeamSettingSlot>(slot.m_activeObj, "slot" + (i + 1)));
+			Put(slot.m_petSlot.gameObject, slot.m_activeObj);
+			GaugeIcons(slot.gameObject);
+		};
+		Host.RegisterPrefab("ui/BattleFieldReadyInfoPopup", go =>
+		{
+			BattleFieldReadyInfoPopup popup = go.GetComponent<BattleFieldReadyInfoPopup>();
+			popup.m_prefab = Prefab("BattleFieldReadyInfoSlot", slot => readySlots(slot.GetComponent<BattleFieldReadyInfoSlot>()));
+			readySlots(popup.m_mySlot);
+			OnClick(Child(go, "closeButton"), popup, "OnClose");
+		});
 		// The voice talk role popup: a row a member (its check box), the moves between speakers and
 		// listeners, the submit and the close.
 		Host.RegisterPrefab("ui/VoiceTalk.GuildOccupy.UI.GuildOccupyVoiceTalkRoleSettingPopup", go =>

@@ -123,6 +123,7 @@ public sealed partial class WebServer
 			// The run's own state, kept by each part of the stand-in, on top of the data file's reply.
 			string api = path.Substring(5);
 			body = Guild(api, args, body);
+			body = GuildWar(api, args, body);
 			body = Items(api, args, body);
 			body = EquipOff(api, args, body);
 			body = Stage(api, args, body);

@@ -228,4 +228,336 @@ public class GuildWarTests : IDisposable
 		}
 		Assert.Empty(GameHost.exceptions);
 	}
+
+	// The requests sent since the count given.
+	static System.Collections.Generic.List<string> Since(int sent) => GameHost.requests.GetRange(sent, GameHost.requests.Count - sent);
+
+	// The war's lobby of a new guild Recruits, in sign-up (the stand-in's getcaptureinfo), once it has
+	// its getcaptureinfo answer.
+	static void SignUpLobby()
+	{
+		MakeGuild("Recruits");
+		int sent = GameHost.requests.Count;
+		GameHost.Click("GuildMain/m_objectLand/OCCUPY");
+		GameHost.RunUntil(() => GameHost.requests.FindIndex(sent, r => r.StartsWith("getcaptureinfo ")) >= 0 && GameHost.Label(Ready + "/myGuild/nameLabel") == "[Recruits]");
+	}
+
+	// The master signs the guild up: asked (LOBBYGUILDBATTLE_246), OK sends it, LOBBYGUILDBATTLE_247; the
+	// panel shows the timer in the join button's place, as the lobby does when entered again.
+	[Fact]
+	public void MasterSignsTheGuildUp()
+	{
+		try
+		{
+			SignUpLobby();
+			int sent = GameHost.requests.Count;
+			GameHost.Click(Ready + "/readyPanel/joinButton");
+			Assert.Equal("LOBBYGUILDBATTLE_246", GameHost.Popup);
+			GameHost.Click(Ok);
+			GameHost.RunUntil(() => GameHost.Popup == "LOBBYGUILDBATTLE_247");
+			Assert.Contains(Since(sent), r => r.StartsWith("capturerankbattleapply "));
+			GameHost.Click(Ok);
+			Assert.False(GameHost.Active(Ready + "/readyPanel/joinButton"));
+			UnityEngine.Host.PressKey(UnityEngine.KeyCode.Escape);
+			GameHost.RunUntil(() => GameHost.Active("GuildMain/m_objectLand"));
+			GameHost.Click("GuildMain/m_objectLand/OCCUPY");
+			GameHost.RunUntil(() => GameHost.Active(Ready + "/readyPanel/timerObject"));
+			Assert.False(GameHost.Active(Ready + "/readyPanel/joinButton"));
+			Assert.Empty(GameHost.exceptions);
+		}
+		finally
+		{
+			Items.Manage.NewPlayer();
+		}
+	}
+
+	// A normal member may not sign up: the join button is disabled, the cover over it says why
+	// (LOBBYGUILDBATTLE_320), nothing is sent.
+	[Fact]
+	public void NormalMemberCannotSignUp()
+	{
+		try
+		{
+			MakeGuild("Recruits");
+			int sent = GameHost.requests.Count;
+			FriendManager.instance.myData.guildData.my_grade = (int)GuildGradeType.NORMAL;
+			GameHost.Click("GuildMain/m_objectLand/OCCUPY");
+			GameHost.RunUntil(() => GameHost.Active(Ready + "/readyPanel/disableJoinObject"));
+			GameHost.Click(Ready + "/readyPanel/joinButton");
+			Assert.Null(GameHost.Popup);
+			GameHost.Click(Ready + "/readyPanel/disableJoinObject");
+			Assert.Equal("LOBBYGUILDBATTLE_320", GameHost.Label("TooltipUI(Clone)/titleLabel"));
+			Assert.DoesNotContain(Since(sent), r => r.StartsWith("capturerankbattleapply "));
+			Assert.Empty(GameHost.exceptions);
+		}
+		finally
+		{
+			Items.Manage.NewPlayer();
+		}
+	}
+
+	// The guild card's ready info lists the members' war teams (getcapturereadyinfo): the player's own
+	// row apart, with the three characters its war login hands out.
+	[Fact]
+	public void ReadyInfoShowsThePlayersTeam()
+	{
+		try
+		{
+			SignUpLobby();
+			const string info = "BattleFieldReadyInfoPopup(Clone)";
+			int sent = GameHost.requests.Count;
+			GameHost.Click(Ready + "/myGuild/readyInfoButton");
+			GameHost.RunUntil(() => GameHost.Label(info + "/m_mySlot/m_name") == "[12EAFF]" + FriendManager.instance.myData.nick);
+			Assert.Contains(Since(sent), r => r.StartsWith("getcapturereadyinfo "));
+			for (int i = 1; i <= 3; i++)
+				Assert.True(GameHost.Active(info + "/m_mySlot/m_activeObj/slot" + i));
+			Assert.False(GameHost.Active(info + "/m_mySlot/m_activeObj/slot4"));
+			GameHost.Click(info + "/closeButton");
+			GameHost.Frames(1);
+			Assert.False(GameHost.Active(info));
+			Assert.Empty(GameHost.exceptions);
+		}
+		finally
+		{
+			Items.Manage.NewPlayer();
+		}
+	}
+
+	// The defence orb charged with two characters picked from the player's: each gives 10 points
+	// (LOBBYGUILDBATTLE_248, OK → guilddefenseorbcharge), the result +20; the popup opened again shows
+	// the points the stand-in kept. Its members' ranking is asked for only when its button opens it.
+	[Fact]
+	public void DefenceOrbIsChargedWithPickedCharacters()
+	{
+		try
+		{
+			SignUpLobby();
+			const string orb = "GuildBattleDefOrbPopup(Clone)";
+			int sent = GameHost.requests.Count;
+			GameHost.Click(Ready + "/defOrbButton");
+			GameHost.RunUntil(() => GameHost.Label(orb + "/m_levelInfoLabel") == "LV0 (0/30)");
+			Assert.DoesNotContain(Since(sent), r => r.StartsWith("guilddefenseorbpointmemberlist "));
+			GameHost.Click(orb + "/addSourceButton");
+			GameHost.Click(orb + "/m_sourcePopup/m_grid/MyCharacterSlot#1");
+			GameHost.Click(orb + "/m_sourcePopup/m_grid/MyCharacterSlot#2");
+			GameHost.Click(orb + "/m_sourcePopup/okButton");
+			Assert.Equal("+10", GameHost.Label(orb + "/sourceSlot2/m_pointLabel"));
+			GameHost.Click(orb + "/m_chargeButton");
+			Assert.Equal("LOBBYGUILDBATTLE_248", GameHost.Popup);
+			GameHost.Click(Ok);
+			GameHost.RunUntil(() => GameHost.Active(orb + "/m_resultPopup"), 30);
+			Assert.Equal("+20", GameHost.Label(orb + "/m_resultPopup/m_addPointLabel"));
+			GameHost.Click(orb + "/m_resultPopup/closeButton");
+			GameHost.Click(orb + "/closeButton");
+			GameHost.Click(Ready + "/defOrbButton");
+			GameHost.RunUntil(() => GameHost.Label(orb + "/m_levelInfoLabel") == "LV0 (20/30)");
+			GameHost.Click(orb + "/rankButton");
+			GameHost.RunUntil(() => Since(sent).Exists(r => r.StartsWith("guilddefenseorbpointmemberlist ")));
+			Assert.Empty(GameHost.exceptions);
+		}
+		finally
+		{
+			Items.Manage.NewPlayer();
+		}
+	}
+
+	// With no character picked, the orb's charge button takes no touch: nothing asked, nothing sent.
+	[Fact]
+	public void DefenceOrbChargeNeedsAPick()
+	{
+		try
+		{
+			SignUpLobby();
+			const string orb = "GuildBattleDefOrbPopup(Clone)";
+			int sent = GameHost.requests.Count;
+			GameHost.Click(Ready + "/defOrbButton");
+			GameHost.RunUntil(() => GameHost.Label(orb + "/m_levelInfoLabel") == "LV0 (0/30)");
+			Assert.Throws<InvalidOperationException>(() => GameHost.Click(orb + "/m_chargeButton"));
+			Assert.Null(GameHost.Popup);
+			Assert.DoesNotContain(Since(sent), r => r.StartsWith("guilddefenseorbcharge "));
+			GameHost.Click(orb + "/closeButton");
+			Assert.Empty(GameHost.exceptions);
+		}
+		finally
+		{
+			Items.Manage.NewPlayer();
+		}
+	}
+
+	// The sign-up panel's history button opens the season log on the mode's tab (ranked): its log
+	// (getrankseasonlog, a war won); the friendly tab asks for that mode's (getfriendshipseasonlog: none).
+	[Fact]
+	public void SeasonLogShowsEachModesWars()
+	{
+		try
+		{
+			SignUpLobby();
+			const string log = "BattleFieldSeasonLogPopup(Clone)";
+			int sent = GameHost.requests.Count;
+			GameHost.Click(Ready + "/readyPanel/historyButton");
+			GameHost.RunUntil(() => Since(sent).Exists(r => r.StartsWith("getrankseasonlog ")) && GameHost.Active(log) && !GameHost.Active(log + "/m_emptyObj"));
+			GameHost.Click(log + "/friendlyTab");
+			GameHost.RunUntil(() => GameHost.Active(log + "/m_emptyObj"));
+			Assert.Contains(Since(sent), r => r.StartsWith("getfriendshipseasonlog "));
+			GameHost.Click(log + "/closeButton");
+			Assert.Empty(GameHost.exceptions);
+		}
+		finally
+		{
+			Items.Manage.NewPlayer();
+		}
+	}
+
+	// The voice talk roles of a guild with an applicant accepted: the member a listener, moved to the
+	// speakers and submitted (savecapturevoicetalkspeaker); the popup opened again shows both speakers.
+	[Fact]
+	public void MasterMakesAMemberASpeaker()
+	{
+		try
+		{
+			MakeGuild("Recruits");
+			GameHost.Click("GuildMain/m_objectLand/MANAGEMENT");
+			GameHost.RunUntil(() => GameHost.Active("GuildManageMain/membersTab"));
+			GameHost.Click("GuildManageMain/membersTab");
+			GameHost.Frames(1);
+			GameHost.Click("GuildManageMain/members/joinTab");
+			const string applicant = "GuildManageMain/members/join/m_grid/GuildApplicantSlotItem";
+			GameHost.RunUntil(() => GameHost.Active(applicant) && GuildManageMain.instance._successGuildSettingPacket);
+			int sent = GameHost.requests.Count;
+			GameHost.Click(applicant + "/acceptButton");
+			GameHost.RunUntil(() => Since(sent).SkipWhile(r => !r.StartsWith("guildmemberaccept ")).Any(r => r.StartsWith("guildmanage ")));
+			UnityEngine.Host.PressKey(UnityEngine.KeyCode.Escape);
+			GameHost.RunUntil(() => GameHost.Active("GuildMain/m_objectLand"));
+			GameHost.Click("GuildMain/m_objectLand/OCCUPY");
+			GameHost.RunUntil(() => GameHost.Label(Ready + "/myGuild/nameLabel") == "[Recruits]");
+
+			const string roles = "VoiceTalk.GuildOccupy.UI.GuildOccupyVoiceTalkRoleSettingPopup(Clone)";
+			GameHost.Click(Ready + "/voiceTalkRoleButton");
+			GameHost.RunUntil(() => GameHost.Active(roles + "/_gridRoleAudience/applicant"));
+			GameHost.Click(roles + "/_gridRoleAudience/applicant/_toggleCheck");
+			GameHost.Click(roles + "/_buttonMoveLeft");
+			Assert.Equal("2/5", GameHost.Label(roles + "/_labelAnchorCount"));
+			sent = GameHost.requests.Count;
+			GameHost.Click(roles + "/_buttonSubmit");
+			GameHost.RunUntil(() => Since(sent).Count(r => r.StartsWith("getcapturevoicetalkroleinfo ")) == 1);
+			Assert.Contains(Since(sent), r => r.StartsWith("savecapturevoicetalkspeaker ") && r.EndsWith("&mode=1&src_usns=" + FriendManager.instance.myData.usn + ",10002"));
+			GameHost.Click(roles + "/closeButton");
+			GameHost.Click(Ready + "/voiceTalkRoleButton");
+			GameHost.RunUntil(() => GameHost.Active(roles + "/_gridRoleAnchor/applicant"));
+			Assert.Equal("0/49", GameHost.Label(roles + "/_labelAudienceCount"));
+			GameHost.Click(roles + "/closeButton");
+			Assert.Empty(GameHost.exceptions);
+		}
+		finally
+		{
+			Items.Manage.NewPlayer();
+		}
+	}
+
+	// The rank rewards' list opens on the contribution rewards (GuildOccupyRankReward's root 1: one
+	// row); its season tab lists the season's (two rows).
+	[Fact]
+	public void RewardListShowsEachTypesRewards()
+	{
+		try
+		{
+			SignUpLobby();
+			const string list = "BattleFieldRewardListPopup(Clone)";
+			GameHost.Click(Ready + "/rewardListButton");
+			Assert.Equal("LOBBYGUILDBATTLE_299", GameHost.Label(list + "/m_guideLabel"));
+			int Rows() => UnityEngine.GameObject.Find(list + "/m_grid").GetComponentsInChildren<BattleFieldRewardListSlot>().Length;
+			Assert.Equal(1, Rows());
+			GameHost.Click(list + "/seasonTab");
+			Assert.Equal("LOBBYGUILDBATTLE_298", GameHost.Label(list + "/m_guideLabel"));
+			Assert.Equal(2, Rows());
+			GameHost.Click(list + "/closeButton");
+			Assert.Empty(GameHost.exceptions);
+		}
+		finally
+		{
+			Items.Manage.NewPlayer();
+		}
+	}
+
+	// A guild whose war has ended (the stand-in's Veterans): the lobby shows the result at once
+	// (getcaptureresult: the player's guild won, its member's row), then the battle panel's reward mark
+	// gives the ranked reward (getcapturereward: 1,000 coins and 10 crystals to the purse). Entered
+	// again, neither comes back.
+	[Fact]
+	public void EndedWarShowsItsResultAndReward()
+	{
+		try
+		{
+			MakeGuild("Veterans");
+			const string result = "BattleFieldResultPopup(Clone)", reward = "BattleFieldRewardPopup(Clone)";
+			GameHost.Click("GuildMain/m_objectLand/OCCUPY");
+			GameHost.RunUntil(() => GameHost.Active(result + "/myGuild/grid/BattleFieldResultSlot"));
+			Assert.Equal(FriendManager.instance.myData.nick, GameHost.Label(result + "/myGuild/grid/BattleFieldResultSlot/m_nameLabel"));
+			Assert.True(GameHost.Active(result + "/m_winObj"));
+			GameHost.RunUntil(() => { try { GameHost.Click(result + "/enterButton"); } catch (InvalidOperationException) { } return !GameHost.Active(result); });
+			long coins = FriendManager.instance.myData.coin;
+			GameHost.Click(Ready + "/battlePanel/rewardObject");
+			GameHost.RunUntil(() => GameHost.Label(reward + "/rankObj/coinReward/m_countLabel") == "1,000");
+			Assert.Equal(coins + 1000, FriendManager.instance.myData.coin);
+			GameHost.Click(reward + "/closeButton");
+			GameHost.RunUntil(() => !GameHost.Active(Ready + "/battlePanel/rewardObject"));
+			int sent = GameHost.requests.Count;
+			UnityEngine.Host.PressKey(UnityEngine.KeyCode.Escape);
+			GameHost.RunUntil(() => GameHost.Active("GuildMain/m_objectLand"));
+			GameHost.Click("GuildMain/m_objectLand/OCCUPY");
+			GameHost.RunUntil(() => Since(sent).Exists(r => r.StartsWith("getcaptureinfo ")) && GameHost.Active(Ready + "/battlePanel"));
+			GameHost.Frames(5);
+			Assert.False(GameHost.Active(result));
+			Assert.False(GameHost.Active(Ready + "/battlePanel/rewardObject"));
+			Assert.Empty(GameHost.exceptions);
+		}
+		finally
+		{
+			Items.Manage.NewPlayer();
+		}
+	}
+
+	// A guild in the friendly mode (the stand-in's Friends): its join button opens the invitations, on
+	// the recommended guilds; a search by name lists the guild found; the invitation sent is cancelled
+	// (LOBBYGUILDBATTLE_267) and the one received refused (LOBBYGUILDBATTLE_271), each list then empty.
+	[Fact]
+	public void FriendlyGuildHandlesItsInvitations()
+	{
+		try
+		{
+			MakeGuild("Friends");
+			int sent = GameHost.requests.Count;
+			GameHost.Click("GuildMain/m_objectLand/OCCUPY");
+			GameHost.RunUntil(() => Since(sent).Exists(r => r.StartsWith("getcaptureinfo ")) && GameHost.Label(Ready + "/myGuild/nameLabel") == "[Friends]");
+			const string popup = "BattleFieldInvitePopup(Clone)", row = popup + "/m_inviteGrid/BattleFieldInviteSlot";
+			GameHost.Click(Ready + "/readyPanel/joinButton");
+			GameHost.RunUntil(() => GameHost.Label(popup + "/m_recommendGrid/BattleFieldInviteSlot/m_nameLabel") == "Allies");
+			GameHost.Type(popup + "/recommendToolBar/input", "Rov");
+			GameHost.Click(popup + "/recommendToolBar/searchButton");
+			GameHost.RunUntil(() => GameHost.Label(popup + "/m_recommendGrid/BattleFieldInviteSlot/m_nameLabel") == "Rovers");
+			Assert.Contains(Since(sent), r => r.StartsWith("getfriendshipsearchguild ") && r.EndsWith("&guild_name=Rov"));
+
+			GameHost.Click(popup + "/applyTab");
+			GameHost.RunUntil(() => GameHost.Label(row + "/m_nameLabel") == "Allies");
+			GameHost.Click(row + "/m_cancelButton");
+			GameHost.RunUntil(() => GameHost.Popup == "LOBBYGUILDBATTLE_267");
+			Assert.True(GameHost.Active(popup + "/m_emptyObj"));
+			GameHost.Click(Ok);
+			GameHost.Click(popup + "/inviteTab");
+			GameHost.RunUntil(() => GameHost.Label(row + "/m_nameLabel") == "Rovers");
+			GameHost.Click(row + "/m_rejectButton");
+			GameHost.RunUntil(() => GameHost.Popup == "LOBBYGUILDBATTLE_271");
+			Assert.Contains(Since(sent), r => r.StartsWith("rejectinvitefriendshipapply ") && r.EndsWith("&opponent_gid=2102"));
+			GameHost.Click(Ok);
+			GameHost.Click(popup + "/applyTab");
+			GameHost.RunUntil(() => GameHost.Label(popup + "/m_emptyLabel") == "LOBBYGUILDBATTLE_259");
+			Assert.False(GameHost.Active(row));
+			GameHost.Click(popup + "/closeButton");
+			Assert.Empty(GameHost.exceptions);
+		}
+		finally
+		{
+			Items.Manage.NewPlayer();
+		}
+	}
 }
