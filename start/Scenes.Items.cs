@@ -337,8 +337,8 @@ static partial class Scenes
 		popup.spriteMessage_.gameObject.SetActive(false);
 	}
 
-	// The option change of a soul stone: the ready page's change button, the result page's retry and
-	// keep-the-old-option buttons, and the close button (which keeps the new one).
+	// The option change of a soul stone: the ready page's change and auto change buttons, the result
+	// page's retry and keep-the-old-option buttons, and the close button (which keeps the new one).
 	static void OptionChangePrefab(GameObject root)
 	{
 		OptionChangePopup popup = root.GetComponent<OptionChangePopup>();
@@ -348,8 +348,29 @@ static partial class Scenes
 		GameObject before = Child(root, "beforeButton");
 		OnClick(before, popup, "OnClickBeforeOption");
 		OnClick(popup.m_retryButton.gameObject, popup, "OnClickRetry");
-		popup.m_resultRootObj.AddRange(new[] { before, popup.m_retryButton.gameObject });
+		// The result page's retry buttons, the manual's and the auto's, of which the page shows one.
+		GameObject retries = Child(root, "retryButtons");
+		Put(popup.m_retryButton.gameObject, retries);
+		Put(popup.result_AutoButtonObj.gameObject, retries);
+		popup.m_resultRootObj.AddRange(new[] { before, retries });
 		OnClick(Child(root, "closeButton"), popup, "OnClickClose");
+		// The auto change: the ready page's button (and, after an auto run, the result's) opens its
+		// picker, whose item rows, target steppers and slider, start and close buttons it holds; the
+		// stop button shows while the run rolls.
+		GameObject auto = Child(root, "autoChangeButton");
+		OnClick(auto, popup, "OnClickOptionAutoChangePopup");
+		popup.m_readyRootObj.Add(auto);
+		OnClick(popup.result_AutoButtonObj.gameObject, popup, "OnClickOptionAutoChangePopup");
+		GameObject picker = popup.optionAutoChangePopup;
+		foreach (Component part in new Component[] { popup.iconTexture, popup.nameLabel, popup.enchantLvLabel, popup.effLabel, popup.maxEffLabel, popup.equipGrade,
+			popup.optionValueLabel, popup.optionValueSlider, popup.stoneLock, popup.optionTypeLabel })
+			Put(part.gameObject, picker);
+		popup.optionValueSlider.onChange.Add(new EventDelegate(popup, "OnSliderChange"));
+		OnClick(Child(picker, "upButton"), popup, "OptionUpButton");
+		OnClick(Child(picker, "downButton"), popup, "OptionDownButton");
+		OnClick(Child(picker, "startButton"), popup, "AutoOptionChangeStart");
+		OnClick(Child(picker, "closeButton"), popup, "OnOptionAutoChangePopupClose");
+		OnClick(popup.stopAutoChangeButton, popup, "OnClickStopAutoChange");
 		popup.optionAutoChangePopup.SetActive(false);
 		popup.stopAutoChangeButton.SetActive(false);
 		NoEffectTarget(root);

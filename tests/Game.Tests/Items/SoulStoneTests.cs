@@ -148,7 +148,7 @@ public class SoulStoneTests : System.IDisposable
 		GameHost.Click(Change + "/changeButton");
 		GameHost.RunUntil(() => GameHost.Active(Change + "/beforeButton"));
 		sent = GameHost.requests.Count;
-		GameHost.Click(Change + "/m_retryButton");
+		GameHost.Click(Change + "/retryButtons/m_retryButton");
 		GameHost.RunUntil(() => GameHost.Label(Change + "/m_titleLabel") == "SOULSTONE_CHANGE_OPTION1");
 		GameHost.RunUntil(() => GameHost.Label(Change + "/m_titleLabel") == "SOULSTONE_CHANGE_OPTION11");
 		Assert.Contains("trychangesoulstoneoption sid=" + FriendManager.instance.myData.sid + "&ssn=21", GameHost.requests.Skip(sent));
@@ -172,6 +172,57 @@ public class SoulStoneTests : System.IDisposable
 		GameHost.Click(Change + "/changeButton");
 		Assert.Equal("BREAKLIMIT_BEYOND_ERROR03", GameHost.Popup);
 		Assert.Equal(sent, GameHost.requests.Count);
+		GameHost.Click("PopupUI/rootCamera/okButton");
+		Assert.Empty(GameHost.exceptions);
+	}
+
+	// The auto change's picker (autoChangeButton) aims at option_min, 1: the first roll (4) reaches it,
+	// and the result page offers the auto change again (its retry is the auto's). Its up button aims at
+	// 5, which the stand-in's roll never reaches: the run rolls on (trychangesoulstoneoption, 1,000
+	// coins each) until stop is touched; the roll sent then is shown.
+	[Fact]
+	public void AutoChangeRollsUntilItsTargetOrStop()
+	{
+		OpenStonePopup();
+		GameHost.Click(Desc + "/changeOptionBtn_");
+		GameHost.RunUntil(() => GameHost.Label(Change + "/m_priceLabel") == "[-]1,000");
+		GameHost.Click(Change + "/autoChangeButton");
+		Assert.Equal("+1COMMON196", GameHost.Label(Change + "/optionAutoChangePopup/optionValueLabel"));
+		int sent = GameHost.requests.Count;
+		GameHost.Click(Change + "/optionAutoChangePopup/startButton");
+		Assert.False(GameHost.Active(Change + "/optionAutoChangePopup"));
+		GameHost.RunUntil(() => GameHost.Label(Change + "/m_titleLabel") == "SOULSTONE_CHANGE_OPTION11" && GameHost.Active(Change + "/retryButtons"));
+		Assert.Single(GameHost.requests.Skip(sent), r => r.StartsWith("trychangesoulstoneoption"));
+		Assert.False(GameHost.Active(Change + "/stopAutoChangeButton"));
+		Assert.False(GameHost.Active(Change + "/retryButtons/m_retryButton"));
+
+		GameHost.Click(Change + "/retryButtons/result_AutoButtonObj");
+		GameHost.Click(Change + "/optionAutoChangePopup/upButton");
+		Assert.Equal("+5COMMON196", GameHost.Label(Change + "/optionAutoChangePopup/optionValueLabel"));
+		sent = GameHost.requests.Count;
+		GameHost.Click(Change + "/optionAutoChangePopup/startButton");
+		GameHost.RunUntil(() => GameHost.requests.Skip(sent).Count(r => r.StartsWith("trychangesoulstoneoption")) >= 3);
+		Assert.False(GameHost.Active(Change + "/retryButtons"));
+		GameHost.Click(Change + "/stopAutoChangeButton");
+		GameHost.RunUntil(() => GameHost.Label(Change + "/m_titleLabel") == "SOULSTONE_CHANGE_OPTION11" && GameHost.Active(Change + "/retryButtons"));
+		int rolls = GameHost.requests.Skip(sent).Count(r => r.StartsWith("trychangesoulstoneoption"));
+		Assert.InRange(rolls, 3, 4);
+		GameHost.Frames(30);
+		Assert.Equal(rolls, GameHost.requests.Skip(sent).Count(r => r.StartsWith("trychangesoulstoneoption")));
+		Assert.Empty(GameHost.exceptions);
+	}
+
+	// Short of one roll's price, the picker stays closed.
+	[Fact]
+	public void AutoChangeShortOfCoinsIsRefused()
+	{
+		OpenStonePopup();
+		GameHost.Click(Desc + "/changeOptionBtn_");
+		GameHost.RunUntil(() => GameHost.Label(Change + "/m_priceLabel") == "[-]1,000");
+		FriendManager.instance.myData.coin = 999;
+		GameHost.Click(Change + "/autoChangeButton");
+		Assert.Equal("BREAKLIMIT_BEYOND_ERROR03", GameHost.Popup);
+		Assert.False(GameHost.Active(Change + "/optionAutoChangePopup"));
 		GameHost.Click("PopupUI/rootCamera/okButton");
 		Assert.Empty(GameHost.exceptions);
 	}
