@@ -88,6 +88,9 @@ static partial class Scenes
 		// Its close button (the enchant tutorial points at it) confirms the outcome; the panel then
 		// runs its ClickToOpenPanel, which puts away what an outcome shows.
 		OnClick(result.closeButton, result, "OnClickResultOk");
+		// A soul stone's run of tries shows its stop button while the run plays.
+		OnClick(result.soulEnchantStopBTN, result, "OnClickSoulStoneEnchantStopButton");
+		result.soulEnchantStopBTN.SetActive(false);
 		ClickToOpenPanel close = result.gameObject.AddComponent<ClickToOpenPanel>();
 		close.openObjectList = new GameObject[0];
 		close.closeObjectList = new[] { result.enchantSuccess, result.enchantFail, result.m_failCompareUI.gameObject, result.arousalSuccess, result.mixSuccess,

@@ -88,6 +88,31 @@ public class SoulStoneTests : System.IDisposable
 		Assert.Empty(GameHost.exceptions);
 	}
 
+	// While a run of tries plays, its stop button shows; touched, it hides and no further run is
+	// asked for: the run plays out to its outcome.
+	[Fact]
+	public void StoneEnchantRunIsStopped()
+	{
+		Manage.OpenFirstCharacter();
+		GameHost.Click(Manage.Info + "/OpenSoulStoneButton");
+		GameHost.RunUntil(() => GameHost.Active(Stones + "/itemGrid_/SoulStoneSlot"));
+		Assert.False(GameHost.Active("EnchantMain/resultPanel/soulEnchantStopBTN"));
+		GameHost.Click(Stones + "/itemGrid_/SoulStoneSlot");
+		GameHost.RunUntil(() => GameHost.Active("SoulStoneDescPopupUI(Clone)/enchantBtn_"));
+		GameHost.Click("SoulStoneDescPopupUI(Clone)/enchantBtn_");
+		GameHost.RunUntil(() => GameHost.Active("EnchantMain/enchantPanel/enchantButton"));
+		int sent = GameHost.requests.Count;
+		GameHost.Click("EnchantMain/enchantPanel/enchantButton");
+		GameHost.RunUntil(() => GameHost.Active("EnchantMain/resultPanel/soulEnchantStopBTN"));
+		GameHost.Click("EnchantMain/resultPanel/soulEnchantStopBTN");
+		Assert.False(GameHost.Active("EnchantMain/resultPanel/soulEnchantStopBTN"));
+		GameHost.RunUntil(() => GameHost.Label("EnchantMain/resultPanel/continuousEquipmentUI/continuous3") == "ENCHANT20" && GameHost.Active("EnchantMain/resultPanel/_objContinuousConsumeMaterial"));
+		Assert.Single(GameHost.requests.Skip(sent), r => r.StartsWith("enchantsoulstone"));
+		Assert.Equal(1, FriendManager.instance.myData.soulStoneItemList.Single(s => s.ssn == 21).enchant_lv);
+		Assert.False(GameHost.Active("EnchantMain/resultPanel/soulEnchantStopBTN"));
+		Assert.Empty(GameHost.exceptions);
+	}
+
 	const string Desc = "SoulStoneDescPopupUI(Clone)", Change = "OptionChangePopup(Clone)";
 
 	// The first character's stone list, and the popup of its stone (ssn 21).
