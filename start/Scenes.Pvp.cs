@@ -208,8 +208,9 @@ static partial class Scenes
 	}
 
 	// A team settings page (attack or defence): the team's nine places and three pets, the squad
-	// tabs and the view of the squad's three characters and pet, the lists of the player's characters
-	// and pets that a place opens, the tactic choice that places a character, and the save button.
+	// tabs and their swap buttons, the view of the squad's three characters and pet, the lists of the
+	// player's characters and pets that a place opens, the tactic choice that places a character, and
+	// the save button.
 	static void TeamSettingPage(ArenaSettingManager setting)
 	{
 		GameObject page = setting.gameObject;
@@ -226,6 +227,9 @@ static partial class Scenes
 			tab.startsChecked = i == 0;
 			tab.eventReceiver = page;
 		}
+		// Beside the tabs, the buttons that swap squads 1 and 2, and 2 and 3 (characters and pets).
+		OnClick(Child(page, "swap12Button"), setting, "ClickSwapUMTeam");
+		OnClick(Child(page, "swap23Button"), setting, "ClickSwapMBTeam");
 		ArenaCharacterListPanel list = setting.characterListPanel;
 		list.settingManager = setting;
 		list._itemPrefab = SlotPrefab("MyCharacterSlot");

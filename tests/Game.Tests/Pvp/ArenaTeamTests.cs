@@ -47,4 +47,41 @@ public class ArenaTeamTests
 		Assert.True(GameHost.Active(Page + "_teamInfo"));
 		Assert.Empty(GameHost.exceptions);
 	}
+
+	// The buttons beside the squad tabs swap squads 1 and 2, then 2 and 3: their places' characters
+	// and their pets.
+	[Fact]
+	public void SquadsAreSwapped()
+	{
+		GameHost.ToLobby();
+		GameHost.Click("LobbyMainNew/_gnbCtrl/_uiWidgetContainer/BattleButton");
+		GameHost.RunUntil(() => GameHost.Active("LobbyMainNew/_gnbCtrl/Battle/arenaButton"));
+		GameHost.Click("LobbyMainNew/_gnbCtrl/Battle/arenaButton");
+		GameHost.RunUntil(() => GameHost.Label("ArenaMain/Info/_rankLabel") == "12");
+		GameHost.Click("ArenaMain/Info/attackButton");
+		GameHost.RunUntil(() => GameHost.Active("ArenaMain/AttackList/scrollView/rankListGrid/ArenaAttackSlot"));
+		GameHost.Click("ArenaMain/AttackList/scrollView/rankListGrid/ArenaAttackSlot");
+		GameHost.RunUntil(() => GameHost.Label("ArenaMain/AttackList/_teamInfo/slot1/baseSlot/levelLabel") == "Lv.30");
+		GameHost.Click("ArenaMain/AttackList/readyButton");
+		GameHost.Click("ArenaMain/Ready/settingButton");
+		GameHost.Frames(2);
+		ArenaTeam team = UnityEngine.Object.FindObjectOfType<ArenaSettingManager>()._teamInfo;
+		// A pet for squad 1 from the list its place opens.
+		GameHost.Click(Page + "_teamInfo/pet1");
+		GameHost.RunUntil(() => GameHost.Active(Page + "petListPanel/scrollView/_grid/PetSlot"));
+		GameHost.Click(Page + "petListPanel/scrollView/_grid/PetSlot");
+		long[] pets = System.Array.ConvertAll(team.petSlot, p => p.csn);
+		Assert.NotEqual(-1, pets[0]);
+
+		GameHost.Click(Page + "swap12Button");
+		Assert.Equal(new long[] { 3, -1, -1, 1, 2, 4, -1, -1, -1 }, System.Array.ConvertAll(team.characterSlot, p => p.csn));
+		Assert.Equal(new[] { pets[1], pets[0], pets[2] }, System.Array.ConvertAll(team.petSlot, p => p.csn));
+		Assert.True(GameHost.Active(Page + "_teamInfo/slot2/emptySlot"));
+		Assert.Equal("Lv.1", GameHost.Label(Page + "_teamInfo/slot4/baseSlot/levelLabel"));
+		GameHost.Click(Page + "swap23Button");
+		Assert.Equal(new long[] { 3, -1, -1, -1, -1, -1, 1, 2, 4 }, System.Array.ConvertAll(team.characterSlot, p => p.csn));
+		Assert.Equal(new[] { pets[1], pets[2], pets[0] }, System.Array.ConvertAll(team.petSlot, p => p.csn));
+		Assert.True(GameHost.Active(Page + "_teamInfo/slot4/emptySlot"));
+		Assert.Empty(GameHost.exceptions);
+	}
 }
