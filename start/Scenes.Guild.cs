@@ -20,6 +20,16 @@ static partial class Scenes
 
 		// The lobby's guild button opens the guild lobby.
 		OnClick(lobby._guildButton, () => LobbySceneBase.instance.SwitchScene(LobbyScene.Guild));
+		// The lobby's guild guide for a player outside a guild: its picture (a blank placeholder), the
+		// button that goes to the guild square and its close.
+		Host.RegisterPrefab("ui/GuildJoinGuidePopup", go =>
+		{
+			GuildJoinGuidePopup guide = go.GetComponent<GuildJoinGuidePopup>();
+			GameObject window = guide.rootCamera_.gameObject;
+			Child(window, "guideTexture").AddComponent<UITexture>();
+			OnClick(Child(window, "goGuildButton"), guide, "OnClickGoGuild");
+			OnClick(Child(window, "closeButton"), guide, "OnClose");
+		});
 	}
 
 	// The guild lobby: the guild's name, its buildings on the land, the notice ticker and the

@@ -21,10 +21,14 @@ public class SignInTests : IDisposable
 		GameHost.ToTitle();
 	}
 
+	const string Guide = "GuildJoinGuidePopup(Clone)/rootCamera_";
+
 	// A new device's Kakao sign-in and nickname, to the lobby at rest (the lobby's guild guide,
-	// shown once a day to a signed-in player outside a guild, is closed).
-	static void SignIn()
+	// shown once a day to a signed-in player outside a guild, is closed by its close button), or
+	// (toGuide) to that guide. The day's mark of the guide, which the tests' devices share, is cleared.
+	static void SignIn(bool toGuide = false)
 	{
+		UnityEngine.PlayerPrefs.DeleteKey(Monster.CommonConst.SHOW_POPUP_GUILD_JOINGUIDE);
 		GameHost.ToTitle();
 		GameHost.Call("TitleMain", "ClickKakaoLogin");
 		GameHost.RunUntil(() => GameHost.Active("TitleMain/nicknamePanel") || GameHost.Active("TitleMain/uiOnceServerList/confirmButton") || GameHost.Active("TitleMain/uiServerList"));
@@ -34,10 +38,26 @@ public class SignInTests : IDisposable
 			GameHost.Click("TitleMain/touchObj");
 		GameHost.RunUntil(() => GameHost.Active("TitleMain/nicknamePanel"));
 		GameHost.CreatePlayer("Kakao" + ++players);
-		GameHost.RunUntil(() => GameHost.LobbyIdle() || GameHost.Active("GuildJoinGuidePopup(Clone)/rootCamera_"), 30);
-		if (GameHost.Active("GuildJoinGuidePopup(Clone)/rootCamera_"))
-			GameHost.Call("GuildJoinGuidePopup(Clone)", "OnClose");
+		GameHost.RunUntil(() => GameHost.LobbyIdle() || GameHost.Active(Guide), 30);
+		Assert.True(GameHost.Active(Guide));
+		if (toGuide)
+			return;
+		GameHost.Click(Guide + "/closeButton");
 		GameHost.RunUntil(GameHost.LobbyIdle);
+	}
+
+	// The guild guide that a new signed-in player meets in the lobby: its picture, and its button to the guild square,
+	// which opens there (the guide closed).
+	[Fact]
+	public void GuildGuideGoesToTheSquare()
+	{
+		SignIn(toGuide: true);
+		Assert.True(GameHost.Active(Guide + "/guideTexture"));
+		GameHost.Click(Guide + "/goGuildButton");
+		GameHost.RunUntil(() => GameHost.Active(Square + "/m_buttonCreate"));
+		Assert.False(GameHost.Active(Guide));
+		Assert.Equal(LobbyScene.GuildSquare, LobbySceneBase.GetCurrentScene());
+		Assert.Empty(GameHost.exceptions);
 	}
 
 	// The square's creation with a good name; then the lobby is loaded again and the guild lobby opened.
