@@ -13,8 +13,8 @@ public class ResultFailData : JsonParser<ResultFailData> {
 	public string icon = string.Empty;
 	public int cond1;
 
-	private int quick_link;
-	private int guide_link;
+	public int quick_link;
+	public int guide_link;
 	private List<int> level;
 
 	/// <summary>

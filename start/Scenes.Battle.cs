@@ -133,6 +133,20 @@ static partial class Scenes
 			Host.RegisterPrefab("map/" + file, MapPrefab);
 		// A stage's result panel comes up without a start effect.
 		Host.RegisterPrefab("ui/levelResult/DungeonResultPanel", DungeonResultPanelPrefab);
+		// The character guide window: a tab a page (GuideLinkType 1 to 28, one radio group) and its close.
+		Host.RegisterPrefab("ui/GuideCharacter", prefab =>
+		{
+			GuideCharacter guide = prefab.GetComponent<GuideCharacter>();
+			guide._checkBoxPages = new UICustomCheckbox[28];
+			for (int i = 0; i < guide._checkBoxPages.Length; i++)
+			{
+				guide._checkBoxPages[i] = Part<UICustomCheckbox>(prefab, "page" + (i + 1));
+				guide._checkBoxPages[i].radioButtonRoot = prefab.transform;
+				guide._checkBoxPages[i].radioButtonID = i;
+				guide._checkBoxPages[i].functionName = null;
+			}
+			OnClick(Child(prefab, "closeButton"), guide, "OnClickClose");
+		});
 		Host.RegisterPrefab("ui/levelResult/ArenaResultPanel", PlainResultPanelPrefab);
 		Host.RegisterPrefab("ui/levelResult/PVPFriendResultPanel", PlainResultPanelPrefab);
 		Host.RegisterPrefab("ui/levelResult/RaidResultPanel2", PlainResultPanelPrefab);
@@ -214,6 +228,11 @@ static partial class Scenes
 			recommend.m_guideLabel[i] = Part<UILabel>(recommend.gameObject, "guide" + (i + 1));
 		OnClick(Child(recommend.gameObject, "closeButton"), panel, "ClickRecommendTeamClose");
 		recommend.gameObject.SetActive(false);
+		// The guide page's advice for the lost stage (resultFailDataTable.txt, by the stage's fail_rec_*):
+		// its quick link, its guide and its shop item.
+		OnClick(Child(panel.m_guideRoot, "quickMoveButton"), panel, "ClickQuickMove");
+		OnClick(Child(panel.m_guideRoot, "guideButton"), panel, "ClickGuide");
+		OnClick(Child(panel.m_guideRoot, "linkShopButton"), panel, "ClickLinkShop");
 		foreach (GameObject go in new[] { panel.m_rewardObj, panel.m_failRewardObj, panel.m_guideRoot, panel.m_rewardRoot, panel.m_succTitle, panel.m_failTitle,
 			panel.m_clearTimeLabel.gameObject, panel.m_getCoinLabel.gameObject, panel.m_lableDungenName.gameObject, panel.m_lableDungenFailName.gameObject })
 			Put(go, root);
