@@ -332,7 +332,34 @@ static partial class Scenes
 			main._guildNotice._prefab = Resources.Load<GameObject>("GuildNoticeSlot");
 			main._myAlarm._prefab = Resources.Load<GameObject>("GuildMagicBookAlarmSlot");
 			main._enemyAlarm._prefab = Resources.Load<GameObject>("GuildMagicBookEnemyAlarmSlot");
+			// The master's command button (a tile touched then gets or loses the side's command; the
+			// tile pick's bar cancels it), the log button; the board, the tile pick's bar, the command
+			// notice and its error tooltip show only when the field shows them.
+			OnClick(main.btnCommand_, main, "OnClickCommand");
+			OnClick(Child(main._selectTileUI, "cancelButton"), main, "SelectModeCancel");
+			OnClick(Child(go, "logButton"), main, "OnClickLog");
+			foreach (GameObject hidden in new[] { main._boardGameObject, main._selectTileUI, main.objCommandNotice_, main.tweenCommandToolTip_.gameObject })
+				hidden.SetActive(false);
+			// A tile's look: its info panels (base, name, graph), an HP bar and a defence mark a deck (five
+			// at most), its touch mark and its command mark (the side's command on it).
+			GuildBattleFieldTileUI look = Part<GuildBattleFieldTileUI>(main.tilePrefab_, "ui");
+			look.infoList_ = new[] { Child(look.gameObject, "base"), Child(look.gameObject, "tileName"), Child(look.gameObject, "graph") };
+			look.sliderHp_ = new UISlider[5];
+			look.sprDefence_ = new UISprite[5];
+			for (int i = 0; i < 5; i++)
+			{
+				look.sliderHp_[i] = Part<UISlider>(look.infoList_[0], "hp" + (i + 1));
+				look.sliderHp_[i].foregroundWidget = Part<UISprite>(look.sliderHp_[i].gameObject, "bar");
+				look.sprDefence_[i] = Part<UISprite>(look.infoList_[0], "defence" + (i + 1));
+				look.sprDefence_[i].gameObject.AddComponent<TweenAlpha>();
+			}
+			Child(look.goCommand_, "mark");
+			look._touchSprite.gameObject.SetActive(false);
+			look.goCommand_.SetActive(false);
 		});
+		// The field's log: its lines and its close.
+		Host.RegisterPrefab("ui/GuildBattleFieldLogPopup", go =>
+			OnClick(Child(go, "closeButton"), go.GetComponent<GuildBattleFieldLogPopup>(), "OnClose"));
 		// The book list: a row a book (a touch shows it), its buttons (pick; use; use while its
 		// effect runs) and the count held; the confirmation popup of a pick or a use.
 		Host.RegisterPrefab("ui/GuildMagicBookSelect", go =>

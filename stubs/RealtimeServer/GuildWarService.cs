@@ -6,7 +6,7 @@
 // it and reports its damage (which lowers the defender's HP) and its fallen team: the battle ends
 // when the last defender falls (the attackers take the tile) or the attacker's team falls or its
 // time runs out (the defenders keep it). Each side's orb offers one magic book to pick; a book picked is held until it
-// is used.
+// is used. A side's command on a tile (attack, or defence on its own) is told to everyone on the field.
 using System.Collections.Generic;
 using Nettention.Proud;
 
@@ -124,11 +124,13 @@ namespace RealtimeServer
 			stub.RequestCommand = (remote, context, tileIndex) =>
 			{
 				proxy.ResponseCommand(remote, RmiContext.ReliableSend, Ok);
+				Command(remote, tileIndex, true);
 				return true;
 			};
 			stub.RequestCancelCommand = (remote, context, tileIndex) =>
 			{
 				proxy.ResponseCancelCommand(remote, RmiContext.ReliableSend, Ok);
+				Command(remote, tileIndex, false);
 				return true;
 			};
 			stub.RequestSetVoiceTalkID = (remote, context, usn, voiceTalkID) =>
@@ -556,6 +558,28 @@ namespace RealtimeServer
 				return field;
 			}
 			return null;
+		}
+
+		/// <summary>The sender's side puts its command on a tile (attack on another side's tile, defence on
+		/// its own) or takes it off; everyone on the field is told the tile's commands of both sides.</summary>
+		static void Command(HostID remote, byte tileIndex, bool set)
+		{
+			GwFieldTile tile = Tile(remote, tileIndex);
+			GwMyInfo info = StandInServer.Get(remote).guildWarInfo;
+			if (tile == null || info == null)
+			{
+				return;
+			}
+			byte command = (byte)(!set ? GUILD_BF_COMMAND.NONE : tile.owner_team_color == info.team_color ? GUILD_BF_COMMAND.DEFENCE : GUILD_BF_COMMAND.ATTACK);
+			if (info.team_color == (byte)GUILD_BF_TEAM.BLUE)
+			{
+				tile.blue_command_type = command;
+			}
+			else
+			{
+				tile.red_command_type = command;
+			}
+			proxy.NotifyCommand(OnField(remote), RmiContext.ReliableSend, tile.tile_index, tile.blue_command_type, tile.red_command_type);
 		}
 
 		static GwFieldTile Tile(HostID remote, byte tileIndex)

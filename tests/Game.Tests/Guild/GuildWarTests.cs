@@ -61,7 +61,7 @@ public class GuildWarTests : IDisposable
 	}
 
 	// The guild lobby of a guild the player (a new player, whose purse holds the creation's coins) makes.
-	static void MakeGuild(string name)
+	internal static void MakeGuild(string name)
 	{
 		Items.Manage.NewPlayer();
 		Building(0, "SQUARE");
