@@ -47,7 +47,7 @@ public class GuildWarTests : IDisposable
 	}
 
 	// The war's lobby: the team of the player's first three characters, set in the team popup.
-	static void SetTeam()
+	internal static void SetTeam()
 	{
 		Building(1001, "OCCUPY");
 		GameHost.RunUntil(() => GameHost.Label(Ready + "/enemyGuild/nameLabel") == "[rival]");
@@ -61,7 +61,7 @@ public class GuildWarTests : IDisposable
 	}
 
 	// The guild lobby of a guild the player (a new player, whose purse holds the creation's coins) makes.
-	internal static void MakeGuild(string name)
+	static void MakeGuild(string name)
 	{
 		Items.Manage.NewPlayer();
 		Building(0, "SQUARE");
