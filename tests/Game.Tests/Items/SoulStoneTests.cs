@@ -290,6 +290,9 @@ public class SoulStoneTests : System.IDisposable
 		GameHost.RunUntil(() => hero.soulstoneSlotNo == 1);
 		Assert.Equal(21, hero.GetEpuipedSoulStoneItem(0).ssn);
 		Assert.True(GameHost.Active(Stones + "/socket1/iconTexture_"));
+		Assert.Empty(GameHost.exceptions);
+	}
+
 	// The auto change's picker (autoChangeButton) aims at option_min, 1: the first roll (4) reaches it,
 	// and the result page offers the auto change again (its retry is the auto's). Its up button aims at
 	// 5, which the stand-in's roll never reaches: the run rolls on (trychangesoulstoneoption, 1,000
