@@ -94,6 +94,18 @@ public static class GameHost
 		Click("PopupUI/rootCamera/okButton");
 	}
 
+	/// <summary>The lobby as one of the stand-in's named players (login@nick=NAME.json), which a run
+	/// holds once: created on its own device the first time, logged in again on that device after.</summary>
+	public static void NamedPlayer(string nickname)
+	{
+		Host.deviceId = "test-device-" + nickname;
+		ToTitle(false);
+		GuestLogin();
+		if (Active("TitleMain/nicknamePanel"))
+			CreatePlayer(nickname);
+		RunUntil(LobbyIdle, 30);
+	}
+
 	/// <summary>From the title's login button: a guest login, confirmed, on the first server (the
 	/// first launch's list, or a touch on the screen later), until the nickname panel asks a new
 	/// player for a name or the lobby loads.</summary>

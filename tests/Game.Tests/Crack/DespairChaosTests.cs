@@ -36,10 +36,7 @@ public class DespairChaosTests
 	{
 		try
 		{
-			GameHost.ToTitle();
-			GameHost.GuestLogin();
-			GameHost.CreatePlayer("Veteran");
-			GameHost.RunUntil(GameHost.LobbyIdle, 30);
+			GameHost.NamedPlayer("Veteran");
 			GameHost.Click("LobbyMainNew/_gnbCtrl/_uiWidgetContainer/BattleButton");
 			GameHost.RunUntil(() => GameHost.Active("LobbyMainNew/_gnbCtrl/Battle/adventureButton"));
 			GameHost.Click("LobbyMainNew/_gnbCtrl/Battle/adventureButton");

@@ -82,10 +82,7 @@ public class PvpTests
 	{
 		try
 		{
-			GameHost.ToTitle();
-			GameHost.GuestLogin();
-			GameHost.CreatePlayer("Veteran");
-			GameHost.RunUntil(GameHost.LobbyIdle, 30);
+			GameHost.NamedPlayer("Veteran");
 			for (int visit = 0; visit < 2; visit++)
 			{
 				int sent = GameHost.requests.Count;
