@@ -113,6 +113,18 @@ public static class GameHost
 	{
 		Call("TitleMain", "ClickKakaoGuestLogin");
 		Click("PopupUI/rootCamera/okButton");
+		ToServer();
+	}
+
+	/// <summary>The title's Kakao login, on the first server, as the guest login goes on.</summary>
+	public static void KakaoLogin()
+	{
+		Call("TitleMain", "ClickKakaoLogin");
+		ToServer();
+	}
+
+	static void ToServer()
+	{
 		RunUntil(() => Scene == "lobby_main" || Active("TitleMain/nicknamePanel") || Active("TitleMain/uiOnceServerList/confirmButton") || Active("TitleMain/uiServerList"));
 		if (Active("TitleMain/uiOnceServerList/confirmButton"))
 			Click("TitleMain/uiOnceServerList/confirmButton");

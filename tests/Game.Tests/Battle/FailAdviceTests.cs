@@ -11,7 +11,7 @@ public class FailAdviceTests
 
 	// Stage 720101 lost at once (the team's HP at 1), to the guide page; with shopFirst, after the
 	// lobby's shop has loaded the shop's goods.
-	static void LoseToTheGuidePage(bool shopFirst = false)
+	internal static void LoseToTheGuidePage(bool shopFirst = false)
 	{
 		GameHost.ToLobby();
 		if (shopFirst)

@@ -11,18 +11,7 @@ public class RecommendTeamTests
 	[Fact]
 	public void FailGuideShowsTheRecommendedTeam()
 	{
-		GameHost.ToLobby();
-		SharedData.stageIndex = 720101;
-		LobbySceneBase.instance.SwitchScene(LobbyScene.Ready);
-		GameHost.Click("ReadyMain/startButton");
-		GameHost.RunUntil(() => GameHost.Scene == "sceneBase" && LevelManager.instance != null && LevelManager.instance.isControlEnabled());
-		foreach (AI member in LevelManager.instance.GetDeckPlayerAIList())
-			if (member != null)
-				member.status.hp = 1;
-		LevelManager.instance.GetMyPlayerAI().status.hp = 1;
-		GameHost.RunUntil(() => GameHost.Active(Result + "FAIL_STEP_1/FailNextButton"), 30);
-		GameHost.Click(Result + "FAIL_STEP_1/FailNextButton");
-		GameHost.RunUntil(() => GameHost.Active(Result + "m_guideRoot/recommendTeamButton"));
+		Battle.FailAdviceTests.LoseToTheGuidePage();
 
 		GameHost.Click(Result + "m_guideRoot/recommendTeamButton");
 		Assert.Equal("Characters near level 300", GameHost.Label(Panel + "/m_failRecommend/guide1"));

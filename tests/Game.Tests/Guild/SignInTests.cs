@@ -30,12 +30,7 @@ public class SignInTests : IDisposable
 	{
 		UnityEngine.PlayerPrefs.DeleteKey(Monster.CommonConst.SHOW_POPUP_GUILD_JOINGUIDE);
 		GameHost.ToTitle();
-		GameHost.Call("TitleMain", "ClickKakaoLogin");
-		GameHost.RunUntil(() => GameHost.Active("TitleMain/nicknamePanel") || GameHost.Active("TitleMain/uiOnceServerList/confirmButton") || GameHost.Active("TitleMain/uiServerList"));
-		if (GameHost.Active("TitleMain/uiOnceServerList/confirmButton"))
-			GameHost.Click("TitleMain/uiOnceServerList/confirmButton");
-		else if (GameHost.Active("TitleMain/uiServerList"))
-			GameHost.Click("TitleMain/touchObj");
+		GameHost.KakaoLogin();
 		GameHost.RunUntil(() => GameHost.Active("TitleMain/nicknamePanel"));
 		GameHost.CreatePlayer("Kakao" + ++players);
 		GameHost.RunUntil(() => GameHost.LobbyIdle() || GameHost.Active(Guide), 30);

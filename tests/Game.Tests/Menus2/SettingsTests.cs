@@ -17,14 +17,7 @@ public class SettingsTests
 	{
 		GameHost.ToTitle();
 		if (kakao)
-		{
-			GameHost.Call("TitleMain", "ClickKakaoLogin");
-			GameHost.RunUntil(() => GameHost.Active("TitleMain/nicknamePanel") || GameHost.Active("TitleMain/uiOnceServerList/confirmButton") || GameHost.Active("TitleMain/uiServerList"));
-			if (GameHost.Active("TitleMain/uiOnceServerList/confirmButton"))
-				GameHost.Click("TitleMain/uiOnceServerList/confirmButton");
-			else if (GameHost.Active("TitleMain/uiServerList"))
-				GameHost.Click("TitleMain/touchObj");
-		}
+			GameHost.KakaoLogin();
 		else
 			GameHost.GuestLogin();
 		GameHost.RunUntil(() => GameHost.Active("TitleMain/nicknamePanel"));

@@ -9,8 +9,8 @@ public class ArenaTeamTests
 {
 	const string Page = "ArenaMain/AttackPage/";
 
-	[Fact]
-	public void TeamIsEditedAndNotSavedWithAnEmptyPlace()
+	// The attack page's team setting, from the first row of the arena's attack list and its ready page.
+	static void ToTeamSetting()
 	{
 		GameHost.ToLobby();
 		GameHost.Click("LobbyMainNew/_gnbCtrl/_uiWidgetContainer/BattleButton");
@@ -24,6 +24,12 @@ public class ArenaTeamTests
 		GameHost.Click("ArenaMain/AttackList/readyButton");
 		GameHost.Click("ArenaMain/Ready/settingButton");
 		GameHost.Frames(2);
+	}
+
+	[Fact]
+	public void TeamIsEditedAndNotSavedWithAnEmptyPlace()
+	{
+		ToTeamSetting();
 		ArenaCharacterSlot[] places = UnityEngine.Object.FindObjectOfType<ArenaSettingManager>()._teamInfo.characterSlot;
 		// The stored team names characters 1, 2 and 4 again in the later squads: the page keeps the first of each.
 		Assert.Equal(new long[] { 1, 2, 4, 3, -1, -1, -1, -1, -1 }, System.Array.ConvertAll(places, p => p.csn));
@@ -53,18 +59,7 @@ public class ArenaTeamTests
 	[Fact]
 	public void SquadsAreSwapped()
 	{
-		GameHost.ToLobby();
-		GameHost.Click("LobbyMainNew/_gnbCtrl/_uiWidgetContainer/BattleButton");
-		GameHost.RunUntil(() => GameHost.Active("LobbyMainNew/_gnbCtrl/Battle/arenaButton"));
-		GameHost.Click("LobbyMainNew/_gnbCtrl/Battle/arenaButton");
-		GameHost.RunUntil(() => GameHost.Label("ArenaMain/Info/_rankLabel") == "12");
-		GameHost.Click("ArenaMain/Info/attackButton");
-		GameHost.RunUntil(() => GameHost.Active("ArenaMain/AttackList/scrollView/rankListGrid/ArenaAttackSlot"));
-		GameHost.Click("ArenaMain/AttackList/scrollView/rankListGrid/ArenaAttackSlot");
-		GameHost.RunUntil(() => GameHost.Label("ArenaMain/AttackList/_teamInfo/slot1/baseSlot/levelLabel") == "Lv.30");
-		GameHost.Click("ArenaMain/AttackList/readyButton");
-		GameHost.Click("ArenaMain/Ready/settingButton");
-		GameHost.Frames(2);
+		ToTeamSetting();
 		ArenaTeam team = UnityEngine.Object.FindObjectOfType<ArenaSettingManager>()._teamInfo;
 		// A pet for squad 1 from the list its place opens.
 		GameHost.Click(Page + "_teamInfo/pet1");

@@ -77,10 +77,8 @@ public class BossRaidTests
 		Monster.TManager<BossRaidClient>.Instance.DisConnect(true);
 	}
 
-	// The raid's clock running out kills the party; the last death ends the raid through the
-	// in-game server with the boss alive, and the result screen's button leads back to the lobby.
-	[Fact]
-	public void RaidClockRunningOutEndsInAResultAndBackToTheLobby()
+	// The raid lobby's match started (the deck of csns 4, 2 and 1), to the fight's control.
+	static void StartRaid()
 	{
 		SharedData.AllClearBossRaidDeckCSN(stage);
 		OpenRaidLobby();
@@ -88,6 +86,14 @@ public class BossRaidTests
 		BossRaidLobbyMain.instance.matchPopup.StartMatching();
 		GameHost.RunUntil(() => GameHost.Scene == "sceneBase_raid", 40);
 		GameHost.RunUntil(() => LevelManager.instance.isControlEnabled());
+	}
+
+	// The raid's clock running out kills the party; the last death ends the raid through the
+	// in-game server with the boss alive, and the result screen's button leads back to the lobby.
+	[Fact]
+	public void RaidClockRunningOutEndsInAResultAndBackToTheLobby()
+	{
+		StartRaid();
 
 		LevelManager.instance.SetBattleTimer(1f);
 		const string lobbyButton = "LevelUIManager/levelClear/RaidResultPanel2(Clone)/lobbyButton";
@@ -145,12 +151,7 @@ public class BossRaidTests
 		try
 		{
 			GameHost.ToTitle();
-			SharedData.AllClearBossRaidDeckCSN(stage);
-			OpenRaidLobby();
-			SharedData.SetBossRaidDeck(stage, 4, 2, 1, 0);
-			BossRaidLobbyMain.instance.matchPopup.StartMatching();
-			GameHost.RunUntil(() => GameHost.Scene == "sceneBase_raid", 40);
-			GameHost.RunUntil(() => LevelManager.instance.isControlEnabled());
+			StartRaid();
 			GameHost.Click("LevelUIManager/pauseButton");
 			GameHost.Click("LevelUIManager/pausePanel/" + button);
 			Assert.Equal("BOSSRAID_ERROR_INGAME_2", GameHost.Popup);
