@@ -270,7 +270,7 @@ public class GuildTests : IDisposable
 	}
 
 	// The master of a new guild, in management, takes the applicant in and opens the setting tab's rows.
-	static void AcceptAndSetUp()
+	internal static void AcceptAndSetUp()
 	{
 		GameHost.Click("GuildMain/m_objectLand/MANAGEMENT");
 		GameHost.RunUntil(() => GameHost.Active("GuildManageMain/membersTab") && GuildManageMain.instance._successGuildSettingPacket);
@@ -286,7 +286,7 @@ public class GuildTests : IDisposable
 
 	// A grade button of the member's row (the master's row has none), its question confirmed; the rows
 	// drawn anew from the list that the answer asks again.
-	static void Grade(string button, string question, string call)
+	internal static void Grade(string button, string question, string call)
 	{
 		int asked = GameHost.requests.Count;
 		GameHost.Click("GuildManageMain/members/setting/m_gridMembers/" + button + "#1");

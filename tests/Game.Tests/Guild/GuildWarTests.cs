@@ -271,16 +271,24 @@ public class GuildWarTests : IDisposable
 		}
 	}
 
-	// A normal member may not sign up: the join button is disabled, the cover over it says why
-	// (LOBBYGUILDBATTLE_320), nothing is sent.
+	// A normal member may not sign up (the master handed to the accepted applicant, made sub-master):
+	// the join button is disabled, the cover over it says why (LOBBYGUILDBATTLE_320), nothing is sent.
 	[Fact]
 	public void NormalMemberCannotSignUp()
 	{
 		try
 		{
 			MakeGuild("Recruits");
+			GuildTests.AcceptAndSetUp();
+			GuildTests.Grade("_buttonMandateSubMaster", "GUILD68", "appointguildsubleader");
+			GameHost.Click("GuildManageMain/members/setting/m_gridMembers/_buttonMandateMaster#1");
+			GameHost.Click(Ok);
+			GameHost.RunUntil(() => GameHost.Popup == "GUILD81");
+			GameHost.Click(Ok);
+			GameHost.RunUntil(() => LobbySceneBase.IsCurrentScene(LobbyScene.Main));
 			int sent = GameHost.requests.Count;
-			FriendManager.instance.myData.guildData.my_grade = (int)GuildGradeType.NORMAL;
+			GameHost.Click("LobbyMainNew/_guildButton");
+			GameHost.RunUntil(() => GameHost.Active("GuildMain/m_objectLand"));
 			GameHost.Click("GuildMain/m_objectLand/OCCUPY");
 			GameHost.RunUntil(() => GameHost.Active(Ready + "/readyPanel/disableJoinObject"));
 			GameHost.Click(Ready + "/readyPanel/joinButton");
