@@ -18,7 +18,8 @@ public class CrackBlessLinkTests
 		GameHost.Click("DungeonRegion/crackBlessIcon");
 		GameHost.RunUntil(() => GameHost.Active("CrackBlessShop(Clone)/m_objectOff/gotoShopButton"));
 		GameHost.Click("CrackBlessShop(Clone)/m_objectOff/gotoShopButton");
-		GameHost.RunUntil(() => GameHost.Label("ShopMain/ShopItemList/itemTable/ShopItemSlot(Clone)/nameLabel") != null && !GameHost.Active("ProgressUI/overlay"));
+		// The shop's goods come in its own reply, after the other replies of its opening may have hidden the wait overlay.
+		GameHost.RunUntil(() => UnityEngine.Object.FindObjectsOfType<ShopItemSlot>().Any(s => s.gameObject.activeInHierarchy && s.CheckSn(CommonData.CrackBlessItemSN)) && !GameHost.Active("ProgressUI/overlay"));
 		GameHost.Frames(2);
 
 		Assert.Null(GameHost.Popup);

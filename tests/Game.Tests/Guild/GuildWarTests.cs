@@ -447,7 +447,9 @@ public class GuildWarTests : IDisposable
 			Assert.Equal("2/5", GameHost.Label(roles + "/_labelAnchorCount"));
 			sent = GameHost.requests.Count;
 			GameHost.Click(roles + "/_buttonSubmit");
-			GameHost.RunUntil(() => Since(sent).Count(r => r.StartsWith("getcapturevoicetalkroleinfo ")) == 1);
+			// The roles asked again after the save have come (the member a speaker in the controller's table).
+			GameHost.RunUntil(() => Since(sent).Count(r => r.StartsWith("getcapturevoicetalkroleinfo ")) == 1
+				&& VoiceTalk.GuildOccupy.GuildOccupyVoiceTalkController.instance.VoiceTalkMemberRoleTable[10002].role == gcloud_voice.GCloudVoiceRole.ANCHOR);
 			Assert.Contains(Since(sent), r => r.StartsWith("savecapturevoicetalkspeaker ") && r.EndsWith("&mode=1&src_usns=" + FriendManager.instance.myData.usn + ",10002"));
 			GameHost.Click(roles + "/closeButton");
 			GameHost.Click(Ready + "/voiceTalkRoleButton");

@@ -13,11 +13,9 @@ public class LoginMissionTests
 		MyData my = FriendManager.instance.myData;
 		Assert.Equal(3, my.acc_login_count);
 		Assert.Equal(1, my.acc_login_reward_count);
-		int sent = GameHost.requests.Count;
-		GameHost.Click("LobbyMainNew/missionSubButton");
-		GameHost.RunUntil(() => GameHost.requests.Count > sent && GameHost.requests.FindIndex(sent, r => r.StartsWith("getmissionlist ")) >= 0 && !GameHost.Active("ProgressUI/overlay"));
+		MissionPagesTests.OpenMissions();
 
-		sent = GameHost.requests.Count;
+		int sent = GameHost.requests.Count;
 		GameHost.Click("MissionSpecialMain/tabs/Login");
 		GameHost.RunUntil(() => GameHost.Active("FullPopupUI(Clone)/rootCamera"));
 		Assert.Contains(GameHost.requests.GetRange(sent, GameHost.requests.Count - sent), r => r.StartsWith("getaccloginreward "));
@@ -54,8 +52,7 @@ public class LoginMissionTests
 		{
 			Assert.Equal(claims, CommonUtil.isLoginMissionReward());
 			int sent = GameHost.requests.Count;
-			GameHost.Click("LobbyMainNew/missionSubButton");
-			GameHost.RunUntil(() => GameHost.requests.FindIndex(sent, r => r.StartsWith("getmissionlist ")) >= 0 && !GameHost.Active("ProgressUI/overlay"));
+			MissionPagesTests.OpenMissions();
 			GameHost.Click("MissionSpecialMain/tabs/Login");
 			GameHost.RunUntil(() => GameHost.Active("MissionSpecialMain/loginPage"));
 			GameHost.Frames(2);

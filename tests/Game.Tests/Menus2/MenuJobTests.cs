@@ -14,16 +14,14 @@ public class MenuJobTests
 	{
 		// A new player holds no crystals: the reward's 500 (missionList.txt) are all it holds.
 		Items.Manage.NewPlayer();
-		int sent = GameHost.requests.Count;
-		GameHost.Click("LobbyMainNew/missionSubButton");
-		GameHost.RunUntil(() => Since(sent).Exists(r => r.StartsWith("getmissionlist ")) && !GameHost.Active("ProgressUI/overlay"));
+		MissionPagesTests.OpenMissions();
 		GameHost.Click("MissionSpecialMain/tabs/Daily");
 		GameHost.RunUntil(() => GameHost.Active("MissionSpecialMain/dailyPage"));
 		Assert.False(MissionManager.GetMissionData(1).reward_yn);
 		// The daily reset: the next midnight, within a day.
 		Assert.InRange(FriendManager.instance.myData.next0am - FriendManager.instance.myData.now, 1, 86400);
 
-		sent = GameHost.requests.Count;
+		int sent = GameHost.requests.Count;
 		GameHost.Click("MissionSpecialMain/dailyPage/reward1");
 		GameHost.RunUntil(() => GameHost.Active("FullPopupUI(Clone)/rootCamera"));
 

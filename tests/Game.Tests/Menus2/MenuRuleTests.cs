@@ -56,9 +56,7 @@ public class MenuRuleTests
 	public void DailyRewardBoxClaimsOnlyAnAccomplishedMission(int box, bool claims)
 	{
 		GameHost.ToLobby();
-		sent = GameHost.requests.Count;
-		GameHost.Click("LobbyMainNew/missionSubButton");
-		GameHost.RunUntil(() => Since().Exists(r => r.StartsWith("getmissionlist ")) && !GameHost.Active("ProgressUI/overlay"));
+		MissionPagesTests.OpenMissions();
 		GameHost.Click("MissionSpecialMain/tabs/Daily");
 
 		sent = GameHost.requests.Count;

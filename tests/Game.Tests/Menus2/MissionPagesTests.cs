@@ -64,11 +64,18 @@ public class MissionPagesTests
 		Assert.Empty(GameHost.exceptions);
 	}
 
-	static void OpenMissions()
+	// The missions screen opened from the lobby, once it has its getmissionlist answer (its own flag,
+	// which its tabs wait on: the lobby's entry asks the same list, and another reply may hide the wait
+	// overlay first).
+	internal static void OpenMissions()
 	{
-		int sent = GameHost.requests.Count;
+		System.Reflection.FieldInfo received = typeof(MissionSpecialMain).GetField("isDataRecevied_", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
 		GameHost.Click("LobbyMainNew/missionSubButton");
-		GameHost.RunUntil(() => Since(sent).Exists(r => r.StartsWith("getmissionlist ")) && !GameHost.Active("ProgressUI/overlay"));
+		GameHost.RunUntil(() =>
+		{
+			MissionSpecialMain screen = UnityEngine.Object.FindObjectOfType<MissionSpecialMain>();
+			return screen != null && (bool)received.GetValue(screen) && !GameHost.Active("ProgressUI/overlay");
+		});
 	}
 
 	static System.Collections.Generic.List<string> Since(int sent)
