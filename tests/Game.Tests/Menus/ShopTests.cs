@@ -28,15 +28,19 @@ public class ShopTests
 		Assert.Equal(item, GameHost.Label(Slot + "nameLabel"));
 	}
 
-	// The daily mission's reward 1, claimed on the missions screen: 500 crystals.
+	// The daily mission's reward 1, claimed on the missions screen: 500 crystals; then back to the
+	// lobby at rest (its entry asks anew, and a late answer would redraw the screen opened next).
 	internal static void ClaimDailyCrystals()
 	{
-		GameHost.Click("LobbyMainNew/missionSubButton");
-		GameHost.RunUntil(() => GameHost.Active("MissionSpecialMain/tabs/Daily") && !GameHost.Active("ProgressUI/overlay"));
+		Menus2.MissionPagesTests.OpenMissions();
 		GameHost.Click("MissionSpecialMain/tabs/Daily");
 		GameHost.Click("MissionSpecialMain/dailyPage/reward1");
 		GameHost.RunUntil(() => GameHost.Active("FullPopupUI(Clone)/rootCamera"));
 		GameHost.Click("FullPopupUI(Clone)/rootCamera/okButton");
+		UnityEngine.Host.PressKey(UnityEngine.KeyCode.Escape);
+		GameHost.RunUntil(() => !GameHost.Active("MissionSpecialMain"));
+		GameHost.Frames(2);
+		GameHost.RunUntil(() => GameHost.LobbyIdle() && !GameHost.Active("ProgressUI/overlay"));
 	}
 
 	// The key bundle, and the ETC tab's sale key bundle (at its sale price, 4,000, which its slot shows
