@@ -61,7 +61,8 @@ public class FailAdviceTests
 	{
 		LoseToTheGuidePage(shopFirst: true);
 		GameHost.Click(Guide + "linkShopButton");
-		GameHost.RunUntil(() => GameHost.Label("ShopMain/ShopItemList/itemTable/ShopItemSlot(Clone)/nameLabel") == "Equipment draw");
+		// The shop has moved to the advised item and let its link go (or the next opening would go there too).
+		GameHost.RunUntil(() => GameHost.Label("ShopMain/ShopItemList/itemTable/ShopItemSlot(Clone)/nameLabel") == "Equipment draw" && SharedData.m_DragTargetData == null);
 		Assert.Equal(LobbyScene.Shop, LobbySceneBase.GetCurrentScene());
 		Assert.Empty(GameHost.exceptions);
 	}
