@@ -5,6 +5,7 @@ namespace Ordeal;
 // The ordeal's panel of the ready screen: the round's ordeals (the stand-in's two rows of
 // OrdealList.txt), changed by the change button through OrdealChangePopup (the first change free,
 // the next for crystals a new player lacks: SHOP3); the fight's buffs follow the ordeals held.
+// A new player: the tests before may have changed the ordeals or claimed crystals.
 public class OrdealPanelTests
 {
 	const string Info = "ReadyMain/myOrdealInfoPanel/ordealInfo/";
@@ -12,7 +13,7 @@ public class OrdealPanelTests
 	[Fact]
 	public void ReadyScreenShowsTheOrdealsAndAChangeSwapsThem()
 	{
-		GameHost.ToLobby();
+		Items.Manage.NewPlayer();
 		GameHost.Click("LobbyMainNew/_gnbCtrl/_uiWidgetContainer/ChallengeButton");
 		GameHost.Click("LobbyMainNew/_gnbCtrl/Challenge/ordealButton");
 		GameHost.RunUntil(() => SharedData.stageIndex == 1310101);
