@@ -424,16 +424,7 @@ public class GuildWarTests : IDisposable
 		try
 		{
 			MakeGuild("Recruits");
-			GameHost.Click("GuildMain/m_objectLand/MANAGEMENT");
-			GameHost.RunUntil(() => GameHost.Active("GuildManageMain/membersTab"));
-			GameHost.Click("GuildManageMain/membersTab");
-			GameHost.Frames(1);
-			GameHost.Click("GuildManageMain/members/joinTab");
-			const string applicant = "GuildManageMain/members/join/m_grid/GuildApplicantSlotItem";
-			GameHost.RunUntil(() => GameHost.Active(applicant) && GuildManageMain.instance._successGuildSettingPacket);
-			int sent = GameHost.requests.Count;
-			GameHost.Click(applicant + "/acceptButton");
-			GameHost.RunUntil(() => Since(sent).SkipWhile(r => !r.StartsWith("guildmemberaccept ")).Any(r => r.StartsWith("guildmanage ")));
+			GuildTests.AcceptAndSetUp();
 			UnityEngine.Host.PressKey(UnityEngine.KeyCode.Escape);
 			GameHost.RunUntil(() => GameHost.Active("GuildMain/m_objectLand"));
 			GameHost.Click("GuildMain/m_objectLand/OCCUPY");
@@ -445,7 +436,7 @@ public class GuildWarTests : IDisposable
 			GameHost.Click(roles + "/_gridRoleAudience/applicant/_toggleCheck");
 			GameHost.Click(roles + "/_buttonMoveLeft");
 			Assert.Equal("2/5", GameHost.Label(roles + "/_labelAnchorCount"));
-			sent = GameHost.requests.Count;
+			int sent = GameHost.requests.Count;
 			GameHost.Click(roles + "/_buttonSubmit");
 			// The roles asked again after the save have come (the member a speaker in the controller's table).
 			GameHost.RunUntil(() => Since(sent).Count(r => r.StartsWith("getcapturevoicetalkroleinfo ")) == 1
