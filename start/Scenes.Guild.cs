@@ -405,7 +405,8 @@ static partial class Scenes
 		// A war's result: an animation a part of its show (logo, MVP, cards, main: each plays to its end),
 		// the logos by result (win, draw, lose), the MVP's three characters, a card each of the best
 		// players (damage, captures, attacks, defences), both guilds' sides (their members' rows), and
-		// its buttons (on, and out).
+		// its buttons (on, and out). The guilds' header and its result marks start hidden: the header's
+		// first showing sets the mark of the result (and plays the win's effect).
 		Host.RegisterPrefab("ui/BattleFieldResultPopup", go =>
 		{
 			BattleFieldResultPopup popup = go.GetComponent<BattleFieldResultPopup>();
@@ -423,6 +424,8 @@ static partial class Scenes
 				side.root = popup;
 			}
 			popup.m_prefab = Resources.Load<GameObject>("BattleFieldResultSlot");
+			foreach (GameObject part in new[] { popup.m_topGuildInfoObj, popup.m_winObj, popup.m_drawObj, popup.m_loseObj })
+				part.SetActive(false);
 			OnClick(Child(go, "nextButton"), popup, "OnClickNext");
 			OnClick(Child(go, "enterButton"), popup, "OnClickEnter");
 		});

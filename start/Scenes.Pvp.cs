@@ -266,7 +266,8 @@ static partial class Scenes
 	}
 
 	// A team's nine places, each with its character's look (texture, grade, level, enhancement) in
-	// baseSlot, which an empty place hides for its emptySlot; and its three pet places.
+	// baseSlot, which an empty place hides for its emptySlot; and its three pet places, their pet's
+	// look (texture, grade, enhancement) in their baseSlot likewise.
 	static void TeamSlots(ArenaTeam team)
 	{
 		for (int i = 0; i < team.characterSlot.Length; i++)
@@ -278,8 +279,10 @@ static partial class Scenes
 		}
 		for (int i = 0; i < team.petSlot.Length; i++)
 		{
-			team.petSlot[i] = Host.Part(team.gameObject, "pet" + (i + 1), typeof(ArenaPetSlot)).GetComponent<ArenaPetSlot>();
-			team.petSlot[i].idx = i;
+			ArenaPetSlot pet = team.petSlot[i] = Host.Part(team.gameObject, "pet" + (i + 1), typeof(ArenaPetSlot)).GetComponent<ArenaPetSlot>();
+			pet.idx = i;
+			foreach (Component part in new Component[] { pet._texture, pet.gradeGauge, pet.enchantLabel })
+				Put(part.gameObject, pet.baseSlot);
 		}
 	}
 

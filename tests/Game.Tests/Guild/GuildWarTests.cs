@@ -481,9 +481,9 @@ public class GuildWarTests : IDisposable
 	}
 
 	// A guild whose war has ended (the stand-in's Veterans): the lobby shows the result at once
-	// (getcaptureresult: the player's guild won, its member's row), then the battle panel's reward mark
-	// gives the ranked reward (getcapturereward: 1,000 coins and 10 crystals to the purse). Entered
-	// again, neither comes back.
+	// (getcaptureresult: the player's guild won, the win mark alone with its effect, its member's row),
+	// then the battle panel's reward mark gives the ranked reward (getcapturereward: 1,000 coins and
+	// 10 crystals to the purse). Entered again, neither comes back.
 	[Fact]
 	public void EndedWarShowsItsResultAndReward()
 	{
@@ -495,6 +495,8 @@ public class GuildWarTests : IDisposable
 			GameHost.RunUntil(() => GameHost.Active(result + "/myGuild/grid/BattleFieldResultSlot"));
 			Assert.Equal(FriendManager.instance.myData.nick, GameHost.Label(result + "/myGuild/grid/BattleFieldResultSlot/m_nameLabel"));
 			Assert.True(GameHost.Active(result + "/m_winObj"));
+			Assert.False(GameHost.Active(result + "/m_drawObj") || GameHost.Active(result + "/m_loseObj"));
+			Assert.True(GameHost.Active(result + "/m_effect/prefab(Clone)"));
 			GameHost.RunUntil(() => { try { GameHost.Click(result + "/enterButton"); } catch (InvalidOperationException) { } return !GameHost.Active(result); });
 			long coins = FriendManager.instance.myData.coin;
 			GameHost.Click(Ready + "/battlePanel/rewardObject");

@@ -55,7 +55,7 @@ public class ArenaTeamTests
 	}
 
 	// The buttons beside the squad tabs swap squads 1 and 2, then 2 and 3: their places' characters
-	// and their pets.
+	// and their pets (a place a pet leaves shows empty, not the pet's enhancement).
 	[Fact]
 	public void SquadsAreSwapped()
 	{
@@ -73,6 +73,9 @@ public class ArenaTeamTests
 		Assert.Equal(new[] { pets[1], pets[0], pets[2] }, System.Array.ConvertAll(team.petSlot, p => p.csn));
 		Assert.True(GameHost.Active(Page + "_teamInfo/slot2/emptySlot"));
 		Assert.Equal("Lv.1", GameHost.Label(Page + "_teamInfo/slot4/baseSlot/levelLabel"));
+		Assert.True(GameHost.Active(Page + "_teamInfo/pet1/emptySlot"));
+		Assert.False(GameHost.Active(Page + "_teamInfo/pet1/baseSlot/enchantLabel"));
+		Assert.Equal("+10", GameHost.Label(Page + "_teamInfo/pet2/baseSlot/enchantLabel"));
 		GameHost.Click(Page + "swap23Button");
 		Assert.Equal(new long[] { 3, -1, -1, -1, -1, -1, 1, 2, 4 }, System.Array.ConvertAll(team.characterSlot, p => p.csn));
 		Assert.Equal(new[] { pets[1], pets[2], pets[0] }, System.Array.ConvertAll(team.petSlot, p => p.csn));
