@@ -19,10 +19,11 @@ public class EquipmentPackageSellPopup : AbstractPopupUI<EquipmentPackageSellPop
 	private bool highGradeFirst_;
 	private readonly List<InventoryData> sellItemList_ = new List<InventoryData>();
 
+	/// <summary>The listener (the equip view) is sent OnUpdateList as the popup closes.</summary>
 	public static void Show(bool highGradeFirst, GameObject eventListener = null)
 	{
 		instance.highGradeFirst_ = highGradeFirst;
-		instance.OnShow(eventListener, string.Empty);
+		instance.OnShow(eventListener, "OnUpdateList");
 		instance.UpdateItems();
 	}
 

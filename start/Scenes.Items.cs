@@ -287,6 +287,9 @@ static partial class Scenes
 			toSlot.methodName = "SendChangeCharacter";
 			toSlot.index = i + 1;
 		}
+		// The pointer panel, behind its slots: a touch on it outside them cancels the pick (the screen closes).
+		info.pointerPanel.AddComponent<BoxCollider2D>();
+		OnClick(info.pointerPanel, info, "OnCancelSelectCharacter");
 		// The character panel's detail box: checked, it shows the detail (a row for each stat its rows
 		// draw); unchecked, closes it.
 		UICustomCheckbox detail = Child(info.setCharacterInfo.gameObject, "detailButton").AddComponent<UICustomCheckbox>();
@@ -353,6 +356,49 @@ static partial class Scenes
 		list.changeItemSpr.atlas = list.changeItemSpr.gameObject.AddComponent<UIAtlas>();
 		EquipmentListSlot_equip slot = list.prefab.GetComponent<EquipmentListSlot_equip>();
 		OnClick(list.prefab, slot, "ClickDetail");
+		// The equip view's category tabs, one radio group (tabs/ALL..ORB, each box's id its
+		// EquipmentList.TAB_CATEGORY), each telling the view the tab checked. None starts checked, as the
+		// list starts on all pieces, the worn ones last; the first tab holds the label of that order
+		// (m_labelTabShowAll), and a touch on it while it is checked unchecks it (the worn ones last again).
+		EquipmentEquip equip = info.equipmentEquip;
+		GameObject tabs = Child(equip.gameObject, "tabs");
+		foreach (EquipmentList.TAB_CATEGORY category in System.Enum.GetValues(typeof(EquipmentList.TAB_CATEGORY)))
+		{
+			UICustomCheckbox box = Part<UICustomCheckbox>(tabs, category.ToString());
+			box.gameObject.AddComponent<BoxCollider2D>();
+			box.radioButtonRoot = tabs.transform;
+			box.radioButtonID = (int)category;
+			box.eventReceiver = equip.gameObject;
+			box.functionName = "OnSelectCategory";
+			if (category == EquipmentList.TAB_CATEGORY.ALL)
+			{
+				Put(equip.m_labelTabShowAll.gameObject, box.gameObject);
+				box.gameObject.AddComponent<UncheckedByTouch>();
+			}
+		}
+		// Its sort icon turns the list's order; its sale and decompose buttons open their popups in that order.
+		OnClick(equip.sortIcon.gameObject, equip, "OnSelectSort");
+		OnClick(Child(equip.gameObject, "packageSellButton"), equip, "OnSelectSell");
+		OnClick(Child(equip.gameObject, "packageDecomposeButton"), equip, "OnSelectDecompose");
+	}
+
+	// A radio box that a touch also unchecks: checked when the finger goes down, it is unchecked as the
+	// finger lifts (after the box's own click, which keeps a checked radio box checked).
+	internal sealed class UncheckedByTouch : MonoBehaviour
+	{
+		bool wasChecked;
+
+		void OnPress(bool pressed)
+		{
+			if (pressed)
+				wasChecked = GetComponent<UICustomCheckbox>().isChecked;
+		}
+
+		void OnClick()
+		{
+			if (wasChecked)
+				GetComponent<UICustomCheckbox>().isChecked = false;
+		}
 	}
 
 	// A potion kind's cell: its use button takes the touches, which its hold checker tells the cell (a

@@ -50,6 +50,21 @@ public class CharacterInfoTests : System.IDisposable
 		Assert.Empty(GameHost.exceptions);
 	}
 
+	// The pointer panel, touched outside its slots, cancels the pick: the screen closes and no team change is sent.
+	[Fact]
+	public void PointerPanelTouchCancelsThePick()
+	{
+		OpenSpareCharacter();
+		GameHost.Click(Manage.Info + "/setCharacterInfo/selectBtn");
+		Assert.True(GameHost.Active(Manage.Info + "/pointerPanel/slot2"));
+		int sent = GameHost.requests.Count;
+		GameHost.Click(Manage.Info + "/pointerPanel");
+		Assert.False(CharacterInfoManage.isShow());
+		Assert.DoesNotContain(GameHost.requests.Skip(sent), r => r.StartsWith("updatechardeck "));
+		Assert.Equal(0, FriendManager.instance.GetSlotIndex(3));
+		Assert.Empty(GameHost.exceptions);
+	}
+
 	// A member's change button offers the other slots; the one picked swaps the two members (CHAR_1004 of slot 3
 	// and CHAR_1002 of slot 2).
 	[Fact]

@@ -39,6 +39,30 @@ public class EquipTests : System.IDisposable
 		Assert.Empty(GameHost.exceptions);
 	}
 
+	// The equip view's tabs: the weapon tab leaves the two swords, the worn one first (LOBBY_EQUIP_EQUIPED);
+	// the first tab all five pieces, the worn sword first; touched again, the worn sword last (LOBBY_EQUIP_HAD).
+	[Fact]
+	public void TabsFilterTheList()
+	{
+		Manage.OpenFirstCharacter();
+		GameHost.Click(Info + "/RunEquipButton");
+		GameHost.RunUntil(() => GameHost.Active(Info + "/equipmentEquip/equipmentList/EquipmentListSlot_equip"));
+		EquipmentList list = CharacterInfoManage.instance.equipmentEquip.equipmentList;
+		long[] Shown() => list.GetComponentsInChildren<EquipmentListSlot_equip>().Select(s => s.isn).ToArray();
+		GameHost.Click(Info + "/equipmentEquip/tabs/WEAPON");
+		GameHost.RunUntil(() => Shown().Length == 2);
+		Assert.Equal(new long[] { 11, 14 }, Shown());
+		Assert.Equal("LOBBY_EQUIP_EQUIPED", GameHost.Label(Info + "/equipmentEquip/tabs/ALL/m_labelTabShowAll"));
+
+		GameHost.Click(Info + "/equipmentEquip/tabs/ALL");
+		GameHost.RunUntil(() => Shown().Length == 5);
+		Assert.Equal(11, Shown()[0]);
+		GameHost.Click(Info + "/equipmentEquip/tabs/ALL");
+		GameHost.RunUntil(() => Shown()[4] == 11);
+		Assert.Equal("LOBBY_EQUIP_HAD", GameHost.Label(Info + "/equipmentEquip/tabs/ALL/m_labelTabShowAll"));
+		Assert.Empty(GameHost.exceptions);
+	}
+
 	// Each piece put on stays with the others the character wears: the armour, then a second sword
 	// for the worn one (LOBBY9 asks first, OK replaces it), leaves the armour on.
 	[Fact]
