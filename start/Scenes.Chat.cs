@@ -4,7 +4,7 @@
 // filter boxes, the lines kept while the window is closed, and the pieces a system line or the
 // lobby's chat bubble is made of (a label with its underline, a nickname). The notes page: its rows
 // (ChatSlot_Message), its tabs and sorts, the delete mode's and the block list's buttons, the
-// player's card and the block list popups.
+// player's card and the block list popups. The chat tab's channel button and the channel list.
 using UnityEngine;
 
 static partial class Scenes
@@ -65,6 +65,50 @@ static partial class Scenes
 			}
 		}
 		ChatNotePage(chat);
+		ChatChannelList(chat, client);
+	}
+
+	// The chat tab's channel: its label and its button (shown on the chat tab), in the window; the
+	// button opens the channel list (ShowChannelInfo). The list is its own camera's object, hidden
+	// until it opens: the current channel, the groups of 100 channels (a row each, ChatChannelGroupSlot,
+	// the current group marked) and the chosen group's channels (ChatChannelSlot), each grid in a
+	// scroll panel. A group's row shows its channels, a channel's row joins it (ChatUI.SetChannel).
+	static void ChatChannelList(ChatUI chat, ChatClient client)
+	{
+		Put(client.channelLabel.gameObject, chat.rootCamera.gameObject);
+		Put(chat.buttonChannel.gameObject, chat.rootCamera.gameObject);
+		chat.buttonChannel.gameObject.AddComponent<BoxCollider2D>();
+		MenuPrefabClick(chat.buttonChannel.gameObject, chat, "ShowChannelInfo");
+		Object.DestroyImmediate(chat.channelInfoCamera.gameObject);
+		GameObject camera = Host.Part(chat.gameObject, "channelInfoCamera", typeof(UICamera), typeof(ChatChannelSelect));
+		chat.channelInfoCamera = camera.GetComponent<UICamera>();
+		ChatChannelSelect list = camera.GetComponent<ChatChannelSelect>();
+		Object.DestroyImmediate(list.groupPrefab);
+		Object.DestroyImmediate(list.channelPrefab);
+		list.groupPrefab = ChatChannelRow("ChatChannelGroupSlot", true);
+		list.channelPrefab = ChatChannelRow("ChatChannelSlot", false);
+		foreach (GameObject panel in new[] { list.groupPanel, list.channelPanel })
+		{
+			panel.AddComponent<UIPanel>();
+			panel.AddComponent<UIScrollView>();
+		}
+		Put(list.groupGrid.gameObject, list.groupPanel);
+		Put(list.channelGrid.gameObject, list.channelPanel);
+		ChatChannelGroupList groups = list.groupPanel.AddComponent<ChatChannelGroupList>();
+		groups.select = Child(list.groupPanel, "select");
+		groups.select.AddComponent<UISprite>();
+		groups.select.SetActive(false);
+		camera.SetActive(false);
+	}
+
+	// A row of the channel list: a button (off for the channel in use) that its script answers.
+	static GameObject ChatChannelRow(string name, bool group)
+	{
+		GameObject prefab = Resources.Load<GameObject>(name);
+		prefab.GetComponent<ChatChannelSlot>().bGroupButton = group;
+		prefab.AddComponent<BoxCollider2D>();
+		prefab.AddComponent<UIButton>();
+		return prefab;
 	}
 
 	// The notes page: the rows of the list; the received and the sent notes' tabs (their boxes'

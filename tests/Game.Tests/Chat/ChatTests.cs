@@ -116,6 +116,39 @@ public class ChatTests
 		}
 	}
 
+	// The chat tab's channel button opens the channel list: a row for each group of 100 channels of
+	// the server list's (1 to 1000) and the current group's channels. A group's row shows its
+	// channels, a channel's row joins that channel (the chat server's JoinChannelResult): the list
+	// closes and the window's label shows it. The closed list keeps no hold on the back key, which
+	// closes the chat window; opened again, the list is what the back key closes.
+	[Fact]
+	public void ChannelPickedFromTheListIsJoined()
+	{
+		const string List = "ChatUI(Clone)/channelInfoCamera", Button = "ChatUI(Clone)/rootCamera/buttonChannel";
+		OpenChat();
+		GameHost.Click(Button);
+		ChatChannelSelect select = UnityEngine.GameObject.Find(List).GetComponent<ChatChannelSelect>();
+		Assert.Equal(10, select.groupGrid.GetItemCount());
+		Assert.Equal(100, select.channelGrid.GetItemCount());
+		GameHost.Click(List + "/groupPanel/groupGrid/ChatChannelGroupSlot#2");
+		Assert.Equal("101", GameHost.Label(List + "/channelPanel/channelGrid/ChatChannelSlot/label"));
+		GameHost.Click(List + "/channelPanel/channelGrid/ChatChannelSlot#50");
+		Assert.False(GameHost.Active(List));
+		GameHost.RunUntil(() => ChatUI.instance.chatClient.CurChannelIndex == 150);
+		Assert.Equal(string.Format(Localization.Localize("CHAT7"), 150), GameHost.Label("ChatUI(Clone)/rootCamera/channelLabel"));
+
+		UnityEngine.Host.PressKey(UnityEngine.KeyCode.Escape);
+		GameHost.Frames(2);
+		Assert.False(GameHost.Active("ChatUI(Clone)/rootCamera"));
+		GameHost.Click("LobbyMainNew/chatButton");
+		GameHost.Click(Button);
+		UnityEngine.Host.PressKey(UnityEngine.KeyCode.Escape);
+		GameHost.Frames(2);
+		Assert.False(GameHost.Active(List));
+		Assert.True(GameHost.Active("ChatUI(Clone)/rootCamera"));
+		Assert.Empty(GameHost.exceptions);
+	}
+
 	// The guild chat tab of a player without a guild sends nothing and says so (CHAT100).
 	[Fact]
 	public void GuildTabWithoutAGuildGetsTheCodesMessage()
