@@ -176,7 +176,8 @@ public class ChatChannelSelect : MonoBehaviour, IEscapeListener {
 	//완전 나갈때 처리 
 	void OnDisable ()
 	{
-		// Both grids are emptied whenever the panel is disabled, and the back key is let go.
+		// Both grids are emptied whenever the panel is disabled.
+		// The back key is let go here: OnDisbale above is not a name the engine calls.
 		LobbySceneBase.RemoveEscapeUI(this);
 		groupGrid.Clear();
 		channelGrid.Clear();
