@@ -77,7 +77,9 @@ static partial class Scenes
 		ready.SetActive(false);
 		// The team view: the team's three places and its pet (a touch on a place opens the
 		// character's info, MyPartyPanel.SelectCharacterSlot); in the PvP modes (the friend and
-		// guild duels) the PvP team view of the same.
+		// guild duels) the PvP team view of the same, a touch on its place opening the character
+		// in team change (PVPMyCharacterSlot.ShowCharInfoManager), in a guild member's duel only
+		// to be seen (ShowGuildCharInfoManager).
 		MyPartyPanel party = Part<MyPartyPanel>(ready, "myPartyPanel");
 		PVPMyPartyPanel pvpParty = Part<PVPMyPartyPanel>(ready, "pvpMyPartyPanel");
 		party.characterSlots = new TagCharacterSlot[3];
@@ -89,6 +91,9 @@ static partial class Scenes
 			party.characterSlots[i].gameObject.AddComponent<BoxCollider2D>();
 			pvpParty.myCharacterSlots[i] = Part<PVPMyCharacterSlot>(pvpParty.gameObject, "characterSlot" + (i + 1));
 			pvpParty.myCharacterSlots[i].slotIndex = i + 1;
+			PVPMyCharacterSlot pvpSlot = pvpParty.myCharacterSlots[i];
+			pvpSlot.gameObject.AddComponent<BoxCollider2D>();
+			OnClick(pvpSlot.gameObject, () => new EventDelegate(pvpSlot, SharedData.pvpMode == PVP_Mode.Guild_Friend ? "ShowGuildCharInfoManager" : "ShowCharInfoManager").Execute());
 		}
 		GameObject ordeal = ReadyOrdealPanel(ready);
 		GaugeIcons(ready);

@@ -5,16 +5,17 @@ namespace Duel;
 // The duel with a friend: a friend list slot's battle button opens the ready screen for the duel,
 // whose start sends the duel's start request; its answer (the friend's team) loads the PvP scene
 // with both teams, the fight ends when the friend's level 1 team is down (a win, well before the
-// three-minute clock), and the result screen's button leads back to the lobby.
+// three-minute clock), and the result screen's button leads back to the lobby. The ready screen's
+// team places open a character in team change, whose change the team view shows.
 public class DuelTests
 {
 	const string Ok = "PopupUI/rootCamera/okButton";
 	const string Slot = "FriendMain/friendList/mainList/MyFriendListSlot";
 
-	[Fact]
-	public void DuelWithAFriendIsFoughtToItsResultAndBackToTheLobby()
+	// From the lobby, the player `friend` found and added in the friends screen (FRIEND9), its friend
+	// list's tab shown.
+	static UserData Befriend()
 	{
-		GameHost.ToLobby();
 		// The player to befriend is not known yet (another test may have met it).
 		FriendManager.instance.RemoveFriend(FriendManager.instance.FindUserData(10002));
 		GameHost.Click("LobbyMainNew/friendButton");
@@ -28,11 +29,28 @@ public class DuelTests
 		GameHost.Click(Ok);
 		GameHost.RunUntil(() => GameHost.Popup == "FRIEND9");
 		GameHost.Click(Ok);
-		UserData friend = FriendManager.instance.FindUserData(10002);
+		GameHost.Click("FriendMain/tabs/FRIEND");
+		return FriendManager.instance.FindUserData(10002);
+	}
+
+	// The friend list as it was, and no friends screen tab waiting for the duel's end (the screen
+	// takes it when it next opens), for the other friend tests.
+	static void LeaveDuel(UserData friend, int stage)
+	{
+		FriendManager.instance.RemoveFriend(friend);
+		FriendManager.instance.curFriendDuel = -1;
+		SharedData.pvpMode = PVP_Mode.Normal;
+		SharedData.stageIndex = stage;
+	}
+
+	[Fact]
+	public void DuelWithAFriendIsFoughtToItsResultAndBackToTheLobby()
+	{
+		GameHost.ToLobby();
 		int stage = SharedData.stageIndex;
+		UserData friend = Befriend();
 		try
 		{
-			GameHost.Click("FriendMain/tabs/FRIEND");
 			GameHost.Click(Slot + "/battleBtn");
 			Assert.True(GameHost.Active("ReadyMain"));
 			Assert.Equal(PVP_Mode.Friend, SharedData.pvpMode);
@@ -61,12 +79,45 @@ public class DuelTests
 		}
 		finally
 		{
-			// The friend list as it was, and no friends screen tab waiting for the duel's end (the
-			// screen takes it when it next opens), for the other friend tests.
-			FriendManager.instance.RemoveFriend(friend);
-			FriendManager.instance.curFriendDuel = -1;
-			SharedData.pvpMode = PVP_Mode.Normal;
-			SharedData.stageIndex = stage;
+			LeaveDuel(friend, stage);
+		}
+	}
+
+	// A new player's duel (its team changed goes with it): the third place opens its character in
+	// team change (unselect and change); change, then the pointer panel's second slot swaps the two
+	// (`updatechardeck`), the screen closes and the duel's team view shows them swapped.
+	[Fact]
+	public void DuelTeamPlaceOpensItsCharacterInTeamChange()
+	{
+		Items.Manage.NewPlayer();
+		int stage = SharedData.stageIndex;
+		UserData friend = Befriend();
+		const string Team = "ReadyMain/pvpMyPartyPanel/characterSlot", Info = "CharacterInfoManage(Clone)/setCharacterInfo/";
+		static string Icon(int place) => Touch.Find(Team + place + "/iconSprite").GetComponent<UISprite>().spriteName;
+		try
+		{
+			GameHost.Click(Slot + "/battleBtn");
+			GameHost.RunUntil(() => GameHost.Active(Team + "3/iconSprite"));
+			string second = Icon(2), third = Icon(3);
+			Assert.NotEqual(second, third);
+			MyData me = FriendManager.instance.myData;
+			long secondCsn = me.slot2csn, thirdCsn = me.slot3csn;
+
+			GameHost.Click(Team + "3");
+			GameHost.RunUntil(() => GameHost.Active(Info + "changeBtn"));
+			Assert.True(GameHost.Active(Info + "unselectBtn"));
+			Assert.False(GameHost.Active(Info + "selectBtn"));
+			GameHost.Click(Info + "changeBtn");
+			GameHost.Click("CharacterInfoManage(Clone)/pointerPanel/slot2");
+			GameHost.RunUntil(() => Icon(2) == third && Icon(3) == second);
+			Assert.Contains(GameHost.requests, r => r.StartsWith("updatechardeck ") && r.Contains("&csn_2=" + thirdCsn + "&csn_3=" + secondCsn + "&"));
+			Assert.False(GameHost.Active(Info + "changeBtn"));
+			Assert.Empty(GameHost.exceptions);
+		}
+		finally
+		{
+			LeaveDuel(friend, stage);
+			GameHost.ToTitle();
 		}
 	}
 }
