@@ -92,7 +92,7 @@ public class ReadyPanelsTests
 		int sent = GameHost.requests.Count;
 		GameHost.Click("ReadyMain/startButton");
 		GameHost.RunUntil(() => GameHost.Active(Result + "m_autoPlayObj"), 40);
-		Assert.Equal("RESULT_TEXT16 (1/2)", GameHost.Label(Result + "m_autoPlayLabel"));
+		Assert.Equal("5 (1/2)", GameHost.Label(Result + "m_autoPlayLabel"));
 		GameHost.RunUntil(() => GameHost.Active("AutoReplayStatePopup(Clone)"), 60);
 		Assert.Equal(2, GameHost.requests.GetRange(sent, GameHost.requests.Count - sent).Count(r => r.StartsWith("startgame ") && r.Contains("itemid=2")));
 		Assert.Equal("2", GameHost.Label("AutoReplayStatePopup(Clone)/rootCamera_/successCountLabel"));

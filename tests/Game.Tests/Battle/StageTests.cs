@@ -101,7 +101,7 @@ public class StageTests
 				GameHost.RunUntil(() => GameHost.Label(Found + "nameLabel") == nick);
 				GameHost.Click(Found + "addBtn");
 				GameHost.Click("PopupUI/rootCamera/okButton");
-				GameHost.RunUntil(() => GameHost.Popup == "FRIEND9");
+				GameHost.RunUntil(() => GameHost.Popup == nick);
 				GameHost.Click("PopupUI/rootCamera/okButton");
 			}
 			GameHost.ToLobby();

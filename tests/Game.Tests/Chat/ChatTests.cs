@@ -76,11 +76,11 @@ public class ChatTests
 	{
 		OpenChat();
 		Monster.TManager<GameConfig>.Instance.normalChatting = 1;
-		int notices = SystemLines().Count(l => l == "CHAT24");
+		int notices = SystemLines().Count(l => l == "notice");
 		GameHost.Type(Input, "line while chat is off");
 		ChatUI.SendChat("ANNO", "notice");
 		// The server answers in order: the line came back before the announcement.
-		GameHost.RunUntil(() => SystemLines().Count(l => l == "CHAT24") > notices);
+		GameHost.RunUntil(() => SystemLines().Count(l => l == "notice") > notices);
 		Assert.DoesNotContain("line while chat is off", Lines(ChatUI.ChatMode.All));
 
 		GameHost.Click(GuildTab);

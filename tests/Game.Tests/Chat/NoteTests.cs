@@ -107,7 +107,7 @@ public class NoteTests
 
 			int sent = GameHost.requests.Count;
 			GameHost.Click(Row + "menu/_blockBtn");
-			Assert.Equal("CHAT135", GameHost.Popup);
+			Assert.Equal("friend friend", GameHost.Popup);
 			GameHost.Click(Ok);
 			GameHost.RunUntil(() => GameHost.Active(Row + "_blockIcon"));
 			Assert.Equal("noteblockadd sid=" + FriendManager.instance.myData.sid + "&block_nick=friend", GameHost.requests[sent]);
@@ -135,7 +135,7 @@ public class NoteTests
 		// The list fills when it starts.
 		GameHost.RunUntil(() => GameHost.Label("ChatBlockList(Clone)/_grid/ChatBlockSlot/_nickname") == "friend");
 		GameHost.Click("ChatBlockList(Clone)/_grid/ChatBlockSlot/unblockButton");
-		Assert.Equal("CHAT129", GameHost.Popup);
+		Assert.Equal("friend", GameHost.Popup);
 		int sent = GameHost.requests.Count;
 		GameHost.Click(Ok);
 		GameHost.RunUntil(() => !SharedData.IsBlockUser(Friend));
@@ -150,7 +150,7 @@ public class NoteTests
 		Assert.Throws<System.InvalidOperationException>(() => GameHost.Click(Page + "deleteGroup/_confirmDelete"));
 		GameHost.Click(Page + "deleteGroup/_NoteAllDelectChk");
 		GameHost.Click(Page + "deleteGroup/_confirmDelete");
-		Assert.Equal("CHAT142", GameHost.Popup);
+		Assert.Equal("1", GameHost.Popup);
 		sent = GameHost.requests.Count;
 		GameHost.Click(Ok);
 		GameHost.RunUntil(() => GameHost.Popup == "CHAT143");

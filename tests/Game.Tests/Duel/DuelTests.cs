@@ -26,7 +26,7 @@ public class DuelTests
 		GameHost.RunUntil(() => GameHost.Active("FriendMain/friendList/randomUserList/GameFriendInviteListSlot/addBtn"));
 		GameHost.Click("FriendMain/friendList/randomUserList/GameFriendInviteListSlot/addBtn");
 		GameHost.Click(Ok);
-		GameHost.RunUntil(() => GameHost.Popup == "FRIEND9");
+		GameHost.RunUntil(() => GameHost.Popup == "friend");
 		GameHost.Click(Ok);
 		UserData friend = FriendManager.instance.FindUserData(10002);
 		int stage = SharedData.stageIndex;

@@ -34,10 +34,10 @@ public class ExchangeShopResetTests : System.IDisposable
 		GameHost.RunUntil(() => GameHost.Active("LobbyMainNew/_gnbCtrl/Event/exchange/exchange_shop"));
 		GameHost.Click("LobbyMainNew/_gnbCtrl/Event/exchange/exchange_shop");
 		GameHost.RunUntil(() => GameHost.Active(Shop + "/m_resetButton"));
-		Assert.Equal("LOBBY_EXCHANGE_SHOP35", GameHost.Label(Shop + "/m_resetButton/m_resetLabel"));
+		Assert.Equal("1", GameHost.Label(Shop + "/m_resetButton/m_resetLabel"));
 
 		GameHost.Click(Shop + "/m_resetButton");
-		Assert.Equal("LOBBY_EXCHANGE_SHOP33", GameHost.Popup);
+		Assert.Equal("3", GameHost.Popup);
 		int sent = GameHost.requests.Count;
 		GameHost.Click("PopupUI/rootCamera/okButton");
 		GameHost.RunUntil(() => GameHost.requests.Count > sent);

@@ -126,7 +126,7 @@ public class ExchangeShopTests : System.IDisposable
 		GameHost.Click("MissionControlShortcutPopupUI(Clone)/m_cancelButton");
 
 		GameHost.Click(Shop + "/m_grid/m_extendButton#2");
-		Assert.Equal("ORBSLOT02", GameHost.Label("PopupUI/rootCamera/innerUI/messageLabel"));
+		Assert.Equal("1000", GameHost.Label("PopupUI/rootCamera/innerUI/messageLabel"));
 		int sent = GameHost.requests.Count;
 		GameHost.Click("PopupUI/rootCamera/okButton");
 		GameHost.RunUntil(() => FriendManager.instance.myData.coin == had - 1000);
@@ -143,7 +143,7 @@ public class ExchangeShopTests : System.IDisposable
 	{
 		OpenRaidShop(9);
 		int sent = Buy();
-		Assert.Equal("COMMON12", GameHost.Popup);
+		Assert.Equal("MATERIAL_90120", GameHost.Popup);
 		Assert.Equal(sent, GameHost.requests.Count);
 		Assert.Equal(9, FriendManager.instance.myData.GetMaterialQty(RaidCoin));
 		GameHost.Click("PopupUI/rootCamera/okButton");

@@ -57,7 +57,7 @@ public class GuildTests : IDisposable
 		GameHost.Click(Square + "/m_buttonCreate");
 		GameHost.Type(Create + "/m_inputName", "Knights");
 		GameHost.Click(Create + "/createButton");
-		GameHost.RunUntil(() => GameHost.Popup == "GUILD6");
+		GameHost.RunUntil(() => GameHost.Popup == "Knights");
 		GameHost.Click(Ok);
 		GameHost.Click(Ok);
 		UnityEngine.Host.PressKey(UnityEngine.KeyCode.Escape);
@@ -84,7 +84,7 @@ public class GuildTests : IDisposable
 		GameHost.Click(Square + "/m_buttonCreate");
 		GameHost.Type(Create + "/m_inputName", "Knights");
 		GameHost.Click(Create + "/createButton");
-		GameHost.RunUntil(() => GameHost.Popup == "GUILD6");
+		GameHost.RunUntil(() => GameHost.Popup == "Knights");
 		Assert.Contains(GameHost.requests, r => r.StartsWith("createguild ") && r.Contains("name=Knights&autojoin=1&price=100000"));
 		GameHost.Click(Ok);
 		Assert.Equal("GUILD18", GameHost.Popup);
@@ -103,22 +103,22 @@ public class GuildTests : IDisposable
 		Lobby(0);
 		Building("SQUARE");
 		const string search = Square + "/m_search", slot = search + "/m_grid/GuildSearchSlotItem";
-		void Apply(string message)
+		void Apply(string guild, string message)
 		{
 			GameHost.Click(slot + "/requestButton");
-			Assert.Equal("GUILD28", GameHost.Popup);
+			Assert.Equal(guild, GameHost.Popup);
 			GameHost.Click(Ok);
 			GameHost.RunUntil(() => GameHost.Popup == message);
 			GameHost.Click(Ok);
 		}
 		GameHost.RunUntil(() => GameHost.Active(slot + "/requestButton"));
-		Apply("GUILD36");
+		Apply("guild", "GUILD36");
 		Assert.Contains(GameHost.requests, r => r.StartsWith("guildmemberapply ") && r.EndsWith("gid=1001"));
-		Apply("GUILD33");
+		Apply("guild", "GUILD33");
 		GameHost.Type(search + "/m_inputSearchName", "lance");
 		GameHost.Click(search + "/nameSearchButton");
 		GameHost.RunUntil(() => GameHost.Label(slot + "/_guildName") == "Lancers");
-		Apply("GUILD36");
+		Apply("Lancers", "GUILD36");
 		Assert.Contains(GameHost.requests, r => r == "guildmemberapply " + Sid + "&gid=2004");
 		Assert.False(FriendManager.instance.myData.guildData.hasJoined());
 		Assert.Empty(GameHost.exceptions);
@@ -260,7 +260,7 @@ public class GuildTests : IDisposable
 		static int Rows() => UnityEngine.Object.FindObjectsOfType<GuildMemberManagingSlotItem>().Count(r => r.transform.parent.name == "m_gridMembers");
 		GameHost.RunUntil(() => Rows() == 2);
 		GameHost.Click("GuildManageMain/members/setting/m_gridMembers/_buttonBanish#1");
-		Assert.Equal("GUILD10", GameHost.Popup);
+		Assert.Equal("applicant", GameHost.Popup);
 		GameHost.Click(Ok);
 		GameHost.RunUntil(() => Rows() == 1);
 		Assert.Contains(GameHost.requests, r => r == "guildleavememberforced " + Sid + "&gid=1005&musn=10002");
@@ -306,9 +306,9 @@ public class GuildTests : IDisposable
 		CreateGuild();
 		AcceptAndSetUp();
 		const string sub = "GuildManageMain/members/setting/m_gridSubMaster/GuildMemberManagingSlotItem";
-		Grade("_buttonMandateSubMaster", "GUILD68", "appointguildsubleader");
+		Grade("_buttonMandateSubMaster", "applicant", "appointguildsubleader");
 		Assert.Equal("applicant", GameHost.Label(sub + "/_labelName"));
-		Grade("_buttonDismiss", "GUILD69", "dismissguildsubleader");
+		Grade("_buttonDismiss", "applicant", "dismissguildsubleader");
 		Assert.False(GameHost.Active(sub));
 		Assert.Empty(GameHost.exceptions);
 	}
@@ -321,11 +321,11 @@ public class GuildTests : IDisposable
 		Lobby(0);
 		CreateGuild();
 		AcceptAndSetUp();
-		Grade("_buttonMandateSubMaster", "GUILD68", "appointguildsubleader");
+		Grade("_buttonMandateSubMaster", "applicant", "appointguildsubleader");
 		GameHost.Click("GuildManageMain/members/setting/m_gridMembers/_buttonMandateMaster#1");
-		Assert.Equal("GUILD80", GameHost.Popup);
+		Assert.Equal("applicant", GameHost.Popup);
 		GameHost.Click(Ok);
-		GameHost.RunUntil(() => GameHost.Popup == "GUILD81");
+		GameHost.RunUntil(() => FriendManager.instance.myData.guildData.my_grade == (int)GuildMemberGrade.Normal && GameHost.Popup == "applicant");
 		Assert.Contains(GameHost.requests, r => r == "mandateguildmaster " + Sid + "&targetusn=10002");
 		Assert.Equal((int)GuildMemberGrade.Normal, FriendManager.instance.myData.guildData.my_grade);
 		GameHost.Click(Ok);
@@ -517,7 +517,7 @@ public class GuildTests : IDisposable
 		const string menu = "GuildManageMain/m_popupMenu", rename = menu + "/m_popupChangeName";
 		GameHost.Click("GuildManageMain/info/m_buttonGuildManage");
 		GameHost.Click(menu + "/m_buttonChanageName");
-		foreach ((string name, string message) in new[] { ("", "GUILD82"), ("theBadwordGuild", "GUILD83"), ("Lancers", "GUILD7"), ("Paladins", "GUILD19") })
+		foreach ((string name, string message) in new[] { ("", "GUILD82"), ("theBadwordGuild", "GUILD83"), ("Lancers", "GUILD7"), ("Paladins", "Paladins") })
 		{
 			GameHost.Type(rename + "/m_inputName", name);
 			GameHost.Click(rename + "/okButton");
@@ -551,7 +551,7 @@ public class GuildTests : IDisposable
 		Assert.Contains(GameHost.requests, r => r == "updateguildsearchcondition " + Sid + "&autojoin=0");
 		GameHost.RunUntil(() => GameHost.Label("GuildManageMain/info/m_labelJoinType") == "GUILD_SQUARE_9");
 		GameHost.Click(menu + "/m_buttonDestroy");
-		Assert.Equal("GUILD20", GameHost.Popup);
+		Assert.Equal("Knights", GameHost.Popup);
 		GameHost.Click(Ok);
 		GameHost.RunUntil(() => GameHost.Popup == "GUILD18");
 		Assert.Contains(GameHost.requests, r => r == "breakguild " + Sid + "&gid=1005");
@@ -568,8 +568,8 @@ public class GuildTests : IDisposable
 		return Enumerable.Range(0, grid.GetItemCount()).Select(i => (string)grid.GetItemObject(i)).FirstOrDefault(k => GuildManageMain.instance.board.GetGuildManageBoardData(k)?.title == title);
 	}
 
-	// The master edits the post written (the write popup filled in), then deletes it (GUILD71): the
-	// board keeps the new title, then drops the row.
+	// The post written shows its title in its row and its detail; the master edits it (the write popup
+	// filled in), then deletes it (GUILD71): the board keeps the new title, then drops the row.
 	[Fact]
 	public void MasterEditsAndDeletesAPost()
 	{
@@ -588,8 +588,11 @@ public class GuildTests : IDisposable
 		string key = Post("Hunt at six");
 		// The newest post's row comes first (date order).
 		GameHost.Frames(1);
+		// The row and the detail show the title (the language file's format, GUILD_MANAGE_BOARD_NORMAL).
+		Assert.Equal("Hunt at six", GameHost.Label("GuildManageMain/m_board/m_grid/GuildManageBoardSlot/m_labelTitle"));
 		GameHost.Click("GuildManageMain/m_board/m_grid/GuildManageBoardSlot");
 		GameHost.RunUntil(() => GameHost.requests.Any(r => r.StartsWith("getguildboardreply " + Sid + "&articlekey=" + key)) && !GameHost.Active("ProgressUI/overlay"));
+		Assert.Equal("Hunt at six", GameHost.Label(detail + "/m_labelTitle"));
 		GameHost.Click(detail + "/m_buttonModify");
 		Assert.Equal("Hunt at six", Touch.Find(write + "/m_inputBoardTitle").GetComponent<UIInput>().value);
 		GameHost.Type(write + "/m_inputBoardTitle", "Hunt at seven");
@@ -598,7 +601,7 @@ public class GuildTests : IDisposable
 		Assert.Contains(GameHost.requests, r => r == "modifyguildboard " + Sid + "&key=" + key + "&text=Bring potions&title=Hunt at seven&notice=0");
 		Assert.Equal("Hunt at seven", GuildManageMain.instance.popupBoardDetail.data.title);
 		GameHost.Click(detail + "/m_buttonDelete");
-		Assert.Equal("GUILD71", GameHost.Popup);
+		Assert.Equal(FriendManager.instance.myData.nick, GameHost.Popup);
 		GameHost.Click(Ok);
 		GameHost.RunUntil(() => !GameHost.Active(detail) && Post("Hunt at seven") == null);
 		Assert.Contains(GameHost.requests, r => r == "deleteguildboard " + Sid + "&key=" + key);
@@ -634,7 +637,7 @@ public class GuildTests : IDisposable
 		GameHost.RunUntil(() => GameHost.Label(reply + "/m_labelText") == "I will come late");
 		Assert.Contains(GameHost.requests, r => r.StartsWith("modifyguildboardreply " + Sid + "&articlekey=n1&key=r") && r.EndsWith("&text=I will come late"));
 		GameHost.Click(reply + "/m_buttonDelete");
-		Assert.Equal("GUILD_MANAGE_BOARD_REPLY_DELETE_MSG", GameHost.Popup);
+		Assert.Equal(FriendManager.instance.myData.nick, GameHost.Popup);
 		GameHost.Click(Ok);
 		GameHost.RunUntil(() => !GameHost.Active(reply));
 		Assert.Contains(GameHost.requests, r => r.StartsWith("deleteguildboardreply " + Sid + "&articlekey=n1&key=r"));
@@ -790,7 +793,7 @@ public class GuildTests : IDisposable
 		GameHost.Click("FriendMain/friendList/randomUserList/GameFriendInviteListSlot/visitBtn");
 		GameHost.RunUntil(() => GameHost.Active("UserInfoMain/guildInviteButton"));
 		GameHost.Click("UserInfoMain/guildInviteButton");
-		Assert.Equal("GUILD112", GameHost.Popup);
+		Assert.Equal("stranger", GameHost.Popup);
 		GameHost.Click(Ok);
 		GameHost.RunUntil(() => GameHost.Popup == "GUILD115");
 		Assert.Contains(GameHost.requests, r => r == "guildinviteapply " + Sid + "&invite_usn=10003");
@@ -892,7 +895,7 @@ public class GuildTests : IDisposable
 		GameHost.Click(Create + "/createButton");
 		if (message == null)
 		{
-			GameHost.RunUntil(() => GameHost.Popup == "GUILD6");
+			GameHost.RunUntil(() => GameHost.Popup == name.Trim());
 			Assert.EndsWith("&name=" + name.Trim() + "&autojoin=1&price=100000", GameHost.requests.Last(r => r.StartsWith("createguild ")));
 		}
 		else

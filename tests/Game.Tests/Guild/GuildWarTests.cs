@@ -69,7 +69,7 @@ public class GuildWarTests : IDisposable
 		GameHost.Click("GuildSquareMain/m_total/m_buttonCreate");
 		GameHost.Type("GuildSquareMain/m_total/m_createPopup/m_inputName", name);
 		GameHost.Click("GuildSquareMain/m_total/m_createPopup/createButton");
-		GameHost.RunUntil(() => GameHost.Popup == "GUILD6");
+		GameHost.RunUntil(() => GameHost.Popup == name);
 		GameHost.Click(Ok);
 		GameHost.Click(Ok);
 		UnityEngine.Host.PressKey(UnityEngine.KeyCode.Escape);
@@ -83,7 +83,7 @@ public class GuildWarTests : IDisposable
 		Building(1001, "BATTLE");
 		GameHost.RunUntil(() => GameHost.Label("GuildBattleMain/fortress/matchInfoLabel") == "LOBBYGUILDBATTLECASTLE_02");
 		GameHost.Click("GuildBattleMain/fortress/enemyFortress2/button");
-		Assert.Equal("LOBBYGUILDBATTLECASTLE_09", GameHost.Label("GuildBattleMain/fortress/enemyList/titleLabel"));
+		Assert.Equal("2", GameHost.Label("GuildBattleMain/fortress/enemyList/titleLabel"));
 		Assert.True(GameHost.Active("GuildBattleMain/fortress/popupObj"));
 		GameHost.Click("GuildBattleMain/fortress/enemyList/closeButton");
 		Assert.False(GameHost.Active("GuildBattleMain/fortress/enemyList"));
@@ -252,7 +252,7 @@ public class GuildWarTests : IDisposable
 			SignUpLobby();
 			int sent = GameHost.requests.Count;
 			GameHost.Click(Ready + "/readyPanel/joinButton");
-			Assert.Equal("LOBBYGUILDBATTLE_246", GameHost.Popup);
+			Assert.Equal("BETA", GameHost.Popup);
 			GameHost.Click(Ok);
 			GameHost.RunUntil(() => GameHost.Popup == "LOBBYGUILDBATTLE_247");
 			Assert.Contains(Since(sent), r => r.StartsWith("capturerankbattleapply "));
@@ -280,10 +280,10 @@ public class GuildWarTests : IDisposable
 		{
 			MakeGuild("Recruits");
 			GuildTests.AcceptAndSetUp();
-			GuildTests.Grade("_buttonMandateSubMaster", "GUILD68", "appointguildsubleader");
+			GuildTests.Grade("_buttonMandateSubMaster", "applicant", "appointguildsubleader");
 			GameHost.Click("GuildManageMain/members/setting/m_gridMembers/_buttonMandateMaster#1");
 			GameHost.Click(Ok);
-			GameHost.RunUntil(() => GameHost.Popup == "GUILD81");
+			GameHost.RunUntil(() => FriendManager.instance.myData.guildData.my_grade == (int)GuildMemberGrade.Normal && GameHost.Popup == "applicant");
 			GameHost.Click(Ok);
 			GameHost.RunUntil(() => LobbySceneBase.IsCurrentScene(LobbyScene.Main));
 			int sent = GameHost.requests.Count;
@@ -393,7 +393,8 @@ public class GuildWarTests : IDisposable
 	}
 
 	// The sign-up panel's history button opens the season log on the mode's tab (ranked): its log
-	// (getrankseasonlog, a war won); the friendly tab asks for that mode's (getfriendshipseasonlog: none).
+	// (getrankseasonlog, a war won) and its counts; the friendly tab asks for that mode's
+	// (getfriendshipseasonlog: none, counts 0).
 	[Fact]
 	public void SeasonLogShowsEachModesWars()
 	{
@@ -404,8 +405,11 @@ public class GuildWarTests : IDisposable
 			int sent = GameHost.requests.Count;
 			GameHost.Click(Ready + "/readyPanel/historyButton");
 			GameHost.RunUntil(() => Since(sent).Exists(r => r.StartsWith("getrankseasonlog ")) && GameHost.Active(log) && !GameHost.Active(log + "/m_emptyObj"));
+			// Wins, draws, losses and the win rate (LOBBYGUILDBATTLE_276): the one war won.
+			Assert.Equal("1 0 0 100", GameHost.Label(log + "/m_battleInfoLabel"));
 			GameHost.Click(log + "/friendlyTab");
 			GameHost.RunUntil(() => GameHost.Active(log + "/m_emptyObj"));
+			Assert.Equal("0 0 0 0", GameHost.Label(log + "/m_battleInfoLabel"));
 			Assert.Contains(Since(sent), r => r.StartsWith("getfriendshipseasonlog "));
 			GameHost.Click(log + "/closeButton");
 			Assert.Empty(GameHost.exceptions);
@@ -541,13 +545,13 @@ public class GuildWarTests : IDisposable
 			GameHost.Click(popup + "/applyTab");
 			GameHost.RunUntil(() => GameHost.Label(row + "/m_nameLabel") == "Allies");
 			GameHost.Click(row + "/m_cancelButton");
-			GameHost.RunUntil(() => GameHost.Popup == "LOBBYGUILDBATTLE_267");
+			GameHost.RunUntil(() => GameHost.Popup == "Allies");
 			Assert.True(GameHost.Active(popup + "/m_emptyObj"));
 			GameHost.Click(Ok);
 			GameHost.Click(popup + "/inviteTab");
 			GameHost.RunUntil(() => GameHost.Label(row + "/m_nameLabel") == "Rovers");
 			GameHost.Click(row + "/m_rejectButton");
-			GameHost.RunUntil(() => GameHost.Popup == "LOBBYGUILDBATTLE_271");
+			GameHost.RunUntil(() => GameHost.Popup == "Rovers");
 			Assert.Contains(Since(sent), r => r.StartsWith("rejectinvitefriendshipapply ") && r.EndsWith("&opponent_gid=2102"));
 			GameHost.Click(Ok);
 			GameHost.Click(popup + "/applyTab");

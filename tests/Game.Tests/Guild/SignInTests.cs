@@ -65,7 +65,7 @@ public class SignInTests : IDisposable
 		GameHost.Click(Square + "/m_buttonCreate");
 		GameHost.Type(Create + "/m_inputName", name);
 		GameHost.Click(Create + "/createButton");
-		GameHost.RunUntil(() => GameHost.Popup == "GUILD6");
+		GameHost.RunUntil(() => GameHost.Popup == name);
 		GameHost.Click(Ok);
 		GameHost.Click(Ok);
 		Monster.SceneManager.ChangeScene("lobby_main", true);

@@ -104,7 +104,7 @@ public class CharacterInfoTests : System.IDisposable
 		GameHost.RunUntil(() => !spare.locked);
 		int had = FriendManager.instance.myData.coin;
 		GameHost.Click(Sell);
-		Assert.Equal("LOBBY10", GameHost.Popup);
+		Assert.Equal("CHAR_1003 150", GameHost.Popup);
 		GameHost.Click("PopupUI/rootCamera/okButton");
 		GameHost.RunUntil(() => FriendManager.instance.GetMyCharacterData(3) == null);
 		Assert.Contains("sellcharacter sid=" + FriendManager.instance.myData.sid + "&csn=3", GameHost.requests);

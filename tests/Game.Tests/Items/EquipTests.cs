@@ -55,7 +55,7 @@ public class EquipTests : System.IDisposable
 			GameHost.Click("EquipmentDetailPopup(Clone)/selectedEquip/button1");
 			if (isn == 14)
 			{
-				Assert.Equal("LOBBY9", GameHost.Popup);
+				Assert.Equal("EQUIP_5001", GameHost.Popup);
 				GameHost.Click("PopupUI/rootCamera/okButton");
 			}
 			GameHost.RunUntil(() => FriendManager.instance.FindInventoryItem(isn).equipped);
@@ -83,7 +83,7 @@ public class EquipTests : System.IDisposable
 			GameHost.RunUntil(() => GameHost.Active("EquipmentDetailPopup(Clone)/selectedEquip/button1"));
 			Assert.Equal("COMMON105", GameHost.Label("EquipmentDetailPopup(Clone)/selectedEquip/button1/label"));
 			GameHost.Click("EquipmentDetailPopup(Clone)/selectedEquip/button1");
-			Assert.Equal("EQUIPMENT_TAKEOFF_POPUP_DESC", GameHost.Popup);
+			Assert.Equal("EQUIP_COLOR_GRADE1EQUIP_5001[-]", GameHost.Popup);
 			int sent = GameHost.requests.Count;
 			GameHost.Click("PopupUI/rootCamera/okButton");
 			GameHost.RunUntil(() => GameHost.Active("RewardItemUI(Clone)/closeButton") || GameHost.Popup != null);

@@ -73,7 +73,7 @@ public class SoulStoneTests : System.IDisposable
 			GameHost.RunUntil(() => GameHost.Label("EnchantMain/resultPanel/continuousEquipmentUI/continuous3") == "ENCHANT20");
 
 			Assert.Contains("enchantsoulstone sid=" + FriendManager.instance.myData.sid + "&ssn=21", GameHost.requests.Skip(sent));
-			Assert.Equal(new[] { "ENCHANT28", "ENCHANT27" }, new[] { GameHost.Label("EnchantMain/resultPanel/continuousEquipmentUI/continuous1"), GameHost.Label("EnchantMain/resultPanel/continuousEquipmentUI/continuous2") });
+			Assert.Equal(new[] { (level - 1).ToString(), level.ToString() }, new[] { GameHost.Label("EnchantMain/resultPanel/continuousEquipmentUI/continuous1"), GameHost.Label("EnchantMain/resultPanel/continuousEquipmentUI/continuous2") });
 			Assert.Equal(level, stone.enchant_lv);
 			Assert.Equal(had - 1000 * level, FriendManager.instance.myData.coin);
 			Assert.Equal("[-]1,000", GameHost.Label("EnchantMain/resultPanel/_objContinuousConsumeMaterial/cost1/count"));
@@ -222,7 +222,7 @@ public class SoulStoneTests : System.IDisposable
 		Assert.Equal("2", GameHost.Label(Sale + "/labelCount_"));
 		int had = FriendManager.instance.myData.coin;
 		GameHost.Click(Sale + "/sellbutton_");
-		Assert.Equal("LOBBY85", GameHost.Popup);
+		Assert.Equal("200", GameHost.Popup);
 		GameHost.Click("PopupUI/rootCamera/okButton");
 		GameHost.RunUntil(() => FriendManager.instance.myData.soulStoneItemList.Count == 0);
 		Assert.Contains("sellsoulstonemultiple sid=" + FriendManager.instance.myData.sid + "&ssns=21,22&option=0,16", GameHost.requests);
@@ -242,7 +242,7 @@ public class SoulStoneTests : System.IDisposable
 		GameHost.Click(Popup + "/panel_/grid_/checkBox#1");
 		Assert.Equal("1", GameHost.Label(Popup + "/equipCount_"));
 		GameHost.Click(Popup + "/okButton_");
-		Assert.Equal("SOULSTONE_DECOMPOSE_SEEL_POPUP_DESC", GameHost.Popup);
+		Assert.Equal("1", GameHost.Popup);
 		GameHost.Click("PopupUI/rootCamera/okButton");
 		GameHost.RunUntil(() => GameHost.Active("Equip_Soulstone_DecomposeResultPopup(Clone)"));
 		Assert.Contains("decompositionsoulstone sid=" + FriendManager.instance.myData.sid + "&ssns=21&option=0,0", GameHost.requests);

@@ -59,7 +59,7 @@ public class CostumeTests : System.IDisposable
 		UICamera.Click(costume.gameObject);
 		GameHost.RunUntil(() => GameHost.Active(List + "/purchaseButton"));
 		GameHost.Click(List + "/purchaseButton");
-		Assert.Equal("COSTUME02", GameHost.Popup);
+		Assert.Equal("5000 CHAR_1102", GameHost.Popup);
 		GameHost.Click("PopupUI/rootCamera/okButton");
 		GameHost.RunUntil(() => GameHost.Active("RewardItemUI(Clone)"));
 		Assert.Contains(GameHost.requests, r => r == "buycharactercostume sid=" + FriendManager.instance.myData.sid + "&csn=" + hero.csn + "&costumeid=1102&ctype=" + hero.character);
@@ -99,9 +99,9 @@ public class CostumeTests : System.IDisposable
 	// their OK opens the shop's tab (CASH: the crystal pack; COIN_KEY: the coin pouch).
 	[Theory]
 	[InlineData(1102, 0, 4999, "SHOP1", "Coin pouch")]
-	[InlineData(1102, 0, 5000, "COSTUME02", null)]
+	[InlineData(1102, 0, 5000, "5000 CHAR_1102", null)]
 	[InlineData(1103, 299, 100000, "SHOP3", "Crystal pack")]
-	[InlineData(1103, 300, 0, "COSTUME01", null)]
+	[InlineData(1103, 300, 0, "300 CHAR_1103 300", null)]
 	public void CostumeIsBoughtOnlyWithEnoughCashOrCoins(int costumeId, int cash, int coins, string message, string shopItem)
 	{
 		CostumeChangeSlot costume = OpenCostumes().Single(s => s.data.costume_id == costumeId);

@@ -40,7 +40,7 @@ public class InventoryTests : System.IDisposable
 				UICamera.Click(cell.checkBox.gameObject);
 		Assert.Equal("2", GameHost.Label("EquipmentPackageSellPopup(Clone)/labelCount_"));
 		GameHost.Click(Sell + "/sellbutton_");
-		Assert.Equal("LOBBY85", GameHost.Popup);
+		Assert.Equal("600", GameHost.Popup);
 		GameHost.Click(Ok);
 		GameHost.RunUntil(() => FriendManager.instance.FindInventoryItem(15) == null && FriendManager.instance.FindInventoryItem(13) == null);
 		Assert.Contains(GameHost.requests, r => r.StartsWith("sellitemmultiple ") && (r.EndsWith("isns=15,13") || r.EndsWith("isns=13,15")));
@@ -60,7 +60,7 @@ public class InventoryTests : System.IDisposable
 				UICamera.Click(slot.CheckBox.gameObject);
 		Assert.Equal("2", GameHost.Label("EquipmentDecomposePopup(Clone)/equipCount_"));
 		GameHost.Click(Decompose + "/okButton_");
-		Assert.Equal("LOBBY91", GameHost.Popup);
+		Assert.Equal("2", GameHost.Popup);
 		GameHost.Click(Ok);
 		GameHost.RunUntil(() => FriendManager.instance.FindInventoryItem(14) == null);
 		Assert.Contains(GameHost.requests, r => r.StartsWith("decompositionitem ") && r.Contains("isns=14,12&"));
@@ -124,7 +124,7 @@ public class InventoryTests : System.IDisposable
 		GameHost.Click(Window + "/releaseLock");
 		GameHost.RunUntil(() => !piece.locked);
 		Assert.Contains("UpdateItemLockMultiple sid=" + FriendManager.instance.myData.sid + "&isnList=" + piece.isn + "&lock_yn=0", GameHost.requests);
-		Assert.Equal("COMMON192", GameHost.Label("LockReleaseEquipPopup(Clone)/lockNoticeObject/lockNoticeLabel"));
+		Assert.Equal("1 1", GameHost.Label("LockReleaseEquipPopup(Clone)/lockNoticeObject/lockNoticeLabel"));
 		Assert.Empty(GameHost.exceptions);
 	}
 }

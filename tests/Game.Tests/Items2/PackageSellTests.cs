@@ -33,7 +33,7 @@ public class PackageSellTests : System.IDisposable
 		Assert.Equal("2", GameHost.Label(Sale + "/sellcount"));
 		int had = FriendManager.instance.myData.coin;
 		GameHost.Click(Sale + "/sellbtn");
-		Assert.Equal("LOBBY107", GameHost.Popup);
+		Assert.Equal("300", GameHost.Popup);
 		GameHost.Click("PopupUI/rootCamera/okButton");
 		GameHost.RunUntil(() => FriendManager.instance.GetMyCharacterData(3) == null);
 		Assert.Contains("sellcharactermultiple sid=" + FriendManager.instance.myData.sid + "&src_csns=3,5", GameHost.requests);
@@ -57,7 +57,7 @@ public class PackageSellTests : System.IDisposable
 		Assert.Equal("1", GameHost.Label(Sale + "/sellcount"));
 		int had = FriendManager.instance.myData.coin;
 		GameHost.Click(Sale + "/sellbtn");
-		Assert.Equal("LOBBY109", GameHost.Popup);
+		Assert.Equal("100", GameHost.Popup);
 		GameHost.Click("PopupUI/rootCamera/okButton");
 		GameHost.RunUntil(() => FriendManager.instance.GetMyPetData(5000000102) == null);
 		Assert.Contains("sellpetmultiple sid=" + FriendManager.instance.myData.sid + "&src_pet_nos=5000000102", GameHost.requests);

@@ -47,10 +47,10 @@ public class PetTests
 		GameHost.Click("PetInfoManage(Clone)/_rightButtonRoot/enchantButton");
 		GameHost.RunUntil(() => GameHost.Active("EnchantPet/m_materialList/m_grid/PetSlot"));
 		GameHost.Frames(1);
-		foreach (long material in new[] { 5000000102, 5000000105 })
+		foreach ((long material, string asked) in new[] { (5000000102L, "3 PET_50001 1"), (5000000105L, "4 PET_50402 1") })
 		{
 			UICamera.Click(UnityEngine.GameObject.Find("EnchantPet/m_materialList/m_grid").GetComponentsInChildren<PetSlot>().First(s => s.csn == material).gameObject);
-			Assert.Equal("PET_ENCHANT", GameHost.Popup);
+			Assert.Equal(asked, GameHost.Popup);
 			GameHost.Click("PopupUI/rootCamera/okButton");
 		}
 		Assert.Equal("2/5", GameHost.Label(Screen + "/m_labelSelectedCount"));
@@ -103,7 +103,7 @@ public class PetTests
 			GameHost.Click(Info + "/_lockSprite");
 			GameHost.RunUntil(() => !pet.locked);
 			GameHost.Click(Info + "/_sellbtn");
-			Assert.Equal("LOBBY10", GameHost.Popup);
+			Assert.Equal("PET_50001 100", GameHost.Popup);
 			GameHost.Click("PopupUI/rootCamera/okButton");
 			GameHost.RunUntil(() => FriendManager.instance.GetMyPetData(5000000101) == null);
 			Assert.Contains("sellpetmultiple sid=" + FriendManager.instance.myData.sid + "&src_pet_nos=5000000101", GameHost.requests);
@@ -131,7 +131,7 @@ public class PetTests
 			GameHost.RunUntil(() => GameHost.Active("PetInfoManage(Clone)/_optionChange/skill1/changeButton"));
 			Assert.Equal("1", GameHost.Label("PetInfoManage(Clone)/_optionChange/_labelTick"));
 			GameHost.Click("PetInfoManage(Clone)/_optionChange/skill1/changeButton");
-			Assert.Equal("PET_OPTION_CHANGE_1", GameHost.Popup);
+			Assert.Equal("1", GameHost.Popup);
 			GameHost.Click("PopupUI/rootCamera/okButton");
 			GameHost.RunUntil(() => pet.normal_skill_type == 2);
 			Assert.Contains("petoptionchange sid=" + FriendManager.instance.myData.sid + "&skill_type=1&pet_no=5000000101", GameHost.requests);
@@ -183,7 +183,7 @@ public class PetTests
 			GameHost.RunUntil(() => GameHost.Active("EnchantPet/m_materialList/m_grid/PetSlot"));
 			Assert.False(Touch.Click(Page + "/m_buttonEnchant"));
 			GameHost.Click("EnchantPet/m_materialList/m_grid/PetSlot");
-			Assert.Equal("PET_ENCHANT", GameHost.Popup);
+			Assert.Equal("4 PET_50402 1", GameHost.Popup);
 			GameHost.Click("PopupUI/rootCamera/okButton");
 			Assert.Equal("1/5", GameHost.Label(Page + "/m_labelSelectedCount"));
 			FriendManager.instance.myData.coin = 99999;

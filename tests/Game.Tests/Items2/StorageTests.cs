@@ -47,7 +47,7 @@ public class StorageTests
 		UICamera.Click(Slot(StoredList, 5).gameObject);
 		Assert.Equal("2,000", GameHost.Label("StorageMain/m_needCoin"));
 		GameHost.Click(StoredList + "/m_findMyChar");
-		Assert.Equal("STORAGE_CHARFIND_POPUP", GameHost.Popup);
+		Assert.Equal("2,000", GameHost.Popup);
 		GameHost.Click(Ok);
 		GameHost.RunUntil(() => FriendManager.instance.GetMyCharacterData(3) != null && FriendManager.instance.GetMyCharacterData(5) != null);
 		Assert.Contains(GameHost.requests, r => r.StartsWith("popstorehouse ") && r.Contains("source_list=3,5"));
@@ -69,7 +69,7 @@ public class StorageTests
 		{
 			UICamera.Click(Slot(StoredList, 50).gameObject);
 			GameHost.Click(StoredList + "/m_findMyChar");
-			Assert.Equal("STORAGE_CHARFIND_POPUP", GameHost.Popup);
+			Assert.Equal("1,000", GameHost.Popup);
 			int requests = GameHost.requests.Count;
 			GameHost.Click(Ok);
 			Assert.Equal("STORAGE_FIND_NEEDGOLD", GameHost.Popup);

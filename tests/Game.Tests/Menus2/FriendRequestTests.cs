@@ -31,7 +31,7 @@ public class FriendRequestTests : System.IDisposable
 		GameHost.RunUntil(() => GameHost.Label("FriendMain/friendList/randomUserList/GameFriendInviteListSlot/nameLabel") == "loner");
 		GameHost.Click("FriendMain/friendList/randomUserList/GameFriendInviteListSlot/addBtn");
 		GameHost.Click(Ok);
-		GameHost.RunUntil(() => GameHost.Popup == "FRIEND9");
+		GameHost.RunUntil(() => GameHost.Popup == "loner");
 		GameHost.Click(Ok);
 		UserData loner = FriendManager.instance.FindUserData(10004);
 		Assert.Equal(FRIEND_STATE.ISFRIEND, loner.buddystate);
@@ -56,7 +56,7 @@ public class FriendRequestTests : System.IDisposable
 	{
 		OpenRequests();
 		GameHost.Click(Asker + "/acceptBtn");
-		Assert.Equal("FRIEND1", GameHost.Popup);
+		Assert.Equal("asker", GameHost.Popup);
 		GameHost.Click(Ok);
 		GameHost.RunUntil(() => !GameHost.Active(Asker));
 		Assert.Contains(GameHost.requests, r => r == "acceptfriend sid=" + FriendManager.instance.myData.sid + "&fusn=10005");
@@ -78,7 +78,7 @@ public class FriendRequestTests : System.IDisposable
 		GameHost.RunUntil(() => GameHost.Active("FriendMain/friendList/randomUserList/GameFriendInviteListSlot/addBtn"));
 		GameHost.Click("FriendMain/friendList/randomUserList/GameFriendInviteListSlot/addBtn");
 		GameHost.Click(Ok);
-		GameHost.RunUntil(() => GameHost.Popup == "FRIEND9");
+		GameHost.RunUntil(() => GameHost.Popup == "loner");
 		GameHost.Click(Ok);
 
 		GameHost.Click("FriendMain/tabs/FRIEND");
@@ -95,7 +95,7 @@ public class FriendRequestTests : System.IDisposable
 	{
 		OpenRequests();
 		GameHost.Click(Asker + "/deleteBtn");
-		Assert.Equal("FRIEND14", GameHost.Popup);
+		Assert.Equal("asker", GameHost.Popup);
 		GameHost.Click(Ok);
 		GameHost.RunUntil(() => !GameHost.Active(Asker));
 		Assert.Contains(GameHost.requests, r => r == "refusefriend sid=" + FriendManager.instance.myData.sid + "&fusn=10005");

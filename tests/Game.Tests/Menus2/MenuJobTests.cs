@@ -202,9 +202,9 @@ public class MenuJobTests
 		GameHost.RunUntil(() => GameHost.Label("FriendMain/friendList/randomUserList/GameFriendInviteListSlot/nameLabel") == "friend");
 
 		GameHost.Click("FriendMain/friendList/randomUserList/GameFriendInviteListSlot/addBtn");
-		Assert.Equal("FRIEND1", GameHost.Popup);
+		Assert.Equal("friend", GameHost.Popup);
 		GameHost.Click(Ok);
-		GameHost.RunUntil(() => GameHost.Popup == "FRIEND9");
+		GameHost.RunUntil(() => GameHost.Popup == "friend");
 		GameHost.Click(Ok);
 		Assert.Contains(GameHost.requests, r => r.StartsWith("addfriend ") && r.EndsWith("&nick=friend"));
 		UserData friend = FriendManager.instance.FindUserData(10002);
@@ -222,7 +222,7 @@ public class MenuJobTests
 
 		// The friend is removed from the list again.
 		GameHost.Click("FriendMain/friendList/mainList/MyFriendListSlot/deleteBtn");
-		Assert.Equal("FRIEND12", GameHost.Popup);
+		Assert.Equal("friend", GameHost.Popup);
 		GameHost.Click(Ok);
 		GameHost.RunUntil(() => !GameHost.Active("FriendMain/friendList/mainList/MyFriendListSlot"));
 		Assert.Contains(GameHost.requests, r => r.StartsWith("deletefriend ") && r.EndsWith("&fusn=10002"));

@@ -91,7 +91,7 @@ public class LikabilityTests : System.IDisposable
 		GameHost.Click(Rank + "tabs/REWARD");
 		Assert.True(GameHost.Active(Rank + "REWARDPage"));
 		Assert.False(GameHost.Active(Rank + "RANKPage"));
-		Assert.Equal("EVENT_LIKABILITY_RANK_2", GameHost.Label(Rank + "REWARDPage/grid/EventLikabilityRewardItem/m_labelRank"));
+		Assert.Equal("1 10", GameHost.Label(Rank + "REWARDPage/grid/EventLikabilityRewardItem/m_labelRank"));
 		GameHost.Click(Rank + "closeButton");
 		Assert.False(GameHost.Active(Rank));
 		Assert.Empty(GameHost.exceptions);

@@ -45,7 +45,7 @@ public class ArenaTeamTests
 		Assert.Equal("Lv.1", GameHost.Label(Page + "_teamInfo/slot5/baseSlot/levelLabel"));
 		Assert.Equal(StrategyType.ATTACK_MAX, places[4].data.strategyType);
 		Assert.Equal(-1, places[2].csn);
-		Assert.Equal("TEAM_PVP_TOOLTIP2", GameHost.Label("TooltipUI(Clone)/descLabel"));
+		Assert.Equal("1", GameHost.Label("TooltipUI(Clone)/descLabel"));
 
 		GameHost.Click(Page + "saveButton");
 		Assert.Equal("ERROR134", GameHost.Popup);

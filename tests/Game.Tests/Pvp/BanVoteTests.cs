@@ -49,7 +49,7 @@ public class BanVoteTests
 		if (candidate > 1)
 			GameHost.Click(Window + "candidate" + candidate + "/pick");
 		GameHost.Click("BanCharacterPvPVotePopup(Clone)/_voteButton");
-		Assert.Equal("BANCHARACTER_PVP_VOTEPOPUP15", GameHost.Popup);
+		Assert.Equal("CHAR_" + ctype, GameHost.Popup);
 		GameHost.Click("PopupUI/rootCamera/okButton");
 		GameHost.RunUntil(() => GameHost.Popup == message);
 		GameHost.Click("PopupUI/rootCamera/okButton");

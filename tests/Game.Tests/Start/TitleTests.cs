@@ -31,7 +31,7 @@ public class TitleTests
 	public void NewGuestGoesFromTheTitleIntoTheLobby()
 	{
 		NewGuestAtNicknamePanel();
-		Assert.Equal("TITLE10", Create("Hero7"));
+		Assert.Equal("Hero7", Create("Hero7"));
 		GameHost.Click(Ok);
 
 		// The lobby's entry chain runs to its last notice, the guest's warning; declining it leaves the lobby at rest.
@@ -46,13 +46,14 @@ public class TitleTests
 	}
 
 	// Letters and digits count 1, Hangul 2; 2 letters at least, 14 units at most; no spaces or
-	// signs; no banned word (text/data/TB_M_BAN_WORD.txt); TITLE10 asks to confirm a good one.
+	// signs; no banned word (text/data/TB_M_BAN_WORD.txt); TITLE10 asks to confirm a good one (it shows the
+	// nickname).
 	[Theory]
 	[InlineData("A", "TITLE9")]
 	[InlineData("Abcdefghijklmno", "TITLE9")]
 	[InlineData("가나다라마바사아", "TITLE9")]
-	[InlineData("가나다라마바사", "TITLE10")]
-	[InlineData("ab가나", "TITLE10")]
+	[InlineData("가나다라마바사", "가나다라마바사")]
+	[InlineData("ab가나", "ab가나")]
 	[InlineData("Hero 7", "TITLE8")]
 	[InlineData("Hero!", "TITLE8")]
 	[InlineData("iAmBadwordKing", "TITLE7")]
@@ -61,7 +62,7 @@ public class TitleTests
 		NewGuestAtNicknamePanel();
 		int logins = GameHost.requests.Count;
 		Assert.Equal(message, Create(nickname));
-		GameHost.Click(message == "TITLE10" ? Cancel : Ok);
+		GameHost.Click(message == nickname ? Cancel : Ok);
 		Assert.True(GameHost.Active("TitleMain/nicknamePanel"));
 		Assert.Equal(logins, GameHost.requests.Count);
 	}
@@ -73,7 +74,7 @@ public class TitleTests
 		string taken = FriendManager.instance.myData.nick;
 
 		NewGuestAtNicknamePanel();
-		Assert.Equal("TITLE10", Create(taken));
+		Assert.Equal(taken, Create(taken));
 		GameHost.Click(Ok);
 		GameHost.RunUntil(() => GameHost.Popup != null);
 		Assert.Equal("TITLE6", GameHost.Popup);
