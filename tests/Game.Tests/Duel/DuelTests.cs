@@ -27,7 +27,7 @@ public class DuelTests
 		GameHost.RunUntil(() => GameHost.Active("FriendMain/friendList/randomUserList/GameFriendInviteListSlot/addBtn"));
 		GameHost.Click("FriendMain/friendList/randomUserList/GameFriendInviteListSlot/addBtn");
 		GameHost.Click(Ok);
-		GameHost.RunUntil(() => GameHost.Popup == "FRIEND9");
+		GameHost.RunUntil(() => GameHost.Popup == "friend");
 		GameHost.Click(Ok);
 		GameHost.Click("FriendMain/tabs/FRIEND");
 		return FriendManager.instance.FindUserData(10002);
