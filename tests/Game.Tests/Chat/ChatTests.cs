@@ -135,7 +135,7 @@ public class ChatTests
 		GameHost.Click(List + "/channelPanel/channelGrid/ChatChannelSlot#50");
 		Assert.False(GameHost.Active(List));
 		GameHost.RunUntil(() => ChatUI.instance.chatClient.CurChannelIndex == 150);
-		Assert.Equal(string.Format(Localization.Localize("CHAT7"), 150), GameHost.Label("ChatUI(Clone)/rootCamera/channelLabel"));
+		Assert.Equal("150", GameHost.Label("ChatUI(Clone)/rootCamera/channelLabel"));
 
 		UnityEngine.Host.PressKey(UnityEngine.KeyCode.Escape);
 		GameHost.Frames(2);
