@@ -49,13 +49,14 @@ public class MenuRuleTests
 	}
 
 	// Box n claims daily reward mission n only once it is accomplished and not yet claimed
-	// (mission 1 is, mission 2 is not).
+	// (a new player's mission 1 is, mission 2 is not; the tests run in no fixed order, and others claim
+	// mission 1 of the player they leave).
 	[Theory]
 	[InlineData(1, true)]
 	[InlineData(2, false)]
 	public void DailyRewardBoxClaimsOnlyAnAccomplishedMission(int box, bool claims)
 	{
-		GameHost.ToLobby();
+		Items.Manage.NewPlayer();
 		MissionPagesTests.OpenMissions();
 		GameHost.Click("MissionSpecialMain/tabs/Daily");
 
