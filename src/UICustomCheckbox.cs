@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// A check box that the game's screens use for tabs and options. A click flips it; boxes that share
 /// a radioButtonRoot form a radio group, where checking one unchecks the others and a click cannot
-/// uncheck the one that is on. radioButtonID tells the boxes of a group apart. Every change of state
+/// uncheck the one that is on, unless that box's optionCanBeNone is set. radioButtonID tells the boxes of a group apart. Every change of state
 /// after Start is sent as functionName(bool) to eventReceiver (to this box's own object when none is
 /// set), with current pointing at the box meanwhile. Setting isChecked before Start only sets the
 /// state the box starts in, and sends nothing.
@@ -21,6 +21,8 @@ public class UICustomCheckbox : MonoBehaviour
 	public bool startsChecked;
 	[HideInInspector] public Transform radioButtonRoot;
 	public int radioButtonID;
+	/// <summary>A radio box that a click also unchecks, leaving its group with none checked.</summary>
+	public bool optionCanBeNone;
 
 	private bool checked_;
 	private bool started_;
@@ -49,8 +51,8 @@ public class UICustomCheckbox : MonoBehaviour
 	{
 		if (!enabled)
 			return;
-		// A checked radio box stays checked when clicked.
-		if (null != radioButtonRoot && isChecked)
+		// A checked radio box stays checked when clicked, unless it may leave none checked.
+		if (null != radioButtonRoot && isChecked && !optionCanBeNone)
 			return;
 		isChecked = !isChecked;
 	}

@@ -373,32 +373,13 @@ static partial class Scenes
 			if (category == EquipmentList.TAB_CATEGORY.ALL)
 			{
 				Put(equip.m_labelTabShowAll.gameObject, box.gameObject);
-				box.gameObject.AddComponent<UncheckedByTouch>();
+				box.optionCanBeNone = true;
 			}
 		}
 		// Its sort icon turns the list's order; its sale and decompose buttons open their popups in that order.
 		OnClick(equip.sortIcon.gameObject, equip, "OnSelectSort");
 		OnClick(Child(equip.gameObject, "packageSellButton"), equip, "OnSelectSell");
 		OnClick(Child(equip.gameObject, "packageDecomposeButton"), equip, "OnSelectDecompose");
-	}
-
-	// A radio box that a touch also unchecks: checked when the finger goes down, it is unchecked as the
-	// finger lifts (after the box's own click, which keeps a checked radio box checked).
-	internal sealed class UncheckedByTouch : MonoBehaviour
-	{
-		bool wasChecked;
-
-		void OnPress(bool pressed)
-		{
-			if (pressed)
-				wasChecked = GetComponent<UICustomCheckbox>().isChecked;
-		}
-
-		void OnClick()
-		{
-			if (wasChecked)
-				GetComponent<UICustomCheckbox>().isChecked = false;
-		}
 	}
 
 	// A potion kind's cell: its use button takes the touches, which its hold checker tells the cell (a

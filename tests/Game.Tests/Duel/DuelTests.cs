@@ -12,8 +12,8 @@ public class DuelTests
 	const string Ok = "PopupUI/rootCamera/okButton";
 	const string Slot = "FriendMain/friendList/mainList/MyFriendListSlot";
 
-	// From the lobby, the player `friend` found and added in the friends screen (FRIEND9), its friend
-	// list's tab shown.
+	// From the lobby, the player `friend` found and added in the friends screen (FRIEND9, its nickname),
+	// its friend list's tab shown.
 	static UserData Befriend()
 	{
 		// The player to befriend is not known yet (another test may have met it).
