@@ -94,15 +94,16 @@ public class CostumeTests : System.IDisposable
 		Assert.Empty(GameHost.exceptions);
 	}
 
-	// A costume is bought in cash when it has a cash price, else in coins: enough of it asks to
+	// A costume not owned shows its price on the purchase button (the shipped language table's
+	// COSTUME07). It is bought in cash when it has a cash price, else in coins: enough of it asks to
 	// confirm (COSTUME01 for cash, COSTUME02 for coins), too little offers the shop (SHOP3, SHOP1);
 	// their OK opens the shop's tab (CASH: the crystal pack; COIN_KEY: the coin pouch).
 	[Theory]
-	[InlineData(1102, 0, 4999, "SHOP1", "Coin pouch")]
-	[InlineData(1102, 0, 5000, "5000 CHAR_1102", null)]
-	[InlineData(1103, 299, 100000, "SHOP3", "Crystal pack")]
-	[InlineData(1103, 300, 0, "300 CHAR_1103 300", null)]
-	public void CostumeIsBoughtOnlyWithEnoughCashOrCoins(int costumeId, int cash, int coins, string message, string shopItem)
+	[InlineData(1102, "5000", 0, 4999, "SHOP1", "Coin pouch")]
+	[InlineData(1102, "5000", 0, 5000, "5000 CHAR_1102", null)]
+	[InlineData(1103, "300", 299, 100000, "SHOP3", "Crystal pack")]
+	[InlineData(1103, "300", 300, 0, "300 CHAR_1103 300", null)]
+	public void CostumeIsBoughtOnlyWithEnoughCashOrCoins(int costumeId, string price, int cash, int coins, string message, string shopItem)
 	{
 		CostumeChangeSlot costume = OpenCostumes().Single(s => s.data.costume_id == costumeId);
 		MyData me = FriendManager.instance.myData;
@@ -112,6 +113,7 @@ public class CostumeTests : System.IDisposable
 		{
 			UICamera.Click(costume.gameObject);
 			GameHost.RunUntil(() => GameHost.Active(List + "/purchaseButton"));
+			Assert.Equal(price, GameHost.Label(List + "/purchaseButton/label"));
 			int requests = GameHost.requests.Count;
 			GameHost.Click(List + "/purchaseButton");
 			Assert.Equal(message, GameHost.Popup);

@@ -27,7 +27,8 @@ public class BurningTimeTests
 
 		Assert.Contains(GameHost.requests, r => r == "getburninghashcode sid=" + FriendManager.instance.myData.sid);
 		Assert.True(GameHost.Active(Schedule + "today" + (int)System.DateTime.Now.DayOfWeek));
-		Assert.Equal("BURNING_TIME03", GameHost.Label(Schedule + "slot0/label0"));
+		// The gold event's rate (BURNING_TIME03 in the shipped language table): event_value 100 → 2.
+		Assert.Equal("2", GameHost.Label(Schedule + "slot0/label0"));
 		Assert.False(GameHost.Active(Schedule + "empty0"));
 		Assert.False(GameHost.Active(Schedule + "slot1"));
 		Assert.Empty(GameHost.exceptions);
