@@ -204,12 +204,12 @@ public partial class AI : IComponentBase
 
 			if(w.type_1st == EquipAbilityType.PASSIVE)
 			{
-				pSkillData = SkillManager.commonPassive_.GetPassiveSkillData(w.value_1st);
+				ApplySetItemPassiveDetail(passiveList_, w.type_1st, w.value_1st);
 			}
 			
 			if(w.type_2nd == EquipAbilityType.PASSIVE)
 			{
-				pSkillData = SkillManager.commonPassive_.GetPassiveSkillData(w.value_2nd);
+				ApplySetItemPassiveDetail(passiveList_, w.type_2nd, w.value_2nd);
 			}
 
 			if(w.type_3rd == EquipAbilityType.PASSIVE)
