@@ -331,7 +331,7 @@ public partial class AI : IComponentBase
                 var aiComponent = LevelManager.instance.GetDeckPlayerAI(i);
                 if (aiComponent == null) continue;
 
-                if (IsGraeaterHPRate(criticalRate))
+                if (aiComponent.IsGraeaterHPRate(criticalRate))
                 {
                     tagableIndex = i;
                 }
