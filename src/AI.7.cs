@@ -331,7 +331,7 @@ public partial class AI : IComponentBase
     // The pet lands one unit back-left of the revived character. With identity rotation the offset
     // is simply (-1, 0, -1) added to the position.
     Vector3 vector3 = new Vector3(-1f, 0.0f, -1f);
-    Vector3 point = Quaternion.Inverse(this.cachedRootTransform.rotation) * vector3;
+    Vector3 point = this.cachedRootTransform.rotation * vector3;
     Vector3 vector = point + this.cachedRootTransform.position;
     petAi._navAgent.Warp(vector);
     LevelUIManager.instance.ShowSummonEffect(petAi.cachedRootTransform.position, petAi.summonEffect);
@@ -481,7 +481,7 @@ public partial class AI : IComponentBase
     if ((UnityEngine.Object) null != (UnityEngine.Object) petAi)
     {
       Vector3 vector3 = new Vector3(-1f, 0.0f, -1f);
-      Vector3 point = Quaternion.Inverse(this.cachedRootTransform.rotation) * vector3;
+      Vector3 point = this.cachedRootTransform.rotation * vector3;
       Vector3 vector = point + this.cachedRootTransform.position;
       petAi._navAgent.Warp(vector);
       LevelUIManager.instance.ShowSummonEffect(petAi.cachedRootTransform.position, petAi.summonEffect);
