@@ -35,9 +35,12 @@ public class AnimationClipCache : GlobalReferencingMonoBehaviour<AnimationClipCa
 		
 	public void AsyncLoadClip(string path, List<AnimationSignalData> signals, UnityEngine.Animation animation)
 	{
-		// An already cached path returns here without adding the clip to the given Animation.
+		// An already cached path adds the cached clip to the given Animation and returns here.
 		if(Instance.animationCache_.ContainsKey(path))
 		{
+			UnityEngine.AnimationClip cached = Instance.animationCache_[path];
+			if(null == animation[cached.name])
+				animation.AddClip(cached, cached.name);
 			 return;
 		}
 		StartCoroutine(LoadClipRoutine(path, signals, animation));
