@@ -268,7 +268,7 @@ public class AnimationController : IComponentBase {
         }
         break;
       case SignalType.AniSpeed:
-      if (false == float.TryParse(evt.stringParameter, out AniSpeed))
+      if (false == float.TryParse(evt.stringParameter, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out AniSpeed))
       {
         Debug.LogError("float parse fail. because stringParameter value has : " + evt.stringParameter);
       }
@@ -835,7 +835,7 @@ public class AnimationController : IComponentBase {
             {
                 string[] splitFrames = new string[]{","};
                 string[] frames = SignalDataList[i].signalFrames.Split(splitFrames, System.StringSplitOptions.RemoveEmptyEntries);
-                return System.Convert.ToSingle(frames[0]) / 30f;
+                return System.Convert.ToSingle(frames[0], System.Globalization.CultureInfo.InvariantCulture) / 30f;
                     // frames/30 단위로 분리된 Animation 사용 으로 30으로 나눈다
             }
         }
@@ -851,7 +851,7 @@ public class AnimationController : IComponentBase {
     {
       return 0;
     }
-    return clip.length * GetAnimationSpeed(animation);
+    return clip.length / GetAnimationSpeed(animation);
   }
 
   /// <summary>
@@ -920,7 +920,7 @@ public class AnimationController : IComponentBase {
       Debug.Log("Not exist clip : " + aniName);
       return 0f;
     }
-    return animClip.length * GetAnimationSpeed(aniName);
+    return animClip.length / GetAnimationSpeed(aniName);
   }
 
   /// <summary>
