@@ -134,7 +134,7 @@ public class ArenaPetSlot : MonoBehaviour
 		// Reads ArenaMain.instance, so the arena main screen must exist. On setup pages the add
 		// button reappears so the player can fill the slot.
 		data_ = null;
-        if (ArenaMain.instance._state == ArenaMain.ArenaPage.AttackPage || ArenaMain.instance._state == ArenaMain.ArenaPage.DefencePage)
+        if (null != addBtn && (ArenaMain.instance._state == ArenaMain.ArenaPage.AttackPage || ArenaMain.instance._state == ArenaMain.ArenaPage.DefencePage))
             addBtn.SetActive(true);
 
         if (null != baseSlot) baseSlot.SetActive(false);
