@@ -67,6 +67,7 @@ public class ArenaRankListPage : MonoBehaviour
 
         // Any response, even an empty list, clears the pending state so the grid can request
         // again.
+        int prevRequestState = _requestState;
         _requestState = 0;
 
         var dataList = new List<ArenaUserRankData>();
@@ -114,6 +115,12 @@ public class ArenaRankListPage : MonoBehaviour
         }
         json.Close();
 
+        if (prevRequestState == 2 && dataList.Count == 0)
+        {
+            --_curPage;
+            return;
+        }
+
         //랭킹별로 데이터 정렬
         dataList.Sort(SortByRank);
 
@@ -123,7 +130,7 @@ public class ArenaRankListPage : MonoBehaviour
         //상대 유저의 정보를 표시한다.
         InitProfile();
 
-        if (_requestState == 1)
+        if (prevRequestState == 1)
         {
             rankListGrid.SendMessage("ScrollTo", 1.0f);
         }
