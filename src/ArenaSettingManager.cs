@@ -378,9 +378,8 @@ public class ArenaSettingManager : MonoBehaviour, Monster.IEventListener
 		}
 		else
 		{
-			PopupUI.instance.ShowOk( Localization.Localize("ERROR4"), gameObject, "LoadTitle" );
+			PopupUI.instance.ShowOk( string.Format(Localization.Localize("ERROR4"), error), gameObject, "LoadTitle" );
 		}
-		PopupUI.instance.ShowOk( string.Format(Localization.Localize("ERROR4"), error), gameObject );
 	}
 	
 	string GetDeckInfoJsonData(CharacterData data)
