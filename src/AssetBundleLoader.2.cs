@@ -121,7 +121,7 @@ public class AssetBundleLoader
 
 	private static T LoadFromResources<T>(string assetPath) where T : UnityEngine.Object
 	{
-		string newPath = System.String.Empty;
+		string newPath = assetPath;
 		// Resources paths carry no extension. "ui/icon.png" becomes "ui/icon". Only a dot after
 		// the first character counts as an extension.
 		int index = assetPath.LastIndexOf (".");
