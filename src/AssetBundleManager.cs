@@ -303,6 +303,7 @@ public class AssetBundleManager : GlobalReferencingMonoBehaviour<AssetBundleMana
         {
             long length = GetFileSize(outputFilePath);
             bool retry = false;
+            bool overwrite = length > 0;
         
             try
             {
@@ -333,11 +334,13 @@ public class AssetBundleManager : GlobalReferencingMonoBehaviour<AssetBundleMana
                     {
                         List<byte[]> fragments = resp.GetStreamedFragments();
                         if (fragments == null || fragments.Count == 0) return;
+                        if (!resp.IsSuccess) return;
                     
                         FileStream fs = null;
                         try
                         {
-                            fs = new FileStream(outputFilePath, FileMode.Append);
+                            fs = new FileStream(outputFilePath, (overwrite && resp.StatusCode != 206) ? FileMode.Create : FileMode.Append);
+                            overwrite = false;
                             for (int i = 0; i < fragments.Count; ++i)
                             {
                                 byte[] newVal = fragments[i];
