@@ -10,8 +10,8 @@ public class AudioManager : GlobalReferencingMonoBehaviour<AudioManager>
 		set
 		{
 			bgmVolume_ = value;
-			// Applies the volume to the AudioSource found on this object, if any.
-			AudioSource bgm = Instance.GetComponent<AudioSource>();
+			// Applies the volume to the BGM AudioSource, if any.
+			AudioSource bgm = bgmSource_;
 			if (null != bgm)
 			{
 				bgm.volume = value;
