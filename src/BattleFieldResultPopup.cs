@@ -1215,6 +1215,10 @@ public class BattleFieldResultPopup : AbstractPopupUI<BattleFieldResultPopup>, I
 			}
 		}
 		reader.Close();
+
+		// 응답에 결과가 없으면 빈 결과로 표시.
+		if(m_resultData == null)
+			m_resultData = new RankMatchResultData();
 		
 		// 결과 변경
 		if(m_resultData.info != null)
