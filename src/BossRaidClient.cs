@@ -1961,7 +1961,10 @@ public class BossRaidClient : TManager<BossRaidClient>
 					}
 				}
 
-				FriendManager.instance.myData.bossraid_pause_enabled = jsonPacket.detail.raidPlayInfo.pause_enabled;
+				if (jsonPacket.detail.raidPlayInfo != null)
+				{
+					FriendManager.instance.myData.bossraid_pause_enabled = jsonPacket.detail.raidPlayInfo.pause_enabled;
+				}
 			 }
 		}
 
@@ -2047,7 +2050,7 @@ public class BossRaidClient : TManager<BossRaidClient>
 				{
 					float f = 0f;
 					// On a parse failure f stays 0, and the buff is still added.
-					float.TryParse(jsonPacket.detail.guild_member_buff.buffOption, out f);
+					float.TryParse(jsonPacket.detail.guild_member_buff.buffOption, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out f);
 					GuildBuffManager.Instance.Add(jsonPacket.detail.guild_member_buff.buffID,
 					guildBuffData.buff_group, guildBuffData.buff_sub_group, f, FriendManager.instance.myData.now, 
 					jsonPacket.detail.guild_member_buff.endTime, guildBuffData.shop_sn);
