@@ -413,7 +413,7 @@ public class BuffData : BuffData2
 			int rand = UnityEngine.Random.Range(0, total);
 			for(int i=0 ; i<length ; ++i) {
 				rand -= rates[i];
-				if ( rand <= 0 ) {
+				if ( rand < 0 ) {
 					result = (BuffType)buffTypes[i];
 					break;
 				}
@@ -601,6 +601,10 @@ public class BuffData : BuffData2
 		clone._comboIndex = _comboIndex;
 		clone.isSetBuffBonusStat = isSetBuffBonusStat;
 		clone.ignoreCleanse = ignoreCleanse;
+		clone.ignoreTenacity = ignoreTenacity;
+		clone.m_IsSubBuff = m_IsSubBuff;
+		clone.m_subBuffIndex = m_subBuffIndex;
+		clone.ParsingParamString(this);
 		return clone;
 	}
 
@@ -643,6 +647,10 @@ public class BuffData : BuffData2
 		cancelParam = source.cancelParam;
 		_comboIndex = source._comboIndex;
         isSetBuffBonusStat = source.isSetBuffBonusStat;
+		ignoreCleanse = source.ignoreCleanse;
+		ignoreTenacity = source.ignoreTenacity;
+		subTargetCSN = source.subTargetCSN;
+		orderIndex = source.orderIndex;
     }
 
 	public bool CheckTargetCodition(AI hitter, AI dest) {
