@@ -1883,7 +1883,7 @@ public class BuffManager : IComponentBase
 
 
         // A debuff on a character under Debuff_Protection is passed to AddBuff of
-        // protect.casterAI, so the receiver's delay, barrier and immunity rules apply there. The
+        // the live protector, so the receiver's delay, barrier and immunity rules apply there. The
         // protector is checked against its transformAI or previousAI when hidden. If none is
         // active and alive, the debuff lands here.
         if (!IsSelf(ref buffData) && IsExist(BuffType.Debuff_Protection ) )
@@ -1911,7 +1911,7 @@ public class BuffManager : IComponentBase
 
                 if( protectAI!=null && protectAI.IsDead()==false )
                 {//全ての死亡条件
-                    protect.casterAI._buffManager.AddBuff ( buffData );
+                    protectAI._buffManager.AddBuff ( buffData );
 
 
                     if (protect.displayEff && !ai_.hide_buffEffect && !string.IsNullOrEmpty(protect.paramString))
