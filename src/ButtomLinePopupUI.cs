@@ -102,6 +102,7 @@ public class ButtomLinePopupUI : AbstractPopupUI<ButtomLinePopupUI>
 		}
 
 		// The OK message is sent before closing.
+		methodName_ = string.Empty;
 		this.OnClose();
 	}
 
