@@ -177,7 +177,7 @@ public class CatalogueSlot : MonoBehaviour
 				selectSprite.gameObject.SetActive(slotData.isSelect);
 			}
 
-			if (grade != null)
+			if (grade != null && slotData.detail != null)
 			{
 				grade.Init((CostumeGrade) slotData.detail.grade);
 			}
