@@ -89,7 +89,7 @@ public class ChanceLandStageButton : StageButtonBase
 			ResetRewardBox();
 			if(kindOfStage == 2 || kindOfStage == 4)
 			{
-				rewardBox[point.status].SetActive(true);
+				rewardBox[Mathf.Min(point.status, rewardBox.Length - 1)].SetActive(true);
 
 				// Seeking to the end and sampling draws an already-decided box in its final pose
 				// without playing the animation.
