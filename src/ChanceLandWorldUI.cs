@@ -208,11 +208,11 @@ public class ChanceLandWorldUI : MonoBehaviour
 
 	/// <summary>
 	/// Board position p maps to button p+1, so position 0 is button 1. Out-of-range positions
-	/// throw. Null is returned only before the list exists.
+	/// throw. Null is returned only before the list exists or while it is empty.
 	/// </summary>
 	public ChanceLandStageButton GetStageButtonDataWithPosition(int position)
 	{
-		if(stageObjectList != null)
+		if(stageObjectList != null && stageObjectList.Count > 0)
 		{
 			return stageObjectList[position + 1];
 		}
@@ -447,6 +447,8 @@ public class ChanceLandWorldUI : MonoBehaviour
 					CharacterViewSetting(null, true);
 					InitUI(CHANCELAND_LOBBY_STATE.LOBBY);
 
+					mTempCharList.Clear();
+					mTempPetList.Clear();
 					mTempCharList.AddRange(ChanceLandDataManager.instance.GetCharacterList());
 					mTempPetList.AddRange(ChanceLandDataManager.instance.GetPetList());
 				}), new object[0]);
@@ -494,6 +496,7 @@ public class ChanceLandWorldUI : MonoBehaviour
 			int battleIndex = 1;
 			// Numbers the points for which AddBattleIndex returns true, counting from 1. For
 			// example, two such points among three get 1 and 2.
+			if (chanceLandData.points != null)
 			foreach (ChanceLandPoint stage in chanceLandData.points)
 			{
 				bool add = stage.AddBattleIndex(battleIndex);
