@@ -105,7 +105,7 @@ namespace CharacterCombo
 									for (int j = 0, opCount = data.curComboOption.options.Count; j < opCount; ++j)
 									{
 										var activeOption = data.curComboOption.options[j];
-										if (activeOption != null)
+										if (activeOption != null && activeOption.type == OptionType.Buff)
 										{
 											BuffData2 b = SkillManager.commonBuff_.GetBuff(System.Convert.ToInt32(activeOption.paramString));
 											if (b.type == Buffdata.type && null != ai._aniCtrl && false == string.IsNullOrEmpty(data.curComboOption.TargetEffName))
@@ -555,7 +555,7 @@ namespace CharacterCombo
 						if (SharedData.IsPartyPlayMode() && d.maintainTag)
 						{
 							int index = d.index;
-							List<AI> pvpteamlist = ai.GetPvPTeamAIList();
+							List<AI> pvpteamlist = ai.GetPvPTeamAIList() ?? new List<AI> { ai };
 							for (int j = 0, pvpteamlistCount = pvpteamlist.Count; j < pvpteamlistCount; ++j)
 							{
 								AI e = pvpteamlist[j];
@@ -588,7 +588,7 @@ namespace CharacterCombo
 									ai._aniCtrl.SendEffectStopSignal(currentOption.effName);
 								}
 
-								if (!string.IsNullOrEmpty(currentOption.TargetEffName))
+								if (!string.IsNullOrEmpty(currentOption.TargetEffName) && null != targetAI && null != targetAI._aniCtrl)
 								{
 									targetAI._aniCtrl.SendEffectStopSignal(currentOption.TargetEffName);
 								}
