@@ -2837,6 +2837,10 @@ public class CharacterInfoManage : MonoBehaviour, Monster.IEventListener, IEscap
 					return BreakLimitError.MaxBreakLimit_Immortal;
 				}
 			}
+			else
+			{
+				return BreakLimitError.MaxBreakLimit;
+			}
 		}
 		else if (cData.maxLevel >= CommonConst.BreakLimitImmortalCharacterMaxLevel)
 		{
