@@ -59,7 +59,7 @@ public class CharacterSlot_ChanceLand : MonoBehaviour, Monster.IEventListener {
 			enchantLabel.text = string.Empty;
 				
         // Without includeInactive, only the active star sprites are found and hidden.
-        UISprite[] ui_sprite = gradeGauge.GetComponentsInChildren<UISprite>();
+        UISprite[] ui_sprite = (null != gradeGauge) ? gradeGauge.GetComponentsInChildren<UISprite>() : new UISprite[0];
         for(int i = 0; i < ui_sprite.Length; ++i)
         {
             ui_sprite[i].cachedGameObject.SetActive(false);
