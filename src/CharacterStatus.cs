@@ -320,7 +320,7 @@ public class CharacterStatus
             }
             
             // ダメージ計算時ここ参照
-            return CommonUtil.RoundToInt( (this.atk_.get() - dAtkRate + dAtkUpRate + dExtraAtk + dHpRateAtk - atk_rate_value_special ) * dConditionAtkFix * dConditionUpper );
+            return CommonUtil.RoundToInt( (this.atk_.get() - dAtkRate + dAtkUpRate + dExtraAtk + dHpRateAtk + atk_rate_value_special ) * dConditionAtkFix * dConditionUpper );
         }
         set { atk_.set(value); }
     }
@@ -1224,9 +1224,9 @@ public class CharacterStatus
         get {
             if( ai_._buffManager && ai_._buffManager.IsExist( BuffType.EquipPassiveLock ) )
             {
-                return atk_rate_value_special_.get();
+                return 0;
             }
-            return 0;
+            return atk_rate_value_special_.get();
         }
         set { atk_rate_value_special_.set( value ); }
     }
