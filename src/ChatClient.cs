@@ -106,6 +106,7 @@ public class ChatClient : MonoBehaviour
     }
     void CreateNetClient()
     {
+        m_client.Disconnect();
         m_client = null;
         m_client = new Nettention.Proud.NetClient();
         processCallBack();
@@ -299,14 +300,14 @@ public class ChatClient : MonoBehaviour
         {
             Debug.Log(">>>>> DisConnected!!");
         }
-        m_state = ChatClient.State.NotConnected;
-        // Restarts the retry delay that Update measures from this moment.
-        m_last_disconnected_time = DateTime.Now;
-
-        if (doDisconnect && m_state == ChatClient.State.Connected)
+        if (doDisconnect && m_state != ChatClient.State.NotConnected)
         {
             m_client.Disconnect();
         }
+
+        m_state = ChatClient.State.NotConnected;
+        // Restarts the retry delay that Update measures from this moment.
+        m_last_disconnected_time = DateTime.Now;
     }
 
     public State GetConnectionStatus()
