@@ -46,7 +46,7 @@ public class ChatListItem : MonoBehaviour
     {
         this.Reset();
 
-        for(int startIndex = 0; startIndex < msg.Length - 1;)
+        for(int startIndex = 0; startIndex < msg.Length;)
         {
             int idx = msg.IndexOf("[#", startIndex);
 
@@ -97,10 +97,10 @@ public class ChatListItem : MonoBehaviour
             chatSprite.type = UIBasicSprite.Type.Sliced;
 
             // 시스템 메세지 처리
-            src = _collider.center;
-            src.x -= chatSprite.width / 2 - CommonUtil.RoundToInt(xOffset);
             if (null != _collider)
             {
+                src = _collider.center;
+                src.x -= chatSprite.width / 2 - CommonUtil.RoundToInt(xOffset);
                 _collider.center = new Vector2(src.x, src.y);
             }
             // 시스템 메세지 처리 끝
