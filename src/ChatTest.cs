@@ -237,8 +237,12 @@ public class ChatTest : MonoBehaviour
 			int msg_len = Encoding.UTF8.GetBytes ( msg ).Length;
 			if ( msg_len >= 300 ) 
 			{
-				msg_len = 300;
-				msg = msg.Substring ( 0, 300 );
+				if ( msg.Length > 300 ) msg = msg.Substring ( 0, 300 );
+				while ( Encoding.UTF8.GetBytes ( msg ).Length > 300 )
+				{
+					msg = msg.Substring ( 0, msg.Length - 1 );
+				}
+				msg_len = Encoding.UTF8.GetBytes ( msg ).Length;
 			}
 			body += string.Format( "{0,4}", msg_len );
 			bodylen_ += 4;
@@ -905,7 +909,7 @@ public class ChatTest : MonoBehaviour
 		try
 		{
 			client = new TcpClient();
-			client.BeginConnect(ip, port, new AsyncCallback(ConnectCallback), null );
+			client.BeginConnect(ip, port, new AsyncCallback(ConnectCallback), client );
 			return true;
 		}
 		catch (Exception) 
@@ -936,19 +940,24 @@ public class ChatTest : MonoBehaviour
 	
 	private void ConnectCallback ( IAsyncResult ar )
 	{
+		TcpClient connecting = (TcpClient)ar.AsyncState;
 		try
 		{
-			client.EndConnect ( ar );
+			connecting.EndConnect ( ar );
 		}
 		catch{}
+		if ( connecting != client )
+		{
+			return;
+		}
 		
-		if ( client.Connected )
+		if ( connecting.Connected )
 		{
 			isConnectedBefore = true;
 			connectState = CONNECT_STATE.CONNECTED;
 			remainTime = PINGCHECK_DELAY;
 			
-			client.GetStream().BeginRead( recvbuff.GetData(), 0, 9, new AsyncCallback(DoReadHeader), null );
+			connecting.GetStream().BeginRead( recvbuff.GetData(), 0, 9, new AsyncCallback(DoReadHeader), null );
 		}
 		else
 		{
@@ -1003,6 +1012,12 @@ public class ChatTest : MonoBehaviour
 				OnClose();
 				return;
 			}
+			int readOffset = ( null == ar.AsyncState ? 0 : (int)ar.AsyncState ) + readSize;
+			if ( readOffset < 9 )
+			{
+				client.GetStream().BeginRead( recvbuff.GetData(), readOffset, 9 - readOffset, new AsyncCallback(DoReadHeader), readOffset );
+				return;
+			}
 			
 			if ( !recvbuff.decode_header () )
 			{
@@ -1032,6 +1047,12 @@ public class ChatTest : MonoBehaviour
 			if ( readSize < 1 )
 			{
 				client = null;
+				return;
+			}
+			int readOffset = ( null == ar.AsyncState ? 0 : (int)ar.AsyncState ) + readSize;
+			if ( readOffset < recvbuff.GetBodyLength() )
+			{
+				client.GetStream().BeginRead( recvbuff.GetBody(), readOffset, recvbuff.GetBodyLength() - readOffset, new AsyncCallback(DoReadBody), readOffset );
 				return;
 			}
 			
