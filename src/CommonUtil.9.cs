@@ -245,12 +245,11 @@ public partial class CommonUtil
                             else
                             {
                                 // Copies everything up to and including "[-]", then adds "[/c]".
-                                // Skipped characters stay in the copy range, because
-                                // cacheStartIndex only moves past text that has been appended.
                                 i += 3;
                                 result.Append(text.Substring(cacheStartIndex, i - cacheStartIndex));
                                 result.Append("[/c]");
                                 cacheStartIndex = i;
+                                --i;
                                 continue;
                             }
                         }
@@ -269,6 +268,7 @@ public partial class CommonUtil
                             result.Append("[c]");
                             result.Append(text.Substring(cacheStartIndex, i - cacheStartIndex));
                             cacheStartIndex = i;
+                            --i;
                             continue;
                         }
                     }
@@ -286,6 +286,7 @@ public partial class CommonUtil
                             result.Append("[c]");
                             result.Append(text.Substring(cacheStartIndex, i - cacheStartIndex));
                             cacheStartIndex = i;
+                            --i;
                             continue;
                         }
                     }
@@ -995,7 +996,7 @@ public partial class CommonUtil
             --second;
             if (first != second)
             {
-                string hex = a_hex.Substring(first, second);
+                string hex = a_hex.Substring(first, second - first + 1);
                 if (false == string.IsNullOrEmpty(hex) && 6 == hex.Length)
                 {
                     float r = (float)System.Convert.ToInt32(hex.Substring(0, 2), 16) / 255.0f;
