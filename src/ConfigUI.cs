@@ -77,14 +77,18 @@ public class ConfigUI : MonoBehaviour
 	
 	public void Show()
 	{
+		bool wasVisible = this.gameObject.activeSelf;
 		this.gameObject.SetActive(true);
-		EnableCollision(false);
+		if(!wasVisible)
+			EnableCollision(false);
 	}
 	
 	void Show(int tab)
 	{
+		bool wasVisible = this.gameObject.activeSelf;
 		this.gameObject.SetActive(true);
-		EnableCollision(false);
+		if(!wasVisible)
+			EnableCollision(false);
 		this.OnSelectTab(tab);
 	}
 	
