@@ -92,6 +92,8 @@ public class CrackBlessDataManager : IDataManager
                                     {
                                         cedata = new CrackEquipData();
                                         cedata._equipID = data.id;
+                                        cedata._minLv = data.limitLv;
+                                        cedata._maxLv = data.limitLv;
                                         equipList.Add(cedata);
                                     }
                                 }
@@ -101,6 +103,8 @@ public class CrackBlessDataManager : IDataManager
 
                                     CrackEquipData cedata = new CrackEquipData();
                                     cedata._equipID = data.id;
+                                    cedata._minLv = data.limitLv;
+                                    cedata._maxLv = data.limitLv;
                                     equipList.Add(cedata);
 
                                     m_equipData.Add(data.limitCharID, equipList);
