@@ -58,6 +58,7 @@ public class CrackBlessEquipList : MonoBehaviour
         m_datas = null;
 
         m_target = target;
+        StopCoroutine("RoutineRolling");
         if (m_target.type == CrackBlessTarget.TYPE.GROUP)
         {
             m_rollingIndex = 0;
