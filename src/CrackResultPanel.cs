@@ -1107,8 +1107,9 @@ public class CrackResultPanel : ResultPanel
 		}
 		
 		NetChanceLandBattlePass.ResChanceLandBattlePass response = Monster.Utility.SafeGet(p, 0) as NetChanceLandBattlePass.ResChanceLandBattlePass;
+		m_rewardList.Clear();
 		if(null != response && null != response.detail) {
-			// Rewards are added to m_rewardList, and nothing clears the list here.
+			// Rewards are added to m_rewardList, which is cleared just above.
 			for(int i = 0, max = response.detail.rewardInfoList.Count; i < max; ++i) {
 				WWWPacket.RewardInfo reward = response.detail.rewardInfoList[i];
 				DropItemInfo info = new DropItemInfo();
@@ -1136,6 +1137,7 @@ public class CrackResultPanel : ResultPanel
 		}
 
 		NetChanceLandBattleFail.ResChanceLandBattleFail response = Monster.Utility.SafeGet(p, 0) as NetChanceLandBattleFail.ResChanceLandBattleFail;
+		m_rewardList.Clear();
 		
 		// A failed CHANCELAND run shows the result with no new rewards.
 		UpdateUI();
