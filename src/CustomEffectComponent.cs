@@ -81,6 +81,7 @@ public class CustomEffectComponent : MonoBehaviour
 		if (prefab != null)
 		{
 			createdObject = (GameObject)GameObject.Instantiate(prefab);
+			cachedComponent = null;
 
 			NcEffectBehaviour.PreloadTexture(createdObject);
 
@@ -212,6 +213,9 @@ public class CustomEffectComponent : MonoBehaviour
 			else
 				gameObject.transform.localPosition = parantTrfm.position + addtionalPos;
 		}
+
+		if (null == createdObject)
+			cachedComponent = null;
 
 		if (cachedComponent == null && null != createdObject)
 			cachedComponent = createdObject.GetComponentsInChildren<ChainLightning>(true);
