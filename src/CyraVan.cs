@@ -1383,7 +1383,7 @@ public static class CyraVan
                         Append("PlayMode", (int)SCENE_LOGIC_MODE.GUILD_OCCUPATION);
                         Append("Capture_Tile", SharedData.attackArea);
                         Append("UseBehaviorPnt", SharedData._behavior[0] - SharedData._behavior[1]);
-                        Append("UseBehaviorPnt", SharedData._behavior[1]);
+                        Append("MyBehaviorPnt", SharedData._behavior[1]);
                         Append("MyBehaviorPnt_Bef", SharedData._behavior[0]);
                     }
                     else if (SharedData.pvpMode == PVP_Mode.Guild_Friend)
@@ -4951,7 +4951,7 @@ public static class CyraVan
         Append("UsedCsnList", sbCsn.ToString());
 
         sbChar.Remove(0, sbChar.Length);
-        sbChar.AppendFormat("{0}-{1}-{2}", type, value, count);
+        sbChar.AppendFormat("{0}-{1}-{2}", (int)type, value, count);
         Append("RewardList", sbChar.ToString());
 
         Send();
@@ -5058,7 +5058,7 @@ public static class CyraVan
         Append("UsedCsnList", sbCsn.ToString());
 
         sbChar.Remove(0, sbChar.Length);
-        sbChar.AppendFormat("{0}-{1}-{2}", type, value, count);
+        sbChar.AppendFormat("{0}-{1}-{2}", (int)type, value, count);
         Append("RewardList", sbChar.ToString());
 
         Send();
@@ -5209,8 +5209,8 @@ public static class CyraVan
         Append("SubCategory", (int)slot);
         Append("EnchantLv", enchant_lv);
         Append("PrevEnchantLv", preEnchantLv);
-        Append("RefineLv", CharTrainingDataManager.GetDan(character, enchant_lv));
-        Append("PrevRefineLv", CharTrainingDataManager.GetDan(character, preEnchantLv));
+        Append("RefineLv", EquipTrainingDataManager.GetDan(character, enchant_lv, slot));
+        Append("PrevRefineLv", EquipTrainingDataManager.GetDan(character, preEnchantLv, slot));
 
         if (materialList != null)
         {
