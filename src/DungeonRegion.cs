@@ -407,15 +407,18 @@ public class DungeonRegion : MonoBehaviour
 		int stageIndex2 = curFirstStageIndex;
 
 		RegionStageBtn curBtn = null;
-		for (int i = 0; i < cachedStageButton.Count; i++)
+		int btnIndex = 0;
+		for (int i = 0; i < curRegionData.stageData.Length; i++)
 		{
 			RegionStageData data = curRegionData.stageData[i];
 			if (stageIndex2 == stageIndex)
 			{
-				curBtn = cachedStageButton[i];
+				if (data != null && btnIndex < cachedStageButton.Count)
+					curBtn = cachedStageButton[btnIndex];
 				break;
 			}
 
+			if (data != null) btnIndex += 1;
 			stageIndex2 += 1;
 		}
 
