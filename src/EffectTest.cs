@@ -447,7 +447,8 @@ public class EffectTest : MonoBehaviour
 	public void OnSelectionChange(System.Object changeItem)
 	{
 		curAniName = UIPopupList.current.value;
-		AniCtrl.StopAllEffects();
+		if(null != AniCtrl)
+			AniCtrl.StopAllEffects();
 		OnClickPlay();
 	}
 	
