@@ -497,7 +497,7 @@ public class EnchantCharacterList : MonoBehaviour
 			return false;
 		}
 		
-		if(data.characterClass != EnchantMain.instance.targetCharacterData.characterClass)
+		if(EnchantMain.instance.targetCharacterData != null && data.characterClass != EnchantMain.instance.targetCharacterData.characterClass)
 		{
 			return false;
 		}
