@@ -125,7 +125,10 @@ public class EnchantMaterialDataManager: IDataManager
         }  
 
         List<Texture> textures = new List<Texture>(matList.Count);
-        textures.Add(rewardMatData.iconTexture);
+        if(rewardMatData != null)
+        {
+            textures.Add(rewardMatData.iconTexture);
+        }
         for(int i = 0;i<matList.Count;i++)
         {
             textures.Add(matList[i].iconTexture);
