@@ -64,9 +64,9 @@ public class EnchantMaterialList: MonoBehaviour
         {
             EnchantMaterialData l = a_lValue as EnchantMaterialData;
             EnchantMaterialData r = a_rValue as EnchantMaterialData;
-            if((int)l.materialData.MainType < (int)r.materialData.MainType) return -1;
-            else if(l.materialData.MainType == EnchantMaterialMainType.eMMT_HALIDOM && (int)l.materialData.SubType < (int)r.materialData.SubType) return -1;
-            else if(l.materialData.MainType == EnchantMaterialMainType.eMMT_NC_SCROLL && (int)l.materialData.SubType < (int)r.materialData.SubType) return -1;
+            if((int)l.materialData.MainType != (int)r.materialData.MainType) return ((int)l.materialData.MainType).CompareTo((int)r.materialData.MainType);
+            else if(l.materialData.MainType == EnchantMaterialMainType.eMMT_HALIDOM) return ((int)l.materialData.SubType).CompareTo((int)r.materialData.SubType);
+            else if(l.materialData.MainType == EnchantMaterialMainType.eMMT_NC_SCROLL) return ((int)l.materialData.SubType).CompareTo((int)r.materialData.SubType);
             else return 0;
         });
 
