@@ -128,6 +128,7 @@ public class EnchantPetEnchantTarget : MonoBehaviour
 
 	void OnDisable()
 	{
+		AudioManager.StopSFXLoop();
 		if (null != m_levelUpEffect)
 		{
 			m_levelUpEffect.gameObject.SetActive(false);
