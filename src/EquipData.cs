@@ -873,7 +873,7 @@ public class EquipData : IDescription
 		{
 			// The enchant value must be a boxed int; any other boxed type fails the unboxing cast.
 			if( table.ContainsKey("enchant") )	enchantLv = (int)table["enchant"];
-			if( table.ContainsKey("passiveDesc") )	passiveDesc = string.Empty;
+			if( table.ContainsKey("passiveDesc") )	passiveDesc = table["passiveDesc"] as string;
 		}
 		
 		text.Append( this.Desc(enchantLv, passiveDesc) );
