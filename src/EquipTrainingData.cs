@@ -213,7 +213,8 @@ public class EquipTrainingDataManager : IDataManager
                             if (data.value2 > equipTrainingData.value2)
                             {
                                 list.Remove(equipTrainingData);
-                                list.Add(data);
+                                if (!list.Contains(data))
+                                    list.Add(data);
                             }
                         }
                         else if (bAdded)
