@@ -369,7 +369,7 @@ public class EquipmentDetail : MonoBehaviour
 					Dictionary<int,List<EquipData>> cshEquips = data.GetEquipSetInfo(EQUIP_ITEM_TYPE.NONE);		// 캐릭터가 착용한 셋장비 정보
 
 					int targetSetIndex = m_Equiped_EquipData.setOptionIndex;
-					List<EquipData> setItemList = cshEquips[targetSetIndex];
+					List<EquipData> setItemList = cshEquips.ContainsKey(targetSetIndex) ? cshEquips[targetSetIndex] : new List<EquipData>();
 					equipedCount = cshEquips.ContainsKey(targetSetIndex) ? setItemList.Count : 0;
 
 					for (int i = 0; i < setItemList.Count; i++)
