@@ -89,6 +89,7 @@ public class EquipmentEnchantReady : MonoBehaviour, IEventListener {
         EventManager.AddEventListener(GlobalEvents.EVENT_ENCHANT_MATERIAL_SLOT_CHECK, this, "OnCheck");
     }
     void OnDisable() {
+        AudioManager.StopSFXLoop();
         // Removes the listener only while the event manager still exists, so disabling during
         // teardown does not reach a missing manager.
         if (TManager<Monster.EventManager>.IsCreate()) {
@@ -413,6 +414,7 @@ public class EquipmentEnchantReady : MonoBehaviour, IEventListener {
             }
         }
 
+        UpdateNeedCount(useLuckyCham);
         UpdateSelectEnchantUpItem(selectEnchantItemId_);
         UpdatePriceDiscountInfo();
         UpdateEnchatItemInfo();
