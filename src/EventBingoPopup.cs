@@ -273,7 +273,7 @@ public class EventBingoPopup :  AbstractPopupUI <EventBingoPopup> , IEscapeListe
 			if(string.IsNullOrEmpty(m_missionIDParse[i]) == false)
 			{
 				int nTemp = System.Convert.ToInt32(m_missionIDParse[i]);
-				m_missionSlot[i].myMissionID = i;
+				m_missionSlot[i].myMissionID = nTemp;
 
 				MissionData data = MissionManager.GetMissionData (nTemp);
 				m_missionSlot[i].data = data;
