@@ -53,6 +53,10 @@ public class EventBingoRewardIcon : MonoBehaviour {
 						qty = JsonUtil.GetValueInt(reader);
 					}
 
+					if (index < 0)
+					{
+						continue;
+					}
 					m_rewardIconData[index].ShowSpriteIconWithTooltipData((REWARD_TYPE)type, id, qty, TextAnchor.UpperRight);
 					// Type 2 shows the bare quantity; other types get an "x" prefix, e.g. "x3".
 					if(type == 2)
