@@ -220,9 +220,12 @@ public class EventDescentResultPanel : ResultPanel
 
 		if (LevelScoreData.instance.isCleared)
 		{
-			m_rewardItem.Init(m_dropItem, 0);
+			if (m_dropItem != null)
+			{
+				m_rewardItem.Init(m_dropItem, 0);
+			}
 
-			string effectPath = CommonUtil.GetGradeRewardEffectPath(m_dropItem.rewardType, m_dropItem.msg_value);
+			string effectPath = (m_dropItem != null ? CommonUtil.GetGradeRewardEffectPath(m_dropItem.rewardType, m_dropItem.msg_value) : null);
 
 			if (m_rewardEffect != null)
 			{
@@ -629,6 +632,7 @@ public class EventDescentResultPanel : ResultPanel
 			// Show-off is offered only for a cleared stage whose drop has msg_type 1 and that the
 			// button accepts.
 			if( LevelScoreData.instance.isCleared == true 
+				&& m_dropItem != null
 				&& m_dropItem.msg_type == 1 
 				&& m_buttonShowOff.SetBoardShowoffFromCharacter( m_dropItem.msg_value ) == true )
 			{
