@@ -61,6 +61,12 @@ public class EventExchangeCharSelectSlot : MonoBehaviour
             {
                 Toggle();
 
+                // The prompts below apply to a pick only; an unpick stops here.
+                if (false == slotData_.isSelected)
+                {
+                    return;
+                }
+
                 CharacterData myCharData = FriendManager.instance.GetMyCharacterData(this.csn);
                 // A character with training info asks for confirmation first. Success then goes on
                 // to the lock prompt, and Failed undoes the pick.
