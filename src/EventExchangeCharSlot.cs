@@ -32,7 +32,7 @@ public class EventExchangeCharSlot : MonoBehaviour
     /// </summary>
     public bool IsBlind
     {
-        get { return Blind_.activeInHierarchy; }
+        get { return null != Blind_ && Blind_.activeInHierarchy; }
     }
 
 	/// <summary>
