@@ -199,8 +199,9 @@ public class EventLikabilityCollect : MonoBehaviour
     //----------------------------------------------------------------
     private void onFailReward(string reason)
     {
-        // "invalid-request" returns without a popup. Other reasons show an OK popup that calls
-        // LoadTitle, and clear the in-flight id.
+        // Every reason clears the in-flight id. "invalid-request" returns without a popup. Other
+        // reasons show an OK popup that calls LoadTitle.
+        m_requestRewardMissionId = 0;
         if (reason == "invalid-request")
             return;
         else
