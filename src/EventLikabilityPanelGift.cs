@@ -96,7 +96,8 @@ public class EventLikabilityPanelGift : EventLikabilityPanel
 			}
 
 			// gift_tutorial 0 means the drag hint has not been dismissed yet.
-			if( EventLikabilityMain.instance.status.gift_tutorial == 0 )
+			if( null != EventLikabilityMain.instance &&
+				EventLikabilityMain.instance.status.gift_tutorial == 0 )
 			{
 				if( null != m_messageTutorial )
 				{
