@@ -235,9 +235,10 @@ public class EventLikabilityPanelSpeech : EventLikabilityPanel {
 			int currentLikabilityLevel = EventLikabilityMain.instance.GetCurrentLikabilityLevel();
 
 			EventLikabilitySpeechData data = EventLikabilityDataManager.instance.GetRandomSpeechData( EventLikabilityDataManager.SPEECH_TYPE.NORMAL, currentLikabilityLevel );
-			// Re-rolls until the id differs from the last shown line, so the same normal speech is
-			// not repeated twice in a row.
-			while( null != data )
+			// Re-rolls a limited number of times until the id differs from the last shown line, so
+			// the same normal speech is usually not repeated twice in a row.
+			int rerollCount = 0;
+			while( null != data && rerollCount++ < 10 )
 			{
 				if( m_currentNormalSpeech != data.id )
 				{
