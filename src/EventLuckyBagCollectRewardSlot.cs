@@ -70,6 +70,11 @@ public class EventLuckyBagCollectRewardSlot : MonoBehaviour
 					m_spriteComplete.alpha = 0.02f;
 					CommonUtil.AddTweenAlpha(m_spriteComplete.gameObject, 0.02f, 1f, 0.5f, 0.5f);
 				}
+				else
+				{
+					m_spriteComplete.alpha = 1f;
+					m_spriteComplete.transform.localScale = Vector3.one;
+				}
 			}
 			else
 			{
