@@ -126,6 +126,7 @@ public class FullPopupUI : MonoBehaviour, IEscapeListener
 	{		
 		// There is no already-open check here, unlike ShowPopup. A call while open replaces the
 		// stored receiver and callback.
+		bool wasOpen = rootCamera.gameObject.activeSelf;
 		rootCamera.gameObject.SetActive(true);
 		
 		_eventReceiver = eventReceiver;
@@ -154,7 +155,8 @@ public class FullPopupUI : MonoBehaviour, IEscapeListener
 		}
 
 		AudioManager.PlaySFX("item_lottery_get");
-		EnableCollision(false);
+		if(!wasOpen)
+			EnableCollision(false);
 	}
 
 	public void ShowRewardPopupMuch( List<RewardItemData> rewardList, GameObject eventReceiver = null, string okMethodName = "", bool isMissionAllRcv = false, int missionCnt = 0 )
@@ -261,10 +263,12 @@ public class FullPopupUI : MonoBehaviour, IEscapeListener
 	public void ShowCharacterCutPopup(GameObject eventReceiver, int characterCutIndex, string _title, string _message, string _btnLabel, string okMethodName)
 	{
 		ShowPanel(POPUP_TYPE.CHARCTERCUT);
-		EnableCollision(false);
+		if(!rootCamera.gameObject.activeSelf)
+			EnableCollision(false);
 		rootCamera.gameObject.SetActive(true);
 		LobbySceneBase.AddEscapeUI( this );
 
+		_eventReceiver = eventReceiver;
 		_okMethodName = okMethodName;
 		
 		if(null != title)
@@ -288,7 +292,8 @@ public class FullPopupUI : MonoBehaviour, IEscapeListener
 			LoadCharacterCutData();
 		
 		ShowPanel(POPUP_TYPE.CHARCTERCUT);
-		EnableCollision(false);
+		if(!rootCamera.gameObject.activeSelf)
+			EnableCollision(false);
 		rootCamera.gameObject.SetActive(true);
 		LobbySceneBase.AddEscapeUI( this );
 		
@@ -319,6 +324,9 @@ public class FullPopupUI : MonoBehaviour, IEscapeListener
 								
 				if ( prefab != null )
 				{	
+					if ( _prefabObject != null )
+						Object.Destroy( _prefabObject );
+
 					_prefabObject = Object.Instantiate(prefab) as GameObject;
 					
 					if ( _prefabObject != null )
