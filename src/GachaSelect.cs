@@ -537,7 +537,8 @@ public class GachaSelect : AbstractPopupUI<GachaSelect>, IEscapeListener
 		// the enum value.
 		string reward = Localization.instance.Get("GACHASELECTREWARD" + (int)_rewardType);
 
-        RewardCharacterUI.ShowCharacterSelect(_rewardType,myNewCharacter.character, reward, myNewCharacter.enchant_lv);
+        if (myNewCharacter != null)
+            RewardCharacterUI.ShowCharacterSelect(_rewardType,myNewCharacter.character, reward, myNewCharacter.enchant_lv);
 	}
 
 	void ParseRewardCharacter(JsonReader reader, out CharacterData characterData, out bool isFirstGetCharacter)
