@@ -67,6 +67,7 @@ namespace GameDataSelectUI
 		public override string ToString()
 		{
 			JsonWriter writer = new JsonWriter();
+			writer.WriteObjectStart();
 
 			writer.WritePropertyName("PID");
 			writer.Write(PID);
@@ -89,6 +90,7 @@ namespace GameDataSelectUI
 			writer.WritePropertyName("channel");
 			writer.Write(channel);
 
+			writer.WriteObjectEnd();
 			return writer.ToString();
 		}
 
