@@ -509,7 +509,7 @@ public class GamesReward : MonoBehaviour
 
 		// Example: "1~10" gives min 1 and max 10, and a single number gives min = max. Any other
 		// piece count adds no band.
-		string[] split = text.Split(new string[]{"~",Localization.LocalizeStatic("GAMES81"), "%"}, StringSplitOptions.RemoveEmptyEntries);
+		string[] split = text.Split(new string[]{"~",Localization.LocalizeStatic("GAMES81"), Localization.Localize("GAMES85"), "%"}, StringSplitOptions.RemoveEmptyEntries);
 		if (split.Length == 1)
 		{
 			data = new RewardMatchData();
@@ -518,7 +518,7 @@ public class GamesReward : MonoBehaviour
 		{
 			data = new RewardMatchData();
 			data.min = Convert.ToInt32(split[0]);
-			data.max = Convert.ToInt32(split[1]);
+			data.max = split[1].Contains(Localization.LocalizeStatic("ARENA_REWARD2")) ? int.MaxValue : Convert.ToInt32(split[1]);
 		}
 
 		if( null != data )
