@@ -11,8 +11,7 @@ public class GamesRewardData
 	public int[]						type;
 	public int[]						qty;
 	/// <summary>
-	/// itemId and subData start with two slots. The server reward parser writes into them without
-	/// resizing, so it takes at most two rewards.
+	/// itemId and subData start with two slots. The parsers grow them when more rewards are read.
 	/// </summary>
 	public int[] 						itemId	= new int[2];
 	public string[]						subData	= new string[] {string.Empty, string.Empty};
@@ -66,8 +65,9 @@ public class GamesRewardData
 		     && null != itemId && itemId.Length > index
 		     && null != qty && qty.Length > index)
 		{
-			// subData is not length-checked, so index must fit its slots.
-			IRewardSubData rewardSubData = CommonUtil.GetRewardSubDataWithType(type[index], subData[index]);
+			// An index past the subData slots uses empty sub data.
+			string sub = (null != subData && subData.Length > index) ? subData[index] : string.Empty;
+			IRewardSubData rewardSubData = CommonUtil.GetRewardSubDataWithType(type[index], sub);
 			RewardData	data = new RewardData(type[index], itemId[index], qty[index], rewardSubData);
 			return data;
 		}
@@ -190,9 +190,11 @@ public class GamesRewardDataManager : IDataManager
 					string[] arrValue = strValue.Split(new string[]{","}, System.StringSplitOptions.RemoveEmptyEntries);
 					if (null != arrValue)
 					{
+						if (arrValue.Length > data.subData.Length)
+							data.subData = new string[arrValue.Length];
 						for (int k = 0; k < arrValue.Length; k++)
 						{
-							// More than two comma parts would overrun the two subData slots.
+							// subData holds at least as many slots as comma parts.
 							data.subData[k] = arrValue[k];
 						}
 					}
@@ -400,10 +402,11 @@ public class GamesRewardDataManager : IDataManager
 		{
 			if (JsonUtil.IsArrayEndToken(reader))
 			{
-				// type and qty are sized to the parsed count, but itemId and subData keep their
-				// preset slots.
+				// type and qty are sized to the parsed count; itemId and subData grow when too small.
 				data.type = new int[list.Count];
 				data.qty = new int[list.Count];
+				if (data.itemId.Length < list.Count) System.Array.Resize(ref data.itemId, list.Count);
+				if (data.subData.Length < list.Count) System.Array.Resize(ref data.subData, list.Count);
 
 				list.Sort((a,b)=>{return a.index < b.index ? -1 : 0;});
 
