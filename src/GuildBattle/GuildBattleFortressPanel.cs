@@ -760,7 +760,7 @@ namespace GuildBattle
 						break;
 
 					case LitJson.JsonToken.ObjectEnd:
-						break;
+						return;
 
 					case LitJson.JsonToken.PropertyName:
 						if (JsonUtil.IsPropertyName(reader, "guild_stone"))
