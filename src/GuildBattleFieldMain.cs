@@ -894,10 +894,9 @@ public class GuildBattleFieldMain : MonoBehaviour, IEventListener, IEscapeListen
 
     private void MagicBookSelectTile(short a_tileIndex)
     {
-        // Find returns 0 when no entry matches, so only a positive result counts as a listed
-        // target.
-        short existValue = this._saveTileIndex.Find((x) => { return x == a_tileIndex; });
-        if (existValue > 0)
+        // Only an index present in the highlighted list counts as a listed target.
+        bool existValue = this._saveTileIndex.Exists((x) => { return x == a_tileIndex; });
+        if (existValue)
         {
             GuildMagicBookPopup.instance.Show(E_MB_POPUP_TYPE.eMPT_USE, a_tileIndex, GuildMagicBookSelect.instance.selectedMagicBookIndex, false, null, string.Empty);
             this.SelectModeCancel();
