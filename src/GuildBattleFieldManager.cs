@@ -827,10 +827,10 @@ public class GuildBattleFieldManager : TManager<GuildBattleFieldManager> {
 
 	public void AddLog(GuildBFLog log) {
 		bool isEmpty = false;
-		// At the cap the last entry is removed before the new one is appended, so the count stays
+		// At the cap the oldest entry is removed before the new one is appended, so the count stays
 		// at MAXLOGCOUNT; isEmpty tells the UI an entry was dropped.
 		if (this.logList_.Count >= MAXLOGCOUNT) {
-			this.logList_.RemoveAt (this.logList_.Count-1);
+			this.logList_.RemoveAt (0);
 			isEmpty = true;
 		}
 
