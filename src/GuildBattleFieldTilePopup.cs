@@ -402,7 +402,7 @@ public class GuildBattleFieldTilePopup : AbstractPopupUI<GuildBattleFieldTilePop
             labelNotice_.gameObject.SetActive(true);
             labelNotice_.text = strNotice;
         }
-        else
+        else if (activeBtn != BTN_STATE.NONE)
         {
             // buttons_ must be ordered like BTN_STATE: join battle, join defence, withdraw. The
             // enum value is used directly as the index.
