@@ -86,6 +86,7 @@ public class GuildChatClient : MonoBehaviour {
 	{
 		// A fresh NetClient has no handlers, proxy or stub, so they are attached again. The same
 		// proxy and stub objects are reused.
+		m_client.Disconnect();
 		m_client = null;
 		m_client = new NetClient();
 		processCallBack();
@@ -1016,13 +1017,13 @@ public class GuildChatClient : MonoBehaviour {
 		{
 			retry_count = 0;
 		}
-		m_state = State.NotConnected;
-		m_last_disconnected_time = DateTime.Now;
-
-		if (doDisconnect == true && m_state == State.Connected)
+		if (doDisconnect == true && m_state != State.NotConnected)
         {
 			m_client.Disconnect ();
 		}
+
+		m_state = State.NotConnected;
+		m_last_disconnected_time = DateTime.Now;
 	}
 
 	public State GetConnectionStatus()
