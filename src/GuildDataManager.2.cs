@@ -392,7 +392,7 @@ public class GuildDataManager : IDataManager
 					m_monsterExpTable.Add(level, exp);
 				}
 
-				if (m_nMaxGuildMonsterLevel < level)
+				if (m_nMaxGuildMonsterLevel <= level)
 				{
 					m_nMaxGuildMonsterLevel = level + 1;
 				}
