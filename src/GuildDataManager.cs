@@ -179,9 +179,9 @@ public class GuildLabData
 
         if (null != data)
         {
-            // Returns the ability name for that level, or an empty string when the level has no
+            // Returns the ability tip text for that level, or an empty string when the level has no
             // entry.
-            return data.GetNameString();
+            return data.GetAbilityString();
         }
 
         return string.Empty;
