@@ -137,9 +137,10 @@ public class GuildLobbyBuilding : MonoBehaviour
 					StartCoroutine( "OnFinishLevelupRoutine" );
 
 					// The level-up has now started, so prev is synced to stop the next UpdateUI
-					// from replaying it. This block runs before the texture block below, which
-					// compares the same two fields.
-					m_levelPrev = m_level;
+					// from replaying it. When a previous-level texture exists, the texture block
+					// below compares the same two fields and syncs them itself.
+					if( null == m_texturePerv )
+						m_levelPrev = m_level;
 				}
 				else
 				{
