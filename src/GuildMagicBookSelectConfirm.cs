@@ -70,6 +70,7 @@ public class GuildMagicBookSelectConfirm : MonoBehaviour, IEscapeListener
     {
         // The panel is hidden before the callback runs, so the callback may show it again.
         gameObject.SetActive(false);
+        LobbySceneBase.RemoveEscapeUI(this);
         _callBack();
     }
 
