@@ -189,7 +189,7 @@ public class GuildMonsterEat : MonoBehaviour
 		// Captured before the overwrite so the gauge animates from the old value.
 		int beforeMonsterPoint = monster_data.satietyPoint;
 
-		Dictionary<int, int> dic_feed_list = GetMonsterFeedsList(data.detail.monster_feeds.satiety_feed_1, data.detail.monster_feeds.satiety_feed_2, data.detail.monster_feeds.satiety_feed_3, data.detail.monster_feeds.satiety_feed_4, data.detail.monster_feeds.satiety_feed_5);
+		Dictionary<int, int> dic_feed_list = (data.detail.monster_feeds == null) ? new Dictionary<int, int>() : GetMonsterFeedsList(data.detail.monster_feeds.satiety_feed_1, data.detail.monster_feeds.satiety_feed_2, data.detail.monster_feeds.satiety_feed_3, data.detail.monster_feeds.satiety_feed_4, data.detail.monster_feeds.satiety_feed_5);
 		List<CyraVan.SimpleMoneyData> simpleMoneyList = new List<CyraVan.SimpleMoneyData>(monster_data.eatHaveTable.Count);
 		// _befCnt must be read before the SetEatHaveCountFromType loop below replaces the counts.
 		// Types missing from the response keep the default _curCnt.
