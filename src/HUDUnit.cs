@@ -122,7 +122,7 @@ public abstract class HUDUnit : MonoBehaviour {
 			}
 
 			if (visible) {
-				Vector3 wldPos = hudCamera.transform.InverseTransformPoint(tm.position);
+				Vector3 wldPos = hudCamera.transform.InverseTransformPoint(hudCamera.ViewportToWorldPoint(screenPoint));
                 // Only offset.y is used. For example, offset.y 50 puts the HUD 250 units above the
                 // target.
                 wldPos.y = wldPos.y + 200 + offset.y;
