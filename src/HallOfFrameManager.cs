@@ -447,6 +447,7 @@ public class HallOfFrameManager
 		call_func = null;
 		// The next access to instance creates a fresh manager without the ranking lists loaded
 		// here.
+		isLoad_ = false;
 		instance_ = null;
 	}
 }
