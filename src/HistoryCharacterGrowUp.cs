@@ -83,7 +83,9 @@ public class HistoryCharacterGrowUp : MonoBehaviour
         m_selectedCharacterID = characterID;
         m_selectedCharacterEnchantLv = enchantLv;
 
-        // Stages are built only on the first call; later selections reuse the existing arrays.
+        // Stages are rebuilt for every selection.
+        m_characterIDs = null;
+        m_characterEnchantLvs = null;
         if (m_characterIDs == null)
         {
             Setup();
