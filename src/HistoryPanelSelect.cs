@@ -120,7 +120,7 @@ public class HistoryPanelSelect : MonoBehaviour
 	}
 
     /// <summary>
-    /// Counts every opened entry of the slot's class again from CharacterDataManager, rather than
+    /// Counts the opened non-reward entries of the slot's class again from CharacterDataManager, rather than
     /// using the data stored at build time.
     /// </summary>
     public void UpdateHistoryBookSlot(CHARACTER_CLASS _characterClass = CHARACTER_CLASS.NONE)
@@ -143,7 +143,7 @@ public class HistoryPanelSelect : MonoBehaviour
                             if (null == _list[j])
                                 continue;
 
-			                if ( _list[j].isOpened )
+			                if ( _list[j].isOpened && false == CharacterDataManager.IsHistoryRewardMonster(_list[j].id) )
 			                {
                                 ++_openCount;
 			                }
