@@ -110,6 +110,7 @@ public class HistoryMonsterSlot : MonoBehaviour
     //새로 추가된 내용3.Character sprite display when no monster exists
     public void SetEmpty()
     {
+        id_ = 0;
         this.iconSprite.gameObject.SetActive(false);
         this.maxLvSprite.gameObject.SetActive(false);
         this.rewardBlock.gameObject.SetActive(false);

@@ -82,9 +82,12 @@ public class HistoryPetGrowUpUI : UnityEngine.MonoBehaviour, IEscapeListener
 		
 		for (int i = 0; i < _arrPetSlots.Length; ++i)
 		{
-			// Slots beyond the chain length are not touched.
+			// Slots beyond the chain length are emptied.
 			if (i >= lisPets.Count)
-				break;
+			{
+				_arrPetSlots[i].SetEmpty();
+				continue;
+			}
 
 			var petID = lisPets[i];
 			var petData = CharacterDataManager.GetPetData(petID);
