@@ -154,6 +154,10 @@ public class HistoryPetInfoUI : MonoBehaviour, IStatHoldCheckerListener
 		// Start at the sprite cap before SetPetData so its clamp lowers this to the pet's own cap.
 		// Setting it after SetPetData would skip the clamp.
 		_currentEnchantLevel = CommonConst.PET_SPRITE_MAX_ENCHANT_LV;
+		_currentSelectedNormalSkillItemIdx = 0;
+		_currentSelectedRareSkillItemIdx = 0;
+		_currentSelectedRareUniqueSkillItemIdx = 0;
+		_currentSelectedAwarkeHeroSKillItemIdx = 0;
 		SetPetData(characterID);
 		SetNeighborPetData(characterID);
 		UpdateUI();
@@ -583,6 +587,10 @@ public class HistoryPetInfoUI : MonoBehaviour, IStatHoldCheckerListener
 
 	void OnSelectCharacter(int characterID)
 	{
+		_currentSelectedNormalSkillItemIdx = 0;
+		_currentSelectedRareSkillItemIdx = 0;
+		_currentSelectedRareUniqueSkillItemIdx = 0;
+		_currentSelectedAwarkeHeroSKillItemIdx = 0;
 		SetPetData(characterID);
 		SetNeighborPetData(characterID);
 		UpdateUI();
