@@ -229,6 +229,10 @@ public class KakaoFriendListSlot : MonoBehaviour {
         {
             case 5:
                 text = "FRIEND34";
+                FriendManager.instance.SetUnreadMessage(1);
+                GlobalReferencingMonoBehaviour<EventManager>.Instance.dispatchEvent(new CustomEventObj(CustomEventObj.UI_MSG_NEW_UPDATE));
+
+                PopupUI.instance.ShowOk(Localization.Localize(text), null, string.Empty);
                 break;
             case 10:
                 text = "FRIEND36";
