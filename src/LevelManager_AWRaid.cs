@@ -607,7 +607,8 @@ public sealed class LevelManager_AWRaid : LevelManager, ICameraObserver
 
 		next._controlLock = prev._controlLock;
 		next.SetTargetObject(prev.targetObject, -1, false, false);
-		SetMyPlayerAI(next);
+		if (prev == GetMyPlayerAI())
+			SetMyPlayerAI(next);
 
 		// Every slot holding prev is replaced in place, so the HUD indexes stay the same.
 		for (int i = 0; i < myAIList.Count; ++i)
@@ -851,6 +852,11 @@ public sealed class LevelManager_AWRaid : LevelManager, ICameraObserver
 					{
 						return 1;
 					}
+					else if (X2.type != BuffType.Transform_Ready && X2.type != BuffType.Transform_State &&
+						(X1.type == BuffType.Transform_Ready || X1.type == BuffType.Transform_State))
+					{
+						return -1;
+					}
 					else
 					{
 						return 0;
@@ -1015,7 +1021,7 @@ public sealed class LevelManager_AWRaid : LevelManager, ICameraObserver
 
             destAI._aniCtrl.SendEffectSignal("transform_end");
 
-            if (transformAI == this.GetMyPlayerAI()){
+            if (destAI == this.GetMyPlayerAI()){
 				LevelManager.instance.AttachAudioListener(true);
 			}
 		}
