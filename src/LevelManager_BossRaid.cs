@@ -171,6 +171,10 @@ public sealed class LevelManager_BossRaid : LevelManager, ICameraObserver
                             {
                                 return 1;
                             }
+                            if ((x1.type == BuffType.Transform_Ready || x1.type == BuffType.Transform_State) && x2.type != BuffType.Transform_Ready && x2.type != BuffType.Transform_State)
+                            {
+                                return -1;
+                            }
                             return 0;
                         });
             }
@@ -319,7 +323,7 @@ public sealed class LevelManager_BossRaid : LevelManager, ICameraObserver
             }
             
             originalAI._aniCtrl.SendEffectSignal("transform_end", 0f);
-            if (transformAI == GetMyPlayerAI())  LevelManager.instance.AttachAudioListener(true);
+            if (originalAI == GetMyPlayerAI())  LevelManager.instance.AttachAudioListener(true);
         }
         if (bSound)
         {
@@ -574,7 +578,10 @@ public sealed class LevelManager_BossRaid : LevelManager, ICameraObserver
         // across the swap.
         next._controlLock = prev._controlLock;
         next.SetTargetObject(prev.targetObject);
-        SetMyPlayerAI(next);
+        if (prev == GetMyPlayerAI())
+        {
+            SetMyPlayerAI(next);
+        }
         for (int i=0; i<myAIList.Count; i++)
         {
             if (myAIList[i] == prev)
