@@ -27,8 +27,8 @@ public sealed class LevelManager_Chaos : LevelManager, ICameraObserver
     /// </summary>
     List<GameObject> listPrevObject = new List<GameObject>();
 
-    Shader vertexListSharder = Shader.Find("Transparent/VertexLit");
-    Shader baseCharacterShader = Shader.Find("Shader Forge/base_Character");
+    Shader vertexListSharder;
+    Shader baseCharacterShader;
     CharacterController bounder;
     SkinnedMeshRenderer[] skinnMeshRender;
     GameObject npcObj;
@@ -295,8 +295,8 @@ public sealed class LevelManager_Chaos : LevelManager, ICameraObserver
             // left on the hidden form.
             sourceAI._buffManager.ClearAllBuff(false);
             // The comparer returns 1 when only the second buff is Transform_Ready or
-            // Transform_State, which moves transform buffs ahead of the others before they are
-            // added to the new form.
+            // Transform_State and -1 when only the first is, which moves transform buffs ahead of
+            // the others before they are added to the new form.
             buffListCache.Sort(delegate(BuffData x1, BuffData x2)
             {
                 if (x1.type != BuffType.Transform_Ready && x1.type != BuffType.Transform_State)
@@ -305,6 +305,10 @@ public sealed class LevelManager_Chaos : LevelManager, ICameraObserver
                     {
                         return 1;
                     }
+                }
+                else if (x2.type != BuffType.Transform_Ready && x2.type != BuffType.Transform_State)
+                {
+                    return -1;
                 }
 
                 return 0;
@@ -336,6 +340,7 @@ public sealed class LevelManager_Chaos : LevelManager, ICameraObserver
                         Compass.instance.AttachCharacter(COMPASS_TYPE.eCT_NAVI, nextAI, null);
                     }
                 }
+                LevelManager.instance.AttachAudioListener(true);
             }
             else    // other is transform
             {
@@ -500,7 +505,7 @@ public sealed class LevelManager_Chaos : LevelManager, ICameraObserver
 
             prevAI._aniCtrl.SendEffectSignal("transform_end", 0.0f);
 
-            if (transformAI == this.GetMyPlayerAI())
+            if (transformAI == this.GetMyPlayerAI() || prevAI == this.GetMyPlayerAI())
             {
                 LevelManager.instance.AttachAudioListener(true);
             }
@@ -570,6 +575,9 @@ public sealed class LevelManager_Chaos : LevelManager, ICameraObserver
     protected override void Awake()
     {
         LevelManager.instance = this;
+
+        vertexListSharder = Shader.Find("Transparent/VertexLit");
+        baseCharacterShader = Shader.Find("Shader Forge/base_Character");
 
         this.gameObject.AddComponent<LevelRoundData>();
         this.gameObject.AddComponent<GimmickManager>();
@@ -953,6 +961,7 @@ public sealed class LevelManager_Chaos : LevelManager, ICameraObserver
     /// 540 체력 바 셋팅
     void OnSetBossHp(int maxhp)
     {
+        maxHp = maxhp;
         // Only in advance mode. The new AI only carries the HP values for the bar, which is shown
         // after 1.5 seconds.
         if (true == SharedData.IsChaosAdvance())
