@@ -1065,6 +1065,12 @@ public sealed class LevelManager_GuildOccupation : LevelManager, ICameraObserver
                     return 1;
                 }
 
+                if ((x2.type != BuffType.Transform_Ready && x2.type != BuffType.Transform_State) &&
+                   (x1.type == BuffType.Transform_Ready || x1.type == BuffType.Transform_State))
+                {
+                    return -1;
+                }
+
                 return 0;
             });
 
@@ -1304,7 +1310,7 @@ public sealed class LevelManager_GuildOccupation : LevelManager, ICameraObserver
         {
             var targetAI2 = enemyAIList[i];
 
-            if (null != targetAI2 && _myAIList_All[target] == targetAI2.targetObject)
+            if (null != targetAI2 && targetAI.cachedRootGameObject == targetAI2.targetObject)
             {
                 targetAI2.SetTargetObject(null);
             }
@@ -1618,10 +1624,14 @@ public sealed class LevelManager_GuildOccupation : LevelManager, ICameraObserver
             LevelUIManager.instance.pvpHUDAnimation[2].Play();
 
             LevelUIManager.instance.DestroyBuffIcon_Enemy();
-            // Assumes three enemies are loaded. GetEnemyAI returns null past the end of the list.
+            // Checks up to three enemies. GetEnemyAI returns null past the end of the list.
             for (int i = 0; i < 3; i++)
             {
                 var ai = GetEnemyAI(i);
+                if (null == ai)
+                {
+                    continue;
+                }
 
                 for (int skillIndex = 0; skillIndex < ai._skillManager.PassiveSkillList.Count; ++skillIndex)
                 {
