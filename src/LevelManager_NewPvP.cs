@@ -510,8 +510,11 @@ public sealed class LevelManager_NewPvP : LevelManager
 			if( _isMyCharLoading && _isRefreshHUDUI && !SharedData.IsMyPvPLoading )
 			{
 				InitCamera(true);
+				bool enemyLoading = _isEnemyLoading;
+				_isEnemyLoading = false;
 				_processTeamChangeUI();
-				_isRefreshHUDUI = false;
+				_isEnemyLoading = enemyLoading;
+				_isRefreshHUDUI = _isEnemyLoading;
 				
 				AudioManager.PlaySFX("summon_friend", 0.0f, false);
 			}
@@ -542,8 +545,11 @@ public sealed class LevelManager_NewPvP : LevelManager
 			if( _isEnemyLoading && _isRefreshHUDUI && !SharedData.isEnemyPvPLoading )
 			{
 				InitCamera(true);
+				bool myLoading = _isMyCharLoading;
+				_isMyCharLoading = false;
 				_processTeamChangeUI();
-				_isRefreshHUDUI = false;
+				_isMyCharLoading = myLoading;
+				_isRefreshHUDUI = _isMyCharLoading;
 				
 				AudioManager.PlaySFX("summon_friend", 0.0f, false);
 			}
@@ -1290,6 +1296,10 @@ public sealed class LevelManager_NewPvP : LevelManager
                     {
                         return 1;
                     }
+                }
+                else if (x2.type != BuffType.Transform_Ready && x2.type != BuffType.Transform_State)
+                {
+                    return -1;
                 }
 
                 return 0;
