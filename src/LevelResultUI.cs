@@ -129,7 +129,7 @@ public class LevelResultUI : MonoBehaviour, ILevelResultListener
 
 		m_root.SetActive(false);
 
-		if (m_resultPanel.m_isClearCameraMove && PlayerTargetCamera.instance != null)
+		if (m_resultPanel != null && m_resultPanel.m_isClearCameraMove && PlayerTargetCamera.instance != null)
 		{
 			PlayerTargetCamera.instance.ResetClearCameraMove();
 		}
@@ -213,14 +213,14 @@ public class LevelResultUI : MonoBehaviour, ILevelResultListener
 			m_resultPanel.PlayEndSound();
 		}
 
-		if (LevelManager.instance != null && m_resultPanel.m_isViewLevelUI == false)
+		if (LevelManager.instance != null && m_resultPanel != null && m_resultPanel.m_isViewLevelUI == false)
 		{
 			Debug.Log("ShowLevelUI(false)");
 			LevelManager.instance.ShowLevelUI (false);
 		}
 
 		// 결과 연출 재생여부
-		if (m_resultPanel.m_isClearCameraMove == true)
+		if (m_resultPanel != null && m_resultPanel.m_isClearCameraMove == true)
 		{
 			if (LevelScoreData.instance.isCleared == true)
 			{
