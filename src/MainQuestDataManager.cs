@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using LitJson;
 
 /// <summary>
@@ -86,7 +87,7 @@ public class MainQuestDialogData
 	{
 		if (m_datas.ContainsKey(key_))
 		{
-			return float.Parse(m_datas[key_]);
+			return float.Parse(m_datas[key_], CultureInfo.InvariantCulture);
 		}
 		
 		return 0f;
@@ -102,9 +103,9 @@ public class MainQuestDialogData
 			string[] datas = m_datas[key_].Split(',');
 			if (datas != null)
 			{
-				if (0 < datas.Length)	ret.x = float.Parse(datas[0]);
-				if (1 < datas.Length)	ret.y = float.Parse(datas[1]);
-				if (2 < datas.Length)	ret.z = float.Parse(datas[2]);
+				if (0 < datas.Length)	ret.x = float.Parse(datas[0], CultureInfo.InvariantCulture);
+				if (1 < datas.Length)	ret.y = float.Parse(datas[1], CultureInfo.InvariantCulture);
+				if (2 < datas.Length)	ret.z = float.Parse(datas[2], CultureInfo.InvariantCulture);
 			}
 		}
 
