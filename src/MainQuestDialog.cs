@@ -554,6 +554,8 @@ public class MainQuestDialog : MonoBehaviour, IEscapeListener
 				}
 			}
 
+			this.StopCoroutine("IAutoNextRoutine");
+
 			this.SetNeedPlayNextUpdate();
 		}
 	}
