@@ -336,8 +336,8 @@ public class MessageListSelectPopupUI : SearchingDataSystem, IEscapeListener
                 m_gridList.DeleteItem( data );
 
             m_messageDatas.Remove( data );
-            m_selectedMessage.Remove( messageSN );
-            CountSeletedMessagePerMsgType( data.msg_type, -1 );
+            if( m_selectedMessage.Remove( messageSN ) )
+                CountSeletedMessagePerMsgType( data.msg_type, -1 );
 
             SetNumberLabelSelectedCount(m_selectedMessage.Count);
             SetActiveButtonGet();
