@@ -98,7 +98,7 @@ public class MeteorBuff : HifBuff
 		}
 		else
 		{
-			base.CheckGotoHitState();
+			return base.CheckGotoHitState();
 			
 		}
 		return false;
