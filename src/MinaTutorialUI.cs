@@ -573,7 +573,6 @@ public class MinaTutorialUI : MonoBehaviour
 
 	void MoveToGameMode()
 	{
-		Next();
 		MoveToLobby();
 
 		LobbySceneBase.instance.SwitchScene(LobbyScene.Main, false);
