@@ -124,6 +124,12 @@ public class MissionControlShortcutPopupUI : MonoBehaviour, IEscapeListener
 
 		SharedData.missionShortcut_.Clear();
 
+		if( null == mMissionData )
+		{
+			EnableCollision(true);
+			return ;
+		}
+
 		for (int i=0, cnt = characterIMG.Length; i < cnt; ++i)
 			characterIMG[i].SetActive(false);
 
