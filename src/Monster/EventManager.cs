@@ -58,7 +58,14 @@ namespace Monster
 			while(m_dispatchList.Count > 0)
 			{
 				Event e = m_dispatchList.Dequeue();
-				Dispatcher(e.eventType,null,e.args);
+				try
+				{
+					Dispatcher(e.eventType,null,e.args);
+				}
+				catch(Exception ex)
+				{
+					Debug.LogException(ex);
+				}
 			}
 		}
 
@@ -69,14 +76,22 @@ namespace Monster
 				List<Event> funcList;					
 				m_dic.TryGetValue(eventType,out funcList);
 
+				List<Event> snapshot = new List<Event>(funcList);
 				int i = 0;
-				while(i < funcList.Count)
+				while(i < snapshot.Count)
 				{
-					Event e = funcList[i];
+					Event e = snapshot[i];
 
-					// Collected listeners are removed here without advancing i.
+					// Listeners removed by an earlier handler of this dispatch are passed over.
+					if(!funcList.Contains(e)){
+						++i;
+						continue;
+					}
+
+					// Collected listeners are removed from the registered list here.
 					if(!e.weakRef.IsAlive){
-						funcList.RemoveAt(i);
+						funcList.Remove(e);
+						++i;
 						continue;
 					}
 					IEventListener target = e.weakRef.Target as IEventListener;
