@@ -59,6 +59,9 @@ namespace Monster{
 							if(genType == typeof(string)){
 								list.Add(JsonUtil.GetValue(reader));
 							}
+							else if(genType == typeof(float) || genType == typeof(double) || genType == typeof(bool)){
+								list.Add(Convert.ChangeType(reader.Value, genType));
+							}
 							else{
 								list.Add(ParseJson(reader,genType));
 							}
@@ -164,23 +167,33 @@ namespace Monster{
 							if(prop ==null)
 							{
 								// For an unknown key, step onto its value and skip it. A scalar is
-								// used up by this Read alone; an array or object is read up to the
-								// first end token of its kind.
+								// used up by this Read alone; an array or object is read up to its
+								// matching end token.
 								reader.Read();
 								
 								if(reader.Token == JsonToken.ArrayStart)
 								{
+									int depth = 1;
 									do
 									{
 										reader.Read();
-									}while(reader.Token !=JsonToken.ArrayEnd);
+										if(reader.Token == JsonToken.ArrayStart || reader.Token == JsonToken.ObjectStart)
+											depth++;
+										else if(reader.Token == JsonToken.ArrayEnd || reader.Token == JsonToken.ObjectEnd)
+											depth--;
+									}while(depth > 0);
 								}
 								else if(reader.Token == JsonToken.ObjectStart)
 								{
+									int depth = 1;
 									do
 									{
 										reader.Read();
-									}while(reader.Token !=JsonToken.ObjectEnd);
+										if(reader.Token == JsonToken.ArrayStart || reader.Token == JsonToken.ObjectStart)
+											depth++;
+										else if(reader.Token == JsonToken.ArrayEnd || reader.Token == JsonToken.ObjectEnd)
+											depth--;
+									}while(depth > 0);
 								}
 								
 								continue;
@@ -247,7 +260,7 @@ namespace Monster{
 
 		public static float GetValueFloat(JsonReader reader)
 		{
-			return float.Parse(GetValue(reader));
+			return float.Parse(GetValue(reader), System.Globalization.CultureInfo.InvariantCulture);
 		}
 
 		/// <summary>
@@ -261,7 +274,7 @@ namespace Monster{
 			
 			System.Collections.Generic.List<T> list = new System.Collections.Generic.List<T>();
 			for(int i=0; i<array.Length; i++)
-				list.Add((T)Convert.ChangeType(array[i], typeof(T)));
+				list.Add((T)Convert.ChangeType(array[i], typeof(T), System.Globalization.CultureInfo.InvariantCulture));
 			
 			return list;
 		}
