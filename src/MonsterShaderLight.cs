@@ -226,7 +226,7 @@ public class MonsterShaderLight : MonsterShaderProcess
                         light = _adjencyLights[i] as CharacterLight;
                         if (light != null)
                         {
-                            defaultRange += light.FallOffRange;
+                            defaultRange = (count > 0 ? defaultRange : 0f) + light.FallOffRange;
                             count++;
                         }
                     }
