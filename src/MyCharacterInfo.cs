@@ -1071,12 +1071,8 @@ public class MyCharacterInfo : MyCharacterBaseInfo, Monster.IEventListener
 			{
 				detailedInfoObj.Show(m_status);
 			}
-			else
-			{
-				detailedInfoObj.Close();
-			}
 		}
-		else
+		else if(null != detailedInfoObj)
 		{
 			detailedInfoObj.Close();
 		}
