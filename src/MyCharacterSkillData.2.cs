@@ -399,7 +399,7 @@ public class MyCharacterSkillDatas
 			
 			// A Transform_State buff on the base prefab pulls in the transformed prefab (negative
 			// id) as TRANS data. The recursive call passes TRANS, so it never recurses again.
-			if( type == CHAR_SKILL_DATA_TYPE.BASE &&  skillManager[0].GetBuffDataList(BuffType.Transform_State) != null)
+			if( type == CHAR_SKILL_DATA_TYPE.BASE && 0 < skillManager.Length && skillManager[0].GetBuffDataList(BuffType.Transform_State) != null)
 			{
 				SetDatasByCharacterPrefab(character, CHAR_SKILL_DATA_TYPE.TRANS, CharacterDataManager.GetCharacterPrefab(character < 0 ? character : character * -1), enchant_lv);
 			}
