@@ -162,7 +162,7 @@ public class MyCharacterSkillIcons : MonoBehaviour
                 }
 
                 // baseList keeps the stored skill order, not the changed one.
-                if (m_skills.m_activeSkills[i].datas.ContainsKey(CHAR_SKILL_DATA_TYPE.BASE))
+                if (i < m_skills.m_activeSkills.Count && m_skills.m_activeSkills[i].datas.ContainsKey(CHAR_SKILL_DATA_TYPE.BASE))
                     m_baseList.Add(new CharacterSkillIcon(m_skills.m_activeSkills[i].skillIndex, m_skills.m_activeSkills[i].datas[CHAR_SKILL_DATA_TYPE.BASE].iconNumber));
             }
         }
