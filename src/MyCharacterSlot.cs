@@ -380,6 +380,9 @@ public class MyCharacterSlot : CharacterSlotBase, Monster.IEventListener
 	{
 		this._isBan = data.isBan;
 		this.SetData(data.data, true, data.isUsing, data.isUpdateSlotState);
+		this._isBan = data.isBan;
+		this.isInit_ = false;
+		this.UpdateUI();
 		this.SetClickListener(data.onClickListener);
 	}
 
