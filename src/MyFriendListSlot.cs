@@ -272,10 +272,10 @@ public class MyFriendListSlot : MonoBehaviour
 				}
 			}
 
-			// The battle button is shown in every tab. Only a dormant friend in PANG_HACKER hides
-			// it again below.
+			// The battle button is shown in every tab once the battle cooldown has passed. Only a
+			// dormant friend in PANG_HACKER hides it again below.
 			if (battleBtn != null)
-				battleBtn.gameObject.SetActive(true);	// 대전 버튼
+				battleBtn.gameObject.SetActive(IsFriendBattleAble());	// 대전 버튼
 			
 			if (curTab == FRIEND_TAB.PANG_HACKER)
 			{
@@ -315,6 +315,10 @@ public class MyFriendListSlot : MonoBehaviour
 				}
 
 			}
+
+			StopCoroutine("UpdateBattleTimer");
+			if (battleBtn != null && !IsFriendBattleAble() && !(curTab == FRIEND_TAB.PANG_HACKER && IsDormantUser()))
+				StartCoroutine("UpdateBattleTimer");
 
 			// These are fixed x positions used when the valentine event is off.
 			if (FriendManager.instance.myData.valentine_event == false)
