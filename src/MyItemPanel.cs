@@ -112,7 +112,6 @@ public class MyItemPanel : MonoBehaviour {
 	}
 	
 	void OnDisable() {
-		gameObject.SetActive(false);
 		// Listeners are removed only while the EventManager still exists.
 		if(EventManager.IsCreated()) {
 			EventManager.Instance.removeEventListener(CustomEventObj.MYITEMPANEL_ITEM_STATE_CHANGE, gameObject);
