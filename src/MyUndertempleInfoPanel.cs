@@ -97,7 +97,7 @@ public class MyUndertempleInfoPanel : MonoBehaviour
         GameMode mode = SharedData.GetGameMode(-1);
         if (GameMode.UnderTemple == mode)            // 시공의 유적
         {
-            if (null != m_nameLabel)
+            if (null != m_nameLabel && mNowStageData != null)
             {
                 // Hard stages use a different name format. Both formats take the floor number as
                 // {0}.
@@ -106,11 +106,11 @@ public class MyUndertempleInfoPanel : MonoBehaviour
                 else
                     m_nameLabel.text = string.Format(Localization.Localize("UNDERTEMPLE_UI5"), mNowStageData.NowFloor);
             }
-            if (null != m_modeSprite)
+            if (null != m_modeSprite && mNowStageData != null)
             {
                 m_modeSprite.spriteName = mNowStageData.ModeIconName;
             }
-            if (null != m_modeLabel)
+            if (null != m_modeLabel && mNowStageData != null)
             {
                 m_modeLabel.text = mNowStageData.ModeText;
             }
