@@ -51,8 +51,9 @@ public class NetChanceLandLastPoint : GenericPacket<NetChanceLandLastPoint> {
 		ResChanceLandLastPoint resParse = JsonMapper.ToObject<ResChanceLandLastPoint>(text);
 		// Logs the current stage as both start and end position, with -1 for the move end. The
 		// last flag is 1 when the result equals the stored bonus dice number, else 0.
-		CyraVan.ChanceLandDice(ChanceLandDataManager.instance.curStagePosition, resParse.detail.result, ChanceLandDataManager.instance.curStagePosition, ChanceLandDataManager.instance.userSelectPercent, ChanceLandDataManager.instance.userSelectDiceNum, -1, ChanceLandDataManager.instance.lastPointBonusDiceNum, (resParse.detail.result == ChanceLandDataManager.instance.lastPointBonusDiceNum) ? 1 : 0);
-		if (resParse.detail.rewardInfoList != null)
+		if (resParse != null && resParse.detail != null)
+			CyraVan.ChanceLandDice(ChanceLandDataManager.instance.curStagePosition, resParse.detail.result, ChanceLandDataManager.instance.curStagePosition, ChanceLandDataManager.instance.userSelectPercent, ChanceLandDataManager.instance.userSelectDiceNum, -1, ChanceLandDataManager.instance.lastPointBonusDiceNum, (resParse.detail.result == ChanceLandDataManager.instance.lastPointBonusDiceNum) ? 1 : 0);
+		if (resParse != null && resParse.detail != null && resParse.detail.rewardInfoList != null)
 		{
 			CyraVan.ChanceLandReward(ChanceLandDataManager.instance.curStagePosition, ChanceLandDataManager.instance.RewardInfoToRewardData(resParse.detail.rewardInfoList));
 		}
