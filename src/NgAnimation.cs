@@ -5,12 +5,13 @@ public class NgAnimation
     static public AnimationClip SetAnimation(Animation tarAnimation, int tarIndex, AnimationClip srcClip)
     {
         int i = 0;
-		AnimationClip[] arClip = new AnimationClip[tarAnimation.GetClipCount() - tarIndex + 1];
+		AnimationClip[] arClip = new AnimationClip[tarAnimation.GetClipCount() - tarIndex - 1];
         foreach (AnimationState state in tarAnimation)
         {
             if (tarIndex == i)
             {
                 tarAnimation.RemoveClip(state.clip);
+                i++;
                 continue;
             }
 
@@ -19,6 +20,8 @@ public class NgAnimation
                 arClip[i - tarIndex - 1] = state.clip;
                 tarAnimation.RemoveClip(state.clip);
             }
+
+            i++;
         }
 
         // AddClip appends, so clips after the target slot are taken out first and re-added after
