@@ -670,7 +670,7 @@ public class OptionChangePopup : AbstractPopupUI<OptionChangePopup>, Monster.IEv
 		{
 			if (CheckCurrency(false))
 			{
-				OnClickRetry();
+				RequestChangeOption(true);
 			}
 			else
 			{
