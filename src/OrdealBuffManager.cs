@@ -164,6 +164,7 @@ public class OrdealBuffManager : MonoBehaviour
 		List<PassiveSkillData> passives = new List<PassiveSkillData> ();
 		// Outside Ordeal mode this returns an empty list, never null.
 		if (SharedData.GetGameMode () != GameMode.Ordeal) return passives;
+		if (null == _commonPassive) return passives;
 
 		for(int i=0;i<SharedData.ordealData.Count;++i)
 		{
