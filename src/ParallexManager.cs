@@ -44,7 +44,7 @@ public class ParallexManager : MonoBehaviour {
         deltaY_ = Mathf.Clamp(deltaY_, -1, 1);
 
         foreach (ObjectData obj in objs_) {
-            Vector2 v = new Vector2();
+            Vector2 v = new Vector2(obj.x, obj.y);
 
             if (fix_x == false) {
                 v.x = obj.x + obj.obj.xOffset*deltaX_;        
