@@ -75,9 +75,9 @@ public class PartyMove : State {
 		if (_ai.partyIndex == 1) {
 			newPos.x = -1;
 		}
-		// The offset of (±1, 0, -1) is turned by the inverse of the player's rotation and then
+		// The offset of (±1, 0, -1) is turned by the player's rotation and then
 		// added to the player's position.
-		newPos = Quaternion.Inverse(player.transform.rotation) * newPos;
+		newPos = player.transform.rotation * newPos;
 		return newPos + player.transform.position;
 	}
 	
