@@ -55,8 +55,8 @@ public class Patrol : State {
 			return;
 		}
 
-		// With one patrol point or none, the character wanders around patrolPoints[0] instead of
-		// walking a route.
+		// With one patrol point, the character wanders around patrolPoints[0] instead of walking a
+		// route; with none it does not wander.
 		if(_ai.data.patrolPoints.Length <= 1) {
 			if(_ai.data.firstAttack) {
 				GameObject target = _ai.FindClosestTarget(_ai.data.sight);
@@ -76,7 +76,7 @@ public class Patrol : State {
 			if(0 < remainTime_) {
 				remainTime_ -= Time.deltaTime;
 			}
-			else if(false == bWaitingDestination && 0 < _ai.data.patrolDist) {
+			else if(false == bWaitingDestination && 0 < _ai.data.patrolDist && 0 < _ai.data.patrolPoints.Length) {
 				GameObject pointObject = LevelRoundData.instance.GetRegenPoint(_ai.data.patrolPoints[0]);
 				// Beyond patrolDist from point 0 it walks back; otherwise it picks a random spot
 				// between 0.6 and patrolDist away.
