@@ -234,6 +234,11 @@ public class PetEnchantExpDataManager : IDataManager
 		{
 			for (int i = 0; i < materials.Count; i++)
 			{
+				if (calData.LevelAfter >= enchantMaxLevel)
+				{
+					break;
+				}
+
 				// Entries that are not PetData, or that have no material row, add no price or
 				// points.
 				PetData pet = materials[i] as PetData;
