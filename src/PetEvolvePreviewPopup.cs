@@ -295,19 +295,19 @@ public class PetEvolvePreviewPopup : AbstractPopupUI<PetEvolvePreviewPopup>, Mon
 				m_normalSkill.character = pData.character;
 				m_normalSkill.skillIndex = 0;
 
-				m_normalSkill.datas.Add(type, new MyCharacterSkillData.Data(pData.NormalSkillData, pData.enchant_lv, -1, string.Empty, false));
+				m_normalSkill.datas[type] = new MyCharacterSkillData.Data(pData.NormalSkillData, pData.enchant_lv, -1, string.Empty, false);
 
 				// Rare Skill1
 				m_rareSkill_1.character = pData.character;
 				m_rareSkill_1.skillIndex = 0;
 
-				m_rareSkill_1.datas.Add(type, new MyCharacterSkillData.Data(pData.RareSkillData, pData.enchant_lv, -1, string.Empty, false));
+				m_rareSkill_1.datas[type] = new MyCharacterSkillData.Data(pData.RareSkillData, pData.enchant_lv, -1, string.Empty, false);
 
 				// Rare Skill2
 				m_rareSkill_2.character = pData.character;
 				m_rareSkill_2.skillIndex = 0;
 
-				m_rareSkill_2.datas.Add(type, new MyCharacterSkillData.Data(pData.RareUniqueSkillData, pData.enchant_lv, -1, string.Empty, false));
+				m_rareSkill_2.datas[type] = new MyCharacterSkillData.Data(pData.RareUniqueSkillData, pData.enchant_lv, -1, string.Empty, false);
 
 				Debug.Log("Normal(type1): skill_type : " + pData.normal_skill_type + ", grade : " + pData.grade + ", rare_grade : " + pData.rare_grade );
 				Debug.Log("Rare_1(type2): skill_type : " + pData.rare_skill_type + ", grade : " + pData.grade + ", rare_grade : " + pData.rare_grade );
