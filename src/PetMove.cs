@@ -63,7 +63,7 @@ public class PetMove : State {
 				// The pet keeps walking while the path is unfinished or while a living player is
 				// more than distance + 0.5 away. The extra 0.5 stops it from restarting right
 				// where it halted.
-				if(false == IsReachedToDestination() || (null != m_targetAI && false == m_targetAI.IsDead() && false == CheckPlayerDistance(m_targetAI,distance + 0.5f))) {
+				if(null != m_targetAI && (false == IsReachedToDestination() || (false == m_targetAI.IsDead() && false == CheckPlayerDistance(m_targetAI,distance + 0.5f)))) {
 					// The target point is distance units behind the player's facing, 3 by default.
 					m_dest = m_targetAI.cachedRootTransform.position - m_targetAI.cachedRootTransform.forward * distance;
 					_ai.SetTargetObject(null, -1, false,false);
