@@ -171,6 +171,11 @@ public class PetSlot : PetSlotBase, Monster.IEventListener
 			return;
 		}
 
+		if( mData == null ){
+			ExcuteClickListener();
+			return;
+		}
+
 		mData.isNew = false;
 		if( _newObj != null )
 			_newObj.SetActive(mData.isNew);
