@@ -18,10 +18,10 @@ public class PinchToZoomEvent : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 
-		if (null == eventBlockCamera_) return;
+		bool hasBlockCamera = null != eventBlockCamera_;
 
 		// While collision is off, the camera is only switched back on and no pinch is read.
-		if( !eventBlockCamera_.IsCollisionEnabled() ) 
+		if( hasBlockCamera && !eventBlockCamera_.IsCollisionEnabled() ) 
 		{
 			if( !eventBlockCamera_.enabled )
 				eventBlockCamera_.enabled = true;
@@ -52,7 +52,7 @@ public class PinchToZoomEvent : MonoBehaviour {
 
 			// 이펙트 부하로 인해 줌아웃 되지 않는 문제가 있어
 			// 줌인 / 줌아웃 처리가 되는 동안 화면상의 이펙트를 처리하지 않도록 함.
-			if( true == eventBlockCamera_.enabled ) 
+			if( hasBlockCamera && true == eventBlockCamera_.enabled ) 
 			{
 				eventBlockCamera_.enabled = false;
 				Debug.Log(">>>>>>>> eventBlockCamera_.enabled :" + eventBlockCamera_.enabled);
@@ -60,7 +60,7 @@ public class PinchToZoomEvent : MonoBehaviour {
 		}
 		else
 		{
-			if( !eventBlockCamera_.enabled ) 
+			if( hasBlockCamera && !eventBlockCamera_.enabled ) 
 			{
 				eventBlockCamera_.enabled = true;
 				Debug.Log(">>>>>>>> eventBlockCamera_.enabled :" + eventBlockCamera_.enabled);
