@@ -1182,7 +1182,7 @@ public abstract class PlatformPlugins : MonoBehaviour
 		
 		string split_version_tag = SystemInfo.operatingSystem.Replace("iPhone OS ", string.Empty);
 		
-		float.TryParse(split_version_tag.Substring(0,1), out system_version);
+		float.TryParse(split_version_tag.Split('.')[0], out system_version);
 		
 		return system_version;
 	}
