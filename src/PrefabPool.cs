@@ -155,7 +155,9 @@ public class PrefabPool : TManager<PrefabPool> {
 		public void Collect( GameObject obj )
 		{
 			// The object is added to the inactive list even when it was not found among the active
-			// ones.
+			// ones, unless it is already in the inactive list.
+			if( deactivatedPool_.Contains( obj ) ) return;
+
 			activatedPool_.Remove( obj );
 
 			ResetObject( obj );
