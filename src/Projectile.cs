@@ -1563,7 +1563,7 @@ public class Projectile : MonoBehaviour
 				// Each AI is hit at most once per straight flight. Reset clears this list.
 				if (checkList.Contains(aI2))
 				{
-					return false;
+					continue;
 				}
 				checkList.Add(aI2);
 				return true;
@@ -1580,7 +1580,7 @@ public class Projectile : MonoBehaviour
 				{
 					if (checkList.Contains(ai))
 					{
-						return false;
+						continue;
 					}
 					checkList.Add(ai);
 					return true;
