@@ -354,7 +354,7 @@ public class ProjectileData : ICopyTo
 		projectileData.moveType = moveType;
 		projectileData.moveTypeParam = moveTypeParam;
 		projectileData.targetPosition = targetPosition;
-		projectileData.maxHitDestroy = true;
+		projectileData.maxHitDestroy = maxHitDestroy;
 		projectileData.hitDestroy = hitDestroy;
 		projectileData.selfHitDestroy = selfHitDestroy;
 		projectileData.time = time;
