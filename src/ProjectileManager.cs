@@ -169,7 +169,23 @@ public class ProjectileManager : MonoBehaviour {
 		}
 		else
 		{
-			StartCoroutine(DelayedCreate(d, normalHitData, criticalHitData, criticalRate, beyondCriticalRate, hitter, target));
+			StartCoroutine(RunDelayedCreate(DelayedCreate(d, normalHitData, criticalHitData, criticalRate, beyondCriticalRate, hitter, target), null, delegate(Projectile p) {
+				if(staticDestroyTime > 0 )
+				{
+					p.SetDestroyTime(staticDestroyTime);
+				}
+				if( normalHitData != null && normalHitData.ai != null )
+				{
+					if( normalHitData.ai.IsCharacter() && p.gameObject.layer != LayerMask.NameToLayer("Character") )
+					{
+						CommonUtil.ChangeLayer(p.gameObject, LayerMask.NameToLayer("Character"));
+					}
+					else if( normalHitData.ai.IsMob() && p.gameObject.layer != LayerMask.NameToLayer("Monster") )
+					{
+						CommonUtil.ChangeLayer(p.gameObject, LayerMask.NameToLayer("Monster"));
+					}
+				}
+			}));
 		}
 	}
 	
@@ -233,7 +249,16 @@ public class ProjectileManager : MonoBehaviour {
 		}
 		else
 		{
-			StartCoroutine(DelayedCreate(d, normalHitData, criticalHitData, criticalRate, beyondCriticalRate, hitter, target));
+			StartCoroutine(RunDelayedCreate(DelayedCreate(d, normalHitData, criticalHitData, criticalRate, beyondCriticalRate, hitter, target), delegate(Transform t) {
+				if( !d.targetPosition )
+				{
+					t.position += pos - hitter.transform.position;
+				}
+				if(lookTarget)
+				{
+					t.rotation = Quaternion.LookRotation((target.transform.position - pos).normalized);
+				}
+			}, null));
 		}
 	}
 
@@ -303,7 +328,11 @@ public class ProjectileManager : MonoBehaviour {
 		}
 		else
 		{
-			StartCoroutine(DelayedCreate(d, normalHitData, criticalHitData, criticalRate, beyondCriticalRate, hitter, target));
+			d.posPath.Clear();
+			if (null != pos) {
+				d.posPath.AddRange (pos);
+			}
+			StartCoroutine(RunDelayedCreate(DelayedCreate(d, normalHitData, criticalHitData, criticalRate, beyondCriticalRate, hitter, target), null, null));
 		}
 	}
 
@@ -345,12 +374,32 @@ public class ProjectileManager : MonoBehaviour {
 		tm.localRotation = hitter.transform.rotation;
 
 		tm.parent = GetParentProjectile(data, hitter);
+		// The spawned transform is handed to RunDelayedCreate before Init.
+		yield return tm;
 		
 		Projectile projectileScript = AddComponentProjectile(projectileObj, data.type);
 		if(null != projectileScript)
 		{				
 			projectileScript.Init(data, normalHitData, criticalHitData, criticalRate, beyondCriticalRate, hitter, target, fixedPos);
 			projectileSetting(projectileObj, projectileScript);
+		}
+	}
+
+	private IEnumerator RunDelayedCreate(IEnumerator routine, Action<Transform> beforeInit, Action<Projectile> afterInit)
+	{
+		Transform created = null;
+		while (routine.MoveNext()) {
+			if (routine.Current is Transform) {
+				created = (Transform)routine.Current;
+				if (null != beforeInit) {
+					beforeInit(created);
+				}
+			} else {
+				yield return routine.Current;
+			}
+		}
+		if (null != created && null != afterInit) {
+			afterInit(created.GetComponent<Projectile>());
 		}
 	}
 
