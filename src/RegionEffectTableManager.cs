@@ -60,6 +60,8 @@ public class RegionEffectTableManager : IDataManager
     public bool IsAffectedInMyTeam()
     {
         RegionEffectData data = GetRegionEffectData(SharedData.stageIndex);
+        if (data == null)
+            return false;
         // Only filled slots are checked; a slot with no character data is left out. With no
         // characters the result is false.
         List<int> chaDataList = new List<int>();
