@@ -156,7 +156,8 @@ public class RenderQueueModifier : MonoBehaviour {
                     RenderQueueModifier pm = m_target.GetComponent<RenderQueueModifier>();
                     if (null != pm)
                     {
-                        return GetModifierRenderQueue(pm.GetModifierRenderQueue());
+                        int parentQueue = pm.GetModifierRenderQueue();
+                        return parentQueue == -2 ? -2 : GetModifierRenderQueue(parentQueue);
                     }
                 }
                 else if (null != widget.drawCall)
