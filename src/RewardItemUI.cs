@@ -780,6 +780,12 @@ public class RewardItemUI : MonoBehaviour, IEscapeListener
 			Show(title, data.iconpath, string.Empty, eventListener, methodName, string.Empty, true);
 		}
 
+		if(data == null)
+		{
+			closeButton.isEnabled = true;
+			return;
+		}
+
 		// showOnlySameCategoryIcon is true from ShowEquipmentRollingGacha and false for queued
 		// draws.
 		Texture[] textures = EquipDataManager.GetRandomIconTextures(item_id, rewardType, showOnlySameCategoryIcon);
@@ -797,6 +803,12 @@ public class RewardItemUI : MonoBehaviour, IEscapeListener
 			Show(title, data.iconpath, string.Empty, eventListener, methodName, string.Empty, true);
 		}
 		
+		if(data == null)
+		{
+			closeButton.isEnabled = true;
+			return;
+		}
+
 		Texture[] textures = SoulStoneDataManager.GetIconTextures(item_id, varation);
 		string alphaPath = CommonUtil.GetEquipAlphaTexturePath(SoulStoneDataManager.GetData(item_id).iconpath);
 		StartCoroutine(GachaRoutine(item_id, data.grade, data.name, textures, alphaPath));
@@ -809,6 +821,12 @@ public class RewardItemUI : MonoBehaviour, IEscapeListener
 		if(data != null)
 		{
 			Show(title, data.ItemIconPath, string.Empty, eventListener, methodName, string.Empty, true);
+		}
+
+		if(data == null)
+		{
+			closeButton.isEnabled = true;
+			return;
 		}
 
 		// The type is stored again because the roll's icon set and later text depend on
