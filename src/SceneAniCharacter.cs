@@ -90,7 +90,7 @@ public class SceneAniCharacter : SceneAniObject
 
             // In this overload the dust keeps the template's position as its local offset. The
             // private Load uses a fixed height of 0.5 instead.
-            if (DustEffect != null)
+            if (DustEffect != null && m_character != null)
             {
                 m_dustEffect = Instantiate(DustEffect, Vector3.zero, Quaternion.identity) as GameObject;
                 m_dustEffect.transform.parent = m_character.transform;
@@ -148,7 +148,7 @@ public class SceneAniCharacter : SceneAniObject
                 PlayAnimation(DefaultAni);
             }
 
-            if (DustEffect != null)
+            if (DustEffect != null && m_character != null)
             {
                 m_dustEffect = Instantiate(DustEffect, Vector3.zero, Quaternion.identity) as GameObject;
                 m_dustEffect.transform.parent = m_character.transform;
