@@ -72,7 +72,7 @@ public class SceneAniEffect : SceneAniObject
 
         // A delay of zero or less leaves the effect alive until the next Play or Load.
         if(delay > 0.0f)
-            StartCoroutine(DestroyRoutine(delay));
+            StartCoroutine("DestroyRoutine", delay);
     }
 
     private IEnumerator DestroyRoutine(float destroyTime)
