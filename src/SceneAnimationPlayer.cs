@@ -105,6 +105,7 @@ public class SceneAnimationPlayer : MonoBehaviour
     void OnEnable()
     {
         m_animation = GetComponent<Animation>();
+        isStop = false;
         if (m_animation == null)
         {
             Debug.LogError("m_animation has null.");
@@ -128,8 +129,8 @@ public class SceneAnimationPlayer : MonoBehaviour
     {
         if (m_animation != null)
         {
-            // Any frame where the Animation isn't playing and no OnStop is pending runs
-            // AnimationEnd. OnPause keeps isPlaying true by using speed 0.
+            // The first frame where the Animation isn't playing runs AnimationEnd once, unless
+            // OnStop stopped it. OnPause keeps isPlaying true by using speed 0.
             if (m_animation.isPlaying)
                 return;
             if (!isStop)
@@ -142,7 +143,7 @@ public class SceneAnimationPlayer : MonoBehaviour
         try
         {
             // On a token that fails to parse, the default value passed in is kept.
-            value = System.Convert.ToSingle(token);
+            value = System.Convert.ToSingle(token, System.Globalization.CultureInfo.InvariantCulture);
         }
         catch (Exception)
         {
@@ -161,7 +162,7 @@ public class SceneAnimationPlayer : MonoBehaviour
             m_aniCameraTM.gameObject.SetActive(false);
         }
 
-        isStop = false;
+        isStop = true;
 
         if (m_endCallBack != null)
         {
@@ -316,7 +317,7 @@ public class SceneAnimationPlayer : MonoBehaviour
     /// </summary>
     public void OnPlay()
     {
-        // The clip restarts from the beginning only after OnStop. After a pause, restoring speed 1
+        // The clip restarts from the beginning only after OnStop or its end. After a pause, restoring speed 1
         // resumes it in place.
         if (isStop)
         {
