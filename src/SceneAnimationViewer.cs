@@ -176,7 +176,7 @@ public class SceneAnimationViewer : AbstractPopupUI<SceneAnimationViewer>
         {
             // The previous music comes back only if the caller asked for BGM off or the cutscene
             // changed the music.
-            if (m_isBgmOff || m_aniPlayer.GetIsBgmOff())
+            if (m_isBgmOff || (m_aniPlayer != null && m_aniPlayer.GetIsBgmOff()))
             {
                 Debug.Log("Prev PlayBGM =" + m_prevAudioClip.name);
                 AudioManager.PlayBGM(m_prevAudioClip);
@@ -267,7 +267,7 @@ public class SceneAnimationViewer : AbstractPopupUI<SceneAnimationViewer>
 
         // When the clip is playing, this sets the player's stop flag, so its Update doesn't report
         // the end a second time.
-        m_aniPlayer.OnStop();
+        if (m_aniPlayer != null) m_aniPlayer.OnStop();
         OnAnimationEnd();
     }
 
