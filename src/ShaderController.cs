@@ -70,7 +70,7 @@ public class ShaderController : MonoBehaviour
                 else
                 {
                     Debug.Log("CheckMaterialState : " + _prevMaterialName);
-                    SkillMaterialData skillMatData = _materialInfo.FindData(_prevMaterialName);
+                    SkillMaterialData skillMatData = null != _materialInfo ? _materialInfo.FindData(_prevMaterialName) : null;
                     if (skillMatData != null)
                     {
                         _ai._charMaterial.ChangeMaterial(skillMatData.Material);
@@ -187,6 +187,9 @@ public class ShaderController : MonoBehaviour
             else
             {
                 Debug.Log(resName + " has not found.");
+                a_model.SetActive(true);
+                a_originModel = null;
+                _modelState = eCM_MODELSTATE.eNone;
             }
         }
         else
