@@ -28,14 +28,14 @@ public class ShadowManager : MonoBehaviour
         switch(a_shadowType)
         {
             case eShadowType.eST_Circle:        //circle shadow (dynamic)
-                // Circle mode only reactivates the plane. Any realShadow created earlier stays in
-                // place.
+                // Circle mode reactivates the plane and removes any realShadow created earlier.
                 ShowCicleShadow(true, a_destObject);
+                RemoveRealShadow(a_destObject);
                 break;
             case eShadowType.eST_RealTime:      //real shadow
                 ShowCicleShadow(false, a_destObject);
-                // Each real-time call adds another realShadow object, and nothing checks for an
-                // existing one.
+                // Each real-time call replaces any existing realShadow object with a new one.
+                RemoveRealShadow(a_destObject);
                 CreateRealShadow(a_destObject);
                 break;
         }
@@ -52,6 +52,21 @@ public class ShadowManager : MonoBehaviour
             {
                 tomsg[i].gameObject.SetActive(a_active);
                 break;
+            }
+        }
+    }
+
+    //remove shadow character
+    private void RemoveRealShadow(GameObject a_destObject)
+    {
+        SkinnedMeshRenderer[] renderers = a_destObject.GetComponentsInChildren<SkinnedMeshRenderer>(true);
+        for (int i = 0; i < renderers.Length; i++)
+        {
+            if (renderers[i].gameObject.name == "realShadow")
+            {
+                renderers[i].gameObject.SetActive(false);
+                Destroy(renderers[i].sharedMaterial);
+                Destroy(renderers[i].gameObject);
             }
         }
     }

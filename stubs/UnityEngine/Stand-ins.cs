@@ -114,6 +114,7 @@ namespace UnityEngine
 	{
 		public bool enabled { get; set; } = true;
 		public Material material { get; set; }
+		public Material sharedMaterial { get => material; set => material = value; }
 		public Material[] materials { get; set; } = new Material[0];
 		public int sortingOrder { get; set; }
 		public Bounds bounds { get; set; }
