@@ -1592,7 +1592,7 @@ public class SharedData
         if (gameMode == GameMode.Stage || gameMode == GameMode.Hell
             || gameMode == GameMode.Frontier || gameMode == GameMode.DespairWorld || gameMode == GameMode.Heaven)
         {
-            if (IsDailyStage())
+            if (IsDailyStage(stageIndex))
             {
                 type = AUTO_REPLAY_LIFE_TYPE.DAILY;
                 life = 1;
@@ -2364,7 +2364,7 @@ public class SharedData
     {
         Debug.LogWarning("Now Stage Index : -1");
         System.Text.StringBuilder sb = new System.Text.StringBuilder();
-        for (int i = 0; i < SharedData.stageIndexTrace.Count; i++)
+        for (int i = 0; SharedData.stageIndexTrace != null && i < SharedData.stageIndexTrace.Count; i++)
         {
             sb.Append(SharedData.stageIndexTrace[i]);
         }
@@ -3172,7 +3172,7 @@ public class SharedData
 	public static void SetMyPvPSlotByIndex(int a_index, long a_csn)
 	{
 		var max = m_myPvPSlotList.Count - 1;
-		if (max == 0 || max < a_index)
+		if (m_myPvPSlotList.Count == 0 || max < a_index)
 		{
 			SetMyPvPSlot(a_csn);
 		}
@@ -3562,7 +3562,8 @@ public class SharedData
 			{
 				if (myStatisticsList[jj].csn == myCSN)
 				{
-					myStatisticsList[jj].skinIndex = StatData.skinIdx;
+					if (StatData != null)
+						myStatisticsList[jj].skinIndex = StatData.skinIdx;
 
 					isChangeNSetData = false;
 					break;
@@ -3603,7 +3604,8 @@ public class SharedData
 			{
 				if (enemyStatisticsList[jj].csn == enemyCSN)
 				{
-					enemyStatisticsList[jj].skinIndex = StatData.skinIdx;
+					if (StatData != null)
+						enemyStatisticsList[jj].skinIndex = StatData.skinIdx;
 
 					isChangeNSetData = false;
 					break;
