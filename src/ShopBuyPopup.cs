@@ -371,7 +371,8 @@ public class ShopBuyPopup : AbstractPopupUI<ShopBuyPopup>, IEscapeListener
 			if(m_data.IsValid() == true && checkKey == null)
 			{
 				m_buttonBuy.isEnabled = false;
-				lockButton.SetActive(true);
+				if(lockButton != null)
+					lockButton.SetActive(true);
 			}
 		}
 
