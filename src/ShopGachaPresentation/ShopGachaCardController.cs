@@ -100,6 +100,7 @@ namespace ShopGachaPresentation
 				resource = AssetBundleLoader.Load<GameObject>("ui/ShopGacha/ShopGacha_1SoulStone.prefab");
 				break;
 			case ShopGachaCardType.Pet:
+			case ShopGachaCardType.PetPackage:
 				resource = AssetBundleLoader.Load<GameObject>("ui/ShopGacha/ShopGacha_1Pet.prefab");
 				break;
 			}
