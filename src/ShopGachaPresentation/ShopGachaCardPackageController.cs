@@ -775,9 +775,9 @@ public class ShopGachaCardPackageController : MonoBehaviour, IEscapeListener
 		if(_textureBackground == null) {
 			return;
 		}
-		// true selects "GrayscaleLolTransparent" and false selects "Unlit/Texture". Awake passes
+		// false selects "GrayscaleLolTransparent" and true selects "Unlit/Texture". Awake passes
 		// false; the switch to idle and the full open pass true.
-		if(value == true) {
+		if(value == false) {
 			_textureBackground.shader = (Shader.Find("GrayscaleLolTransparent"));
 		}
 		else {
