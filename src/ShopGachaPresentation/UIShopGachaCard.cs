@@ -64,6 +64,7 @@ namespace ShopGachaPresentation
         private bool _isPlaying;
         private bool _updateYaw;
         private float _delta;
+        private bool _openAnimStarted;
 
         private OnFinishOpenAnimationEventReciever _onFinishOpenAnimationEvent;
 
@@ -210,6 +211,8 @@ namespace ShopGachaPresentation
 
             if (_subMeshAnimation != null)
             {
+                if (animationName == "open")
+                    _openAnimStarted = true;
                 if (_subMeshAnimation.GetClip(animationName) != null)
                     _subMeshAnimation.Play(animationName);
             }
@@ -269,9 +272,9 @@ namespace ShopGachaPresentation
                     else if (_subMeshAnimation != null)
                     {
                         // With a legacy Animation, the card counts as opened on the first frame
-                        // "open" is not playing. Opened then stops this check, so the callback
-                        // fires once.
-                        if (_subMeshAnimation.IsPlaying("open") == false)
+                        // after "open" was started that it is not playing. Opened then stops this
+                        // check, so the callback fires once.
+                        if (_openAnimStarted && _subMeshAnimation.IsPlaying("open") == false)
                         {
                             Opened = true;
                             CallOnFinishOpenAnimationEventReciever();
@@ -466,7 +469,7 @@ namespace ShopGachaPresentation
                 NcEffectBehaviour[] childEffects = _parentTM.GetComponentsInChildren<NcEffectBehaviour>();
                 for (int i = 0; i < childEffects.Length; i++)
                 {
-                    if (childEffects[i] != _parentTM)
+                    if (childEffects[i].transform != _parentTM)
                         childEffects[i].gameObject.SetActive(false);
                 }
             }
