@@ -31,7 +31,7 @@ namespace ShopGachaPresentation
             NcEffectBehaviour[] childEffects = _parentTM.GetComponentsInChildren<NcEffectBehaviour>();
             for (int i = 0; i < childEffects.Length; i++)
             {
-                if (childEffects[i] != _parentTM)
+                if (childEffects[i].transform != _parentTM)
                     childEffects[i].gameObject.SetActive(false);
             }
         }
