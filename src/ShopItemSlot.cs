@@ -160,6 +160,10 @@ public class ShopItemSlot : MonoBehaviour, Monster.IEventListener, IBillingResul
     void OnDestroy()
     {
         Monster.EventManager.RemoveEventListener(GlobalEvents.UpdateUIShopItemSlot, this);
+        if (ShopManager.instance != null)
+        {
+            ShopManager.instance.OnSuccessResponseEvent -= OnSuccessResponseEvent;
+        }
     }
 
     void Init()
@@ -167,6 +171,8 @@ public class ShopItemSlot : MonoBehaviour, Monster.IEventListener, IBillingResul
         isMonthlyShopItemUpdateTimer = false;
         isMonthlyMaterialUpdateTimer = false;
         isMonthlyCristalUpdateTimer = false;
+        isMonthlyFreeAutoEnchantUpdateTimer = false;
+        isDailySpecialGachaTimer = false;
         isUpdateTimer = false;
         isUpdateGachaRateTimer = false;
         isUpdateSpotItemTimer = false;
@@ -781,12 +787,12 @@ public class ShopItemSlot : MonoBehaviour, Monster.IEventListener, IBillingResul
                 }
 
                 // Counts the run of '1' days from today up to Saturday, and never wraps to Sunday.
-                // Finding a '0' ends the run and takes one off the count. On a Wednesday (3) with
+                // Finding a '0', or passing Saturday, ends the run and takes one off the count. On a Wednesday (3) with
                 // "0011100", indexes 3 and 4 give 2 and index 5 brings it back to 1, so one extra
                 // day is added to the end time.
-                for (int i = nowWeekDay; i <= (int)System.DayOfWeek.Saturday; i++)
+                for (int i = nowWeekDay; i <= (int)System.DayOfWeek.Saturday + 1; i++)
                 {
-                    if (arrWeekDay[i] == '0')
+                    if (i > (int)System.DayOfWeek.Saturday || arrWeekDay[i] == '0')
                     {
                         nRemainDay--;
                         break;
@@ -1596,10 +1602,10 @@ public class ShopItemSlot : MonoBehaviour, Monster.IEventListener, IBillingResul
             else
             {
                 // Once the cooldown reaches zero, the ShopManager timer for this item stops and
-                // the shop event data is requested again. isUpdateTimer stays true until
-                // OnSuccessResponseEvent clears it, so every 0.3 s tick before the response runs
-                // this branch again.
+                // the shop event data is requested again. isUpdateTimer is cleared here, so the
+                // request and the handler are added once.
                 ShopManager.StopTimerWithKey(data_.sn);
+                isUpdateTimer = false;
                 ShopManager.instance.OnSuccessResponseEvent += OnSuccessResponseEvent;
                 ShopManager.instance.RequestShopEvent_Refresh();
             }
