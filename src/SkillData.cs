@@ -252,12 +252,12 @@ public class SkillData : ICopyTo {
 	/// <returns></returns>
 	public bool HasRotate()
 	{
-		// The angle check reads the rotateType field, not RotateType. RotateAngleValueLegacy never
+		// The angle check reads RotateType for the current segment. RotateAngleValueLegacy never
 		// counts as a rotation here.
 		if (RotateToTarget == true)
 			return true;
 
-		if (this.RotateAngle != 0.0f && this.rotateType == SkillRotateType.RotateAngleValue)
+		if (this.RotateAngle != 0.0f && this.RotateType == SkillRotateType.RotateAngleValue)
 		{
 			return true;
 		}
@@ -650,7 +650,7 @@ public class SkillData : ICopyTo {
                                 // 여기서는 int, float, string으로 변환이 가능합니다.
                                 switch (fieldType.ToString())
                                 {
-                                    // Convert reads the text with the current culture. A null
+                                    // Convert reads a float with the invariant culture. A null
                                     // value gives 0, and text such as "1.5" throws
                                     // FormatException, which is logged. Text too large for the
                                     // type throws OverflowException, which this catch does not
@@ -673,7 +673,7 @@ public class SkillData : ICopyTo {
                                             try
                                             {
                                                 // Float으로 컨버팅이 되는지, 되지 않는지?
-                                                field.SetValue(obj, Convert.ToSingle(element.value));
+                                                field.SetValue(obj, Convert.ToSingle(element.value, System.Globalization.CultureInfo.InvariantCulture));
                                             }
                                             catch (System.FormatException fe)
                                             {
