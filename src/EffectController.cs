@@ -293,8 +293,8 @@ public class EffectController : MonoBehaviour
 		// the scale and the end frame.
 		if( splitParams.Length >= 3 )
 		{
-			float effectEndFrame = System.Convert.ToSingle( splitParams[splitParams.Length - 1] );
-			float effectScale = System.Convert.ToSingle( splitParams[splitParams.Length - 2] );
+			float effectEndFrame = System.Convert.ToSingle( splitParams[splitParams.Length - 1], System.Globalization.CultureInfo.InvariantCulture );
+			float effectScale = System.Convert.ToSingle( splitParams[splitParams.Length - 2], System.Globalization.CultureInfo.InvariantCulture );
 	        for( int paramIdx = 0; paramIdx < splitParams.Length - 2; ++paramIdx )
 	        {
 				// 짧게 유지되는 이펙트(히트 이펙트 등)도 effectTable에 추가한다.
@@ -858,7 +858,7 @@ public class EffectController : MonoBehaviour
 			return;
 		
 		StopCoroutine("WaitShakeCameraEffect");
-		StartCoroutine(WaitShakeCameraEffect( comp ));
+		StartCoroutine("WaitShakeCameraEffect", comp);
 	}
 	
 	private IEnumerator WaitStopEffect( sEffectPair pair )
