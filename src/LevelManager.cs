@@ -1070,8 +1070,8 @@ public class LevelManager : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Index 0 uses offset (-1, 0, -1), any other index uses (1, 0, -1), rotated by the inverse of
-	/// the player's rotation and added to the player's position.
+	/// Index 0 uses offset (-1, 0, -1), any other index uses (1, 0, -1), rotated by the player's
+	/// rotation and added to the player's position.
 	/// </summary>
 	Vector3 GetSummonPosition(int partyIndex) {
 		Vector3 zPos = new Vector3(-1.0f, 0.0f, -1.0f);
@@ -1080,7 +1080,7 @@ public class LevelManager : MonoBehaviour {
 		}
 		
 		Transform pTransform = _myPlayerAI.cachedRootTransform;
-		zPos = Quaternion.Inverse(pTransform.rotation) * zPos;
+		zPos = pTransform.rotation * zPos;
 		zPos += pTransform.position;
 		return zPos;
 	}
@@ -1520,7 +1520,7 @@ public class LevelManager : MonoBehaviour {
 				(x1, x2) =>
 				{
 					if( x1.type == BuffType.Transform_Ready || x1.type == BuffType.Transform_State )
-						return 0;
+						return ( x2.type == BuffType.Transform_Ready || x2.type == BuffType.Transform_State ) ? 0 : -1;
 					else if( x2.type == BuffType.Transform_Ready
 					|| x2.type == BuffType.Transform_State )
 						return 1;
@@ -1856,7 +1856,7 @@ public class LevelManager : MonoBehaviour {
 				(x1, x2) =>
 				{
 					if( x1.type == BuffType.Transform_Ready || x1.type == BuffType.Transform_State )
-						return 0;
+						return ( x2.type == BuffType.Transform_Ready || x2.type == BuffType.Transform_State ) ? 0 : -1;
 					else if( x2.type == BuffType.Transform_Ready
 					|| x2.type == BuffType.Transform_State )
 						return 1;
