@@ -612,6 +612,10 @@ Debug.Log ("ShowPvPInfo enemyData3 skinIdx :  " +enemyData3.skinIdx +" enemyAi3_
 					{
 						return 1;
 					}
+					if((x2.type != BuffType.Transform_Ready && x2.type != BuffType.Transform_State) && (x1.type == BuffType.Transform_Ready || x1.type == BuffType.Transform_State))
+					{
+						return -1;
+					}
 					
 					return 0;
 				}
