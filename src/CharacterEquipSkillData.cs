@@ -97,7 +97,7 @@ public class CharacterEquipSkillData : MonoBehaviour
 			{
 				// Only the first coolTime variation of this type counts. a_index indexes into
 				// limit, and float.Parse throws on non-numeric text.
-				return float.Parse( item.limit[a_index].value );
+				return float.Parse( item.limit[a_index].value, System.Globalization.CultureInfo.InvariantCulture );
 			}
 		}
 
@@ -224,7 +224,7 @@ public class CharacterEquipSkillData : MonoBehaviour
 						case "System.Single":
 							try
 							{
-								fi.SetValue(c, Convert.ToSingle(ll.value));
+								fi.SetValue(c, Convert.ToSingle(ll.value, System.Globalization.CultureInfo.InvariantCulture));
 							}
 							catch (FormatException e)
 							{
@@ -258,7 +258,7 @@ public class CharacterEquipSkillData : MonoBehaviour
 							case "System.Single":
 								try
 								{
-									pi.SetValue(c, Convert.ToSingle(ll.value), null);
+									pi.SetValue(c, Convert.ToSingle(ll.value, System.Globalization.CultureInfo.InvariantCulture), null);
 								}
 								catch (FormatException e)
 								{
