@@ -763,7 +763,7 @@ public partial class CommonUtil
             case "System.Single":
                 try
                 {
-                    fieldInfo.SetValue(data, Convert.ToSingle(element.value));
+                    fieldInfo.SetValue(data, Convert.ToSingle(element.value, System.Globalization.CultureInfo.InvariantCulture));
                 }
                 catch (FormatException e)
                 {
