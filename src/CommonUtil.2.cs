@@ -86,13 +86,13 @@ public partial class CommonUtil
 
     public static List<float> ParseStrToFloatList(string delimiter, string str)
     {
-        // Convert.ToSingle parses with the current culture's number format.
+        // Convert.ToSingle parses with the invariant culture's number format.
         string[] chars = str.Split(new string[] { delimiter }, StringSplitOptions.RemoveEmptyEntries);
 
         List<float> list = new List<float>();
         foreach (string s in chars)
         {
-            list.Add(Convert.ToSingle(s));
+            list.Add(Convert.ToSingle(s, System.Globalization.CultureInfo.InvariantCulture));
         }
 
         return list;
