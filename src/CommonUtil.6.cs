@@ -179,7 +179,7 @@ public partial class CommonUtil
 						else if(JsonUtil.IsPropertyName(reader, "endTime"))
 							guildMemberBuffEndTime = JsonUtil.GetValueLong(reader);
 						else if(JsonUtil.IsPropertyName(reader, "buffOption"))
-							float.TryParse(JsonUtil.GetValue(reader), out guildMemberBuffOption);
+							float.TryParse(JsonUtil.GetValue(reader), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out guildMemberBuffOption);
 					}
 				}
 			}
