@@ -900,7 +900,7 @@ namespace GuildBattle
                                 else if (JsonUtil.IsPropertyName(reader, "endTime"))
                                     GuildMemberEndTime = JsonUtil.GetValueLong(reader);
                                 else if (JsonUtil.IsPropertyName(reader, "buffOption"))
-                                    float.TryParse(JsonUtil.GetValue(reader), out GuildMemberBuffOption);
+                                    float.TryParse(JsonUtil.GetValue(reader), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out GuildMemberBuffOption);
                             }
                         }
 
