@@ -1049,7 +1049,7 @@ public class LevelRoundData : MonoBehaviour
                         for (int i = 0, iMax = rangeSp.Length; i < iMax; ++i)
                         {
                             string range = rangeSp[i];
-                            float num = System.Convert.ToSingle(range);
+                            float num = System.Convert.ToSingle(range, System.Globalization.CultureInfo.InvariantCulture);
                             gimmickDataOne.rangeList.Add(num);
                         }
                     }
