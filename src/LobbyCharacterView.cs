@@ -445,7 +445,7 @@ public class LobbyCharacterView : MonoBehaviour
                 string[] splits = camPivot.name.Split(new char[] { ',' }, System.StringSplitOptions.RemoveEmptyEntries);
                 if (splits.Length >= 2)
                 {
-                    float fov = float.Parse(splits[1]);
+                    float fov = float.Parse(splits[1], System.Globalization.CultureInfo.InvariantCulture);
                     this.mainCamera.fieldOfView = fov;
                     this.mainCamera.transform.position = mainCameraPos;
                     return;
