@@ -121,9 +121,9 @@ namespace Monster
             List<T> listResult = new List<T>();
             for (int i = 0; i < splitResult.Length; ++i)
             {
-                // Conversion uses the current culture. Bool elements accept only true or false in
+                // Conversion uses the invariant culture. Bool elements accept only true or false in
                 // any casing, not "0" or "1".
-                listResult.Add((T)Convert.ChangeType(splitResult[i], typeof(T)));
+                listResult.Add((T)Convert.ChangeType(splitResult[i], typeof(T), System.Globalization.CultureInfo.InvariantCulture));
             }
 
             return listResult;
@@ -166,7 +166,7 @@ namespace Monster
         public override void Call(FieldInfo info, object item, JsonReader reader)
         {
             // Unlike PropertyInt, a bad value throws to the caller.
-            info.SetValue(item, float.Parse(GetValue(reader)));
+            info.SetValue(item, float.Parse(GetValue(reader), System.Globalization.CultureInfo.InvariantCulture));
         }
     }
 
