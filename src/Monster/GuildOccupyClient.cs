@@ -1681,7 +1681,7 @@ namespace Monster
                     if (buff_data != null)
                     {
                         var value = 0f;
-                        float.TryParse(loginInfo_.guild_member_buff.buffOption, out value);
+                        float.TryParse(loginInfo_.guild_member_buff.buffOption, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out value);
                         GuildBuffManager.Instance.Add(loginInfo_.guild_member_buff.buffID, buff_data.buff_group, buff_data.buff_sub_group, value, FriendManager.instance.myData.now, (long)loginInfo_.guild_member_buff.endTime, buff_data.shop_sn);
                     }
                 }
