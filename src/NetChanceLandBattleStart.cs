@@ -28,7 +28,7 @@ public class NetChanceLandBattleStart : GenericPacket<NetChanceLandBattleStart>
 			{
 				float result = 0f;
 				// If buffOption does not parse, the buff is added with a value of 0.
-				float.TryParse(resParse.detail.guild_member_buff.buffOption, out result);
+				float.TryParse(resParse.detail.guild_member_buff.buffOption, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out result);
 				GuildBuffManager.Instance.Add(resParse.detail.guild_member_buff.buffID, data.buff_group, data.buff_sub_group, result, FriendManager.instance.myData.now, resParse.detail.guild_member_buff.endTime, data.shop_sn);
 			}
 		}
