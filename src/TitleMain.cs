@@ -1994,7 +1994,7 @@ public class TitleMain: MonoBehaviour
 	{
 		// The bundle version is compared as one float, so "1.10" reads as 1.1 and sorts below
 		// "1.9". Every min_ver, max_ver and version_list comparison uses this value.
-		float appVersion = float.Parse(PlatformPlugins.instance.GetBundleVersion());
+		float appVersion = float.Parse(PlatformPlugins.instance.GetBundleVersion(), System.Globalization.CultureInfo.InvariantCulture);
 		
 		JsonReader reader = new JsonReader(text);
 		
