@@ -227,9 +227,9 @@ public class UICharacterCutDataManager : IDataManager {
                     string[] elements = JsonUtil.GetValue(_reader).Split(',');
                     if(null != elements && 3 == elements.Length)
                     {
-                        newTransform.postion.x = float.Parse(elements[0]);
-                        newTransform.postion.y = float.Parse(elements[1]);
-                        newTransform.postion.z = float.Parse(elements[2]);
+                        newTransform.postion.x = float.Parse(elements[0], System.Globalization.CultureInfo.InvariantCulture);
+                        newTransform.postion.y = float.Parse(elements[1], System.Globalization.CultureInfo.InvariantCulture);
+                        newTransform.postion.z = float.Parse(elements[2], System.Globalization.CultureInfo.InvariantCulture);
                     }
                 }
                 else if (JsonUtil.IsPropertyName(_reader, "rot"))
@@ -237,9 +237,9 @@ public class UICharacterCutDataManager : IDataManager {
                     string[] elements = JsonUtil.GetValue(_reader).Split(',');
                     if(null != elements && 3 == elements.Length)
                     {
-                        newTransform.roatation.x = float.Parse(elements[0]);
-                        newTransform.roatation.y = float.Parse(elements[1]);
-                        newTransform.roatation.z = float.Parse(elements[2]);
+                        newTransform.roatation.x = float.Parse(elements[0], System.Globalization.CultureInfo.InvariantCulture);
+                        newTransform.roatation.y = float.Parse(elements[1], System.Globalization.CultureInfo.InvariantCulture);
+                        newTransform.roatation.z = float.Parse(elements[2], System.Globalization.CultureInfo.InvariantCulture);
                     }
                 }
                 else if (JsonUtil.IsPropertyName(_reader, "scale"))
@@ -247,9 +247,9 @@ public class UICharacterCutDataManager : IDataManager {
                     string[] elements = JsonUtil.GetValue(_reader).Split(',');
                     if(null != elements && 3 == elements.Length)
                     {
-                        newTransform.scale.x = float.Parse(elements[0]);
-                        newTransform.scale.y = float.Parse(elements[1]);
-                        newTransform.scale.z = float.Parse(elements[2]);
+                        newTransform.scale.x = float.Parse(elements[0], System.Globalization.CultureInfo.InvariantCulture);
+                        newTransform.scale.y = float.Parse(elements[1], System.Globalization.CultureInfo.InvariantCulture);
+                        newTransform.scale.z = float.Parse(elements[2], System.Globalization.CultureInfo.InvariantCulture);
                     }
                 }
             }
