@@ -90,6 +90,15 @@ public class ChatTests
 		GameHost.RunUntil(() => Lines(ChatUI.ChatMode.All).Contains("line once chat is on"));
 	}
 
+	// An announcement of a single character shows that character.
+	[Fact]
+	public void OneLetterAnnouncementIsShown()
+	{
+		OpenChat();
+		ChatUI.SendChat("ANNO", "!");
+		GameHost.RunUntil(() => SystemLines().Contains("!"));
+	}
+
 	// The chat tab's filter boxes, both ticked at first: without the normal chat box the players'
 	// lines go and the system lines (the channel's notice) stay; without the system box, the reverse.
 	[Fact]
