@@ -4974,10 +4974,8 @@ public class SkillManager : IComponentBase
 					}
 
 					// Weighted pick. Random.Range(int, int) excludes the upper bound, so rand runs
-					// from 0 to total minus 1. An entry wins as soon as rand drops to zero or
-					// below, so the first entry also wins when rand equals its percent. With
-					// weights 30 and 70, the first wins 31 of 100 draws. A total of 0 makes rand 0
-					// and picks the first entry.
+					// from 0 to total minus 1. An entry wins as soon as rand drops below zero, so
+					// with weights 30 and 70 the first wins 30 of 100 draws. A total of 0 picks none.
 					int rand = Random.Range(0, totalPercent);
 
 					for (int i = 0; i < count; i++)
@@ -4986,7 +4984,7 @@ public class SkillManager : IComponentBase
 
 						rand = rand - data.percent;
 
-						if (rand <= 0)
+						if (rand < 0)
 							return data.name;
 					}
 				}
