@@ -147,44 +147,12 @@ public class ProjectileManager : MonoBehaviour {
 				projectileSetting(obj, projectileScript);
 			}
 
-			// A positive value replaces the projectile's destroy time after Init.
-			if(staticDestroyTime > 0 )
-			{
-				projectileScript.SetDestroyTime(staticDestroyTime);
-			}
-
-			// The projectile is put on the caster's side layer (Character or Monster). The layer
-			// is changed only when it differs.
-			if( normalHitData != null && normalHitData.ai != null )
-			{
-				if( normalHitData.ai.IsCharacter() && projectileScript.gameObject.layer != LayerMask.NameToLayer("Character") )
-				{
-					CommonUtil.ChangeLayer(projectileScript.gameObject, LayerMask.NameToLayer("Character"));
-				}
-				else if( normalHitData.ai.IsMob() && projectileScript.gameObject.layer != LayerMask.NameToLayer("Monster") )
-				{
-					CommonUtil.ChangeLayer(projectileScript.gameObject, LayerMask.NameToLayer("Monster"));
-				}
-			}
+			SetCasterSide(projectileScript, normalHitData, staticDestroyTime);
 		}
 		else
 		{
 			StartCoroutine(RunDelayedCreate(DelayedCreate(d, normalHitData, criticalHitData, criticalRate, beyondCriticalRate, hitter, target), null, delegate(Projectile p) {
-				if(staticDestroyTime > 0 )
-				{
-					p.SetDestroyTime(staticDestroyTime);
-				}
-				if( normalHitData != null && normalHitData.ai != null )
-				{
-					if( normalHitData.ai.IsCharacter() && p.gameObject.layer != LayerMask.NameToLayer("Character") )
-					{
-						CommonUtil.ChangeLayer(p.gameObject, LayerMask.NameToLayer("Character"));
-					}
-					else if( normalHitData.ai.IsMob() && p.gameObject.layer != LayerMask.NameToLayer("Monster") )
-					{
-						CommonUtil.ChangeLayer(p.gameObject, LayerMask.NameToLayer("Monster"));
-					}
-				}
+				SetCasterSide(p, normalHitData, staticDestroyTime);
 			}));
 		}
 	}
@@ -382,6 +350,32 @@ public class ProjectileManager : MonoBehaviour {
 		{				
 			projectileScript.Init(data, normalHitData, criticalHitData, criticalRate, beyondCriticalRate, hitter, target, fixedPos);
 			projectileSetting(projectileObj, projectileScript);
+		}
+	}
+
+	/// <summary>
+	/// Applies the destroy time and the caster's side layer to a created projectile, after its Init.
+	/// </summary>
+	private void SetCasterSide(Projectile projectileScript, HitData normalHitData, float staticDestroyTime)
+	{
+		// A positive value replaces the projectile's destroy time after Init.
+		if(staticDestroyTime > 0 )
+		{
+			projectileScript.SetDestroyTime(staticDestroyTime);
+		}
+
+		// The projectile is put on the caster's side layer (Character or Monster). The layer
+		// is changed only when it differs.
+		if( normalHitData != null && normalHitData.ai != null )
+		{
+			if( normalHitData.ai.IsCharacter() && projectileScript.gameObject.layer != LayerMask.NameToLayer("Character") )
+			{
+				CommonUtil.ChangeLayer(projectileScript.gameObject, LayerMask.NameToLayer("Character"));
+			}
+			else if( normalHitData.ai.IsMob() && projectileScript.gameObject.layer != LayerMask.NameToLayer("Monster") )
+			{
+				CommonUtil.ChangeLayer(projectileScript.gameObject, LayerMask.NameToLayer("Monster"));
+			}
 		}
 	}
 

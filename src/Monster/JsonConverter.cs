@@ -171,19 +171,7 @@ namespace Monster{
 								// matching end token.
 								reader.Read();
 								
-								if(reader.Token == JsonToken.ArrayStart)
-								{
-									int depth = 1;
-									do
-									{
-										reader.Read();
-										if(reader.Token == JsonToken.ArrayStart || reader.Token == JsonToken.ObjectStart)
-											depth++;
-										else if(reader.Token == JsonToken.ArrayEnd || reader.Token == JsonToken.ObjectEnd)
-											depth--;
-									}while(depth > 0);
-								}
-								else if(reader.Token == JsonToken.ObjectStart)
+								if(reader.Token == JsonToken.ArrayStart || reader.Token == JsonToken.ObjectStart)
 								{
 									int depth = 1;
 									do
