@@ -86,6 +86,7 @@ public class SkillManager : IComponentBase
     private Vector3 tempVec3_2 = Vector3.zero;
 
     private List<float> _removeHitEffList = new List<float>();
+    private HashSet<int> _skillLevelVisited = new HashSet<int>();
 
     //singleton
     public static CommonPassive commonPassive_ = null;
@@ -1660,9 +1661,10 @@ public class SkillManager : IComponentBase
     
     /// <summary>
     /// Returns false for a null skill or BuffType.None. In the follow-up loop, ret takes each
-    /// follow-up's result in turn. A follow-up that is the skill itself returns false at once.
+    /// follow-up's result in turn. A follow-up that is the skill itself returns false at once, and
+    /// a skill already on the chain is not followed again.
     /// </summary>
-    bool HasBuffType(SkillData skill, BuffType type)
+    bool HasBuffType(SkillData skill, BuffType type, HashSet<SkillData> visited = null)
     {
         if( skill == null )
         {
@@ -1676,12 +1678,17 @@ public class SkillManager : IComponentBase
         }
 
         bool ret = skill.hasBuffType(type);
-        if( ret == false )
+        if( visited == null )
+        {
+            visited = new HashSet<SkillData>();
+        }
+        if( ret == false && visited.Add( skill ) )
         {
             SkillData nextSkill = null;
             if( string.IsNullOrEmpty( skill.nextAni ) == false )
             {
-                ret = HasBuffType(nextSkill,type);
+                nextSkill = GetSkillData( skill.nextAni );
+                ret = HasBuffType(nextSkill,type,visited);
             }
             else if(skill.nextAniList.Count > 0)
             {
@@ -1692,9 +1699,10 @@ public class SkillManager : IComponentBase
                     {
                         return false;
                     }
-                    ret =  HasBuffType( nextSkill, type);
+                    ret =  HasBuffType( nextSkill, type, visited);
                 }
             }
+            visited.Remove( skill );
         }
         return ret;
     }
@@ -2456,7 +2464,7 @@ public class SkillManager : IComponentBase
                 GameObject closestTarget = null;
                 if (IsPassiveUseable(index) && !_ai.FindClosestTarget(ref dist, ref closestTarget, range))
                 {
-                    UsePassiveSkill(index, closestTarget.GetComponent<Unit>().AI);
+                    UsePassiveSkill(index, null != closestTarget ? closestTarget.GetComponent<Unit>().AI : null);
                 }
             }
         }
@@ -2469,7 +2477,7 @@ public class SkillManager : IComponentBase
                 float dist = float.PositiveInfinity;
                 float range = Convert.ToSingle(SkillList[index].condParam);
                 GameObject closestTarget = null;
-                if (_ai.FindClosestTarget(ref dist, ref closestTarget, range))
+                if (!_ai.FindClosestTarget(ref dist, ref closestTarget, range))
                 {
                     if (_ai.condSkillTable.ContainsKey(SkillCondition.OutRange))
                     {
@@ -2546,9 +2554,9 @@ public class SkillManager : IComponentBase
                         moveOffsetPosition += Vector3.Normalize( moveTargetVec ) * skillData.MoveToTargetPivotZ;
                     }
 
-                    // Segment length in seconds, with attack speed as a multiplier. 15 frames at
-                    // atk_speed 1 gives 0.5 seconds; at atk_speed 2 it gives 1 second.
-                    moveOffsetTotalTime = ( skillData.MoveEndFrame - skillData.MoveStartFrame ) / 30.0f * _ai.status.atk_speed;
+                    // Segment length in seconds, shortened by attack speed. 15 frames at
+                    // atk_speed 1 gives 0.5 seconds; at atk_speed 2 it gives 0.25 seconds.
+                    moveOffsetTotalTime = ( skillData.MoveEndFrame - skillData.MoveStartFrame ) / ( 30.0f * _ai.status.atk_speed );
                     moveOffsetTotalAlpha = 0.0f;
                 }
                 else if( moveOffsetTotalAlpha >= 1.0f )
@@ -4227,9 +4235,15 @@ public class SkillManager : IComponentBase
                     dist.y = 0.0f;
                     passiveHit.transform.localRotation = Quaternion.LookRotation(dist);
                 }
-                // The key is the spawn time and must be unique. Dictionary.Add throws
-                // ArgumentException on a repeated key.
-                hitEffList.Add(Time.time, passiveHit);
+                // The key is the spawn time and must be unique, so a taken time is nudged
+                // forward, by at least a millionth of it: a late Time.time rounds 0.001 away.
+                // Dictionary.Add throws ArgumentException on a repeated key.
+                float hitEffKey = Time.time;
+                while (hitEffList.ContainsKey(hitEffKey))
+                {
+                    hitEffKey += Mathf.Max(0.001f, hitEffKey * 0.000001f);
+                }
+                hitEffList.Add(hitEffKey, passiveHit);
             }
 
             // The area path is skipped for projectile passives. Outside PvP, players hit monsters
@@ -5096,9 +5110,11 @@ public class SkillManager : IComponentBase
         SkillData skill = GetSkillData(index);
         if (skill != null)
         {
+            bool isRoot = _skillLevelVisited.Count == 0;
+            _skillLevelVisited.Add(index);
             skill.SetSkillLevel(level);
             int nextSkillIndex = GetSkillIndexFromAniName(skill.nextAni);
-            if (nextSkillIndex != -1)
+            if (nextSkillIndex != -1 && !_skillLevelVisited.Contains(nextSkillIndex))
             {
                 SetSkillLevelWithIndex(nextSkillIndex, level);
             }
@@ -5106,10 +5122,14 @@ public class SkillManager : IComponentBase
             for (int i = 0, count = skill.nextAniList.Count; i < count; ++i)
             {
                 nextSkillIndex = GetSkillIndexFromAniName(skill.nextAniList[i].name);
-                if (nextSkillIndex != -1)
+                if (nextSkillIndex != -1 && !_skillLevelVisited.Contains(nextSkillIndex))
                 {
                     SetSkillLevelWithIndex(nextSkillIndex, level);
                 }
+            }
+            if (isRoot)
+            {
+                _skillLevelVisited.Clear();
             }
 
         }
