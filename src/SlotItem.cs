@@ -102,11 +102,17 @@ public class SlotItem : MonoBehaviour
 		{
 			CommonUtil.SetCharacterIcon(rewardItemSprite, itemId);
 			CommonUtil.SetWidgetSize(rewardItemSprite, 50, 50);
+			if(m_IconTexture != null)
+				m_IconTexture.gameObject.SetActive(false);
+			rewardItemSprite.gameObject.SetActive(true);
 		}
 		else
 		{
 			spriteName = CommonUtil.GetRewardSpriteName(rewardType, 0, false);
 			CommonUtil.SetSprite(rewardItemSprite, spriteName, 1f);
+			if(m_IconTexture != null)
+				m_IconTexture.gameObject.SetActive(false);
+			rewardItemSprite.gameObject.SetActive(true);
 		}
 
 		// A count appears only when it is above 1; a count of 1 or less leaves the text empty.
