@@ -48,6 +48,8 @@ public class SpinSlotPanel : MonoBehaviour
             return;
         }
 
+        StopAllCoroutines();
+        m_isStopSlot = false;
         m_arr = arr;
         m_stopIndex = stopIndex;
         m_id = id;
