@@ -160,9 +160,9 @@ public class StageAnimationUI : MonoBehaviour
         instance.gameObject.SetActive(true);
         instance.prefabRoot.SetActive(false);
 
-        // Hide deactivates the overlay and restores the camera collision disabled just above, so
+        // HideDetail deactivates the overlay and keeps the camera collision disabled just above, so
         // the overlay is activated again afterwards.
-        Hide();
+        HideDetail();
         instance.gameObject.SetActive(true);
 
         bossInfoObj.SetData(character);
