@@ -121,6 +121,7 @@ namespace TORRALOR {
 		}
 		public TorraLorByte(byte value)
 		{
+			this.create(false);
 			this.set(value);
 		}
 		
@@ -258,6 +259,7 @@ namespace TORRALOR {
 		}
 		public TorraLorShort(short value)
 		{
+			this.create(false);
 			this.set(value);
 		}
 		
@@ -378,6 +380,7 @@ namespace TORRALOR {
 		}
 		public TorraLorInt(int value)
 		{
+			this.create(false);
 			this.set(value);
 		}
 		
@@ -503,6 +506,7 @@ namespace TORRALOR {
 		}
 		public TorraLorLong(long value)
 		{
+			this.create(false);
 			this.set(value);
 		}
 		
@@ -626,6 +630,7 @@ namespace TORRALOR {
 		}
 		public TorraLorFloat(float value)
 		{
+			this.create(false);
 			this.set(value);
 		}
 		
@@ -750,6 +755,7 @@ namespace TORRALOR {
 		}
 		public TorraLorDouble(double value)
 		{
+			this.create(false);
 			this.set(value);
 		}
 		
