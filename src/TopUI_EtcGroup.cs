@@ -343,10 +343,10 @@ public class TopUI_EtcGroup : MonoBehaviour, IObserver
 		recomputHelpButtonPos();
 
 
-		// Stays -1 when the event is null or has no arguments; each scene then falls back to its
+		// Stays -1 when the event is null or has no subtype; each scene then falls back to its
 		// own current selection.
 		int subType = -1;
-		if(evt != null && 0 < evt.arguments.Count)
+		if(evt != null && 0 < evt.arguments.Count && null != evt.arguments["subtype"])
 		{
 			subType = (int)evt.arguments["subtype"];
 		}
