@@ -258,7 +258,7 @@ public class TrainingEquipStepUpPopup : AbstractPopupUI<TrainingEquipStepUpPopup
 		}
 
 		ObjPrice_[(int)PRICE_TYPE.MAT_TILE1].gameObject.SetActive(Mat01 == 0 ? false : true);
-		ObjPrice_[(int)PRICE_TYPE.MAT_TILE2].gameObject.SetActive(Mat01 == 0 ? false : true);
+		ObjPrice_[(int)PRICE_TYPE.MAT_TILE2].gameObject.SetActive(Mat02 == 0 ? false : true);
 
 		if (selectedCharData_.characterClass == CHARACTER_CLASS.NATURE)
 		{
