@@ -94,7 +94,7 @@ public class TrainingSlot : MonoBehaviour
   }
   else if (prepareLevel > level_)
   {
-   if (null != effCompletePath_)
+   if (null != effCompletePath_ && (trainingtype_ != TRAINING_TYPE_CHAR_EQUIP.EQUIP_TRAINING || level_ > 0))
    {
     PlayPathEffect(charId);
    }
