@@ -93,6 +93,11 @@ public class TrainingStepUpPopup : AbstractPopupUI<TrainingStepUpPopup>
 	/// </summary>
 	int priceMatQty = 0;
 
+	/// <summary>
+	/// Layout position of the coin price row, read before UpdateUI first moves it.
+	/// </summary>
+	float? coinRowY_;
+
 	public Transform cachedTransform
 	{
 		get
@@ -216,6 +221,7 @@ public class TrainingStepUpPopup : AbstractPopupUI<TrainingStepUpPopup>
 
 	void UpdateUI()
 	{
+		isPrice = true;
 		priceMatQty = stepUpData_.PRICE_MAT_QTY;
 		int minus = CommonUtil.GetAbliltyDisCount(E_ABLILTY_SUB_TAB.SPECIAL_CHARTRAINING);
 		if (minus > 0)
@@ -268,6 +274,8 @@ public class TrainingStepUpPopup : AbstractPopupUI<TrainingStepUpPopup>
 
 		// A material id of 0 means there is no material cost. The coin row moves to the centre and
 		// the material row is hidden.
+		if (!coinRowY_.HasValue)
+			coinRowY_ = labelPrice_[(int)PRICE_TYPE.COIN].transform.parent.localPosition.y;
 		if (stepUpData_.PRICE_MAT_ID == 0)
 		{
 			labelPrice_[(int)PRICE_TYPE.COIN].transform.parent.SetLocalPositionY(0f);
@@ -275,6 +283,8 @@ public class TrainingStepUpPopup : AbstractPopupUI<TrainingStepUpPopup>
 		}
 		else
 		{
+			labelPrice_[(int)PRICE_TYPE.COIN].transform.parent.SetLocalPositionY(coinRowY_.Value);
+			labelPrice_[(int)PRICE_TYPE.MAT_TILE].transform.parent.gameObject.SetActive(true);
 			labelPrice_[(int)PRICE_TYPE.MAT_TILE].text = string.Format("{0:#,###0}", priceMatQty);
 			int ownMat = myData.GetMaterialQty(stepUpData_.PRICE_MAT_ID);
 			if (ownMat < priceMatQty)
