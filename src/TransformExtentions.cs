@@ -19,7 +19,7 @@ public static class TransformExtentions
         // not removed, so it widens the angle.
         float angle = 0f;
         Vector3 difference = (dest.position - baseTM.position).normalized;
-        angle = Mathf.Acos(Vector3.Dot(baseTM.forward, difference)) * Mathf.Rad2Deg;
+        angle = Mathf.Acos(Mathf.Clamp(Vector3.Dot(baseTM.forward, difference), -1f, 1f)) * Mathf.Rad2Deg;
         Vector3 cross = Vector3.Cross(baseTM.forward, difference);
         if (cross.y < 0)
         {
