@@ -1008,8 +1008,6 @@ public class TutorialUI : MonoBehaviour, IEscapeListener
 
 	private void MoveToGameMode()
 	{
-		Next();
-
 		MoveToLobby();
 		LobbySceneBase.instance.SwitchScene(LobbyScene.Main);
 
