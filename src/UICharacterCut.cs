@@ -40,6 +40,7 @@ public class UICharacterCut : MonoBehaviour  {
     /// </summary>
     public void ShowCommonCharacterCut( string a_npcImage )
     {
+        m_currentCharacterIndex = -1;
         for (int i = 0; i < m_objectCharacters.Length; i++)
         {
             if (m_objectCharacters[i])
