@@ -61,6 +61,7 @@ public class UICustomTable : UITable
 		go.transform.localScale = Vector3.one;
 
 		childrenList_.Add(go);
+		_alignList.Add(ALIGN_TEXT.eAT_LEFT);
 		return go;
 	}
 	
@@ -127,6 +128,7 @@ public class UICustomTable : UITable
 	{
 		GameObject child = childrenList_[a_index];
 		childrenList_.RemoveAt(a_index);
+		_alignList.RemoveAt(a_index);
 		DestroyChild(child);
 	}
 	
@@ -140,6 +142,7 @@ public class UICustomTable : UITable
 			DestroyChild(childrenList_[i].gameObject);
 		}
 		childrenList_.Clear();
+		_alignList.Clear();
 		// Resetting the range makes the next UpdateVisibility treat the new children as changed.
 		firstIndex_ = lastIndex_ = 0;
 	}
@@ -336,7 +339,7 @@ public class UICustomTable : UITable
 					}
 				}
 			} else if (firstIndex_ == last) {
-				for (int i=maxPerLine; i>0; i--) {
+				for (int i=Mathf.Min(maxPerLine, childrenList_.Count); i>0; i--) {
 					childrenList_[childrenList_.Count-i].gameObject.SetActive(true);
 				}
 			}
@@ -410,6 +413,8 @@ public class UICustomTable : UITable
 	{
 		Transform t = obj.transform;
 		float depth = t.localPosition.z;
+		Bounds cell = NGUIMath.CalculateRelativeWidgetBounds(t, !hideInactive);
+		Vector3 cellSize = Vector3.Scale(cell.size, t.localScale);
 		
 		int x = 0;
 		if(maxPerLine != 0)
@@ -433,7 +438,7 @@ public class UICustomTable : UITable
 			}
 		}
 		
-		t.localPosition = arrangement == Arrangement.Horizontal ? new Vector3(xx, -yy * x, depth) : new Vector3(xx * x, -yy, depth) ;
+		t.localPosition = arrangement == Arrangement.Horizontal ? new Vector3(xx, -cellSize.y * x, depth) : new Vector3(cellSize.x * x, -yy, depth) ;
 	}
 	
 	// UITable.Reposition with small modifications.
