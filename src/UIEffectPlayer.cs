@@ -120,6 +120,18 @@ public class UIEffectPlayer : MonoBehaviour
 		}
 	}
 	
+	bool HasEvent(AnimationClip clip, float time, string param)
+	{
+		foreach (AnimationEvent ev in clip.events)
+		{
+			if (ev.functionName == "OnAnimationEvent" && ev.time == time && ev.stringParameter == param)
+			{
+				return true;
+			}
+		}
+		return false;
+	}
+	
 	void RegistEvent(Animation ani)
 	{
 		// Events are added only when there is an Animation, a UIEffectEventListener on the same
@@ -146,7 +158,7 @@ public class UIEffectPlayer : MonoBehaviour
 		{
 			UIEffectEvent e = eventList[i];
 			AnimationClip clip = ani.GetClip(e.clipName);
-			if (null != clip)
+			if (null != clip && !HasEvent(clip, e.time, e.functionName))
 			{
 				AnimationEvent func = new AnimationEvent();
 				func.time = e.time;
