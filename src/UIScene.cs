@@ -149,7 +149,7 @@ public abstract class UIScene : MonoBehaviour {
 
                 //코스튬 메인(MyCostM) 씬만 특예로 다른 씬에서 scroll의 이펙을 내기 위해 비활성화 되어 있는 것을
                 //활성화 시키길 원함.
-                if (!subScenes[this.sceneIndex].gameObject.activeInHierarchy) {
+                if (subScenes[this.sceneIndex] != null && !subScenes[this.sceneIndex].gameObject.activeInHierarchy) {
                     // Reselecting the current index only reopens it when it is inactive. Otherwise
                     // the call returns before the TopUI events.
                     open.Invoke( subScenes[this.sceneIndex], null);
