@@ -153,18 +153,24 @@ public class UIWidgetAlign : MonoBehaviour {
                 // of it. For example, two 100-wide widgets with offset 10 give 210, so the cursor
                 // starts at -105.
                 Vector3 vBoundsSize = Vector3.zero;
+                int placedCount = 0;
                 for (int i = 0; i < listBounds.Count; ++i)
                 {
+                    if (listRectangle[i].size.x == 0 || listRectangle[i].size.y == 0)
+                    {
+                        continue;
+                    }
                     vBoundsSize += listBounds[i].size;
+                    ++placedCount;
                 }
 
                 if (m_arrangement == Arrangement.Horizontal)
                 {
-                    vBoundsSize.x += m_offset * (listBounds.Count - 1);
+                    vBoundsSize.x += m_offset * (placedCount - 1);
                 }
                 else
                 {
-                    vBoundsSize.y += m_offset * (listBounds.Count - 1);
+                    vBoundsSize.y += m_offset * (placedCount - 1);
                 }
 
                 if (m_alignment == Alignment.Center)
@@ -249,11 +255,11 @@ public class UIWidgetAlign : MonoBehaviour {
 
                 if (m_arrangement == Arrangement.Horizontal)
                 {
-                    vFirstBounds.x += m_offset;
+                    vFirstBounds.x += (m_alignment == Alignment.Right) ? -m_offset : m_offset;
                 }
                 else
                 {
-                    vFirstBounds.y += m_offset;
+                    vFirstBounds.y += (m_alignment == Alignment.Right) ? -m_offset : m_offset;
                 }
             }
         }
