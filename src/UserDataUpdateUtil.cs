@@ -560,8 +560,12 @@ public class UserDataUpdateUtil : GlobalReferencingMonoBehaviour_Destroyable<Use
 				return -1;
 			else if (lValue.member_point < rValue.member_point)
 				return 1;
+			else if (lValue.usn == rValue.usn)
+				return 0;
 			else if (lValue.usn == master_usn)
 				return -1;
+			else if (rValue.usn == master_usn)
+				return 1;
 			else 
 				return 0;
 		});
