@@ -572,8 +572,10 @@ public class UserInfoMain : MonoBehaviour
 	/// </summary>
 	private void UpdateUI() {
 		profileTexture.transform.parent.gameObject.SetActive(true);
-		if (block_info_ == false)
+		if (block_info_ == false) {
+			profileTexture.gameObject.SetActive(true);
 			GlobalReferencingMonoBehaviour<ImageCacheLoader>.Instance.LoadImage(userData.kakaoUserData.profile_image_url, profileTexture, userData.kakaoUserData.userid);
+		}
 		else
 			profileTexture.gameObject.SetActive(false);
 
