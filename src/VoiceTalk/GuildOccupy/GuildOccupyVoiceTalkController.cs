@@ -19,7 +19,7 @@ namespace VoiceTalk.GuildOccupy
             bool IsOpened();
         }
 
-        private readonly string _roomName;
+        private string _roomName;
 
         private static bool _enableVoiceTalk = false;
 
@@ -217,6 +217,8 @@ namespace VoiceTalk.GuildOccupy
 
 			Debug.Log(string.Format(">>>>> guild_voicetalk:JoinRoom"));
 
+            _roomName = string.Format("GUILDOCCUPY_{0}", FriendManager.instance.myData.guildData.gid);
+
 			TManager<VoiceTalkController>.Instance.JoinRoom(_roomName, this.GetVoiceTalkMemberRole(FriendManager.instance.myData.usn));
             _state = GuildOccupyVoiceTalkConnectionState.Joining;
         }
@@ -360,10 +362,10 @@ namespace VoiceTalk.GuildOccupy
 
         private void OnChangedState(int[] members, int count)
         {
-            for (int i = 0; i < count && i + 1 < members.Length; ++i)
+            for (int i = 0; i < count && 2 * i + 1 < members.Length; ++i)
             {
-                int id = members[i];
-                int state = members[i + 1];
+                int id = members[2 * i];
+                int state = members[2 * i + 1];
 
                 Debug.Log(string.Format(">>>>> guild_voicetalk:OnChangedState - id:{0} state:{1}", id, state));
 
