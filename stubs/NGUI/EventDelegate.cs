@@ -101,4 +101,17 @@ public class EventDelegate
 		list.Add(del);
 		return del;
 	}
+
+	/// <summary>Takes the callback out of the list; false when it was not there.</summary>
+	public static bool Remove(List<EventDelegate> list, Callback callback)
+	{
+		if (list == null) return false;
+		for (int i = 0; i < list.Count; ++i)
+			if (list[i] != null && list[i].Matches(callback))
+			{
+				list.RemoveAt(i);
+				return true;
+			}
+		return false;
+	}
 }

@@ -50,6 +50,11 @@ namespace VoiceTalk.GuildOccupy.UI
             USN = usn;
             MemberGrade = grade;
             MemberName = name;
+            if (_onChangeValue != null)
+            {
+                EventDelegate.Remove(_toggleCheck.onChange, _onChangeValue);
+            }
+            EventDelegate.Remove(_toggleCheck.onChange, OnChangeValue);
             _onChangeValue = onChangeValue;
 
             if (FriendManager.instance.myData.guildData.isGuildMaster())
