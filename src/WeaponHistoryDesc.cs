@@ -224,6 +224,13 @@ public class WeaponHistoryDesc : MonoBehaviour, Monster.IEventListener
 					RefreshWearCondition(-1);
 					ChangeWearConditionBtn();
 				}
+				else
+				{
+					for (int i = 0; i < _wearconditionBtn.Length; ++i)
+					{
+						_wearconditionBtn[i].isEnabled = false;
+					}
+				}
 			}
 			else
 			{
@@ -241,12 +248,12 @@ public class WeaponHistoryDesc : MonoBehaviour, Monster.IEventListener
 
 	private void RefreshEnchantLevel(int a_enchantLevel)
 	{
-		_equipData.enchantLevel = a_enchantLevel;
-
 		if (_curSelItemID < 0)
 		{
 			return;
 		}
+
+		_equipData.enchantLevel = a_enchantLevel;
 
 		if (_baseInfoLabel != null)
 		{
