@@ -135,7 +135,7 @@ public class beyondDecompose : AbstractPopupUI<beyondDecompose>
 
 		_saleGroup.SetActive(false);
 		DiscountData _discountdata = SharedData.GetDiscountData(DefineDiscountKey.BEYOND_DECOMPOSE);
-		if (_discountdata != null)
+		if (_discountdata != null && _data != null)
 		{
 			_saleGroup.SetActive(true);
 
@@ -169,7 +169,7 @@ public class beyondDecompose : AbstractPopupUI<beyondDecompose>
 		}
 
 		// 획득 아이템
-		_successGetNotice.text = string.Format(Localization.Localize("BEYOND_DECOMPOSE08"), targetSlot.name, name, _data.returnvalue);
+		_successGetNotice.text = string.Format(Localization.Localize("BEYOND_DECOMPOSE08"), targetSlot.name, name, _data != null ? _data.returnvalue : 0);
 		// With an equipped orb, two notices are stacked at -121 and -148. Otherwise a single
 		// notice sits at -132.
 		if (_orbEnable == true)
@@ -293,6 +293,7 @@ public class beyondDecompose : AbstractPopupUI<beyondDecompose>
 	private void OnStartDecompose()
 	{
 		// Started by name, so the string must match the coroutine's method name.
+		_isSkip = false;
 		StartCoroutine("DeComposeResult");
 	}
 
