@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 /// <summary>
 /// One patrol route of a regen entry: point numbers in walking order, the first being where the mob
-/// appears (one "a-b-c" piece of a regen "point" value, see MobRegenData.Generate).
+/// appears (one "a-b-c" piece of a regen "point" value).
 /// </summary>
 [System.Serializable]
 public class PatrolList

@@ -194,17 +194,17 @@ public class MobRegenData
     //JSON 처리용 함수입니다. Encoding 하지 않는데이터로 Generate 함수를 정의해주셔야 합니다.
     public static object Generate(object owner, string name, string v)
     {
-        // "1-2-3,4-5" gives two PatrolList entries, [1,2,3] and [4,5]. Convert.ToInt32 throws on
+        // "1-2-3,4-5" gives two int lists, [1,2,3] and [4,5]. Convert.ToInt32 throws on
         // an empty or non-numeric piece, so a trailing "," or "-" fails the whole load.
         string[] split0 = Regex.Split(v, ",");
 
-        System.Collections.Generic.List<PatrolList> ret = new System.Collections.Generic.List<PatrolList>();
+        System.Collections.Generic.List<System.Collections.Generic.List<int>> ret = new System.Collections.Generic.List<System.Collections.Generic.List<int>>();
         foreach (string str in split0) {
             string[] split1 = Regex.Split(str, "-");
 
-            PatrolList p = new PatrolList();
+            System.Collections.Generic.List<int> p = new System.Collections.Generic.List<int>();
             foreach (string val in split1) {
-                p.list.Add(Convert.ToInt32(val));
+                p.Add(Convert.ToInt32(val));
             }
             ret.Add(p);
         }
