@@ -415,6 +415,10 @@ public class TitleMain: MonoBehaviour
 					string finalMsg = string.Format(Localization.Localize("ERROR266"), strUtcReleaseTime);
 					PopupUI.instance.ShowOk(finalMsg, gameObject, "LoadTitle");
 				}
+				else
+				{
+					PopupUI.instance.ShowOk(Localization.Localize("ERROR30"), gameObject, "LoadTitle");
+				}
 			}
 			else
 			{
@@ -1198,8 +1202,8 @@ public class TitleMain: MonoBehaviour
 	bool mSelectButtonApple = false;
 	bool mSelectButtonGuest = false;
 	/// <summary>
-	/// Holds one entry per queried game server, capped at two, and is set true as each
-	/// onSuccessAtSrv response arrives.
+	/// Holds one entry per queried game server, capped at two. It starts true for a server with an
+	/// empty url and is set true as each onSuccessAtSrv response arrives.
 	/// </summary>
 	bool[] _flagCompleteSuccess = null;
 	Monster.NetworkResult.PIDInfo bernaPIDInfo;
@@ -1213,6 +1217,7 @@ public class TitleMain: MonoBehaviour
 	void SendPacket_CheckRegistedPID()
 	{
 		int[] serverIDArray = ServerInfo.GetGameServerIDArray();
+		bool[] noRequest = new bool[serverIDArray.Length];
 
 		if(0 < serverIDArray.Length)
 		{
@@ -1220,12 +1225,16 @@ public class TitleMain: MonoBehaviour
 			{
 				ServerInfo.SetGameServer(i+1);
 
-				// A server with an empty url sends no request, so its completion flag stays false.
+				// A server with an empty url sends no request, so its completion flag starts true.
 				if(!string.IsNullOrEmpty(ServerInfo.url))
 				{
 					// 게임 pid를 조회
 					string query = "getusernickname?currentPID=" + FriendManager.instance.myData.pid;
 					WWWUtil.instance.Get(query, this.gameObject, "onSuccessAtSrv" + i, "onFailed", true, false, true);
+				}
+				else
+				{
+					noRequest[i] = true;
 				}
 			}
 		}
@@ -1233,14 +1242,17 @@ public class TitleMain: MonoBehaviour
 		int maxServerCount = Mathf.Min(serverIDArray.Length, 2);
 
 		// The flags are allocated after the requests are issued. They must exist before the first
-		// onSuccessAtSrv response is handled. With no game servers, no request is sent and no
-		// onSuccessAtSrv callback runs.
+		// onSuccessAtSrv response is handled. With no game servers, or only empty urls, no request
+		// is sent and the flow goes on here.
 		_flagCompleteSuccess = new bool[maxServerCount];
 		if(_flagCompleteSuccess != null)
 		{
 			for(int i = 0 ; i < _flagCompleteSuccess.Length ; i++)
-				_flagCompleteSuccess[i] = false;
+				_flagCompleteSuccess[i] = noRequest[i];
 		}
+
+		if(IsCompleteSuccessAll())
+			LoadKakaoFreindList();
 	}
 
 	void onSuccessAtSrv0(string result)
