@@ -715,7 +715,7 @@ public partial class AI : IComponentBase
 					int index = _skillManager.GetSkillListIndex(trainingData.id);
 					if ( 0 <= index )
 					{
-						SetSkillLevelWithIndex(index, trainingData.value);
+						_skillManager.SetSkillLevelWithIndex(index, trainingData.value);
 					}
 				}
 				else if ( trainingData.training_type == TRAINING_TYPE.TYPE_PASSIVE_SKILL )
