@@ -91,4 +91,27 @@ public class BattleRulesTests
 			CooltimeManager.instance.GetMySkillCooltime(player.csn).Clear();
 		}
 	}
+
+	// Two passives with a hit effect that fire in the same frame each leave their effect (keyed by
+	// the time it spawned).
+	[Fact]
+	public void PassivesFiringInOneFrameEachLeaveTheirHitEffect()
+	{
+		Stage();
+		SkillManager skills = player._skillManager;
+		int first = skills.PassiveSkillList.Count, had = skills.hitEffList.Count;
+		for (int i = 0; i < 2; ++i)
+			skills.PassiveSkillList.Add(new PassiveSkillData { normalHit = new HitData(), criticalHit = new HitData(), buffData = new BuffData2(), buffData2 = new BuffData2(),
+				hitPrefab = new UnityEngine.GameObject("passiveHit") });
+		try
+		{
+			skills.ActivatePassiveSkill(first, mob);
+			skills.ActivatePassiveSkill(first + 1, mob);
+			Assert.Equal(had + 2, skills.hitEffList.Count);
+		}
+		finally
+		{
+			skills.PassiveSkillList.RemoveRange(first, 2);
+		}
+	}
 }
