@@ -83,6 +83,29 @@ public class TitleTests
 		Assert.Equal("title", GameHost.Scene);
 	}
 
+	// A Kakao sign-in asks each listed game server for the channel's pid; a listed server without an
+	// address is asked nothing, and the sign-in goes on to the server list.
+	[Fact]
+	public void SignInGoesOnPastAServerWithoutAddress()
+	{
+		GameHost.ToTitle();
+		string list = new System.Net.Http.HttpClient().GetStringAsync(global::Boot.web.url + "/serverlist.txt").Result.TrimEnd();
+		ServerInfo.SetServerData(list.Substring(0, list.Length - 4) + ",{\"id\":2,\"name\":\"empty\",\"url\":\"\"}]}]}");
+		try
+		{
+			GameHost.Call("TitleMain", "ClickKakaoLogin");
+			GameHost.RunUntil(() => GameHost.Active("TitleMain/uiOnceServerList") || GameHost.Active("TitleMain/uiServerList"));
+			Assert.Single(GameHost.requests.FindAll(r => r == "getusernickname currentPID=" + UnityEngine.Host.deviceId));
+			Assert.Empty(GameHost.exceptions);
+		}
+		finally
+		{
+			PlatformPlugins.instance.LogoutChannel(1);
+			GameHost.Click(Ok);
+			GameHost.ToTitle();
+		}
+	}
+
 	// A second login in the run: a guest logs in with Kakao from the settings' my info page (CONFIG12,
 	// CONFIG2, the title); the channel's pid has a nickname, so the data popup shows it, and its submit
 	// button goes on to the server list and the lobby, signed in.
