@@ -161,7 +161,7 @@ public class GuildMemberList : MonoBehaviour
 	}
 	/// <summary>
 	/// Higher member_point comes first. The same usn compares equal, and on a tie the guild master
-	/// (gmu) goes first when passed first.
+	/// (gmu) goes first.
 	/// </summary>
 	private static int SortFuncPointUp(object obj1, object obj2) 
 	{
@@ -184,6 +184,10 @@ public class GuildMemberList : MonoBehaviour
 		if (member1.usn == GuildMain.instance.guildData.gmu)
 		{
 			return -1;
+		}
+		if (member2.usn == GuildMain.instance.guildData.gmu)
+		{
+			return 1;
 		}
 
 		return 0;
@@ -213,6 +217,10 @@ public class GuildMemberList : MonoBehaviour
         if (member1.usn == GuildMain.instance.guildData.gmu)
         {
             return -1;
+        }
+        if (member2.usn == GuildMain.instance.guildData.gmu)
+        {
+            return 1;
         }
 
 		return 0;
