@@ -108,6 +108,7 @@ public class GuildManageExchange : MonoBehaviour
 								if ( ga.member_point < gb.member_point ) return 1;
 							}
 							if ( ga.usn == GuildMain.instance.guildData.gmu ) return -1;
+							if ( gb.usn == GuildMain.instance.guildData.gmu ) return 1;
 						}
 						return 0;
 					}
