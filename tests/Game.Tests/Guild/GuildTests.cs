@@ -344,6 +344,33 @@ public class GuildTests : IDisposable
 		Assert.Empty(GameHost.exceptions);
 	}
 
+	// Handed the guild, the member, tied with the player on points, heads the guild's member list.
+	[Fact]
+	public void NewMasterTiedOnPointsHeadsTheMembers()
+	{
+		Lobby(0);
+		CreateGuild();
+		AcceptAndSetUp();
+		Grade("_buttonMandateSubMaster", "applicant", "appointguildsubleader");
+		GameHost.Click("GuildManageMain/members/setting/m_gridMembers/_buttonMandateMaster#1");
+		GameHost.Click(Ok);
+		GameHost.RunUntil(() => GameHost.Popup == "applicant");
+		GameHost.Click(Ok);
+		GameHost.RunUntil(() => LobbySceneBase.IsCurrentScene(LobbyScene.Main));
+		Building("MANAGEMENT");
+		GameHost.RunUntil(() => GameHost.Active("GuildManageMain/info/m_buttonGuildManage") && GuildManageMain.instance._successGuildSettingPacket);
+		GuildData guild = FriendManager.instance.myData.guildData;
+		Assert.Equal(10002, guild.gmu);
+		Assert.Equal(new long[] { 10002, FriendManager.instance.myData.usn }, guild.member_list.Select(m => m.usn));
+		// Out of the guild, as the other tests find the player.
+		GameHost.Click("GuildManageMain/info/m_buttonGuildManage");
+		GameHost.Click("GuildManageMain/m_popupMenu/m_buttonLeave");
+		GameHost.Click(Ok);
+		GameHost.RunUntil(() => GameHost.Popup == "GUILD39");
+		GameHost.Click(Ok);
+		GameHost.RunUntil(() => LobbySceneBase.IsCurrentScene(LobbyScene.Main));
+	}
+
 	// A building's row of management's info tab (by its name), its level-up button touched once the
 	// screen has its data.
 	static void LevelUp(GUILD_BUILDING_TYPE type)
