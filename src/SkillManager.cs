@@ -86,7 +86,6 @@ public class SkillManager : IComponentBase
     private Vector3 tempVec3_2 = Vector3.zero;
 
     private List<float> _removeHitEffList = new List<float>();
-    private HashSet<int> _skillLevelVisited = new HashSet<int>();
 
     //singleton
     public static CommonPassive commonPassive_ = null;
@@ -5103,33 +5102,32 @@ public class SkillManager : IComponentBase
 	}
 	
     /// <summary>
-    /// Follow-ups reached through nextAni and nextAniList are levelled too.
+    /// Follow-ups reached through nextAni and nextAniList are levelled too, each skill once.
     /// </summary>
-    public void SetSkillLevelWithIndex(int index, int level)
+    public void SetSkillLevelWithIndex(int index, int level, HashSet<int> visited = null)
     {
         SkillData skill = GetSkillData(index);
         if (skill != null)
         {
-            bool isRoot = _skillLevelVisited.Count == 0;
-            _skillLevelVisited.Add(index);
+            if (visited == null)
+            {
+                visited = new HashSet<int>();
+            }
+            visited.Add(index);
             skill.SetSkillLevel(level);
             int nextSkillIndex = GetSkillIndexFromAniName(skill.nextAni);
-            if (nextSkillIndex != -1 && !_skillLevelVisited.Contains(nextSkillIndex))
+            if (nextSkillIndex != -1 && !visited.Contains(nextSkillIndex))
             {
-                SetSkillLevelWithIndex(nextSkillIndex, level);
+                SetSkillLevelWithIndex(nextSkillIndex, level, visited);
             }
             //다음 시전
             for (int i = 0, count = skill.nextAniList.Count; i < count; ++i)
             {
                 nextSkillIndex = GetSkillIndexFromAniName(skill.nextAniList[i].name);
-                if (nextSkillIndex != -1 && !_skillLevelVisited.Contains(nextSkillIndex))
+                if (nextSkillIndex != -1 && !visited.Contains(nextSkillIndex))
                 {
-                    SetSkillLevelWithIndex(nextSkillIndex, level);
+                    SetSkillLevelWithIndex(nextSkillIndex, level, visited);
                 }
-            }
-            if (isRoot)
-            {
-                _skillLevelVisited.Clear();
             }
 
         }
