@@ -215,7 +215,7 @@ public class ArenaSettingManager : MonoBehaviour, Monster.IEventListener
 		}
 		
 		if(_teamInfo.petSlot[teamIdx].data != null)
-			characterView.LoadCharacter( 4, (CharacterData)_teamInfo.petSlot[teamIdx].data, true );
+			characterView.LoadCharacter( 4, _teamInfo.petSlot[teamIdx].data, true );
 		else
 			characterView.LoadCharacter( 4, 0, false );
 	}
@@ -481,7 +481,7 @@ public class ArenaSettingManager : MonoBehaviour, Monster.IEventListener
 			// The outgoing data is cloned before this slot is overwritten with its partner's data,
 			// and the clone then goes to the partner slot.
 			if (_teamInfo.characterSlot[i].data != null)
-				tempData = (CharacterData)((CharacterData)_teamInfo.characterSlot[i].data).Clone();
+				tempData = (CharacterData)_teamInfo.characterSlot[i].data.Clone();
 			else
 				tempData = null;
 			
@@ -497,7 +497,7 @@ public class ArenaSettingManager : MonoBehaviour, Monster.IEventListener
 		{
 			PetData tempPetData = null;
 			if (_teamInfo.petSlot[slotIdx1].data != null)
-				tempPetData = (PetData)((PetData)_teamInfo.petSlot[slotIdx1].data).Clone();
+				tempPetData = (PetData)_teamInfo.petSlot[slotIdx1].data.Clone();
 
 			_teamInfo.petSlot[slotIdx1].SetData( _teamInfo.petSlot[slotIdx2].data );
 			_teamInfo.petSlot[slotIdx2].SetData( tempPetData );
@@ -515,7 +515,7 @@ public class ArenaSettingManager : MonoBehaviour, Monster.IEventListener
 		for (int i = 3; i < 6; i++)
 		{
 			if (_teamInfo.characterSlot[i].data != null)
-				tempData = (CharacterData)((CharacterData)_teamInfo.characterSlot[i].data).Clone();
+				tempData = (CharacterData)_teamInfo.characterSlot[i].data.Clone();
 			else
 				tempData = null;
 			
@@ -531,7 +531,7 @@ public class ArenaSettingManager : MonoBehaviour, Monster.IEventListener
 		{
 			PetData tempPetData = null;
 			if (_teamInfo.petSlot[slotIdx1].data != null)
-				tempPetData = (PetData)((PetData)_teamInfo.petSlot[slotIdx1].data).Clone();
+				tempPetData = (PetData)_teamInfo.petSlot[slotIdx1].data.Clone();
 			
 			_teamInfo.petSlot[slotIdx1].SetData( _teamInfo.petSlot[slotIdx2].data );
 			_teamInfo.petSlot[slotIdx2].SetData( tempPetData );
