@@ -521,7 +521,7 @@ public class AssetBundleManager : GlobalReferencingMonoBehaviour<AssetBundleMana
         if ( se.ErrorCode == (int)System.Net.Sockets.SocketError.TryAgain ||
              se.ErrorCode == (int)System.Net.Sockets.SocketError.WouldBlock ||
              se.ErrorCode == (int)System.Net.Sockets.SocketError.IOPending ||
-             se.ErrorCode == (int)0x2747 /*WSAENOBUFS*/ ) {
+             se.ErrorCode == 0x2747 /*WSAENOBUFS*/ ) {
             return true;
         }
 
