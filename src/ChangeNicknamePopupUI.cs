@@ -47,12 +47,12 @@ public class ChangeNicknamePopupUI : MonoBehaviour, IEscapeListener
 	#region IEscapeListener
 	void OnEnable()
 	{
-		LobbySceneBase.AddEscapeUI(this as IEscapeListener);
+		LobbySceneBase.AddEscapeUI(this);
 	}
 
 	void OnDisable()
 	{
-		LobbySceneBase.RemoveEscapeUI(this as IEscapeListener);
+		LobbySceneBase.RemoveEscapeUI(this);
 	}
 
 	public bool OnEscapeMessage()
