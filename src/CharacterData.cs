@@ -817,23 +817,23 @@ public class CharacterData : ICloneable, ICharacterData
     {
         InventoryData invenData = null;
 
-        if (equip.isWeapon && weapon_isn != (long)0)
+        if (equip.isWeapon && weapon_isn != 0)
         {
             invenData = FriendManager.instance.FindInventoryItem(weapon_isn);
         }
-        else if (equip.isArmor && armor_isn != (long)0)
+        else if (equip.isArmor && armor_isn != 0)
         {
             invenData = FriendManager.instance.FindInventoryItem(armor_isn);
         }
-        else if (equip.isNecklace && necklace_isn != (long)0)
+        else if (equip.isNecklace && necklace_isn != 0)
         {
             invenData = FriendManager.instance.FindInventoryItem(necklace_isn);
         }
-        else if (equip.isRing && ring_isn != (long)0)
+        else if (equip.isRing && ring_isn != 0)
         {
             invenData = FriendManager.instance.FindInventoryItem(ring_isn);
         }
-        else if (equip.isOrb && orb_isn != (long)0)
+        else if (equip.isOrb && orb_isn != 0)
         {
             invenData = FriendManager.instance.FindInventoryItem(orb_isn);
         }
