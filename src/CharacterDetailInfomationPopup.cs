@@ -12,12 +12,12 @@ public class CharacterDetailInfomationPopup : AbstractPopupUI<CharacterDetailInf
 	#region IEscapeListener
 	void OnEnable()
 	{
-		LobbySceneBase.AddEscapeUI( this as IEscapeListener );
+		LobbySceneBase.AddEscapeUI( this );
 	}
 	
 	void OnDisable()
 	{
-		LobbySceneBase.RemoveEscapeUI( this as IEscapeListener );
+		LobbySceneBase.RemoveEscapeUI( this );
 	}
 	
 	public bool OnEscapeMessage()
