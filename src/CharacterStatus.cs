@@ -1372,7 +1372,7 @@ public class CharacterStatus
                 // Worked example: hp 550 of maxhp 1000 gives 45 missed percent. With an interval
                 // of 10 that is 45 / 10 = 4 steps in integer division, so the bonus is the rate
                 // times 4.
-                int dIntervalCount = Mathf.CeilToInt( (float)( dMissedHpRate / dIntervalRate ) );
+                int dIntervalCount = Mathf.CeilToInt( dMissedHpRate / dIntervalRate );
                 if( 0 < dIntervalCount )
                 {
                     return dBuffRate * dIntervalCount;
