@@ -162,7 +162,7 @@ public class ChatSlot_Message : MonoBehaviour
 		// On error the texture stays null, so OnEnable retries later.
 		if(null == www.error)
 		{
-			_kakaoThumbnail.mainTexture = www.texture as Texture2D;
+			_kakaoThumbnail.mainTexture = www.texture;
 		}
 	}
 	
