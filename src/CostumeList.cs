@@ -381,19 +381,19 @@ public class CostumeList : UnityEngine.MonoBehaviour
 				{
 					priceTypeSprites[0].gameObject.SetActive(true);
 					priceTypeSprites[1].gameObject.SetActive(false);
-					label.text = string.Format(Localization.LocalizeStatic("COSTUME07"), (int)(selectedCostumeData.need_cash));
+					label.text = string.Format(Localization.LocalizeStatic("COSTUME07"), selectedCostumeData.need_cash);
 				}
 				else if (selectedCostumeData.need_coin > 0)
 				{
 					priceTypeSprites[0].gameObject.SetActive(false);
 					priceTypeSprites[1].gameObject.SetActive(true);
-					label.text = string.Format(Localization.LocalizeStatic("COSTUME07"), (int)(selectedCostumeData.need_coin));
+					label.text = string.Format(Localization.LocalizeStatic("COSTUME07"), selectedCostumeData.need_coin);
 				}
 				else
 				{
 					priceTypeSprites[0].gameObject.SetActive(true);
 					priceTypeSprites[1].gameObject.SetActive(false);
-					label.text = string.Format(Localization.LocalizeStatic("COSTUME07"), (int)(selectedCostumeData.need_cash));
+					label.text = string.Format(Localization.LocalizeStatic("COSTUME07"), selectedCostumeData.need_cash);
 				}
 			}
 		}
@@ -904,7 +904,7 @@ public class CostumeList : UnityEngine.MonoBehaviour
 			}
 
 			CustomEventObj evt = new CustomEventObj(CustomEventObj.UI_COSTUME_CHANGE);
-			evt.arguments.Add("data", (int)costume_id);
+			evt.arguments.Add("data", costume_id);
 			GlobalReferencingMonoBehaviour<EventManager>.Instance.dispatchEvent(evt);
 			
 			_doUpdate = true;
@@ -1030,15 +1030,15 @@ public class CostumeList : UnityEngine.MonoBehaviour
 				// two. A free costume shows 0.
 				if (selectedCostumeData.need_cash > 0)
 				{
-					PopupUI.instance.ShowOkCancel(string.Format(Localization.Localize("COSTUME01"), (int)selectedCostumeData.need_cash, characterName, (int)selectedCostumeData.need_cash), gameObject, "SendBuyCostume");
+					PopupUI.instance.ShowOkCancel(string.Format(Localization.Localize("COSTUME01"), selectedCostumeData.need_cash, characterName, selectedCostumeData.need_cash), gameObject, "SendBuyCostume");
 				}
 				else if(selectedCostumeData.need_coin > 0)
 				{
-					PopupUI.instance.ShowOkCancel(string.Format(Localization.Localize("COSTUME02"), (int)selectedCostumeData.need_coin, characterName), gameObject, "SendBuyCostume");
+					PopupUI.instance.ShowOkCancel(string.Format(Localization.Localize("COSTUME02"), selectedCostumeData.need_coin, characterName), gameObject, "SendBuyCostume");
 				}
 				else
 				{
-					PopupUI.instance.ShowOkCancel(string.Format(Localization.Localize("COSTUME01"), (int)selectedCostumeData.need_cash, characterName, (int)selectedCostumeData.need_cash), gameObject, "SendBuyCostume");
+					PopupUI.instance.ShowOkCancel(string.Format(Localization.Localize("COSTUME01"), selectedCostumeData.need_cash, characterName, selectedCostumeData.need_cash), gameObject, "SendBuyCostume");
 				}
 			}
 		}
