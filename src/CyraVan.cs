@@ -1059,7 +1059,7 @@ public static class CyraVan
         Ready(1, 1);
 
         Append("Now", Now());
-        Append("ChannelType", ((int)Monster.TManager<GameConfig>.Instance.loginedChannelType));
+        Append("ChannelType", Monster.TManager<GameConfig>.Instance.loginedChannelType);
 
         Send();
     }
@@ -1239,7 +1239,7 @@ public static class CyraVan
         Append("LoginLogType", ((int)type));
 
         Append("CumulativeDate", FriendManager.instance.myData.acc_login_count);
-        Append("ChannelType", ((int)Monster.TManager<GameConfig>.Instance.loginedChannelType));
+        Append("ChannelType", Monster.TManager<GameConfig>.Instance.loginedChannelType);
 
         Append("FQ7", FriendManager.instance.myData.weekLoginDay);
 
@@ -1459,7 +1459,7 @@ public static class CyraVan
                     // held after paying 3 logs MyCrackStone_Bef 10.
                     int crackStoneQty = Mathf.Max(FriendManager.instance.myData.GetMaterialQty(EnchantMaterialMainType.eMMT_CRACK_STONE, EnchantMaterialSubType.eMST_CRACK_STONE), 0);
                     int costCrackStone = 0;
-                    if (CommonUtil.GetRegion((int)SharedData.stageIndex) == StageRegion.CRACK_SECOND)
+                    if (CommonUtil.GetRegion(SharedData.stageIndex) == StageRegion.CRACK_SECOND)
                     {
                         costCrackStone = CommonData.CrackNormalDungeonDefaultCost;
                     }
@@ -1692,7 +1692,7 @@ public static class CyraVan
                     }
                     Append("PlayMode", (int)SCENE_LOGIC_MODE.ORDEAL);
                     Append("Ordeal", sb.ToString());
-                    Append("DungeonId", (int)SharedData.stageIndex);
+                    Append("DungeonId", SharedData.stageIndex);
                 }
                 break;
             case GameMode.CHANCELAND:
@@ -2488,7 +2488,7 @@ public static class CyraVan
                 if (first == false) { sb.Append(","); }
                 else { first = false; }
                 int grade = CharacterDataManager.GetCharacterGrade(petID[i]);
-                int rarity = (int)CharacterDataManager.GetPetData(petID[i]).rare_grade;
+                int rarity = CharacterDataManager.GetPetData(petID[i]).rare_grade;
                 sb.Append(GetPetListString(petSN[i], petID[i], grade, rarity));
             }
             Append("PetList", sb.ToString());
@@ -4763,7 +4763,7 @@ public static class CyraVan
         Ready(29, 2);
         Append("Now", Now());
         Append("PSN", target.csn);
-        Append("PetGrade", (int)target.grade);
+        Append("PetGrade", target.grade);
         Append("GetPetIdx", target.character);
         Append("GetPetRarity",(int)target.rare_grade);
         Append("PrevPetIdx", prePtype);
