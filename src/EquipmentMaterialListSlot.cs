@@ -53,7 +53,7 @@ public class EquipmentMaterialListSlot : UnityEngine.MonoBehaviour, IEventListen
         m_needUpdate = true;
 
         m_checkBox.radioButtonRoot = transform.parent;
-        m_checkBox.radioButtonID = (int)data.m_id;
+        m_checkBox.radioButtonID = data.m_id;
         m_checkBox.isChecked = m_matData.m_id == m_matData.m_root.selectEnchantItemId;
 
         m_sendMessage = true;
