@@ -16,7 +16,7 @@ public class EventBingoRewardIcon : MonoBehaviour {
 	void RewawrdIconSetting()
 	{
 		TextAsset data = AssetBundleLoader.Load<TextAsset>("text/data/EventBingoData.txt");
-		string text = (data as TextAsset).text;
+		string text = data.text;
 		var reader = new LitJson.JsonReader(text);
 		
 		while (reader.Read()) 
