@@ -127,8 +127,8 @@ public class EventLuckyBagCollectReward : MonoBehaviour
 		int reward = -1;
 		int count = -1;
 		int repeat_count = -1;
-		long start_dt = (long)0;
-		long end_dt = (long)0;
+		long start_dt = 0;
+		long end_dt = 0;
 
 		while (reader.Read())
 		{
@@ -143,8 +143,8 @@ public class EventLuckyBagCollectReward : MonoBehaviour
 					if (-1 != accomp) md.accomplish_yn = (1 == accomp ? true : false);
 					if (-1 != reward) md.reward_yn = (1 == reward ? true : false);
 					if (-1 != count) md.acc_cnt = count;
-					if ((long)0 != start_dt) md.start_dt = start_dt;
-					if ((long)0 != end_dt) md.end_dt = end_dt;
+					if (0 != start_dt) md.start_dt = start_dt;
+					if (0 != end_dt) md.end_dt = end_dt;
 				}
 			}
 			else if (JsonUtil.IsObjectStartToken(reader))
@@ -155,8 +155,8 @@ public class EventLuckyBagCollectReward : MonoBehaviour
 				reward = -1;
 				count = -1;
 				repeat_count = -1;
-				start_dt = (long)0;
-				end_dt = (long)0;
+				start_dt = 0;
+				end_dt = 0;
 			}
 			else if (JsonUtil.IsPropertyToken(reader))
 			{
@@ -222,7 +222,7 @@ public class EventLuckyBagCollectReward : MonoBehaviour
 				return 0;
 			});
 
-			m_maxpoint = missionList[((int)missionList.Count) - 1].cond2;
+			m_maxpoint = missionList[missionList.Count - 1].cond2;
 
 			for (int i = 0; i < missionList.Count; ++i)
 			{
