@@ -25,7 +25,7 @@ public class FreeBoardList : MonoBehaviour {
     {
         UICustomGrid grid = _grid;
 
-        if (null == (Object)grid) return;
+        if (null == grid) return;
 
         int itemcount = grid.GetItemCount();
         if (itemcount < 5) return;
