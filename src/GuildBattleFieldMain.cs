@@ -643,7 +643,7 @@ public class GuildBattleFieldMain : MonoBehaviour, IEventListener, IEscapeListen
         // Does nothing while the player has no placement.
         if (CommonConst.InvalidTileIndex != this.manager_.MyInfo.placement_id)
         {
-            this.manager_.ShowDetailTilePopup((int)this.manager_.MyInfo.placement_id);
+            this.manager_.ShowDetailTilePopup(this.manager_.MyInfo.placement_id);
         }
     }
 
@@ -653,7 +653,7 @@ public class GuildBattleFieldMain : MonoBehaviour, IEventListener, IEscapeListen
     /// </summary>
     private void OnActivate(bool active)
     {
-        int id = (int)UICustomCheckbox.current.radioButtonID;
+        int id = UICustomCheckbox.current.radioButtonID;
 
         if (id == (int)CONTROL_RADIO_ID.ZOOM)
         {
