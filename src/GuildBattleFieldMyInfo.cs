@@ -11,7 +11,7 @@ public class GuildBattleFieldMyInfo : MonoBehaviour
 	public UISlider sliderHp_;
 	public UILabel labelPlacement_;
 
-	public byte placementId = (byte)CommonConst.InvalidTileIndex;
+	public byte placementId = CommonConst.InvalidTileIndex;
 	int tileIndex_;
 
 	public void Init(GwMyInfo info, int tileIndex)
@@ -27,7 +27,7 @@ public class GuildBattleFieldMyInfo : MonoBehaviour
 		UpdateHP(info);
 		if (labelPlacement_ != null)
 		{
-			labelPlacement_.text = placementId == (byte)CommonConst.InvalidTileIndex ? string.Empty : GuildBFLogTileName(placementId);
+			labelPlacement_.text = placementId == CommonConst.InvalidTileIndex ? string.Empty : GuildBFLogTileName(placementId);
 		}
 	}
 
