@@ -270,17 +270,17 @@ public class GuildMagicBookSelect : AbstractPopupUI<GuildMagicBookSelect>, Monst
 
     void OnEnable()
     {
-        if( false == SharedData.nowShowBattleFiledMainPopupList.Contains((IControlScenePopup)this) )
+        if( false == SharedData.nowShowBattleFiledMainPopupList.Contains(this) )
         {
-            SharedData.nowShowBattleFiledMainPopupList.Add((IControlScenePopup)this);
+            SharedData.nowShowBattleFiledMainPopupList.Add(this);
         }
     }
     
     void OnDisable()
     {
-        if(SharedData.nowShowBattleFiledMainPopupList.Contains((IControlScenePopup)this))
+        if(SharedData.nowShowBattleFiledMainPopupList.Contains(this))
         {
-            SharedData.nowShowBattleFiledMainPopupList.Remove((IControlScenePopup)this);
+            SharedData.nowShowBattleFiledMainPopupList.Remove(this);
         }
     }
 
