@@ -51,7 +51,7 @@ public class GuildMagicBookSlot : MonoBehaviour, Monster.IEventListener
         MagicBookTable temp = a_data as MagicBookTable;
         _currData = temp;
         _name.text = temp.name;
-        _bookIndex = (int)temp.index;
+        _bookIndex = temp.index;
 
         // A count of 0 shows nothing; select-mode lists set 0 on purpose.
         if (0 == temp.stackCount)
