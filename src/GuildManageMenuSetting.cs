@@ -45,7 +45,7 @@ public class GuildManageMenuSetting : MonoBehaviour, IEscapeListener
 		{
 			for (int i = 0; i < m_checkBoxJoinTypes.Length; ++i)
 			{
-				if ((int)FriendManager.instance.myData.guildData.join_enable == m_checkBoxJoinTypes[i].radioButtonID)
+				if (FriendManager.instance.myData.guildData.join_enable == m_checkBoxJoinTypes[i].radioButtonID)
 				{
 					m_checkBoxJoinTypes[i].isChecked = true;
 				}
