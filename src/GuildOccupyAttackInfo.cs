@@ -78,7 +78,7 @@ public class GuildOccupyAttackInfo : MonoBehaviour
     public void RefreshAttackInfo_totalDamage(UInt64 a_blueDamage, UInt64 a_redDamage)
     {
         // Each bar shows that team's share of the total; 300 blue and 100 red give 0.75 and 0.25.
-        UInt64 totalDamage = (UInt64)(a_blueDamage + a_redDamage);
+        UInt64 totalDamage = a_blueDamage + a_redDamage;
         UInt64 myDamage = Monster.TManager<GuildBattleFieldManager>.Instance.MyTeam == GUILD_BF_TEAM.BLUE ? a_blueDamage : a_redDamage;
         UInt64 enemyDamage = Monster.TManager<GuildBattleFieldManager>.Instance.MyTeam == GUILD_BF_TEAM.BLUE ? a_redDamage : a_blueDamage;
 
