@@ -44,7 +44,7 @@ public class GuildOccupyRound : MonoBehaviour
             return;
         }
 
-        for (int i = 0; i < (int)a_round; i++)
+        for (int i = 0; i < a_round; i++)
         {
             _round[i].spriteName = SpriteDefine._SPRITE_GUILDOCC_ENEMY_OFF;
         }
