@@ -181,5 +181,5 @@ public enum PURCHASE_LOG_TYPE
 /// <summary>Item kinds, as indexes of SharedData.isManageClear (the manage list that shows them).</summary>
 public enum ItemType
 {
-    ENCHANT_MATERIAL = (int)ManageSubMenu.MATERIAL,
+    ENCHANT_MATERIAL = ManageSubMenu.MATERIAL,
 }
