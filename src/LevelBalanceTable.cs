@@ -138,11 +138,11 @@ public class LevelBalanceTable : IObjectToBinaryExport
 				}
 				else if(1 < length && JsonUtil.IsPropertyName(reader, args[1].ToString()))
 				{
-					key += (int)(JsonUtil.GetValueInt(reader) * 10000);
+					key += JsonUtil.GetValueInt(reader) * 10000;
 				}
 				else if(2 < length && JsonUtil.IsPropertyName(reader, args[2].ToString()))
 				{
-					key += (int)(JsonUtil.GetValueInt(reader) * 1000000);
+					key += JsonUtil.GetValueInt(reader) * 1000000;
 				}
 				else if(JsonUtil.IsPropertyToken(reader))
 				{
