@@ -587,8 +587,8 @@ public sealed class LevelManager_Chaos : LevelManager, ICameraObserver
         this.gameObject.AddComponent<CharacterCombo.ComboManager>();
         this.gameObject.AddComponent<TeamBuffManager>();
 
-        AddDelegate(ref onLoadLevelStartDelegate, ((AdventureLifeCycleManager)TeamBuffManager.instance).LoadLevelStart);
-        AddDelegate(ref onLoadLevelCompleteDelegate, ((AdventureLifeCycleManager)TeamBuffManager.instance).LoadLevelComplete);
+        AddDelegate(ref onLoadLevelStartDelegate, TeamBuffManager.instance.LoadLevelStart);
+        AddDelegate(ref onLoadLevelCompleteDelegate, TeamBuffManager.instance.LoadLevelComplete);
 
         this.LoadStage(SharedData.stageIndex);
     }
