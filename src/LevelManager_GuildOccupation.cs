@@ -987,7 +987,7 @@ public sealed class LevelManager_GuildOccupation : LevelManager, ICameraObserver
         GuildOccupyAttackInfo.instance.Init(); 
 
         LevelUIManager.instance.SetGuildOccupyRound(SharedData.currDefenderIndex);
-        LevelUIManager.instance.SetTotalRound((int)SharedData.GetEnemyPvPSlotList().Count);
+        LevelUIManager.instance.SetTotalRound(SharedData.GetEnemyPvPSlotList().Count);
     }
 
     // 변신캐릭터
