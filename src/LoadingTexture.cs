@@ -14,7 +14,7 @@ public class LoadingTexture : MonoBehaviour
 	private void Awake()
 	{
 		textureTip = GetComponent<UITexture>();
-		if ((Object) textureTip == (Object) null)
+		if (textureTip == null)
 		{
 			return;
 		}
