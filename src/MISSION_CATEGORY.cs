@@ -2,5 +2,5 @@
 /// missions by.</summary>
 public enum MISSION_CATEGORY
 {
-	LIKABILITY_EVENT = (int)MissionType.EVENT_LIKABILITY,
+	LIKABILITY_EVENT = MissionType.EVENT_LIKABILITY,
 }
