@@ -145,7 +145,7 @@ public class MaterialData
 	/// </summary>
 	public bool isBlessScroll()
     {
-        switch ((EnchantMaterialSubType)m_subType)
+        switch (m_subType)
         {
             case EnchantMaterialSubType.eMST_BLESS_WEAPON_SCROLL:
                 return true;
