@@ -22,7 +22,7 @@ public class MaterialInfomation: MonoBehaviour
 	public void UpdateUI()
 	{
 		CommonUtil.SetExtendEquipTexture(m_itemIcon, m_materialData.materialData.ItemIconPath);
-		_guageGrade.Init((int)m_materialData.materialData.GetGradeToNum());
+		_guageGrade.Init(m_materialData.materialData.GetGradeToNum());
 		m_itemName.text = m_materialData.materialData.ItemName;
 		m_itemDesc.text = m_materialData.materialData.ItemDesc;
 		m_itemCount.text = "X" + m_materialData.StackCnt.ToString();
