@@ -874,7 +874,7 @@ namespace Monster
         {
             if (!IsConnect())
             {
-                ReceiveNotifyBattleEnd(HostID.HostID_Server, m_context, (byte)(SharedData.currAttackTileIndex), (byte)0, null, null, null, null, null, 0);
+                ReceiveNotifyBattleEnd(HostID.HostID_Server, m_context, (byte)(SharedData.currAttackTileIndex), 0, null, null, null, null, null, 0);
             }
             else
             {
@@ -1045,7 +1045,7 @@ namespace Monster
                             default:
                                 {
                                     SharedData.EnemyLoadingPoint = defense_unit.unit_index * 3;
-                                    SharedData.currDefenderIndex = (byte)defense_unit.unit_index;
+                                    SharedData.currDefenderIndex = defense_unit.unit_index;
                                     Debug.Log("currDefenderIndex : " + defense_unit.unit_index);
 
                                     LevelManager.instance.ChangeTeam();
@@ -1366,7 +1366,7 @@ namespace Monster
                 return true;
             }
             
-            GuildMagicBookPopup.instance.Show(E_MB_POPUP_TYPE.eMPT_GET, 0, (int)magic_id);
+            GuildMagicBookPopup.instance.Show(E_MB_POPUP_TYPE.eMPT_GET, 0, magic_id);
             SharedData.sendMagicBookLog = true;
             SharedData.isMarbleMagicBookLog = false;
             Debug.Log("S->C ResponseTileMagicBookReward");
@@ -1396,7 +1396,7 @@ namespace Monster
                 return true;
             }
 
-            GuildMagicBookPopup.instance.Show(E_MB_POPUP_TYPE.eMPT_GET, 0, (int)magic_id);
+            GuildMagicBookPopup.instance.Show(E_MB_POPUP_TYPE.eMPT_GET, 0, magic_id);
             SharedData.sendMagicBookLog = true;
             SharedData.isMarbleMagicBookLog = true;
             Debug.Log("S->C ResponseSelectMagicBook");
