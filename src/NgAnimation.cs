@@ -47,7 +47,7 @@ public class NgAnimation
         {
             if (i == nIndex)
             {
-                return state as AnimationState;
+                return state;
             }
 
             i++;
