@@ -1471,7 +1471,7 @@ public class RewardItemUI : MonoBehaviour, IEscapeListener
 			
 			if(sub_data != null)
 			{
-				EquipAbilityType option_type = (EquipAbilityType)sub_data.option_type;
+				EquipAbilityType option_type = sub_data.option_type;
 				instance.rewardEquipmentResultUI.SetSoulStoneData(_data, _reward.id, 0, option_type, sub_data.option_value);
 			}
 			else
