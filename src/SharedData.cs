@@ -929,7 +929,7 @@ public class SharedData
 	{
 		try
 		{
-			return _chatBlockList[(int)a_index];
+			return _chatBlockList[a_index];
 		}
 		catch (System.IndexOutOfRangeException e)
 		{
@@ -3230,7 +3230,7 @@ public class SharedData
 		{
 			return -1;
 		}
-		return (int)m_myPvPStrategyStorage[a_index];
+		return m_myPvPStrategyStorage[a_index];
 	}
 
 	public static System.Collections.Generic.List<TORRALOR.TorraLorLong> GetEnemyPvPSlotList()
