@@ -317,7 +317,7 @@ public class ShopBuyPopup : AbstractPopupUI<ShopBuyPopup>, IEscapeListener
         }
 		else if (type == ITEM_PRICE_TYPE.MILEAGE)
 		{
-			return (int)FriendManager.instance.myData.mileage_pnt;
+			return FriendManager.instance.myData.mileage_pnt;
 		}
         else if (type == ITEM_PRICE_TYPE.KEY)
         {
