@@ -822,7 +822,7 @@ public class SkillManager : IComponentBase
         
         if( _ai.targetObject != null )
         {
-            fixedTargetPos = (Vector3)_ai._targetTM.position;
+            fixedTargetPos = _ai._targetTM.position;
         }
         else
         {
@@ -2897,7 +2897,7 @@ public class SkillManager : IComponentBase
         if (null == _ai || null == _ai.targetObject )
             return;
 
-		fixedTargetPos = (Vector3)_ai._targetTM.position;
+		fixedTargetPos = _ai._targetTM.position;
 	}
 
 	public void SendSavePosSignal(bool withRotation)
