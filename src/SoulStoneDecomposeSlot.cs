@@ -58,7 +58,7 @@ public class SoulStoneDecomposeSlot : MonoBehaviour
 
             // Option colour: one colour below max enchant level. At max, a second colour once
             // option_value reaches option_max, otherwise white.
-            if ((int)m_data.item.option_type != 0)
+            if (m_data.item.option_type != 0)
             {
                 sb.Append(" / ");
 
