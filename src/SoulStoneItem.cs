@@ -33,7 +33,7 @@ public partial class SoulStoneItem : SoulStone
 		ssn = stone.ssn;
 		item_id = stone.item_id;
 		enchant_lv = stone.enchant_lv;
-		option_type = (EquipAbilityType)stone.option_type;
+		option_type = stone.option_type;
 		option_value = stone.option_value;
 		isLock = stone.isLock;
 	}
