@@ -92,7 +92,7 @@ public class StageResultRewardItem : MonoBehaviour
 		// The same RewardData instance is reused and updated in place. Anyone holding the
 		// RewardData property sees later Init calls.
 		if (rewardData_ == null)
-			this.rewardData_ = new RewardData((int)data.msg_type, data.msg_value, data.qty);
+			this.rewardData_ = new RewardData(data.msg_type, data.msg_value, data.qty);
 		else
 		{
 			rewardData_.type = (REWARD_TYPE)data.msg_type;
@@ -310,7 +310,7 @@ public class StageResultRewardItem : MonoBehaviour
 		MaterialData ed = EnchantMaterialDataManager.instance.GetEnchantMaterialData(id);
 		enchantTexture.mainTexture = ed.iconTexture;
 		enchantTexture.alphaTexture = EquipAlphaTexture;
-		enchantGrade.Init((int)ed.GetGradeToNum());
+		enchantGrade.Init(ed.GetGradeToNum());
 		// When a separate quantity label exists, name and quantity are formatted apart; otherwise
 		// both go into one label.
 		if (this._enchantQty != null)
