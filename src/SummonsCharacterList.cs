@@ -45,7 +45,7 @@ public class SummonsCharacterList : MonoBehaviour
 	    	
 	    	// The reply arrives through onSuccessSummonsData by name, which raises flag 1 and runs
 	    	// the first refresh.
-	    	WWWUtil.instance.Get(uri, (object)gameObject, "onSuccessSummonsData", string.Empty, true, false, true);
+	    	WWWUtil.instance.Get(uri, gameObject, "onSuccessSummonsData", string.Empty, true, false, true);
 	    }
 	    else
 	   	{
