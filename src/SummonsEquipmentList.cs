@@ -38,7 +38,7 @@ public class SummonsEquipmentList : MonoBehaviour
             string api_name = "getsummonlist";
             string uri = api_name + "?sid=" + FriendManager.instance.myData.sid;
 
-            WWWUtil.instance.Get(uri, (object)gameObject, "onSuccessSummonsData", string.Empty, true, false, true);
+            WWWUtil.instance.Get(uri, gameObject, "onSuccessSummonsData", string.Empty, true, false, true);
         }
         else
         {
