@@ -522,7 +522,7 @@ public class TitleMain: MonoBehaviour
 
 	void OnStartMovieViewEnd(CustomEventObj evt)
 	{
-		string videoId = evt.arguments [(object)"videoId"].ToString();
+		string videoId = evt.arguments ["videoId"].ToString();
 		if (ServerInfo.intro_youtube_videoId.Equals (videoId) && GlobalReferencingMonoBehaviour<EventManager>.IsCreated ()) {
 			GlobalReferencingMonoBehaviour<EventManager>.Instance.removeEventListener (CustomEventObj.EVENT_YOUTUBE_VIEW_END, gameObject);
 		}
