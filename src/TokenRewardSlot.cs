@@ -161,11 +161,11 @@ public class TokenRewardSlot : MonoBehaviour
     {
         if (error.Equals("already-exchange"))
         {
-            PopupUI.instance.ShowOk(Localization.Localize("EVENT_TOKEN_MSG4"), (GameObject)null, string.Empty);
+            PopupUI.instance.ShowOk(Localization.Localize("EVENT_TOKEN_MSG4"), null, string.Empty);
         }
         else if (error.Equals("not-enough-material"))
         {
-            PopupUI.instance.ShowOk(Localization.Localize("EVENT_TOKEN_MSG3"), (GameObject)null, string.Empty);
+            PopupUI.instance.ShowOk(Localization.Localize("EVENT_TOKEN_MSG3"), null, string.Empty);
         }
         else if (error.Equals("invalid-event"))
         {
