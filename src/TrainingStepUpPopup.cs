@@ -315,7 +315,7 @@ public class TrainingStepUpPopup : AbstractPopupUI<TrainingStepUpPopup>
 				sprGage_.atlas = enchantEastUI_Atlas_1;
 			}
 		}
-		sprGage_.spriteName = string.Format("{0}_{1}", SpriteDefine._ORIENTAL_GAUGE_BASE, (int)selectedCharId_);
+		sprGage_.spriteName = string.Format("{0}_{1}", SpriteDefine._ORIENTAL_GAUGE_BASE, selectedCharId_);
 		if (slotState_ == TRAININGSLOT_STATE.PREPARED)
 		{
 			// Share of the required material characters already given. For example, 3 of 4 gives
