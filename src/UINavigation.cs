@@ -65,7 +65,7 @@ public class UINavigation : MonoBehaviour
 			// 偶数フラグ.
 			bool isEven = ( count % 2 == 0 );
 			// 開始位置
-			float posStart = -gap_ * (int)(count / 2);
+			float posStart = -gap_ * (count / 2);
 			if ( isEven )
 			{
 				posStart += gap_ * 0.5f;
