@@ -206,7 +206,7 @@ public sealed class WWWUtil : MonoBehaviour
         // Get(url, null) sends the request and leaves its reply unhandled.
         if (eventDelivery == null)
         {
-            Get(param, (object)null, string.Empty);
+            Get(param, null, string.Empty);
             return;
         }
         Get(param, eventDelivery.gameObject,
