@@ -313,7 +313,7 @@ public class WeaponHistoryMain
 		if (null == collectionData)
 			return;
 
-		System.Collections.IDictionaryEnumerator collectionEnumerator = (System.Collections.IDictionaryEnumerator)collectionData.GetEnumerator();
+		System.Collections.IDictionaryEnumerator collectionEnumerator = collectionData.GetEnumerator();
 		while (collectionEnumerator.MoveNext())
 		{
 			EquipmentCollectionData val = (EquipmentCollectionData)collectionEnumerator.Value;
@@ -567,7 +567,7 @@ public class WeaponHistoryMain
 			if (null != dataNode)
 			{
 				Dictionary<E_SUB_CATE, List<EquipData>> equipDataList = dataNode.GetStorage();
-				System.Collections.IDictionaryEnumerator subCategoryEnumerator = (System.Collections.IDictionaryEnumerator)equipDataList.GetEnumerator();
+				System.Collections.IDictionaryEnumerator subCategoryEnumerator = equipDataList.GetEnumerator();
 				List<E_SUB_CATE> sortedSubCate = new List<E_SUB_CATE>();
 				while (subCategoryEnumerator.MoveNext())
 				{
@@ -689,7 +689,7 @@ public class WeaponHistoryMain
 		if (null == charEquip)
 			return;
 
-		System.Collections.IDictionaryEnumerator charEquipEumerator = (System.Collections.IDictionaryEnumerator)charEquip.GetEnumerator();
+		System.Collections.IDictionaryEnumerator charEquipEumerator = charEquip.GetEnumerator();
 		while (charEquipEumerator.MoveNext())
 		{
 			int tmpKey = (int)charEquipEumerator.Key;
@@ -721,7 +721,7 @@ public class WeaponHistoryMain
 		if (null == charEquip)
 			return;
 
-		System.Collections.IDictionaryEnumerator collectEquipEnumerator = (System.Collections.IDictionaryEnumerator)charEquip.GetEnumerator();
+		System.Collections.IDictionaryEnumerator collectEquipEnumerator = charEquip.GetEnumerator();
 		while (collectEquipEnumerator.MoveNext())
 		{
 			int tmpKey = (int)collectEquipEnumerator.Key;
