@@ -893,7 +893,7 @@ __msg__.Write(h__.z);
  /// </summary>
  public static bool Read(Nettention.Proud.Message __msg__ , out eServerVersion h__) 
   {
-   h__ = (eServerVersion)0;
+   h__ = 0;
    ushort tmp=0;
    if(!__msg__.Read(out tmp))
     return false;
@@ -908,7 +908,7 @@ __msg__.Write(h__.z);
   }
  public static bool Read(Nettention.Proud.Message __msg__ , out eErrorRangePercent h__) 
   {
-   h__ = (eErrorRangePercent)0;
+   h__ = 0;
    ushort tmp=0;
    if(!__msg__.Read(out tmp))
     return false;
