@@ -191,14 +191,14 @@ namespace RaidC2S
 					// The start time is taken even when profiling is off, and it is used only in
 					// the after-summary. The span includes the handler call and any
 					// not-implemented warning.
-					long num0 = Nettention.Proud.PreciseCurrentTime.GetTimeMs();
+					long __elapsed = Nettention.Proud.PreciseCurrentTime.GetTimeMs();
 					// A handler's result never changes what this method returns. Once the ID is
 					// known and the fields are read, the case returns true either way.
-					bool flag0 = Login(remoteHostID, rmiContext6, loginData0);
+					bool __ret = Login(remoteHostID, rmiContext6, loginData0);
 					// False from the handler, which includes the default one, only raises a
 					// warning. A replacement handler should return true once it has dealt with the
 					// message.
-					if (!flag0)
+					if (!__ret)
 					{
 						base.core.ShowNotImplementedRmiWarning(string.Empty);
 					}
@@ -211,7 +211,7 @@ namespace RaidC2S
 						summary1.hostTag = hostTag;
 						// This is the elapsed time in milliseconds. For example, a start at 1000
 						// and an end at 1012 give an elapsedTime of 12.
-						summary1.elapsedTime = Nettention.Proud.PreciseCurrentTime.GetTimeMs() - num0;
+						summary1.elapsedTime = Nettention.Proud.PreciseCurrentTime.GetTimeMs() - __elapsed;
 						AfterRmiInvocation(summary1);
 					}
 					return true;
@@ -241,9 +241,9 @@ namespace RaidC2S
 						summary2.hostTag = hostTag;
 						BeforeRmiInvocation(summary2);
 					}
-					long num1 = Nettention.Proud.PreciseCurrentTime.GetTimeMs();
-					bool flag1 = RaidStart(remoteHostID, rmiContext0);
-					if (!flag1)
+					long __elapsed = Nettention.Proud.PreciseCurrentTime.GetTimeMs();
+					bool __ret = RaidStart(remoteHostID, rmiContext0);
+					if (!__ret)
 					{
 						base.core.ShowNotImplementedRmiWarning(string.Empty);
 					}
@@ -254,7 +254,7 @@ namespace RaidC2S
 						summary3.rmiName = string.Empty;
 						summary3.hostID = remoteHostID;
 						summary3.hostTag = hostTag;
-						summary3.elapsedTime = Nettention.Proud.PreciseCurrentTime.GetTimeMs() - num1;
+						summary3.elapsedTime = Nettention.Proud.PreciseCurrentTime.GetTimeMs() - __elapsed;
 						AfterRmiInvocation(summary3);
 					}
 					return true;
@@ -272,10 +272,10 @@ namespace RaidC2S
 					// passed to RaidEnd in that order. Swapping two reads here, or on the sending
 					// side, would shuffle the values with no error.
 					Nettention.Proud.Marshaler.Read(readOnlyMessage, out raidHP0);
-					int num2;
-					Nettention.Proud.Marshaler.Read(readOnlyMessage, out num2);
-					int num3;
-					Nettention.Proud.Marshaler.Read(readOnlyMessage, out num3);
+					int phaseNo0;
+					Nettention.Proud.Marshaler.Read(readOnlyMessage, out phaseNo0);
+					int stageID0;
+					Nettention.Proud.Marshaler.Read(readOnlyMessage, out stageID0);
 					base.core.PostCheckReadMessage(readOnlyMessage, string.Empty);
 					if (enableNotifyCallFromStub)
 					{
@@ -284,9 +284,9 @@ namespace RaidC2S
 						// "500,2,7,".
 						s2 += raidHP0.ToString();
 						s2 += ",";
-						s2 += num2.ToString();
+						s2 += phaseNo0.ToString();
 						s2 += ",";
-						s2 += num3.ToString();
+						s2 += stageID0.ToString();
 						s2 += ",";
 						NotifyCallFromStub((Nettention.Proud.RmiID)40003, string.Empty, s2);
 					}
@@ -299,9 +299,9 @@ namespace RaidC2S
 						summary4.hostTag = hostTag;
 						BeforeRmiInvocation(summary4);
 					}
-					long num4 = Nettention.Proud.PreciseCurrentTime.GetTimeMs();
-					bool flag2 = RaidEnd(remoteHostID, rmiContext5, raidHP0, num2, num3);
-					if (!flag2)
+					long __elapsed = Nettention.Proud.PreciseCurrentTime.GetTimeMs();
+					bool __ret = RaidEnd(remoteHostID, rmiContext5, raidHP0, phaseNo0, stageID0);
+					if (!__ret)
 					{
 						base.core.ShowNotImplementedRmiWarning(string.Empty);
 					}
@@ -312,7 +312,7 @@ namespace RaidC2S
 						summary5.rmiName = string.Empty;
 						summary5.hostID = remoteHostID;
 						summary5.hostTag = hostTag;
-						summary5.elapsedTime = Nettention.Proud.PreciseCurrentTime.GetTimeMs() - num4;
+						summary5.elapsedTime = Nettention.Proud.PreciseCurrentTime.GetTimeMs() - __elapsed;
 						AfterRmiInvocation(summary5);
 					}
 					return true;
@@ -342,9 +342,9 @@ namespace RaidC2S
 						summary6.hostTag = hostTag;
 						BeforeRmiInvocation(summary6);
 					}
-					long num5 = Nettention.Proud.PreciseCurrentTime.GetTimeMs();
-					bool flag3 = PlayerDie(remoteHostID, rmiContext4);
-					if (!flag3)
+					long __elapsed = Nettention.Proud.PreciseCurrentTime.GetTimeMs();
+					bool __ret = PlayerDie(remoteHostID, rmiContext4);
+					if (!__ret)
 					{
 						base.core.ShowNotImplementedRmiWarning(string.Empty);
 					}
@@ -355,7 +355,7 @@ namespace RaidC2S
 						summary7.rmiName = string.Empty;
 						summary7.hostID = remoteHostID;
 						summary7.hostTag = hostTag;
-						summary7.elapsedTime = Nettention.Proud.PreciseCurrentTime.GetTimeMs() - num5;
+						summary7.elapsedTime = Nettention.Proud.PreciseCurrentTime.GetTimeMs() - __elapsed;
 						AfterRmiInvocation(summary7);
 					}
 					return true;
@@ -384,9 +384,9 @@ namespace RaidC2S
 						summary8.hostTag = hostTag;
 						BeforeRmiInvocation(summary8);
 					}
-					long num6 = Nettention.Proud.PreciseCurrentTime.GetTimeMs();
-					bool flag4 = PlayerRevival(remoteHostID, rmiContext3);
-					if (!flag4)
+					long __elapsed = Nettention.Proud.PreciseCurrentTime.GetTimeMs();
+					bool __ret = PlayerRevival(remoteHostID, rmiContext3);
+					if (!__ret)
 					{
 						base.core.ShowNotImplementedRmiWarning(string.Empty);
 					}
@@ -397,7 +397,7 @@ namespace RaidC2S
 						summary9.rmiName = string.Empty;
 						summary9.hostID = remoteHostID;
 						summary9.hostTag = hostTag;
-						summary9.elapsedTime = Nettention.Proud.PreciseCurrentTime.GetTimeMs() - num6;
+						summary9.elapsedTime = Nettention.Proud.PreciseCurrentTime.GetTimeMs() - __elapsed;
 						AfterRmiInvocation(summary9);
 					}
 					return true;
@@ -431,9 +431,9 @@ namespace RaidC2S
 						summary10.hostTag = hostTag;
 						BeforeRmiInvocation(summary10);
 					}
-					long num7 = Nettention.Proud.PreciseCurrentTime.GetTimeMs();
-					bool flag5 = AddDamage(remoteHostID, rmiContext2, damage0);
-					if (!flag5)
+					long __elapsed = Nettention.Proud.PreciseCurrentTime.GetTimeMs();
+					bool __ret = AddDamage(remoteHostID, rmiContext2, damage0);
+					if (!__ret)
 					{
 						base.core.ShowNotImplementedRmiWarning(string.Empty);
 					}
@@ -444,7 +444,7 @@ namespace RaidC2S
 						summary11.rmiName = string.Empty;
 						summary11.hostID = remoteHostID;
 						summary11.hostTag = hostTag;
-						summary11.elapsedTime = Nettention.Proud.PreciseCurrentTime.GetTimeMs() - num7;
+						summary11.elapsedTime = Nettention.Proud.PreciseCurrentTime.GetTimeMs() - __elapsed;
 						AfterRmiInvocation(summary11);
 					}
 					return true;
@@ -477,9 +477,9 @@ namespace RaidC2S
 						summary12.hostTag = hostTag;
 						BeforeRmiInvocation(summary12);
 					}
-					long num8 = Nettention.Proud.PreciseCurrentTime.GetTimeMs();
-					bool flag6 = Pause(remoteHostID, rmiContext1, is_pause0);
-					if (!flag6)
+					long __elapsed = Nettention.Proud.PreciseCurrentTime.GetTimeMs();
+					bool __ret = Pause(remoteHostID, rmiContext1, is_pause0);
+					if (!__ret)
 					{
 						base.core.ShowNotImplementedRmiWarning(string.Empty);
 					}
@@ -490,7 +490,7 @@ namespace RaidC2S
 						summary13.rmiName = string.Empty;
 						summary13.hostID = remoteHostID;
 						summary13.hostTag = hostTag;
-						summary13.elapsedTime = Nettention.Proud.PreciseCurrentTime.GetTimeMs() - num8;
+						summary13.elapsedTime = Nettention.Proud.PreciseCurrentTime.GetTimeMs() - __elapsed;
 						AfterRmiInvocation(summary13);
 					}
 					return true;
@@ -524,9 +524,9 @@ namespace RaidC2S
 						summary14.hostTag = hostTag;
 						BeforeRmiInvocation(summary14);
 					}
-					long num9 = Nettention.Proud.PreciseCurrentTime.GetTimeMs();
-					bool flag7 = KickUser(remoteHostID, rmiContext7, usn0);
-					if (!flag7)
+					long __elapsed = Nettention.Proud.PreciseCurrentTime.GetTimeMs();
+					bool __ret = KickUser(remoteHostID, rmiContext7, usn0);
+					if (!__ret)
 					{
 						base.core.ShowNotImplementedRmiWarning(string.Empty);
 					}
@@ -537,7 +537,7 @@ namespace RaidC2S
 						summary15.rmiName = string.Empty;
 						summary15.hostID = remoteHostID;
 						summary15.hostTag = hostTag;
-						summary15.elapsedTime = Nettention.Proud.PreciseCurrentTime.GetTimeMs() - num9;
+						summary15.elapsedTime = Nettention.Proud.PreciseCurrentTime.GetTimeMs() - __elapsed;
 						AfterRmiInvocation(summary15);
 					}
 					return true;
@@ -579,9 +579,9 @@ namespace RaidC2S
 						summary16.hostTag = hostTag;
 						BeforeRmiInvocation(summary16);
 					}
-					long num10 = Nettention.Proud.PreciseCurrentTime.GetTimeMs();
-					bool flag8 = ServerCheat(remoteHostID, rmiContext9, usn1, roomIndex0, sendAll0);
-					if (!flag8)
+					long __elapsed = Nettention.Proud.PreciseCurrentTime.GetTimeMs();
+					bool __ret = ServerCheat(remoteHostID, rmiContext9, usn1, roomIndex0, sendAll0);
+					if (!__ret)
 					{
 						base.core.ShowNotImplementedRmiWarning(string.Empty);
 					}
@@ -592,7 +592,7 @@ namespace RaidC2S
 						summary17.rmiName = string.Empty;
 						summary17.hostID = remoteHostID;
 						summary17.hostTag = hostTag;
-						summary17.elapsedTime = Nettention.Proud.PreciseCurrentTime.GetTimeMs() - num10;
+						summary17.elapsedTime = Nettention.Proud.PreciseCurrentTime.GetTimeMs() - __elapsed;
 						AfterRmiInvocation(summary17);
 					}
 					return true;
@@ -630,9 +630,9 @@ namespace RaidC2S
 						summary18.hostTag = hostTag;
 						BeforeRmiInvocation(summary18);
 					}
-					long num11 = Nettention.Proud.PreciseCurrentTime.GetTimeMs();
-					bool flag9 = Ping(remoteHostID, rmiContext8, max_res_time0, avg_res_time0);
-					if (!flag9)
+					long __elapsed = Nettention.Proud.PreciseCurrentTime.GetTimeMs();
+					bool __ret = Ping(remoteHostID, rmiContext8, max_res_time0, avg_res_time0);
+					if (!__ret)
 					{
 						base.core.ShowNotImplementedRmiWarning(string.Empty);
 					}
@@ -643,7 +643,7 @@ namespace RaidC2S
 						summary19.rmiName = string.Empty;
 						summary19.hostID = remoteHostID;
 						summary19.hostTag = hostTag;
-						summary19.elapsedTime = Nettention.Proud.PreciseCurrentTime.GetTimeMs() - num11;
+						summary19.elapsedTime = Nettention.Proud.PreciseCurrentTime.GetTimeMs() - __elapsed;
 						AfterRmiInvocation(summary19);
 					}
 					return true;
@@ -676,9 +676,9 @@ namespace RaidC2S
 						summary20.hostTag = hostTag;
 						BeforeRmiInvocation(summary20);
 					}
-					long num12 = Nettention.Proud.PreciseCurrentTime.GetTimeMs();
-					bool flag10 = PhaseEnd(remoteHostID, rmiContext11, usn2);
-					if (!flag10)
+					long __elapsed = Nettention.Proud.PreciseCurrentTime.GetTimeMs();
+					bool __ret = PhaseEnd(remoteHostID, rmiContext11, usn2);
+					if (!__ret)
 					{
 						base.core.ShowNotImplementedRmiWarning(string.Empty);
 					}
@@ -689,7 +689,7 @@ namespace RaidC2S
 						summary21.rmiName = string.Empty;
 						summary21.hostID = remoteHostID;
 						summary21.hostTag = hostTag;
-						summary21.elapsedTime = Nettention.Proud.PreciseCurrentTime.GetTimeMs() - num12;
+						summary21.elapsedTime = Nettention.Proud.PreciseCurrentTime.GetTimeMs() - __elapsed;
 						AfterRmiInvocation(summary21);
 					}
 					return true;
