@@ -403,11 +403,11 @@ public class EventBingoPopup :  AbstractPopupUI <EventBingoPopup> , IEscapeListe
 				count++;
 				if( count == 5)
 				{
-					int num1 = value1 + 2;
+					int stampNumber = value1 + 2;
 					m_bingoLineEffect[value1].gameObject.SetActive(true);
 					m_bingoLineEffect [ value1 ].Play ();
 					m_horiVer.Add(value1);
-					m_rewardItemStamp[num1-1].SetActive(true);
+					m_rewardItemStamp[stampNumber-1].SetActive(true);
 				}
 			}
 		}
@@ -421,30 +421,30 @@ public class EventBingoPopup :  AbstractPopupUI <EventBingoPopup> , IEscapeListe
 				count++;
 				if( count == 5)
 				{		
-					int num1 = 0;
+					int stampNumber = 0;
 					value1 += 5;
 					m_bingoLineEffect[value1].gameObject.SetActive(true);
 					m_bingoLineEffect [ value1 ].Play ();
 					switch(value1)
 					{
 					case 5:
-						num1 = 12;
+						stampNumber = 12;
 						break;
 					case 6:
-						num1 = 11;
+						stampNumber = 11;
 						break;
 					case 7:
-						num1 = 10;
+						stampNumber = 10;
 						break;
 					case 8:
-						num1 = 9;
+						stampNumber = 9;
 						break;
 					case 9:
-						num1 = 8;
+						stampNumber = 8;
 						break;
 					}
 					m_horiVer.Add(value1);
-					m_rewardItemStamp[num1-1].SetActive(true);
+					m_rewardItemStamp[stampNumber-1].SetActive(true);
 				}
 			}	
 		}
@@ -903,12 +903,12 @@ public class EventBingoPopup :  AbstractPopupUI <EventBingoPopup> , IEscapeListe
 					{
 						if(string.IsNullOrEmpty(arr[i]) == false)
 						{
-							int num = System.Convert.ToInt32(arr[i]) -1;
-							m_eachBingoBox[num].SetActive(true);
-							m_eachBingoYellowSprite[num].enabled = false;
-							m_eachBingoYellowSprite[num].cachedTransform.SetLocalScaleXY(1.0f,1.0f);
-							m_eachBingoBox[num].DestroyChild("CustomEffect");	
-							m_isOpenBingo[num] = true;
+							int cellIndex = System.Convert.ToInt32(arr[i]) -1;
+							m_eachBingoBox[cellIndex].SetActive(true);
+							m_eachBingoYellowSprite[cellIndex].enabled = false;
+							m_eachBingoYellowSprite[cellIndex].cachedTransform.SetLocalScaleXY(1.0f,1.0f);
+							m_eachBingoBox[cellIndex].DestroyChild("CustomEffect");	
+							m_isOpenBingo[cellIndex] = true;
 						}
 					}
 				}
@@ -923,11 +923,11 @@ public class EventBingoPopup :  AbstractPopupUI <EventBingoPopup> , IEscapeListe
 					{
 						if(string.IsNullOrEmpty(arr[i]) == false)
 						{
-							int num = System.Convert.ToInt32(arr[i]) -1;
+							int stampIndex = System.Convert.ToInt32(arr[i]) -1;
 
-							m_rewardItemStamp[num].SetActive(true);
-							m_rewardItemStampTween[num].enabled = false;
-							m_rewardItemStampTween[num].cachedTransform.SetLocalScaleXY(1.0f,1.0f);
+							m_rewardItemStamp[stampIndex].SetActive(true);
+							m_rewardItemStampTween[stampIndex].enabled = false;
+							m_rewardItemStampTween[stampIndex].cachedTransform.SetLocalScaleXY(1.0f,1.0f);
 						}
 					}
 				}
@@ -943,12 +943,12 @@ public class EventBingoPopup :  AbstractPopupUI <EventBingoPopup> , IEscapeListe
 					{
 						if(string.IsNullOrEmpty(arr[i]) == false)
 						{
-							int num = System.Convert.ToInt32(arr[i]) -1;
+							int milestoneIndex = System.Convert.ToInt32(arr[i]) -1;
 							
-							m_lineRewardItemStamp[num].SetActive(true);
-							m_isGetLineReward[num] = true;
-							m_lineRewardItemStampTween[num].enabled = false;
-							m_lineRewardItemStampTween[num].cachedTransform.SetLocalScaleXY(1.0f,1.0f);
+							m_lineRewardItemStamp[milestoneIndex].SetActive(true);
+							m_isGetLineReward[milestoneIndex] = true;
+							m_lineRewardItemStampTween[milestoneIndex].enabled = false;
+							m_lineRewardItemStampTween[milestoneIndex].cachedTransform.SetLocalScaleXY(1.0f,1.0f);
 						}
 					}
 
