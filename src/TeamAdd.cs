@@ -128,8 +128,8 @@ public class TeamAdd : MonoBehaviour
 		{
 			text = instance.myData.teamDeck_list[instance.teamDeckSelect - 1].teamNameStr;
 		}
-		int num = this.CheckValidNickname(text);
-		if (num == 0)
+		int result = this.CheckValidNickname(text);
+		if (result == 0)
 		{
 			instance.RewriteMyTeam(instance.teamDeckSelect);
 			this.teamName.value = string.Empty;
@@ -146,7 +146,7 @@ public class TeamAdd : MonoBehaviour
 		}
 		else
 		{
-			this.ResultChangeNickname(-num, true);
+			this.ResultChangeNickname(-result, true);
 		}
 	}
 
@@ -158,8 +158,8 @@ public class TeamAdd : MonoBehaviour
 		{
 			text = instance.myData.teamDeck_list[instance.teamDeckSelect - 1].teamNameStr;
 		}
-		int num = this.CheckValidNickname(text);
-		if (num == 0)
+		int result = this.CheckValidNickname(text);
+		if (result == 0)
 		{
 			instance.RewriteMyTeam(instance.teamDeckSelect);
 			this.teamName.value = string.Empty;
@@ -176,7 +176,7 @@ public class TeamAdd : MonoBehaviour
 		}
 		else
 		{
-			this.ResultChangeNickname(-num, true);
+			this.ResultChangeNickname(-result, true);
 		}
 	}
 
@@ -186,8 +186,8 @@ public class TeamAdd : MonoBehaviour
 		this.inputNameEnd_ = false;
 		MyData myData = FriendManager.instance.myData;
 		// Trimmed empty input fails validation (-9), so only a non-empty name reaches the request.
-		int num = this.CheckValidNickname(this.teamName.value.Trim());
-		if (num == 0)
+		int result = this.CheckValidNickname(this.teamName.value.Trim());
+		if (result == 0)
 		{
 			int teamDeckSelect = FriendManager.instance.teamDeckSelect;
 			if (!string.IsNullOrEmpty(this.teamName.value))
@@ -210,7 +210,7 @@ public class TeamAdd : MonoBehaviour
 		}
 		else
 		{
-			this.ResultChangeNickname(-num, true);
+			this.ResultChangeNickname(-result, true);
 		}
 	}
 
@@ -288,38 +288,38 @@ public class TeamAdd : MonoBehaviour
 		{
 			return -7;
 		}
-		int num = 0;
-		int num2 = 0;
-		char[] array = nickname.ToCharArray();
-		for (int i = 0; i < array.Length; i++)
+		int charCount = 0;
+		int width = 0;
+		char[] chars = nickname.ToCharArray();
+		for (int i = 0; i < chars.Length; i++)
 		{
-			char c = array[i];
+			char c = chars[i];
 			switch (char.GetUnicodeCategory(c))
 			{
 			case global::System.Globalization.UnicodeCategory.UppercaseLetter:
 			case global::System.Globalization.UnicodeCategory.LowercaseLetter:
 			case global::System.Globalization.UnicodeCategory.DecimalDigitNumber:
 			case global::System.Globalization.UnicodeCategory.SpaceSeparator:
-				num++;
-				num2++;
+				charCount++;
+				width++;
 				break;
 			case global::System.Globalization.UnicodeCategory.OtherLetter:
 				if (!this.CheckKoreanCharacter(c))
 				{
 					return -11;
 				}
-				num++;
-				num2 += 2;
+				charCount++;
+				width += 2;
 				break;
 			default:
 				return -8;
 			}
 		}
-		if (num < 1)
+		if (charCount < 1)
 		{
 			return -9;
 		}
-		if (num2 > 14)
+		if (width > 14)
 		{
 			return -9;
 		}
@@ -333,10 +333,10 @@ public class TeamAdd : MonoBehaviour
 	private bool CheckKoreanCharacter(char c)
 	{
 		string text = Localization.Localize("TITLE12");
-		char[] array = text.ToCharArray();
-		for (int i = 0; i < array.Length; i++)
+		char[] chars = text.ToCharArray();
+		for (int i = 0; i < chars.Length; i++)
 		{
-			if (c == array[i])
+			if (c == chars[i])
 			{
 				return false;
 			}
