@@ -98,11 +98,11 @@ public class MyCharacterSkillIcons : MonoBehaviour
             {
                 // The lock depends on maxLevel, not on the current level a_level.
                 bool immortalLeaderskillLock = maxLevel < CommonConst.IMMORTAL_CHARACTER_LEADERSKILL_UNLOCK;
-                var obj = AddSkillIcon();
+                var icon = AddSkillIcon();
                 // Leader and passive icons are numbered downward from maxcount_, while active
                 // icons get their 1-based skill number. With 5 skills in all, the first leader
                 // icon gets 5.
-                obj.GetComponent<MyCharacterSkillIcon>().SetPassiveIcon(maxcount_ - count_, m_skills.m_leaderSkills[i], textureSize, depth, alignment, immortalLeaderskillLock);
+                icon.GetComponent<MyCharacterSkillIcon>().SetPassiveIcon(maxcount_ - count_, m_skills.m_leaderSkills[i], textureSize, depth, alignment, immortalLeaderskillLock);
                 count_++;
             }
 
@@ -116,8 +116,8 @@ public class MyCharacterSkillIcons : MonoBehaviour
         {
             if ((flag & eSKILL_VIEW_FLAG.PASSIVE) != 0)
             {
-                var obj = AddSkillIcon();
-                obj.GetComponent<MyCharacterSkillIcon>().SetPassiveIcon(maxcount_ - count_, m_skills.m_passiveSkills[i], textureSize, depth, alignment, false);
+                var icon = AddSkillIcon();
+                icon.GetComponent<MyCharacterSkillIcon>().SetPassiveIcon(maxcount_ - count_, m_skills.m_passiveSkills[i], textureSize, depth, alignment, false);
                 count_++;
             }
 
@@ -134,8 +134,8 @@ public class MyCharacterSkillIcons : MonoBehaviour
             {
                 if ((flag & eSKILL_VIEW_FLAG.ACTIVE) != 0)
                 {
-                    var obj = AddSkillIcon();
-                    obj.GetComponent<MyCharacterSkillIcon>().SetIcon(i + 1, m_skills.m_activeSkills[i], textureSize, depth, alignment, false);
+                    var icon = AddSkillIcon();
+                    icon.GetComponent<MyCharacterSkillIcon>().SetIcon(i + 1, m_skills.m_activeSkills[i], textureSize, depth, alignment, false);
                     count_++;
                 }
 
@@ -155,8 +155,8 @@ public class MyCharacterSkillIcons : MonoBehaviour
                     int sindex = int.Parse(skill_change[i].ToString()) - 1;
                     if (-1 < sindex && sindex < m_skills.m_activeSkills.Count)
                     {
-                        var obj = AddSkillIcon();
-                        obj.GetComponent<MyCharacterSkillIcon>().SetIcon(sindex + 1, m_skills.m_activeSkills[sindex], textureSize, depth, alignment, false);
+                        var icon = AddSkillIcon();
+                        icon.GetComponent<MyCharacterSkillIcon>().SetIcon(sindex + 1, m_skills.m_activeSkills[sindex], textureSize, depth, alignment, false);
                         count_++;
                     }
                 }
