@@ -1049,8 +1049,8 @@ public class LevelRoundData : MonoBehaviour
                         for (int i = 0, iMax = rangeSp.Length; i < iMax; ++i)
                         {
                             string range = rangeSp[i];
-                            float num = System.Convert.ToSingle(range, System.Globalization.CultureInfo.InvariantCulture);
-                            gimmickDataOne.rangeList.Add(num);
+                            float rangeValue = System.Convert.ToSingle(range, System.Globalization.CultureInfo.InvariantCulture);
+                            gimmickDataOne.rangeList.Add(rangeValue);
                         }
                     }
                     else if (JsonUtil.IsPropertyName(reader, "rangesettime"))
@@ -2971,13 +2971,13 @@ public class LevelRoundData : MonoBehaviour
         }
     }
 
-    void OnAnimationEndDestory(SceneAniCharacter obj)
+    void OnAnimationEndDestory(SceneAniCharacter sceneAniCharacter)
     {
-        if (null != obj)
+        if (null != sceneAniCharacter)
         {
-            obj.gameObject.SetActive(false);
-            Destroy(obj);
-            obj = null;
+            sceneAniCharacter.gameObject.SetActive(false);
+            Destroy(sceneAniCharacter);
+            sceneAniCharacter = null;
         }
     }
 }
