@@ -607,19 +607,19 @@ public class SkillData : ICopyTo {
                 SkillLevelElement element = target.elements[index];
                 if (null != element)
                 {
-                    object obj = null;
+                    object targetObject = null;
 
                     // 데이터 종류가 무엇인가...skillData나 buffData2...
                     if (element.dataType == memberDataType.SkillData)
                     {
                         // Elements of any other dataType are skipped without a message.
-                        obj = this;
+                        targetObject = this;
                     }
 
-                    if (null != obj)
+                    if (null != targetObject)
                     {
                         // 이하, FieldInfo field를 다룬다. 스킬 레벨이 오르면서 존재하는 필드를 다루는 것임.
-                        FieldInfo field = obj.GetType().GetField(element.fieldName);
+                        FieldInfo field = targetObject.GetType().GetField(element.fieldName);
                         if (field != null)
                         {
                             // Base 타입을 다룬다.
@@ -629,19 +629,19 @@ public class SkillData : ICopyTo {
                             // bool included, are ignored.
                             if (fieldType == typeof(BuffData2))
                             {
-                                SkillManager.SkillLevelOption_Base<BuffData2>(element, ref field, ref obj);
+                                SkillManager.SkillLevelOption_Base<BuffData2>(element, ref field, ref targetObject);
                             }
                             else if (fieldType == typeof(List<BuffData2>))
                             {
-                                SkillManager.SkillLevelOption_List<BuffData2>(element, ref field, ref obj);
+                                SkillManager.SkillLevelOption_List<BuffData2>(element, ref field, ref targetObject);
                             }
                             else if (fieldType == typeof(List<OptionableSkillMoveData>))
                             {
-                                SkillManager.SkillLevelOption_List<OptionableSkillMoveData>(element, ref field, ref obj);
+                                SkillManager.SkillLevelOption_List<OptionableSkillMoveData>(element, ref field, ref targetObject);
                             }
                             else if (fieldType == typeof(List<OptionableNextAniData>))
                             {
-                                SkillManager.SkillLevelOption_List<OptionableNextAniData>(element, ref field, ref obj);
+                                SkillManager.SkillLevelOption_List<OptionableNextAniData>(element, ref field, ref targetObject);
                             }
                             else
                             {
@@ -660,7 +660,7 @@ public class SkillData : ICopyTo {
                                             try
                                             {
                                                 // Int32로 컨버팅이 되는지, 되지 않는지?
-                                                field.SetValue(obj, Convert.ToInt32(element.value));
+                                                field.SetValue(targetObject, Convert.ToInt32(element.value));
                                             }
                                             catch (System.FormatException fe)
                                             {
@@ -673,7 +673,7 @@ public class SkillData : ICopyTo {
                                             try
                                             {
                                                 // Float으로 컨버팅이 되는지, 되지 않는지?
-                                                field.SetValue(obj, Convert.ToSingle(element.value, System.Globalization.CultureInfo.InvariantCulture));
+                                                field.SetValue(targetObject, Convert.ToSingle(element.value, System.Globalization.CultureInfo.InvariantCulture));
                                             }
                                             catch (System.FormatException fe)
                                             {
@@ -683,13 +683,13 @@ public class SkillData : ICopyTo {
                                         }
                                     case "System.String":
                                         {
-                                            field.SetValue(obj, element.value);
+                                            field.SetValue(targetObject, element.value);
                                             break;
                                         }
                                 }
                             }
                         }
-                    } // end of (null != obj)
+                    } // end of (null != targetObject)
                 }
                 else
                 {
