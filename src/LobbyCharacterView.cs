@@ -164,9 +164,9 @@ public class LobbyCharacterView : MonoBehaviour
         viewData.rotateY = viewData.initialRotateY;
         if (null != viewData.characterObj_)
         {
-            Quaternion quaternion = new Quaternion();
-            quaternion.eulerAngles = new Vector3(viewData.rotateX, viewData.rotateY, viewData.rotateZ);
-        	viewData.characterObj_.transform.localRotation = quaternion;
+            Quaternion rotation = new Quaternion();
+            rotation.eulerAngles = new Vector3(viewData.rotateX, viewData.rotateY, viewData.rotateZ);
+        	viewData.characterObj_.transform.localRotation = rotation;
         }
 
     }
@@ -865,9 +865,9 @@ public class LobbyCharacterView : MonoBehaviour
 		return 1.0f;
     }
     
-    void HideShadow(GameObject obj)
+    void HideShadow(GameObject characterObject)
     {
-        var renders = obj.GetComponentsInChildren<MeshRenderer>(true);
+        var renders = characterObject.GetComponentsInChildren<MeshRenderer>(true);
         foreach (MeshRenderer renderer in renders)
         {
             if (renderer.gameObject.name == "shadow_plane")
@@ -1052,21 +1052,21 @@ public class LobbyCharacterView : MonoBehaviour
 
     }
 
-    private void RemoveComponents(GameObject obj)
+    private void RemoveComponents(GameObject characterObject)
     {
-        EffectController effect = obj.GetComponentInChildren<EffectController>();
+        EffectController effect = characterObject.GetComponentInChildren<EffectController>();
         if (null != effect)
         {
             Destroy(effect);
         }
 
-        ProjectileManager projMan = obj.GetComponentInChildren<ProjectileManager>();
+        ProjectileManager projMan = characterObject.GetComponentInChildren<ProjectileManager>();
         if (null != projMan)
         {
             Destroy(projMan);
         }
 
-        SkillManager skillMan = obj.GetComponentInChildren<SkillManager>();
+        SkillManager skillMan = characterObject.GetComponentInChildren<SkillManager>();
         if (null != skillMan)
         {
             Destroy(skillMan);
