@@ -326,12 +326,12 @@ public class LevelManager_Tutorial : LevelManager
 
 	private void MoveArrowToPos(Vector3 pos)
 	{
-		Vector3 vector = pos;
+		Vector3 arrowPos = pos;
 		int layer = 10;
 		// Converts the position into the viewport of the camera that renders layer 10.
 		Camera cameraForLayer = NGUITools.FindCameraForLayer(layer);
-		vector = cameraForLayer.WorldToViewportPoint(vector);
-		TutorialUI.SetArrowPosition(vector);
+		arrowPos = cameraForLayer.WorldToViewportPoint(arrowPos);
+		TutorialUI.SetArrowPosition(arrowPos);
 	}
 
 	/// <summary>
@@ -371,7 +371,7 @@ public class LevelManager_Tutorial : LevelManager
 			a_endIndex = 1;
 		}
 		// Indexed by button index, so skillButtonList must hold at most five entries.
-		float[] array = new float[5]
+		float[] delays = new float[5]
 		{
 			0f,
 			0.6f,
@@ -390,7 +390,7 @@ public class LevelManager_Tutorial : LevelManager
 			// Scale starts at zero on x and y, with z kept, so each tween grows the button from
 			// hidden to 0.8.
 			LevelUIManager.instance.skillButtonList[i].transform.localScale = new Vector3(0f, 0f, zero.z);
-			TweenScale tweenScale = CommonUtil.AddTweenScale(LevelUIManager.instance.skillButtonList[i], new Vector3(0f, 0f, zero.z), new Vector3(0.8f, 0.8f, zero.z), 0.5f, array[i]);
+			TweenScale tweenScale = CommonUtil.AddTweenScale(LevelUIManager.instance.skillButtonList[i], new Vector3(0f, 0f, zero.z), new Vector3(0.8f, 0.8f, zero.z), 0.5f, delays[i]);
 			tweenScale.method = UITweener.Method.EaseOut;
 		}
 		EnableSkillButtons(bEnable: true, a_startIndex, a_endIndex);
@@ -399,11 +399,11 @@ public class LevelManager_Tutorial : LevelManager
 	private void EnableTagButtons(bool bEnable)
 	{
 		GameObject[] arr = LevelUIManager.instance.tagButtonList.ToArray();
-		foreach (GameObject gameObject in arr)
+		foreach (GameObject tagButton in arr)
 		{
 			// SendMessage with its default options logs an error if a tag button has no Enable
 			// receiver.
-			gameObject.SendMessage("Enable", bEnable);
+			tagButton.SendMessage("Enable", bEnable);
 		}
 	}
 
