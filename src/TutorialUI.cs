@@ -328,14 +328,14 @@ public class TutorialUI : MonoBehaviour, IEscapeListener
             instance.prefabRoot.SetActive(true);
 			
 			string prefabPath =  string.Format ("ui/{0}.prefab", data.prefab);
-            GameObject obj = AssetBundleLoader.Load<GameObject>(prefabPath);
+            GameObject prefab = AssetBundleLoader.Load<GameObject>(prefabPath);
 			
-			if(obj != null)
+			if(prefab != null)
 			{
 				// The prefab's own local position is read before instantiation and reapplied after
 				// reparenting, so it keeps its authored spot under prefabRoot.
-				Vector3 pos = obj.transform.localPosition;
-				instance.prefabObject = GameObject.Instantiate(obj) as GameObject;
+				Vector3 pos = prefab.transform.localPosition;
+				instance.prefabObject = GameObject.Instantiate(prefab) as GameObject;
 				
 				if(instance.prefabObject != null)
 				{
