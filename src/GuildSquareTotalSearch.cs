@@ -171,10 +171,10 @@ public class GuildSquareTotalSearch : MonoBehaviour
 		jsonReader.Close();
 		// Sorted by level, highest first, so levels 3, 7, 5 become 7, 5, 3. List.Sort is unstable,
 		// so the order of equal levels is not kept.
-		list.Sort(delegate(object obj1, object obj2)
+		list.Sort(delegate(object left, object right)
 		{
-			GuildSearchedData guildSearchedData2 = (GuildSearchedData)obj1;
-			GuildSearchedData guildSearchedData3 = (GuildSearchedData)obj2;
+			GuildSearchedData guildSearchedData2 = (GuildSearchedData)left;
+			GuildSearchedData guildSearchedData3 = (GuildSearchedData)right;
 			if (guildSearchedData2.level < guildSearchedData3.level)
 			{
 				return 1;
