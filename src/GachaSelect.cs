@@ -335,16 +335,16 @@ public class GachaSelect : AbstractPopupUI<GachaSelect>, IEscapeListener
 		OpenTab(_tabIdx, tab.checkObj);
 	}
 
-	void OpenTab(int tabIdx, UICustomCheckbox obj = null)
+	void OpenTab(int tabIdx, UICustomCheckbox checkbox = null)
 	{
 		for (int n = 0; n < recommendTab.Length; n++)
 		{
 			recommendTab[n].isChecked = (n == tabIdx);
 			// The list is rebuilt only when a checkbox is passed, so OpenTab(idx) alone changes
 			// the check states without refreshing slots.
-			if (n == tabIdx && obj != null)
+			if (n == tabIdx && checkbox != null)
 			{
-				obj.isChecked = true;
+				checkbox.isChecked = true;
 				UpdateUICharacterList();
 			}
 		}
