@@ -91,9 +91,9 @@ public class CharacterInfoManage : MonoBehaviour, Monster.IEventListener, IEscap
 						src = AssetBundleLoader.Load<GameObject>("ui/CharacterInfoManage.prefab");
 					}
 					
-					GameObject obj = Object.Instantiate(src, Vector3.zero, Quaternion.identity) as GameObject;
-					string name = obj.name.Replace("(Clone)", string.Empty);
-					instance_ = obj.GetComponent<CharacterInfoManage>();
+					GameObject clone = Object.Instantiate(src, Vector3.zero, Quaternion.identity) as GameObject;
+					string name = clone.name.Replace("(Clone)", string.Empty);
+					instance_ = clone.GetComponent<CharacterInfoManage>();
 				}
 
 				instance_.gameObject.SetActive(false);
