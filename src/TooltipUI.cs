@@ -52,8 +52,8 @@ public class TooltipUI : MonoBehaviour
             if (null == instance_)
             {
                 var prefab = AssetBundleLoader.Load<GameObject>("ui/TooltipUI.prefab");
-                var obj = Instantiate(prefab, Vector3.zero, Quaternion.identity) as GameObject;
-                instance_ = obj.GetComponent<TooltipUI>();
+                var clone = Instantiate(prefab, Vector3.zero, Quaternion.identity) as GameObject;
+                instance_ = clone.GetComponent<TooltipUI>();
                 // The designed description position is captured once. Every Show restores it
                 // first, since an empty title moves descLabel and later calls must not inherit
                 // that offset.
