@@ -7,7 +7,7 @@ using UnityEngine;
 
 static partial class Scenes
 {
-	static partial void LobbyEvents2(LobbyMainNew lobby)
+	static partial void LobbyEventPopups(LobbyMainNew lobby)
 	{
 		Host.RegisterPrefab("ui/DiceBoardPopup", DiceBoard);
 		Host.RegisterPrefab("ui/EventOXQuizPopup", popup =>

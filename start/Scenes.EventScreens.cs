@@ -6,7 +6,7 @@ using UnityEngine;
 
 static partial class Scenes
 {
-	static partial void LobbyMenus3(LobbyMainNew lobby)
+	static partial void LobbyEventScreens(LobbyMainNew lobby)
 	{
 		Host.RegisterPrefab("ui/EventBingoPopup", BingoPopup);
 		Spawn("EventLikabilityMain", typeof(EventLikabilityMain), Likability);

@@ -11,7 +11,7 @@ static partial class Scenes
 {
 	static readonly string[] dailyDifficulties = { "Easy", "Normal", "Hard", "VeryHard" };
 
-	static partial void LobbyPvp2(LobbyMainNew lobby)
+	static partial void LobbyGameModes(LobbyMainNew lobby)
 	{
 		GameObject challenge = lobby._gnbCtrl._gameObjMenu[(int)GNB.LobbyMainMenu.Challenge];
 

@@ -5,7 +5,7 @@ using UnityEngine;
 
 static partial class Scenes
 {
-	static partial void LobbyItems2(LobbyMainNew lobby)
+	static partial void LobbyRoster(LobbyMainNew lobby)
 	{
 		StorageMain storage = Spawn("StorageMain", typeof(StorageMain), WireStorage).GetComponent<StorageMain>();
 		// The management screen's buttons open the storage on its character or equipment tab.

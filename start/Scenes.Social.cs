@@ -5,7 +5,7 @@ using UnityEngine;
 
 static partial class Scenes
 {
-	static partial void LobbyMenus2(LobbyMainNew lobby)
+	static partial void LobbySocial(LobbyMainNew lobby)
 	{
 		Host.RegisterPrefab("ui/SpriteRewardIcon", RewardIconPrefab);
 		Host.RegisterPrefab("ui/FullPopupUI", FullPopupPrefab);

@@ -9,16 +9,16 @@ static partial class Scenes
 	// Each part of the game adds its lobby screens in its own file (Scenes.PART.cs).
 	static partial void LobbyItems(LobbyMainNew lobby);
 	static partial void LobbyMenus(LobbyMainNew lobby);
-	static partial void LobbyItems2(LobbyMainNew lobby);
-	static partial void LobbyMenus2(LobbyMainNew lobby);
-	static partial void LobbyPvp2(LobbyMainNew lobby);
-	static partial void LobbyMenus3(LobbyMainNew lobby);
+	static partial void LobbyRoster(LobbyMainNew lobby);
+	static partial void LobbySocial(LobbyMainNew lobby);
+	static partial void LobbyGameModes(LobbyMainNew lobby);
+	static partial void LobbyEventScreens(LobbyMainNew lobby);
 	static partial void LobbyGuild(LobbyMainNew lobby);
 	static partial void LobbyPvp(LobbyMainNew lobby);
 	static partial void LobbyBattle(LobbyMainNew lobby);
 	static partial void LobbyDuel(LobbyMainNew lobby);
 	static partial void LobbyPreview(LobbyMainNew lobby);
-	static partial void LobbyEvents2(LobbyMainNew lobby);
+	static partial void LobbyEventPopups(LobbyMainNew lobby);
 	static partial void LobbyQuest(LobbyMainNew lobby);
 	static partial void LobbyTutorial(LobbyMainNew lobby);
 	static partial void LobbyCrack(LobbyMainNew lobby);
@@ -129,16 +129,16 @@ static partial class Scenes
 
 		LobbyItems(lobby);
 		LobbyMenus(lobby);
-		LobbyItems2(lobby);
-		LobbyMenus2(lobby);
-		LobbyPvp2(lobby);
-		LobbyMenus3(lobby);
+		LobbyRoster(lobby);
+		LobbySocial(lobby);
+		LobbyGameModes(lobby);
+		LobbyEventScreens(lobby);
 		LobbyGuild(lobby);
 		LobbyPvp(lobby);
 		LobbyBattle(lobby);
 		LobbyDuel(lobby);
 		LobbyPreview(lobby);
-		LobbyEvents2(lobby);
+		LobbyEventPopups(lobby);
 		LobbyQuest(lobby);
 		LobbyTutorial(lobby);
 		LobbyCrack(lobby);
