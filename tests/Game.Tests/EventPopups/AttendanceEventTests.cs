@@ -1,6 +1,6 @@
 using Xunit;
 
-namespace Events2;
+namespace EventPopups;
 
 // The attendance event, from the bottom bar's Event page: its popup shows the event's days attended
 // (the login's attendance_event_type and attendance_event_cnt) and marks them seen.

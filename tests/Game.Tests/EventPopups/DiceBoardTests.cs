@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-namespace Events2;
+namespace EventPopups;
 
 // The dice event, from the bottom bar's Event page: the board shows the dice held; a roll asks the
 // server (getdicereward) for the number thrown, the dice left, the reward of the square landed on

@@ -1,6 +1,6 @@
 using Xunit;
 
-namespace Events2;
+namespace EventPopups;
 
 // The Christmas and summer events, from the bottom bar's Event page: their popup shows the plays
 // left of the event's limit and a button for each of its two stages (the base stage, from the

@@ -1,6 +1,6 @@
 using Xunit;
 
-namespace Events2;
+namespace EventPopups;
 
 // The O/X quiz event, from the bottom bar's Event page: the day's question and the answers given
 // (eventoxquizstatus); an answer goes to the server (eventoxquizanswer), which judges it: a right

@@ -1,6 +1,6 @@
 using Xunit;
 
-namespace Menus3;
+namespace EventScreens;
 
 // The bingo event, from the bottom bar's Event page: its board shows the keys held and the lines
 // full (bingostatus); a key opens the next cell (bingoopen), a cell that fills a line gives its drop,

@@ -1,6 +1,6 @@
 using Xunit;
 
-namespace Menus3;
+namespace EventScreens;
 
 // The burning time schedule, from the world map's burning time icon: the week's burning times
 // (getburninghashcode, then getburningmaster), today's shown as its time slots and their events,

@@ -1,6 +1,6 @@
 using Xunit;
 
-namespace Menus3;
+namespace EventScreens;
 
 // The likability event, from the bottom bar's Event page: its screen shows the player's state
 // (getlikabilityeventstatus); on the gift panel a gift dropped on the character is given

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-namespace Pvp2;
+namespace GameModes;
 
 // The daily dungeon's rules: only the week days the server opened today can be picked; a slot's
 // stage is 80001 + 100 * week day + difficulty; a start the server refuses (no entries left) gets

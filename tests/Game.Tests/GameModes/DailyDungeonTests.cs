@@ -1,6 +1,6 @@
 using Xunit;
 
-namespace Pvp2;
+namespace GameModes;
 
 // The daily dungeon chosen in the lobby (challenge menu, daily dungeon, a difficulty of the day the
 // server opened, the ready screen's start) is fought to its result screen.

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-namespace Pvp2;
+namespace GameModes;
 
 // The PvP page: the Battle menu's PvP button opens the games screen on its PvP page, which asks
 // for the player's PvP rank and shows it, with the rank list.

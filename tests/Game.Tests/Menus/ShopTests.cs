@@ -32,7 +32,7 @@ public class ShopTests
 	// lobby at rest (its entry asks anew, and a late answer would redraw the screen opened next).
 	internal static void ClaimDailyCrystals()
 	{
-		Menus2.MissionPagesTests.OpenMissions();
+		Social.MissionPagesTests.OpenMissions();
 		GameHost.Click("MissionSpecialMain/tabs/Daily");
 		GameHost.Click("MissionSpecialMain/dailyPage/reward1");
 		GameHost.RunUntil(() => GameHost.Active("FullPopupUI(Clone)/rootCamera"));

@@ -1,7 +1,7 @@
 using System.Linq;
 using Xunit;
 
-namespace Items2;
+namespace Roster;
 
 // The possession ability screen (from the management screen's ability button): each ability's row
 // lists its characters and sums what the collected ones give at their ability level (the server's

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-namespace Items2;
+namespace Roster;
 
 // The character screen's costume tab (from the lobby's manage list): an owned costume is worn.
 public class CostumeTests : System.IDisposable

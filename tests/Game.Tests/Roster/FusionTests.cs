@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-namespace Items2;
+namespace Roster;
 
 // Fusion (the character screen's fusion button): a character outside the team is asked about
 // and then taken to the enchant screen in fusion mode; one the team uses gets the code's own

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-namespace Items2;
+namespace Roster;
 
 // The management screen's inventory: equipment no one wears is sold or decomposed several at once.
 public class InventoryTests : System.IDisposable

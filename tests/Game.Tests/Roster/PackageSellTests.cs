@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-namespace Items2;
+namespace Roster;
 
 // The management screen's package sale of characters and pets: the popup offers those that may go (not
 // the team's, not a training character, not a rare pet), a grade box or a touch picks them, and its sell

@@ -1,7 +1,7 @@
 using System.Linq;
 using Xunit;
 
-namespace Items2;
+namespace Roster;
 
 // The management screen's pets: a touched pet's info puts it in the team and takes it out again.
 public class PetTests

@@ -1,7 +1,7 @@
 using System.Linq;
 using Xunit;
 
-namespace Items2;
+namespace Roster;
 
 // The storage (from the management screen): characters the team does not use go into the
 // storage and come back out for needStoreCoinChar coins each.

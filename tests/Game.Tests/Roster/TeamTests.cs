@@ -1,7 +1,7 @@
 using System.Linq;
 using Xunit;
 
-namespace Items2;
+namespace Roster;
 
 // The management screen's team box: the team is renamed and a team is added; a name is checked
 // before it is sent. Its character list's sort boxes.

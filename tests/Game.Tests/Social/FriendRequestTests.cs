@@ -1,6 +1,6 @@
 using Xunit;
 
-namespace Menus2;
+namespace Social;
 
 // Friends made on the friends screen: a player found by nickname and added ("loner", then sent
 // friendship points), and the request of the player who asked ("asker", in the server's friend

@@ -1,6 +1,6 @@
 using Xunit;
 
-namespace Menus2;
+namespace Social;
 
 // The missions screen's login tab: the login's counts (3 days, 1 claimed) make days 2 and 3
 // claimable; opening the tab claims them through the server and shows a popup for each.

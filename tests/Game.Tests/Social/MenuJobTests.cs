@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-namespace Menus2;
+namespace Social;
 
 // The lobby's menus of the second half, each opened the way the lobby opens it and its action done
 // through the server stand-in.

@@ -1,6 +1,6 @@
 using Xunit;
 
-namespace Menus2;
+namespace Social;
 
 // The rules the menu jobs rest on: which notes are refused before or after sending, which daily
 // reward boxes claim anything, whom the friend search finds and who may ask a player to be a friend.

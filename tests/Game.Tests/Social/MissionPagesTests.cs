@@ -1,6 +1,6 @@
 using Xunit;
 
-namespace Menus2;
+namespace Social;
 
 // The missions screen's weekly and event pages: the weekly count reward (common_data's
 // WeeklyCountMissionID, counted by the weekly missions done) and the event missions' list.

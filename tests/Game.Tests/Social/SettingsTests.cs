@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-namespace Menus2;
+namespace Social;
 
 // The settings window's pages (GNB's Config button): the my info page's login buttons, the game
 // page's guild master alarm, which the server keeps, and the game info page's copy and withdrawal.

@@ -113,10 +113,10 @@ public class TitleTests
 	public void SecondLoginGoesOnFromTheDataPopup()
 	{
 		const string Data = "GameDataSelectUI.GameDataSelectSubmitPopup(Clone)/";
-		Menus2.SettingsTests.NewPlayer("Switcher");
+		Social.SettingsTests.NewPlayer("Switcher");
 		try
 		{
-			Menus2.SettingsTests.OpenPage("MYINFO");
+			Social.SettingsTests.OpenPage("MYINFO");
 			GameHost.Click("ConfigUI(Clone)/MYINFO/MyInfoPanel/kakaoLoginButton");
 			Assert.Equal("CONFIG12", GameHost.Popup);
 			GameHost.Click(Ok);
