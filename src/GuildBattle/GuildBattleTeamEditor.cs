@@ -205,7 +205,7 @@ namespace GuildBattle
         private void ChangeCharacter(int joinSlotIndex)
         {
             joinSlotIndex--;
-            int num = -1;
+            int existingIndex = -1;
             KeyValuePair<int, int> deckCharacterSlotCount = this._deckInfo.GetDeckCharacterSlotCount();
             for (int i = 0; i < deckCharacterSlotCount.Value; i++)
             {
@@ -214,27 +214,27 @@ namespace GuildBattle
                 {
                     if (characterData.csn == this._selectedCharacter.csn || CharacterDataManager.IsSameCharacter(characterData.character, this._selectedCharacter.character, true))
                     {
-                        num = i;
+                        existingIndex = i;
                         break;
                     }
                 }
             }
             // The character is not in the deck yet, so it replaces whatever occupies the target
             // slot.
-            if (num == -1)
+            if (existingIndex == -1)
             {
                 this._deckInfo.SetCharacterData(0, joinSlotIndex, this._selectedCharacter);
                 this._arrMyGuildBattleCharacterTacticSlots[joinSlotIndex].SetData(ref this._selectedCharacter);
             }
             else
             {
-                CharacterData characterData2 = this._deckInfo.GetCharacterData(0, num);
+                CharacterData characterData2 = this._deckInfo.GetCharacterData(0, existingIndex);
                 // The character is already in another slot, so the two slots swap. For example,
                 // deck [A, B, empty] with B dropped on slot 3 becomes [A, empty, B].
-                if (num != joinSlotIndex)
+                if (existingIndex != joinSlotIndex)
                 {
                     CharacterData characterData3 = this._deckInfo.GetCharacterData(0, joinSlotIndex);
-                    this._deckInfo.SetCharacterData(0, num, characterData3);
+                    this._deckInfo.SetCharacterData(0, existingIndex, characterData3);
                     // A different csn of the same character replaces the one already in the deck.
                     if (this._selectedCharacter.csn != characterData2.csn)
                     {
@@ -246,12 +246,12 @@ namespace GuildBattle
                         // selection.
                         this._deckInfo.SetCharacterData(0, joinSlotIndex, characterData2);
                     }
-                    characterData2 = this._deckInfo.GetCharacterData(0, num);
-                    this._arrMyGuildBattleCharacterTacticSlots[num].SetData(ref characterData2);
+                    characterData2 = this._deckInfo.GetCharacterData(0, existingIndex);
+                    this._arrMyGuildBattleCharacterTacticSlots[existingIndex].SetData(ref characterData2);
                     characterData3 = this._deckInfo.GetCharacterData(0, joinSlotIndex);
                     this._arrMyGuildBattleCharacterTacticSlots[joinSlotIndex].SetData(ref characterData3);
                 }
-                else if (num == joinSlotIndex && characterData2.csn != this._selectedCharacter.csn)
+                else if (existingIndex == joinSlotIndex && characterData2.csn != this._selectedCharacter.csn)
                 {
                     this._deckInfo.SetCharacterData(0, joinSlotIndex, this._selectedCharacter);
                     this._arrMyGuildBattleCharacterTacticSlots[joinSlotIndex].SetData(ref this._selectedCharacter);
@@ -373,10 +373,10 @@ namespace GuildBattle
         /// </summary>
         private int GetSlotIndex(long csn)
         {
-            int num = this._deckInfo.GetDeckSlotIndexByCharacterCSN(csn);
-            if (-1 < num)
+            int deckIndex = this._deckInfo.GetDeckSlotIndexByCharacterCSN(csn);
+            if (-1 < deckIndex)
             {
-                return num + 1;
+                return deckIndex + 1;
             }
             return -1;
         }
@@ -477,42 +477,42 @@ namespace GuildBattle
         private void SortCharacterList(ref List<CharacterData> list)
         {
             list.Sort((CharacterData l_value, CharacterData r_value) => {
-                int num = this.GetSlotIndex(l_value.csn);
-                int num2 = this.GetSlotIndex(r_value.csn);
-                if (num != num2)
+                int leftSlot = this.GetSlotIndex(l_value.csn);
+                int rightSlot = this.GetSlotIndex(r_value.csn);
+                if (leftSlot != rightSlot)
                 {
-                    if (num == 1)
+                    if (leftSlot == 1)
                     {
                         return -1;
                     }
-                    if (num2 == 1)
+                    if (rightSlot == 1)
                     {
                         return 1;
                     }
-                    if (num == 2)
+                    if (leftSlot == 2)
                     {
                         return -1;
                     }
-                    if (num2 == 2)
+                    if (rightSlot == 2)
                     {
                         return 1;
                     }
-                    if (num == 3)
+                    if (leftSlot == 3)
                     {
                         return -1;
                     }
-                    if (num2 == 3)
+                    if (rightSlot == 3)
                     {
                         return 1;
                     }
                 }
-                bool flag = this.IsUsingCharacter(l_value);
-                bool flag2 = this.IsUsingCharacter(r_value);
-                if (flag && !flag2)
+                bool isLeftUsed = this.IsUsingCharacter(l_value);
+                bool isRightUsed = this.IsUsingCharacter(r_value);
+                if (isLeftUsed && !isRightUsed)
                 {
                     return -1;
                 }
-                if (!flag && flag2)
+                if (!isLeftUsed && isRightUsed)
                 {
                     return 1;
                 }
@@ -582,13 +582,13 @@ namespace GuildBattle
                 GuildBattleTeamEditor.GuildBattlePetData guildBattlePetData3 = r_value as GuildBattleTeamEditor.GuildBattlePetData;
                 if (guildBattlePetData2 != null && guildBattlePetData3 != null)
                 {
-                    bool flag = this.IsUsingPet(guildBattlePetData2._data);
-                    bool flag2 = this.IsUsingPet(guildBattlePetData3._data);
-                    if (flag && !flag2)
+                    bool isLeftUsed = this.IsUsingPet(guildBattlePetData2._data);
+                    bool isRightUsed = this.IsUsingPet(guildBattlePetData3._data);
+                    if (isLeftUsed && !isRightUsed)
                     {
                         return -1;
                     }
-                    if (!flag && flag2)
+                    if (!isLeftUsed && isRightUsed)
                     {
                         return 1;
                     }
@@ -626,26 +626,26 @@ namespace GuildBattle
         /// </summary>
         private void SendSaveGuildBattleDeck()
         {
-            long[] array = new long[3];
-            int[] array2 = new int[3];
-            long num = 0L;
+            long[] characterCSNs = new long[3];
+            int[] strategyTypes = new int[3];
+            long petCSN = 0L;
             KeyValuePair<int, int> deckCharacterSlotCount = this._deckInfo.GetDeckCharacterSlotCount();
             for (int i = 0; i < deckCharacterSlotCount.Value; i++)
             {
                 CharacterData characterData = this._deckInfo.GetCharacterData(0, i);
                 if (characterData != null)
                 {
-                    array[i] = characterData.csn;
-                    array2[i] = (int)characterData.strategyTypeGuildBattle;
+                    characterCSNs[i] = characterData.csn;
+                    strategyTypes[i] = (int)characterData.strategyTypeGuildBattle;
                 }
             }
-            num = this._deckInfo.GetPetCSN(0);
+            petCSN = this._deckInfo.GetPetCSN(0);
             StringBuilder stringBuilder = new StringBuilder(100);
             stringBuilder.Append("saveguildbattledeck?sid=").Append(FriendManager.instance.myData.sid);
-            stringBuilder.Append("&csn1=").Append(array[0]).Append("&btype1=").Append(array2[0]);
-            stringBuilder.Append("&csn2=").Append(array[1]).Append("&btype2=").Append(array2[1]);
-            stringBuilder.Append("&csn3=").Append(array[2]).Append("&btype3=").Append(array2[2]);
-            stringBuilder.Append("&pet_no=").Append(num.ToString());
+            stringBuilder.Append("&csn1=").Append(characterCSNs[0]).Append("&btype1=").Append(strategyTypes[0]);
+            stringBuilder.Append("&csn2=").Append(characterCSNs[1]).Append("&btype2=").Append(strategyTypes[1]);
+            stringBuilder.Append("&csn3=").Append(characterCSNs[2]).Append("&btype3=").Append(strategyTypes[2]);
+            stringBuilder.Append("&pet_no=").Append(petCSN.ToString());
             WWWUtil.instance.Get(stringBuilder.ToString(), base.gameObject, "onSuccessSaveGuildBattleDeck", "onFailedSaveGuildBattleDeck", true, false, true);
         }
 
