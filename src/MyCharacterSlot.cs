@@ -165,7 +165,7 @@ public class MyCharacterSlot : CharacterSlotBase, Monster.IEventListener
 			if (AbstractPopupUI<PVPTeamManager>.IsCreated())
 			{
 				// A negative slot index means the character is not in the PvP deck.
-				bool flag = 0 <= AbstractPopupUI<PVPTeamManager>.instance.deckInfo.GetDeckSlotIndexByCharacterCSN(this.mData.csn);
+				bool isInDeck = 0 <= AbstractPopupUI<PVPTeamManager>.instance.deckInfo.GetDeckSlotIndexByCharacterCSN(this.mData.csn);
 				string spriteName = SpriteDefine._SPRITE_ID_ICO_ENTER_TEAM1;
 				// Grades without their own icon fall back to the team-1 icon.
 				if (this.mData.pvpGrade == E_PVPTAB.E_PT_TAB1)
@@ -180,7 +180,7 @@ public class MyCharacterSlot : CharacterSlotBase, Monster.IEventListener
 				{
 					spriteName = SpriteDefine._SPRITE_ID_ICO_ENTER_TEAM3;
 				}
-				this.SetLabelSprite(spriteName, flag);
+				this.SetLabelSprite(spriteName, isInDeck);
 				if (this._selectionObject != null)
 				{
 					this._selectionObject.SetActive(AbstractPopupUI<PVPTeamManager>.instance.selectedCsn == this.mData.csn);
@@ -191,8 +191,8 @@ public class MyCharacterSlot : CharacterSlotBase, Monster.IEventListener
 		{
 			if (AbstractPopupUI<PVPTeamManager>.IsCreated())
 			{
-				bool flag2 = 0 <= AbstractPopupUI<PVPTeamManager>.instance.deckInfo.GetDeckSlotIndexByCharacterCSN(this.mData.csn);
-				this.SetLabelSprite(SpriteDefine._SPRITE_ID_ICO_ENTER_TEAM1, flag2);
+				bool isInDeck = 0 <= AbstractPopupUI<PVPTeamManager>.instance.deckInfo.GetDeckSlotIndexByCharacterCSN(this.mData.csn);
+				this.SetLabelSprite(SpriteDefine._SPRITE_ID_ICO_ENTER_TEAM1, isInDeck);
 				if (this._selectionObject != null)
 				{
 					this._selectionObject.SetActive(AbstractPopupUI<PVPTeamManager>.instance.selectedCsn == this.mData.csn);
@@ -212,12 +212,12 @@ public class MyCharacterSlot : CharacterSlotBase, Monster.IEventListener
 		}
 		else
 		{
-			bool flag3 = this.IsUsingCharacter();
+			bool isInUse = this.IsUsingCharacter();
 			// The main-slot label takes precedence over the other-deck label when a character is
 			// in both.
 			if (this.IsUsingCharacter())
 			{
-				this.SetLabelSprite(MyCharacterSlot.LABEL_USING, flag3);
+				this.SetLabelSprite(MyCharacterSlot.LABEL_USING, isInUse);
 			}
 			else if (this.IsUsingDeckCharacter())
 			{
@@ -233,9 +233,9 @@ public class MyCharacterSlot : CharacterSlotBase, Monster.IEventListener
 			}
 			if (this.newSprite != null)
 			{
-				bool flag4 = CharacterAbliltyDataManager.Instance.IsNewIcon_Havetheability(this.mData.csn);
+				bool hasNewAbility = CharacterAbliltyDataManager.Instance.IsNewIcon_Havetheability(this.mData.csn);
 				// The badge shows for a newly obtained character or for a pending ability icon.
-				this.newSprite.gameObject.SetActive(this.mData.isNew || flag4);
+				this.newSprite.gameObject.SetActive(this.mData.isNew || hasNewAbility);
 			}
 		}
 		this.CheckCharacterHPUI();
@@ -265,36 +265,36 @@ public class MyCharacterSlot : CharacterSlotBase, Monster.IEventListener
 
 	private void RefreshInSceneEnchant()
 	{
-		bool flag;
+		bool isSelected;
 		// In these modes several characters can be picked, so the selection mark comes from the
 		// mode's own container and the label stays hidden.
 		if (EnchantMain.instance.mode == EnchantMain.EnchantMode.PointSale || EnchantMain.instance.mode == EnchantMain.EnchantMode.BeyondCharacterEnchant || EnchantMain.instance.mode == EnchantMain.EnchantMode.CharacterEvolve || EnchantMain.instance.mode == EnchantMain.EnchantMode.BreakLimit || EnchantMain.instance.mode == EnchantMain.EnchantMode.BreakLimit_Beyond || EnchantMain.instance.mode == EnchantMain.EnchantMode.ArousalLimitBreak)
 		{
 			if (EnchantMain.instance.mode == EnchantMain.EnchantMode.CharacterEvolve)
 			{
-				flag = EnchantMain.instance.evolveSlot.IsContain(this.mData.csn);
+				isSelected = EnchantMain.instance.evolveSlot.IsContain(this.mData.csn);
 			}
 			else if (EnchantMain.instance.mode == EnchantMain.EnchantMode.BreakLimit || EnchantMain.instance.mode == EnchantMain.EnchantMode.BreakLimit_Beyond || EnchantMain.instance.mode == EnchantMain.EnchantMode.ArousalLimitBreak)
 			{
-				flag = EnchantMain.instance.breakLimitBeyondSlot.IsContain(this.mData.csn);
+				isSelected = EnchantMain.instance.breakLimitBeyondSlot.IsContain(this.mData.csn);
 			}
 			else
 			{
-				flag = EnchantMain.instance.enchantCharInfo.IsContain(this.mData.csn);
+				isSelected = EnchantMain.instance.enchantCharInfo.IsContain(this.mData.csn);
 			}
 			if (this.selectedObject != null)
 			{
-				this.selectedObject.SetActive(flag);
+				this.selectedObject.SetActive(isSelected);
 			}
 			this.SetLabelSprite(MyCharacterSlot.LABEL_SELECTED, false);
 		}
 		else
 		{
 			// In the remaining modes only the source slot's character gets the selected label.
-			flag = (EnchantMain.instance.sourceSlot.data != null && EnchantMain.instance.sourceSlot.data.csn == this.mData.csn);
-			if (flag)
+			isSelected = (EnchantMain.instance.sourceSlot.data != null && EnchantMain.instance.sourceSlot.data.csn == this.mData.csn);
+			if (isSelected)
 			{
-				this.SetLabelSprite(MyCharacterSlot.LABEL_SELECTED, flag);
+				this.SetLabelSprite(MyCharacterSlot.LABEL_SELECTED, isSelected);
 			}
 			else
 			{
@@ -489,10 +489,10 @@ public class MyCharacterSlot : CharacterSlotBase, Monster.IEventListener
 		// Clearing isNew does not always hide the badge, because a pending ability icon keeps it
 		// visible.
 		this.mData.isNew = false;
-		bool flag = CharacterAbliltyDataManager.Instance.IsNewIcon_Havetheability(this.mData.csn);
+		bool hasNewAbility = CharacterAbliltyDataManager.Instance.IsNewIcon_Havetheability(this.mData.csn);
 		if (this.newSprite != null)
 		{
-			this.newSprite.gameObject.SetActive(flag);
+			this.newSprite.gameObject.SetActive(hasNewAbility);
 		}
 		if (LobbySceneBase.IsCurrentScene(LobbyScene.Ready) && SharedData.GetGameMode(-1) == GameMode.PvP && SharedData.pvpMode == PVP_Mode.MainStream)
 		{
@@ -547,30 +547,30 @@ public class MyCharacterSlot : CharacterSlotBase, Monster.IEventListener
 				if (this.selectedObject.activeSelf)
 				{
 					this.selectedObject.SetActive(false);
-					bool flag2 = false;
-					bool flag3 = false;
+					bool isOwned = false;
+					bool isStored = false;
 					for (int i = 0; i < FriendManager.instance.myData.character_list.Count; i++)
 					{
 						if (this.mData.csn == FriendManager.instance.myData.character_list[i].csn)
 						{
-							flag2 = true;
+							isOwned = true;
 						}
 					}
 					for (int j = 0; j < StorageMain.instance.storageChar_list.Count; j++)
 					{
 						if (this.mData.csn == StorageMain.instance.storageChar_list[j].csn)
 						{
-							flag3 = true;
+							isStored = true;
 						}
 					}
 					// The owned list is checked before the storage list, so a csn found in both is
 					// treated as owned.
-					if (flag2)
+					if (isOwned)
 					{
 						StorageMain.instance.m_selectCharacter_My.Remove(this.mData.csn);
 						Debug.Log("InMy" + this.mData.csn);
 					}
-					else if (flag3)
+					else if (isStored)
 					{
 						StorageMain.instance.m_selectCharacter_Storage.Remove(this.mData.csn);
 						Debug.Log("InMy" + this.mData.csn);
@@ -578,23 +578,23 @@ public class MyCharacterSlot : CharacterSlotBase, Monster.IEventListener
 				}
 				else if (!this.selectedObject.activeSelf)
 				{
-					bool flag4 = false;
-					bool flag5 = false;
+					bool isOwned = false;
+					bool isStored = false;
 					for (int k = 0; k < FriendManager.instance.myData.character_list.Count; k++)
 					{
 						if (this.mData.csn == FriendManager.instance.myData.character_list[k].csn)
 						{
-							flag4 = true;
+							isOwned = true;
 						}
 					}
 					for (int l = 0; l < StorageMain.instance.storageChar_list.Count; l++)
 					{
 						if (this.mData.csn == StorageMain.instance.storageChar_list[l].csn)
 						{
-							flag5 = true;
+							isStored = true;
 						}
 					}
-					if (flag4)
+					if (isOwned)
 					{
 						// Moving to storage is refused once pending picks plus stored characters
 						// reach the storage limit. For example, with charStoreSlot 50, 48 stored
@@ -609,7 +609,7 @@ public class MyCharacterSlot : CharacterSlotBase, Monster.IEventListener
 							StorageMain.instance.m_selectCharacter_My.Add(this.mData.csn);
 						}
 					}
-					else if (flag5)
+					else if (isStored)
 					{
 						// Moving back is refused once pending picks plus owned characters reach
 						// total_inventory_character.
