@@ -29,8 +29,8 @@ public class ArenaRewardSlot : MonoBehaviour {
     private void UpdatePairUI()
     {
         rankLabel.text = pairData_.data1.desc;
-        string str0 = string.Empty;
-        string str1 = string.Empty;
+        string firstRewardText = string.Empty;
+        string secondRewardText = string.Empty;
         string rewardDesc = string.Empty;
 
         GamesRewardData temp_data = pairData_.data1;
@@ -45,8 +45,8 @@ public class ArenaRewardSlot : MonoBehaviour {
                 // single reward shows one icon. With an empty type array the loop never runs, the
                 // slots keep their previous state, and the text becomes " " plus GAMESREWARD1.
                 slotItem[1].gameObject.SetActive(false);
-                str0 = slotItem[0].SetData((REWARD_TYPE)temp_data.type[i], temp_data.qty[i], false, temp_data.itemId[i]);
-                rewardDesc = str0;
+                firstRewardText = slotItem[0].SetData((REWARD_TYPE)temp_data.type[i], temp_data.qty[i], false, temp_data.itemId[i]);
+                rewardDesc = firstRewardText;
 
                 // 66 fits one icon; 127 fits two.
                 rewardBgSprite.width = 66;
@@ -54,8 +54,8 @@ public class ArenaRewardSlot : MonoBehaviour {
             else if (i == 1) // 2개 이상 없으니까
             {
                 slotItem[i].gameObject.SetActive(true);
-                str1 = slotItem[i].SetData((REWARD_TYPE)temp_data.type[i], temp_data.qty[i], false, temp_data.itemId[i]);
-                rewardDesc = string.Format(Localization.Localize("GAMESREWARD3"), str0, str1);
+                secondRewardText = slotItem[i].SetData((REWARD_TYPE)temp_data.type[i], temp_data.qty[i], false, temp_data.itemId[i]);
+                rewardDesc = string.Format(Localization.Localize("GAMESREWARD3"), firstRewardText, secondRewardText);
                 rewardBgSprite.width = 127;
             }
         }
@@ -102,8 +102,8 @@ public class ArenaRewardSlot : MonoBehaviour {
             // only one reward. Pair data with data2 needs at least four slot items.
             SetActivePair2(true);
 
-            str0 = string.Empty;
-            str1 = string.Empty;
+            firstRewardText = string.Empty;
+            secondRewardText = string.Empty;
             rewardDesc = string.Empty;
             temp_data = pairData_.data2;
 
@@ -112,14 +112,14 @@ public class ArenaRewardSlot : MonoBehaviour {
                 if (i == 0)
                 {
                     slotItem[3].gameObject.SetActive(false);
-                    str0 = slotItem[2].SetData((REWARD_TYPE)temp_data.type[i], temp_data.qty[i], false, temp_data.itemId[i]);
-                    rewardDesc = str0;
+                    firstRewardText = slotItem[2].SetData((REWARD_TYPE)temp_data.type[i], temp_data.qty[i], false, temp_data.itemId[i]);
+                    rewardDesc = firstRewardText;
                 }
                 else if (i == 1) // 2개 이상 없으니까
                 {
                     slotItem[i + 2].gameObject.SetActive(true);
-                    str1 = slotItem[i + 2].SetData((REWARD_TYPE)temp_data.type[i], temp_data.qty[i], false, temp_data.itemId[i]);
-                    rewardDesc = string.Format(Localization.Localize("GAMESREWARD3"), str0, str1);
+                    secondRewardText = slotItem[i + 2].SetData((REWARD_TYPE)temp_data.type[i], temp_data.qty[i], false, temp_data.itemId[i]);
+                    rewardDesc = string.Format(Localization.Localize("GAMESREWARD3"), firstRewardText, secondRewardText);
                 }
             }
 
@@ -152,8 +152,8 @@ public class ArenaRewardSlot : MonoBehaviour {
     private void UpdateUI()
     {
         rankLabel.text = data_.desc;
-        string str0 = string.Empty;
-        string str1 = string.Empty;
+        string firstRewardText = string.Empty;
+        string secondRewardText = string.Empty;
         string rewardDesc = string.Empty;
 
         for (int i = 0; i < data_.type.Length; ++i)
@@ -162,16 +162,16 @@ public class ArenaRewardSlot : MonoBehaviour {
             {
                 // Same rule as the pair view: slot 1 shows only for a second reward.
                 slotItem[1].gameObject.SetActive(false);
-                str0 = slotItem[0].SetData((REWARD_TYPE)data_.type[i], data_.qty[i], true, data_.itemId[i]);
-                rewardDesc = str0;
+                firstRewardText = slotItem[0].SetData((REWARD_TYPE)data_.type[i], data_.qty[i], true, data_.itemId[i]);
+                rewardDesc = firstRewardText;
 
                 rewardBgSprite.width = 66;
             }
             else if (i == 1) // 2개 이상 없으니까
             {
                 slotItem[i].gameObject.SetActive(true);
-                str1 = slotItem[i].SetData((REWARD_TYPE)data_.type[i], data_.qty[i], true, data_.itemId[i]);
-                rewardDesc = string.Format(Localization.Localize("GAMESREWARD2"), str0, str1);
+                secondRewardText = slotItem[i].SetData((REWARD_TYPE)data_.type[i], data_.qty[i], true, data_.itemId[i]);
+                rewardDesc = string.Format(Localization.Localize("GAMESREWARD2"), firstRewardText, secondRewardText);
                 rewardBgSprite.width = 127;
             }
         }
