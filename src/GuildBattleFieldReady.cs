@@ -691,22 +691,22 @@ public class GuildBattleFieldReady : MonoBehaviour
         }
     }
 
-    private void UpdateGuildUIObj(ref BattleFieldGuildObj obj, int level, string name, int rank, int score, int inviteCount, int maxCount)
+    private void UpdateGuildUIObj(ref BattleFieldGuildObj guildObj, int level, string name, int rank, int score, int inviteCount, int maxCount)
     {
-        obj.level = level;
-        obj.name = name;
-        obj.rank = rank;
-        obj.score = score;
+        guildObj.level = level;
+        guildObj.name = name;
+        guildObj.rank = rank;
+        guildObj.score = score;
 
-        obj.SetJoinLabel(inviteCount, maxCount);
+        guildObj.SetJoinLabel(inviteCount, maxCount);
     }
 
-    private void ChangeToVertexColoerdShader(GameObject obj, Color color)
+    private void ChangeToVertexColoerdShader(GameObject target, Color color)
     {
         // Despite the name, no shader is swapped: only "_Color" is set on every renderer, inactive
         // children included. Reading Renderer.material gives each renderer its own material
         // instance.
-        Renderer[] renderers = obj.GetComponentsInChildren<Renderer>(true);
+        Renderer[] renderers = target.GetComponentsInChildren<Renderer>(true);
         foreach (Renderer render in renderers)
         {
             if (null != render)
