@@ -132,14 +132,14 @@ public class SoulStoneDecomposePopup : AbstractPopupUI<SoulStoneDecomposePopup>,
             }
         }
 
-        curItemList_.Sort(delegate (SoulStoneItem obj1, SoulStoneItem obj2)
+        curItemList_.Sort(delegate (SoulStoneItem left, SoulStoneItem right)
         {
-            if (obj1.data.grade < obj2.data.grade) return -1;
-            else if (obj1.data.grade > obj2.data.grade) return 1;
-            else if ((int)obj1.data.theme < (int)obj2.data.theme) return -1;
-            else if ((int)obj1.data.theme > (int)obj2.data.theme) return 1;
-            else if (obj1.data.slot_direction < obj2.data.slot_direction) return -1;
-            else if (obj1.data.slot_direction > obj2.data.slot_direction) return 1;
+            if (left.data.grade < right.data.grade) return -1;
+            else if (left.data.grade > right.data.grade) return 1;
+            else if ((int)left.data.theme < (int)right.data.theme) return -1;
+            else if ((int)left.data.theme > (int)right.data.theme) return 1;
+            else if (left.data.slot_direction < right.data.slot_direction) return -1;
+            else if (left.data.slot_direction > right.data.slot_direction) return 1;
 
             return 0;
         }
@@ -385,14 +385,14 @@ public class SoulStoneDecomposePopup : AbstractPopupUI<SoulStoneDecomposePopup>,
             }
         }
 
-        curItemList_.Sort(delegate (SoulStoneItem obj1, SoulStoneItem obj2)
+        curItemList_.Sort(delegate (SoulStoneItem left, SoulStoneItem right)
         {
-            if (obj1.data.grade < obj2.data.grade) return -1;
-            else if (obj1.data.grade > obj2.data.grade) return 1;
-            else if ((int)obj1.data.theme < (int)obj2.data.theme) return -1;
-            else if ((int)obj1.data.theme > (int)obj2.data.theme) return 1;
-            else if (obj1.data.slot_direction < obj2.data.slot_direction) return -1;
-            else if (obj1.data.slot_direction > obj2.data.slot_direction) return 1;
+            if (left.data.grade < right.data.grade) return -1;
+            else if (left.data.grade > right.data.grade) return 1;
+            else if ((int)left.data.theme < (int)right.data.theme) return -1;
+            else if ((int)left.data.theme > (int)right.data.theme) return 1;
+            else if (left.data.slot_direction < right.data.slot_direction) return -1;
+            else if (left.data.slot_direction > right.data.slot_direction) return 1;
 
             return 0;
         }
