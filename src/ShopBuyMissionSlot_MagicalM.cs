@@ -67,24 +67,24 @@ public class ShopBuyMissionSlot_MagicalM : MonoBehaviour
 		}
 		if (!TimerManager.instance.MonthlyMagical165Timer.IsTimeEnd())
 		{
-			bool flag2 = this.m_data.quick_link > 0;
+			bool hasQuickLink = this.m_data.quick_link > 0;
 			// The quick link button appears only for missions that have a link and are not yet
 			// accomplished.
-			this.m_quickLinkBTN.gameObject.SetActive(flag2 && this.m_data.accomplish_yn == !flag);
-			this.m_quickLinkBTN.isEnabled = (flag2 && this.m_data.accomplish_yn == !flag);
-			this.m_quickLinkIcon.SetActive(flag2);
+			this.m_quickLinkBTN.gameObject.SetActive(hasQuickLink && this.m_data.accomplish_yn == !flag);
+			this.m_quickLinkBTN.isEnabled = (hasQuickLink && this.m_data.accomplish_yn == !flag);
+			this.m_quickLinkIcon.SetActive(hasQuickLink);
 			// The target is cond2, or cond1 when cond2 is zero. For example, acc_cnt 3 with cond2
 			// 0 and cond1 5 shows "3/5" and a slider of 0.6.
-			int num = this.m_data.cond2;
-			if (num == 0)
+			int targetCount = this.m_data.cond2;
+			if (targetCount == 0)
 			{
-				num = this.m_data.cond1;
+				targetCount = this.m_data.cond1;
 			}
-			this.m_quickLinkCountLabel.text = string.Format("{0}/{1}", this.m_data.acc_cnt, num);
+			this.m_quickLinkCountLabel.text = string.Format("{0}/{1}", this.m_data.acc_cnt, targetCount);
 			// The slider is full once the mission is accomplished or rewarded.
 			if (!this.m_data.accomplish_yn && !this.m_data.reward_yn)
 			{
-				this.m_countSlider.value = (float)this.m_data.acc_cnt / (float)num;
+				this.m_countSlider.value = (float)this.m_data.acc_cnt / (float)targetCount;
 			}
 			else
 			{
