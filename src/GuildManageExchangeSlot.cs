@@ -147,35 +147,35 @@ public class GuildManageExchangeSlot : MonoBehaviour
 			}
 			if (null != this.m_labelRuby)
 			{
-				int num = 0;
+				int rubyCount = 0;
 				if (this.m_data.outputs.ContainsKey(REWARD_TYPE.RUBY))
 				{
-					num = this.m_data.outputs[REWARD_TYPE.RUBY];
+					rubyCount = this.m_data.outputs[REWARD_TYPE.RUBY];
 				}
 				stringBuilder.Remove(0, stringBuilder.Length);
-				stringBuilder.AppendFormat("{0:#,###0}", num);
+				stringBuilder.AppendFormat("{0:#,###0}", rubyCount);
 				this.m_labelRuby.text = stringBuilder.ToString();
 			}
 			if (null != this.m_labelGuildRuby)
 			{
-				int num2 = 0;
+				int guildRubyCount = 0;
 				if (this.m_data.outputs.ContainsKey(REWARD_TYPE.GUILD_RUBY))
 				{
-					num2 = this.m_data.outputs[REWARD_TYPE.GUILD_RUBY];
+					guildRubyCount = this.m_data.outputs[REWARD_TYPE.GUILD_RUBY];
 				}
 				stringBuilder.Remove(0, stringBuilder.Length);
-				stringBuilder.AppendFormat("{0:#,###0}", num2);
+				stringBuilder.AppendFormat("{0:#,###0}", guildRubyCount);
 				this.m_labelGuildRuby.text = stringBuilder.ToString();
 			}
 			if (null != this.m_labelContribution)
 			{
-				int num3 = 0;
+				int memberPoint = 0;
 				if (this.m_data.outputs.ContainsKey(REWARD_TYPE.GUILD_MEMBER_POINT))
 				{
-					num3 = this.m_data.outputs[REWARD_TYPE.GUILD_MEMBER_POINT];
+					memberPoint = this.m_data.outputs[REWARD_TYPE.GUILD_MEMBER_POINT];
 				}
 				stringBuilder.Remove(0, stringBuilder.Length);
-				stringBuilder.AppendFormat(Localization.Localize("GUILD_MANAGE_EXCHANGE_CONTRIBUTION"), num3);
+				stringBuilder.AppendFormat(Localization.Localize("GUILD_MANAGE_EXCHANGE_CONTRIBUTION"), memberPoint);
 				this.m_labelContribution.text = stringBuilder.ToString();
 			}
 			// A daily limit of zero keeps both buttons enabled, as does any count still below the
@@ -338,18 +338,18 @@ public class GuildManageExchangeSlot : MonoBehaviour
 		if (this.m_data != null)
 		{
 			// Same total as the one shown in the confirmation message.
-			int num = this.m_data.input_qty * this.remain_cnt;
-			if (this.m_data.input_type == REWARD_TYPE.COIN && FriendManager.instance.myData.coin < num)
+			int totalCost = this.m_data.input_qty * this.remain_cnt;
+			if (this.m_data.input_type == REWARD_TYPE.COIN && FriendManager.instance.myData.coin < totalCost)
 			{
 				PopupUI.instance.ShowOkCancel(Localization.instance.Get("SHOP1"), base.gameObject, "MoveToCoinShop", string.Empty);
 			}
-			else if (this.m_data.input_type == REWARD_TYPE.CASH && FriendManager.instance.myData.cash < num)
+			else if (this.m_data.input_type == REWARD_TYPE.CASH && FriendManager.instance.myData.cash < totalCost)
 			{
 				PopupUI.instance.ShowOkCancel(Localization.Localize("SHOP3"), base.gameObject, "MoveToCashShop", string.Empty);
 			}
 			else
 			{
-				GuildManageMain.instance.exchange.RequestExchange((int)this.m_data.input_type, num);
+				GuildManageMain.instance.exchange.RequestExchange((int)this.m_data.input_type, totalCost);
 			}
 		}
 	}
