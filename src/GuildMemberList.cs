@@ -163,10 +163,10 @@ public class GuildMemberList : MonoBehaviour
 	/// Higher member_point comes first. The same usn compares equal, and on a tie the guild master
 	/// (gmu) goes first.
 	/// </summary>
-	private static int SortFuncPointUp(object obj1, object obj2) 
+	private static int SortFuncPointUp(object left, object right) 
 	{
-		GuildMemberData member1 = (GuildMemberData)obj1;
-		GuildMemberData member2 = (GuildMemberData)obj2;
+		GuildMemberData member1 = (GuildMemberData)left;
+		GuildMemberData member2 = (GuildMemberData)right;
 		if (member1.usn == member2.usn)
 		{
 			return 0;
@@ -196,10 +196,10 @@ public class GuildMemberList : MonoBehaviour
 	/// <summary>
 	/// Lower member_point comes first, with the same tie rules as above.
 	/// </summary>
-	private static int SortFuncPointDown(object obj1, object obj2)
+	private static int SortFuncPointDown(object left, object right)
 	{
-		GuildMemberData member1 = (GuildMemberData)obj1;
-		GuildMemberData member2 = (GuildMemberData)obj2;
+		GuildMemberData member1 = (GuildMemberData)left;
+		GuildMemberData member2 = (GuildMemberData)right;
 		if( member1.usn == member2.usn )
 		{
 			return 0;
@@ -229,10 +229,10 @@ public class GuildMemberList : MonoBehaviour
 	/// <summary>
 	/// Smaller remainTime comes first, and ties are ordered by nick.
 	/// </summary>
-	private static int SortFuncLoginUp(object obj1, object obj2)
+	private static int SortFuncLoginUp(object left, object right)
 	{
-		GuildMemberData member1 = (GuildMemberData)obj1;
-		GuildMemberData member2 = (GuildMemberData)obj2;
+		GuildMemberData member1 = (GuildMemberData)left;
+		GuildMemberData member2 = (GuildMemberData)right;
 		if (member1.login_timer.remainTime < member2.login_timer.remainTime)
 			return -1;
 		else if (member1.login_timer.remainTime > member2.login_timer.remainTime)
@@ -240,10 +240,10 @@ public class GuildMemberList : MonoBehaviour
 		return string.Compare(member1.nick, member2.nick);
 	}
 
-	private static int SortFuncLoginDown(object obj1, object obj2)
+	private static int SortFuncLoginDown(object left, object right)
 	{
-		GuildMemberData member1 = (GuildMemberData)obj1;
-		GuildMemberData member2 = (GuildMemberData)obj2;
+		GuildMemberData member1 = (GuildMemberData)left;
+		GuildMemberData member2 = (GuildMemberData)right;
 		if (member1.login_timer.remainTime > member2.login_timer.remainTime)
 			return -1;
 		else if (member1.login_timer.remainTime < member2.login_timer.remainTime)
