@@ -447,9 +447,9 @@ public class PVPMain : MonoBehaviour
                 {
                     requestState_ = 3;
 
-                    string str1 = "getpvpranklistaroundme?sid=" + FriendManager.instance.myData.sid;
+                    string url = "getpvpranklistaroundme?sid=" + FriendManager.instance.myData.sid;
 
-                    WWWUtil.instance.Get(str1, gameObject, "onSuccess", "LoadTitle");
+                    WWWUtil.instance.Get(url, gameObject, "onSuccess", "LoadTitle");
                 }
                 else
                 {
@@ -460,12 +460,12 @@ public class PVPMain : MonoBehaviour
             {
                 cur_page_ = 1; //1페이지 전역
 
-                string str2 = "getpvpranklist?sid=" + FriendManager.instance.myData.sid;
-                str2 += "&page=" + cur_page_;
+                string url = "getpvpranklist?sid=" + FriendManager.instance.myData.sid;
+                url += "&page=" + cur_page_;
                 int rt = (totalRankCheckbox.isChecked) ? 1 : 0;
-                str2 += "&type=" + rt;
+                url += "&type=" + rt;
 
-                WWWUtil.instance.Get(str2, gameObject, "onSuccess", "LoadTitle");
+                WWWUtil.instance.Get(url, gameObject, "onSuccess", "LoadTitle");
             }
         }
         //계정 친구만
@@ -517,20 +517,20 @@ public class PVPMain : MonoBehaviour
         int idx = 0;
         int rank = 0;
         int lastScore = -1;	// 나올 수 없는 점수로 시작
-        int num = 1;
+        int tiedCount = 1;
         for (int i = 0; i < list.Count; i++)
         {
             data = (UserRankData)list[i];
 
             if (data.score != lastScore)
             {
-                rank += num;
+                rank += tiedCount;
                 lastScore = data.score;
-                num = 1;
+                tiedCount = 1;
             }
             else
             {
-                num++;
+                tiedCount++;
             }
 
             data.rank = rank;
