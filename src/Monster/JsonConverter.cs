@@ -111,9 +111,9 @@ namespace Monster{
 								prop = props[it] as FieldInfo;
 
 								try {
-									object[] obj = prop.GetCustomAttributes(typeof(PropertyName), false);
+									object[] attributes = prop.GetCustomAttributes(typeof(PropertyName), false);
 
-									propName = ( obj.Length > 0 ) ? (obj[0] as PropertyName) : null;
+									propName = ( attributes.Length > 0 ) ? (attributes[0] as PropertyName) : null;
 								} catch(Exception e)
 								{
 									Debug.LogError(e);
@@ -140,9 +140,9 @@ namespace Monster{
 									prop = props[it] as FieldInfo;
 
 									try {
-										object[] obj = prop.GetCustomAttributes(typeof(PropertyName), false);
+										object[] attributes = prop.GetCustomAttributes(typeof(PropertyName), false);
 										
-										propName = ( obj.Length > 0 ) ? (obj[0] as PropertyName) : null;
+										propName = ( attributes.Length > 0 ) ? (attributes[0] as PropertyName) : null;
 									} catch(Exception e)
 									{
 										Debug.LogError(e);
@@ -258,11 +258,11 @@ namespace Monster{
 		/// </summary>
 		public static System.Collections.Generic.List<T> SplitToList<T>(string splitText, string splitPattern) where T : IConvertible
 		{
-			string[] array = System.Text.RegularExpressions.Regex.Split(splitText, splitPattern);
+			string[] parts = System.Text.RegularExpressions.Regex.Split(splitText, splitPattern);
 			
 			System.Collections.Generic.List<T> list = new System.Collections.Generic.List<T>();
-			for(int i=0; i<array.Length; i++)
-				list.Add((T)Convert.ChangeType(array[i], typeof(T), System.Globalization.CultureInfo.InvariantCulture));
+			for(int i=0; i<parts.Length; i++)
+				list.Add((T)Convert.ChangeType(parts[i], typeof(T), System.Globalization.CultureInfo.InvariantCulture));
 			
 			return list;
 		}
