@@ -2025,19 +2025,19 @@ public class EnchantResultPanel : MonoBehaviour
 		this.characterView.LoadCharacter( LobbyCharacterView.STYLE.DEFAULT, 0, false );
 	}
 	
-	void PlayEffect(GameObject obj) // for anim event
+	void PlayEffect(GameObject effectRoot) // for anim event
 	{
 		// Includes inactive children.
-		CustomEffectComponent [] effectList = obj.GetComponentsInChildren<CustomEffectComponent>(true);
+		CustomEffectComponent [] effectList = effectRoot.GetComponentsInChildren<CustomEffectComponent>(true);
 		foreach (CustomEffectComponent effect in effectList)
 		{
 			effect.Play();
 		}
 	}
 	
-	void StopEffect(GameObject obj)
+	void StopEffect(GameObject effectRoot)
 	{
-		CustomEffectComponent [] effectList = obj.GetComponentsInChildren<CustomEffectComponent>(true);
+		CustomEffectComponent [] effectList = effectRoot.GetComponentsInChildren<CustomEffectComponent>(true);
 		foreach (CustomEffectComponent effect in effectList)
 		{
 			effect.Stop();
