@@ -71,10 +71,10 @@ public class ExperienceUpItem : MonoBehaviour
 		// One cell per type from EXPUP_LOW through EXPUP_HIGH inclusive.
 		for(int i = (int)REWARD_TYPE.EXPUP_LOW; i <= (int)REWARD_TYPE.EXPUP_HIGH; ++i)
 		{
-			GameObject obj = Instantiate(prefab) as GameObject;
-			if(obj != null)
+			GameObject cellObject = Instantiate(prefab) as GameObject;
+			if(cellObject != null)
 			{
-				ExperienceUpItemCell script = obj.GetComponent<ExperienceUpItemCell>();
+				ExperienceUpItemCell script = cellObject.GetComponent<ExperienceUpItemCell>();
 				if(script != null)
 				{
 					script.cachedTransform.LayerChildren(base.gameObject.layer);
@@ -302,7 +302,7 @@ public class ExperienceUpItem : MonoBehaviour
 	private void onSuccess(string text)
 	{
 		JsonReader reader = new JsonReader(text);
-		bool flag = false;
+		bool isMaxLevelPopupShown = false;
 		while (reader.Read())
 		{
 			if (JsonUtil.IsPropertyName(reader, "exp1_portion_cnt"))
@@ -327,7 +327,7 @@ public class ExperienceUpItem : MonoBehaviour
 				if (MaxLevelPopupUI.IsOpen())
 				{
 					// Records that the max-level popup was shown.
-					flag = true;
+					isMaxLevelPopupShown = true;
 					MaxLevelPopupUI.instance.Show(MaxLevelPopupType.LevelUpCharacter);
 				}
 			}
@@ -376,7 +376,7 @@ public class ExperienceUpItem : MonoBehaviour
 
 		// During an exchange, the view stays put if the max-level popup opened. In every other
 		// case it returns to the info view.
-		if (CommonData.ExchangeisinProgress && flag == false)
+		if (CommonData.ExchangeisinProgress && isMaxLevelPopupShown == false)
 		{
 			GoInfoView();
 		}
