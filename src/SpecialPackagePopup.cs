@@ -92,10 +92,10 @@ public class SpecialPackagePopup : AbstractPopupUI<SpecialPackagePopup>, IEscape
 		}
 		// A positive discounted price takes precedence; zero or less falls back to the regular
 		// price.
-		int num = m_data.GetDiscountedPrice();
-		if (num <= 0)
+		int price = m_data.GetDiscountedPrice();
+		if (price <= 0)
 		{
-			num = m_data.GetPrice();
+			price = m_data.GetPrice();
 		}
 		StringBuilder stringBuilder = new StringBuilder(128);
 		// With price type 0 the label shows only the SHOP3 text and the icon stays hidden.
@@ -104,11 +104,11 @@ public class SpecialPackagePopup : AbstractPopupUI<SpecialPackagePopup>, IEscape
 			if (m_data.GetPriceType() == ITEM_PRICE_TYPE.CURRENCY_USD)
 			{
 				// For example, 1999 becomes "19.99 " followed by the SHOP3 text.
-				stringBuilder.AppendFormat("{0,0:f2} ", (float)num * 0.01f);
+				stringBuilder.AppendFormat("{0,0:f2} ", (float)price * 0.01f);
 			}
 			else
 			{
-				stringBuilder.AppendFormat("{0:#,###0} ", num);
+				stringBuilder.AppendFormat("{0:#,###0} ", price);
 			}
 		}
 		stringBuilder.Append(Localization.LocalizeStatic("SHOP3"));
