@@ -40,11 +40,11 @@ public class WWWEventDelivery : MonoBehaviour
         // Each delivery is its own GameObject and serves a single reply.
         var newGameObject = new GameObject(typeof(WWWEventDelivery).ToString());
 
-        var obj = newGameObject.AddComponent<WWWEventDelivery>();
-        obj._onSuccessEvent = successEventFunc;
-        obj._onFailedEvent = failedEventFunc;
+        var delivery = newGameObject.AddComponent<WWWEventDelivery>();
+        delivery._onSuccessEvent = successEventFunc;
+        delivery._onFailedEvent = failedEventFunc;
         
-        return obj;
+        return delivery;
     }
     
     private void onSuccess(string data)
