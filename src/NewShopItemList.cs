@@ -414,19 +414,19 @@ public class NewShopItemList : MonoBehaviour
 		SharedData.m_OpenBuyPopup = false;
 	}
 
-	IEnumerator MoveItemToCenter(GameObject gameObject)
+	IEnumerator MoveItemToCenter(GameObject targetItem)
 	{
 		// Waits one frame after the list rebuild before reading slot positions.
 		yield return null;
 
-		if(gameObject != null)
+		if(targetItem != null)
 		{
 			GameObject firstItem = itemTable.GetItem(0);
 			Vector3 pos1 = firstItem.transform.localPosition;
-			Vector3 pos2 = gameObject.transform.localPosition;
-			UIWidget widget = gameObject.GetComponent<UIWidget>();
+			Vector3 pos2 = targetItem.transform.localPosition;
+			UIWidget widget = targetItem.GetComponent<UIWidget>();
 			float itemWidgetWidth = widget != null ? widget.width : 0;
-			// The parameter shadows the component's gameObject. For example, with the first slot
+			// For example, with the first slot
 			// at x 0, the target at 600, a clip width of 800 and a slot width of 200, offset.x =
 			// -600 + 400 - 100 = -300.
 			Vector3 offset = pos1 - (pos2 - pos1);
