@@ -108,17 +108,17 @@ public class EventLikabilityPanelMission : EventLikabilityPanel {
 				}
 				else
 				{
-					// flag is true only when the mission is both accomplished and rewarded. It
+					// isCompleted is true only when the mission is both accomplished and rewarded. It
 					// shows the complete marker and clears the character's speech.
-					bool flag = md.accomplish_yn && md.reward_yn ? true : false;
+					bool isCompleted = md.accomplish_yn && md.reward_yn ? true : false;
 					if( null != m_objectComplete )
 					{
-						m_objectComplete.gameObject.SetActive( flag );
+						m_objectComplete.gameObject.SetActive( isCompleted );
 					}
 
 					StartCoroutine( "TimerRoutine" );
 
-					if( !flag )
+					if( !isCompleted )
 					{
 						EventLikabilitySpeechData speechData = EventLikabilityDataManager.instance.GetSpeechData( EventLikabilityDataManager.SPEECH_TYPE.MISSION_REQUEST, md.id );
 						if( null != speechData )
