@@ -22,10 +22,10 @@ public class WWWEventDeliveryJsonPacket : MonoBehaviour
         // One GameObject per request; it carries a single callback.
         var newGameObject = new GameObject(typeof(WWWEventDeliveryJsonPacket).ToString());
 
-        var obj = newGameObject.AddComponent<WWWEventDeliveryJsonPacket>();
-        obj._onResponseJsonPacketFunc = eventFunc;
+        var delivery = newGameObject.AddComponent<WWWEventDeliveryJsonPacket>();
+        delivery._onResponseJsonPacketFunc = eventFunc;
 
-        return obj;
+        return delivery;
     }
     
 	private void onResponseJsonPacket(IJsonPacket packet, string text, bool failed)
