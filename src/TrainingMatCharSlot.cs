@@ -40,12 +40,12 @@ public class TrainingMatCharSlot : MonoBehaviour {
         this.labelCount_.text = string.Format(Localization.Localize("LOBBY16"), giveCount, data.qty);
         this.labelName_.text = CharacterDataManager.GetCharacterName(this.selCharId_, 0);
         // Once enough have been given, the select button is hidden and the ready marker is shown.
-        bool flag = giveCount >= data.qty;
+        bool hasEnough = giveCount >= data.qty;
         UIButton componentInChildren = base.transform.GetComponentInChildren<UIButton>();
         if (null != componentInChildren) {
-            componentInChildren.gameObject.SetActive(!flag);
+            componentInChildren.gameObject.SetActive(!hasEnough);
         }
-        this.objReady_.SetActive(flag);
+        this.objReady_.SetActive(hasEnough);
         // For example, 1 given of 3 needed sends 2. Giving more than needed sends zero or less.
         this.needCount_ = data.qty - giveCount;
         this.btnSelect_.isEnabled = btnEnable;
