@@ -460,9 +460,9 @@ public class MyFriendList : MonoBehaviour , IFriendSlotObserver
 	
 	
 	//상대로 부터 수락받은 경우 리스트에서 빼준다.
-	void DeleteSlot(object obj)
+	void DeleteSlot(object userData)
 	{
-		mainList.DeleteItem(obj);
+		mainList.DeleteItem(userData);
 
 		if (curTab == FRIEND_TAB.REQUESTED) {
 			// Each tab keeps its own counter, and the labels are redrawn from it.
