@@ -123,10 +123,10 @@ public class GuildManageMembersSetting : MonoBehaviour
     /// Order is master, then sub-master, then everyone else by nick. Two different non-master
     /// grades also fall through to nick. Entries must be non-null GuildMemberData.
     /// </summary>
-    private int SortFunc(object obj1, object obj2)
+    private int SortFunc(object left, object right)
     {
-        GuildMemberData user1 = (GuildMemberData)obj1;
-        GuildMemberData user2 = (GuildMemberData)obj2;
+        GuildMemberData user1 = (GuildMemberData)left;
+        GuildMemberData user2 = (GuildMemberData)right;
         if (user1.member_grade != user2.member_grade)
         {
             if (user1.member_grade == (int)GuildMemberData.ePERMISSION.GUILD_MASTER)
