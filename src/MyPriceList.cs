@@ -55,17 +55,17 @@ public class MyPriceList : MonoBehaviour
 				_list[j].SetType(dataList[j]);
 				continue;
 			}
-			GameObject gameObject = Object.Instantiate(_prefab) as GameObject;
-			MyPriceItem component = gameObject.GetComponent<MyPriceItem>();
+			GameObject rowObject = Object.Instantiate(_prefab) as GameObject;
+			MyPriceItem component = rowObject.GetComponent<MyPriceItem>();
 			if (component == null)
 			{
-				Object.Destroy(gameObject);
+				Object.Destroy(rowObject);
 				continue;
 			}
-			gameObject.transform.parent = base.transform;
+			rowObject.transform.parent = base.transform;
 			// Rows stack by index. With the default offset, row 2 sits at y = -66.
-			gameObject.transform.localPosition = new Vector3(0f, (float)j * _offset);
-			gameObject.transform.localScale = Vector3.one;
+			rowObject.transform.localPosition = new Vector3(0f, (float)j * _offset);
+			rowObject.transform.localScale = Vector3.one;
 			component.SetType(dataList[j]);
 			_list.Add(component);
 		}
