@@ -15,12 +15,12 @@ public partial class AI : IComponentBase
       return;
     // Empty entries are dropped, so "3,,7," yields {3, 7}; a non-numeric entry makes int.Parse
     // throw FormatException before any cooldown changes.
-    string[] strArray = skillList.Split(new string[1]
+    string[] skillEntries = skillList.Split(new string[1]
     {
       ","
     }, StringSplitOptions.RemoveEmptyEntries);
-    int[] array = Array.ConvertAll<string, int>(strArray, new Converter<string, int>(int.Parse));
-    this._skillManager.ReduceCooltime(array, reduceRateCurr, redueceRateTotal, reduceTime);
+    int[] skillIndexes = Array.ConvertAll<string, int>(skillEntries, new Converter<string, int>(int.Parse));
+    this._skillManager.ReduceCooltime(skillIndexes, reduceRateCurr, redueceRateTotal, reduceTime);
     LevelUIManager.instance.SetCoolTimeBuffIcon(this._skillManager.PassiveSkillList, this.csn, this._skillManager.GetPassiveTimeTable(), false);
   }
 
@@ -141,38 +141,38 @@ public partial class AI : IComponentBase
       return;
     if (this.lockedSkillList.ContainsKey(buffData.type))
       return;
-    List<int> intList = new List<int>();
-    int int32 = Convert.ToInt32(buffData.param1);
+    List<int> lockedSkills = new List<int>();
+    int lockScope = Convert.ToInt32(buffData.param1);
     // param1 picks the lock scope. -1 locks the single skill in tempParam1. 0, 1, 2 and 4 map
     // directly to LockedSkillType. 3 locks the skills listed in paramString. Any other value
     // registers an empty list.
-    switch (int32)
+    switch (lockScope)
     {
       case -1:
-        intList.Add(buffData.tempParam1);
+        lockedSkills.Add(buffData.tempParam1);
         break;
       case 0:
       case 1:
       case 2:
       case 4:
-        intList.AddRange((IEnumerable<int>) this._skillManager.GetSkillIdxList((LockedSkillType) int32, (List<int>) null));
+        lockedSkills.AddRange((IEnumerable<int>) this._skillManager.GetSkillIdxList((LockedSkillType) lockScope, (List<int>) null));
         break;
       case 3:
         List<int> skillsWithList = CommonUtil.ParseStrToIntList(",", buffData.paramString);
-        intList.AddRange((IEnumerable<int>) this._skillManager.GetSkillIdxList((LockedSkillType) int32, skillsWithList));
+        lockedSkills.AddRange((IEnumerable<int>) this._skillManager.GetSkillIdxList((LockedSkillType) lockScope, skillsWithList));
         break;
     }
-    this.lockedSkillList.Add(buffData.type, intList);
+    this.lockedSkillList.Add(buffData.type, lockedSkills);
     // HUD lock icons are updated only in PvP. Enemy-side and own-side icons go through separate
     // HUD calls.
     if (!SharedData.IsPvPMode())
       return;
-    for (int index = 0; index < intList.Count; ++index)
+    for (int index = 0; index < lockedSkills.Count; ++index)
     {
       if (this.IsEnemy())
-        HUDManager.instance.EnemyLockSkill(this.partyIndex, intList[index], true);
+        HUDManager.instance.EnemyLockSkill(this.partyIndex, lockedSkills[index], true);
       else
-        HUDManager.instance.PvPLockSkill(this.partyIndex, intList[index], true);
+        HUDManager.instance.PvPLockSkill(this.partyIndex, lockedSkills[index], true);
     }
   }
 
@@ -234,8 +234,8 @@ public partial class AI : IComponentBase
     // removed from this list first, so only skills freed by this removal are shown unlocked.
     if (SharedData.IsPvPMode())
     {
-      List<int> intList = this.lockedSkillList[type];
-      if (intList != null)
+      List<int> lockedSkills = this.lockedSkillList[type];
+      if (lockedSkills != null)
       {
         Dictionary<BuffType, List<int>>.Enumerator enumerator = this.lockedSkillList.GetEnumerator();
         while (enumerator.MoveNext())
@@ -247,21 +247,21 @@ public partial class AI : IComponentBase
             {
               for (int index = 0; index < current.Count; ++index)
               {
-                if (intList.Contains(current[index]))
-                  intList.Remove(current[index]);
+                if (lockedSkills.Contains(current[index]))
+                  lockedSkills.Remove(current[index]);
               }
             }
           }
           // Nothing is left to unlock, so checking the remaining lock types is pointless.
-          if (intList.Count == 0)
+          if (lockedSkills.Count == 0)
             break;
         }
-        for (int index = 0; index < intList.Count; ++index)
+        for (int index = 0; index < lockedSkills.Count; ++index)
         {
           if (this.IsEnemy())
-            HUDManager.instance.EnemyLockSkill(this.partyIndex, intList[index], false);
+            HUDManager.instance.EnemyLockSkill(this.partyIndex, lockedSkills[index], false);
           else
-            HUDManager.instance.PvPLockSkill(this.partyIndex, intList[index], false);
+            HUDManager.instance.PvPLockSkill(this.partyIndex, lockedSkills[index], false);
         }
       }
     }
@@ -290,8 +290,8 @@ public partial class AI : IComponentBase
     // Only a dead character can be revived. The call does nothing otherwise.
     if (!this.IsDead())
       return;
-    CharacterController component = this.cachedRootGameObject.GetComponent<CharacterController>();
-    component.enabled = true;
+    CharacterController controller = this.cachedRootGameObject.GetComponent<CharacterController>();
+    controller.enabled = true;
     this.cachedRootTransform.position = LevelManager.instance.GetStartPointPosition();
     this._navAgent.enabled = true;
     this.UpdateHP(this.status.maxhp);
@@ -330,10 +330,10 @@ public partial class AI : IComponentBase
       return;
     // The pet lands one unit back-left of the revived character. With identity rotation the offset
     // is simply (-1, 0, -1) added to the position.
-    Vector3 vector3 = new Vector3(-1f, 0.0f, -1f);
-    Vector3 point = this.cachedRootTransform.rotation * vector3;
-    Vector3 vector = point + this.cachedRootTransform.position;
-    petAi._navAgent.Warp(vector);
+    Vector3 offset = new Vector3(-1f, 0.0f, -1f);
+    Vector3 point = this.cachedRootTransform.rotation * offset;
+    Vector3 petPosition = point + this.cachedRootTransform.position;
+    petAi._navAgent.Warp(petPosition);
     LevelUIManager.instance.ShowSummonEffect(petAi.cachedRootTransform.position, petAi.summonEffect);
   }
 
@@ -480,10 +480,10 @@ public partial class AI : IComponentBase
     AI petAi = LevelManager.instance.GetPetAI();
     if ((UnityEngine.Object) null != (UnityEngine.Object) petAi)
     {
-      Vector3 vector3 = new Vector3(-1f, 0.0f, -1f);
-      Vector3 point = this.cachedRootTransform.rotation * vector3;
-      Vector3 vector = point + this.cachedRootTransform.position;
-      petAi._navAgent.Warp(vector);
+      Vector3 offset = new Vector3(-1f, 0.0f, -1f);
+      Vector3 point = this.cachedRootTransform.rotation * offset;
+      Vector3 petPosition = point + this.cachedRootTransform.position;
+      petAi._navAgent.Warp(petPosition);
       LevelUIManager.instance.ShowSummonEffect(petAi.cachedRootTransform.position, petAi.summonEffect);
     }
     this.EnableCollision(true);
@@ -629,17 +629,17 @@ public partial class AI : IComponentBase
   {
     // Expected format is "buffId,action". With only one field the action stays -1, and a
     // non-numeric field makes int.Parse throw.
-    string[] strArray = signalParam.Split(',');
-    int num1 = -1;
-    int num2 = -1;
-    if (strArray.Length >= 1)
-      num2 = int.Parse(strArray[0].Trim());
-    if (strArray.Length >= 2)
-      num1 = int.Parse(strArray[1].Trim());
-    BuffData2 buff = SkillManager.commonBuff_.GetBuff(num2);
+    string[] fields = signalParam.Split(',');
+    int action = -1;
+    int buffId = -1;
+    if (fields.Length >= 1)
+      buffId = int.Parse(fields[0].Trim());
+    if (fields.Length >= 2)
+      action = int.Parse(fields[1].Trim());
+    BuffData2 buff = SkillManager.commonBuff_.GetBuff(buffId);
     if (buff != null)
     {
-      if (AI.BUFF_ACTION_TYPE_ADD == num1)
+      if (AI.BUFF_ACTION_TYPE_ADD == action)
       {
         BuffData data = new BuffData(buff);
         data.SetCaster(this);
@@ -647,7 +647,7 @@ public partial class AI : IComponentBase
       }
       else
       {
-        if (AI.BUFF_ACTION_TYPE_REMOVE != num1)
+        if (AI.BUFF_ACTION_TYPE_REMOVE != action)
           return;
         this._buffManager.RemoveBuff(buff.type);
       }
@@ -660,10 +660,10 @@ public partial class AI : IComponentBase
   {
     // Only leader skills whose activeMode is enabled for the current mode are added. Ordeal skills
     // below are added without this filter.
-    List<PassiveSkillData> list1 = list.FindAll((Predicate<PassiveSkillData>) (d => SharedData.GetAbliltyMode(d.activeMode)));
-    if (list1.Count <= 0)
+    List<PassiveSkillData> enabledSkills = list.FindAll((Predicate<PassiveSkillData>) (d => SharedData.GetAbliltyMode(d.activeMode)));
+    if (enabledSkills.Count <= 0)
       return;
-    this._skillManager.AddLeaderSkillList(list1.ToArray());
+    this._skillManager.AddLeaderSkillList(enabledSkills.ToArray());
   }
 
   public void AddOrdealSkill(List<PassiveSkillData> list)
@@ -675,10 +675,10 @@ public partial class AI : IComponentBase
 
   public void AddPetSkill(List<PassiveSkillData> list)
   {
-    List<PassiveSkillData> list1 = list.FindAll((Predicate<PassiveSkillData>) (p => SharedData.GetAbliltyMode(p.activeMode)));
-    if (list1.Count <= 0)
+    List<PassiveSkillData> enabledSkills = list.FindAll((Predicate<PassiveSkillData>) (p => SharedData.GetAbliltyMode(p.activeMode)));
+    if (enabledSkills.Count <= 0)
       return;
-    this._skillManager.AddPetSkillList(list1.ToArray());
+    this._skillManager.AddPetSkillList(enabledSkills.ToArray());
   }
 
   public void RemoveLeaderSkill()
@@ -754,15 +754,15 @@ public partial class AI : IComponentBase
   {
     if (hitData == null || (UnityEngine.Object) null == (UnityEngine.Object) hitterAI)
       return;
-    int num = this.characterId;
+    int targetCharacterId = this.characterId;
     // A transformed target is matched by the character it came from.
     if (this.IsTransform && (UnityEngine.Object) null != (UnityEngine.Object) this.previousAI)
-      num = this.previousAI.characterId;
-    sCharacterData characterData = CharacterDataManager.GetCharacterData(num);
+      targetCharacterId = this.previousAI.characterId;
+    sCharacterData characterData = CharacterDataManager.GetCharacterData(targetCharacterId);
     if (characterData == null)
       return;
-    float num1 = 0.0f;
-    float num2 = 0.0f;
+    float addedDamageMul = 0.0f;
+    float addedRateByMaxHp = 0.0f;
     BuffManager buffManager = hitterAI._buffManager;
     if (buffManager.IsExist(BuffType.AttackToSelectedTarget) && hitterAI.status != null)
     {
@@ -770,34 +770,34 @@ public partial class AI : IComponentBase
       if (buffData != null && this.IsAttackToSelectedTarget(characterData, buffData.paramString))
       {
         // The bonuses add on, e.g. damageMul 1.0 with param1 0.2 becomes 1.2.
-        num1 += buffData.param1;
-        num2 += buffData.param2;
+        addedDamageMul += buffData.param1;
+        addedRateByMaxHp += buffData.param2;
       }
     }
-    hitData.damageMul += num1;
-    hitData.damageRate_byMaxHP += num2;
+    hitData.damageMul += addedDamageMul;
+    hitData.damageRate_byMaxHP += addedRateByMaxHp;
   }
 
   private bool IsAttackToSelectedTarget(sCharacterData cData, string param)
   {
     if (cData == null)
       return false;
-    List<int> intList = CommonUtil.ParseStrToIntList(",", param);
-    if (intList != null && intList.Count > 0)
+    List<int> targetKinds = CommonUtil.ParseStrToIntList(",", param);
+    if (targetKinds != null && targetKinds.Count > 0)
     {
-      for (int index = 0; index < intList.Count; ++index)
+      for (int index = 0; index < targetKinds.Count; ++index)
       {
         // Negative entries name a character class by absolute value. Non-negative entries name a
         // group, and group 0 matches every target. For example, "-3,5" matches class 3 or group 5.
-        if (0 > intList[index])
+        if (0 > targetKinds[index])
         {
-          CHARACTER_CLASS characterClass = (CHARACTER_CLASS) Mathf.Abs(intList[index]);
+          CHARACTER_CLASS characterClass = (CHARACTER_CLASS) Mathf.Abs(targetKinds[index]);
           if (characterClass == cData.characterClass)
             return true;
         }
         else
         {
-          CHARACTER_GROUP characterGroup = (CHARACTER_GROUP) intList[index];
+          CHARACTER_GROUP characterGroup = (CHARACTER_GROUP) targetKinds[index];
           if (characterGroup == cData.characterGroup || (int) characterGroup == 0)
             return true;
         }
@@ -819,7 +819,7 @@ public partial class AI : IComponentBase
         return (GameObject) null;
       aiList = LevelManager.instance.GetPvPAIList();
     }
-    GameObject gameObject = (GameObject) null;
+    GameObject target = (GameObject) null;
     // A None targeting type falls back to the static targeting type.
     if (this.targetingType == TargetingType.None)
       this.targetingType = this.staticTargetingType;
@@ -840,16 +840,16 @@ public partial class AI : IComponentBase
       }
     }
     if ((UnityEngine.Object) refAI != (UnityEngine.Object) null)
-      gameObject = refAI.cachedRootGameObject;
+      target = refAI.cachedRootGameObject;
     // A taunt overrides the chosen target. The clicked target is used only when nothing else was
     // found.
     if (this.CheckTaunted())
-      gameObject = this._tauntTargetObject;
-    if ((UnityEngine.Object) gameObject == (UnityEngine.Object) null && (UnityEngine.Object) clickTargetAI != (UnityEngine.Object) null)
-      gameObject = clickTargetAI.cachedRootGameObject;
-    if (SharedData.recordMode == RecordMode.Record && (UnityEngine.Object) this.targetObject != (UnityEngine.Object) gameObject)
+      target = this._tauntTargetObject;
+    if ((UnityEngine.Object) target == (UnityEngine.Object) null && (UnityEngine.Object) clickTargetAI != (UnityEngine.Object) null)
+      target = clickTargetAI.cachedRootGameObject;
+    if (SharedData.recordMode == RecordMode.Record && (UnityEngine.Object) this.targetObject != (UnityEngine.Object) target)
       PvPLogRecorder.Targeting(LevelManager.instance.ElapsedPlayTime, this.pvpIndex, refAI.pvpIndex);
-    return gameObject;
+    return target;
   }
 
   private void EnableCharacterBlendColor(bool isEnable)
@@ -869,8 +869,8 @@ public partial class AI : IComponentBase
       {
         // The threshold is a share of max HP. With maxhp 10000 and param2 0.3, a hit of 3000 or
         // more is ignored and uses one of the tempParam1 charges.
-        int num = Mathf.RoundToInt((float) this.status.maxhp * buffData.param2);
-        if (damage >= (long) num && buffData.tempParam1 > 0)
+        int threshold = Mathf.RoundToInt((float) this.status.maxhp * buffData.param2);
+        if (damage >= (long) threshold && buffData.tempParam1 > 0)
         {
           --buffData.tempParam1;
           return true;
@@ -882,24 +882,24 @@ public partial class AI : IComponentBase
 
   private int GetImmortalMinHP()
   {
-    int num = 0;
-    float a = 0.0f;
-    float num1 = 0.0f;
+    int minHP = 0;
+    float flatMinHP = 0.0f;
+    float minHPRate = 0.0f;
     // Only one source applies, in this order: Absol_Immortal, then Immortal, then Cure.
     // Absol_Immortal provides only a rate.
     if (this._buffManager.IsExist(BuffType.Absol_Immortal))
     {
       BuffData buffData = this._buffManager.GetBuffData(BuffType.Absol_Immortal);
       if (buffData != null)
-        num1 = buffData.param1;
+        minHPRate = buffData.param1;
     }
     else if (this._buffManager.IsExist(BuffType.Immortal))
     {
       BuffData buffData = this._buffManager.GetBuffData(BuffType.Immortal);
       if (buffData != null)
       {
-        a = buffData.param1;
-        num1 = buffData.param2;
+        flatMinHP = buffData.param1;
+        minHPRate = buffData.param2;
       }
     }
     else if (this._buffManager.IsExist(BuffType.Cure))
@@ -907,17 +907,17 @@ public partial class AI : IComponentBase
       BuffData buffData = this._buffManager.GetBuffData(BuffType.Cure);
       if (buffData != null)
       {
-        a = buffData.param2;
-        num1 = buffData.param3;
+        flatMinHP = buffData.param2;
+        minHPRate = buffData.param3;
       }
     }
     // A flat floor wins over a rate and is at least 1, so 0.4 gives 1. A rate is clamped to [0,
     // 1], so maxhp 5000 at 0.1 gives 500. With neither, the floor is 0.
-    if ((double) a > 0.0)
-      num = Convert.ToInt32(Mathf.Max(1f, a));
-    else if ((double) num1 > 0.0)
-      num = (int) ((double) this.status.maxhp * (double) Mathf.Clamp(num1, 0.0f, 1f));
-    return num;
+    if ((double) flatMinHP > 0.0)
+      minHP = Convert.ToInt32(Mathf.Max(1f, flatMinHP));
+    else if ((double) minHPRate > 0.0)
+      minHP = (int) ((double) this.status.maxhp * (double) Mathf.Clamp(minHPRate, 0.0f, 1f));
+    return minHP;
   }
 
   public void SetUnableToTransforma()
