@@ -10,7 +10,7 @@ public partial class AI : IComponentBase
 	{
 		// Returns the first matching character's root object, or null when the list is missing or
 		// nothing matches.
-		GameObject obj = null;
+		GameObject characterObject = null;
 		List<AI> aiList = LevelManager.instance.GetPlayerAIList();
 		
 		if( aiList == null )
@@ -23,13 +23,13 @@ public partial class AI : IComponentBase
 			AI ai_ = aiList[new_index];
 			if (ai_ != null && ai_.characterId == characterid) 
 			{
-				obj = ai_.cachedRootGameObject;
+				characterObject = ai_.cachedRootGameObject;
 			
 				break;
 			}
 		}
 		
-		return obj;
+		return characterObject;
 	}
 
 	public virtual GameObject FindClosestTarget(float sight = 0, int a_skillIndex = 0, bool useVR = false)
@@ -71,7 +71,7 @@ public partial class AI : IComponentBase
 		// gives 25.
 		if (0 != sight)			range = sight * sight;
 
-		GameObject obj			= null;
+		GameObject target			= null;
 		for (int new_index = 0, new_cnt = aiList.Count; new_index < new_cnt; new_index++)
 		{
 			AI findAI			= aiList[new_index];
@@ -87,9 +87,9 @@ public partial class AI : IComponentBase
 				if (!findAI.ignore_targeting)
 				{
 					distance_	= (GetPosition() - findAI.GetPosition()).sqrMagnitude;
-					if (LevelManager.instance.IsProcessTarget(obj, distance_, range))
+					if (LevelManager.instance.IsProcessTarget(target, distance_, range))
 					{
-						obj		= findAI.cachedRootGameObject;
+						target		= findAI.cachedRootGameObject;
 						range	= distance_;
 					}
 				}
@@ -110,9 +110,9 @@ public partial class AI : IComponentBase
 						if (attachAI.ignore_targeting) continue;
 
 						distance_	= (GetPosition() - attachAI.GetPosition()).sqrMagnitude;
-						if (LevelManager.instance.IsProcessTarget(obj, distance_, range))
+						if (LevelManager.instance.IsProcessTarget(target, distance_, range))
 						{
-							obj		= attachAI.cachedRootGameObject;
+							target		= attachAI.cachedRootGameObject;
 							range	= distance_;
 							_AIPropIdx = j;
 						}
@@ -121,12 +121,12 @@ public partial class AI : IComponentBase
 			}
 		}
 
-		return obj;
+		return target;
 	}
 
 	GameObject _processTargeting_Angle( float sight, bool useVR = false )
 	{
-		GameObject obj	= null;
+		GameObject target	= null;
 		float range		= float.PositiveInfinity;
 		
 		if (0 != sight) range = sight * sight;
@@ -154,7 +154,7 @@ public partial class AI : IComponentBase
 						float distance_ = (GetPosition() - findAI.GetPosition()).sqrMagnitude;
 						if (distance_ < range)
 						{
-							obj = findAI.cachedRootGameObject;
+							target = findAI.cachedRootGameObject;
 							range = distance_;
 						}
 					}
@@ -162,18 +162,18 @@ public partial class AI : IComponentBase
 			}
 		}
 		
-		if (null == obj)
+		if (null == target)
 		{
 			float range_	= float.PositiveInfinity;
-			obj				= _processTargeting_Default( ref range_, sight, useVR );
+			target				= _processTargeting_Default( ref range_, sight, useVR );
 		}
 
-		return obj;
+		return target;
 	}
 	
 	GameObject _processTargeting_AttackType( float sight, bool useVR = false )
 	{
-		GameObject obj = null;
+		GameObject target = null;
 		float range = float.PositiveInfinity;
 		
 		if (0 != sight) range = sight * sight;
@@ -196,11 +196,11 @@ public partial class AI : IComponentBase
 
 						if (_check_distance(findAI, ref range))
 						{
-							obj = findAI.cachedRootGameObject;
+							target = findAI.cachedRootGameObject;
 						}
 					}
 					
-					if (obj != null)
+					if (target != null)
 					{
 						break;
 					}
@@ -209,14 +209,14 @@ public partial class AI : IComponentBase
 			
 			// The fallback sits inside the monster branch, so for any other character type this
 			// method returns null.
-			if (null == obj)
+			if (null == target)
 			{
 				float range_ = float.PositiveInfinity;
-				obj = _processTargeting_Default( ref range_, sight, useVR );
+				target = _processTargeting_Default( ref range_, sight, useVR );
 			}
 		}
 		
-		return obj;
+		return target;
 	}
 	
 	GameObject _processTargeting_StrategyType( float sight, bool useVR = false )
@@ -236,7 +236,7 @@ public partial class AI : IComponentBase
 		
 		if (null == aiList)			return null;
 		
-		GameObject obj				= null;
+		GameObject target				= null;
 		float range					= float.PositiveInfinity;
 		if (0 != sight) range		= sight * sight;
 		
@@ -258,23 +258,23 @@ public partial class AI : IComponentBase
 			
 			if (check && CheckTargetCondition(findAI, ref result))
 			{
-				// Each candidate that passes the condition and is inside sight overwrites obj.
+				// Each candidate that passes the condition and is inside sight overwrites target.
 				// _contain_distance never narrows range, so the choice follows the strategy value,
 				// not the distance.
 				if (_contain_distance(findAI, range))
 				{
-					obj = findAI.cachedRootGameObject;
+					target = findAI.cachedRootGameObject;
 				}
 			}
 		}
 
-		if (null == obj)
+		if (null == target)
 		{
 			float range_	= float.PositiveInfinity;
-			obj				= _processTargeting_Default( ref range_, sight, useVR );
+			target				= _processTargeting_Default( ref range_, sight, useVR );
 		}
 		
-		return obj;
+		return target;
 	}
 	
 	/// <summary>
@@ -316,7 +316,7 @@ public partial class AI : IComponentBase
 		float range = float.PositiveInfinity;
 		if (0 != sight)			range = sight * sight;
 		
-		GameObject obj = null;
+		GameObject target = null;
 		for (int new_index = 0, new_cnt = aiList.Count; new_index < new_cnt; new_index++)
 		{
 			AI findAI = aiList[new_index];
@@ -329,15 +329,15 @@ public partial class AI : IComponentBase
 			if (!findAI.ignore_targeting)
 			{
 				distance_ = (GetPosition() - findAI.GetPosition()).sqrMagnitude;
-				if (LevelManager.instance.IsProcessTarget(obj, distance_, range))
+				if (LevelManager.instance.IsProcessTarget(target, distance_, range))
 				{
 					// With isDead true, dead characters still compete on distance. A dead body
-					// that is nearest clears obj and takes over range, so living targets farther
+					// that is nearest clears target and takes over range, so living targets farther
 					// away than it are not chosen.
 					if (isDead && findAI.IsDead())
-						obj = null;
+						target = null;
 					else
-						obj = findAI.cachedRootGameObject;
+						target = findAI.cachedRootGameObject;
 
 					range = distance_;
 				}
@@ -357,9 +357,9 @@ public partial class AI : IComponentBase
 					if (attachAI.ignore_targeting) continue;
 					
 					distance_ = (GetPosition() - attachAI.GetPosition()).sqrMagnitude;
-					if (LevelManager.instance.IsProcessTarget(obj, distance_, range))
+					if (LevelManager.instance.IsProcessTarget(target, distance_, range))
 					{
-						obj = attachAI.cachedRootGameObject;
+						target = attachAI.cachedRootGameObject;
 						range = distance_;
 						_AIPropIdx = j;
 					}
@@ -368,7 +368,7 @@ public partial class AI : IComponentBase
 
 		}
 
-		return obj;
+		return target;
 	}
 	
 	public GameObject FindTargetForPvP()
@@ -378,7 +378,7 @@ public partial class AI : IComponentBase
 		else if (IsEnemy()) 	aiList = LevelManager.instance.GetPvPAIList() as List<AI>;
 		else 						return null;
 
-		GameObject obj 			= null;
+		GameObject target 			= null;
 		if (TargetingType.None == targetingType)
 		{
 			targetingType		= staticTargetingType;
@@ -410,24 +410,24 @@ public partial class AI : IComponentBase
 		
 		if (null != lateStoreAI)
 		{
-			obj = lateStoreAI.cachedRootGameObject;
+			target = lateStoreAI.cachedRootGameObject;
 		}
 
 		// A taunt overrides whatever the scan chose.
 		if (CheckTaunted())
 		{
-			obj = _tauntTargetObject;
+			target = _tauntTargetObject;
 		}
 
 		if (SharedData.recordMode == RecordMode.Record)
 		{
 			// A targeting record is written only when the result differs from the current target.
-			if (targetObject != obj)
+			if (targetObject != target)
 			{
 				PvPLogRecorder.Targeting(LevelManager.instance.ElapsedPlayTime, this.pvpIndex, lateStoreAI.pvpIndex);
 			}
 		}
-		return obj;
+		return target;
 	}
 
 	/// <summary>
