@@ -242,11 +242,11 @@ public partial class AI : IComponentBase
 			}
 			
 
-			GameObject obj = AssetBundleLoader.Load<GameObject>("characterEquip/" + path + ".prefab");
+			GameObject prefab = AssetBundleLoader.Load<GameObject>("characterEquip/" + path + ".prefab");
 
-			if(null != obj)
+			if(null != prefab)
 			{
-				GameObject temp = Object.Instantiate(obj) as GameObject;
+				GameObject temp = Object.Instantiate(prefab) as GameObject;
 				
 				if(null != temp)
 				{
