@@ -265,7 +265,7 @@ public partial class CommonUtil
 
     public static int GetNumOfStagePerWorldTheme(int theme)
     {
-        int num = 0;
+        int stageCount = 0;
 
         // World themes 1..5 from GetWorldTheme map onto 71..75. Any other value, including 0 from
         // GetPrevWorldStageIndex on theme 1, gets the default count.
@@ -273,31 +273,31 @@ public partial class CommonUtil
         switch(t)
         {
         case 71:
-            num = CommonConst.NumOfStagePerWorldThemeDefault;
+            stageCount = CommonConst.NumOfStagePerWorldThemeDefault;
             break;
 
         case 72:
-            num = CommonConst.NumOfStagePerWorldThemeSwamp;
+            stageCount = CommonConst.NumOfStagePerWorldThemeSwamp;
             break;
 
         case 73:
-            num = CommonConst.NumOfStagePerWorldThemeFortress;
+            stageCount = CommonConst.NumOfStagePerWorldThemeFortress;
             break;
 
         case 74:
-            num = CommonConst.NumOfStagePerWorldThemeLava;
+            stageCount = CommonConst.NumOfStagePerWorldThemeLava;
             break;
 
         case 75:
-            num = CommonConst.NumOfStagePerWorldThemeMineral;
+            stageCount = CommonConst.NumOfStagePerWorldThemeMineral;
             break;
 
         default:
-			num = CommonConst.NumOfStagePerWorldThemeDefault;
+			stageCount = CommonConst.NumOfStagePerWorldThemeDefault;
             break;
         }
 
-        return num;
+        return stageCount;
     }
 
     /// <summary>
