@@ -55,13 +55,13 @@ public partial class AI : IComponentBase
 		// players target the enemy list and others target the PvP list.
 		if (GameMode.PvP != SharedData.GetGameMode(-1))
 		{
-			if (IsPlayer()) 		aiList = LevelManager.instance.GetMonsterAIList() as List<AI>;
-			else						aiList = LevelManager.instance.GetPlayerAIList() as List<AI>;
+			if (IsPlayer()) 		aiList = LevelManager.instance.GetMonsterAIList();
+			else						aiList = LevelManager.instance.GetPlayerAIList();
 		}
 		else
 		{
-			if (IsPvPPlayer())	aiList = LevelManager.instance.GetEnemyAIList() as List<AI>;
-			else						aiList = LevelManager.instance.GetPvPAIList() as List<AI>;
+			if (IsPvPPlayer())	aiList = LevelManager.instance.GetEnemyAIList();
+			else						aiList = LevelManager.instance.GetPvPAIList();
 		}
 		
 		if (null == aiList)	return null;
@@ -225,13 +225,13 @@ public partial class AI : IComponentBase
 		
 		if (GameMode.PvP != SharedData.GetGameMode(-1))
 		{
-			if (IsPlayer())	aiList = LevelManager.instance.GetMonsterAIList() as List<AI>;
-			else				aiList = LevelManager.instance.GetPlayerAIList() as List<AI>;
+			if (IsPlayer())	aiList = LevelManager.instance.GetMonsterAIList();
+			else				aiList = LevelManager.instance.GetPlayerAIList();
 		}
 		else
 		{
-			if (IsPvPPlayer())	aiList = LevelManager.instance.GetEnemyAIList() as List<AI>;
-			else					aiList = LevelManager.instance.GetPvPAIList() as List<AI>;
+			if (IsPvPPlayer())	aiList = LevelManager.instance.GetEnemyAIList();
+			else					aiList = LevelManager.instance.GetPvPAIList();
 		}
 		
 		if (null == aiList)			return null;
@@ -305,8 +305,8 @@ public partial class AI : IComponentBase
 	public GameObject FindClosestTargetForAutoPlay(float sight = 0, bool isDead = true)
 	{
 		List<AI> aiList;
-		if (IsPlayer()) 		aiList = LevelManager.instance.GetMonsterAIList() as List<AI>;
-		else 					aiList = LevelManager.instance.GetPlayerAIList() as List<AI>;
+		if (IsPlayer()) 		aiList = LevelManager.instance.GetMonsterAIList();
+		else 					aiList = LevelManager.instance.GetPlayerAIList();
 
 		if (null == aiList)
 		{
@@ -374,8 +374,8 @@ public partial class AI : IComponentBase
 	public GameObject FindTargetForPvP()
 	{
 		List<AI> aiList;
-		if (IsPvPPlayer()) 		aiList = LevelManager.instance.GetEnemyAIList() as List<AI>;
-		else if (IsEnemy()) 	aiList = LevelManager.instance.GetPvPAIList() as List<AI>;
+		if (IsPvPPlayer()) 		aiList = LevelManager.instance.GetEnemyAIList();
+		else if (IsEnemy()) 	aiList = LevelManager.instance.GetPvPAIList();
 		else 						return null;
 
 		GameObject target 			= null;
@@ -1064,7 +1064,7 @@ public partial class AI : IComponentBase
 		hit.multiTargetType = MultiTargetType.Player;
 		hit.multiTargetRange = range;
 		
-		List<AI> monsterList = LevelManager.instance.GetMonsterAIList() as List<AI>;
+		List<AI> monsterList = LevelManager.instance.GetMonsterAIList();
 		if (null != monsterList)
 		{
 			Vector3 pos = GetPosition();
