@@ -26,9 +26,9 @@ public class OpenShopTab : MonoBehaviour {
 		var scene = LobbySceneBase.GetCurrentScene();
 		if (scene == LobbyScene.Raid)
 		{
-			var obj = (GameObject)LobbySceneBase.instance.GetSceneGO(LobbyScene.Raid);
+			var raidSceneObject = (GameObject)LobbySceneBase.instance.GetSceneGO(LobbyScene.Raid);
 
-			var raidScene = obj.GetComponent<UIScene>();
+			var raidScene = raidSceneObject.GetComponent<UIScene>();
 			if (raidScene.SceneIndex == (int)RAIDPAGE_ID.LEADER_CHANGE_PAGE )
 			{
 				return;
