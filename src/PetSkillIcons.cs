@@ -41,9 +41,9 @@ public class PetSkillIcons : MyCharacterSkillIcons
 		if (null == skill)
 			return;
 
-		GameObject obj = AddSkillIcon();
+		GameObject iconObject = AddSkillIcon();
 		count_++;
-		MyCharacterSkillIcon icon = obj.GetComponent<MyCharacterSkillIcon>();
+		MyCharacterSkillIcon icon = iconObject.GetComponent<MyCharacterSkillIcon>();
 		if (null == icon)
 			return;
 
