@@ -95,13 +95,13 @@ public class GuildManageExchangePopup : MonoBehaviour, IEscapeListener
 			}
 			if (null != this.m_labelOutput)
 			{
-				int num = 0;
+				int outputQty = 0;
 				if (this.m_data.outputs.ContainsKey(REWARD_TYPE.GUILD_POINT))
 				{
-					num = this.m_data.outputs[REWARD_TYPE.GUILD_POINT];
+					outputQty = this.m_data.outputs[REWARD_TYPE.GUILD_POINT];
 				}
 				stringBuilder.Remove(0, stringBuilder.Length);
-				stringBuilder.AppendFormat("{0:#,###0}", num * this.m_count);
+				stringBuilder.AppendFormat("{0:#,###0}", outputQty * this.m_count);
 				this.m_labelOutput.text = stringBuilder.ToString();
 			}
 		}
