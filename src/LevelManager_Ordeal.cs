@@ -129,9 +129,9 @@ public sealed class LevelManager_Ordeal : LevelManager
 	/// </summary>
 	private void CheckClearTime()
 	{
-		bool flag = GetClearTime() > 0f;
-		LevelUIManager.instance.timerLabel.gameObject.SetActive(flag);
-		if (flag)
+		bool hasTimeLimit = GetClearTime() > 0f;
+		LevelUIManager.instance.timerLabel.gameObject.SetActive(hasTimeLimit);
+		if (hasTimeLimit)
 		{
 			endTimer = GetClearTime();
 		}
