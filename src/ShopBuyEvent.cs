@@ -354,10 +354,10 @@ public class ShopBuyEvent : AbstractPopupUI<ShopBuyEvent>, Monster.IEventListene
 	{
 		// UI slots are numbered from 1: slot 1 uses m_buttons[0]. Slots past the button count are
 		// ignored.
-		int num = slot - 1;
-		if (! (m_buttons.Length <= num))
+		int buttonIndex = slot - 1;
+		if (! (m_buttons.Length <= buttonIndex))
 		{
-			m_masterData = m_buttons[num].master;
+			m_masterData = m_buttons[buttonIndex].master;
 			ClickBuy();
 		}
 	}
