@@ -340,15 +340,15 @@ public class GamesReward : MonoBehaviour
 			if( dataList.Count > 0 && false == dataList[0].GetType().ToString().Equals("GamesRewardDataPair") )
 			{
 				// 데이터 변환
-				object[] array = new object[size];
-				dataList.CopyTo(array);
+				object[] entries = new object[size];
+				dataList.CopyTo(entries);
 
 				dataList.Clear();
 				rewardmatchList_.Clear();
 
 				GamesRewardDataPair gamesRewardDataPair = null;
 
-				int cnt = array.Length;
+				int cnt = entries.Length;
 				int idx = 0;
 				
 				// Example: 5 entries give CeilToInt(2.5) = 3 rows, and the last row has no data2.
@@ -358,11 +358,11 @@ public class GamesReward : MonoBehaviour
 					gamesRewardDataPair = new GamesRewardDataPair();
 					if (idx < cnt)
 					{
-						gamesRewardDataPair.data1 = (GamesRewardData)array[idx];
+						gamesRewardDataPair.data1 = (GamesRewardData)entries[idx];
 					}
 					if (idx + 1 < cnt)
 					{
-						gamesRewardDataPair.data2 = (GamesRewardData)array[idx + 1];
+						gamesRewardDataPair.data2 = (GamesRewardData)entries[idx + 1];
 					}
 					
 					dataList.Add(gamesRewardDataPair);
