@@ -26,9 +26,9 @@ public class HallOfFrameModeRankingView : MonoBehaviour
 	{
 		if(toggle == null || toggle.Length <= 0) 
 			return;
-		int num = toggle.Length;
+		int toggleCount = toggle.Length;
 
-		for(int i = 0; i < num; i++)
+		for(int i = 0; i < toggleCount; i++)
 		{
 			toggle[i].Set(index == i ? true : false, true);
 		}
@@ -39,8 +39,8 @@ public class HallOfFrameModeRankingView : MonoBehaviour
 		if(toggle == null || toggle.Length <= 0)
 			return;
 
-		int num = toggle.Length;
-		for(int i = 0; i < num; i++)
+		int toggleCount = toggle.Length;
+		for(int i = 0; i < toggleCount; i++)
 		{
 			toggle[i].gameObject.SetActive(active);
 		}
