@@ -58,7 +58,7 @@ public class GuildBattleDefOrbRankPopup : MonoBehaviour
             return;
 
         int rank = 1;
-        int num = 1;
+        int tieCount = 1;
         GuildBattleDefOrbRankData data = m_rankList[0] as GuildBattleDefOrbRankData;
         if (data != null)
         {
@@ -70,12 +70,12 @@ public class GuildBattleDefOrbRankPopup : MonoBehaviour
                 {
                     if (data.point == prevData.point)
                     {
-                        ++num;
+                        ++tieCount;
                     }
                     else
                     {
-                        rank += num;
-                        num = 1;
+                        rank += tieCount;
+                        tieCount = 1;
                     }
                     prevData.rank = rank;
                     if (prevData.usn == FriendManager.instance.myData.usn)
