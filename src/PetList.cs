@@ -224,7 +224,7 @@ public class PetList : MonoBehaviour, Monster.IEventListener
 
 	public int GetDataListIdxByCsn(long csn)
 	{
-		return _dataList.FindIndex(obj => obj.csn == csn);
+		return _dataList.FindIndex(pet => pet.csn == csn);
 	}
 
 
@@ -288,7 +288,7 @@ public class PetList : MonoBehaviour, Monster.IEventListener
 	{
 		// The event must carry "csn" as a boxed long, or this cast throws.
 		long csn = (long)evt.arguments["csn"];
-		bool flag = false;
+		bool isRemoved = false;
 
 		int count = _grid.GetItemCount();
 		for (int i=0; i<count; i++)
@@ -303,12 +303,12 @@ public class PetList : MonoBehaviour, Monster.IEventListener
 			{
 				_grid.DeleteItem(i);
 
-				flag = true;
+				isRemoved = true;
 				break;
 			}
 		}
 
-		if (flag)
+		if (isRemoved)
 		{
 			// At 8 items or fewer the scroll view is reset to its start. Above that, only the grid
 			// is repositioned and the scroll offset stays.
