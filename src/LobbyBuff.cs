@@ -85,8 +85,8 @@ public class LobbyBuff : MonoBehaviour
 	{
 		for (int i = 0; i < _monthlyItemFinishRemind.Length; i++)
 		{
-			float num = Mathf.CeilToInt(_monthlyItemFinishRemind[i].GetRemainTime);
-			if (0f < num && TimeConst.SecPerDay > num && SharedData.isMonthlyFinishRemindTooltip)
+			float remainTime = Mathf.CeilToInt(_monthlyItemFinishRemind[i].GetRemainTime);
+			if (0f < remainTime && TimeConst.SecPerDay > remainTime && SharedData.isMonthlyFinishRemindTooltip)
 			{
 				// Stopping by name first keeps repeated checks from queuing more than one pending
 				// tooltip.
@@ -133,11 +133,11 @@ public class LobbyBuff : MonoBehaviour
 		// Flags are rebuilt every frame, but the table layout is redone only when the visible
 		// count changes.
 		CheckActiveState();
-		int num = UpdateObjectActivation();
-		if (_prevActivatedCount != num)
+		int activatedCount = UpdateObjectActivation();
+		if (_prevActivatedCount != activatedCount)
 		{
-			_prevActivatedCount = num;
-			UpdateBuffTable(num);
+			_prevActivatedCount = activatedCount;
+			UpdateBuffTable(activatedCount);
 		}
 	}
 
@@ -175,33 +175,33 @@ public class LobbyBuff : MonoBehaviour
 	private void UpdateWidgetHeight(int count)
 	{
 		// Ceiling division by 4: 0 gives 0 rows, 4 gives 1, 5 gives 2.
-		int num = count / MAX_COUNT_PER_LINE + ((count % MAX_COUNT_PER_LINE > 0) ? 1 : 0);
+		int rowCount = count / MAX_COUNT_PER_LINE + ((count % MAX_COUNT_PER_LINE > 0) ? 1 : 0);
 		// Each row is 38 high, plus 26 once there is more than one row. For example, 9 icons give
 		// 3 rows, so 3*38+26 = 140.
-		int height = (int)_iconHeight * num + ((num > 1) ? 26 : 0);
+		int height = (int)_iconHeight * rowCount + ((rowCount > 1) ? 26 : 0);
 		int width = _buffIconTableWidget.width;
 		_buffIconTableWidget.SetDimensions(width, height);
 	}
 
 	private int UpdateObjectActivation()
 	{
-		int num = 0;
+		int activatedCount = 0;
 		for (int i = 0; i < _objectActivationFlags.Length; i++)
 		{
 			_buffIconObjects[i].gameObject.SetActive(_objectActivationFlags[i]);
 			if (_objectActivationFlags[i])
 			{
-				num++;
+				activatedCount++;
 			}
 		}
 		// The count label and background always get the full total. Only the returned value is
 		// capped at one row.
-		UpdateBuffCount(num);
-		if (!_isFolded && num > MAX_COUNT_PER_LINE)
+		UpdateBuffCount(activatedCount);
+		if (!_isFolded && activatedCount > MAX_COUNT_PER_LINE)
 		{
 			return MAX_COUNT_PER_LINE;
 		}
-		return num;
+		return activatedCount;
 	}
 
 	private void UpdateBuffCount(int activatedCount)
