@@ -185,12 +185,12 @@ public class ChatListItem : MonoBehaviour
     void AddLabel(string msg, bool a_showUnderLine = false)
     {
         // for pooling chatList        
-        GameObject obj = CreateObject(labelPrefab);
-        obj.SetActive(false);
+        GameObject labelObj = CreateObject(labelPrefab);
+        labelObj.SetActive(false);
         // for pooling chatList        
         
-        var label = obj.GetComponent<UILabel>();
-        var sprite = obj.GetComponentsInChildren<UISprite>(true);
+        var label = labelObj.GetComponent<UILabel>();
+        var sprite = labelObj.GetComponentsInChildren<UISprite>(true);
 		msg = msg.Replace('\n', ' ');
 
         if (sprite[0].gameObject.activeSelf != a_showUnderLine)
@@ -219,20 +219,20 @@ public class ChatListItem : MonoBehaviour
 
         Vector2 size = label.printedSize;
 
-        xOffset_ += size.x * obj.transform.localScale.x;
+        xOffset_ += size.x * labelObj.transform.localScale.x;
 
-        obj.SetActive(true);
+        labelObj.SetActive(true);
 
     }
 
 	void AddId(long usn, string id, string a_imgURL, int a_thumbnail)
     {
         // for pooling chatList
-        GameObject obj = CreateObject(idPrefab);
-        obj.SetActive(false);
+        GameObject idObj = CreateObject(idPrefab);
+        idObj.SetActive(false);
         // for pooling chatList
 
-        var chatId = obj.GetComponent<ChatId>();
+        var chatId = idObj.GetComponent<ChatId>();
         
         chatId.disableClick = isPreview;
 
@@ -247,7 +247,7 @@ public class ChatListItem : MonoBehaviour
             xOffset_ += 22f; // 너비
         }
 
-        obj.SetActive(true);
+        idObj.SetActive(true);
     }
 
     void AddCharacterClass(string param)
@@ -289,14 +289,14 @@ public class ChatListItem : MonoBehaviour
 
     GameObject CreateObject(GameObject prefab)
     {
-        GameObject obj = PoolManager.Pools["chat_ui"].Spawn(prefab).gameObject;
-        CommonUtil.ChangeLayer(obj, gameObject.layer);
+        GameObject spawnedObj = PoolManager.Pools["chat_ui"].Spawn(prefab).gameObject;
+        CommonUtil.ChangeLayer(spawnedObj, gameObject.layer);
 
         // for pooling chatList        
-        obj.transform.parent = transform;
-        obj.transform.localPosition = new Vector3(xOffset_, prefab.transform.localPosition.y, prefab.transform.localPosition.z);
-        obj.transform.localScale = prefab.transform.localScale;
+        spawnedObj.transform.parent = transform;
+        spawnedObj.transform.localPosition = new Vector3(xOffset_, prefab.transform.localPosition.y, prefab.transform.localPosition.z);
+        spawnedObj.transform.localScale = prefab.transform.localScale;
 
-        return obj;
+        return spawnedObj;
     }
 }
