@@ -428,9 +428,9 @@ public class SoulStoneInfoUI : MonoBehaviour, Monster.IEventListener {
 	}
 
     private void SortList() {
-        curItemList_.Sort(delegate(SoulStoneItem obj1, SoulStoneItem obj2) {
-            SoulStoneItem ssi1 = obj1 as SoulStoneItem;
-            SoulStoneItem ssi2 = obj2 as SoulStoneItem;
+        curItemList_.Sort(delegate(SoulStoneItem left, SoulStoneItem right) {
+            SoulStoneItem ssi1 = left as SoulStoneItem;
+            SoulStoneItem ssi2 = right as SoulStoneItem;
             // Grade is the primary key and follows isGreaterSort. item_id and ssn run the opposite
             // way to grade: in descending mode, grade 5 comes before grade 3 and item_id 10 before
             // 20. Slot direction (ascending) and enchant level (descending) never change with the
@@ -463,9 +463,9 @@ public class SoulStoneInfoUI : MonoBehaviour, Monster.IEventListener {
     /// Uses the same comparator as SortList, applied to TempcurItemList_.
     /// </summary>
     private void SortTempList() {
-        TempcurItemList_.Sort(delegate(SoulStoneItem obj1, SoulStoneItem obj2) {
-            SoulStoneItem ssi1 = obj1 as SoulStoneItem;
-            SoulStoneItem ssi2 = obj2 as SoulStoneItem;
+        TempcurItemList_.Sort(delegate(SoulStoneItem left, SoulStoneItem right) {
+            SoulStoneItem ssi1 = left as SoulStoneItem;
+            SoulStoneItem ssi2 = right as SoulStoneItem;
             if (ssi1.data.grade > ssi2.data.grade)
                 return (isGreaterSort == true) ? -1 : 1;
             if (ssi1.data.grade < ssi2.data.grade)
@@ -585,9 +585,9 @@ public class SoulStoneInfoUI : MonoBehaviour, Monster.IEventListener {
 
         if (sortIcon_ != null)
         {
-            Quaternion quaternion = Quaternion.identity;
-            quaternion.z = (isGreaterSort == true) ? -180 : 0;
-            sortIcon_.localRotation = quaternion;
+            Quaternion rotation = Quaternion.identity;
+            rotation.z = (isGreaterSort == true) ? -180 : 0;
+            sortIcon_.localRotation = rotation;
         }
 	}
 	private void OnStepStart(TutorialData data) {
@@ -651,9 +651,9 @@ public class SoulStoneInfoUI : MonoBehaviour, Monster.IEventListener {
 	/// </summary>
 	private void OnChangeLockState(long isn, bool locked) {
 		for (int i = 0; i < itemGrid_.GetItemCount(); i++) {
-			GameObject obj = itemGrid_.GetItem(i);
-			if (obj == null)continue;
-			SoulStoneSlot slot = obj.GetComponent<SoulStoneSlot>();
+			GameObject slotObject = itemGrid_.GetItem(i);
+			if (slotObject == null)continue;
+			SoulStoneSlot slot = slotObject.GetComponent<SoulStoneSlot>();
 			if (slot == null)continue;
 			if (slot.isn == isn) {
 				slot.UpdateUI(locked);break;
