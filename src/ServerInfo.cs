@@ -273,26 +273,26 @@ public static class ServerInfo
 	static List<GameServerInfo> _game_server_list = null;
 	public static int[] GetGameServerIDArray()
 	{
-		int[] array = new int[_game_server_list.Count];
+		int[] ids = new int[_game_server_list.Count];
 		for (int i=0; i<_game_server_list.Count; ++i)
-			array[i] = _game_server_list[i].id;
-		return array;
+			ids[i] = _game_server_list[i].id;
+		return ids;
 	}
 	
 	public static string[] GetGameServerNameArray()
 	{
-		string[] array = new string[_game_server_list.Count];
+		string[] names = new string[_game_server_list.Count];
 		for (int i=0; i<_game_server_list.Count; ++i)
-			array[i] = _game_server_list[i].name;
-		return array;
+			names[i] = _game_server_list[i].name;
+		return names;
 	}
 	
 	public static string[] GetGameServerURLArray()
 	{
-		string[] array = new string[_game_server_list.Count];
+		string[] urls = new string[_game_server_list.Count];
 		for (int i=0; i<_game_server_list.Count; ++i)
-			array[i] = _game_server_list[i].url;
-		return array;
+			urls[i] = _game_server_list[i].url;
+		return urls;
 	}
 	
 	static GameServerInfo _selectedGameServer = null;
