@@ -1231,7 +1231,7 @@ public class MessageListSelectPopupUI : SearchingDataSystem, IEscapeListener
         }
     }
 
-    private void CountSeletedMessagePerMsgType( int msgType, int num)
+    private void CountSeletedMessagePerMsgType( int msgType, int delta)
     {
         REWARD_TYPE curInvenType = (REWARD_TYPE)msgType;
 
@@ -1239,25 +1239,25 @@ public class MessageListSelectPopupUI : SearchingDataSystem, IEscapeListener
         {
             // At zero or below the key is removed, so the dictionary never holds a zero or
             // negative count; the inventory checks read a missing key as nothing selected.
-            if (m_selectedMessageCount[curInvenType] + num <= 0) // Case of Deleting at last item.
+            if (m_selectedMessageCount[curInvenType] + delta <= 0) // Case of Deleting at last item.
             {
                 m_selectedMessageCount.Remove( curInvenType );
             }
             else // Just Adding or removing.
             {
-                m_selectedMessageCount[curInvenType] += num;
+                m_selectedMessageCount[curInvenType] += delta;
             }
         }
         else // Case of 1st time entry.
         {
             // A decrement for a type with no entry is only logged; no negative entry is created.
-            if ( num <= 0)
+            if ( delta <= 0)
             {
                 Debug.Log("Error : Cannot entry here. It means delete item (decrease count) which is not selected yet.");
             }
             else
             {
-                m_selectedMessageCount.Add( curInvenType, num);
+                m_selectedMessageCount.Add( curInvenType, delta);
             }
         }
     }
