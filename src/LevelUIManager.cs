@@ -436,9 +436,9 @@ public class LevelUIManager : MonoBehaviour {
 		IEnumerator<List<GameObject>> iter = summonEffectMap.Values.GetEnumerator();
 		while (iter.MoveNext()) {
 			for (int i = 0; i < iter.Current.Count; i++) {
-				GameObject obj = iter.Current[i];
-				if (null != obj) {
-					UnityEngine.Object.Destroy(obj);
+				GameObject summonEffect = iter.Current[i];
+				if (null != summonEffect) {
+					UnityEngine.Object.Destroy(summonEffect);
 				}
 			}
 		}
@@ -655,11 +655,11 @@ public class LevelUIManager : MonoBehaviour {
         }
         else {
             for(int i = 0; i < list.Count; ++i) {
-                GameObject obj = list[i];
+                GameObject pooledEffect = list[i];
                 // Reuses the first pooled instance whose particle system has stopped. An instance
                 // without a particle system is never reused.
-                if (null != obj && null != obj.particleSystem && !obj.particleSystem.isPlaying) {
-                    dustEffect = obj;
+                if (null != pooledEffect && null != pooledEffect.particleSystem && !pooledEffect.particleSystem.isPlaying) {
+                    dustEffect = pooledEffect;
                     break;
                 }
             }
@@ -2528,11 +2528,11 @@ public class LevelUIManager : MonoBehaviour {
 	void OnStepEnd(TutorialData data){
 	}
 
-	void SetBubblePosition(GameObject obj){
-		if (null == obj) {	
+	void SetBubblePosition(GameObject target){
+		if (null == target) {	
 			return;
 		}			
-		Vector3 targetPosition = obj.transform.position;
+		Vector3 targetPosition = target.transform.position;
 
 		var camera = NGUITools.FindCameraForLayer(10);	
 		targetPosition = camera.WorldToViewportPoint(targetPosition);
