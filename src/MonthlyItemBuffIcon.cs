@@ -30,8 +30,8 @@ public class MonthlyItemBuffIcon : MonoBehaviour
 		{
 			// Rounding up makes 0.2 seconds count as 1, so only exactly zero or less ends the
 			// range.
-			float num = Mathf.CeilToInt(GetDistanceTime());
-			m_tweenPlay = 0f < num && num < TimeConst.SecPerDay;
+			float remainTime = Mathf.CeilToInt(GetDistanceTime());
+			m_tweenPlay = 0f < remainTime && remainTime < TimeConst.SecPerDay;
 			EnableBlank(m_tweenPlay);
 		}
 	}
@@ -39,73 +39,73 @@ public class MonthlyItemBuffIcon : MonoBehaviour
 	public void OnClick()
 	{
 		string text = string.Empty;
-		string text2 = string.Empty;
-		string text3 = string.Empty;
-		float num = GetDistanceTime();
+		string remainKey = string.Empty;
+		string endedKey = string.Empty;
+		float remainTime = GetDistanceTime();
 		if (m_buffType == MONTHLY_ITEM_TYPE.MonthlyShopItem)
 		{
 			// Elapse advances the timer data before distanceTime is read. The same branches appear
 			// in GetDistanceTime and must stay in step.
 			TimerManager.instance.monthlyShopItemTimerData.Elapse();
-			num = TimerManager.instance.monthlyShopItemTimerData.distanceTime;
+			remainTime = TimerManager.instance.monthlyShopItemTimerData.distanceTime;
 			text = "MONTHLYSHOPITEM03";
-			text2 = "MONTHLYSHOPITEM04";
-			text3 = "MONTHLYSHOPITEM05";
+			remainKey = "MONTHLYSHOPITEM04";
+			endedKey = "MONTHLYSHOPITEM05";
 		}
 		else if (m_buffType == MONTHLY_ITEM_TYPE.MonthlyMaterial28)
 		{
 			TimerManager.instance.monthlyMaterial28TimerData.Elapse();
-			num = TimerManager.instance.monthlyMaterial28TimerData.distanceTime;
+			remainTime = TimerManager.instance.monthlyMaterial28TimerData.distanceTime;
 			text = "MONTHLYSHOPITEM08";
-			text2 = "MONTHLYSHOPITEM09";
-			text3 = "MONTHLYSHOPITEM10";
+			remainKey = "MONTHLYSHOPITEM09";
+			endedKey = "MONTHLYSHOPITEM10";
 		}
 		else if (m_buffType == MONTHLY_ITEM_TYPE.MonthlyCristal_1)
 		{
 			TimerManager.instance.monthlyCristalTimerData1.Elapse();
-			num = TimerManager.instance.monthlyCristalTimerData1.distanceTime;
+			remainTime = TimerManager.instance.monthlyCristalTimerData1.distanceTime;
 			text = "MONTHLYSHOPITEM11";
-			text2 = "MONTHLYSHOPITEM12";
-			text3 = "MONTHLYSHOPITEM13";
+			remainKey = "MONTHLYSHOPITEM12";
+			endedKey = "MONTHLYSHOPITEM13";
 		}
 		else if (m_buffType == MONTHLY_ITEM_TYPE.AdvBoost)
 		{
 			TimerManager.instance.monthlyAdvBoostTimerData.Elapse();
-			num = TimerManager.instance.monthlyAdvBoostTimerData.distanceTime;
+			remainTime = TimerManager.instance.monthlyAdvBoostTimerData.distanceTime;
 			text = "MONTHLYSHOPITEM17";
-			text2 = "MONTHLYSHOPITEM18";
-			text3 = "MONTHLYSHOPITEM19";
+			remainKey = "MONTHLYSHOPITEM18";
+			endedKey = "MONTHLYSHOPITEM19";
 		}
 		else if (m_buffType == MONTHLY_ITEM_TYPE.Premium_700)
 		{
-			num = TimerManager.instance.MonthlyPremium700Timer.UpdateTimer();
+			remainTime = TimerManager.instance.MonthlyPremium700Timer.UpdateTimer();
 			text = "MONTHLYSHOPITEM20";
-			text2 = "MONTHLYSHOPITEM21";
-			text3 = "MONTHLYSHOPITEM22";
+			remainKey = "MONTHLYSHOPITEM21";
+			endedKey = "MONTHLYSHOPITEM22";
 		}
 		else if (m_buffType == MONTHLY_ITEM_TYPE.MonthlyMagical_165)
 		{
-			num = TimerManager.instance.MonthlyMagical165Timer.UpdateTimer();
+			remainTime = TimerManager.instance.MonthlyMagical165Timer.UpdateTimer();
 			text = "MONTHLYSHOPITEM23";
-			text2 = "MONTHLYSHOPITEM24";
-			text3 = "MONTHLYSHOPITEM25";
+			remainKey = "MONTHLYSHOPITEM24";
+			endedKey = "MONTHLYSHOPITEM25";
 		}
 		else if (m_buffType == MONTHLY_ITEM_TYPE.AutoEnchant)
 		{
-			num = TimerManager.instance.FreeAutoEnchantTimer.UpdateTimer();
+			remainTime = TimerManager.instance.FreeAutoEnchantTimer.UpdateTimer();
 			// The free auto enchant timer takes precedence. The monthly timer is read only once
 			// the free one is at 0 or below.
-			if (num <= 0f)
+			if (remainTime <= 0f)
 			{
-				num = TimerManager.instance.MonthlyAutoEnchantTimer.UpdateTimer();
+				remainTime = TimerManager.instance.MonthlyAutoEnchantTimer.UpdateTimer();
 			}
 			text = "LOBBY101";
-			text2 = "LOBBY102";
-			text3 = "LOBBY119";
+			remainKey = "LOBBY102";
+			endedKey = "LOBBY119";
 		}
 		string tooltipTitle = Localization.Localize(text);
 		// Remaining time above 0 uses the second key's template, otherwise the third (ended) key.
-		string tooltipLabel = string.Format((!(num > 0f)) ? Localization.Localize(text3) : Localization.Localize(text2), TimerManager.GetVeryShortKoreanTimeString(num));
+		string tooltipLabel = string.Format((!(remainTime > 0f)) ? Localization.Localize(endedKey) : Localization.Localize(remainKey), TimerManager.GetVeryShortKoreanTimeString(remainTime));
 		TooltipUI.Show(tooltipTitle, tooltipLabel, base.transform.position.x, base.transform.position.y);
 	}
 
@@ -125,44 +125,44 @@ public class MonthlyItemBuffIcon : MonoBehaviour
 	/// </summary>
 	private float GetDistanceTime()
 	{
-		float num = 0f;
+		float remainTime = 0f;
 		if (m_buffType == MONTHLY_ITEM_TYPE.MonthlyShopItem)
 		{
 			TimerManager.instance.monthlyShopItemTimerData.Elapse();
-			num = TimerManager.instance.monthlyShopItemTimerData.distanceTime;
+			remainTime = TimerManager.instance.monthlyShopItemTimerData.distanceTime;
 		}
 		else if (m_buffType == MONTHLY_ITEM_TYPE.MonthlyMaterial28)
 		{
 			TimerManager.instance.monthlyMaterial28TimerData.Elapse();
-			num = TimerManager.instance.monthlyMaterial28TimerData.distanceTime;
+			remainTime = TimerManager.instance.monthlyMaterial28TimerData.distanceTime;
 		}
 		else if (m_buffType == MONTHLY_ITEM_TYPE.MonthlyCristal_1)
 		{
 			TimerManager.instance.monthlyCristalTimerData1.Elapse();
-			num = TimerManager.instance.monthlyCristalTimerData1.distanceTime;
+			remainTime = TimerManager.instance.monthlyCristalTimerData1.distanceTime;
 		}
 		else if (m_buffType == MONTHLY_ITEM_TYPE.AdvBoost)
 		{
 			TimerManager.instance.monthlyAdvBoostTimerData.Elapse();
-			num = TimerManager.instance.monthlyAdvBoostTimerData.distanceTime;
+			remainTime = TimerManager.instance.monthlyAdvBoostTimerData.distanceTime;
 		}
 		else if (m_buffType == MONTHLY_ITEM_TYPE.Premium_700)
 		{
-			num = TimerManager.instance.MonthlyPremium700Timer.UpdateTimer();
+			remainTime = TimerManager.instance.MonthlyPremium700Timer.UpdateTimer();
 		}
 		else if (m_buffType == MONTHLY_ITEM_TYPE.MonthlyMagical_165)
 		{
-			num = TimerManager.instance.MonthlyMagical165Timer.UpdateTimer();
+			remainTime = TimerManager.instance.MonthlyMagical165Timer.UpdateTimer();
 		}
 		else if (m_buffType == MONTHLY_ITEM_TYPE.AutoEnchant)
 		{
-			num = TimerManager.instance.FreeAutoEnchantTimer.UpdateTimer();
-			if (num <= 0f)
+			remainTime = TimerManager.instance.FreeAutoEnchantTimer.UpdateTimer();
+			if (remainTime <= 0f)
 			{
-				num = TimerManager.instance.MonthlyAutoEnchantTimer.UpdateTimer();
+				remainTime = TimerManager.instance.MonthlyAutoEnchantTimer.UpdateTimer();
 			}
 		}
-		return num;
+		return remainTime;
 	}
 
 	private void EnableBlank(bool enable)
