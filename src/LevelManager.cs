@@ -766,11 +766,11 @@ public class LevelManager : MonoBehaviour {
             // A startpoint of -1 uses "StartPoint"; any other value uses a door, for example 3
             // gives "Door3". The fresh lookup is returned without being cached; EnableLevel stores
             // it.
-            int num = levelList.Length > currentLevel ? levelList[currentLevel].startpoint : -1;
+            int doorNo = levelList.Length > currentLevel ? levelList[currentLevel].startpoint : -1;
             GameObject target = null;
-            if (num != -1)
+            if (doorNo != -1)
             {
-                target = GameObject.Find("Door" + num);
+                target = GameObject.Find("Door" + doorNo);
             }
             else
             {
@@ -789,9 +789,9 @@ public class LevelManager : MonoBehaviour {
 		{
 			if(levelList.Length > currentLevel)
 			{
-				int num = levelList.Length > currentLevel ? levelList[currentLevel].GetStartIndex(slot) : -1;
+				int startIndex = levelList.Length > currentLevel ? levelList[currentLevel].GetStartIndex(slot) : -1;
 				// The index is padded to two digits, for example 4 gives "StartPoint04".
-				target = GameObject.Find("StartPoint" + String.Format("{0:00}", num));
+				target = GameObject.Find("StartPoint" + String.Format("{0:00}", startIndex));
 			}
 			else
 			{
@@ -823,16 +823,16 @@ public class LevelManager : MonoBehaviour {
 			}
 			
 			// An endpoint of -1 means the level has no exit door and returns null.
-			int num = levelList.Length > currentLevel ? levelList[currentLevel].endpoint : -1;
-            if (num == -1)
+			int doorNo = levelList.Length > currentLevel ? levelList[currentLevel].endpoint : -1;
+            if (doorNo == -1)
             {
                 return null;
             }
 			
 			GameObject target = null;
-            if (num != -1)
+            if (doorNo != -1)
             {
-                target = GameObject.Find("Door" + num);
+                target = GameObject.Find("Door" + doorNo);
             }
 
 			if(null == target)
@@ -856,9 +856,9 @@ public class LevelManager : MonoBehaviour {
 		
 		if (null != gateNos) {
 			for (int i = 0, iMax = gateNos.Length ; i < iMax ; ++i) {
-				GameObject obj = GameObject.Find("Gate" + gateNos[i]);
-				if (null != obj) {
-					gates.Add(gateNos[i], obj);
+				GameObject gate = GameObject.Find("Gate" + gateNos[i]);
+				if (null != gate) {
+					gates.Add(gateNos[i], gate);
 				}
 			}
 		}
@@ -874,9 +874,9 @@ public class LevelManager : MonoBehaviour {
 		
 		if (null != switchNos) {
 			for (int i = 0, iMax = switchNos.Length ; i < iMax ; ++i) {
-				GameObject obj = GameObject.Find("Switch" + switchNos[i]);
-				if (null != obj) {
-					switchs.Add(switchNos[i], obj);
+				GameObject switchObject = GameObject.Find("Switch" + switchNos[i]);
+				if (null != switchObject) {
+					switchs.Add(switchNos[i], switchObject);
 				}
 			}
 		}
@@ -895,10 +895,10 @@ public class LevelManager : MonoBehaviour {
 	{
 		for (int i = 0, iMax = openSwitchs.Count ; i < iMax ; ++i) {
 			int switchNo = openSwitchs[i];
-			GameObject obj = GameObject.Find("Switch" + switchNo);
-			if(null != obj)
+			GameObject switchObject = GameObject.Find("Switch" + switchNo);
+			if(null != switchObject)
 			{
-				LevelSwitch _levelSwitch = obj.GetComponent<LevelSwitch>();
+				LevelSwitch _levelSwitch = switchObject.GetComponent<LevelSwitch>();
 				if(null != _levelSwitch)
 				{
 					_levelSwitch.reset();
@@ -917,10 +917,10 @@ public class LevelManager : MonoBehaviour {
 		if(null != switchs && 0 < switchs.Length)
 		{
 			int switchNo = switchs[switchs.Length - 1];
-			GameObject obj = GetSwitch(switchNo);
-			if(null != obj)
+			GameObject switchObject = GetSwitch(switchNo);
+			if(null != switchObject)
 			{
-				CustomEffectComponent[] components = obj.GetComponentsInChildren<CustomEffectComponent>(true);
+				CustomEffectComponent[] components = switchObject.GetComponentsInChildren<CustomEffectComponent>(true);
 				if(null != components && 0 < components.Length)
 				{
 					return components[0].gameObject;
@@ -1041,32 +1041,32 @@ public class LevelManager : MonoBehaviour {
 	/// a light lose their Animator and stop casting and receiving shadows.
 	/// </summary>
 	protected void DisableLights() {
-		int num = 0;
+		int directionalLightCount = 0;
 		GameObject[] objs = FindObjectsOfType(typeof(GameObject)) as GameObject[];
-		foreach (GameObject obj in objs) {
-			Light light = obj.GetComponent<Light>();
+		foreach (GameObject sceneObject in objs) {
+			Light light = sceneObject.GetComponent<Light>();
 			if (light != null) {
 				if (light.type != LightType.Directional) {
-					Destroy(obj);
+					Destroy(sceneObject);
 				} else {
-					if (++num > 1) {
-						Destroy(obj);
+					if (++directionalLightCount > 1) {
+						Destroy(sceneObject);
 					}
 				}
 			} else {
-				Animator animator = obj.GetComponent<Animator>();
+				Animator animator = sceneObject.GetComponent<Animator>();
 				if (null != animator) {
 					Destroy(animator);
 				}
 				
-				Renderer renderer = obj.GetComponent<Renderer>();
+				Renderer renderer = sceneObject.GetComponent<Renderer>();
 				if (null != renderer) {
 					renderer.castShadows = renderer.receiveShadows = false;
 				}
 			}
 		}
 		// Logs how many directional lights were found.
-		Debug.Log(num);
+		Debug.Log(directionalLightCount);
 	}
 	
 	/// <summary>
