@@ -451,7 +451,7 @@ public class Projectile : MonoBehaviour
 		}
 		// realPosition tracks the unbent flight line. The arc and side curve are added by
 		// GetFinalPosition.
-		Vector3 vector3 = (realPosition = (initialPosition = transform_.position));
+		Vector3 startPosition = (realPosition = (initialPosition = transform_.position));
 		fixedY = initialPosition.y;
 		initialRightVector = transform_.right.normalized;
 		remainTime = 0f;
@@ -471,24 +471,24 @@ public class Projectile : MonoBehaviour
 		else if (data_.time == 0f)
 		{
 			AI aI = hitter_.GetComponent<Unit>().AI;
-			float num = aI._skillManager.GetSkillRange(hitData_.skillIndex);
+			float travelDistance = aI._skillManager.GetSkillRange(hitData_.skillIndex);
 			// Uses the larger of skill range and current distance, so a target beyond skill range
 			// still gets enough lifetime.
-			if ((initialPosition - targetPosition_).magnitude > num)
+			if ((initialPosition - targetPosition_).magnitude > travelDistance)
 			{
-				num = (initialPosition - targetPosition_).magnitude;
+				travelDistance = (initialPosition - targetPosition_).magnitude;
 			}
-			float num2 = Mathf.Min(speed, maxSpeed);
+			float travelSpeed = Mathf.Min(speed, maxSpeed);
 			// This floor prevents division by zero or a negative lifetime for still or reversed
 			// projectiles.
-			if (num2 <= 0f)
+			if (travelSpeed <= 0f)
 			{
-				num2 = 0.1f;
+				travelSpeed = 0.1f;
 			}
 			// Lifetime is 1.5 times the travel time, plus time to reach the speed cap and time to
 			// reach the accel cap. For example, range 10 at speed 5 gives 3 s. Adding accel 2 with
 			// maxSpeed 8 adds 4 s, for 7 s in all.
-			_destroyTime = num / num2 * 1.5f;
+			_destroyTime = travelDistance / travelSpeed * 1.5f;
 			if (accel != 0f)
 			{
 				_destroyTime += Mathf.Abs(Mathf.Max(speed, maxSpeed) / accel);
@@ -521,28 +521,28 @@ public class Projectile : MonoBehaviour
 		addY += UnityEngine.Random.Range(0f - data_.rDestPos, data_.rDestPos);
 		if (data_.lookTarget && target_ != null)
 		{
-			Vector3 vector = targetPosition_;
-			vector.y += addY;
-			vector -= initialPosition;
-			transform_.rotation = Quaternion.LookRotation(vector.normalized);
+			Vector3 lookDirection = targetPosition_;
+			lookDirection.y += addY;
+			lookDirection -= initialPosition;
+			transform_.rotation = Quaternion.LookRotation(lookDirection.normalized);
 		}
 		guidedRetargetDelaytime = 0f;
 	}
 
 	private GameObject CreateObject(GameObject prefab)
 	{
-		GameObject gameObject = Spawner.Spawn(prefab, Vector3.zero, Quaternion.identity);
-		NcAutoDestruct component = gameObject.GetComponent<NcAutoDestruct>();
+		GameObject spawnedObj = Spawner.Spawn(prefab, Vector3.zero, Quaternion.identity);
+		NcAutoDestruct component = spawnedObj.GetComponent<NcAutoDestruct>();
 		if (null != component)
 		{
 			component.isDestroy = true;
 		}
-		gameObject.transform.parent = transform_;
-		gameObject.transform.localPosition = Vector3.zero;
+		spawnedObj.transform.parent = transform_;
+		spawnedObj.transform.localPosition = Vector3.zero;
 		// Uses the prefab's own rotation and scale relative to the projectile.
-		gameObject.transform.localRotation = prefab.transform.rotation;
-		gameObject.transform.localScale = prefab.transform.localScale;
-		return gameObject;
+		spawnedObj.transform.localRotation = prefab.transform.rotation;
+		spawnedObj.transform.localScale = prefab.transform.localScale;
+		return spawnedObj;
 	}
 
 	private void Update()
@@ -648,9 +648,9 @@ public class Projectile : MonoBehaviour
 				destroyObj_.transform.position = projObj_.transform.parent.transform.position;
 				destroyObj_.transform.localRotation = projObj_.transform.parent.transform.localRotation;
 				destroyObj_.transform.position = LevelManager.instance.GetGroundPosition(destroyObj_.transform.position);
-				Vector3 vector = destroyObj_.transform.position - hitter_.GetComponent<Unit>().AI.GetPosition();
-				vector.y = 0f;
-				destroyObj_.transform.localRotation = Quaternion.LookRotation(vector);
+				Vector3 lookDirection = destroyObj_.transform.position - hitter_.GetComponent<Unit>().AI.GetPosition();
+				lookDirection.y = 0f;
+				destroyObj_.transform.localRotation = Quaternion.LookRotation(lookDirection);
 			}
 			destroyObj_.SetActive(value: true);
 			if (null != endAudioSource_)
@@ -665,12 +665,12 @@ public class Projectile : MonoBehaviour
 
 	private void SetGuidedRetargetDelayTime()
 	{
-		float num = ((data.range > 0f) ? data.range : 1f);
+		float hitRange = ((data.range > 0f) ? data.range : 1f);
 		if (speed > 0f)
 		{
 			// Homing pauses long enough to cross the range at current speed. For example, range 2
 			// at speed 10 gives 2·1.5/10 + 0.02 = 0.32 s.
-			guidedRetargetDelaytime = num * 1.5f / speed + 0.02f;
+			guidedRetargetDelaytime = hitRange * 1.5f / speed + 0.02f;
 		}
 		else
 		{
@@ -805,24 +805,24 @@ public class Projectile : MonoBehaviour
 		}
 		if (data.trigger)
 		{
-			GameObject gameObject = null;
+			GameObject chaseTarget = null;
 			if (data_.casterChase)
 			{
-				gameObject = hitter_;
+				chaseTarget = hitter_;
 			}
 			else if (data_.targetChase)
 			{
-				gameObject = target_;
+				chaseTarget = target_;
 			}
-			if (null == gameObject)
+			if (null == chaseTarget)
 			{
 				return false;
 			}
 			if (data_.ignoreRotate)
 			{
-				transform_.position = gameObject.transform.position;
+				transform_.position = chaseTarget.transform.position;
 			}
-			AI aI = gameObject.GetComponent<Unit>().AI;
+			AI aI = chaseTarget.GetComponent<Unit>().AI;
 			if (null != aI && (aI.IsDead() || !aI.cachedRootGameObject.activeInHierarchy))
 			{
 				state = Proj_State.Destroy;
@@ -862,12 +862,12 @@ public class Projectile : MonoBehaviour
 			return false;
 		}
 		Vector3 position = base.transform.position;
-		Vector3 vector = data_.posPath[pathIdx];
-		Vector3 v = Vector3.MoveTowards(position, vector, speed * dt);
+		Vector3 waypoint = data_.posPath[pathIdx];
+		Vector3 v = Vector3.MoveTowards(position, waypoint, speed * dt);
 		transform_.position = v;
-		float num = Vector3.Distance(position, vector);
+		float distance = Vector3.Distance(position, waypoint);
 		// Moves to the next waypoint within 1 unit, measured before this frame's move.
-		if (num < 1f)
+		if (distance < 1f)
 		{
 			pathIdx++;
 		}
@@ -880,7 +880,7 @@ public class Projectile : MonoBehaviour
 
 	protected virtual bool UpdatePosition_Guided(float dt)
 	{
-		float num = speed * dt;
+		float moveDistance = speed * dt;
 		if (pastTime <= 0f && hitCount <= 0 && xVelocity != 0f)
 		{
 			// On the first frame only, the heading is skewed sideways by xVelocity/speed·90
@@ -891,29 +891,29 @@ public class Projectile : MonoBehaviour
 		guidedRetargetDelaytime -= dt;
 		if (guidedRetargetDelaytime <= 0f && null != target_ && target_.activeSelf)
 		{
-			Vector3 vector = target_.transform.position;
-			vector.y = 0f;
+			Vector3 targetPosition = target_.transform.position;
+			targetPosition.y = 0f;
 			Vector3 position = transform_.position;
 			position.y = 0f;
-			float num2 = Vector3.Distance(vector, position);
-			num = ((num2 < num) ? num2 : num);
+			float targetDistance = Vector3.Distance(targetPosition, position);
+			moveDistance = ((targetDistance < moveDistance) ? targetDistance : moveDistance);
 			// The turn rate grows with flight time, in degrees per second of moveTypeParam +
 			// pastTime·360, and is capped per frame by MathConst.PI_2. For example, a param of 90
 			// at 0.5 s gives 270°/s, which is 5.4° in a 0.02 s frame.
 			float max_radians_delta = Mathf.Min(MathConst.PI_2, (float)Math.PI / 180f * (data.moveTypeParam + pastTime * 360f) * dt);
-			Vector3 vector2 = vector - position;
+			Vector3 toTarget = targetPosition - position;
 			Vector3 forward = transform_.forward;
 			forward.y = 0f;
-			Vector3 vector3 = Vector3.RotateTowards(forward, vector2, max_radians_delta, num);
-			vector3.y = 0f;
-			transform_.rotation = Quaternion.LookRotation(vector3);
-			realPosition = transform_.position + forward * num;
+			Vector3 newForward = Vector3.RotateTowards(forward, toTarget, max_radians_delta, moveDistance);
+			newForward.y = 0f;
+			transform_.rotation = Quaternion.LookRotation(newForward);
+			realPosition = transform_.position + forward * moveDistance;
 		}
 		else
 		{
 			Vector3 forward2 = transform_.forward;
 			forward2.y = 0f;
-			realPosition = transform_.position + transform_.forward * num;
+			realPosition = transform_.position + transform_.forward * moveDistance;
 		}
 		pastTime += dt;
 		realPosition = GetFinalPosition(realPosition);
@@ -926,20 +926,20 @@ public class Projectile : MonoBehaviour
 				AI aI = component.AI;
 				if (null != aI)
 				{
-					float num5 = 0f;
+					float targetRadius = 0f;
 					if ((bool)aI.GetOwnerAI())
 					{
 						if (null != aI._navObstacle)
 						{
-							num5 = aI._navObstacle.radius;
+							targetRadius = aI._navObstacle.radius;
 						}
 					}
 					else if (null != aI._navAgent)
 					{
-						num5 = aI._navAgent.radius;
+						targetRadius = aI._navAgent.radius;
 					}
 					// Guided hits register only while homing is active.
-					if (guidedRetargetDelaytime <= 0f && CheckHit(target_.transform.position, realPosition, num5))
+					if (guidedRetargetDelaytime <= 0f && CheckHit(target_.transform.position, realPosition, targetRadius))
 					{
 						OnHit();
 					}
@@ -952,7 +952,7 @@ public class Projectile : MonoBehaviour
 	protected virtual bool UpdatePosition_Snake(float dt)
 	{
 		float value = speed * dt;
-		float num = 1f;
+		float headingWeight = 1f;
 		if (pastTime <= 0f && hitCount <= 0 && xVelocity != 0f)
 		{
 			float f = xVelocity / speed * 90f;
@@ -960,28 +960,28 @@ public class Projectile : MonoBehaviour
 		}
 		Vector3 forward = transform_.forward;
 		forward.y = 0f;
-		Vector3 vector = Vector3.Normalize(forward);
-		Vector3 vector2 = vector;
+		Vector3 heading = Vector3.Normalize(forward);
+		Vector3 targetDirection = heading;
 		if (null != target_ && target_.activeSelf)
 		{
 			pastTime += dt;
 			// The weight kept on its own heading decays to zero. For example, at speed 20 it
 			// starts at 2, so it ignores the target, and reaches 0 after about 0.67 s, after which
 			// it steers fully at the target.
-			num = Mathf.Max(speed * 0.1f - pastTime * 3f, 0f);
-			vector2 = Vector3.Normalize(target_.transform.position - transform_.position);
+			headingWeight = Mathf.Max(speed * 0.1f - pastTime * 3f, 0f);
+			targetDirection = Vector3.Normalize(target_.transform.position - transform_.position);
 		}
 		else
 		{
-			num = 1f;
+			headingWeight = 1f;
 		}
-		vector.y = 0f;
-		vector2.y = 0f;
-		Vector3 vector3 = vector * Mathf.Max(0f, num);
-		Vector3 vector4 = vector2 * Mathf.Max(0f, 1f - num);
-		Vector3 forward2 = vector3 + vector4;
+		heading.y = 0f;
+		targetDirection.y = 0f;
+		Vector3 weightedHeading = heading * Mathf.Max(0f, headingWeight);
+		Vector3 weightedTargetDirection = targetDirection * Mathf.Max(0f, 1f - headingWeight);
+		Vector3 forward2 = weightedHeading + weightedTargetDirection;
 		transform_.rotation = QuaternionWrapper.LookRotation(Vector3.Normalize(forward2));
-		vector3 += transform_.position;
+		weightedHeading += transform_.position;
 		forward2 += transform_.position;
 		realPosition = Vector3.MoveTowards(realPosition, forward2, value);
 		realPosition = GetFinalPosition(realPosition);
@@ -994,19 +994,19 @@ public class Projectile : MonoBehaviour
 				AI aI = component.AI;
 				if (null != aI)
 				{
-					float num3 = 0f;
+					float targetRadius = 0f;
 					if ((bool)aI.GetOwnerAI())
 					{
 						if (null != aI._navObstacle)
 						{
-							num3 = aI._navObstacle.radius;
+							targetRadius = aI._navObstacle.radius;
 						}
 					}
 					else if (null != aI._navAgent)
 					{
-						num3 = aI._navAgent.radius;
+						targetRadius = aI._navAgent.radius;
 					}
-					if (CheckHit(target_.transform.position, realPosition, num3))
+					if (CheckHit(target_.transform.position, realPosition, targetRadius))
 					{
 						OnHit();
 					}
@@ -1055,11 +1055,11 @@ public class Projectile : MonoBehaviour
 		}
 		else
 		{
-			Vector3 vector = finalPosition - position2;
+			Vector3 moveDirection = finalPosition - position2;
 			// The projectile faces its travel direction only if it actually moved.
-			if (Vector3.zero != vector)
+			if (Vector3.zero != moveDirection)
 			{
-				transform_.rotation = Quaternion.LookRotation(vector);
+				transform_.rotation = Quaternion.LookRotation(moveDirection);
 			}
 		}
 		return true;
@@ -1067,79 +1067,79 @@ public class Projectile : MonoBehaviour
 
 	protected Vector3 GetFinalPosition(Vector3 p)
 	{
-		Vector3 vector = initialPosition;
-		Vector3 vector2;
+		Vector3 startPosition = initialPosition;
+		Vector3 targetPosition;
 		if (null != target_)
 		{
-			vector2 = target_.transform.position;
+			targetPosition = target_.transform.position;
 		}
 		else
 		{
-			vector2 = p;
+			targetPosition = p;
 		}
 		if (data_.savedPosition)
 		{
-			vector2 = targetPosition_;
+			targetPosition = targetPosition_;
 		}
-		float num = vector2.y + addY;
-		vector.y = (vector2.y = 0f);
+		float targetY = targetPosition.y + addY;
+		startPosition.y = (targetPosition.y = 0f);
 		// Expected time to reach the target horizontally at the current speed. Both endpoints are
 		// flattened first.
-		float num2 = (vector2 - vector).magnitude / speed;
+		float travelTime = (targetPosition - startPosition).magnitude / speed;
 		// Each call advances the arc clock, so how often this runs per frame changes the arc's
 		// timing.
 		pastTime += Time.deltaTime;
-		float num3;
+		float finalY;
 		if (data_.yVelocity <= 0f)
 		{
 			if (data_.targetDestPos == ProjectileDestPosition.Fix)
 			{
-				num3 = fixedY;
+				finalY = fixedY;
 			}
-			if (num2 <= 0f)
+			if (travelTime <= 0f)
 			{
-				num3 = num;
+				finalY = targetY;
 			}
 			else
 			{
-				Vector3 vector3 = p;
-				vector3.y = 0f;
+				Vector3 flatPosition = p;
+				flatPosition.y = 0f;
 				// Height is blended by the share of horizontal distance already covered. For
 				// example, a start 10 units out that is now 4 units out gives t = 0.6.
-				float t = 1f - (vector3 - vector2).magnitude / (vector - vector2).magnitude;
-				num3 = Mathf.Lerp(initialPosition.y, num, t);
+				float t = 1f - (flatPosition - targetPosition).magnitude / (startPosition - targetPosition).magnitude;
+				finalY = Mathf.Lerp(initialPosition.y, targetY, t);
 			}
 		}
 		else
 		{
 			float y = initialPosition.y;
-			// Solves for the gravity that lands the arc at the target height at time num2, from
-			// y(t) = y0 + v·t − g·t². For example, y0 0, target height 1, yVelocity 5 and num2 2
+			// Solves for the gravity that lands the arc at the target height at time travelTime, from
+			// y(t) = y0 + v·t − g·t². For example, y0 0, target height 1, yVelocity 5 and travelTime 2
 			// give g = (10 − 1) / 4 = 2.25, and y(2) = 10 − 9 = 1.
-			gravity = (yVelocity * num2 - (num - y)) / (num2 * num2);
+			gravity = (yVelocity * travelTime - (targetY - y)) / (travelTime * travelTime);
 			if (data_.targetDestPos == ProjectileDestPosition.Fix)
 			{
-				num3 = initialPosition.y;
+				finalY = initialPosition.y;
 			}
 			else
 			{
-				num3 = initialPosition.y + (yVelocity * pastTime - gravity * pastTime * pastTime);
+				finalY = initialPosition.y + (yVelocity * pastTime - gravity * pastTime * pastTime);
 			}
 		}
-		p.y = num3;
+		p.y = finalY;
 		if (!IsSkip_XVelocityFinalRoutine() && !Mathf.Approximately(xVelocity, 0f))
 		{
-			// This side curve is xVelocity·t − (xVelocity/T)·t², with T = num2. It starts and ends
+			// This side curve is xVelocity·t − (xVelocity/T)·t², with T = travelTime. It starts and ends
 			// at zero offset and peaks at xVelocity·T/4 at T/2. For example, xVelocity 2 and T 2
 			// give an offset of 1 at t = 1 and 0 at t = 2.
-			gravity = xVelocity / num2;
-			float num5 = xVelocity * pastTime - gravity * pastTime * pastTime;
+			gravity = xVelocity / travelTime;
+			float sideOffset = xVelocity * pastTime - gravity * pastTime * pastTime;
 			// Past T the offset would change sign, so it is held at zero.
-			if (num5 * xVelocity < 0f)
+			if (sideOffset * xVelocity < 0f)
 			{
-				num5 = 0f;
+				sideOffset = 0f;
 			}
-			Vector3 b = initialRightVector * num5;
+			Vector3 b = initialRightVector * sideOffset;
 			p += b;
 		}
 		return p;
@@ -1162,10 +1162,10 @@ public class Projectile : MonoBehaviour
 			{
 				return true;
 			}
-			Vector3 vector = projectilePosition;
-			Vector3 vector2 = targetPosition;
-			vector2.y = vector.y;
-			float sqrMagnitude = (vector2 - vector).sqrMagnitude;
+			Vector3 projectilePoint = projectilePosition;
+			Vector3 targetPoint = targetPosition;
+			targetPoint.y = projectilePoint.y;
+			float sqrMagnitude = (targetPoint - projectilePoint).sqrMagnitude;
 			if (sqrMagnitude < 0.1f + targetRadius)
 			{
 				return true;
@@ -1382,19 +1382,19 @@ public class Projectile : MonoBehaviour
 			}
 			_SendHitList(ref aI);
 		}
-		GameObject gameObject = (isCritical_ ? criticalHitObj_ : normalHitObj_);
-		if (gameObject != null)
+		GameObject hitEffect = (isCritical_ ? criticalHitObj_ : normalHitObj_);
+		if (hitEffect != null)
 		{
 			if (data_.hitGround)
 			{
-				gameObject.transform.position = projObj_.transform.parent.transform.position;
-				gameObject.transform.localRotation = projObj_.transform.parent.transform.localRotation;
-				gameObject.transform.position = LevelManager.instance.GetGroundPosition(gameObject.transform.position);
-				Vector3 vector = gameObject.transform.position - hitter_.GetComponent<Unit>().AI.GetPosition();
-				vector.y = 0f;
-				gameObject.transform.localRotation = Quaternion.LookRotation(vector);
+				hitEffect.transform.position = projObj_.transform.parent.transform.position;
+				hitEffect.transform.localRotation = projObj_.transform.parent.transform.localRotation;
+				hitEffect.transform.position = LevelManager.instance.GetGroundPosition(hitEffect.transform.position);
+				Vector3 lookDirection = hitEffect.transform.position - hitter_.GetComponent<Unit>().AI.GetPosition();
+				lookDirection.y = 0f;
+				hitEffect.transform.localRotation = Quaternion.LookRotation(lookDirection);
 			}
-			gameObject.SetActive(value: true);
+			hitEffect.SetActive(value: true);
 			if (!bStraight && data.moveType == MoveType.General)
 			{
 				// General movers reset their facing after a hit.
@@ -1433,16 +1433,16 @@ public class Projectile : MonoBehaviour
 		{
 			return;
 		}
-		Vector3 vector = return_position;
+		Vector3 handOffPosition = return_position;
 		Vector3 position = hitter_.transform.position;
 		Vector3 position2 = returnObj_.transform.position;
-		position.y = vector.y;
+		position.y = handOffPosition.y;
 		if (data.r_time > 0f)
 		{
 			return_remainTime -= Time.deltaTime;
 			// Eases from the hand-off point to the caster as the remaining time runs from r_time
 			// to 0.
-			realPosition = Vector3.Lerp(position, vector, return_remainTime / data.r_time);
+			realPosition = Vector3.Lerp(position, handOffPosition, return_remainTime / data.r_time);
 		}
 		else
 		{
@@ -1497,14 +1497,14 @@ public class Projectile : MonoBehaviour
 				Vector3 position = GetPosition();
 				Vector3 position2 = aI2.GetPosition();
 				AI aI3 = aI2;
-				float num = float.PositiveInfinity;
+				float nearestSqrDistance = float.PositiveInfinity;
 				position.y = (position2.y = 0f);
-				float num2 = (position - position2).sqrMagnitude;
+				float sqrDistance = (position - position2).sqrMagnitude;
 				if (!aI2.ignore_targeting)
 				{
 					// Targets that ignore targeting can still be hit through their attached parts.
 					// The closest attached part becomes the target.
-					num = num2;
+					nearestSqrDistance = sqrDistance;
 				}
 				if (aI2.attachInfoList != null)
 				{
@@ -1514,16 +1514,16 @@ public class Projectile : MonoBehaviour
 						if (null != aI4 && !aI4.ignore_targeting)
 						{
 							position2 = aI2.attachInfoList[j].ai.GetPosition();
-							num2 = (position - position2).sqrMagnitude;
-							if (num2 <= num)
+							sqrDistance = (position - position2).sqrMagnitude;
+							if (sqrDistance <= nearestSqrDistance)
 							{
-								num = num2;
+								nearestSqrDistance = sqrDistance;
 								aI3 = aI2.attachInfoList[j].ai;
 							}
 						}
 					}
 				}
-				if (num <= range * range)
+				if (nearestSqrDistance <= range * range)
 				{
 					if (hitData_.multiTargetRange <= 0f)
 					{
@@ -1572,8 +1572,8 @@ public class Projectile : MonoBehaviour
 			{
 				continue;
 			}
-			int num = aI2.attachInfoList.Length;
-			for (int j = 0; j < num; j++)
+			int attachCount = aI2.attachInfoList.Length;
+			for (int j = 0; j < attachCount; j++)
 			{
 				AI ai = aI2.attachInfoList[j].ai;
 				if (StrightHitVerification(range, ai))
@@ -1632,12 +1632,12 @@ public class Projectile : MonoBehaviour
 		}
 		List<AI> targetAIList = LevelManager.instance.GetTargetAIList(aI, hitData_.targetHitType);
 		GameObject result = null;
-		float num = float.PositiveInfinity;
+		float nearestSqrDistance = float.PositiveInfinity;
 		if (targetAIList == null)
 		{
 			return null;
 		}
-		float num2 = range * range;
+		float sqrRange = range * range;
 		if (data_.randomReTarget)
 		{
 			List<AI> list = new List<AI>();
@@ -1649,7 +1649,7 @@ public class Projectile : MonoBehaviour
 					aI2 = aI2.CheckInsteadOfMe();
 					if (!aI2.IsDead())
 					{
-						if (ReTargetHitVerification(aI2, num2))
+						if (ReTargetHitVerification(aI2, sqrRange))
 						{
 							list.Add(aI2);
 						}
@@ -1658,7 +1658,7 @@ public class Projectile : MonoBehaviour
 							for (int j = 0; j < aI2.attachInfoList.Length; j++)
 							{
 								AI ai = aI2.attachInfoList[j].ai;
-								if (ReTargetHitVerification(ai, num2))
+								if (ReTargetHitVerification(ai, sqrRange))
 								{
 									list.Add(ai);
 								}
@@ -1686,20 +1686,20 @@ public class Projectile : MonoBehaviour
 						float dist = 0f;
 						// Picks the nearest valid target by squared distance. Random mode instead
 						// picks uniformly among all valid targets.
-						if (ReTargetHitVerification(aI3, num2, ref dist) && num > dist)
+						if (ReTargetHitVerification(aI3, sqrRange, ref dist) && nearestSqrDistance > dist)
 						{
 							result = aI3.cachedRootGameObject;
-							num = dist;
+							nearestSqrDistance = dist;
 						}
 						if (aI3.attachInfoList != null)
 						{
 							for (int l = 0; l < aI3.attachInfoList.Length; l++)
 							{
 								AI ai2 = aI3.attachInfoList[l].ai;
-								if (ReTargetHitVerification(ai2, num2, ref dist) && num > dist)
+								if (ReTargetHitVerification(ai2, sqrRange, ref dist) && nearestSqrDistance > dist)
 								{
 									result = ai2.cachedRootGameObject;
-									num = dist;
+									nearestSqrDistance = dist;
 								}
 							}
 						}
