@@ -33,7 +33,7 @@ public partial class AI : IComponentBase
   {
     this.scaleTimer = 0.0f;
     this.scaleUpRate = upScaleRate;
-    if ((UnityEngine.Object) this.cachedRootTransform != (UnityEngine.Object) null && this.data != null)
+    if (this.cachedRootTransform != null && this.data != null)
     {
       this.fromScale = this.cachedRootTransform.localScale;
       // The target scale is uniform: data.scale times scaleRate, e.g. 1.2 × 1.5 gives (1.8, 1.8,
@@ -41,20 +41,20 @@ public partial class AI : IComponentBase
       this.toScale = new Vector3(this.data.scale * this.scaleRate, this.data.scale * this.scaleRate, this.data.scale * this.scaleRate);
     }
     else
-      Debug.LogError((object) "cachedRootTransform has null.");
+      Debug.LogError("cachedRootTransform has null.");
   }
 
   public void SetScaleDown(float downScaleRate = 0.0f)
   {
     this.scaleTimer = 0.0f;
     this.scaleDownRate = downScaleRate;
-    if ((UnityEngine.Object) this.cachedRootTransform != (UnityEngine.Object) null && this.data != null)
+    if (this.cachedRootTransform != null && this.data != null)
     {
       this.fromScale = this.cachedRootTransform.localScale;
       this.toScale = new Vector3(this.data.scale * this.scaleRate, this.data.scale * this.scaleRate, this.data.scale * this.scaleRate);
     }
     else
-      Debug.LogError((object) "cachedRootTransform has null.");
+      Debug.LogError("cachedRootTransform has null.");
   }
 
   public void SetCounterType(int noCounter)
@@ -69,26 +69,26 @@ public partial class AI : IComponentBase
     // This differs from SetScaleUp only in starting scaleTimer at -1 instead of 0.
     this.scaleTimer = -1f;
     this.scaleUpRate = upScaleRate;
-    if ((UnityEngine.Object) this.cachedRootTransform != (UnityEngine.Object) null && this.data != null)
+    if (this.cachedRootTransform != null && this.data != null)
     {
       this.fromScale = this.cachedRootTransform.localScale;
       this.toScale = new Vector3(this.data.scale * this.scaleRate, this.data.scale * this.scaleRate, this.data.scale * this.scaleRate);
     }
     else
-      Debug.LogError((object) "cachedRootTransform has null.");
+      Debug.LogError("cachedRootTransform has null.");
   }
 
   public void ResetScaleDown(float downScaleRate = 0.0f)
   {
     this.scaleTimer = -1f;
     this.scaleDownRate = downScaleRate;
-    if ((UnityEngine.Object) this.cachedRootTransform != (UnityEngine.Object) null && this.data != null)
+    if (this.cachedRootTransform != null && this.data != null)
     {
       this.fromScale = this.cachedRootTransform.localScale;
       this.toScale = new Vector3(this.data.scale * this.scaleRate, this.data.scale * this.scaleRate, this.data.scale * this.scaleRate);
     }
     else
-      Debug.LogError((object) "cachedRootTransform has null.");
+      Debug.LogError("cachedRootTransform has null.");
   }
 
   public void ResetSpeed()
@@ -116,7 +116,7 @@ public partial class AI : IComponentBase
     }
     else if (SharedData.GetGameMode(-1) == GameMode.Chaos && this.IsPlayer())
       return LevelManager.instance.GetPlayerAIList();
-    return (List<AI>) null;
+    return null;
   }
 
   public bool isImmune(BuffType buffType)
@@ -155,11 +155,11 @@ public partial class AI : IComponentBase
       case 1:
       case 2:
       case 4:
-        lockedSkills.AddRange((IEnumerable<int>) this._skillManager.GetSkillIdxList((LockedSkillType) lockScope, (List<int>) null));
+        lockedSkills.AddRange(this._skillManager.GetSkillIdxList((LockedSkillType) lockScope, null));
         break;
       case 3:
         List<int> skillsWithList = CommonUtil.ParseStrToIntList(",", buffData.paramString);
-        lockedSkills.AddRange((IEnumerable<int>) this._skillManager.GetSkillIdxList((LockedSkillType) lockScope, skillsWithList));
+        lockedSkills.AddRange(this._skillManager.GetSkillIdxList((LockedSkillType) lockScope, skillsWithList));
         break;
     }
     this.lockedSkillList.Add(buffData.type, lockedSkills);
@@ -213,7 +213,7 @@ public partial class AI : IComponentBase
 
   public bool IsLockLeaderSkill()
   {
-    if ((UnityEngine.Object) null != (UnityEngine.Object) this._buffManager && this._buffManager.IsExist(BuffType.SkillLock_Leader))
+    if (null != this._buffManager && this._buffManager.IsExist(BuffType.SkillLock_Leader))
       return true;
     return false;
   }
@@ -221,7 +221,7 @@ public partial class AI : IComponentBase
   public bool IsLockPassive(PassiveSkillData data_)
   {
     // The passive lock never applies to leader, pet, equipment or ordeal passives.
-    if ((UnityEngine.Object) null != (UnityEngine.Object) this._buffManager && this._buffManager.IsExist(BuffType.SkillLock_Passive) && (data_ != null && !data_.isLeaderSkill) && (!data_.isPetSkill && !data_.bEquipmentPassive && !data_.IsOrdealSkill))
+    if (null != this._buffManager && this._buffManager.IsExist(BuffType.SkillLock_Passive) && (data_ != null && !data_.isLeaderSkill) && (!data_.isPetSkill && !data_.bEquipmentPassive && !data_.IsOrdealSkill))
       return true;
     return false;
   }
@@ -295,23 +295,23 @@ public partial class AI : IComponentBase
     this.cachedRootTransform.position = LevelManager.instance.GetStartPointPosition();
     this._navAgent.enabled = true;
     this.UpdateHP(this.status.maxhp);
-    this.SetTargetObject((GameObject) null, -1, false, false);
+    this.SetTargetObject(null, -1, false, false);
     this.dieState.enabled = false;
     this.GotoIdleState();
-    if ((UnityEngine.Object) null != (UnityEngine.Object) this.transformAI)
+    if (null != this.transformAI)
     {
       this.transformAI.UpdateHP(this.transformAI.status.maxhp);
-      if ((UnityEngine.Object) null != (UnityEngine.Object) this.transformAI.dieState)
+      if (null != this.transformAI.dieState)
         this.transformAI.dieState.enabled = false;
       this.transformAI.GotoIdleState();
     }
     LevelManager.instance.SetControlEnabled(true);
     LevelManager.instance.SetSkillClickEnabled(true);
-    if ((UnityEngine.Object) this._hpBar.uiSlider != (UnityEngine.Object) null)
+    if (this._hpBar.uiSlider != null)
       NGUITools.SetActive(this._hpBar.uiSlider.gameObject, true);
-    if ((UnityEngine.Object) this._hpBar.uiPerviousSlider != (UnityEngine.Object) null)
+    if (this._hpBar.uiPerviousSlider != null)
       NGUITools.SetActive(this._hpBar.uiPerviousSlider.gameObject, true);
-    LevelUIManager.instance.ShowDustEffect(this.cachedRootTransform.position, (GameObject) null);
+    LevelUIManager.instance.ShowDustEffect(this.cachedRootTransform.position, null);
     AudioManager.PlaySFX("summon_friend", 0.0f, false);
     this._skillManager.CooltimeReset(false);
     CharacterCombo.ComboManager.instance.Reset(this);
@@ -322,11 +322,11 @@ public partial class AI : IComponentBase
     data.time = 3f;
     data.grade = 2f;
     data.maintainTag = true;
-    this._buffManager.AddBuff(data, true, (BuffManager.OnBuffFail) null, true, false);
-    if (this._skillManager.passiveCondition_ActiveSkill != null && (UnityEngine.Object) null != (UnityEngine.Object) LevelManager.instance)
+    this._buffManager.AddBuff(data, true, null, true, false);
+    if (this._skillManager.passiveCondition_ActiveSkill != null && null != LevelManager.instance)
       LevelManager.instance.AddActiveSkillAI(this);
     AI petAi = LevelManager.instance.GetPetAI();
-    if (!((UnityEngine.Object) null != (UnityEngine.Object) petAi))
+    if (!(null != petAi))
       return;
     // The pet lands one unit back-left of the revived character. With identity rotation the offset
     // is simply (-1, 0, -1) added to the position.
@@ -346,7 +346,7 @@ public partial class AI : IComponentBase
 
   public virtual void GoToTarget()
   {
-    if (!((UnityEngine.Object) null != (UnityEngine.Object) this._navAgent) || !this._navAgent.enabled || !((UnityEngine.Object) null != (UnityEngine.Object) this._targetTM))
+    if (!(null != this._navAgent) || !this._navAgent.enabled || !(null != this._targetTM))
       return;
     if (this.CheckTargetDistance(this.data.dashRange))
     {
@@ -371,14 +371,14 @@ public partial class AI : IComponentBase
 
   public void RotateToTarget()
   {
-    if (!((UnityEngine.Object) null != (UnityEngine.Object) this.targetObject))
+    if (!(null != this.targetObject))
       return;
     this.cachedRootTransform.localRotation = Quaternion.LookRotation((this.targetObject.transform.position - this.GetPosition()).normalized);
   }
 
   public float GetTargetNevAgentRadius()
   {
-    if ((UnityEngine.Object) null == (UnityEngine.Object) this.targetObject || (UnityEngine.Object) null == (UnityEngine.Object) this.targetObject.GetComponent<NavMeshAgent>())
+    if (null == this.targetObject || null == this.targetObject.GetComponent<NavMeshAgent>())
       return 0.0f;
     return this.targetObject.GetComponent<NavMeshAgent>().radius;
   }
@@ -394,7 +394,7 @@ public partial class AI : IComponentBase
   {
     // Unlike isAttachedMobAI, this does not check attachInfoList for null first.
     AttachInfo attachInfo = Array.Find<AttachInfo>(this.attachInfoList, (Predicate<AttachInfo>) (arg => arg.name == name));
-    if (attachInfo == null || !((UnityEngine.Object) null != (UnityEngine.Object) attachInfo.target))
+    if (attachInfo == null || !(null != attachInfo.target))
       return;
     attachInfo.target.gameObject.SetActive(enable);
   }
@@ -414,11 +414,11 @@ public partial class AI : IComponentBase
     // The loop runs over a copy, so it is unaffected if RemoveAI changes buffTriggerList, as
     // BuffTriggerExit does.
     List<BuffTrigger> buffTriggerList = new List<BuffTrigger>();
-    buffTriggerList.AddRange((IEnumerable<BuffTrigger>) this.buffTriggerList);
+    buffTriggerList.AddRange(this.buffTriggerList);
     for (int index = 0; index < buffTriggerList.Count; ++index)
     {
       BuffTrigger buffTrigger = buffTriggerList[index];
-      if ((UnityEngine.Object) null != (UnityEngine.Object) buffTrigger)
+      if (null != buffTrigger)
         buffTrigger.RemoveAI(this);
     }
   }
@@ -434,9 +434,9 @@ public partial class AI : IComponentBase
   {
     // Damage is credited to the pre-transform character first, then to a shadow's owner, and only
     // otherwise to the hitter itself.
-    if (hitterAI.IsTransform && (UnityEngine.Object) hitterAI.previousAI != (UnityEngine.Object) null)
+    if (hitterAI.IsTransform && hitterAI.previousAI != null)
       hitterAI.previousAI.giveTotalDamage += damage;
-    else if ((UnityEngine.Object) null != (UnityEngine.Object) hitterAI.shadowOwnAI)
+    else if (null != hitterAI.shadowOwnAI)
       hitterAI.shadowOwnAI.giveTotalDamage += damage;
     else
       hitterAI.giveTotalDamage += damage;
@@ -469,7 +469,7 @@ public partial class AI : IComponentBase
   {
     if (!this.IsNonPlay())
       return;
-    Debug.Log((object) "CheckNonPlay()");
+    Debug.Log("CheckNonPlay()");
     this.EnableCollision(false);
     if (this.IsSummonPlayer())
       this.cachedRootTransform.position = LevelManager.instance.GetMyPlayerAI().cachedRootTransform.position;
@@ -478,7 +478,7 @@ public partial class AI : IComponentBase
     else
       this.cachedRootTransform.position = LevelManager.instance.GetStartPointPosition();
     AI petAi = LevelManager.instance.GetPetAI();
-    if ((UnityEngine.Object) null != (UnityEngine.Object) petAi)
+    if (null != petAi)
     {
       Vector3 offset = new Vector3(-1f, 0.0f, -1f);
       Vector3 point = this.cachedRootTransform.rotation * offset;
@@ -561,16 +561,16 @@ public partial class AI : IComponentBase
   {
     if (a_Clear)
     {
-      LevelUIManager.instance.SetMoveTarget((object) null);
-      LevelUIManager.instance.SetMonsterTarget((GameObject) null, true);
+      LevelUIManager.instance.SetMoveTarget(null);
+      LevelUIManager.instance.SetMonsterTarget(null, true);
     }
-    else if ((bool) (UnityEngine.Object) this._targetTM)
+    else if ((bool) this._targetTM)
     {
-      LevelUIManager.instance.SetMoveTarget((object) null);
+      LevelUIManager.instance.SetMoveTarget(null);
       LevelUIManager.instance.SetMonsterTarget(this.targetObject, true);
     }
     else
-      LevelUIManager.instance.SetMoveTarget((object) this._navAgent.destination);
+      LevelUIManager.instance.SetMoveTarget(this._navAgent.destination);
   }
 
   public void EnableSkillManager(bool a_enable)
@@ -587,8 +587,8 @@ public partial class AI : IComponentBase
   {
     // Mobs never use FreeMove. Others look it up once and cache it.
     if (this.IsMob())
-      return (FreeMove) null;
-    if ((UnityEngine.Object) this._freeMove == (UnityEngine.Object) null)
+      return null;
+    if (this._freeMove == null)
       this._freeMove = this.gameObject.GetComponentInChildren<FreeMove>();
     return this._freeMove;
   }
@@ -596,8 +596,8 @@ public partial class AI : IComponentBase
   private Patrol GetPatrolComponent()
   {
     if (this.IsPlayer() || this.IsSummonPlayer())
-      return (Patrol) null;
-    if ((UnityEngine.Object) this._patrol == (UnityEngine.Object) null)
+      return null;
+    if (this._patrol == null)
       this._patrol = this.gameObject.GetComponentInChildren<Patrol>();
     return this._patrol;
   }
@@ -606,7 +606,7 @@ public partial class AI : IComponentBase
   {
     // A transformed character reports the HP of the character it transformed from. The comparison
     // is strict: 500/1000 is not greater than 0.5.
-    CharacterStatus characterStatus = !(this.IsTransform && (UnityEngine.Object) null != (UnityEngine.Object) this.previousAI) ? this.status : this.previousAI.status;
+    CharacterStatus characterStatus = !(this.IsTransform && null != this.previousAI) ? this.status : this.previousAI.status;
     if ((float) characterStatus.hp / (float) characterStatus.maxhp > rate)
       return true;
     return false;
@@ -614,13 +614,13 @@ public partial class AI : IComponentBase
 
   public float GetHPRate()
   {
-    CharacterStatus characterStatus = !(this.IsTransform && (UnityEngine.Object) null != (UnityEngine.Object) this.previousAI) ? this.status : this.previousAI.status;
+    CharacterStatus characterStatus = !(this.IsTransform && null != this.previousAI) ? this.status : this.previousAI.status;
     return (float) ((double) characterStatus.hp / (double) characterStatus.maxhp);
   }
 
   public void EnableHPBar_Hit()
   {
-    if (!((UnityEngine.Object) null != (UnityEngine.Object) this._hpBar) || this.IsPlayer() || !((UnityEngine.Object) this._hpBar.uiSlider != (UnityEngine.Object) null))
+    if (!(null != this._hpBar) || this.IsPlayer() || !(this._hpBar.uiSlider != null))
       return;
     NGUITools.SetActive(this._hpBar.uiSlider.gameObject, true);
   }
@@ -643,7 +643,7 @@ public partial class AI : IComponentBase
       {
         BuffData data = new BuffData(buff);
         data.SetCaster(this);
-        this._buffManager.AddBuff(data, false, (BuffManager.OnBuffFail) null, false, false);
+        this._buffManager.AddBuff(data, false, null, false, false);
       }
       else
       {
@@ -653,7 +653,7 @@ public partial class AI : IComponentBase
       }
     }
     else
-      Debug.LogError((object) "common_buff.prefab 에 매칭되는 BuffData가 없습니다.");
+      Debug.LogError("common_buff.prefab 에 매칭되는 BuffData가 없습니다.");
   }
 
   public void AddLeaderSkill(List<PassiveSkillData> list)
@@ -721,7 +721,7 @@ public partial class AI : IComponentBase
   {
     // An active Shadow2 or Shadow3 shadow stands in for this character. Any other shadow type does
     // not.
-    if ((UnityEngine.Object) null != (UnityEngine.Object) this.shadowAI && this.shadowAI.cachedRootGameObject.activeInHierarchy && (this.shadowAI.summonType == SummonType.Shadow2 || this.shadowAI.summonType == SummonType.Shadow3))
+    if (null != this.shadowAI && this.shadowAI.cachedRootGameObject.activeInHierarchy && (this.shadowAI.summonType == SummonType.Shadow2 || this.shadowAI.summonType == SummonType.Shadow3))
       return this.shadowAI;
     return this;
   }
@@ -741,7 +741,7 @@ public partial class AI : IComponentBase
       // restores.
       if (this.RestoreTransformWait == null)
         this.RestoreTransformWait = new WaitForSeconds(this._aniCtrl.GetAnimationLength("transform_end"));
-      yield return (object) this.RestoreTransformWait;
+      yield return this.RestoreTransformWait;
     }
     // Without a transform_end skill, restoration happens at once with no animation.
     if (this.IsPlayer())
@@ -752,11 +752,11 @@ public partial class AI : IComponentBase
 
   private void SetGroupDamageOption(ref HitData hitData, AI hitterAI)
   {
-    if (hitData == null || (UnityEngine.Object) null == (UnityEngine.Object) hitterAI)
+    if (hitData == null || null == hitterAI)
       return;
     int targetCharacterId = this.characterId;
     // A transformed target is matched by the character it came from.
-    if (this.IsTransform && (UnityEngine.Object) null != (UnityEngine.Object) this.previousAI)
+    if (this.IsTransform && null != this.previousAI)
       targetCharacterId = this.previousAI.characterId;
     sCharacterData characterData = CharacterDataManager.GetCharacterData(targetCharacterId);
     if (characterData == null)
@@ -798,7 +798,7 @@ public partial class AI : IComponentBase
         else
         {
           CHARACTER_GROUP characterGroup = (CHARACTER_GROUP) targetKinds[index];
-          if (characterGroup == cData.characterGroup || (int) characterGroup == 0)
+          if (characterGroup == cData.characterGroup || characterGroup == 0)
             return true;
         }
       }
@@ -816,16 +816,16 @@ public partial class AI : IComponentBase
     else
     {
       if (!this.IsEnemy())
-        return (GameObject) null;
+        return null;
       aiList = LevelManager.instance.GetPvPAIList();
     }
-    GameObject target = (GameObject) null;
+    GameObject target = null;
     // A None targeting type falls back to the static targeting type.
     if (this.targetingType == TargetingType.None)
       this.targetingType = this.staticTargetingType;
     float refValue = 0.0f;
     this.SetTargetRefValue(out refValue);
-    AI refAI = (AI) null;
+    AI refAI = null;
     for (int index = 0; index < aiList.Count; ++index)
     {
       AI ai = aiList[index];
@@ -833,21 +833,21 @@ public partial class AI : IComponentBase
       {
         // The first living, started candidate is the default. A later candidate replaces it
         // whenever CheckTargetCondition accepts it against refValue.
-        if ((UnityEngine.Object) null == (UnityEngine.Object) refAI)
+        if (null == refAI)
           refAI = ai;
         if (this.CheckTargetCondition(ai, ref refValue))
           refAI = ai;
       }
     }
-    if ((UnityEngine.Object) refAI != (UnityEngine.Object) null)
+    if (refAI != null)
       target = refAI.cachedRootGameObject;
     // A taunt overrides the chosen target. The clicked target is used only when nothing else was
     // found.
     if (this.CheckTaunted())
       target = this._tauntTargetObject;
-    if ((UnityEngine.Object) target == (UnityEngine.Object) null && (UnityEngine.Object) clickTargetAI != (UnityEngine.Object) null)
+    if (target == null && clickTargetAI != null)
       target = clickTargetAI.cachedRootGameObject;
-    if (SharedData.recordMode == RecordMode.Record && (UnityEngine.Object) this.targetObject != (UnityEngine.Object) target)
+    if (SharedData.recordMode == RecordMode.Record && this.targetObject != target)
       PvPLogRecorder.Targeting(LevelManager.instance.ElapsedPlayTime, this.pvpIndex, refAI.pvpIndex);
     return target;
   }
@@ -855,7 +855,7 @@ public partial class AI : IComponentBase
   private void EnableCharacterBlendColor(bool isEnable)
   {
     this.m_isEnableCharacterBlendColor = isEnable;
-    if (!((UnityEngine.Object) null != (UnityEngine.Object) this._charMaterial))
+    if (!(null != this._charMaterial))
       return;
     this._charMaterial.isEnableBlendColor = isEnable;
   }
