@@ -838,7 +838,7 @@ public partial class AI : IComponentBase
 				{
 					debugReplaceIdx = item.replacementIndex;
 					_aniCtrl.SignalDataList.RemoveAt( item.replacementIndex );
-					_aniCtrl.SignalDataList.Insert( item.replacementIndex, item as AnimationSignalData );
+					_aniCtrl.SignalDataList.Insert( item.replacementIndex, item );
 				}
 
 				debugName = "Effect List";
@@ -851,7 +851,7 @@ public partial class AI : IComponentBase
 				{
 					debugReplaceIdx = item.replacementIndex;
 					effectController.EffectList.RemoveAt( item.replacementIndex );
-					effectController.EffectList.Insert( item.replacementIndex, item as EffectData );
+					effectController.EffectList.Insert( item.replacementIndex, item );
 				}
 
 				debugName = "Sound List";
@@ -864,7 +864,7 @@ public partial class AI : IComponentBase
 				{
 					debugReplaceIdx = item.replacementIndex;
 					soundController.SoundList.RemoveAt( item.replacementIndex );
-					soundController.SoundList.Insert( item.replacementIndex, item as SoundData );
+					soundController.SoundList.Insert( item.replacementIndex, item );
 				}
 				
 				debugName = "SkillList";
@@ -873,7 +873,7 @@ public partial class AI : IComponentBase
 					debugReplaceIdx = item.replacementIndex;
 					int replaceIdx = item.replacementIndex;
 					_skillManager.SkillList.RemoveAt( replaceIdx );
-					_skillManager.SkillList.Insert( replaceIdx, item as SkillData );
+					_skillManager.SkillList.Insert( replaceIdx, item );
 					// exclusiveItemID records which item put this skill in place.
 					_skillManager.SkillList[replaceIdx].exclusiveItemID = itemID;
 				}
@@ -894,7 +894,7 @@ public partial class AI : IComponentBase
 						}
 					}
 					_skillManager.PassiveSkillList.RemoveAt( replaceIdx );
-					_skillManager.PassiveSkillList.Insert( replaceIdx, item as PassiveSkillData );
+					_skillManager.PassiveSkillList.Insert( replaceIdx, item );
 					_skillManager.PassiveSkillList[replaceIdx].exclusiveItemID = itemID;
 				}
 
@@ -904,7 +904,7 @@ public partial class AI : IComponentBase
 					debugReplaceIdx = item.replacementIndex;
 					int replaceIdx = item.replacementIndex;
 					_skillManager.LeaderSkillList.RemoveAt( replaceIdx );
-					_skillManager.LeaderSkillList.Insert( replaceIdx, item as PassiveSkillData );
+					_skillManager.LeaderSkillList.Insert( replaceIdx, item );
 					_skillManager.LeaderSkillList[replaceIdx].exclusiveItemID = itemID;
 				}
 
@@ -913,7 +913,7 @@ public partial class AI : IComponentBase
 				{
 					debugReplaceIdx = item.replacementIndex;
 					_skillManager.projMgr.ProjectileDataList.RemoveAt( item.replacementIndex );
-					_skillManager.projMgr.ProjectileDataList.Insert( item.replacementIndex, item as ProjectileData );
+					_skillManager.projMgr.ProjectileDataList.Insert( item.replacementIndex, item );
 				}
 			}
 		}
