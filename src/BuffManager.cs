@@ -1979,7 +1979,7 @@ public class BuffManager : IComponentBase
 
             buffTime = buffData.SetCalculateBuffTime( ai_ );
 
-            BuffData prevBuffData = ( BuffData )bufTable_[ bufType ];
+            BuffData prevBuffData = bufTable_[ bufType ];
 
             if ( null != prevBuffData )
             {
