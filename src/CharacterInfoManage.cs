@@ -2057,7 +2057,7 @@ public class CharacterInfoManage : MonoBehaviour, Monster.IEventListener, IEscap
 		var cb = UICustomCheckbox.current;
 		if (null == cb || !cb.isChecked) return;
 
-		if ((int)curCharTabType_ == (int)TabIndex.eCharInfo) return;
+		if (curCharTabType_ == TabIndex.eCharInfo) return;
 
 		ShowViewType(ViewType.INFO);
 
