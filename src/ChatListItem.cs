@@ -241,7 +241,7 @@ public class ChatListItem : MonoBehaviour
         if(!isSystem_)
         {
             chatSprite.gameObject.SetActive(true);
-            Vector3 pos = (Vector3)chatSprite.transform.localPosition;
+            Vector3 pos = chatSprite.transform.localPosition;
             pos.x = xOffset_ + 2f; // 간격 보정
             chatSprite.transform.localPosition = pos;
             xOffset_ += 22f; // 너비
