@@ -386,7 +386,7 @@ public partial class CommonUtil
         if (a_isSmall)
             smallName = "_small";
 
-        if ((int)a_curGrade == 0)
+        if (a_curGrade == 0)
         {
             gradeName = "lv1";
         }
