@@ -325,7 +325,7 @@ public class GachaSelect : AbstractPopupUI<GachaSelect>, IEscapeListener
 
 	void ClickTab(ClickRecommendTab tab)
 	{
-		int tabIndex = (int)tab.tabIndex;
+		int tabIndex = tab.tabIndex;
 		if (_tabIdx == tabIndex)
 		{
 			return;
