@@ -1258,7 +1258,7 @@ public class GuildBattleFieldTilePopup : AbstractPopupUI<GuildBattleFieldTilePop
         GuildBattleFieldTileData magicData = GuildBattleFieldTileDataMgr.Instance.GetDataByIndex(selectedTile_.MetaData.tile_index);
         if(magicData != null)
         {
-            AbstractPopupUI<GuildMagicBookSelect>.instance.OpenMagicBook(E_MAGICBOOK_MODE.eMA_SELECT,(int)magicData.skillbook, false, selectedTile_.MetaData.tile_index);
+            AbstractPopupUI<GuildMagicBookSelect>.instance.OpenMagicBook(E_MAGICBOOK_MODE.eMA_SELECT,magicData.skillbook, false, selectedTile_.MetaData.tile_index);
         }
     }
 }
