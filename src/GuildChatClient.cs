@@ -251,7 +251,7 @@ public class GuildChatClient : MonoBehaviour {
 		{
 			// A result of 1 means the channel was joined. Any other result disconnects and resets
 			// the retry count.
-			chatList.AppendSystem ((long)0, Localization.Localize("GUILDCHAT01"), string.Empty, 0, true );
+			chatList.AppendSystem (0, Localization.Localize("GUILDCHAT01"), string.Empty, 0, true );
 			RequestGuildOnlineMemberList();
 		}
 		else
@@ -879,7 +879,7 @@ public class GuildChatClient : MonoBehaviour {
 			Debug.Log( ">>>>> GUILD OnLeaveServer!!");
 		}
 		DisConnect(false);
-		chatList.AppendSystem ((long)0, Localization.Localize("CHAT3"), string.Empty, 0, true );
+		chatList.AppendSystem (0, Localization.Localize("CHAT3"), string.Empty, 0, true );
 	}
 
 	void OnError(ErrorInfo info)
