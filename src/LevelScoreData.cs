@@ -97,9 +97,9 @@ public class LevelScoreData : MonoBehaviour {
 		firstboxround = 0;
 		firsttaground = 0;
 		
-		baseScore_.set( (long)0 );
-		bonusScore_.set( (long)0 );
-		coin_.set( (int)0 );
+		baseScore_.set( 0 );
+		bonusScore_.set( 0 );
+		coin_.set( 0 );
 		elapsedTime_.set( (float)0f );
 		elapsedRoundTime_.set( (float)0f );
 	}
