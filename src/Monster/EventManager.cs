@@ -328,7 +328,7 @@ namespace Monster
 			
 			while (it.MoveNext())
 			{
-				if(it.Current.Key != (int)GlobalEvents. Event_UI_Lobby_RequestLoad)
+				if(it.Current.Key != GlobalEvents. Event_UI_Lobby_RequestLoad)
 					removeEventList.Add(it.Current.Key);
 			}
 
