@@ -108,7 +108,7 @@ namespace Monster{
 							// lowercase to ever match.
 							for(int it=propInd; it<props.Length; it++)
 							{
-								prop = props[it] as FieldInfo;
+								prop = props[it];
 
 								try {
 									object[] attributes = prop.GetCustomAttributes(typeof(PropertyName), false);
@@ -137,7 +137,7 @@ namespace Monster{
 								propInd = 0;
 								for(int it=0; it<end; it++)
 								{
-									prop = props[it] as FieldInfo;
+									prop = props[it];
 
 									try {
 										object[] attributes = prop.GetCustomAttributes(typeof(PropertyName), false);
