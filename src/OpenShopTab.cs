@@ -26,7 +26,7 @@ public class OpenShopTab : MonoBehaviour {
 		var scene = LobbySceneBase.GetCurrentScene();
 		if (scene == LobbyScene.Raid)
 		{
-			var raidSceneObject = (GameObject)LobbySceneBase.instance.GetSceneGO(LobbyScene.Raid);
+			var raidSceneObject = LobbySceneBase.instance.GetSceneGO(LobbyScene.Raid);
 
 			var raidScene = raidSceneObject.GetComponent<UIScene>();
 			if (raidScene.SceneIndex == (int)RAIDPAGE_ID.LEADER_CHANGE_PAGE )
