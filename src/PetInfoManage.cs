@@ -231,7 +231,7 @@ public class PetInfoManage : AbstractPopupUI<PetInfoManage>, Monster.IEventListe
 		bool isSettingPet							= PetDataManager.Instance.IsUsingPetDataWithPetCsn( _data );
 
 		// 動的制御.
-		if( (this._mask & PETINFO_VIEW_MASK.INFO_RIGHT_BOTTOM_BUTTON) != (PETINFO_VIEW_MASK)0 )
+		if( (this._mask & PETINFO_VIEW_MASK.INFO_RIGHT_BOTTOM_BUTTON) != 0 )
 		{
 			// 設定済みだった場合設定解除ボタンを表示する.
 			this._selectBtn.SetActive(		(isSettingPet == false) 	);
