@@ -371,7 +371,7 @@ public class SoulStoneDecomposePopup : AbstractPopupUI<SoulStoneDecomposePopup>,
         {
             if (items[i].data != null && items[i].equipped == false && items[i].isLock == false)
             {
-                if((int)selectTheme == 0)//전체
+                if(selectTheme == 0)//전체
                 {
                     curItemList_.Add(items[i]);
                 }
