@@ -79,7 +79,7 @@ public class SoulStoneInfoUI : MonoBehaviour, Monster.IEventListener {
 	}
 
 	void Start() {
-		Monster.EventManager.AddEventListener( GlobalEvents.UI_Update_SoulStoneLockState, (Monster.IEventListener)this, "OnChangeLockState" );
+		Monster.EventManager.AddEventListener( GlobalEvents.UI_Update_SoulStoneLockState, this, "OnChangeLockState" );
 	}
 
 	void OnDestroy() {
@@ -87,7 +87,7 @@ public class SoulStoneInfoUI : MonoBehaviour, Monster.IEventListener {
 			GlobalReferencingMonoBehaviour<EventManager>.Instance.removeEventListener( CustomEventObj.UI_UPDATE, gameObject );
 		}
 
-		Monster.EventManager.RemoveEventListener((Monster.IEventListener)this);
+		Monster.EventManager.RemoveEventListener(this);
 	}
 
 	public void OnShow(CharacterData data) {
@@ -429,8 +429,8 @@ public class SoulStoneInfoUI : MonoBehaviour, Monster.IEventListener {
 
     private void SortList() {
         curItemList_.Sort(delegate(SoulStoneItem left, SoulStoneItem right) {
-            SoulStoneItem ssi1 = left as SoulStoneItem;
-            SoulStoneItem ssi2 = right as SoulStoneItem;
+            SoulStoneItem ssi1 = left;
+            SoulStoneItem ssi2 = right;
             // Grade is the primary key and follows isGreaterSort. item_id and ssn run the opposite
             // way to grade: in descending mode, grade 5 comes before grade 3 and item_id 10 before
             // 20. Slot direction (ascending) and enchant level (descending) never change with the
@@ -464,8 +464,8 @@ public class SoulStoneInfoUI : MonoBehaviour, Monster.IEventListener {
     /// </summary>
     private void SortTempList() {
         TempcurItemList_.Sort(delegate(SoulStoneItem left, SoulStoneItem right) {
-            SoulStoneItem ssi1 = left as SoulStoneItem;
-            SoulStoneItem ssi2 = right as SoulStoneItem;
+            SoulStoneItem ssi1 = left;
+            SoulStoneItem ssi2 = right;
             if (ssi1.data.grade > ssi2.data.grade)
                 return (isGreaterSort == true) ? -1 : 1;
             if (ssi1.data.grade < ssi2.data.grade)
