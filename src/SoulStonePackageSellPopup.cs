@@ -79,7 +79,7 @@ public class SoulStonePackageSellPopup : AbstractPopupUI< SoulStonePackageSellPo
 			// Equipped and locked stones are never offered for sale. Theme value 0 means all
 			// themes.
 			if ( null != list[ i ].data && false == list[ i ].equipped && false == list[ i ].isLock ) {
-				if ( 0 == (int)selectTheme ) {
+				if ( 0 == selectTheme ) {
                     curItemList_.Add(list[i]);
 				} else if ( selectTheme == list[ i ].data.theme ) {
                     curItemList_.Add(list[i]);
