@@ -169,7 +169,7 @@ public class TokenRewardSlot : MonoBehaviour
         }
         else if (error.Equals("invalid-event"))
         {
-            PopupUI.instance.ShowOk(Localization.Localize("ERROR180"), (GameObject)null , "MoveToLobby");
+            PopupUI.instance.ShowOk(Localization.Localize("ERROR180"), null , "MoveToLobby");
         }
         else
         {
