@@ -407,7 +407,7 @@ public class EquipmentDecomposePopup : AbstractPopupUI<EquipmentDecomposePopup>,
     bool CheckHighGrade() // 아크 이상 일때 true값 return
     {
         // Any selected item whose grade value is 99 or more needs the warning.
-        return null != decomposeItemList_.Find(arg => (int)arg.Data.data.grade >= 99);
+        return null != decomposeItemList_.Find(arg => (int)arg.Data.data.grade >= (int)EquipGrade.E_EG_LEGENDARY);
 
     }
 
