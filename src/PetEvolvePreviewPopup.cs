@@ -497,7 +497,7 @@ public class PetEvolvePreviewPopup : AbstractPopupUI<PetEvolvePreviewPopup>, Mon
 					view.LoadCharacter(1, data.character, false, false);
 
 					// Skill Icons 
-					if ((int)data.rare_grade >= 1)
+					if ((int)data.rare_grade >= (int)PET_RARE_GRADE.NORMAL)
 					{
 						normal.gameObject.SetActive(true);
 
@@ -507,7 +507,7 @@ public class PetEvolvePreviewPopup : AbstractPopupUI<PetEvolvePreviewPopup>, Mon
 					else
 						normal.gameObject.SetActive(false);
 
-					if ((int)data.rare_grade >= 2)
+					if ((int)data.rare_grade >= (int)PET_RARE_GRADE.RARE)
 					{
 						bool haveMultiRareSkill = m_rareSkills.Count >= 2;
 
@@ -530,7 +530,7 @@ public class PetEvolvePreviewPopup : AbstractPopupUI<PetEvolvePreviewPopup>, Mon
 					else
 						rare.gameObject.SetActive(false);
 
-					if ((int)data.rare_grade >= 3)
+					if ((int)data.rare_grade >= (int)PET_RARE_GRADE.UNIQUE)
 					{
 						unique.gameObject.SetActive(true);
 
@@ -550,7 +550,7 @@ public class PetEvolvePreviewPopup : AbstractPopupUI<PetEvolvePreviewPopup>, Mon
 				// Once the normal slot is unlocked, a pet without a chosen normal type (0 or less)
 				// lists every normal ability for its grade pair. Otherwise the pet's own
 				// NormalSkillData is the single entry. Only the first one is displayed.
-				if ((int)data.rare_grade >= 1 && data.normal_skill_type <= 0)
+				if ((int)data.rare_grade >= (int)PET_RARE_GRADE.NORMAL && data.normal_skill_type <= 0)
 				{
 					var abilities = PetDataManager.Instance.GetAbilitiesWithSkillType(PET_SKILL_TYPE.NORMAL, data.grade, data.rare_grade);
 
