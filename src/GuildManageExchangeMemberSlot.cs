@@ -32,12 +32,12 @@ public class GuildManageExchangeMemberSlot : MonoBehaviour
 		string spriteName = string.Empty;
 		// Only grade 0 gets GMColor. Grade 2 gets a badge but keeps NAMEColor.
 		Color nameColor = CommonConst.NAMEColor;
-		if ( m_data.member_grade == 0 ) // 0 -> 길드장
+		if ( m_data.member_grade == (int)GuildMemberData.ePERMISSION.GUILD_MASTER ) // 0 -> 길드장
 		{
 			spriteName = "guild_manager";
 			nameColor = CommonConst.GMColor;
 		}
-		else if ( m_data.member_grade == 2 )
+		else if ( m_data.member_grade == (int)GuildMemberData.ePERMISSION.SUB_GUILD_MASTER )
 		{
 			spriteName = "part_manager";
 		}
