@@ -99,12 +99,12 @@ public class GuildManageBoardSlot : MonoBehaviour
 			if ( null != m_spriteMaster )
             {
                 // Any grade other than 0 or 2 hides the badge.
-                if ( m_data.member_grade == 0 ) // guild master
+                if ( m_data.member_grade == (int)GuildMemberGrade.Master ) // guild master
                 {
                     m_spriteMaster.gameObject.SetActive( true );
                     m_spriteMaster.spriteName = "guild_manager";
                 }
-                else if ( m_data.member_grade == 2 ) // captain
+                else if ( m_data.member_grade == (int)GuildMemberGrade.SubMaster ) // captain
                 {
                     m_spriteMaster.gameObject.SetActive( true );
                     m_spriteMaster.spriteName = "part_manager";
