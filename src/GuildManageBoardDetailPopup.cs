@@ -123,11 +123,11 @@ public class GuildManageBoardDetailPopup : MonoBehaviour, IEscapeListener
 			string spriteName = string.Empty;
 			// Grade 0 shows the guild_manager mark and grade 2 shows part_manager. Every other
 			// grade hides the mark.
-			if (m_data.member_grade == 0)
+			if (m_data.member_grade == (int)GuildMemberGrade.Master)
 			{
 				spriteName = "guild_manager";
 			}
-			else if (m_data.member_grade == 2)
+			else if (m_data.member_grade == (int)GuildMemberGrade.SubMaster)
 			{
 				spriteName = "part_manager";
 			}
