@@ -31,12 +31,12 @@ public class BattleFieldReadyInfoSlot : MonoBehaviour
 	{
 		// member_grade 0 gets the guild_manager mark and 2 gets part_manager. Any other grade
 		// shows no mark.
-		get { return 0 == m_data.member_grade; }
+		get { return (int)GuildMemberGrade.Master == m_data.member_grade; }
 	}
 
 	private bool IsSubMaster
 	{
-		get { return 2 == m_data.member_grade; }
+		get { return (int)GuildMemberGrade.SubMaster == m_data.member_grade; }
 	}
 
 	public void SetData(MemberCaptureInfo data)
