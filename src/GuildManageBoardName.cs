@@ -48,7 +48,7 @@ public class GuildManageBoardName : MonoBehaviour
 		// The viewer's own name uses the ME formats, with the master variant only for grade 0.
 		if (FriendManager.instance.myData.usn == m_usn)
 		{
-			if (m_member_grade == 0)
+			if (m_member_grade == (int)GuildMemberGrade.Master)
 			{
 				nickBuilder.AppendFormat(Localization.Localize("GUILD_MANAGE_BOARD_NAME_MASTER_ME"), m_nick);
 			}
@@ -65,7 +65,7 @@ public class GuildManageBoardName : MonoBehaviour
 		{
 			// Only this branch underlines the name and enables the collider.
 			nickBuilder.Append("[u]");
-			if (m_member_grade == 0)
+			if (m_member_grade == (int)GuildMemberGrade.Master)
 			{
 				nickBuilder.AppendFormat(Localization.Localize("GUILD_MANAGE_BOARD_NAME_MASTER"), m_nick);
 			}
