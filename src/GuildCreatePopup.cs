@@ -211,7 +211,7 @@ public class GuildCreatePopup : MonoBehaviour, IEscapeListener
             FriendManager.instance.myData.GuildRaidChargeCountReset();
             FriendManager.instance.myData.guildData.gid = gid;
             FriendManager.instance.myData.guildData.level = 1;
-            FriendManager.instance.myData.guildData.my_grade = 0;
+            FriendManager.instance.myData.guildData.my_grade = (int)GuildGradeType.MASTER;
 
             //길드 내정보를 갱신한다
             UserDataUpdateUtil.Instance.SendRefreshGuildState(this.gameObject, "onSuccessRefresh");
