@@ -222,7 +222,7 @@ public class GuildCreatePopupUI : AbstractPopupUI<GuildCreatePopupUI>
 
         // The new guild's level and grade are set locally, not read from the reply.
         FriendManager.instance.myData.guildData.level = 1;
-        FriendManager.instance.myData.guildData.my_grade = 0;
+        FriendManager.instance.myData.guildData.my_grade = (int)GuildGradeType.MASTER;
 
         // The success message waits until this refresh answers, in onSuccessRefresh.
         GlobalReferencingMonoBehaviour_Destroyable<UserDataUpdateUtil>.Instance.SendRefreshGuildState(base.gameObject, "onSuccessRefresh");
