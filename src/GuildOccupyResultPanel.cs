@@ -79,7 +79,7 @@ public class GuildOccupyResultPanel : ResultPanel {
 		_totalDamage.text = totalDamage == 0 ? totalDamage.ToString() : string.Format(Localization.Localize("GUILD_OCCUPY_02"), totalDamage);
 
 		// Team 0 uses the AI area sprite, and any other team uses the enemy one.
-		_areaIcon.spriteName = SharedData.attackTeam == 0 ?
+		_areaIcon.spriteName = SharedData.attackTeam == E_MAP_ATTACKTEAM.eMA_NONE ?
 			SpriteDefine._ATTACK_AREA_SPRITE_AI : SpriteDefine._ATTACK_AREA_SPRITE_ENEMY;
 
 		if (_characterView != null)
