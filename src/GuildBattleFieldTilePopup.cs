@@ -307,11 +307,11 @@ public class GuildBattleFieldTilePopup : AbstractPopupUI<GuildBattleFieldTilePop
     private void UpdateMyInfoType(GwMyInfo gwMyInfo, byte notify_type)
     {
         // Other notify types are ignored.
-        if (notify_type == 0) // 행동력 갱신
+        if (notify_type == (int)GUILD_BF_MYINFO_TYPE.BEHIVER) // 행동력 갱신
         {
             myInfo_.UpdateBehavior(gwMyInfo);
         }
-        else if (notify_type == 1) // 체력 갱신
+        else if (notify_type == (int)GUILD_BF_MYINFO_TYPE.HP) // 체력 갱신
         {
             myInfo_.UpdateHP(gwMyInfo);
         }
