@@ -459,11 +459,11 @@ public class GuildBattleFieldMain : MonoBehaviour, IEventListener, IEscapeListen
     /// </summary>
     private void UpdateMyInfoType(GwMyInfo gwMyInfo, byte notify_type)
     {
-        if (0 == notify_type)
+        if ((int)GUILD_BF_MYINFO_TYPE.BEHIVER == notify_type)
         {
             this.myInfo_.UpdateBehavior(gwMyInfo);
         }
-        else if (1 == notify_type)
+        else if ((int)GUILD_BF_MYINFO_TYPE.HP == notify_type)
         {
             this.myInfo_.UpdateHP(gwMyInfo);
         }
