@@ -87,7 +87,7 @@ public class ChanceLandStageButton : StageButtonBase
             }
 
 			ResetRewardBox();
-			if(kindOfStage == 2 || kindOfStage == 4)
+			if(kindOfStage == (int)CHANCELAND_KIND_OF_STAGE.REWARD || kindOfStage == (int)CHANCELAND_KIND_OF_STAGE.ARRIVE)
 			{
 				rewardBox[Mathf.Min(point.status, rewardBox.Length - 1)].SetActive(true);
 
@@ -102,17 +102,17 @@ public class ChanceLandStageButton : StageButtonBase
 
 
 
-			if (kindOfStage == 3)
+			if (kindOfStage == (int)CHANCELAND_KIND_OF_STAGE.WARP)
             {
                 WarfButtonVisiable();
             }
 
-			if(kindOfStage == 1)
+			if(kindOfStage == (int)CHANCELAND_KIND_OF_STAGE.BATTLE)
 			{
 				BattleJoinVisiable(false);
 			}
 
-			if(kindOfStage == 4)
+			if(kindOfStage == (int)CHANCELAND_KIND_OF_STAGE.ARRIVE)
 			{
 				BonusDiceButtonVisiable();
 			}
@@ -218,7 +218,7 @@ public class ChanceLandStageButton : StageButtonBase
     /// </summary>
     private bool BonusDiceButtonVisiable() //보스에 있고 보상이 아직 남아있을때
     {
-        if ((kindOfStage == 4) && point.position == ChanceLandDataManager.instance.curStagePosition && point.status == 2)
+        if ((kindOfStage == (int)CHANCELAND_KIND_OF_STAGE.ARRIVE) && point.position == ChanceLandDataManager.instance.curStagePosition && point.status == 2)
         {
             if (worldUI != null && worldUI.IsRemainGetReward())
             {
@@ -240,7 +240,7 @@ public class ChanceLandStageButton : StageButtonBase
             }
 
         }
-        else if ((kindOfStage == 4) && point.position == ChanceLandDataManager.instance.curStagePosition && point.status == 3)
+        else if ((kindOfStage == (int)CHANCELAND_KIND_OF_STAGE.ARRIVE) && point.position == ChanceLandDataManager.instance.curStagePosition && point.status == 3)
         {
             bonusDiceButton.SetActive(false);
             worldUI.DiceColliderONOFF(false);
@@ -256,7 +256,7 @@ public class ChanceLandStageButton : StageButtonBase
 
     private void BonusDiceNumberVisiable() //Active
     {
-        if (kindOfStage == 4)
+        if (kindOfStage == (int)CHANCELAND_KIND_OF_STAGE.ARRIVE)
         {
             // The int overload excludes the maximum, so this gives 1 to 6.
             ChanceLandDataManager.instance.lastPointBonusDiceNum = Random.Range(1, 7);
@@ -281,7 +281,7 @@ public class ChanceLandStageButton : StageButtonBase
         if (point.status == 2)
         {
             bool rtn = false;
-            if (kindOfStage == 4)
+            if (kindOfStage == (int)CHANCELAND_KIND_OF_STAGE.ARRIVE)
             {
                 rtn = BonusDiceButtonVisiable();
             }
@@ -353,7 +353,7 @@ public class ChanceLandStageButton : StageButtonBase
 
         if (point.position == ChanceLandDataManager.instance.curStagePosition)
         {
-            if (kindOfStage == 3)
+            if (kindOfStage == (int)CHANCELAND_KIND_OF_STAGE.WARP)
             {
                 warfButton.SetActive(true);
                 rtn = false;
@@ -403,7 +403,7 @@ public class ChanceLandStageButton : StageButtonBase
 	}
     private void SetWarfLabel()
     {
-        if(kindOfStage==3)
+        if(kindOfStage==(int)CHANCELAND_KIND_OF_STAGE.WARP)
         {
 			int moveCount = Monster.GenericData<ChanceLandData>.instance.GetStageDataWithID(point.id).move_point;
 			// The label shows move_point plus 1. For example, a move_point of 2 displays 3, the
@@ -416,11 +416,11 @@ public class ChanceLandStageButton : StageButtonBase
 	{
 		if(stageNum != null)
 		{
-			if (kindOfStage == 0)
+			if (kindOfStage == (int)CHANCELAND_KIND_OF_STAGE.START)
 			{
 				stageNum.text = Localization.Localize("CHANCELAND_LABEL_START");
 			}
-			else if (kindOfStage == 4)
+			else if (kindOfStage == (int)CHANCELAND_KIND_OF_STAGE.ARRIVE)
 			{
 				stageNum.text = Localization.Localize("CHANCELANC_LABEL_FINISH");
 			}
@@ -451,15 +451,15 @@ public class ChanceLandStageButton : StageButtonBase
 			string stageTitle = string.Empty;
 			switch (kindOfStage)
 			{
-				case 1:
+				case (int)CHANCELAND_KIND_OF_STAGE.BATTLE:
 				stageTitle = Localization.Localize("CHANCELAND_BATTLESTAGE");
 				break;
 				
-				case 2:
+				case (int)CHANCELAND_KIND_OF_STAGE.REWARD:
 				stageTitle = Localization.Localize("CHANCELAND_REWARDSTAGE");
 				break;
 				
-				case 3:
+				case (int)CHANCELAND_KIND_OF_STAGE.WARP:
 				stageTitle = Localization.Localize("CHANCELAND_MOVESTAGE");
 				break;
 			}
