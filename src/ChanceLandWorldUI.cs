@@ -288,7 +288,7 @@ public class ChanceLandWorldUI : MonoBehaviour
 		ChanceLandStageButton stageButtonData = GetStageButtonDataWithPosition(ChanceLandDataManager.instance.curStagePosition);
 		if(stageButtonData != null && stageButtonData.GetStagePointData() != null)
 		{
-			if(stageButtonData.GetStagePointData().status != (int)CHANCELAND_STAEGE_STATUS.COMPLETE && stageButtonData.GetKindOfStage() != 0)
+			if(stageButtonData.GetStagePointData().status != (int)CHANCELAND_STAEGE_STATUS.COMPLETE && stageButtonData.GetKindOfStage() != (int)CHANCELAND_KIND_OF_STAGE.START)
 			{
 				DiceColliderONOFF(false);
 			}
