@@ -58,7 +58,7 @@ namespace WWWPacket
         public bool AddBattleIndex(int count)
         {
             //상점, 뽑기, 기타이벤트, 보스레이드 제외.
-            if (KindOfStageButton() == 1) //ex) 래싸움: 101 or 102 or 103
+            if (KindOfStageButton() == (int)CHANCELAND_KIND_OF_STAGE.BATTLE) //ex) 래싸움: 101 or 102 or 103
             {
                 battleIndex = count;
                 return true;
