@@ -2140,7 +2140,7 @@ public class BossRaidClient : TManager<BossRaidClient>
 						drop_item.msg_value = reward.msg_value;
 						drop_item.qty = reward.qty;
 						drop_item.message_box = reward.message_box > 0;
-						if (drop_item.msg_type == 1 || drop_item.msg_type == 3 || drop_item.msg_type == 29)
+						if (drop_item.msg_type == (int)REWARD_TYPE.CHARACTER || drop_item.msg_type == (int)REWARD_TYPE.EQUIPMENT || drop_item.msg_type == 29)
 						{
 							// 장비 or 캐릭터 or 엠블럼 정보
 							drop_item.SetSnArray(reward.sn_array);
@@ -2162,7 +2162,7 @@ public class BossRaidClient : TManager<BossRaidClient>
 						dropText.Append(drop_item.GetDropListText());
 
 						// 채팅 브로드캐스팅 처리
-						if (broadcast == false && drop_item.msg_type == 3)
+						if (broadcast == false && drop_item.msg_type == (int)REWARD_TYPE.EQUIPMENT)
 						{
 							EquipData equipData = EquipDataManager.GetEquipData(drop_item.msg_value);
 							if (equipData != null && equipData.grade == EquipGrade.E_EG_RAID_EQUIPMENT)
