@@ -1151,7 +1151,7 @@ public class MessageListSelectPopupUI : SearchingDataSystem, IEscapeListener
     {
         // msg_type 1 is treated as a character, the same value as eINVENTORY_TYPE.CHARACTER; every
         // other type has no sub category.
-        if (data.msg_type == 1) // Character.
+        if (data.msg_type == (int)REWARD_TYPE.CHARACTER) // Character.
         {
             int grade = CharacterDataManager.GetCharacterGrade(data.msg_value);
 
