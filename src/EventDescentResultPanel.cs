@@ -633,7 +633,7 @@ public class EventDescentResultPanel : ResultPanel
 			// button accepts.
 			if( LevelScoreData.instance.isCleared == true 
 				&& m_dropItem != null
-				&& m_dropItem.msg_type == 1 
+				&& m_dropItem.msg_type == (int)REWARD_TYPE.CHARACTER 
 				&& m_buttonShowOff.SetBoardShowoffFromCharacter( m_dropItem.msg_value ) == true )
 			{
 				m_buttonShowOff.SetEventMethod( gameObject, "OnClickShowOff", "onCloseShowOff" );
