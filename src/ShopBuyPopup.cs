@@ -648,7 +648,7 @@ public class ShopBuyPopup : AbstractPopupUI<ShopBuyPopup>, IEscapeListener
 			StepUpCountList rewardData = m_data.GetStepUpRewardData (stepUp_data, buyInfo.step_up_buy_count);
 			// Reward type 1 names a character through reward_value. Other types use the generic
 			// reward name key.
-			if (rewardData.reward_type == 1) {
+			if (rewardData.reward_type == (int)REWARD_TYPE.CHARACTER) {
 				m_StepReward.text = string.Format (Localization.Localize ("MISSION_TIMEATTACK30"), CharacterDataManager.GetCharacterName(rewardData.reward_value));
 			} else {
 				m_StepReward.text = string.Format (Localization.Localize ("MISSION_TIMEATTACK30"), Localization.Localize ("REWARDNAME" + rewardData.reward_type.ToString()));
@@ -681,7 +681,7 @@ public class ShopBuyPopup : AbstractPopupUI<ShopBuyPopup>, IEscapeListener
 			m_StepOpenTotlaCount.text = string.Format (Localization.Localize ("STEPUPGACH_TOTAL_CNT"), buyInfo.step_up_buy_count); 
 			m_StepOpenOrde.text = string.Format(Localization.Localize ("STEPUPGACH_ORDE"), stepUp_data.orde + 1);
 
-			if (rewardData.reward_type == 1) {
+			if (rewardData.reward_type == (int)REWARD_TYPE.CHARACTER) {
 				m_StepOpenReward.text = string.Format (Localization.Localize ("MISSION_TIMEATTACK30"), CharacterDataManager.GetCharacterName(rewardData.reward_value));
 			} else {
 				m_StepOpenReward.text = string.Format (Localization.Localize ("MISSION_TIMEATTACK30"), Localization.Localize ("REWARDNAME"+rewardData.reward_type.ToString()));
