@@ -366,7 +366,7 @@ public class TeamAdd : MonoBehaviour
 		if (!instance.CheckTutorialCleared(TUTORIAL_STEP.TEAMADD) && !instance.IsTutorialPlaying(TUTORIAL_STEP.TEAMADD) && instance.teamDeck_max == 1)
 		{
 			instance.SetTutorialPlay(TUTORIAL_STEP.TEAMADD);
-			TutorialUI.Show(1500, base.gameObject, null);
+			TutorialUI.Show(ConstTutorialStep.TEAMADD_OPEN, base.gameObject, null);
 			return true;
 		}
 		return false;
@@ -384,13 +384,13 @@ public class TeamAdd : MonoBehaviour
 		// position, and 1503 is shifted 40 left.
 		if (LobbySceneBase.IsCurrentScene(LobbyScene.Ready))
 		{
-			if (data.step == 1501 || data.step == 1502)
+			if (data.step == ConstTutorialStep.TEAMADD_TAB_ADD_BUTTON || data.step == ConstTutorialStep.TEAMADD_TAB_CREATE_TEAM)
 			{
 				Vector3 localPosition = new Vector3(0f, 159f, 0f);
 				TutorialUI.instance.arrow.transform.localPosition = localPosition;
 				return;
 			}
-			if (data.step == 1503)
+			if (data.step == ConstTutorialStep.TEAMADD_TAB_WRITE_NAME)
 			{
 				Vector3 localPosition2 = new Vector3(-40f, 159f, 0f);
 				TutorialUI.instance.arrow.transform.localPosition = localPosition2;
@@ -402,12 +402,12 @@ public class TeamAdd : MonoBehaviour
 	{
 		// Step 1502 performs the real deck creation, and step 1504 reports tutorial completion to
 		// the server.
-		if (data.step == 1502)
+		if (data.step == ConstTutorialStep.TEAMADD_TAB_CREATE_TEAM)
 		{
 			this.ClickAddTeam();
 			return;
 		}
-		if (data.step != 1504)
+		if (data.step != ConstTutorialStep.TEAMADD_SUCCESS)
 		{
 			return;
 		}
