@@ -75,7 +75,7 @@ public class WorldDungeonInfo : MonoBehaviour, IEscapeListener
 		}
 
 		if (FriendManager.instance.IsTutorialPlaying(TUTORIAL_STEP.DUNGEON)) {
-			TutorialUI.Show(611, base.gameObject);
+			TutorialUI.Show(ConstTutorialStep.TS_DUNGEON_WORLD_INTO_READY, base.gameObject);
 		}
 	}
 	
@@ -179,14 +179,14 @@ public class WorldDungeonInfo : MonoBehaviour, IEscapeListener
 	private void OnStepStart(TutorialData data)
 	{
 		// 611 is the same step that OnEnable shows.
-		if (611 == data.step) {
+		if (ConstTutorialStep.TS_DUNGEON_WORLD_INTO_READY == data.step) {
 			TutorialUI.SetArrowPosition(m_buttonOk.gameObject);
 		}
 	}
 
 	private void OnStepEnd(TutorialData data)
 	{
-		if (611 == data.step) {
+		if (ConstTutorialStep.TS_DUNGEON_WORLD_INTO_READY == data.step) {
 			OnClickEnter();//STARTボタンを押しているのと同じ状況にするため
 		}
 	}
