@@ -108,7 +108,7 @@ public class SoulStoneInfoUI : MonoBehaviour, Monster.IEventListener {
 		isTutorial = FriendManager.instance.CheckTutorialStart(TUTORIAL_STEP.SOULSTONE);
 		if (isTutorial) {
 			FriendManager.instance.SetTutorialPlay(TUTORIAL_STEP.SOULSTONE);
-			TutorialUI.Show(2203, gameObject);
+			TutorialUI.Show(ConstTutorialStep.TS_SOULSTONE_START2, gameObject);
 		}
 		// Every open starts in equipped-first order.
 		isEquiped = true;
@@ -153,9 +153,9 @@ public class SoulStoneInfoUI : MonoBehaviour, Monster.IEventListener {
 		// During steps 2205-2207 every socket gets a dummy stone with no select handler. In other
 		// tutorial steps the sockets stay empty. The early return keeps real equipment hidden.
 		if (isTutorial) {
-			if (TutorialDataManager.instance.currentStep == 2205 ||
-				TutorialDataManager.instance.currentStep == 2206 ||
-				TutorialDataManager.instance.currentStep == 2207) {
+			if (TutorialDataManager.instance.currentStep == ConstTutorialStep.TS_SOULSTONE_NUMBER_INFO ||
+				TutorialDataManager.instance.currentStep == ConstTutorialStep.TS_SOULSTONE_SET_INFO1 ||
+				TutorialDataManager.instance.currentStep == ConstTutorialStep.TS_SOULSTONE_SET_INFO2) {
 				for (int i = 0; i < socketList_.Count; i++) {
 					SoulStoneItem itemList = GetDummySoulStoneItem(TUTORIAL_DUMMY_SOULSTONE_ID[i]);
 					if (itemList != null) 
@@ -593,27 +593,27 @@ public class SoulStoneInfoUI : MonoBehaviour, Monster.IEventListener {
 	private void OnStepStart(TutorialData data) {
 		// Both steps change what the lists show: 2205 starts the dummy sockets and 2212 starts the
 		// dummy inventory.
-		if(data.step == 2212 ||
-			data.step == 2205) {
+		if(data.step == ConstTutorialStep.TS_SOULSTONE_VIEW_STONE ||
+			data.step == ConstTutorialStep.TS_SOULSTONE_NUMBER_INFO) {
 			UpdateUI();
 		}
 		
 		// Step 2204 gets no arrow.
-		if (data.step == 2204) {
+		if (data.step == ConstTutorialStep.TS_SOULSTONE_VIEW_PREFAB01) {
 			return;
 		}
 
-		if (data.step == 2214) {
+		if (data.step == ConstTutorialStep.TS_SOULSTONE_SELECT_SLOT1) {
 			if (tutoFrontierCheckBox != null) {
 				TutorialUI.SetArrowPosition(tutoFrontierCheckBox.gameObject);
 			}
 		}
-		else if (data.step == 2215) {
+		else if (data.step == ConstTutorialStep.TS_SOULSTONE_SELECT_SLOT2) {
 			if (tutoLavaCheckBox != null) {
 				TutorialUI.SetArrowPosition(tutoLavaCheckBox.gameObject);
 			}
 		}
-		else if (data.step == 2208) {
+		else if (data.step == ConstTutorialStep.TS_SOULSTONE_RECOMMEND_CLICK) {
 			if (soulStoneRecommendBtn != null) {
 				TutorialUI.SetArrowPosition(soulStoneRecommendBtn.gameObject);
 			}
@@ -622,18 +622,18 @@ public class SoulStoneInfoUI : MonoBehaviour, Monster.IEventListener {
 	}
 
 	private void OnStepEnd(TutorialData data) {
-		if (data.step == 2216) {
+		if (data.step == ConstTutorialStep.TS_SOULSTONE_COMPLETE) {
 			// onSuccessTutorialEnd runs only after the server accepts the end of the tutorial.
 			FriendManager.instance.SendTutorialEnd(TUTORIAL_STEP.SOULSTONE, gameObject, "onSuccessTutorialEnd");
 		}
-		else if (data.step == 2215) {
+		else if (data.step == ConstTutorialStep.TS_SOULSTONE_SELECT_SLOT2) {
 			if(tutoLavaCheckBox != null) 
 				tutoLavaCheckBox.isChecked = true;
 		}
-		else if (data.step == 2208) {
+		else if (data.step == ConstTutorialStep.TS_SOULSTONE_RECOMMEND_CLICK) {
 			AbstractPopupUI<SoulStoneRecommendPopup>.instance.Show();
 		}
-		else if (data.step == 2211) {
+		else if (data.step == ConstTutorialStep.TS_SOULSTONE_RECOMMEND_CLOSE) {
 			AbstractPopupUI<SoulStoneRecommendPopup>.instance.Close();
 		}
 	}
