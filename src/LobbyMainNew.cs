@@ -382,7 +382,7 @@ public class LobbyMainNew : StateMachine.StateBehaviour, Monster.IEventListener
 		if (FriendManager.instance.myData.dormant)
 		{
 			FriendManager.instance.myData.dormant = false;
-			TutorialUI.Show(10000, instance.gameObject, null);
+			TutorialUI.Show(ConstTutorialStep.TS_RETURNUSER_BUFF_START, instance.gameObject, null);
 			return;
 		}
 
@@ -390,7 +390,7 @@ public class LobbyMainNew : StateMachine.StateBehaviour, Monster.IEventListener
 		{
 			if (!FriendManager.instance.CheckTutorialCleared(TUTORIAL_STEP.RETURNUSER))
 			{
-				MinaTutorialUI.Show(1800, gameObject);
+				MinaTutorialUI.Show(ConstTutorialStep.TS_RETURNUSER_START, gameObject);
 			}
 			return;
 		}
@@ -442,7 +442,7 @@ public class LobbyMainNew : StateMachine.StateBehaviour, Monster.IEventListener
 		if (!FriendManager.instance.CheckTutorialCleared(TUTORIAL_STEP.DUNGEON))
 		{
 			FriendManager.instance.SetTutorialPlay(TUTORIAL_STEP.MAIN_QUEST);
-			TutorialUI.Show(4200, gameObject, null);
+			TutorialUI.Show(ConstTutorialStep.TS_MAINQUEST_START, gameObject, null);
 			return;
 		}
 
@@ -458,7 +458,7 @@ public class LobbyMainNew : StateMachine.StateBehaviour, Monster.IEventListener
 			else
 			{
 				FriendManager.instance.SetTutorialPlay(TUTORIAL_STEP.MAIN_QUEST);
-				TutorialUI.Show(4200, gameObject, null);
+				TutorialUI.Show(ConstTutorialStep.TS_MAINQUEST_START, gameObject, null);
 				return;
 			}
 		}
@@ -810,7 +810,7 @@ public class LobbyMainNew : StateMachine.StateBehaviour, Monster.IEventListener
 		}
 		else if (SharedData.lobbyEnterBehavior == LobbyEnterBehavior.RunStageRewardTutorial && !FriendManager.instance.CheckTutorialCleared(TUTORIAL_STEP.STAGE_REWARD))
 		{
-			TutorialUI.Show(3500, gameObject, null);
+			TutorialUI.Show(ConstTutorialStep.TS_STAGE_REWARD_START, gameObject, null);
 			FriendManager.instance.SetTutorialPlay(TUTORIAL_STEP.STAGE_REWARD);
 		}
 		else if (SharedData.lobbyEnterBehavior == LobbyEnterBehavior.GuildBattleField || SharedData.lobbyEnterBehavior == LobbyEnterBehavior.GuildBattleFieldTile)
@@ -1362,28 +1362,28 @@ public class LobbyMainNew : StateMachine.StateBehaviour, Monster.IEventListener
 
 	private void OnStepStart(TutorialData data)
 	{
-		if (data.step == 4202)
+		if (data.step == ConstTutorialStep.TS_MAINQUEST_LOBBYBUTTON)
 		{
 			MoveArrowToPos(missiontooggleButton.transform.position);
 		}
-		else if (data.step == 4204)
+		else if (data.step == ConstTutorialStep.TS_MAINQUEST_CLICK_MISSION)
 		{
 			MoveArrowToPos(missiontooggleButton.transform.position);
 		}
-		else if (data.step == 4205)
+		else if (data.step == ConstTutorialStep.TS_MAINQUEST_CLICK_QUEST)
 		{
 			// The arrow for step 4205 is raised by 0.1 world units above the sub button.
 			Vector3 pos = new Vector3(missionSubButton.transform.position.x, missionSubButton.transform.position.y + 0.1f, missionSubButton.transform.position.z);
 			MoveArrowToPos(pos);
 		}
-		else if (data.step == 2801)
+		else if (data.step == ConstTutorialStep.TS_MESSAGE_CLICK)
 		{
 			if (null != _buttonMessage)
 			{
 				MoveArrowToPos(_buttonMessage.transform.position);
 			}
 		}
-		else if (data.step == 3500 && null != btnDungeonRegion)
+		else if (data.step == ConstTutorialStep.TS_STAGE_REWARD_START && null != btnDungeonRegion)
 		{
 			MoveArrowToPos(btnDungeonRegion.transform.position);
 		}
@@ -1391,22 +1391,22 @@ public class LobbyMainNew : StateMachine.StateBehaviour, Monster.IEventListener
 
 	private void OnStepEnd(TutorialData data)
 	{
-		if (data.step == 4204)
+		if (data.step == ConstTutorialStep.TS_MAINQUEST_CLICK_MISSION)
 		{
 			missiontooggleButton.Set(true, true);
-			TutorialUI.Show(4205, gameObject, null);
+			TutorialUI.Show(ConstTutorialStep.TS_MAINQUEST_CLICK_QUEST, gameObject, null);
 		}
-		else if (data.step == 4205)
+		else if (data.step == ConstTutorialStep.TS_MAINQUEST_CLICK_QUEST)
 		{
 			LobbySceneBase.instance.SwitchScene(LobbyScene.MainQuest, false, -1, null, null);
 		}
-		else if (data.step == 10001)
+		else if (data.step == ConstTutorialStep.TS_RETURNUSER_BUFF_END)
 		{
 			// Ending step 10001 resumes the popup chain stopped by ReturnUserTutorial_Enter.
 			TutorialUI.SetTutorialEnd(TUTORIAL_STEP.NONE, string.Empty);
 			ToggleChangeState();
 		}
-		else if (data.step == 2801)
+		else if (data.step == ConstTutorialStep.TS_MESSAGE_CLICK)
 		{
 			if (null != _message)
 			{
@@ -1414,7 +1414,7 @@ public class LobbyMainNew : StateMachine.StateBehaviour, Monster.IEventListener
 			}
 			FriendManager.instance.SendTutorialEnd(TUTORIAL_STEP.MESSAGE, null, null, null, null);
 		}
-		else if (data.step == 3500)
+		else if (data.step == ConstTutorialStep.TS_STAGE_REWARD_START)
 		{
 			LobbySceneBase.instance.SwitchScene(LobbyScene.Dungeon_Region, true, -1, null, null);
 		}
@@ -2305,7 +2305,7 @@ public class LobbyMainNew : StateMachine.StateBehaviour, Monster.IEventListener
 	{
 		if (instance.CheckTutorialMessage())
 		{
-			TutorialUI.Show(2800, gameObject, null);
+			TutorialUI.Show(ConstTutorialStep.TS_MESSAGE_START, gameObject, null);
 			FriendManager.instance.SetTutorialPlay(TUTORIAL_STEP.MESSAGE);
 		}
 	}
