@@ -126,7 +126,7 @@ public class PVPTeamManager : AbstractPopupUI<PVPTeamManager>, Monster.IEventLis
         instance.settingLock();
 		if(FriendManager.instance.IsTutorialPlaying(TUTORIAL_STEP.NEWROOKIEPVP))
 		{
-			TutorialUI.Show(3208, instance.gameObject);
+			TutorialUI.Show(ConstTutorialStep.TS_NEWPVP_3208, instance.gameObject);
 		}
 		else if( _showEvolveWarningPopup )
 		{
@@ -141,7 +141,7 @@ public class PVPTeamManager : AbstractPopupUI<PVPTeamManager>, Monster.IEventLis
 	/// </summary>
 	void OnStepEnd(TutorialData data)
 	{
-		if( data.step == 3209 )
+		if( data.step == ConstTutorialStep.TS_NEWPVP_3209 )
 		{
 			if( null == _tutorialFirstSlot )
 			{
@@ -150,15 +150,15 @@ public class PVPTeamManager : AbstractPopupUI<PVPTeamManager>, Monster.IEventLis
 			if( null != _tutorialFirstSlot )
 			{
 				_tutorialFirstSlot.OnClick();
-				TutorialUI.Show(3210, gameObject);
+				TutorialUI.Show(ConstTutorialStep.TS_NEWPVP_3210, gameObject);
 			}
 		}
-		else if( data.step == 3211 )
+		else if( data.step == ConstTutorialStep.TS_NEWPVP_3211 )
 		{
 			ChangeCharacter(1);
-			TutorialUI.Show(3212, gameObject);
+			TutorialUI.Show(ConstTutorialStep.TS_NEWPVP_3212, gameObject);
 		}
-		else if( data.step == 3213 )
+		else if( data.step == ConstTutorialStep.TS_NEWPVP_3213 )
 		{
 			FriendManager.instance.SendTutorialEnd(TUTORIAL_STEP.NEWROOKIEPVP, null);
 		}
