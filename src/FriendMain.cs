@@ -66,7 +66,7 @@ public class FriendMain : MonoBehaviour
 	
 	void OnStepStart(TutorialData data)
 	{
-		if(data.step == 1308)
+		if(data.step == ConstTutorialStep.TS_FRIEND_TOP_POINT)
 		{
 			if (tutorialTopPointTrans != null)
 			{
@@ -96,11 +96,11 @@ public class FriendMain : MonoBehaviour
 		{
 			TutorialMsg("onSuccessAccept");
 		}
-		else if(data.step == 1305)
+		else if(data.step == ConstTutorialStep.TS_FRIEND_TAB_GAME)
 		{
 			OpenTab(3);
 		}
-		else if(data.step == 1307)
+		else if(data.step == ConstTutorialStep.TS_FRIEND_SEND_POINT)
 		{
 			TutorialMsg("onTutorialSend");
 		}
