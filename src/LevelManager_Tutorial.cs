@@ -184,7 +184,7 @@ public class LevelManager_Tutorial : LevelManager
 			SkillEffectStart(0);
 			TutorialUI.ShowPracticeGuide(Localization.Localize("TUTORIAL2"));
 		}
-		else if (data.step == 404)
+		else if (data.step == ConstTutorialStep.TS_TAG_CHANGE)
 		{
 			EnableTagButtons(bEnable: true);
 			MoveArrowToPos(LevelUIManager.instance.tagButtonList[0].transform.position);
@@ -202,7 +202,7 @@ public class LevelManager_Tutorial : LevelManager
 
 	private void OnStepEnd(TutorialData data)
 	{
-		if (data.step == 103)
+		if (data.step == ConstTutorialStep.TS_MOVE_END)
 		{
 			LockUserInput(bLock: false);
 			ShowDefaultGudie();
@@ -219,7 +219,7 @@ public class LevelManager_Tutorial : LevelManager
 			LockUserInput(bLock: true);
 			GetMyPlayerAI().SetTargetObject(null);
 		}
-		else if (data.step == 404)
+		else if (data.step == ConstTutorialStep.TS_TAG_CHANGE)
 		{
 			TutorialUI.HidePracticeGuide();
 			LockUserInput(bLock: false);
