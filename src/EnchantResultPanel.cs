@@ -241,13 +241,13 @@ public class EnchantResultPanel : MonoBehaviour
 		if( FriendManager.instance.IsTutorialPlaying( TUTORIAL_STEP.ENCHANT ) )
 		{
 			// Step 711 hands on to 712 at the fail label, and step 720 to 721 at the close button.
-			if( TutorialDataManager.instance.currentStep == 711 )
+			if( TutorialDataManager.instance.currentStep == ConstTutorialStep.TS_ENCHANT_START_ENCHANT1 )
 			{
-				TutorialUI.Show( 712, this.gameObject, enchantFailLabel.gameObject );
+				TutorialUI.Show( ConstTutorialStep.TS_ENCHANT_FAIL, this.gameObject, enchantFailLabel.gameObject );
 			}
-			else if( TutorialDataManager.instance.currentStep == 720 )
+			else if( TutorialDataManager.instance.currentStep == ConstTutorialStep.TS_ENCHANT_START_ENCHANT2 )
 			{
-				TutorialUI.Show( 721, this.gameObject, closeButton );
+				TutorialUI.Show( ConstTutorialStep.TS_ENCHANT_SUCCESS, this.gameObject, closeButton );
 			}
 		}
 	}
@@ -334,7 +334,7 @@ public class EnchantResultPanel : MonoBehaviour
 		int step = data.step;
 		switch( step )
 		{
-		case 714:
+		case ConstTutorialStep.TS_ENCHANT_FAIL_OK:
 			MoveArrowToPos( closeButton.transform.position );
 			break;
 		}
@@ -346,8 +346,8 @@ public class EnchantResultPanel : MonoBehaviour
 		switch( step )
 		{
 		// Both steps refresh the character list before closing.
-		case 714:
-		case 721:
+		case ConstTutorialStep.TS_ENCHANT_FAIL_OK:
+		case ConstTutorialStep.TS_ENCHANT_SUCCESS:
 			EnchantMain.instance.RefreshCharacterList();
 			ClosePanel();
 			break;
@@ -1624,13 +1624,13 @@ public class EnchantResultPanel : MonoBehaviour
 		// per-mode navigation below happens.
 		if( FriendManager.instance.IsTutorialPlaying( TUTORIAL_STEP.ENCHANT ) )
 		{
-			if( TutorialDataManager.instance.currentStep == 721 )
+			if( TutorialDataManager.instance.currentStep == ConstTutorialStep.TS_ENCHANT_SUCCESS )
 			{
-				TutorialUI.Show( 722, EnchantMain.instance.gameObject );
+				TutorialUI.Show( ConstTutorialStep.TS_ENCHANT_END, EnchantMain.instance.gameObject );
 			}
-			else if(TutorialDataManager.instance.currentStep == 714)
+			else if(TutorialDataManager.instance.currentStep == ConstTutorialStep.TS_ENCHANT_FAIL_OK)
 			{
-				TutorialUI.Show( 716, EnchantMain.instance.gameObject );
+				TutorialUI.Show( ConstTutorialStep.TS_ENCHANT_MAT03, EnchantMain.instance.gameObject );
 			}
 		}
 		else
@@ -1839,7 +1839,7 @@ public class EnchantResultPanel : MonoBehaviour
 				break;
 			case EnchantMain.EnchantMode.CharacterEvolve:
 
-                if (FriendManager.instance.IsTutorialPlaying(TUTORIAL_STEP.EVOLVE) && TutorialDataManager.instance.currentStep == 2713 )
+                if (FriendManager.instance.IsTutorialPlaying(TUTORIAL_STEP.EVOLVE) && TutorialDataManager.instance.currentStep == ConstTutorialStep.TS_EVOLVE_RESULT_OK )
                 {
                     // isInfoOpen is cleared only for the tutorial character, and only at evolve
                     // tutorial step 2713.
