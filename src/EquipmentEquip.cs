@@ -118,9 +118,9 @@ public class EquipmentEquip : MonoBehaviour, IEventListener
 			{
 				FriendManager.instance.SetTutorialPlay(TUTORIAL_STEP.EQUIP);
 				if (FriendManager.instance.CheckEquipped())
-					TutorialUI.Show(904, gameObject);
+					TutorialUI.Show(ConstTutorialStep.TS_EQUIP_ALREADY_COMPLETE, gameObject);
 				else
-					TutorialUI.Show(903, gameObject);
+					TutorialUI.Show(ConstTutorialStep.TS_EQUIP_COMPLETE, gameObject);
 			}
 		}
 	}
@@ -132,8 +132,8 @@ public class EquipmentEquip : MonoBehaviour, IEventListener
 	{
 		switch (data.step)
 		{
-		case 903:
-		case 904:
+		case ConstTutorialStep.TS_EQUIP_COMPLETE:
+		case ConstTutorialStep.TS_EQUIP_ALREADY_COMPLETE:
 			FriendManager.instance.SendTutorialEnd(TUTORIAL_STEP.EQUIP, gameObject, "ResponseEquipTutorialReward");
 			break;
 		}
