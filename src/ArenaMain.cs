@@ -309,7 +309,7 @@ public class ArenaMain : MonoBehaviour
 		if (!FriendManager.instance.CheckTutorialCleared(TUTORIAL_STEP.ARENA) && !haveArenaDeck)
 		{
 			SwitchArenaPage(ArenaPage.Info);
-			TutorialUI.Show(1700, gameObject);
+			TutorialUI.Show(ConstTutorialStep.TS_ARENA_START, gameObject);
 			isTutorial = true;
 		}
 		else if (!FriendManager.instance.CheckTutorialCleared(TUTORIAL_STEP.ARENA))
@@ -741,7 +741,7 @@ public class ArenaMain : MonoBehaviour
 	{
 		switch (data.step)
 		{
-			case 1712:	// 이전 버튼에 가이드
+			case ConstTutorialStep.TS_ARENA_SELECT_DEFENCE_BACK:	// 이전 버튼에 가이드
 				if (_tutorialBackBtn != null)
 				{
 					Camera pCamera = NGUITools.FindCameraForLayer(10);
@@ -763,45 +763,45 @@ public class ArenaMain : MonoBehaviour
 	{
 		switch (data.step)
 		{
-			case 1703:
+			case ConstTutorialStep.TS_ARENA_SELECT_DEFENCE_0:
 				SwitchArenaPage(ArenaPage.DefenceList);
 				break;
-			case 1704:
+			case ConstTutorialStep.TS_ARENA_SELECT_DEFENCE_1:
 				SwitchArenaPage(ArenaPage.DefencePage);
 				break;
-			case 1705:
+			case ConstTutorialStep.TS_ARENA_SELECT_DEFENCE_2:
 				// 방어덱 수정 튜토리얼
 				Monster.EventManager.SendEvent(GlobalEvents.Event_GrandArena_OpenCharacterListSlot, true, 0, 0);
 				break;
-			case 1706:	// 스킬 변경 완료
+			case ConstTutorialStep.TS_ARENA_SELECT_DEFENCE_3:	// 스킬 변경 완료
 				_modePage[(int)ArenaPage.DefencePage].SendMessage("SetTuotorialData");
 				break;
-			case 1707:
+			case ConstTutorialStep.TS_ARENA_SELECT_DEFENCE_4:
 				_modePage[(int)ArenaPage.DefencePage].SendMessage("SetTutorialStrategySelet");
 				break;
-			case 1709:	// 덱 세팅이 끝나고 설정저장하면 서버에 튜토리얼추가를 호출
+			case ConstTutorialStep.TS_ARENA_SELECT_DEFENCE_6:	// 덱 세팅이 끝나고 설정저장하면 서버에 튜토리얼추가를 호출
 				FriendManager.instance.SetTutorialPlay(TUTORIAL_STEP.ARENA);
 				// TopUI stays disabled from the save request until step 1710.
 				TutorialEnableButton(false);
 				break;
-			case 1710:	// 서버와 덱 설정이 끝나고
+			case ConstTutorialStep.TS_ARENA_SELECT_DEFENCE_END_0:	// 서버와 덱 설정이 끝나고
 				_modePage[(int)ArenaPage.DefencePage].SendMessage("SendSaveTeam");
 				TutorialEnableButton(true);
 				break;
-			case 1712:
+			case ConstTutorialStep.TS_ARENA_SELECT_DEFENCE_BACK:
 				SwitchArenaPage(ArenaPage.Info);
 				TutorialSetRank();
 				break;
-			case 1715:
+			case ConstTutorialStep.TS_ARENA_SELECT_ATTACKLIST_0:
 				SwitchArenaPage(ArenaPage.AttackList);
 				break;
-			case 1717:
+			case ConstTutorialStep.TS_ARENA_SELECT_ATTACKLIST_2:
 				_modePage[(int)ArenaPage.AttackList].SendMessage("TutorialAttackListTarget");
 				break;
-			case 1718:
+			case ConstTutorialStep.TS_ARENA_SELECT_ATTACKLIST_3:
 				_modePage[(int)ArenaPage.AttackList].SendMessage("ClickGotoReadyPage");
 				break;
-			case 1721:
+			case ConstTutorialStep.TS_ARENA_COMPLETE:
 				SwitchArenaPage(ArenaPage.AttackPage);
 				// Clearing isTutorial re-enables back navigation.
 				isTutorial = false;
