@@ -733,7 +733,7 @@ public class ArenaSettingManager : MonoBehaviour, Monster.IEventListener
 			if (FriendManager.instance.IsTutorialPlaying(TUTORIAL_STEP.ARENA) &&
 				this._teamInfo.CheckCharacterSlot() == true)
 			{
-				TutorialUI.Show(1710, ArenaMain.instance.gameObject, null);
+				TutorialUI.Show(ConstTutorialStep.TS_ARENA_SELECT_DEFENCE_END_0, ArenaMain.instance.gameObject, null);
 			}
 		}
 	}
