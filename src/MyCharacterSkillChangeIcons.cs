@@ -211,7 +211,7 @@ public class MyCharacterSkillChangeIcons : MonoBehaviour
                 // During the skill-change tutorial the price is taken as for grade 0.
                 grade = 0;
 
-                TutorialUI.Show(1613, CharacterInfoManage.instance.gameObject);
+                TutorialUI.Show(ConstTutorialStep.SKILLCHANGE_SET_OK, CharacterInfoManage.instance.gameObject);
             }
 
 			CharacterChangeData data = CharacterInfoManage.instance.GetCharacterSkillChangeData(grade);
