@@ -287,15 +287,15 @@ public class CharacterInfoManage : MonoBehaviour, Monster.IEventListener, IEscap
 	{
 		if (FriendManager.instance.IsTutorialPlaying(TUTORIAL_STEP.EQUIP))
 		{
-			TutorialUI.Show(902, this.gameObject);
+			TutorialUI.Show(ConstTutorialStep.TS_EQUIP_BUTTON_CLICK, this.gameObject);
 		}
 		else if (FriendManager.instance.IsTutorialPlaying(TUTORIAL_STEP.DUNGEON))
 		{
-			TutorialUI.Show(615, this.gameObject);
+			TutorialUI.Show(ConstTutorialStep.TS_DUNGEON_MANAGE_TEAMBTN, this.gameObject);
 		}
 		else if (FriendManager.instance.IsTutorialPlaying(TUTORIAL_STEP.SOULSTONE))
 		{
-			TutorialUI.Show(2202, this.gameObject);
+			TutorialUI.Show(ConstTutorialStep.TS_SOULSTONE_BUTTON_CLICK, this.gameObject);
 		}
 	}
 
@@ -388,15 +388,15 @@ public class CharacterInfoManage : MonoBehaviour, Monster.IEventListener, IEscap
 		
 		if (FriendManager.instance.IsTutorialPlaying(TUTORIAL_STEP.ENCHANT))
 		{
-			TutorialUI.Show(703, this.gameObject);
+			TutorialUI.Show(ConstTutorialStep.TS_ENCHANT_BUTTON_CLICK, this.gameObject);
 		}
 		else if (FriendManager.instance.IsTutorialPlaying(TUTORIAL_STEP.COMPOSE))
 		{
-			TutorialUI.Show(805, this.gameObject);
+			TutorialUI.Show(ConstTutorialStep.TS_COMPOSE_CLICK_COMPOSE, this.gameObject);
 		}
 		else if (FriendManager.instance.IsTutorialPlaying(TUTORIAL_STEP.EVOLVE))
 		{
-			TutorialUI.Show(2704, this.gameObject);
+			TutorialUI.Show(ConstTutorialStep.TS_EVOLVE_CLICK_EVOLVE, this.gameObject);
 		}
 	}
 
@@ -1468,10 +1468,10 @@ public class CharacterInfoManage : MonoBehaviour, Monster.IEventListener, IEscap
 	{
 		switch (data.step)
 		{
-		case 615:
+		case ConstTutorialStep.TS_DUNGEON_MANAGE_TEAMBTN:
 			StartCoroutine("SetSelectButtonPosition");
 			break;
-		case 806:
+		case ConstTutorialStep.TS_COMPOSE_READY:
 			if(null != Tutorial_MixBtn)
 			{
 				TutorialUI.instance.arrow.transform.position = Tutorial_MixBtn.position;
@@ -1480,38 +1480,38 @@ public class CharacterInfoManage : MonoBehaviour, Monster.IEventListener, IEscap
 				TutorialUI.instance.arrow.transform.localPosition = tempLocalPosition;
 			}
 			break;
-		case 1603:
+		case ConstTutorialStep.SKILLCHANGE_SKILL_SELECT_SLOT_1_1:
 			SetSkillChangeButtonTutorial();
 			MoveArrowToIndex(0,false);
 			break;
-		case 1604:
+		case ConstTutorialStep.SKILLCHANGE_SKILL_SELECT_SLOT_1_2:
 			MoveArrowToIndex(1,false);
 			break;
-		case 1605:
+		case ConstTutorialStep.SKILLCHANGE_SKILL_SELECT_SLOT_1_3:
 			MoveArrowToIndex(2,false);
 			break;
-		case 1606:
+		case ConstTutorialStep.SKILLCHANGE_SKILL_SELECT_SLOT_1_4:
 			MoveArrowToIndex(3,false);
 			break;
-		case 1607:
+		case ConstTutorialStep.SKILLCHANGE_SKILL_SELECT_SLOT_2_1:
 			MoveArrowToIndex(0,true);
 			break;
-		case 1608:
+		case ConstTutorialStep.SKILLCHANGE_SKILL_SELECT_SLOT_2_2:
 			MoveArrowToIndex(1,true);
 			break;
-		case 1609:
+		case ConstTutorialStep.SKILLCHANGE_SKILL_SELECT_SLOT_2_3:
 			MoveArrowToIndex(2,true);
 			break;
-		case 1610:
+		case ConstTutorialStep.SKILLCHANGE_SKILL_SELECT_SLOT_2_4:
 			MoveArrowToIndex(3,true);
 			break;
-		case 1612:
+		case ConstTutorialStep.SKILLCHANGE_RETRY:
 			TutorialUI.SetArrowPosition(Tutorial_SkillChanageRetry.gameObject);
 			break;
-		case 1614:
+		case ConstTutorialStep.SKILLCHANGE_OK:
 			TutorialUI.SetArrowPosition(Tutorial_SkillChanageOK.gameObject);
 			break;
-		case 1600:
+		case ConstTutorialStep.SKILLCHANGE_OPEN:
 			break;
 		}
 	}
@@ -1522,13 +1522,13 @@ public class CharacterInfoManage : MonoBehaviour, Monster.IEventListener, IEscap
 		{
 		// Step ends for the skill change tutorial press the buttons the player would press. After
 		// step 1612 the cancel button is disabled so the tutorial cannot be left halfway.
-		case 1614:
+		case ConstTutorialStep.SKILLCHANGE_OK:
 			ClickSendSkillChange();
 			break;
-		case 1615:
+		case ConstTutorialStep.SKILLCHANGE_POPUP_OK:
 			PopupUI.instance.gameObject.SendMessage("onPressOk");
 			break;
-		case 1612:
+		case ConstTutorialStep.SKILLCHANGE_RETRY:
 			ClickSkillChange();
 			UIButton[] btnList = instance.objSkillChange.gameObject.GetComponentsInChildren<UIButton>();
 			foreach(UIButton btn in btnList)
@@ -1537,36 +1537,36 @@ public class CharacterInfoManage : MonoBehaviour, Monster.IEventListener, IEscap
 					btn.isEnabled = false;
 			}
 			break;
-		case 1616:
+		case ConstTutorialStep.SKILLCHANGE_SUCCESS:
 			PopupUI.instance.gameObject.SendMessage("onPressOk");
 			FriendManager.instance.SetTutorialCleared(TUTORIAL_STEP.SKILLCHANGE);
 			TutorialUI.SetTutorialEnd(TUTORIAL_STEP.SKILLCHANGE, turorialEndData_);
 			turorialEndData_ = string.Empty;
 			break;
-		case 615:
+		case ConstTutorialStep.TS_DUNGEON_MANAGE_TEAMBTN:
 			ClickSelectCharacter();
 			break;
-		case 616:
+		case ConstTutorialStep.TS_DUNGEON_MANAGE_JOIN:
 			SendChangeCharacter(3);
 			ManageMain.instance.gameObject.SendMessage("OnStepEnd", data);
 			break;
-		case 611:
-		case 809:
+		case ConstTutorialStep.TS_DUNGEON_WORLD_INTO_READY:
+		case ConstTutorialStep.TS_COMPOSE_CLICK_START:
 			ManageMain.instance.gameObject.SendMessage("OnStepEnd", data);
 			break;
-		case 703:
+		case ConstTutorialStep.TS_ENCHANT_BUTTON_CLICK:
 			ManageMain.instance.gameObject.SendMessage("OnStepEnd", data);
 			break;
-		case 805:
+		case ConstTutorialStep.TS_COMPOSE_CLICK_COMPOSE:
 			RunMix();
 			break;
-		case 902:
+		case ConstTutorialStep.TS_EQUIP_BUTTON_CLICK:
 			RunEquip();
 			break;
-		case 2704:
+		case ConstTutorialStep.TS_EVOLVE_CLICK_EVOLVE:
 			RunEvolve();
 			break;
-		case 2202:
+		case ConstTutorialStep.TS_SOULSTONE_BUTTON_CLICK:
 			OpenSoulStone();
 			break;
 		default:
@@ -1632,7 +1632,7 @@ public class CharacterInfoManage : MonoBehaviour, Monster.IEventListener, IEscap
 	{
 		// Only step ends from 1603 to 1610 drive the skill buttons. Every other step that reaches
 		// the default branch of OnStepEnd does nothing here.
-		if (data.step < 1603 || 1610 < data.step)
+		if (data.step < ConstTutorialStep.SKILLCHANGE_SKILL_SELECT_SLOT_1_1 || ConstTutorialStep.SKILLCHANGE_SKILL_SELECT_SLOT_2_4 < data.step)
 		{
 			return;
 		}
@@ -2146,7 +2146,7 @@ public class CharacterInfoManage : MonoBehaviour, Monster.IEventListener, IEscap
 		if (FriendManager.instance.CheckTutorialStart(TUTORIAL_STEP.SKILLCHANGE) == true
 		    && FriendManager.instance.IsTutorialPlaying(TUTORIAL_STEP.SKILLCHANGE) == false) {
 			
-			TutorialUI.Show(1600, this.gameObject);
+			TutorialUI.Show(ConstTutorialStep.SKILLCHANGE_OPEN, this.gameObject);
 			FriendManager.instance.SetTutorialPlay(TUTORIAL_STEP.SKILLCHANGE);
 		}
 		
