@@ -380,7 +380,7 @@ public class ManageMain : MonoBehaviour, Monster.IEventListener
 	{
 		if(true == FriendManager.instance.IsTutorialPlaying(TUTORIAL_STEP.DUNGEON))
 		{
-			TutorialUI.Show(614, gameObject);
+			TutorialUI.Show(ConstTutorialStep.TS_DUNGEON_MANAGE_PICK_CHAR, gameObject);
 			return true;
 		}
 		else
@@ -388,7 +388,7 @@ public class ManageMain : MonoBehaviour, Monster.IEventListener
 			if(true == FriendManager.instance.IsTutorialPlaying(TUTORIAL_STEP.ENCHANT))
 			{
 				// Step 722 finishes the tutorial. Any other current step resumes at 702.
-				if(TutorialDataManager.instance.currentStep == 722)
+				if(TutorialDataManager.instance.currentStep == ConstTutorialStep.TS_ENCHANT_END)
 				{
 					SendSuccessTutorial();
 					AudioManager.PlaySFX("mission_reward", 0f);
@@ -440,7 +440,7 @@ public class ManageMain : MonoBehaviour, Monster.IEventListener
 					}
 					else if(false == cData.isBeyondCharacter && cData.enchant_lv <= 4)
 					{
-						TutorialUI.Show(700, gameObject);
+						TutorialUI.Show(ConstTutorialStep.TS_ENCHANT_START, gameObject);
 						FriendManager.instance.SetTutorialPlay(TUTORIAL_STEP.ENCHANT);
 						return true;
 					}
@@ -452,13 +452,13 @@ public class ManageMain : MonoBehaviour, Monster.IEventListener
 			{
 				if(true == FriendManager.instance.IsTutorialPlaying(TUTORIAL_STEP.COMPOSE))
 				{
-					if(TutorialDataManager.instance.currentStep == 810)
+					if(TutorialDataManager.instance.currentStep == ConstTutorialStep.TS_COMPOSE_RESULT_OK)
 					{
-						TutorialUI.Show(811, gameObject);
+						TutorialUI.Show(ConstTutorialStep.TS_COMPOSE_COMPLETE, gameObject);
 					}
 					else
 					{
-						TutorialUI.Show(803, gameObject);
+						TutorialUI.Show(ConstTutorialStep.TS_COMPOSE_CHAR_CLICK_00, gameObject);
 					}
 
 					return true;
@@ -466,7 +466,7 @@ public class ManageMain : MonoBehaviour, Monster.IEventListener
 				else if(true == FriendManager.instance.CheckTutorialStart(TUTORIAL_STEP.COMPOSE)
 						&& false == TutorialUI.IsPlaying())
 				{
-					TutorialUI.Show(800, gameObject);
+					TutorialUI.Show(ConstTutorialStep.TS_COMPOSE_START, gameObject);
 					TutorialComposeAddCharacter();
 					FriendManager.instance.SetTutorialPlay(TUTORIAL_STEP.COMPOSE);
 
@@ -476,13 +476,13 @@ public class ManageMain : MonoBehaviour, Monster.IEventListener
 				{
 					if(true == FriendManager.instance.IsTutorialPlaying(TUTORIAL_STEP.EVOLVE))
 					{
-						if(TutorialDataManager.instance.currentStep == 2713)
+						if(TutorialDataManager.instance.currentStep == ConstTutorialStep.TS_EVOLVE_RESULT_OK)
 						{
-							TutorialUI.Show(2714, gameObject);
+							TutorialUI.Show(ConstTutorialStep.TS_EVOLVE_COMPLETE, gameObject);
 						}
 						else
 						{
-							TutorialUI.Show(2702, gameObject);
+							TutorialUI.Show(ConstTutorialStep.TS_EVOLVE_PRESENT_CHARACTER, gameObject);
 						}
 
 						return true;
@@ -490,7 +490,7 @@ public class ManageMain : MonoBehaviour, Monster.IEventListener
 					else if(true == FriendManager.instance.CheckTutorialStart(TUTORIAL_STEP.EVOLVE)
 							&& false == TutorialUI.IsPlaying())
 					{
-						TutorialUI.Show(2700, gameObject);
+						TutorialUI.Show(ConstTutorialStep.TS_EVOLVE_START, gameObject);
 						TutorialUI.AddTutorialCharacter(TUTORIAL_STEP.EVOLVE);
 						FriendManager.instance.SetTutorialPlay(TUTORIAL_STEP.EVOLVE);
 
@@ -798,7 +798,7 @@ public class ManageMain : MonoBehaviour, Monster.IEventListener
 	{
 		switch(data.step)
 		{
-		case 617:
+		case ConstTutorialStep.TS_DUNGEON_MANAGE_BACK:
 			MoveArrowToPos(backBtn.transform.position);
 			break;
 		default:
@@ -815,17 +815,17 @@ public class ManageMain : MonoBehaviour, Monster.IEventListener
 	{
 		switch(data.step)
 		{
-		case 614:
+		case ConstTutorialStep.TS_DUNGEON_MANAGE_PICK_CHAR:
 		{
 			CustomEventObj eventObj = new CustomEventObj(CustomEventObj.UI_CLICK_CHARACTER);
 			eventObj.arguments["index"] = 0;
 			GlobalReferencingMonoBehaviour<EventManager>.Instance.dispatchEvent(eventObj);
 		}
 			break;
-		case 616:
-			TutorialUI.Show(617, gameObject);
+		case ConstTutorialStep.TS_DUNGEON_MANAGE_JOIN:
+			TutorialUI.Show(ConstTutorialStep.TS_DUNGEON_MANAGE_BACK, gameObject);
 			break;
-		case 617:
+		case ConstTutorialStep.TS_DUNGEON_MANAGE_BACK:
 			LobbySceneBase.instance.SwitchToPrevScene();
 			break;
 		case 1200:
@@ -838,34 +838,34 @@ public class ManageMain : MonoBehaviour, Monster.IEventListener
 		case 1202:
 			TutorialClickMixCharacter();
 			break;
-		case 702:
+		case ConstTutorialStep.TS_ENCHANT_CHAR_CLICK:
 			TutorialOpenCharacterInfo(FriendManager.instance.GetMyCharacterDataBySlotIndex(1));
 			break;
-		case 703:
+		case ConstTutorialStep.TS_ENCHANT_BUTTON_CLICK:
 			TutorialClickEnchantCharacter();
 			break;
 		case 710:
 			FriendManager.instance.SendTutorialEnd(TUTORIAL_STEP.ENCHANT, gameObject, "onSuccessEnchantTutorial");
 			AudioManager.PlaySFX("mission_reward", 0f);
 			break;
-		case 804:
+		case ConstTutorialStep.TS_COMPOSE_CHAR_CLICK_01:
 			TutorialOpenCharacterInfo(FriendManager.instance.GetMyCharacterData(CommonConst.ENCHANT_TUTORIAL_CSN_OFFSET));
 			break;
-		case 809:
+		case ConstTutorialStep.TS_COMPOSE_CLICK_START:
 			TutorialClickMixCharacter();
 			break;
-		case 811:
+		case ConstTutorialStep.TS_COMPOSE_COMPLETE:
 			FriendManager.instance.SendTutorialEnd(TUTORIAL_STEP.COMPOSE, gameObject, "onSuccessComposeTutorial");
 			AudioManager.PlaySFX("mission_reward", 0f);
 			break;
 		
-		case 2703:
+		case ConstTutorialStep.TS_EVOLVE_CLICK_CHARACTER:
 			TutorialOpenCharacterInfo(FriendManager.instance.GetMyCharacterData(CommonConst.ENCHANT_TUTORIAL_CSN_OFFSET));
 			break;
-		case 2704:
+		case ConstTutorialStep.TS_EVOLVE_CLICK_EVOLVE:
 			CharacterInfoManage.instance.SendMessage("RunEvolve");
 			break;
-		case 2714:
+		case ConstTutorialStep.TS_EVOLVE_COMPLETE:
 			FriendManager.instance.SendTutorialEnd(TUTORIAL_STEP.EVOLVE, gameObject, "onSuccessEvolveTutorial");
 			AudioManager.PlaySFX("mission_reward", 0f);
 			break;
@@ -1109,7 +1109,7 @@ public class ManageMain : MonoBehaviour, Monster.IEventListener
 
 	void CheckCanDoEnchantTutorial()
 	{
-		TutorialUI.Show(702, gameObject);
+		TutorialUI.Show(ConstTutorialStep.TS_ENCHANT_CHAR_CLICK, gameObject);
 	}
 
 	void SwitchToPrevScene()
