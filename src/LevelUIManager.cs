@@ -531,7 +531,7 @@ public class LevelUIManager : MonoBehaviour {
 					var player = LevelManager.instance.GetMyPlayerAI();
 					// 리더몬이 죽은 라운드라면 튜토리얼 띄우지 않음
 					if(player.IsDead() == false && player.IsReviveState() == false) {
-						TutorialUI.Show(1000, gameObject);
+						TutorialUI.Show(ConstTutorialStep.TS_INGAMETAG, gameObject);
 						FriendManager.instance.SetTutorialPlay(TUTORIAL_STEP.INGAMETAG);
 					}
 				}
@@ -2230,7 +2230,7 @@ public class LevelUIManager : MonoBehaviour {
 				// At level 0, before the extra dungeon tutorial ends, the virtual pad is forced
 				// on, which changes the skill index mapping in AddSkillButton.
 				TManager<GameConfig>.Instance.IsVirtualPad = 1;
-				TutorialUI.Show(619, this.gameObject);
+				TutorialUI.Show(ConstTutorialStep.TS_DUNGEON_SCENE_TOOLTIP, this.gameObject);
 			}
 		}
 	}	
