@@ -113,7 +113,7 @@ public class MyCharacterList : MonoBehaviour, IEventListener
 			{
 				// At this enchant-tutorial step the list returns to its start rather than
 				// scrolling to a selection.
-				if (FriendManager.instance.IsTutorialPlaying(TUTORIAL_STEP.ENCHANT) && null != TutorialUI.instance && TutorialDataManager.instance.currentStep == 702)
+				if (FriendManager.instance.IsTutorialPlaying(TUTORIAL_STEP.ENCHANT) && null != TutorialUI.instance && TutorialDataManager.instance.currentStep == ConstTutorialStep.TS_ENCHANT_CHAR_CLICK)
 				{
 					_grid.repositionNow = true;
 					_scrollView.ResetPosition();
