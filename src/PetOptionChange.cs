@@ -58,7 +58,7 @@ public class PetOptionChange : MyCharacterBaseInfo, Monster.IEventListener
 		UpdateUI();
 
 		// _objChangeBtn must hold at least four entries, one per skill slot.
-		for(int i = 0; i < 4; ++i)
+		for(int i = 0; i < MAXACTIVESKILL; ++i)
 		{
 			_objChangeBtn[i].SetActive(true);
 		}
