@@ -1006,7 +1006,7 @@ public class ChanceLandDataManager : IDataManager
         {
             for (int i = 0; i < mChanceLandInfo.buffs.Count; i++)
             {
-                if (mChanceLandInfo.buffs[i] == 0)
+                if (mChanceLandInfo.buffs[i] == (int)CHANCELAND_BUFF.ATK)
                 {
                     count++;
                 }
@@ -1027,7 +1027,7 @@ public class ChanceLandDataManager : IDataManager
         {
             for (int i = 0; i < mChanceLandInfo.buffs.Count; i++)
             {
-                if (mChanceLandInfo.buffs[i] == 1)
+                if (mChanceLandInfo.buffs[i] == (int)CHANCELAND_BUFF.DEF)
                 {
                     count++;
                 }
@@ -1048,7 +1048,7 @@ public class ChanceLandDataManager : IDataManager
         {
             for (int i = 0; i < mChanceLandInfo.buffs.Count; i++)
             {
-                if (mChanceLandInfo.buffs[i] == 2)
+                if (mChanceLandInfo.buffs[i] == (int)CHANCELAND_BUFF.HP)
                 {
                     count++;
                 }
