@@ -252,10 +252,10 @@ public class Projectile : MonoBehaviour
 			// Below HIGH quality the particle children are stripped from the effect.
 			if (TManager<GameConfig>.Instance.quality != GameConfig.Quality.HIGH || !this.IsShowCurrentSkillEffectPlayWithCheat())
 			{
-				NcParticleSystem[] componentsInChildren = projObj_.GetComponentsInChildren<NcParticleSystem>(includeInactive: true);
-				for (int i = 0; i < componentsInChildren.Length; i++)
+				NcParticleSystem[] particleSystems = projObj_.GetComponentsInChildren<NcParticleSystem>(includeInactive: true);
+				for (int i = 0; i < particleSystems.Length; i++)
 				{
-					UnityEngine.Object.Destroy(componentsInChildren[i].gameObject);
+					UnityEngine.Object.Destroy(particleSystems[i].gameObject);
 				}
 			}
 		}
@@ -311,10 +311,10 @@ public class Projectile : MonoBehaviour
 		destroyObj_ = CreateObject(data_.destroyPrefab);
 		if (TManager<GameConfig>.Instance.quality != GameConfig.Quality.HIGH || !this.IsShowCurrentSkillEffectPlayWithCheat())
 		{
-			NcParticleSystem[] componentsInChildren = destroyObj_.GetComponentsInChildren<NcParticleSystem>(includeInactive: true);
-			for (int i = 0; i < componentsInChildren.Length; i++)
+			NcParticleSystem[] particleSystems = destroyObj_.GetComponentsInChildren<NcParticleSystem>(includeInactive: true);
+			for (int i = 0; i < particleSystems.Length; i++)
 			{
-				UnityEngine.Object.Destroy(componentsInChildren[i].gameObject);
+				UnityEngine.Object.Destroy(particleSystems[i].gameObject);
 			}
 		}
 		destroyObj_.SetActive(value: false);
@@ -329,10 +329,10 @@ public class Projectile : MonoBehaviour
 		returnObj_ = CreateObject(data_.returnPrefab);
 		if (TManager<GameConfig>.Instance.quality != GameConfig.Quality.HIGH || !this.IsShowCurrentSkillEffectPlayWithCheat())
 		{
-			NcParticleSystem[] componentsInChildren = returnObj_.GetComponentsInChildren<NcParticleSystem>(includeInactive: true);
-			for (int i = 0; i < componentsInChildren.Length; i++)
+			NcParticleSystem[] particleSystems = returnObj_.GetComponentsInChildren<NcParticleSystem>(includeInactive: true);
+			for (int i = 0; i < particleSystems.Length; i++)
 			{
-				UnityEngine.Object.Destroy(componentsInChildren[i].gameObject);
+				UnityEngine.Object.Destroy(particleSystems[i].gameObject);
 			}
 		}
 		returnObj_.SetActive(value: false);
@@ -532,10 +532,10 @@ public class Projectile : MonoBehaviour
 	private GameObject CreateObject(GameObject prefab)
 	{
 		GameObject spawnedObj = Spawner.Spawn(prefab, Vector3.zero, Quaternion.identity);
-		NcAutoDestruct component = spawnedObj.GetComponent<NcAutoDestruct>();
-		if (null != component)
+		NcAutoDestruct autoDestruct = spawnedObj.GetComponent<NcAutoDestruct>();
+		if (null != autoDestruct)
 		{
-			component.isDestroy = true;
+			autoDestruct.isDestroy = true;
 		}
 		spawnedObj.transform.parent = transform_;
 		spawnedObj.transform.localPosition = Vector3.zero;
@@ -920,10 +920,10 @@ public class Projectile : MonoBehaviour
 		transform_.position = realPosition;
 		if (null != target_ && target_.activeSelf)
 		{
-			Unit component = target_.GetComponent<Unit>();
-			if (null != component)
+			Unit targetUnit = target_.GetComponent<Unit>();
+			if (null != targetUnit)
 			{
-				AI aI = component.AI;
+				AI aI = targetUnit.AI;
 				if (null != aI)
 				{
 					float targetRadius = 0f;
@@ -988,10 +988,10 @@ public class Projectile : MonoBehaviour
 		transform_.position = realPosition;
 		if (null != target_ && target_.activeSelf)
 		{
-			Unit component = target_.GetComponent<Unit>();
-			if (null != component)
+			Unit targetUnit = target_.GetComponent<Unit>();
+			if (null != targetUnit)
 			{
-				AI aI = component.AI;
+				AI aI = targetUnit.AI;
 				if (null != aI)
 				{
 					float targetRadius = 0f;
@@ -1037,7 +1037,7 @@ public class Projectile : MonoBehaviour
 	{
 		Vector3 current = realPosition;
 		Vector3 position = target_.transform.position;
-		Vector3 position2 = transform_.position;
+		Vector3 previousPosition = transform_.position;
 		if (data_.savedPosition)
 		{
 			position = targetPosition_;
@@ -1055,7 +1055,7 @@ public class Projectile : MonoBehaviour
 		}
 		else
 		{
-			Vector3 moveDirection = finalPosition - position2;
+			Vector3 moveDirection = finalPosition - previousPosition;
 			// The projectile faces its travel direction only if it actually moved.
 			if (Vector3.zero != moveDirection)
 			{
@@ -1274,9 +1274,9 @@ public class Projectile : MonoBehaviour
 		if (selfHitDestroy && target_ == hitter_)
 		{
 			Vector3 position = transform_.position;
-			Vector3 position2 = target_.transform.position;
-			position.y = (position2.y = 0f);
-			if ((position - position2).sqrMagnitude < 0.01f)
+			Vector3 casterPosition = target_.transform.position;
+			position.y = (casterPosition.y = 0f);
+			if ((position - casterPosition).sqrMagnitude < 0.01f)
 			{
 				hitDestroy = true;
 			}
@@ -1435,7 +1435,7 @@ public class Projectile : MonoBehaviour
 		}
 		Vector3 handOffPosition = return_position;
 		Vector3 position = hitter_.transform.position;
-		Vector3 position2 = returnObj_.transform.position;
+		Vector3 returnObjPosition = returnObj_.transform.position;
 		position.y = handOffPosition.y;
 		if (data.r_time > 0f)
 		{
@@ -1449,10 +1449,10 @@ public class Projectile : MonoBehaviour
 			realPosition = Vector3.MoveTowards(realPosition, position, data.r_speed * Time.deltaTime);
 		}
 		returnObj_.transform.position = realPosition;
-		returnObj_.transform.rotation = Quaternion.LookRotation(realPosition - position2);
+		returnObj_.transform.rotation = Quaternion.LookRotation(realPosition - returnObjPosition);
 		// Hidden once within about 0.32 units of the caster (squared 0.1), measured before this
 		// frame's move.
-		if ((position2 - position).sqrMagnitude < 0.1f)
+		if ((returnObjPosition - position).sqrMagnitude < 0.1f)
 		{
 			returnObj_.SetActive(value: false);
 		}
@@ -1463,10 +1463,10 @@ public class Projectile : MonoBehaviour
 		// Chase triggers must be unregistered before the object is destroyed.
 		if (data_.trigger && (data_.casterChase || data_.targetChase))
 		{
-			BuffTrigger component = GetComponent<BuffTrigger>();
-			if ((bool)component && TManager<ChaseBuffTriggerManager>.IsCreate())
+			BuffTrigger buffTrigger = GetComponent<BuffTrigger>();
+			if ((bool)buffTrigger && TManager<ChaseBuffTriggerManager>.IsCreate())
 			{
-				TManager<ChaseBuffTriggerManager>.Instance.RemoveTrigger(component.chaseAI);
+				TManager<ChaseBuffTriggerManager>.Instance.RemoveTrigger(buffTrigger.chaseAI);
 			}
 		}
 		UnityEngine.Object.Destroy(base.gameObject);
@@ -1495,11 +1495,11 @@ public class Projectile : MonoBehaviour
 			if (!aI2.IsDead())
 			{
 				Vector3 position = GetPosition();
-				Vector3 position2 = aI2.GetPosition();
+				Vector3 targetPosition = aI2.GetPosition();
 				AI aI3 = aI2;
 				float nearestSqrDistance = float.PositiveInfinity;
-				position.y = (position2.y = 0f);
-				float sqrDistance = (position - position2).sqrMagnitude;
+				position.y = (targetPosition.y = 0f);
+				float sqrDistance = (position - targetPosition).sqrMagnitude;
 				if (!aI2.ignore_targeting)
 				{
 					// Targets that ignore targeting can still be hit through their attached parts.
@@ -1513,8 +1513,8 @@ public class Projectile : MonoBehaviour
 						AI aI4 = aI2.attachInfoList[j].ai;
 						if (null != aI4 && !aI4.ignore_targeting)
 						{
-							position2 = aI2.attachInfoList[j].ai.GetPosition();
-							sqrDistance = (position - position2).sqrMagnitude;
+							targetPosition = aI2.attachInfoList[j].ai.GetPosition();
+							sqrDistance = (position - targetPosition).sqrMagnitude;
 							if (sqrDistance <= nearestSqrDistance)
 							{
 								nearestSqrDistance = sqrDistance;
@@ -1595,9 +1595,9 @@ public class Projectile : MonoBehaviour
 		if (!ai.IsDead() && !ai.ignore_targeting)
 		{
 			Vector3 position = GetPosition();
-			Vector3 position2 = ai.GetPosition();
-			position.y = (position2.y = 0f);
-			float sqrMagnitude = (position - position2).sqrMagnitude;
+			Vector3 targetPosition = ai.GetPosition();
+			position.y = (targetPosition.y = 0f);
+			float sqrMagnitude = (position - targetPosition).sqrMagnitude;
 			if (sqrMagnitude <= range * range)
 			{
 				if (hitData_.multiTargetRange <= 0f)
@@ -1716,10 +1716,10 @@ public class Projectile : MonoBehaviour
 		if (result == null && null != target_ && target_.activeSelf)
 		{
 			AI aI4 = null;
-			Unit component = target_.GetComponent<Unit>();
-			if (null != component)
+			Unit targetUnit = target_.GetComponent<Unit>();
+			if (null != targetUnit)
 			{
-				aI4 = component.AI;
+				aI4 = targetUnit.AI;
 			}
 			if (null != aI4 && !aI4.IsDead())
 			{
