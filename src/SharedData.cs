@@ -768,35 +768,35 @@ public class SharedData
 		{
 			// Notes whose _usn is 1 are pinned above all others. Within each group, a larger _nsn
 			// sorts first as the more recent note.
-			_chatReceiveNoteList.Sort((value1, value2) =>
+			_chatReceiveNoteList.Sort((noteA, noteB) =>
 				{
-					if (value1._usn != value2._usn)
+					if (noteA._usn != noteB._usn)
 					{
-						if (1 == value1._usn)
+						if (1 == noteA._usn)
 						{
 							return -1;
 						}
-						else if (1 == value2._usn)
+						else if (1 == noteB._usn)
 						{
 							return 1;
 						}
 					}
 
 					// 최근 순
-					return value2._nsn.CompareTo(value1._nsn);
+					return noteB._nsn.CompareTo(noteA._nsn);
 				});
 		}
 		else
 		{
-			_chatReceiveNoteList.Sort((value1, value2) =>
+			_chatReceiveNoteList.Sort((noteA, noteB) =>
 			{
-				if (value1._usn != value2._usn)
+				if (noteA._usn != noteB._usn)
 				{
-					if (1 == value1._usn)
+					if (1 == noteA._usn)
 					{
 						return -1;
 					}
-					else if (1 == value2._usn)
+					else if (1 == noteB._usn)
 					{
 						return 1;
 					}
@@ -804,16 +804,16 @@ public class SharedData
 
 				// Nicknames decide the order only when both are non-empty. Otherwise, and on equal
 				// names, the newer _nsn comes first.
-				if ( !string.IsNullOrEmpty(value1._nickname) && !string.IsNullOrEmpty(value2._nickname))
+				if ( !string.IsNullOrEmpty(noteA._nickname) && !string.IsNullOrEmpty(noteB._nickname))
 				{
-					int strComp = value1._nickname.CompareTo(value2._nickname);
+					int strComp = noteA._nickname.CompareTo(noteB._nickname);
 					if (0 != strComp)
 					{
 						return strComp;
 					}
 				}
 				
-				return value2._nsn.CompareTo(value1._nsn);
+				return noteB._nsn.CompareTo(noteA._nsn);
 			});
 		}
 	}
@@ -866,21 +866,21 @@ public class SharedData
 	{
 		if (a_sortType == E_CHAT_SORT_TYPE.DATE)
 		{
-			_chatSendNoteList.Sort((value1, value2) =>
+			_chatSendNoteList.Sort((noteA, noteB) =>
 			{
 				// 최근 순
-				return value2._nsn.CompareTo(value1._nsn);
+				return noteB._nsn.CompareTo(noteA._nsn);
 			});
 		}
 		else
 		{
 			// Ordered by nickname, with equal names broken by newest _nsn first.
-			_chatSendNoteList.Sort((value1, value2) =>
+			_chatSendNoteList.Sort((noteA, noteB) =>
 			{
-				int strComp = value1._nickname.CompareTo(value2._nickname);
+				int strComp = noteA._nickname.CompareTo(noteB._nickname);
 				if (0 == strComp)
 				{
-					strComp = value2._nsn.CompareTo(value1._nsn);
+					strComp = noteB._nsn.CompareTo(noteA._nsn);
 				}
 				return strComp;
 			});
