@@ -228,15 +228,15 @@ namespace GuildBattle
             }
             else
             {
-                CharacterData characterData2 = this._deckInfo.GetCharacterData(0, existingIndex);
+                CharacterData existingCharacter = this._deckInfo.GetCharacterData(0, existingIndex);
                 // The character is already in another slot, so the two slots swap. For example,
                 // deck [A, B, empty] with B dropped on slot 3 becomes [A, empty, B].
                 if (existingIndex != joinSlotIndex)
                 {
-                    CharacterData characterData3 = this._deckInfo.GetCharacterData(0, joinSlotIndex);
-                    this._deckInfo.SetCharacterData(0, existingIndex, characterData3);
+                    CharacterData joinSlotCharacter = this._deckInfo.GetCharacterData(0, joinSlotIndex);
+                    this._deckInfo.SetCharacterData(0, existingIndex, joinSlotCharacter);
                     // A different csn of the same character replaces the one already in the deck.
-                    if (this._selectedCharacter.csn != characterData2.csn)
+                    if (this._selectedCharacter.csn != existingCharacter.csn)
                     {
                         this._deckInfo.SetCharacterData(0, joinSlotIndex, this._selectedCharacter);
                     }
@@ -244,14 +244,14 @@ namespace GuildBattle
                     {
                         // Same csn, so the existing deck entry moves rather than the fresh
                         // selection.
-                        this._deckInfo.SetCharacterData(0, joinSlotIndex, characterData2);
+                        this._deckInfo.SetCharacterData(0, joinSlotIndex, existingCharacter);
                     }
-                    characterData2 = this._deckInfo.GetCharacterData(0, existingIndex);
-                    this._arrMyGuildBattleCharacterTacticSlots[existingIndex].SetData(ref characterData2);
-                    characterData3 = this._deckInfo.GetCharacterData(0, joinSlotIndex);
-                    this._arrMyGuildBattleCharacterTacticSlots[joinSlotIndex].SetData(ref characterData3);
+                    existingCharacter = this._deckInfo.GetCharacterData(0, existingIndex);
+                    this._arrMyGuildBattleCharacterTacticSlots[existingIndex].SetData(ref existingCharacter);
+                    joinSlotCharacter = this._deckInfo.GetCharacterData(0, joinSlotIndex);
+                    this._arrMyGuildBattleCharacterTacticSlots[joinSlotIndex].SetData(ref joinSlotCharacter);
                 }
-                else if (existingIndex == joinSlotIndex && characterData2.csn != this._selectedCharacter.csn)
+                else if (existingIndex == joinSlotIndex && existingCharacter.csn != this._selectedCharacter.csn)
                 {
                     this._deckInfo.SetCharacterData(0, joinSlotIndex, this._selectedCharacter);
                     this._arrMyGuildBattleCharacterTacticSlots[joinSlotIndex].SetData(ref this._selectedCharacter);
@@ -402,9 +402,9 @@ namespace GuildBattle
                             // This runs before slot i is rewritten and removes later slots in the
                             // same evolve tree, so the lower slot wins.
                             this.CheckSameEvolveCharacter(characterData.character, i);
-                            CharacterData characterData2 = characterData.Clone() as CharacterData;
-                            characterData2.strategyTypeGuildBattle = deckData.strategyTypeGuildBattle;
-                            this._deckInfo.SetCharacterData(0, i, characterData2);
+                            CharacterData rosterClone = characterData.Clone() as CharacterData;
+                            rosterClone.strategyTypeGuildBattle = deckData.strategyTypeGuildBattle;
+                            this._deckInfo.SetCharacterData(0, i, rosterClone);
                         }
                         else
                         {
