@@ -356,8 +356,8 @@ public class TrainingEquipStepUpPopup : AbstractPopupUI<TrainingEquipStepUpPopup
     void UpdateDanUpText(ref List<EquipTrainingData> list, ref UILabel label, ref UILabel lablestatic)
     {
         string strText = string.Empty;
-        float value0 = 0;
-		int value1 = 0;
+        float abilValue = 0;
+		int abilType = 0;
 
         // If several entries match, the last one wins. If none match, the name key ends in 0 and
         // the value shows "0".
@@ -366,12 +366,12 @@ public class TrainingEquipStepUpPopup : AbstractPopupUI<TrainingEquipStepUpPopup
             EquipTrainingData data = list[i];
             if (data != null && data.training_type == TRAING_EQUIP_TYPE.TYPE_DAN_UP)
             {
-                value0 = data.value1;
-				value1 = data.type1;
+                abilValue = data.value1;
+				abilType = data.type1;
             }
         }
-		lablestatic.text = Localization.Localize("EQUIPABIL_NAME_" + value1);
-		label.text = value0.ToString() ;
+		lablestatic.text = Localization.Localize("EQUIPABIL_NAME_" + abilType);
+		label.text = abilValue.ToString() ;
     }
 
 
