@@ -273,8 +273,8 @@ public class ShopBuyPopup : AbstractPopupUI<ShopBuyPopup>, IEscapeListener
 
 			m_labelPrice.text = priceString;
 			List<MyPriceListData> moneyList = new List<MyPriceListData>();
-			MyPriceListData data1 = new MyPriceListData(productData.buy_type, productData.buy_id);
-			moneyList.Add(data1);
+			MyPriceListData buyMoney = new MyPriceListData(productData.buy_type, productData.buy_id);
+			moneyList.Add(buyMoney);
 			m_priceList.SetPriceList(moneyList);
 
 			m_buyButtonLabel.text = Localization.Localize("LOBBY_EXCHANGE_SHOP4");
@@ -725,9 +725,9 @@ public class ShopBuyPopup : AbstractPopupUI<ShopBuyPopup>, IEscapeListener
         if (null != m_priceList && m_data.isGuildEatItem())
         {
             List<MyPriceListData> moneyList = new List<MyPriceListData>();
-            MyPriceListData data1 = new MyPriceListData(REWARD_TYPE.CASH, 0);
-            MyPriceListData data2 = new MyPriceListData(REWARD_TYPE.RUBY, 0);
-            moneyList.Add(data1); moneyList.Add(data2);
+            MyPriceListData cashMoney = new MyPriceListData(REWARD_TYPE.CASH, 0);
+            MyPriceListData rubyMoney = new MyPriceListData(REWARD_TYPE.RUBY, 0);
+            moneyList.Add(cashMoney); moneyList.Add(rubyMoney);
             m_priceList.SetPriceList(moneyList);
         }
 
