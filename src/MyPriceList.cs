@@ -56,8 +56,8 @@ public class MyPriceList : MonoBehaviour
 				continue;
 			}
 			GameObject rowObject = Object.Instantiate(_prefab) as GameObject;
-			MyPriceItem component = rowObject.GetComponent<MyPriceItem>();
-			if (component == null)
+			MyPriceItem priceItem = rowObject.GetComponent<MyPriceItem>();
+			if (priceItem == null)
 			{
 				Object.Destroy(rowObject);
 				continue;
@@ -66,8 +66,8 @@ public class MyPriceList : MonoBehaviour
 			// Rows stack by index. With the default offset, row 2 sits at y = -66.
 			rowObject.transform.localPosition = new Vector3(0f, (float)j * _offset);
 			rowObject.transform.localScale = Vector3.one;
-			component.SetType(dataList[j]);
-			_list.Add(component);
+			priceItem.SetType(dataList[j]);
+			_list.Add(priceItem);
 		}
 	}
 
