@@ -392,8 +392,8 @@ public class TeamAdd : MonoBehaviour
 			}
 			if (data.step == ConstTutorialStep.TEAMADD_TAB_WRITE_NAME)
 			{
-				Vector3 localPosition2 = new Vector3(-40f, 159f, 0f);
-				TutorialUI.instance.arrow.transform.localPosition = localPosition2;
+				Vector3 arrowPosition = new Vector3(-40f, 159f, 0f);
+				TutorialUI.instance.arrow.transform.localPosition = arrowPosition;
 			}
 		}
 	}
