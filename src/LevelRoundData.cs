@@ -1975,8 +1975,8 @@ public class LevelRoundData : MonoBehaviour
             else if (!forAI && roundDataList[currentLevel][npcDataCountRound].npcData.Count > npcDataSetCount + 1 && roundDataList[currentLevel][npcDataCountRound].npcData[npcDataSetCount + 1].trigger == trigNo)
             {
                 ++npcDataSetCount;
-                NpcData data1 = roundDataList[currentLevel][npcDataCountRound].npcData[npcDataSetCount];
-                NpcDataSet(data1);
+                NpcData triggeredNpc = roundDataList[currentLevel][npcDataCountRound].npcData[npcDataSetCount];
+                NpcDataSet(triggeredNpc);
             }
         }
     }
