@@ -217,13 +217,13 @@ namespace GuildBattle
         /// </summary>
         private void UpdatePosition()
         {
-            UIPanel componentInChildren = base.GetComponentInChildren<UIPanel>();
+            UIPanel childPanel = base.GetComponentInChildren<UIPanel>();
             if (this._anchorTransform != null)
             {
-                componentInChildren.cachedTransform.localPosition = this._anchorTransform.localPosition;
+                childPanel.cachedTransform.localPosition = this._anchorTransform.localPosition;
                 return;
             }
-            componentInChildren.cachedTransform.localPosition = this._anchorPosition;
+            childPanel.cachedTransform.localPosition = this._anchorPosition;
         }
 
         private void UpdateUI()
