@@ -56,9 +56,9 @@ public class ChatBlockList : AbstractPopupUI<ChatBlockList>, IEscapeListener {
 		}
 		
 		// Entries are sorted by nickname with CompareTo.
-		data.Sort(delegate(object value1, object value2){
-			stChatBlockList d1 = (stChatBlockList)value1;
-			stChatBlockList d2 = (stChatBlockList)value2;
+		data.Sort(delegate(object entryA, object entryB){
+			stChatBlockList d1 = (stChatBlockList)entryA;
+			stChatBlockList d2 = (stChatBlockList)entryB;
 			return d1._nickname.CompareTo(d2._nickname);
 		});
 
