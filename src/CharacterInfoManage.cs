@@ -3179,10 +3179,10 @@ public class CharacterInfoManage : MonoBehaviour, Monster.IEventListener, IEscap
 	private void ShowLockStateNotice(bool locked)
 	{
 		_gameObjLockStateNotice.SetActive(true);
-		var uiLabel = _gameObjLockStateNotice.GetComponentInChildren<UILabel>();
-		if (uiLabel != null)
+		var noticeLabel = _gameObjLockStateNotice.GetComponentInChildren<UILabel>();
+		if (noticeLabel != null)
 		{
-			uiLabel.text = Localization.instance.Get(locked ? "CHARACTER_LOCK01" : "CHARACTER_LOCK02");
+			noticeLabel.text = Localization.instance.Get(locked ? "CHARACTER_LOCK01" : "CHARACTER_LOCK02");
 		}
 		TweenAlpha tweenAlpha = _gameObjLockStateNotice.GetComponent<TweenAlpha>();
 		if (tweenAlpha != null)
