@@ -215,9 +215,9 @@ public class WeaponHistoryDesc : MonoBehaviour, Monster.IEventListener
 				if (_wearConditionLvList.Count > 0)
 				{
 					_wearConditionLvList.Sort(
-						delegate(stData value1, stData value2)
+						delegate(stData conditionA, stData conditionB)
 						{
-							return value1._limitLv.CompareTo(value2._limitLv);
+							return conditionA._limitLv.CompareTo(conditionB._limitLv);
 						}
 					);
 					// -1 updates only the label and does not reload an item.
