@@ -455,66 +455,66 @@ public partial class CommonUtil
 			{
 				// All three slots must hold data, because each one is dereferenced without a null
 				// check.
-				CharacterData data1 = FriendManager.instance.GetMyCharacterDataBySlotIndex(1);
-				CharacterData data2 = FriendManager.instance.GetMyCharacterDataBySlotIndex(2);
-				CharacterData data3 = FriendManager.instance.GetMyCharacterDataBySlotIndex(3);
+				CharacterData slot1Data = FriendManager.instance.GetMyCharacterDataBySlotIndex(1);
+				CharacterData slot2Data = FriendManager.instance.GetMyCharacterDataBySlotIndex(2);
+				CharacterData slot3Data = FriendManager.instance.GetMyCharacterDataBySlotIndex(3);
 
-				sb.Append("&s1btype=").Append((int)data1.strategyType);
-				sb.Append("&s1ctype=").Append(data1.character);
-				sb.Append("&s1lv=").Append(data1.level);
-				sb.Append("&s1maxlv=").Append(data1.maxLevel);
-				sb.Append("&s1costumeid=").Append(data1.skinIdx);
-				sb.Append("&s1costume_grade=").Append(data1.skin_grade);
-				sb.Append("&s1elv=").Append(data1.enchant_lv);
+				sb.Append("&s1btype=").Append((int)slot1Data.strategyType);
+				sb.Append("&s1ctype=").Append(slot1Data.character);
+				sb.Append("&s1lv=").Append(slot1Data.level);
+				sb.Append("&s1maxlv=").Append(slot1Data.maxLevel);
+				sb.Append("&s1costumeid=").Append(slot1Data.skinIdx);
+				sb.Append("&s1costume_grade=").Append(slot1Data.skin_grade);
+				sb.Append("&s1elv=").Append(slot1Data.enchant_lv);
 
-				sb.Append("&s2btype=").Append((int)data2.strategyType);
-				sb.Append("&s2ctype=").Append(data2.character);
-				sb.Append("&s2lv=").Append(data2.level);
-				sb.Append("&s2maxlv=").Append(data2.maxLevel);
-				sb.Append("&s2costumeid=").Append(data2.skinIdx);
-				sb.Append("&s2costume_grade=").Append(data2.skin_grade);
-				sb.Append("&s2elv=").Append(data2.enchant_lv);
+				sb.Append("&s2btype=").Append((int)slot2Data.strategyType);
+				sb.Append("&s2ctype=").Append(slot2Data.character);
+				sb.Append("&s2lv=").Append(slot2Data.level);
+				sb.Append("&s2maxlv=").Append(slot2Data.maxLevel);
+				sb.Append("&s2costumeid=").Append(slot2Data.skinIdx);
+				sb.Append("&s2costume_grade=").Append(slot2Data.skin_grade);
+				sb.Append("&s2elv=").Append(slot2Data.enchant_lv);
 
-				sb.Append("&s3btype=").Append((int)data3.strategyType);
-				sb.Append("&s3ctype=").Append(data3.character);
-				sb.Append("&s3lv=").Append(data3.level);
-				sb.Append("&s3maxlv=").Append(data3.maxLevel);
-				sb.Append("&s3costumeid=").Append(data3.skinIdx);
-				sb.Append("&s3costume_grade=").Append(data3.skin_grade);
-				sb.Append("&s3elv=").Append(data3.enchant_lv);
+				sb.Append("&s3btype=").Append((int)slot3Data.strategyType);
+				sb.Append("&s3ctype=").Append(slot3Data.character);
+				sb.Append("&s3lv=").Append(slot3Data.level);
+				sb.Append("&s3maxlv=").Append(slot3Data.maxLevel);
+				sb.Append("&s3costumeid=").Append(slot3Data.skinIdx);
+				sb.Append("&s3costume_grade=").Append(slot3Data.skin_grade);
+				sb.Append("&s3elv=").Append(slot3Data.enchant_lv);
 
-				sb.Append("&s1item1=").Append(data1.weapon_item_id);
-				sb.Append("&s1item2=").Append(data1.armor_item_id);
-				sb.Append("&s1item3=").Append(data1.necklace_item_id);
-				sb.Append("&s1item4=").Append(data1.ring_item_id);
-				sb.Append("&s1item5=").Append(data1.orb_item_id);
+				sb.Append("&s1item1=").Append(slot1Data.weapon_item_id);
+				sb.Append("&s1item2=").Append(slot1Data.armor_item_id);
+				sb.Append("&s1item3=").Append(slot1Data.necklace_item_id);
+				sb.Append("&s1item4=").Append(slot1Data.ring_item_id);
+				sb.Append("&s1item5=").Append(slot1Data.orb_item_id);
 
-				sb.Append("&s2item1=").Append(data2.weapon_item_id);
-				sb.Append("&s2item2=").Append(data2.armor_item_id);
-				sb.Append("&s2item3=").Append(data2.necklace_item_id);
-				sb.Append("&s2item4=").Append(data2.ring_item_id);
-				sb.Append("&s2item5=").Append(data2.orb_item_id);
+				sb.Append("&s2item1=").Append(slot2Data.weapon_item_id);
+				sb.Append("&s2item2=").Append(slot2Data.armor_item_id);
+				sb.Append("&s2item3=").Append(slot2Data.necklace_item_id);
+				sb.Append("&s2item4=").Append(slot2Data.ring_item_id);
+				sb.Append("&s2item5=").Append(slot2Data.orb_item_id);
 
-				sb.Append("&s3item1=").Append(data3.weapon_item_id);
-				sb.Append("&s3item2=").Append(data3.armor_item_id);
-				sb.Append("&s3item3=").Append(data3.necklace_item_id);
-				sb.Append("&s3item4=").Append(data3.ring_item_id);
-				sb.Append("&s3item5=").Append(data3.orb_item_id);
+				sb.Append("&s3item1=").Append(slot3Data.weapon_item_id);
+				sb.Append("&s3item2=").Append(slot3Data.armor_item_id);
+				sb.Append("&s3item3=").Append(slot3Data.necklace_item_id);
+				sb.Append("&s3item4=").Append(slot3Data.ring_item_id);
+				sb.Append("&s3item5=").Append(slot3Data.orb_item_id);
 
-				sb.Append("&s1skill=").Append(data1.skillChange);
-				sb.Append("&s2skill=").Append(data2.skillChange);
-				sb.Append("&s3skill=").Append(data3.skillChange);
+				sb.Append("&s1skill=").Append(slot1Data.skillChange);
+				sb.Append("&s2skill=").Append(slot2Data.skillChange);
+				sb.Append("&s3skill=").Append(slot3Data.skillChange);
 
 				// The five item enchant levels are sent as one value from Int5ToLong1, in the
 				// order weapon, armor, necklace, ring, orb.
-				sb.Append("&s1itemelv=").Append(Int5ToLong1(data1.weapon_enchant_lv, data1.armor_enchant_lv, data1.necklace_enchant_lv, data1.ring_enchant_lv, data1.orb_enchant_lv));
-				sb.Append("&s2itemelv=").Append(Int5ToLong1(data2.weapon_enchant_lv, data2.armor_enchant_lv, data2.necklace_enchant_lv, data2.ring_enchant_lv, data2.orb_enchant_lv));
-				sb.Append("&s3itemelv=").Append(Int5ToLong1(data3.weapon_enchant_lv, data3.armor_enchant_lv, data3.necklace_enchant_lv, data3.ring_enchant_lv, data3.orb_enchant_lv));
+				sb.Append("&s1itemelv=").Append(Int5ToLong1(slot1Data.weapon_enchant_lv, slot1Data.armor_enchant_lv, slot1Data.necklace_enchant_lv, slot1Data.ring_enchant_lv, slot1Data.orb_enchant_lv));
+				sb.Append("&s2itemelv=").Append(Int5ToLong1(slot2Data.weapon_enchant_lv, slot2Data.armor_enchant_lv, slot2Data.necklace_enchant_lv, slot2Data.ring_enchant_lv, slot2Data.orb_enchant_lv));
+				sb.Append("&s3itemelv=").Append(Int5ToLong1(slot3Data.weapon_enchant_lv, slot3Data.armor_enchant_lv, slot3Data.necklace_enchant_lv, slot3Data.ring_enchant_lv, slot3Data.orb_enchant_lv));
 
                 //0724 체인지파트너 추가
-                sb.Append("&s1strategy=").Append((int)data1.strategyType);
-                sb.Append("&s2strategy=").Append((int)data2.strategyType);
-                sb.Append("&s3strategy=").Append((int)data3.strategyType);
+                sb.Append("&s1strategy=").Append((int)slot1Data.strategyType);
+                sb.Append("&s2strategy=").Append((int)slot2Data.strategyType);
+                sb.Append("&s3strategy=").Append((int)slot3Data.strategyType);
 
                 //0803 영혼석
                 int[] soulID = new int[5];
@@ -522,9 +522,9 @@ public partial class CommonUtil
                 int[] soulOptionType = new int[5];
                 int[] soulOptionVal = new int[5];
 
-                for (int i = 0; i < data1.GetEpuipedSoulStoneCount(); i++)
+                for (int i = 0; i < slot1Data.GetEpuipedSoulStoneCount(); i++)
                 {
-                    SoulStone soul = data1.GetEpuipedSoulStone(i);
+                    SoulStone soul = slot1Data.GetEpuipedSoulStone(i);
                     if (soul != null)
                     {
                         soulID[i] = soul.item_id;
@@ -546,9 +546,9 @@ public partial class CommonUtil
                 Array.Clear(soulOptionType, 0, soulOptionType.Length);
                 Array.Clear(soulOptionVal, 0, soulOptionVal.Length);
 
-                for (int i = 0; i < data2.GetEpuipedSoulStoneCount(); i++)
+                for (int i = 0; i < slot2Data.GetEpuipedSoulStoneCount(); i++)
                 {
-                    SoulStone soul = data2.GetEpuipedSoulStone(i);
+                    SoulStone soul = slot2Data.GetEpuipedSoulStone(i);
                     if (soul != null)
                     {
                         soulID[i] = soul.item_id;
@@ -568,9 +568,9 @@ public partial class CommonUtil
                 Array.Clear(soulOptionType, 0, soulOptionType.Length);
                 Array.Clear(soulOptionVal, 0, soulOptionVal.Length);
 
-                for (int i = 0; i < data3.GetEpuipedSoulStoneCount(); i++)
+                for (int i = 0; i < slot3Data.GetEpuipedSoulStoneCount(); i++)
                 {
-                    SoulStone soul = data3.GetEpuipedSoulStone(i);
+                    SoulStone soul = slot3Data.GetEpuipedSoulStone(i);
                     if (soul != null)
                     {
                         soulID[i] = soul.item_id;
