@@ -11,11 +11,11 @@ public partial class CommonUtil
     /// </summary>
     public static void ParseBattleCharacterInfo(string a_data, ref CharacterData character, bool isAblityData = false)
     {
-        int item0 = 0;
-        int item1 = 0;
-        int item2 = 0;
-        int item3 = 0;
-        int item4 = 0;
+        int weaponEnchantLv = 0;
+        int armorEnchantLv = 0;
+        int necklaceEnchantLv = 0;
+        int ringEnchantLv = 0;
+        int orbEnchantLv = 0;
 
         int[] iEnchantLv = new int[5];
 
@@ -97,12 +97,12 @@ public partial class CommonUtil
                 {
                     // Unpacks one long into five enchant levels in the order weapon, armor,
                     // necklace, ring, orb.
-                    Long1ToInt5(JsonUtil.GetValueLong(reader), out item0, out item1, out item2, out item3, out item4);
-                    character.weapon_enchant_lv = item0;
-                    character.armor_enchant_lv = item1;
-                    character.necklace_enchant_lv = item2;
-                    character.ring_enchant_lv = item3;
-                    character.orb_enchant_lv = item4;
+                    Long1ToInt5(JsonUtil.GetValueLong(reader), out weaponEnchantLv, out armorEnchantLv, out necklaceEnchantLv, out ringEnchantLv, out orbEnchantLv);
+                    character.weapon_enchant_lv = weaponEnchantLv;
+                    character.armor_enchant_lv = armorEnchantLv;
+                    character.necklace_enchant_lv = necklaceEnchantLv;
+                    character.ring_enchant_lv = ringEnchantLv;
+                    character.orb_enchant_lv = orbEnchantLv;
                 }
                 else if (JsonUtil.IsPropertyName(reader, "item1"))
                 {
