@@ -413,34 +413,34 @@ public partial class CommonUtil
             return true;
 
         var myData = FriendManager.instance.GetMyCharacterData(SharedData.myCsn);
-        var data0 = FriendManager.instance.GetMyCharacterData(SharedData.slot[0].get());
-        var data1 = FriendManager.instance.GetMyCharacterData(SharedData.slot[1].get());
+        var slot0Data = FriendManager.instance.GetMyCharacterData(SharedData.slot[0].get());
+        var slot1Data = FriendManager.instance.GetMyCharacterData(SharedData.slot[1].get());
 
-        if (myData.character == data0.character)
+        if (myData.character == slot0Data.character)
             return true;
 
-        if (myData.character == data1.character)
+        if (myData.character == slot1Data.character)
             return true;
 
-        if (data0.character == data1.character)
+        if (slot0Data.character == slot1Data.character)
             return true;
 
         if (myData.enchant_lv > 5)
             return true;
 
-        if (data0.enchant_lv > 5)
+        if (slot0Data.enchant_lv > 5)
             return true;
 
-        if (data1.enchant_lv > 5)
+        if (slot1Data.enchant_lv > 5)
             return true;
 
         if (myData.level > 30)
             return true;
 
-        if (data0.level > 30)
+        if (slot0Data.level > 30)
             return true;
 
-        if (data1.level > 30)
+        if (slot1Data.level > 30)
             return true;
         
         return false;
