@@ -394,27 +394,27 @@ public class EventBingoPopup :  AbstractPopupUI <EventBingoPopup> , IEscapeListe
 	/// </summary>
 	private List<int> BingoLineEffect(int num)
 	{
-		int value1 = (num - 1) / 5;
+		int line = (num - 1) / 5;
 		int count = 0;	
-		for (int index = value1 * 5; index < value1 * 5 + 5; index ++) 
+		for (int index = line * 5; index < line * 5 + 5; index ++) 
 		{
 			if( m_isOpenBingo[index] == true)
 			{
 				count++;
 				if( count == 5)
 				{
-					int stampNumber = value1 + 2;
-					m_bingoLineEffect[value1].gameObject.SetActive(true);
-					m_bingoLineEffect [ value1 ].Play ();
-					m_horiVer.Add(value1);
+					int stampNumber = line + 2;
+					m_bingoLineEffect[line].gameObject.SetActive(true);
+					m_bingoLineEffect [ line ].Play ();
+					m_horiVer.Add(line);
 					m_rewardItemStamp[stampNumber-1].SetActive(true);
 				}
 			}
 		}
 		count = 0;
 
-		value1 = (num - 1) % 5;
-		for (int i = value1; i < m_isOpenBingo.Length; i += 5) 
+		line = (num - 1) % 5;
+		for (int i = line; i < m_isOpenBingo.Length; i += 5) 
 		{
 			if( m_isOpenBingo[i] == true)
 			{
@@ -422,10 +422,10 @@ public class EventBingoPopup :  AbstractPopupUI <EventBingoPopup> , IEscapeListe
 				if( count == 5)
 				{		
 					int stampNumber = 0;
-					value1 += 5;
-					m_bingoLineEffect[value1].gameObject.SetActive(true);
-					m_bingoLineEffect [ value1 ].Play ();
-					switch(value1)
+					line += 5;
+					m_bingoLineEffect[line].gameObject.SetActive(true);
+					m_bingoLineEffect [ line ].Play ();
+					switch(line)
 					{
 					case 5:
 						stampNumber = 12;
@@ -443,7 +443,7 @@ public class EventBingoPopup :  AbstractPopupUI <EventBingoPopup> , IEscapeListe
 						stampNumber = 8;
 						break;
 					}
-					m_horiVer.Add(value1);
+					m_horiVer.Add(line);
 					m_rewardItemStamp[stampNumber-1].SetActive(true);
 				}
 			}	
