@@ -3777,8 +3777,8 @@ public class BuffManager : IComponentBase
     /// </summary>
     private void AddImmuneList( string immuneList, HashSet<BuffType> immuneTable )
     {
-        string[] strArray = { "," };
-        string[] result = immuneList.Split( strArray, System.StringSplitOptions.RemoveEmptyEntries );
+        string[] separators = { "," };
+        string[] result = immuneList.Split( separators, System.StringSplitOptions.RemoveEmptyEntries );
 
         for ( int i = 0, max = result.Length; i < max; i++ )
         {
@@ -3792,8 +3792,8 @@ public class BuffManager : IComponentBase
 
     private void RemoveImmuneList( string immuneList, HashSet<BuffType> immuneTable )
     {
-        string[] strArray = { "," };
-        string[] result = immuneList.Split( strArray, System.StringSplitOptions.RemoveEmptyEntries );
+        string[] separators = { "," };
+        string[] result = immuneList.Split( separators, System.StringSplitOptions.RemoveEmptyEntries );
 
         for ( int i = 0, max = result.Length; i < max; i++ )
         {
@@ -3806,8 +3806,8 @@ public class BuffManager : IComponentBase
     /// </summary>
     private void AddResistCleanseTable( string buffTypeString )
     {
-        string[] strArray = { "," };
-        string[] result = buffTypeString.Split( strArray, System.StringSplitOptions.RemoveEmptyEntries );
+        string[] separators = { "," };
+        string[] result = buffTypeString.Split( separators, System.StringSplitOptions.RemoveEmptyEntries );
 
         for ( int i = 0, max = result.Length; i < max; i++ )
         {
