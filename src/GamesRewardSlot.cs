@@ -45,18 +45,18 @@ public class GamesRewardSlot : MonoBehaviour
 		string reward1 = string.Empty;
 		string reward2 = string.Empty;
 		string reward = string.Empty;
-		GamesRewardData R1 = _pairData.data1;
+		GamesRewardData rewardData = _pairData.data1;
 		// Only the first two entries are drawn and later ones are skipped. qty is read with the
 		// same index as type, so it must be at least as long. An empty type array leaves reward
 		// empty, and the label then shows only the GAMESREWARD1 text.
-		for( int n = 0; n < R1.type.Length; ++n )
+		for( int n = 0; n < rewardData.type.Length; ++n )
 		{
 			if( n == 0 )
 			{
 				// The second slot is hidden first, so a one-reward entry shows no leftover icon;
 				// it is turned back on when n reaches 1.
 				slotItem[1].gameObject.SetActive(false);
-				reward = reward1 = slotItem[0].SetData( (REWARD_TYPE)R1.type[ n ], R1.qty[ n ], false, 0, null );
+				reward = reward1 = slotItem[0].SetData( (REWARD_TYPE)rewardData.type[ n ], rewardData.qty[ n ], false, 0, null );
 				// The label is 205 wide with one icon and narrows to 150 when a second icon takes
 				// room.
 				rewardDescLabel.width=205;
@@ -64,7 +64,7 @@ public class GamesRewardSlot : MonoBehaviour
 			else if( n == 1 )
 			{
 				slotItem[n].gameObject.SetActive(true);
-				reward2 = slotItem[n].SetData( (REWARD_TYPE)R1.type[ n ], R1.qty[ n ], false, 0, null );
+				reward2 = slotItem[n].SetData( (REWARD_TYPE)rewardData.type[ n ], rewardData.qty[ n ], false, 0, null );
 				// GAMESREWARD3 receives both reward strings as {0} and {1}.
 				reward = string.Format( Localization.Localize("GAMESREWARD3"), reward1, reward2 );
 				rewardDescLabel.width=150;
@@ -160,21 +160,21 @@ public class GamesRewardSlot : MonoBehaviour
 			reward1 = string.Empty;
 			reward2 = string.Empty;
 			reward = string.Empty;
-			R1 = _pairData.data2;
-			for( int n = 0; n < R1.type.Length; ++n )
+			rewardData = _pairData.data2;
+			for( int n = 0; n < rewardData.type.Length; ++n )
 			{
 				if( n == 0 )
 				{
 					// The second row mirrors the first with slot indices offset by 2, so its
 					// second reward goes to slot 3.
 					slotItem[3].gameObject.SetActive(false);
-					reward = reward1 = slotItem[2].SetData( (REWARD_TYPE)R1.type[ n ], R1.qty[ n ], false, 0, null );
+					reward = reward1 = slotItem[2].SetData( (REWARD_TYPE)rewardData.type[ n ], rewardData.qty[ n ], false, 0, null );
 					rewardDescLabel2.width=205;
 				}
 				else if( n == 1 )
 				{
 					slotItem[n+2].gameObject.SetActive(true);
-					reward2 = slotItem[n+2].SetData( (REWARD_TYPE)R1.type[ n ], R1.qty[ n ], false, 0, null );
+					reward2 = slotItem[n+2].SetData( (REWARD_TYPE)rewardData.type[ n ], rewardData.qty[ n ], false, 0, null );
 					reward = string.Format( Localization.Localize("GAMESREWARD3"), reward1, reward2 );
 					rewardDescLabel2.width=150;
 				}
