@@ -20,10 +20,10 @@ namespace Monster
 					GameObject holder = new GameObject(typeof(T).Name);
 					DontDestroyOnLoad(holder);
 					// AddComponent runs Awake, which sets s_instance.
-					T component = holder.AddComponent<T>();
+					T manager = holder.AddComponent<T>();
 					if (s_instance == null)
 					{
-						s_instance = component;
+						s_instance = manager;
 					}
 				}
 				return s_instance;
