@@ -41,9 +41,9 @@ public class TrainingMatCharSlot : MonoBehaviour {
         this.labelName_.text = CharacterDataManager.GetCharacterName(this.selCharId_, 0);
         // Once enough have been given, the select button is hidden and the ready marker is shown.
         bool hasEnough = giveCount >= data.qty;
-        UIButton componentInChildren = base.transform.GetComponentInChildren<UIButton>();
-        if (null != componentInChildren) {
-            componentInChildren.gameObject.SetActive(!hasEnough);
+        UIButton button = base.transform.GetComponentInChildren<UIButton>();
+        if (null != button) {
+            button.gameObject.SetActive(!hasEnough);
         }
         this.objReady_.SetActive(hasEnough);
         // For example, 1 given of 3 needed sends 2. Giving more than needed sends zero or less.
