@@ -121,11 +121,11 @@ public class GuildManageExchangePopup : MonoBehaviour, IEscapeListener
 			this.m_sliderInput.value = val;
 			if (null != this.m_sliderInput.thumb)
 			{
-				BoxCollider2D component = this.m_sliderInput.thumb.gameObject.GetComponent<BoxCollider2D>();
-				if (null != component)
+				BoxCollider2D thumbCollider = this.m_sliderInput.thumb.gameObject.GetComponent<BoxCollider2D>();
+				if (null != thumbCollider)
 				{
 					// With one lot or none the thumb cannot be dragged.
-					component.enabled = ((1 >= this.m_count_max) ? false : true);
+					thumbCollider.enabled = ((1 >= this.m_count_max) ? false : true);
 				}
 			}
 		}
