@@ -372,10 +372,10 @@ public class EffectTest : MonoBehaviour
 	
 	private void InitTargetObject(ref GameObject targetObject)
 	{
-		SkillManager component = targetObject.GetComponentInChildren<SkillManager>();
-		if(null != component)
+		SkillManager skillManager = targetObject.GetComponentInChildren<SkillManager>();
+		if(null != skillManager)
 		{
-			component.enabled = false;
+			skillManager.enabled = false;
 		}
 		
 		NavMeshAgent navMeshAgent = CommonUtil.GetNavMeshAgent( targetObject );
