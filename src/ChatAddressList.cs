@@ -119,9 +119,9 @@ public class ChatAddressList : AbstractPopupUI<ChatAddressList>,  IEscapeListene
 		}
 		
 		// Sorted by nickname with the culture-sensitive string CompareTo.
-		list.Sort(delegate(object value1, object value2){
-			stAddressData d1 = (stAddressData)value1;
-			stAddressData d2 = (stAddressData)value2;
+		list.Sort(delegate(object left, object right){
+			stAddressData d1 = (stAddressData)left;
+			stAddressData d2 = (stAddressData)right;
 			return d1._nickName.CompareTo(d2._nickName);
 		});
 		
