@@ -159,12 +159,12 @@ public class ChanceLandWorldUI : MonoBehaviour
 				stageObjectList.Add(data);
 			}
 
-			ChanceLandPoint data2 = null;
+			ChanceLandPoint point = null;
 			for(int i= 0 ; i < chanceLandData.points.Count; ++i)
 			{
-				data2 = chanceLandData.points[i];
+				point = chanceLandData.points[i];
 				// Point i goes to button i+1. Button 0 is the start and gets no point data.
-				stageObjectList[i+1].SetData(data2, this);
+				stageObjectList[i+1].SetData(point, this);
 			}
 
 			for(int i= 0 ; i < stageObjectList.Count; ++i)
