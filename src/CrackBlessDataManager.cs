@@ -55,15 +55,15 @@ public class CrackBlessDataManager : IDataManager
     private void LoadEquipData()
     {
         Dictionary<E_MAIN_CATE, EquipDataNode> equipRootData = EquipDataManager.instance.GetEquipRootData();
-        foreach (E_MAIN_CATE key in equipRootData.Keys)
+        foreach (E_MAIN_CATE mainCate in equipRootData.Keys)
         {
-            EquipDataNode node = equipRootData[key];
+            EquipDataNode node = equipRootData[mainCate];
             if (node != null)
             {
                 Dictionary<E_SUB_CATE, List<EquipData>> storage = node.GetStorage();
-                foreach (E_SUB_CATE key2 in storage.Keys)
+                foreach (E_SUB_CATE subCate in storage.Keys)
                 {
-                    List<EquipData> list = storage[key2];
+                    List<EquipData> list = storage[subCate];
                     if (null != list)
                     {
                         for (int i = 0; i < list.Count; i++)
