@@ -626,11 +626,11 @@ public partial class AI : IComponentBase
 
                     if (null != go)
                     {
-                        AI ai2 = go.GetComponent<Unit>().AI;
-                        if (null != ai2)
+                        AI transformedAI = go.GetComponent<Unit>().AI;
+                        if (null != transformedAI)
                         {
-                            if (null != ai2._curState && ai2.gameObject.activeInHierarchy)
-                                ai2._curState.SendMessage(methodName, param, SendMessageOptions.DontRequireReceiver);
+                            if (null != transformedAI._curState && transformedAI.gameObject.activeInHierarchy)
+                                transformedAI._curState.SendMessage(methodName, param, SendMessageOptions.DontRequireReceiver);
                         }
                     }
                 }
@@ -651,11 +651,11 @@ public partial class AI : IComponentBase
 
                 if (null != go)
                 {
-                    AI ai2 = go.GetComponent<Unit>().AI;
-                    if (null != ai2)
+                    AI transformedAI = go.GetComponent<Unit>().AI;
+                    if (null != transformedAI)
                     {
-                        if (null != ai2._curState && ai2.gameObject.activeInHierarchy)
-                            ai2._curState.SendMessage(methodName, param, SendMessageOptions.DontRequireReceiver);
+                        if (null != transformedAI._curState && transformedAI.gameObject.activeInHierarchy)
+                            transformedAI._curState.SendMessage(methodName, param, SendMessageOptions.DontRequireReceiver);
                     }
                 }
             }
