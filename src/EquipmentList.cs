@@ -301,59 +301,59 @@ public class EquipmentList : MonoBehaviour, Monster.IEventListener
       // distinct isns.
       objectList.Sort(delegate(object l_value, object r_value)
       {
-        InventoryData inventoryData1 = l_value as InventoryData;
-        InventoryData inventoryData2 = r_value as InventoryData;
+        InventoryData leftItem = l_value as InventoryData;
+        InventoryData rightItem = r_value as InventoryData;
 
-        if (inventoryData1.data.grade < inventoryData2.data.grade)
+        if (leftItem.data.grade < rightItem.data.grade)
         {
           return (this.sort_ == true ? 1 : -1);
         }
-        else if (inventoryData1.data.grade > inventoryData2.data.grade)
+        else if (leftItem.data.grade > rightItem.data.grade)
         {
           return (this.sort_ == true ? -1 : 1);
         }
 
-        if (inventoryData1.data.mainCate < inventoryData2.data.mainCate)
+        if (leftItem.data.mainCate < rightItem.data.mainCate)
         {
           return (this.sort_ == true ? -1 : 1);
         }
-        else if (inventoryData1.data.mainCate > inventoryData2.data.mainCate)
-        {
-          return (this.sort_ == true ? 1 : -1);
-        }
-
-        if (inventoryData1.data.subCate < inventoryData2.data.subCate)
-        {
-          return (this.sort_ == true ? -1 : 1);
-        }
-        else if (inventoryData1.data.subCate > inventoryData2.data.subCate)
+        else if (leftItem.data.mainCate > rightItem.data.mainCate)
         {
           return (this.sort_ == true ? 1 : -1);
         }
 
-        if (inventoryData1.enchant_lv < inventoryData2.enchant_lv)
+        if (leftItem.data.subCate < rightItem.data.subCate)
+        {
+          return (this.sort_ == true ? -1 : 1);
+        }
+        else if (leftItem.data.subCate > rightItem.data.subCate)
         {
           return (this.sort_ == true ? 1 : -1);
         }
-        else if (inventoryData1.enchant_lv > inventoryData2.enchant_lv)
+
+        if (leftItem.enchant_lv < rightItem.enchant_lv)
+        {
+          return (this.sort_ == true ? 1 : -1);
+        }
+        else if (leftItem.enchant_lv > rightItem.enchant_lv)
         {
           return (this.sort_ == true ? -1 : 1);
         }
 
-        if (inventoryData1.item_id < inventoryData2.item_id)
+        if (leftItem.item_id < rightItem.item_id)
         {
           return (this.sort_ == true ? 1 : -1);
         }
-        else if (inventoryData1.item_id > inventoryData2.item_id)
+        else if (leftItem.item_id > rightItem.item_id)
         {
           return (this.sort_ == true ? -1 : 1);
         }
 
-        if (inventoryData1.isn < inventoryData2.isn)
+        if (leftItem.isn < rightItem.isn)
         {
           return (this.sort_ == true ? -1 : 1);
         }
-        else if (inventoryData1.isn > inventoryData2.isn)
+        else if (leftItem.isn > rightItem.isn)
         {
           return (this.sort_ == true ? 1 : -1);
         }
