@@ -578,12 +578,12 @@ namespace GuildBattle
             }
             // Entries that are not GuildBattlePetData compare as equal.
             list.Sort((object l_value, object r_value) => {
-                GuildBattleTeamEditor.GuildBattlePetData guildBattlePetData2 = l_value as GuildBattleTeamEditor.GuildBattlePetData;
-                GuildBattleTeamEditor.GuildBattlePetData guildBattlePetData3 = r_value as GuildBattleTeamEditor.GuildBattlePetData;
-                if (guildBattlePetData2 != null && guildBattlePetData3 != null)
+                GuildBattleTeamEditor.GuildBattlePetData leftPet = l_value as GuildBattleTeamEditor.GuildBattlePetData;
+                GuildBattleTeamEditor.GuildBattlePetData rightPet = r_value as GuildBattleTeamEditor.GuildBattlePetData;
+                if (leftPet != null && rightPet != null)
                 {
-                    bool isLeftUsed = this.IsUsingPet(guildBattlePetData2._data);
-                    bool isRightUsed = this.IsUsingPet(guildBattlePetData3._data);
+                    bool isLeftUsed = this.IsUsingPet(leftPet._data);
+                    bool isRightUsed = this.IsUsingPet(rightPet._data);
                     if (isLeftUsed && !isRightUsed)
                     {
                         return -1;
@@ -592,7 +592,7 @@ namespace GuildBattle
                     {
                         return 1;
                     }
-                    return CommonUtil.PetDataSortByGrade(guildBattlePetData2._data, guildBattlePetData3._data);
+                    return CommonUtil.PetDataSortByGrade(leftPet._data, rightPet._data);
                 }
                 else
                 {
