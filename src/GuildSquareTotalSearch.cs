@@ -173,13 +173,13 @@ public class GuildSquareTotalSearch : MonoBehaviour
 		// so the order of equal levels is not kept.
 		list.Sort(delegate(object left, object right)
 		{
-			GuildSearchedData guildSearchedData2 = (GuildSearchedData)left;
-			GuildSearchedData guildSearchedData3 = (GuildSearchedData)right;
-			if (guildSearchedData2.level < guildSearchedData3.level)
+			GuildSearchedData leftGuild = (GuildSearchedData)left;
+			GuildSearchedData rightGuild = (GuildSearchedData)right;
+			if (leftGuild.level < rightGuild.level)
 			{
 				return 1;
 			}
-			if (guildSearchedData2.level > guildSearchedData3.level)
+			if (leftGuild.level > rightGuild.level)
 			{
 				return -1;
 			}
