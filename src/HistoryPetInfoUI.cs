@@ -719,8 +719,8 @@ public class HistoryPetInfoUI : MonoBehaviour, IStatHoldCheckerListener
 
 		if( listPetAbility.Count > _currentSelectedNormalSkillItemIdx && listPetAbility[_currentSelectedNormalSkillItemIdx] != null )
 		{
-			PetAbilityData petAbilityData2 = listPetAbility[_currentSelectedNormalSkillItemIdx];
-			EquipAbilityType abilityType = (petAbilityData2 != null) ? petAbilityData2.AbilityType : EquipAbilityType.NONE;
+			PetAbilityData selectedAbility = listPetAbility[_currentSelectedNormalSkillItemIdx];
+			EquipAbilityType abilityType = (selectedAbility != null) ? selectedAbility.AbilityType : EquipAbilityType.NONE;
 			_attackTypeIcon.petAttackType = CharacterDataManager.GetPetAttackType((int)abilityType);
 		}
 	}
