@@ -173,8 +173,8 @@ public sealed class LevelManager_Chaos : LevelManager, ICameraObserver
         // 전멸이 아니면 현황판 유지
         for (int i = 0; i < myAIList.Count; ++i)
         {
-            AI ai2 = myAIList[i];
-            if (null == ai2 || CommonData.NpcIndex == ai2.partyIndex || ai2.IsDead())
+            AI memberAI = myAIList[i];
+            if (null == memberAI || CommonData.NpcIndex == memberAI.partyIndex || memberAI.IsDead())
             {
                 continue;
             }
