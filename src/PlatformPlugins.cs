@@ -467,8 +467,8 @@ public abstract class PlatformPlugins : MonoBehaviour
 	protected void onVerifySuccess(string text)
 	{
 		List<string> list = new List<string>();
-		List<string> list2 = new List<string>();
-		List<string> list3 = new List<string>();
+		List<string> succeededIds = new List<string>();
+		List<string> failedIds = new List<string>();
 		long auctionSaleSn = 0L;
 		bool isBonus = false;
 		long date = CommonUtil.ParseNowTime(text);
@@ -578,7 +578,7 @@ public abstract class PlatformPlugins : MonoBehaviour
 						{
 							string transactionId = JsonUtil.GetValue(reader);
 							list.Add(transactionId);
-							list2.Add(transactionId);
+							succeededIds.Add(transactionId);
 						}
 						else if (JsonUtil.IsPropertyName(reader, "fusn"))
 						{
@@ -610,7 +610,7 @@ public abstract class PlatformPlugins : MonoBehaviour
 							verify_result == CommonConst.IAP_VERIFY_ERROR_OTHER ||
 							verify_result == CommonConst.IAP_VERIFY_ERROR_ALEADY_CONSUME)
 						{
-							list3.Add(transactionId);
+							failedIds.Add(transactionId);
 						}
 
 						continue;
@@ -661,9 +661,9 @@ public abstract class PlatformPlugins : MonoBehaviour
 
 		reader.Close();
 
-		if (list2.Count > 0)
+		if (succeededIds.Count > 0)
 		{
-			string transactionId = list2[list2.Count - 1];
+			string transactionId = succeededIds[succeededIds.Count - 1];
 
 			if (purchaseTable_.ContainsKey(transactionId) == true)
 			{
@@ -695,7 +695,7 @@ public abstract class PlatformPlugins : MonoBehaviour
 		{
 			_isPurchasePhase = false;
 
-			string failedTransactionId = list3[list3.Count - 1];
+			string failedTransactionId = failedIds[failedIds.Count - 1];
 
 			if (fail_cnt < CommonData.RemainTransactionCheckCount)
 			{
