@@ -204,16 +204,16 @@ public class Projectile : MonoBehaviour
 		// inactive. Nothing happens during fades.
 		if (data != null && !data.ignoreRotate && data_.speed == 0f)
 		{
-			AI aI = null;
+			AI chasedAI = null;
 			if (data.casterChase)
 			{
-				aI = hitter_.GetComponent<Unit>().AI;
+				chasedAI = hitter_.GetComponent<Unit>().AI;
 			}
 			else if (data.targetChase)
 			{
-				aI = target_.GetComponent<Unit>().AI;
+				chasedAI = target_.GetComponent<Unit>().AI;
 			}
-			if (null != aI && (aI.IsDead() || !aI.cachedRootGameObject.activeInHierarchy))
+			if (null != chasedAI && (chasedAI.IsDead() || !chasedAI.cachedRootGameObject.activeInHierarchy))
 			{
 				UpdateDestroyed();
 			}
@@ -470,8 +470,8 @@ public class Projectile : MonoBehaviour
 		}
 		else if (data_.time == 0f)
 		{
-			AI aI = hitter_.GetComponent<Unit>().AI;
-			float travelDistance = aI._skillManager.GetSkillRange(hitData_.skillIndex);
+			AI hitterAI = hitter_.GetComponent<Unit>().AI;
+			float travelDistance = hitterAI._skillManager.GetSkillRange(hitData_.skillIndex);
 			// Uses the larger of skill range and current distance, so a target beyond skill range
 			// still gets enough lifetime.
 			if ((initialPosition - targetPosition_).magnitude > travelDistance)
@@ -822,8 +822,8 @@ public class Projectile : MonoBehaviour
 			{
 				transform_.position = chaseTarget.transform.position;
 			}
-			AI aI = chaseTarget.GetComponent<Unit>().AI;
-			if (null != aI && (aI.IsDead() || !aI.cachedRootGameObject.activeInHierarchy))
+			AI chaseTargetAI = chaseTarget.GetComponent<Unit>().AI;
+			if (null != chaseTargetAI && (chaseTargetAI.IsDead() || !chaseTargetAI.cachedRootGameObject.activeInHierarchy))
 			{
 				state = Proj_State.Destroy;
 				return false;
@@ -923,20 +923,20 @@ public class Projectile : MonoBehaviour
 			Unit targetUnit = target_.GetComponent<Unit>();
 			if (null != targetUnit)
 			{
-				AI aI = targetUnit.AI;
-				if (null != aI)
+				AI targetAI = targetUnit.AI;
+				if (null != targetAI)
 				{
 					float targetRadius = 0f;
-					if ((bool)aI.GetOwnerAI())
+					if ((bool)targetAI.GetOwnerAI())
 					{
-						if (null != aI._navObstacle)
+						if (null != targetAI._navObstacle)
 						{
-							targetRadius = aI._navObstacle.radius;
+							targetRadius = targetAI._navObstacle.radius;
 						}
 					}
-					else if (null != aI._navAgent)
+					else if (null != targetAI._navAgent)
 					{
-						targetRadius = aI._navAgent.radius;
+						targetRadius = targetAI._navAgent.radius;
 					}
 					// Guided hits register only while homing is active.
 					if (guidedRetargetDelaytime <= 0f && CheckHit(target_.transform.position, realPosition, targetRadius))
@@ -991,20 +991,20 @@ public class Projectile : MonoBehaviour
 			Unit targetUnit = target_.GetComponent<Unit>();
 			if (null != targetUnit)
 			{
-				AI aI = targetUnit.AI;
-				if (null != aI)
+				AI targetAI = targetUnit.AI;
+				if (null != targetAI)
 				{
 					float targetRadius = 0f;
-					if ((bool)aI.GetOwnerAI())
+					if ((bool)targetAI.GetOwnerAI())
 					{
-						if (null != aI._navObstacle)
+						if (null != targetAI._navObstacle)
 						{
-							targetRadius = aI._navObstacle.radius;
+							targetRadius = targetAI._navObstacle.radius;
 						}
 					}
-					else if (null != aI._navAgent)
+					else if (null != targetAI._navAgent)
 					{
-						targetRadius = aI._navAgent.radius;
+						targetRadius = targetAI._navAgent.radius;
 					}
 					if (CheckHit(target_.transform.position, realPosition, targetRadius))
 					{
@@ -1298,10 +1298,10 @@ public class Projectile : MonoBehaviour
 		{
 			if (prevTarget_ != null && null != prevTarget_.GetComponent<Unit>())
 			{
-				AI aI = prevTarget_.GetComponent<Unit>().AI;
-				if (null != aI)
+				AI prevTargetAI = prevTarget_.GetComponent<Unit>().AI;
+				if (null != prevTargetAI)
 				{
-					aI._aniCtrl.SendEffectSignal(data_.linkEffectName, target_.transform, 0f);
+					prevTargetAI._aniCtrl.SendEffectSignal(data_.linkEffectName, target_.transform, 0f);
 				}
 			}
 			prevTarget_ = target_;
@@ -1352,35 +1352,35 @@ public class Projectile : MonoBehaviour
 			Debug.LogError("hitter_ is Null");
 			return;
 		}
-		AI aI = null;
+		AI hitterAI = null;
 		if (null != hitter_ && (bool)hitter_.GetComponent<Unit>())
 		{
-			aI = hitter_.GetComponent<Unit>().AI;
+			hitterAI = hitter_.GetComponent<Unit>().AI;
 		}
-		if (aI != null)
+		if (hitterAI != null)
 		{
 			if (data_.selfHitCheck)
 			{
-				aI.SendHitMessage(hitData_, base.gameObject);
+				hitterAI.SendHitMessage(hitData_, base.gameObject);
 			}
 			else if (data_.speed == 0f && hitData_.multiTargetRange > 0f)
 			{
-				aI.SendHitMessage(hitData_, base.gameObject);
+				hitterAI.SendHitMessage(hitData_, base.gameObject);
 			}
 			else if (target_ != null)
 			{
-				aI.SendHitMessage(hitData_, target_);
+				hitterAI.SendHitMessage(hitData_, target_);
 			}
 			else if (hitData_.multiTargetRange > 0f)
 			{
-				aI.SendHitMessage(hitData_, base.gameObject);
+				hitterAI.SendHitMessage(hitData_, base.gameObject);
 			}
 			if (isCritical_)
 			{
-				aI._aniCtrl.SendEffectSignal("atk_critical", 0f);
-				aI._aniCtrl.SendSoundSignal("atk_critical");
+				hitterAI._aniCtrl.SendEffectSignal("atk_critical", 0f);
+				hitterAI._aniCtrl.SendSoundSignal("atk_critical");
 			}
-			_SendHitList(ref aI);
+			_SendHitList(ref hitterAI);
 		}
 		GameObject hitEffect = (isCritical_ ? criticalHitObj_ : normalHitObj_);
 		if (hitEffect != null)
@@ -1478,47 +1478,47 @@ public class Projectile : MonoBehaviour
 		{
 			return false;
 		}
-		AI aI = hitter_.GetComponent<Unit>().AI;
-		if (null == aI)
+		AI hitterAI = hitter_.GetComponent<Unit>().AI;
+		if (null == hitterAI)
 		{
 			return false;
 		}
-		List<AI> targetAIList = LevelManager.instance.GetTargetAIList(aI, hitData_.targetHitType);
+		List<AI> targetAIList = LevelManager.instance.GetTargetAIList(hitterAI, hitData_.targetHitType);
 		if (targetAIList == null)
 		{
 			return false;
 		}
 		for (int i = 0; i < targetAIList.Count; i++)
 		{
-			AI aI2 = targetAIList[i];
-			aI2 = aI2.CheckInsteadOfMe();
-			if (!aI2.IsDead())
+			AI targetAI = targetAIList[i];
+			targetAI = targetAI.CheckInsteadOfMe();
+			if (!targetAI.IsDead())
 			{
 				Vector3 position = GetPosition();
-				Vector3 targetPosition = aI2.GetPosition();
-				AI aI3 = aI2;
+				Vector3 targetPosition = targetAI.GetPosition();
+				AI nearestAI = targetAI;
 				float nearestSqrDistance = float.PositiveInfinity;
 				position.y = (targetPosition.y = 0f);
 				float sqrDistance = (position - targetPosition).sqrMagnitude;
-				if (!aI2.ignore_targeting)
+				if (!targetAI.ignore_targeting)
 				{
 					// Targets that ignore targeting can still be hit through their attached parts.
 					// The closest attached part becomes the target.
 					nearestSqrDistance = sqrDistance;
 				}
-				if (aI2.attachInfoList != null)
+				if (targetAI.attachInfoList != null)
 				{
-					for (int j = 0; j < aI2.attachInfoList.Length; j++)
+					for (int j = 0; j < targetAI.attachInfoList.Length; j++)
 					{
-						AI aI4 = aI2.attachInfoList[j].ai;
-						if (null != aI4 && !aI4.ignore_targeting)
+						AI attachedAI = targetAI.attachInfoList[j].ai;
+						if (null != attachedAI && !attachedAI.ignore_targeting)
 						{
-							targetPosition = aI2.attachInfoList[j].ai.GetPosition();
+							targetPosition = targetAI.attachInfoList[j].ai.GetPosition();
 							sqrDistance = (position - targetPosition).sqrMagnitude;
 							if (sqrDistance <= nearestSqrDistance)
 							{
 								nearestSqrDistance = sqrDistance;
-								aI3 = aI2.attachInfoList[j].ai;
+								nearestAI = targetAI.attachInfoList[j].ai;
 							}
 						}
 					}
@@ -1529,7 +1529,7 @@ public class Projectile : MonoBehaviour
 					{
 						// Single-target hits lock onto the first target in range in list order,
 						// not the nearest.
-						target_ = aI3.gameObject;
+						target_ = nearestAI.gameObject;
 					}
 					return true;
 				}
@@ -1544,38 +1544,38 @@ public class Projectile : MonoBehaviour
 		{
 			return false;
 		}
-		AI aI = hitter_.GetComponent<Unit>().AI;
-		if (null == aI)
+		AI hitterAI = hitter_.GetComponent<Unit>().AI;
+		if (null == hitterAI)
 		{
 			return false;
 		}
-		List<AI> targetAIList = LevelManager.instance.GetTargetAIList(aI, hitData_.targetHitType);
+		List<AI> targetAIList = LevelManager.instance.GetTargetAIList(hitterAI, hitData_.targetHitType);
 		if (targetAIList == null)
 		{
 			return false;
 		}
 		for (int i = 0; i < targetAIList.Count; i++)
 		{
-			AI aI2 = targetAIList[i];
-			aI2 = aI2.CheckInsteadOfMe();
-			if (StrightHitVerification(range, aI2))
+			AI targetAI = targetAIList[i];
+			targetAI = targetAI.CheckInsteadOfMe();
+			if (StrightHitVerification(range, targetAI))
 			{
 				// Each AI is hit at most once per straight flight. Reset clears this list.
-				if (checkList.Contains(aI2))
+				if (checkList.Contains(targetAI))
 				{
 					continue;
 				}
-				checkList.Add(aI2);
+				checkList.Add(targetAI);
 				return true;
 			}
-			if (aI2.attachInfoList == null)
+			if (targetAI.attachInfoList == null)
 			{
 				continue;
 			}
-			int attachCount = aI2.attachInfoList.Length;
+			int attachCount = targetAI.attachInfoList.Length;
 			for (int j = 0; j < attachCount; j++)
 			{
-				AI ai = aI2.attachInfoList[j].ai;
+				AI ai = targetAI.attachInfoList[j].ai;
 				if (StrightHitVerification(range, ai))
 				{
 					if (checkList.Contains(ai))
@@ -1625,12 +1625,12 @@ public class Projectile : MonoBehaviour
 		{
 			return null;
 		}
-		AI aI = hitter_.GetComponent<Unit>().AI;
-		if (null == aI)
+		AI hitterAI = hitter_.GetComponent<Unit>().AI;
+		if (null == hitterAI)
 		{
 			return null;
 		}
-		List<AI> targetAIList = LevelManager.instance.GetTargetAIList(aI, hitData_.targetHitType);
+		List<AI> targetAIList = LevelManager.instance.GetTargetAIList(hitterAI, hitData_.targetHitType);
 		GameObject result = null;
 		float nearestSqrDistance = float.PositiveInfinity;
 		if (targetAIList == null)
@@ -1643,21 +1643,21 @@ public class Projectile : MonoBehaviour
 			List<AI> list = new List<AI>();
 			for (int i = 0; i < targetAIList.Count; i++)
 			{
-				AI aI2 = targetAIList[i];
-				if (!(null == aI2))
+				AI targetAI = targetAIList[i];
+				if (!(null == targetAI))
 				{
-					aI2 = aI2.CheckInsteadOfMe();
-					if (!aI2.IsDead())
+					targetAI = targetAI.CheckInsteadOfMe();
+					if (!targetAI.IsDead())
 					{
-						if (ReTargetHitVerification(aI2, sqrRange))
+						if (ReTargetHitVerification(targetAI, sqrRange))
 						{
-							list.Add(aI2);
+							list.Add(targetAI);
 						}
-						if (aI2.attachInfoList != null)
+						if (targetAI.attachInfoList != null)
 						{
-							for (int j = 0; j < aI2.attachInfoList.Length; j++)
+							for (int j = 0; j < targetAI.attachInfoList.Length; j++)
 							{
-								AI ai = aI2.attachInfoList[j].ai;
+								AI ai = targetAI.attachInfoList[j].ai;
 								if (ReTargetHitVerification(ai, sqrRange))
 								{
 									list.Add(ai);
@@ -1677,28 +1677,28 @@ public class Projectile : MonoBehaviour
 		{
 			for (int k = 0; k < targetAIList.Count; k++)
 			{
-				AI aI3 = targetAIList[k];
-				if (!(null == aI3))
+				AI targetAI = targetAIList[k];
+				if (!(null == targetAI))
 				{
-					aI3 = aI3.CheckInsteadOfMe();
-					if (!aI3.IsDead())
+					targetAI = targetAI.CheckInsteadOfMe();
+					if (!targetAI.IsDead())
 					{
 						float dist = 0f;
 						// Picks the nearest valid target by squared distance. Random mode instead
 						// picks uniformly among all valid targets.
-						if (ReTargetHitVerification(aI3, sqrRange, ref dist) && nearestSqrDistance > dist)
+						if (ReTargetHitVerification(targetAI, sqrRange, ref dist) && nearestSqrDistance > dist)
 						{
-							result = aI3.cachedRootGameObject;
+							result = targetAI.cachedRootGameObject;
 							nearestSqrDistance = dist;
 						}
-						if (aI3.attachInfoList != null)
+						if (targetAI.attachInfoList != null)
 						{
-							for (int l = 0; l < aI3.attachInfoList.Length; l++)
+							for (int l = 0; l < targetAI.attachInfoList.Length; l++)
 							{
-								AI ai2 = aI3.attachInfoList[l].ai;
-								if (ReTargetHitVerification(ai2, sqrRange, ref dist) && nearestSqrDistance > dist)
+								AI attachedAI = targetAI.attachInfoList[l].ai;
+								if (ReTargetHitVerification(attachedAI, sqrRange, ref dist) && nearestSqrDistance > dist)
 								{
-									result = ai2.cachedRootGameObject;
+									result = attachedAI.cachedRootGameObject;
 									nearestSqrDistance = dist;
 								}
 							}
@@ -1715,13 +1715,13 @@ public class Projectile : MonoBehaviour
 		// If nothing else qualifies, it stays on the current target while that target is alive.
 		if (result == null && null != target_ && target_.activeSelf)
 		{
-			AI aI4 = null;
+			AI currentTargetAI = null;
 			Unit targetUnit = target_.GetComponent<Unit>();
 			if (null != targetUnit)
 			{
-				aI4 = targetUnit.AI;
+				currentTargetAI = targetUnit.AI;
 			}
-			if (null != aI4 && !aI4.IsDead())
+			if (null != currentTargetAI && !currentTargetAI.IsDead())
 			{
 				result = target_;
 			}
