@@ -428,9 +428,7 @@ public class SoulStoneInfoUI : MonoBehaviour, Monster.IEventListener {
 	}
 
     private void SortList() {
-        curItemList_.Sort(delegate(SoulStoneItem left, SoulStoneItem right) {
-            SoulStoneItem ssi1 = left;
-            SoulStoneItem ssi2 = right;
+        curItemList_.Sort(delegate(SoulStoneItem ssi1, SoulStoneItem ssi2) {
             // Grade is the primary key and follows isGreaterSort. item_id and ssn run the opposite
             // way to grade: in descending mode, grade 5 comes before grade 3 and item_id 10 before
             // 20. Slot direction (ascending) and enchant level (descending) never change with the
@@ -463,9 +461,7 @@ public class SoulStoneInfoUI : MonoBehaviour, Monster.IEventListener {
     /// Uses the same comparator as SortList, applied to TempcurItemList_.
     /// </summary>
     private void SortTempList() {
-        TempcurItemList_.Sort(delegate(SoulStoneItem left, SoulStoneItem right) {
-            SoulStoneItem ssi1 = left;
-            SoulStoneItem ssi2 = right;
+        TempcurItemList_.Sort(delegate(SoulStoneItem ssi1, SoulStoneItem ssi2) {
             if (ssi1.data.grade > ssi2.data.grade)
                 return (isGreaterSort == true) ? -1 : 1;
             if (ssi1.data.grade < ssi2.data.grade)
