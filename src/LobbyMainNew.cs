@@ -391,8 +391,8 @@ public class LobbyMainNew : StateMachine.StateBehaviour, Monster.IEventListener
 			if (!FriendManager.instance.CheckTutorialCleared(TUTORIAL_STEP.RETURNUSER))
 			{
 				MinaTutorialUI.Show(ConstTutorialStep.TS_RETURNUSER_START, gameObject);
+				return;
 			}
-			return;
 		}
 
 		ToggleChangeState();
