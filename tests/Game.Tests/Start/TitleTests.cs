@@ -83,6 +83,28 @@ public class TitleTests
 		Assert.Equal("title", GameHost.Scene);
 	}
 
+	// A returning player (dormant_mina_enable) who has done the return-user tutorial: the lobby's
+	// entry from the title shows no tutorial and goes on through its popups to rest.
+	[Fact]
+	public void ReturnUserWithTheTutorialDoneGoesOnIntoTheLobby()
+	{
+		GameHost.ToLobby();
+		FriendManager.instance.myData.dormant_mina_enable = true;
+		FriendManager.instance.SetTutorialCleared(TUTORIAL_STEP.RETURNUSER);
+		try
+		{
+			SharedData.isEnteredFromTitle = true;
+			Monster.SceneManager.ChangeScene("lobby_main", true);
+			GameHost.Frames(1);
+			GameHost.RunUntil(GameHost.LobbyIdle, 30);
+			Assert.Empty(GameHost.exceptions);
+		}
+		finally
+		{
+			FriendManager.instance.myData.dormant_mina_enable = false;
+		}
+	}
+
 	// A Kakao sign-in asks each listed game server for the channel's pid; a listed server without an
 	// address is asked nothing, and the sign-in goes on to the server list.
 	[Fact]
