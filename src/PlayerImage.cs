@@ -333,8 +333,8 @@ public class PlayerImage : MonoBehaviour, ISlotController
 
     public void SetSlotTexture(int characterID, int enchant_lv, long csn, bool tf, string skillChange)
     {
-        SetBeyondState(tf);
         SetPlayerImage(characterID, csn, skillChange, enchant_lv);
+        SetBeyondState(tf);
     }
 
     public void UpdateSlotHP(long hp, long maxHp)
