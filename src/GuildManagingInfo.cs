@@ -33,7 +33,7 @@ public class GuildManagingInfo : MonoBehaviour
 	void UpdateUI()
 	{
 		GuildData guildData = FriendManager.instance.myData.guildData;
-		_labelGuildName.text = guildData.master_name.ToString();
+		_labelGuildName.text = guildData.name.ToString();
 		_spriteGuildLevel.spriteName = string.Format("grade_{0}s", guildData.level);
 		_labelGuildRank.text = guildData.rank.ToString();
 		_labelGuildPoint.text = string.Format("{0:#,###0}", guildData.point);
