@@ -143,9 +143,14 @@ public class Patrol : State {
 
 		Vector3 destPos;
 		NavMeshHit hit;
+		int retry = 10;
 		do {
-			// Random headings are retried until a point within 1 unit of the NavMesh is found. The
-			// raw point, not hit.position, becomes the destination.
+			// Random headings are retried, 10 at most, until a point within 1 unit of the NavMesh is
+			// found; with none the character keeps its place. The raw point, not hit.position,
+			// becomes the destination.
+			if(0 > --retry) {
+				return;
+			}
 			destPos = _ai.GetPosition() + Quaternion.Euler(0, Random.Range(0f, 360f), 0) * Vector3.right * dist;
 		} while(false == NavMesh.SamplePosition(destPos, out hit, 1.0f, 1));
 
