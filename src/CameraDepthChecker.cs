@@ -13,7 +13,10 @@ public class CameraDepthChecker : MonoBehaviour
         if (m_cameraList == null)
         { Debug.LogError("m_cameraList has null."); return; }
 
-        CheckScene();
+        if (m_checkType == CameraDepthCheckType.CHECK_MAX_DEPTH)
+            CheckMaxDepth();
+        else
+            CheckScene();
     }
 
     /// <summary>
