@@ -76,7 +76,7 @@ public class CharacterIntroPlayer : MonoBehaviour
         NGUITools.SetLayer(gameObject, LayerMask.NameToLayer("SceneAniLayer"));
         if (CommonUtil.HasClip(ref m_animation, aniName))
             m_animation.Play(aniName);
-        if (string.IsNullOrEmpty(m_startBGM) == false)
+        if (aniName == m_introAniName && string.IsNullOrEmpty(m_startBGM) == false)
             AudioManager.PlayBGM(m_startBGM);
     }
 
