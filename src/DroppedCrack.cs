@@ -62,11 +62,12 @@ public class DroppedCrack : MonoBehaviour
 		// GRAVITY. Example: v0 = 6.3 with equal heights gives 1 second.
 		float udtime = (v0_ + Mathf.Sqrt((v0_ * v0_) + 25.2f * (m_start.y - m_dest.y))) / GRAVITY;
 
-		m_speed = (1f / udtime);
-
 		m_followTarget = followtarget;
 
 		ChangeState(STATE.DROP);
+
+		// Set after the change of state, which resets m_speed.
+		m_speed = (1f / udtime);
 	}
 
 	private void ChangeState(STATE state)
