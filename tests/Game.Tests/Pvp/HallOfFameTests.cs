@@ -30,4 +30,26 @@ public class HallOfFameTests
 		Assert.Contains(GameHost.requests, r => r.StartsWith("gethofinfo "));
 		Assert.Empty(GameHost.exceptions);
 	}
+
+	// The camera depth checker puts its cameras at the scene's depth (1.9 outside the hall) or, set
+	// to the max depth check, one above the other active cameras.
+	[Theory]
+	[InlineData(CameraDepthCheckType.CHECK_LOBBYSCENE, 1.9f)]
+	[InlineData(CameraDepthCheckType.CHECK_MAX_DEPTH, 41f)]
+	public void DepthCheckerFollowsItsCheckType(CameraDepthCheckType type, float depth)
+	{
+		GameHost.ToLobby();
+		UnityEngine.GameObject other = new UnityEngine.GameObject("otherCamera");
+		other.AddComponent<UnityEngine.Camera>().depth = 40f;
+		UnityEngine.GameObject go = new UnityEngine.GameObject("checkedCamera");
+		go.SetActive(false);
+		UnityEngine.Camera camera = go.AddComponent<UnityEngine.Camera>();
+		CameraDepthChecker checker = go.AddComponent<CameraDepthChecker>();
+		checker.m_cameraList = new System.Collections.Generic.List<UnityEngine.Camera> { camera };
+		checker.m_checkType = type;
+		go.SetActive(true);
+		Assert.Equal(depth, camera.depth);
+		UnityEngine.Object.Destroy(go);
+		UnityEngine.Object.Destroy(other);
+	}
 }
