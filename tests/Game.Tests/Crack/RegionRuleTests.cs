@@ -116,4 +116,20 @@ public class RegionRuleTests
 			SharedData.crackReward = kept;
 		}
 	}
+
+	// A dropped crack arcs out from the monster toward the spot it falls on.
+	[Fact]
+	public void DroppedCrackMovesTowardItsSpot()
+	{
+		GameHost.ToLobby();
+		SharedData.stageIndex = 710101;
+		LobbySceneBase.instance.SwitchScene(LobbyScene.Ready);
+		GameHost.Click("ReadyMain/startButton");
+		GameHost.RunUntil(() => GameHost.Scene == "sceneBase" && LevelManager.instance != null);
+		DroppedCrack crack = new UnityEngine.GameObject("crack").AddComponent<DroppedCrack>();
+		crack.SetDrop(UnityEngine.Vector3.zero, new UnityEngine.Vector3(10f, 0f, 0f));
+		GameHost.Frames(5);
+		Assert.True(crack.transform.position.x > 0f);
+		UnityEngine.Object.Destroy(crack.gameObject);
+	}
 }
