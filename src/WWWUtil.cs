@@ -433,12 +433,12 @@ public sealed class WWWUtil : MonoBehaviour
                         // Certificate and signature errors start the falsification check instead
                         // of any callback. The progress indicator is shown again and is not hidden
                         // here.
-                        if (reason.Equals("missing-cert") || reason.Equals("certification-error"))
+                        if (reason == "missing-cert" || reason == "certification-error")
                         {
                             ProgressUI.instance.Show();
                             PlatformPlugins.instance.DetectAppFalsification();
                         }
-                        else if (reason.Equals("missing-signtype") || reason.Equals("sign-error"))
+                        else if (reason == "missing-signtype" || reason == "sign-error")
                         {
                             ProgressUI.instance.Show();
                             PlatformPlugins.instance.DetectAppFalsification();
