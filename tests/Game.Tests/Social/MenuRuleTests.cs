@@ -97,6 +97,35 @@ public class MenuRuleTests
 		Assert.Empty(GameHost.exceptions);
 	}
 
+	// A refusal that gives an error code and no reason ends in the code's message for a failure
+	// without text (ERROR163).
+	[Fact]
+	public void FriendSearchRefusedWithoutAReasonShowsAMessage()
+	{
+		string file = System.IO.Path.Combine(System.AppContext.BaseDirectory, "WebServerData", "api", "searchuser@nick=noreason.json");
+		System.IO.File.WriteAllText(file, "{\"err\":1}");
+		try
+		{
+			GameHost.ToLobby();
+			GameHost.Click("LobbyMainNew/friendButton");
+			GameHost.RunUntil(() => GameHost.Active("FriendMain"));
+			GameHost.Frames(2);
+			GameHost.Click("FriendMain/tabs/REQUESTED");
+			GameHost.RunUntil(() => !GameHost.Active("ProgressUI/overlay"));
+			sent = GameHost.requests.Count;
+			GameHost.Type("FriendMain/friendList/inputText", "noreason");
+			GameHost.RunUntil(() => Since().Exists(r => r.StartsWith("searchuser ")));
+			GameHost.Frames(10);
+			Assert.Empty(GameHost.exceptions);
+			Assert.Equal("ERROR163", GameHost.Popup);
+			GameHost.Click(Ok);
+		}
+		finally
+		{
+			System.IO.File.Delete(file);
+		}
+	}
+
 	// A guest may not ask a player from the player's info (ERROR19, nothing sent).
 	[Fact]
 	public void GuestIsRefusedAddingAFriendFromAPlayersInfo()
