@@ -390,7 +390,7 @@ public class BossRaidManager : TManager<BossRaidManager>
 		}
 	}
 
-	public void SetBossHP(int hp)
+	public void SetBossHP(long hp)
 	{
 		if(null != m_bossAI)
 		{
