@@ -1657,7 +1657,7 @@ public class BossRaidClient : TManager<BossRaidClient>
 		}
 	}
 		
-	bool ResponceInGameSyncHP(HostID remote, RmiContext rmiContext, int hp)
+	bool ResponceInGameSyncHP(HostID remote, RmiContext rmiContext, long hp)
 	{
 		// The super peer owns boss HP and ignores HP sync messages.
 		if (isSuperPeer == false)

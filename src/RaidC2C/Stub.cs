@@ -19,12 +19,12 @@ namespace RaidC2C
 				public delegate bool SyncHPDelegate(
 			Nettention.Proud.HostID remote, 
 			Nettention.Proud.RmiContext rmiContext, 
-			int hp);
+			long hp);
 		/// <summary>
 		/// The default handler returns false, which only triggers the not-implemented warning
 		/// below. Assign a handler that returns true once the message is processed.
 		/// </summary>
-		public SyncHPDelegate SyncHP = new SyncHPDelegate((Nettention.Proud.HostID remote, Nettention.Proud.RmiContext rmiContext, int hp ) =>{return false;});
+		public SyncHPDelegate SyncHP = new SyncHPDelegate((Nettention.Proud.HostID remote, Nettention.Proud.RmiContext rmiContext, long hp ) =>{return false;});
 		
 		public delegate bool SyncDamageDelegate(
 			Nettention.Proud.HostID remote, 
@@ -72,7 +72,7 @@ namespace RaidC2C
 					rmiContext.hostTag = hostTag;
 					rmiContext.encryptMode = pa.EncryptMode;
 					rmiContext.compressMode = pa.CompressMode;
-					int hp;
+					long hp;
 					Nettention.Proud.Marshaler.Read(__msg, out hp);
 					// Runs after all arguments are read and before any logging or the handler
 					// call, so it sees the message fully decoded.
