@@ -344,6 +344,9 @@ public partial class AI : IComponentBase
     LevelUIManager.instance.ResetSkillCooltime();
   }
 
+  // The agent's acceleration before the first power-up, which each call scales afresh.
+  private float baseAcceleration = -1f;
+
   public virtual void GoToTarget()
   {
     if (!(null != this._navAgent) || !this._navAgent.enabled || !(null != this._targetTM))
@@ -364,9 +367,11 @@ public partial class AI : IComponentBase
     }
     this._navAgent.updatePosition = true;
     this._navAgent.updateRotation = true;
-    // This scales the agent's current acceleration, so repeated calls compound. With a power-up
-    // rate of 0.1, two calls give 1.21 times the starting value.
-    this._navAgent.acceleration = this._navAgent.acceleration * (1f + LevelManager.instance.GetPowerUpRate());
+    // This scales the agent's starting acceleration, so repeated calls do not compound. With a
+    // power-up rate of 0.1, every call gives 1.1 times the starting value.
+    if (this.baseAcceleration < 0f)
+      this.baseAcceleration = this._navAgent.acceleration;
+    this._navAgent.acceleration = this.baseAcceleration * (1f + LevelManager.instance.GetPowerUpRate());
   }
 
   public void RotateToTarget()
@@ -848,7 +853,7 @@ public partial class AI : IComponentBase
     if (target == null && clickTargetAI != null)
       target = clickTargetAI.cachedRootGameObject;
     if (SharedData.recordMode == RecordMode.Record && this.targetObject != target)
-      PvPLogRecorder.Targeting(LevelManager.instance.ElapsedPlayTime, this.pvpIndex, refAI.pvpIndex);
+      PvPLogRecorder.Targeting(LevelManager.instance.ElapsedPlayTime, this.pvpIndex, target.GetComponent<Unit>().AI.pvpIndex);
     return target;
   }
 
