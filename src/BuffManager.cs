@@ -4233,12 +4233,13 @@ public class BuffManager : IComponentBase
     #region Coroutine Method
     /// <summary>
     /// The first tick is immediate. A positive dotMaxCnt ends the loop after that many ticks. The
-    /// wait still runs while healing is paused.
+    /// wait still runs while healing is paused. The loop ends once its entry is replaced, as a
+    /// re-applied buff starts a coroutine of its own; the other heal coroutines do the same.
     /// </summary>
     private IEnumerator Heal( BuffType type )
     {
-		BuffData buffData = null;
-        while ( IsExist( type ) )
+		BuffData buffData = GetBuffData( type );
+        while ( IsExist( type ) && buffData == GetBuffData( type ) )
         {
             buffData = GetBuffData( type );
             if ( IsDotHealEnable() && null != buffData )
@@ -4261,8 +4262,8 @@ public class BuffManager : IComponentBase
 
 	private IEnumerator Heal_L()
 	{
-		BuffData buffData = null;
-		while ( IsExist( BuffType.Heal_L ) )
+		BuffData buffData = GetBuffData( BuffType.Heal_L );
+		while ( IsExist( BuffType.Heal_L ) && buffData == GetBuffData( BuffType.Heal_L ) )
 		{
 			buffData = GetBuffData( BuffType.Heal_L );
 			if ( IsDotHealEnable() )
@@ -4288,8 +4289,8 @@ public class BuffManager : IComponentBase
 
 	private IEnumerator Heal3()
 	{
-		BuffData buffData = null;
-		while ( IsExist( BuffType.Heal3 ) )
+		BuffData buffData = GetBuffData( BuffType.Heal3 );
+		while ( IsExist( BuffType.Heal3 ) && buffData == GetBuffData( BuffType.Heal3 ) )
 		{
 			buffData = GetBuffData( BuffType.Heal3 );
 			if ( IsDotHealEnable() )
@@ -4315,8 +4316,8 @@ public class BuffManager : IComponentBase
 
 	private IEnumerator Heal_Cleanse()
 	{
-		BuffData buffData = null;
-		while ( IsExist( BuffType.Heal_Cleanse ) )
+		BuffData buffData = GetBuffData( BuffType.Heal_Cleanse );
+		while ( IsExist( BuffType.Heal_Cleanse ) && buffData == GetBuffData( BuffType.Heal_Cleanse ) )
 		{
 			buffData = GetBuffData( BuffType.Heal_Cleanse );
 			if ( IsDotHealEnable() && null != buffData )
@@ -4344,7 +4345,7 @@ public class BuffManager : IComponentBase
 			yield break;
 		long idx = GetTargetHeal( buffData );
 		
-		while ( IsExist( BuffType.Heal2_Cleanse ) )
+		while ( IsExist( BuffType.Heal2_Cleanse ) && buffData == GetBuffData( BuffType.Heal2_Cleanse ) )
 		{
 			buffData = GetBuffData( BuffType.Heal2_Cleanse );
 			if ( IsDotHealEnable() && null != buffData )
@@ -4389,8 +4390,8 @@ public class BuffManager : IComponentBase
 
     private IEnumerator Dragon_Armor_Heal()
     {
-		BuffData buffData = null;
-        while ( IsExist( BuffType.Dragon_Armor ) )
+		BuffData buffData = GetBuffData( BuffType.Dragon_Armor );
+        while ( IsExist( BuffType.Dragon_Armor ) && buffData == GetBuffData( BuffType.Dragon_Armor ) )
         {
 			buffData = GetBuffData( BuffType.Dragon_Armor );
             if ( IsDotHealEnable() && null != buffData )
@@ -4501,7 +4502,7 @@ public class BuffManager : IComponentBase
 
         long idx = GetTargetHeal( buffData );
         
-        while ( IsExist( BuffType.Heal2 ) )
+        while ( IsExist( BuffType.Heal2 ) && buffData == GetBuffData( BuffType.Heal2 ) )
         {
             buffData = GetBuffData( BuffType.Heal2 );
             if ( IsDotHealEnable() && null != buffData )
@@ -4677,8 +4678,8 @@ public class BuffManager : IComponentBase
 
     private IEnumerator Impregnable_Heal()
     {
-		BuffData buffData = null;
-        while ( IsExist( BuffType.Impregnable ) )
+		BuffData buffData = GetBuffData( BuffType.Impregnable );
+        while ( IsExist( BuffType.Impregnable ) && buffData == GetBuffData( BuffType.Impregnable ) )
         {
 			buffData = GetBuffData( BuffType.Impregnable );
             if ( IsDotHealEnable() && null != buffData )
