@@ -481,7 +481,7 @@ public static class PvPLogRecorder
 
         LevelManager.instance.SaveAllInfo();
 
-        _byteArray.Add(0x11);
+        _byteArray.Add(0x12);
         int timer = (int)(time * 1000f);
         _byteArray.Add((byte)((timer >> 16) & 0xFF));
         _byteArray.Add((byte)((timer >> 8) & 0xFF));
