@@ -31,7 +31,7 @@ public class Hit : State {
 		_ai.StopNavMeshAgent();
 
 		if (SharedData.recordMode == RecordMode.Record)
-			PvPLogRecorder.Dodge(LevelManager.instance.ElapsedPlayTime, _ai.pvpIndex);
+			PvPLogRecorder.Hit(LevelManager.instance.ElapsedPlayTime, _ai.pvpIndex);
 
 		switch(_ai._hitData.hitType) {
 		case HitType.ForceMoveTo:	StartMoveTo();				break;
