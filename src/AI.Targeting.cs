@@ -424,7 +424,7 @@ public partial class AI : IComponentBase
 			// A targeting record is written only when the result differs from the current target.
 			if (targetObject != target)
 			{
-				PvPLogRecorder.Targeting(LevelManager.instance.ElapsedPlayTime, this.pvpIndex, lateStoreAI.pvpIndex);
+				PvPLogRecorder.Targeting(LevelManager.instance.ElapsedPlayTime, this.pvpIndex, target.GetComponent<Unit>().AI.pvpIndex);
 			}
 		}
 		return target;
