@@ -114,4 +114,29 @@ public class BattleRulesTests
 			skills.PassiveSkillList.RemoveRange(first, 2);
 		}
 	}
+
+	// A heal over time applied again while it runs heals once a tick (10% of the max HP here), not
+	// once for each time it was applied.
+	[Fact]
+	public void HealAppliedAgainHealsOnceATick()
+	{
+		Stage();
+		long max = player.status.maxhp, tenth = max / 10;
+		try
+		{
+			player.UpdateHP(tenth);
+			for (int i = 0; i < 2; ++i)
+				player._buffManager.AddBuff(new BuffData { type = BuffType.Heal, time = 5f, tick = 1f, param1 = 10f, isPassiveBuff = true });
+			long healed = player.status.hp;
+			Assert.Equal(3 * tenth, healed);
+			GameHost.RunUntil(() => player.status.hp != healed, 5);
+			GameHost.Frames(5);
+			Assert.Equal(4 * tenth, player.status.hp);
+		}
+		finally
+		{
+			player._buffManager.RemoveBuff(BuffType.Heal);
+			player.UpdateHP(max);
+		}
+	}
 }
