@@ -139,4 +139,48 @@ public class BattleRulesTests
 			player.UpdateHP(max);
 		}
 	}
+
+	// A character that enters the hit state while a fight is recorded leaves a hit in the record
+	// (not a dodge), and a hit is told apart from a move by its first byte.
+	[Fact]
+	public void HitStateIsRecordedAsAHit()
+	{
+		Stage();
+		byte[] hit, dodge, move, record;
+		try
+		{
+			SharedData.recordMode = RecordMode.Record;
+			PvPLogRecorder.Begin();
+			PvPLogRecorder.Hit(1f, mob.pvpIndex);
+			hit = Record();
+			PvPLogRecorder.Begin();
+			PvPLogRecorder.Dodge(1f, mob.pvpIndex);
+			dodge = Record();
+			PvPLogRecorder.Begin();
+			PvPLogRecorder.Move(1f, mob.pvpIndex, UnityEngine.Vector3.one);
+			move = Record();
+			PvPLogRecorder.Begin();
+			mob.GotoHitState();
+			record = Record();
+		}
+		finally
+		{
+			PvPLogRecorder.End();
+			SharedData.recordMode = RecordMode.Normal;
+		}
+		Assert.NotEqual(move[0], hit[0]);
+		Assert.NotEqual(dodge[0], hit[0]);
+		Assert.NotEmpty(record);
+		Assert.Equal(hit[0], record[0]);
+	}
+
+	// The recorded events, as GetLogData zips them.
+	static byte[] Record()
+	{
+		using var zip = new ICSharpCode.SharpZipLib.Zip.ZipInputStream(new System.IO.MemoryStream(PvPLogRecorder.GetLogData()));
+		zip.GetNextEntry();
+		using var events = new System.IO.MemoryStream();
+		zip.CopyTo(events);
+		return events.ToArray();
+	}
 }
