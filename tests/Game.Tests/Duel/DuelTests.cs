@@ -83,6 +83,58 @@ public class DuelTests
 		}
 	}
 
+	// A fight recorded while one of the player's characters is taunted: its targeting record names the
+	// taunting enemy that it turns to, not the one its scan would pick.
+	[Fact]
+	public void TauntedCharacterIsRecordedTargetingItsTaunter()
+	{
+		GameHost.ToLobby();
+		int stage = SharedData.stageIndex;
+		UserData friend = Befriend();
+		try
+		{
+			GameHost.Click(Slot + "/battleBtn");
+			GameHost.Click("ReadyMain/startButton");
+			GameHost.RunUntil(() => LevelManager.instance is LevelManager_NewPvP && LevelManager.instance.GetPvPAIList().Count == 3
+				&& LevelManager.instance.GetEnemyAIList().TrueForAll(ai => ai.isSetStart && !ai.IsDead()) && LevelManager.instance.GetPvPAIList()[0].isSetStart);
+			// Each character in its place of the record's six: the player's 0 to 2, the friend's 3 to 5.
+			for (int i = 0; i < 3; ++i)
+			{
+				LevelManager.instance.GetPvPAIList()[i].pvpIndex = i;
+				LevelManager.instance.GetEnemyAIList()[i].pvpIndex = 3 + i;
+			}
+			AI me = LevelManager.instance.GetPvPAIList()[0];
+			UnityEngine.GameObject scanned = me.FindTargetForPvP();
+			AI taunter = LevelManager.instance.GetEnemyAIList().Find(ai => ai.cachedRootGameObject != scanned);
+			me._buffManager.AddBuff(new BuffData { type = BuffType.Taunt, time = 10f });
+			me._tauntTargetObject = taunter.cachedRootGameObject;
+			me.targetObject = scanned;
+
+			SharedData.recordMode = RecordMode.Record;
+			PvPLogRecorder.Begin();
+			Assert.Same(taunter.cachedRootGameObject, me.FindTargetForPvP());
+			PvPLogRecorder.End();
+			SharedData.recordMode = RecordMode.Normal;
+			using var zip = new ICSharpCode.SharpZipLib.Zip.ZipInputStream(new System.IO.MemoryStream(PvPLogRecorder.GetLogData()));
+			zip.GetNextEntry();
+			using var events = new System.IO.MemoryStream();
+			zip.CopyTo(events);
+			// The record (after the position frame of 94 bytes that an event saves first when its time
+			// has come): opcode 2, the time, the targeting character, the targeted one.
+			byte[] record = events.ToArray();
+			if (record[0] == 0x08)
+				record = record[94..];
+			Assert.Equal(new byte[] { 0x02, (byte)me.pvpIndex, (byte)taunter.pvpIndex }, new[] { record[0], record[4], record[5] });
+		}
+		finally
+		{
+			PvPLogRecorder.End();
+			SharedData.recordMode = RecordMode.Normal;
+			LeaveDuel(friend, stage);
+			GameHost.ToTitle();
+		}
+	}
+
 	// A new player's duel (its team changed goes with it): the third place opens its character in
 	// team change (unselect and change); change, then the pointer panel's second slot swaps the two
 	// (`updatechardeck`), the screen closes and the duel's team view shows them swapped.
