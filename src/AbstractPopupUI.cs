@@ -216,8 +216,8 @@ public abstract class AbstractPopupUI<T> : MonoBehaviour, IControlScenePopup whe
 
         if (!enable)
         {
-            cameraList_.Clear();
-
+            // The list is not cleared here: a second show while shown finds the first show's
+            // cameras already off, and they must still be turned back on at hide.
             // FindObjectsOfType returns only active objects, so inactive cameras are left
             // untouched.
             UICamera[] cams = FindObjectsOfType(typeof(UICamera)) as UICamera[];
@@ -255,6 +255,8 @@ public abstract class AbstractPopupUI<T> : MonoBehaviour, IControlScenePopup whe
 
                 cam.EnableCollision(true);
             }
+
+            cameraList_.Clear();
         }
     }
 }
