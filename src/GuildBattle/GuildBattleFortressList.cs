@@ -118,8 +118,7 @@ namespace GuildBattle
             if (list.Count <= 0)
                 return; 
 
-            // Sorts in place by state. Members with the same state get a new random order on each
-            // refresh.
+            // Sorts in place by state. Members with the same state are left in no set order.
             list.Sort(SortByLive);
             
             List<GuildBattleFortressListSlot.Data> dataList = new List<GuildBattleFortressListSlot.Data>();
@@ -164,8 +163,8 @@ namespace GuildBattle
             else if (d1.state > d2.state)
                 return 1;
 
-            // The integer overload of Range excludes the upper bound, so this returns -1, 0 or 1.
-            return Random.Range(-1, 2);
+            // Same state: equal, so each pair compares the same way every time the sort asks.
+            return 0;
         }
     }
 }
