@@ -73,4 +73,23 @@ public class EventDungeonTests
 			Assert.Equal(open, UnityEngine.GameObject.Find(Popup + button).GetComponent<UIButton>().isEnabled);
 		Assert.Empty(GameHost.exceptions);
 	}
+
+	// Shown again while it is up (as the Event page's entry shows it), the popup still gives the
+	// lobby's UI camera its touches back when it closes: the back key closes the Event page, then
+	// asks to quit.
+	[Fact]
+	public void PopupShownTwiceGivesTheLobbyItsTouchesBack()
+	{
+		OpenPopup("026", "Summer dungeon", 0);
+		EventDungeonPopup.instance.ShowPopup();
+		GameHost.Click(Popup + "closeButton");
+		Assert.False(GameHost.Active("EventDungeonPopup(Clone)"));
+		UnityEngine.Host.PressKey(UnityEngine.KeyCode.Escape);
+		GameHost.Frames(2);
+		UnityEngine.Host.PressKey(UnityEngine.KeyCode.Escape);
+		GameHost.Frames(2);
+		Assert.Equal("EXIT_CONFIRM", GameHost.Popup);
+		GameHost.Click("PopupUI/rootCamera/cancelButton");
+		Assert.Empty(GameHost.exceptions);
+	}
 }
