@@ -85,6 +85,11 @@ public class GuildWarTests : IDisposable
 		GameHost.Click("GuildBattleMain/fortress/enemyFortress2/button");
 		Assert.Equal("2", GameHost.Label("GuildBattleMain/fortress/enemyList/titleLabel"));
 		Assert.True(GameHost.Active("GuildBattleMain/fortress/popupObj"));
+		// The list's order by state: two members in the same state compare alike every time, either
+		// way round.
+		var a = new GuildBattle.GuildBattleMemberInfo { usn = 1 };
+		var b = new GuildBattle.GuildBattleMemberInfo { usn = 2 };
+		Assert.Single(Enumerable.Range(0, 20).Select(i => i % 2 == 0 ? GuildBattle.GuildBattleFortressList.SortByLive(a, b) : -GuildBattle.GuildBattleFortressList.SortByLive(b, a)).Distinct());
 		GameHost.Click("GuildBattleMain/fortress/enemyList/closeButton");
 		Assert.False(GameHost.Active("GuildBattleMain/fortress/enemyList"));
 		Assert.False(GameHost.Active("GuildBattleMain/fortress/popupObj"));
