@@ -175,7 +175,7 @@ public class BattleRulesTests
 	}
 
 	// The recorded events, as GetLogData zips them.
-	static byte[] Record()
+	internal static byte[] Record()
 	{
 		using var zip = new ICSharpCode.SharpZipLib.Zip.ZipInputStream(new System.IO.MemoryStream(PvPLogRecorder.GetLogData()));
 		zip.GetNextEntry();

@@ -115,13 +115,9 @@ public class DuelTests
 			Assert.Same(taunter.cachedRootGameObject, me.FindTargetForPvP());
 			PvPLogRecorder.End();
 			SharedData.recordMode = RecordMode.Normal;
-			using var zip = new ICSharpCode.SharpZipLib.Zip.ZipInputStream(new System.IO.MemoryStream(PvPLogRecorder.GetLogData()));
-			zip.GetNextEntry();
-			using var events = new System.IO.MemoryStream();
-			zip.CopyTo(events);
 			// The record (after the position frame of 94 bytes that an event saves first when its time
 			// has come): opcode 2, the time, the targeting character, the targeted one.
-			byte[] record = events.ToArray();
+			byte[] record = Battle.BattleRulesTests.Record();
 			if (record[0] == 0x08)
 				record = record[94..];
 			Assert.Equal(new byte[] { 0x02, (byte)me.pvpIndex, (byte)taunter.pvpIndex }, new[] { record[0], record[4], record[5] });
