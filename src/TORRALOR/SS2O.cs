@@ -8,8 +8,9 @@ using System.Security.Cryptography;
 namespace TORRALOR
 {
     /// <summary>
-    /// bEnable turns on only once a callback is set. Before that, SetValue writes no check bytes
-    /// and GetValue does no verification. A later SetCallback replaces the earlier handler.
+    /// bEnable turns on only once a callback is set. Before that, GetValue does no verification.
+    /// SetValue records check bytes on every write, so a value written before the callback still
+    /// verifies after it. A later SetCallback replaces the earlier handler.
     /// </summary>
     internal static class NotifyEvent
     {
@@ -152,8 +153,7 @@ namespace TORRALOR
 
             m_pstStrg[0].bActive = true;
             var ab = new byte[8];
-            // Storing zero activates a real slot and, if a callback is set, records its check
-            // bytes.
+            // Storing zero activates a real slot and records its check bytes.
             SetValue(ab, ab.Length);
         }
 
@@ -209,8 +209,7 @@ namespace TORRALOR
                 System.Buffer.BlockCopy(m_pstStrg[nOldIndex].acGarbage, 0, m_pstStrg[nOldIndex].acStorage, 0, m_nTypeSize);
                 m_pstStrg[nOldIndex].bActive = false;
             }
-            if (NotifyEvent.bEnable)
-                SetIntegrityCheckValue(nIndex);
+            SetIntegrityCheckValue(nIndex);
             return true;
         }
 
