@@ -398,8 +398,8 @@ public class RoundData
                 if (!UpdateActivation(data, activator)) {
                     gimmickData.Remove(data);
                     if (!data.isLoop) {
-                        // Removal subtracts one per non-loop entry, while AddGimmickList adds one
-                        // per non-loop list.
+                        // Removal subtracts one per non-loop entry, as AddGimmickList adds one per
+                        // non-loop entry.
                         nonLoopGimmickCount--;
                     }
                 } else {
@@ -481,8 +481,8 @@ public class RoundData
     }
 
     /// <summary>
-    /// nonLoopGimmickCount grows by one per non-loop list, however many entries that list holds. An
-    /// empty non-null list still counts, while a null list does not.
+    /// nonLoopGimmickCount grows by one per entry of a non-loop list. An empty or null list adds
+    /// nothing.
     /// </summary>
     public void AddGimmickList(ref System.Collections.Generic.List<GimmickRegenData> src, bool loop, GimmickType type)
     {
@@ -495,7 +495,7 @@ public class RoundData
             gimmickData.Add(grd);
         }
         if (!loop) {
-            nonLoopGimmickCount++;
+            nonLoopGimmickCount += src.Count;
         }
     }
 
@@ -523,11 +523,11 @@ public class RoundData
         AddGimmickList(ref awake_loop     , true, GimmickType.AwakeBox);
         AddGimmickList(ref goldbox_loop, true, GimmickType.GoldBox);
         AddGimmickList(ref buffzone       , false, GimmickType.BuffZone);
-        AddGimmickList(ref buffzone_loop  , false, GimmickType.BuffZone);
+        AddGimmickList(ref buffzone_loop  , true , GimmickType.BuffZone);
         AddGimmickList(ref meteorbuff     , false, GimmickType.MeteorBuff);
-        AddGimmickList(ref meteorbuff_loop, false, GimmickType.MeteorBuff);
+        AddGimmickList(ref meteorbuff_loop, true , GimmickType.MeteorBuff);
         AddGimmickList(ref waterspoutbuff     , false, GimmickType.WaterspoutBuff);
-        AddGimmickList(ref waterspoutbuff_loop, false, GimmickType.WaterspoutBuff);
+        AddGimmickList(ref waterspoutbuff_loop, true, GimmickType.WaterspoutBuff);
 
         // The first non-null list from mobsA through mobsF replaces "mobs". "mobs" is used only
         // when all six are absent.
