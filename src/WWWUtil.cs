@@ -50,10 +50,6 @@ public sealed class WWWUtil : MonoBehaviour
 
     private static WWWUtil mInstance;
 
-    private WWWData     cachePacketData_ = new WWWData();
-    private float       cacheTimeout_;
-    private bool        cacheFailedPacket_;
-
     /// <summary>
     /// Keyed by the exact param string given to CachedGet, so the same path with different query
     /// arguments is cached separately.
@@ -253,18 +249,18 @@ public sealed class WWWUtil : MonoBehaviour
 
         if (mCacheTable.ContainsKey(param) == false)
         {
-            // The pending request is kept in single shared fields, so onSuccessCache and
-            // onFailCache store the result under the url of the latest miss.
-            cachePacketData_.url = param;
-            cachePacketData_.receiver = new WeakReference(receiver);
-            cachePacketData_.successMethod = successMethod;
-            cachePacketData_.failMethod = failMethod;
-            cacheTimeout_ = timeOut;
-            cacheFailedPacket_ = cacheFailedPacket;
+            // Each miss keeps its own pending request, so onSuccessCache and onFailCache store the
+            // result under its own url and pass it to its own receiver.
+            WWWData cachePacketData = new WWWData();
+            cachePacketData.url = param;
+            cachePacketData.receiver = new WeakReference(receiver);
+            cachePacketData.successMethod = successMethod;
+            cachePacketData.failMethod = failMethod;
 
-            // The request is routed to this object's own handlers so the reply is stored before it
-            // reaches the caller.
-            Get(param, gameObject, "onSuccessCache", "onFailCache", true, false, true);
+            // The request is routed through a delivery to this object's own handlers so the reply is
+            // stored before it reaches the caller.
+            Get(param, WWWEventDelivery.CreateObject(text => onSuccessCache(cachePacketData, timeOut, text),
+                error => onFailCache(cachePacketData, timeOut, cacheFailedPacket, error)));
         }
         else if (receiver != null)
         {
@@ -776,43 +772,43 @@ public sealed class WWWUtil : MonoBehaviour
         mCacheRemoveList.Clear();
     }
 
-    private void onSuccessCache(string text)
+    private void onSuccessCache(WWWData cachePacketData, float cacheTimeout, string text)
     {
-        if (!mCacheTable.ContainsKey(cachePacketData_.url))
+        if (!mCacheTable.ContainsKey(cachePacketData.url))
         {
-            mCacheTable.Add(cachePacketData_.url, new CacheData());
+            mCacheTable.Add(cachePacketData.url, new CacheData());
         }
 
-        CacheData cache = (CacheData)mCacheTable[cachePacketData_.url];
+        CacheData cache = (CacheData)mCacheTable[cachePacketData.url];
 
         cache.text = text;
         cache.timeStamp = Time.realtimeSinceStartup;
-        cache.timeOut = cacheTimeout_;
+        cache.timeOut = cacheTimeout;
         cache.failed = false;
 
         // The stored text is then passed on to the receiver that made the request.
-        Dispatcher(cachePacketData_, text);
+        Dispatcher(cachePacketData, text);
     }
 
-    private void onFailCache(string error)
+    private void onFailCache(WWWData cachePacketData, float cacheTimeout, bool cacheFailedPacket, string error)
     {
         // Failures are stored only when asked for, so by default the next CachedGet sends the
         // request again.
-        if (cacheFailedPacket_)
+        if (cacheFailedPacket)
         {
-            if (!mCacheTable.ContainsKey(cachePacketData_.url))
+            if (!mCacheTable.ContainsKey(cachePacketData.url))
             {
-                mCacheTable.Add(cachePacketData_.url, new CacheData());
+                mCacheTable.Add(cachePacketData.url, new CacheData());
             }
 
-            CacheData cache = (CacheData)mCacheTable[cachePacketData_.url];
+            CacheData cache = (CacheData)mCacheTable[cachePacketData.url];
 
             cache.text = error;
             cache.timeStamp = Time.realtimeSinceStartup;
-            cache.timeOut = cacheTimeout_;
+            cache.timeOut = cacheTimeout;
             cache.failed = true;
         }
-        Dispatcher(cachePacketData_, error, true);
+        Dispatcher(cachePacketData, error, true);
     }
 
     private static void CheckTimeStamp()
