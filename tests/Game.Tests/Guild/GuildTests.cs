@@ -191,6 +191,31 @@ public class GuildTests : IDisposable
 		Assert.Empty(GameHost.exceptions);
 	}
 
+	// Two pages of the top ranks asked through the cache at once, each for its own asker, before either
+	// reply: each asker gets its own page (page 2 of the stand-in world's guilds is empty), and each page
+	// is kept under its own request, so asking both again sends nothing.
+	[Fact]
+	public void RankPagesAskedAtOnceReachTheirOwnAskers()
+	{
+		GameHost.ToLobby();
+		string page = "getguildrank?" + Sid + "&page=";
+		var got = new System.Collections.Generic.List<string>[] { new(), new(), new(), new() };
+		void Ask(int i, int p) => WWWUtil.instance.CachedGet(page + p, WWWEventDelivery.CreateObject(text => got[i].Add(text), null).gameObject, WWWEventDelivery.OnSuccessEventName);
+		int sent = GameHost.requests.Count;
+		Ask(0, 1);
+		Ask(1, 2);
+		GameHost.RunUntil(() => got[0].Count + got[1].Count == 2);
+		Assert.Contains("Lancers", Assert.Single(got[0]));
+		Assert.Contains("\"rank_list\":[]", Assert.Single(got[1]));
+		Ask(2, 1);
+		Ask(3, 2);
+		GameHost.RunUntil(() => got[2].Count + got[3].Count == 2);
+		Assert.Equal(got[0], got[2]);
+		Assert.Equal(got[1], got[3]);
+		Assert.Equal(2, GameHost.requests.Skip(sent).Count(r => r.StartsWith("getguildrank ")));
+		Assert.Empty(GameHost.exceptions);
+	}
+
 	[Fact]
 	public void MasterAcceptsAnApplicant()
 	{
