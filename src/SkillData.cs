@@ -15,7 +15,8 @@ public enum SkillRotateType
 
 /// <summary>
 /// Authored skill settings. Getters switch between the top-level move and rotate fields and
-/// moveInfoList based on moveInfoIndex. SetSkillLevel overwrites fields from skillLevelVariation.
+/// moveInfoList, the move getters based on moveInfoIndex and the rotate getters on rotateInfoIndex.
+/// SetSkillLevel overwrites fields from skillLevelVariation.
 /// </summary>
 [System.Serializable]
 public class SkillData : ICopyTo {
@@ -90,10 +91,15 @@ public class SkillData : ICopyTo {
     public List<OptionableSkillMoveData> moveInfoList;
 	/// <summary>
 	/// 0 selects the top-level fields, and n of 1 or more selects moveInfoList[n-1]. An index
-	/// outside the list makes the move and rotate getters return false, 0 or None. Not serialized,
-	/// so it resets to 0 on load.
+	/// outside the list makes the move getters return false or 0. Not serialized, so it resets to
+	/// 0 on load.
 	/// </summary>
 	[System.NonSerialized] public int moveInfoIndex;
+	/// <summary>
+	/// The same for the rotate getters, which return false, 0 or None outside the list. Kept apart
+	/// from moveInfoIndex because the move and rotate segments are walked by separate routines.
+	/// </summary>
+	[System.NonSerialized] public int rotateInfoIndex;
 	public float cancelTime; // 캔슬할수있음
 	[TooltipAttribute("팀버프 사용 여부")]
 	public bool useTeamBuff = false;
@@ -180,6 +186,22 @@ public class SkillData : ICopyTo {
 			return null;
 		}
 
+	}
+
+	/// <summary>
+	/// Entry for the current rotateInfoIndex, or null when the index is 0 or past the end.
+	/// </summary>
+	OptionableSkillMoveData CurSkillRotateData
+	{
+		get
+		{
+			if(moveInfoList != null 
+				&& rotateInfoIndex-1 >= 0  && rotateInfoIndex-1 < moveInfoList.Count)
+			{
+				return moveInfoList[rotateInfoIndex-1];
+			}
+			return null;
+		}
 	}
 
 	/// <summary>
@@ -275,13 +297,13 @@ public class SkillData : ICopyTo {
 		{
 			// 일단 원시적으로 방식 이중화로 함.
 			// rotateType 속성이 대체되는 안정적인 버전까지는 이런 방식 사용. 
-			if (moveInfoIndex == 0)
+			if (rotateInfoIndex == 0)
 			{
 				return this.rotateType;
 			}
-			else if(this.CurSkillMoveData != null)
+			else if(this.CurSkillRotateData != null)
 			{
-				return this.CurSkillMoveData.rotateType;
+				return this.CurSkillRotateData.rotateType;
 			}
 			return SkillRotateType.None;
 		}
@@ -290,13 +312,13 @@ public class SkillData : ICopyTo {
 	{
 		get
 		{
-			if(this.moveInfoIndex == 0)
+			if(this.rotateInfoIndex == 0)
 			{
 				return this.rotateAngle;
 			}
-			else if(CurSkillMoveData != null)
+			else if(CurSkillRotateData != null)
 			{
-				return CurSkillMoveData.rotateAngle;
+				return CurSkillRotateData.rotateAngle;
 			}
 			return 0.0f;
 		}
@@ -305,15 +327,15 @@ public class SkillData : ICopyTo {
 	{
 		get
 		{
-			if(moveInfoIndex == 0)
+			if(rotateInfoIndex == 0)
 			{
 				// Frame count, not an end frame. Start 5 and end 20 give 15, and an end before the
 				// start gives a negative value.
 				return this.rotateEndFrame - this.rotateStartFrame;
 			}
-			else if(this.CurSkillMoveData != null)
+			else if(this.CurSkillRotateData != null)
 			{
-				return CurSkillMoveData.rotateEndFrame - CurSkillMoveData.rotateStartFrame;
+				return CurSkillRotateData.rotateEndFrame - CurSkillRotateData.rotateStartFrame;
 			}
 			return 0;
 		}
@@ -322,13 +344,13 @@ public class SkillData : ICopyTo {
 	{
 		get
 		{
-			if(moveInfoIndex == 0)
+			if(rotateInfoIndex == 0)
 			{
 				return this.rotateToTarget;
 			}
-			else if(CurSkillMoveData != null)
+			else if(CurSkillRotateData != null)
 			{
-				return CurSkillMoveData.rotateToTarget;
+				return CurSkillRotateData.rotateToTarget;
 			}
 			return false;
 		}
@@ -337,13 +359,13 @@ public class SkillData : ICopyTo {
 	{
 		get
 		{
-			if(moveInfoIndex == 0)
+			if(rotateInfoIndex == 0)
 			{
 				return this.maxRotateAngleSpeed;
 			}
-			else if(CurSkillMoveData != null)
+			else if(CurSkillRotateData != null)
 			{
-				return CurSkillMoveData.maxRotateAngleSpeed;
+				return CurSkillRotateData.maxRotateAngleSpeed;
 			}
 			return 0.0f;
 		}
@@ -510,8 +532,9 @@ public class SkillData : ICopyTo {
 		{
 			skillData.moveInfoList.AddRange(moveInfoList);
 		}
-		// Copied so the target reads the same move segment.
+		// Copied so the target reads the same move and rotate segments.
 		skillData.moveInfoIndex=moveInfoIndex;
+		skillData.rotateInfoIndex=rotateInfoIndex;
 		skillData.cancelTime=cancelTime;
 		skillData.useTeamBuff=useTeamBuff;
 		skillData.usePartyPlayTeambuff=usePartyPlayTeambuff;
