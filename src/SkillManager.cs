@@ -972,8 +972,7 @@ public class SkillManager : IComponentBase
 
     /// <summary>
     /// Walks the skill's move segments through moveInfoIndex until HasMove turns false.
-    /// SkillRotateRoutine steps and resets the same field, so a skill with both move and rotate has
-    /// two routines sharing one counter.
+    /// SkillRotateRoutine walks the rotate segments through rotateInfoIndex alongside it.
     /// </summary>
     IEnumerator SkillMoveRoutine()
     {
@@ -1013,7 +1012,7 @@ public class SkillManager : IComponentBase
         if (IsUsingSkill())
         {
             SkillData skillData = SkillList[_skillIndex];
-            skillData.moveInfoIndex = 0;
+            skillData.rotateInfoIndex = 0;
 
             while( skillData.HasRotate() )
             {
@@ -1032,10 +1031,10 @@ public class SkillManager : IComponentBase
                     SetRotateSkill(false);
                 }
 
-                ++skillData.moveInfoIndex;
+                ++skillData.rotateInfoIndex;
             }
 
-            skillData.moveInfoIndex = 0;
+            skillData.rotateInfoIndex = 0;
         }
     }
 
