@@ -1,10 +1,10 @@
 using UnityEngine;
 
 /// <summary>
-/// One entry of SkillData.moveInfoList. SkillData reads it when moveInfoIndex is its position plus
-/// one, so entry 0 is used at index 1. Its move frames are absolute. SkillData converts them to
-/// frames counted from the previous segment's moveEndFrame. A null source passed to the constructor
-/// throws.
+/// One entry of SkillData.moveInfoList. SkillData reads its move fields when moveInfoIndex, and its
+/// rotate fields when rotateInfoIndex, is its position plus one, so entry 0 is used at index 1. Its
+/// move frames are absolute. SkillData converts them to frames counted from the previous segment's
+/// moveEndFrame. A null source passed to the constructor throws.
 /// </summary>
 [System.Serializable]
 public class OptionableSkillMoveData
