@@ -92,6 +92,54 @@ public class BattleRulesTests
 		}
 	}
 
+	// A skill that turns while it moves walks each of its move segments once, at that segment's
+	// speed: 6 a second over its first 3 frames, then 3 a second over its listed segment (frames 3
+	// to 15), 1.8 in all (up to 2.1 when each wait ends a frame late, as game time grows), while a
+	// 90 degree turn runs over its first 6 frames; sharing one segment counter with the turn, the
+	// moves went about 4. The fight runs (control on) for the moves, for 28 frames, within the 30 of
+	// the skill's animation.
+	[Fact]
+	public void SkillThatTurnsWalksEachMoveSegmentOnce()
+	{
+		Stage();
+		SkillManager skills = player._skillManager;
+		SkillData attack = skills.SkillList[0];
+		OptionableSkillMoveData second = (OptionableSkillMoveData)System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(typeof(OptionableSkillMoveData));
+		second.moveSpeed = 3f;
+		second.moveStartFrame = 3;
+		second.moveEndFrame = 15;
+		attack.moveSpeed = 6f;
+		attack.moveEndFrame = 3;
+		attack.moveInfoList.Add(second);
+		attack.rotateType = SkillRotateType.RotateAngleValue;
+		attack.rotateAngle = 90f;
+		attack.rotateEndFrame = 6;
+		float path = 0f;
+		try
+		{
+			Assert.True(skills.UseSkill(0));
+			LevelManager.instance.SetControlEnabled(true);
+			for (int frame = 0; frame < 28; ++frame)
+			{
+				UnityEngine.Vector3 at = player.transform.position;
+				GameHost.Frames(1);
+				path += UnityEngine.Vector3.Distance(at, player.transform.position);
+			}
+		}
+		finally
+		{
+			LevelManager.instance.SetControlEnabled(false);
+			attack.moveSpeed = 0f;
+			attack.moveEndFrame = 0;
+			attack.moveInfoList.Clear();
+			attack.rotateType = SkillRotateType.None;
+			attack.rotateAngle = 0f;
+			attack.rotateEndFrame = 0;
+		}
+		Assert.InRange(path, 1.45f, 2.15f);
+		Assert.Empty(GameHost.exceptions);
+	}
+
 	// Two passives with a hit effect that fire in the same frame each leave their effect (keyed by
 	// the time it spawned).
 	[Fact]
